@@ -1,0 +1,20 @@
+using System.Runtime.Serialization;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+using Newtonsoft.Json.Linq;
+
+namespace IO.Swagger.Model
+{
+    /// <summary>
+    /// Forward
+    /// </summary>
+    [DataContract]
+    public class Forward
+    {
+        /// <summary>
+        /// Gets or Sets Count
+        /// </summary>
+        [DataMember(Name="count", EmitDefaultValue=false)]
+        public int Count { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using evrito.run.Model;
+using evrito.run.Properties;
+using evrito.run.Transport;
+
+namespace evrito.run.Notices
+{
+    internal class States
+    {
+        internal const string DISCONNECTED = "DISCONNECTED";
+        internal const string CONNECTED = "CONNECTED";
+        internal const string ALARM = "ALARM";
+    }
+}

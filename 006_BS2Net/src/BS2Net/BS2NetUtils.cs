@@ -1,0 +1,119 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Text;
+
+namespace BS2Net
+{
+    public static partial class BS2NetUtils
+    {
+        /// <summary>
+        /// Timestamp epoch is 1970-01-01 with an unspecified DateTime kind, so no local/UTC
+        /// conversion is applied in either direction.
+        /// </summary>
+        static BS2NetUtils()
+        {
+            m_timeZero = new System.DateTime(1970, 1, 1);
+        }
+        public static DateTime TimeZero
+        {
+            get
+            {
+                return m_timeZero;
+            }
+        }
+        /// <summary>
+        /// Encodes through the UTF-8 code page; the two overloads below use code page 1252 instead.
+        /// </summary>
+        public static unsafe void StringToUTF8CharArray(string source, sbyte* result, int resultLength)
+        {
+            CustomUnManagedCode(source, result, resultLength, Encoding.UTF8.CodePage);
+        }
+        public static unsafe void StringToCharArray(string source, byte* result, int resultLength)
+        {
+            CustomUnManagedCode(source, (sbyte*)result, resultLength, 1252);
+        }
+        public static unsafe void StringToCharArray(string source, sbyte* result, int resultLength)
+        {
+            CustomUnManagedCode(source, result, resultLength, 1252);
+        }
+        public static unsafe void CharArrayToString(byte* source, int sourceLength, out string result)
+        {
+            CharArrayToString((sbyte*)source, sourceLength, out result);
+        }
+        public static unsafe string CharArrayToString(sbyte* source, int sourceLength)
+        {
+            string result = null;
+            CharArrayToString(source, sourceLength, out result);
+            return result;
+        }
+        /// <summary>
+        /// Dates at or before the epoch map to 0. Results are clamped to uint.MaxValue - 1, one
+        /// below the clamp used by DateTimeToBS2DateTime. Fractional seconds are truncated, so
+        /// 1970-01-01 00:00:01.9 gives 1.
+        /// </summary>
+        public static uint DateTimeToBS2TimeStamp(System.DateTime dateTime)
+        {
+            if (dateTime <= m_timeZero)
+                return 0;
+
+            double t = (dateTime - m_timeZero).TotalSeconds;
+
+            if (t >= uint.MaxValue)
+                return uint.MaxValue - 1;
+
+            return (uint)t;
+        }
+        public static System.DateTime BS2TimeStampToDateTime(uint time)
+        {
+            return m_timeZero.AddSeconds(time);
+        }
+        /// <summary>
+        /// Same as DateTimeToBS2TimeStamp except that the overflow clamp is uint.MaxValue itself.
+        /// </summary>
+        public static uint DateTimeToBS2DateTime(System.DateTime dateTime)
+        {
+            if (dateTime <= m_timeZero)
+                return 0;
+
+            double t = (dateTime - m_timeZero).TotalSeconds;
+
+            if (t >= uint.MaxValue)
+                return uint.MaxValue;
+
+            return (uint)t;
+        }
+        public static System.DateTime BS2DateTimeToDateTime(uint time)
+        {
+            return m_timeZero.AddSeconds(time);
+        }
+        /// <summary>
+        /// Reads Marshal.SizeOf(TResult) bytes from the start of src; src must hold at least that
+        /// many bytes or Marshal.Copy throws. The unmanaged buffer is freed even when the copy or
+        /// conversion throws.
+        /// </summary>
+        public static TResult MarshalAs<TResult>(byte[] src)
+        {
+            int size = Marshal.SizeOf(typeof(TResult));
+            IntPtr pointer = Marshal.AllocHGlobal(size);
+            TResult result;
+
+            try
+            {
+                Marshal.Copy(src, 0, pointer, size);
+                result = (TResult)Marshal.PtrToStructure(pointer, typeof(TResult));
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(pointer);
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// The static constructor assigns the epoch after this initializer runs, so TimeZero always
+        /// returns 1970-01-01.
+        /// </summary>
+        private static System.DateTime m_timeZero = new System.DateTime();
+    }
+}

@@ -1,0 +1,14 @@
+namespace MelsaNia.MelsaNiaRun.Objects.Version19
+{
+
+    /// <summary>
+    /// UNKNOWN is -1, so zero stays free to mean INACTIVE.
+    /// </summary>
+    internal enum ActiveState
+    {
+        UNKNOWN = -1,
+        INACTIVE = 0,
+        ACTIVE = 1,
+        BLOCKED = 2
+    }
+}

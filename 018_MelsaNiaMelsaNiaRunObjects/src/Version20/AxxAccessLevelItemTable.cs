@@ -1,0 +1,24 @@
+namespace MelsaNia.MelsaNiaRun.Objects.Version20
+{
+    /// <summary>
+    /// Same columns as the earlier generations.
+    /// </summary>
+    internal static class AxxAccessLevelItemTable
+    {
+        public const string AccessLevelId = "AccessLevelId";
+        public const string ReaderAddress = "ReaderAddress";
+        public const string TimezoneId = "TimezoneId";
+        public const string UseLocalAntipassback = "UseLocalAntipassback";
+        public const string CardType = "CardType";
+        public const string UsePinCard = "UsePinCard";
+        /// <summary>
+        /// The column is spelled UserGlobalAntipassback, unlike the constant name.
+        /// </summary>
+        public const string UseGlobalAntipassback = "UserGlobalAntipassback";
+        public const string PermmisionToOpenLockPermanently = "PermmisionToOpenLockPermanently";
+        public const string PermmisionToCloseLockIfOpen = "PermmisionToCloseLockIfOpen";
+        public const string PermmisionToArmZone = "PermmisionToArmZone";
+        public const string PermmisionToDisarmZone = "PermmisionToDisarmZone";
+        public const string PermmisionToPassThroughTheBlockedReader = "PermmisionToPassThroughTheBlockedReader";
+    }
+}

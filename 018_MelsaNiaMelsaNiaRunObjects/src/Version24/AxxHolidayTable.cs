@@ -1,0 +1,14 @@
+namespace MelsaNia.MelsaNiaRun.Objects.Version24
+{
+    /// <summary>
+    /// Column name of the holiday table.
+    /// </summary>
+    internal static class AxxHolidayTable
+    {
+        #region Fields
+
+        public const string Day = "Day";
+
+        #endregion Fields
+    }
+}

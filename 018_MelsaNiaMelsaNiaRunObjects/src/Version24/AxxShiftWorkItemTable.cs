@@ -1,0 +1,14 @@
+namespace MelsaNia.MelsaNiaRun.Objects.Version24
+{
+    /// <summary>
+    /// Column name of the shift work item table.
+    /// </summary>
+    internal static class AxxShiftWorkItemTable
+    {
+        #region Fields
+
+        public const string TimezoneId = "TimezoneId";
+
+        #endregion Fields
+    }
+}

@@ -1,0 +1,34 @@
+using DRAREREX.Misc;
+using MelsaNia.MelsaNiaRun.Objects.Version24;
+
+namespace MelsaNia.MelsaNiaRun.Objects.Version24
+{
+	public class BaseChildFactory
+	{
+		/// <summary>
+		/// Logs a warning and returns null for any source type not listed, so callers must handle a
+		/// null child.
+		/// </summary>
+		public BaseChild Create(Msg parameters, MessageSenderWrapper messageSender)
+		{
+			switch (parameters.SourceType)
+			{
+				case "MELSANIA_INPUT":
+					return new Input(parameters, messageSender);
+
+				case "MELSANIA_READER":
+					return new Reader(parameters, messageSender);
+
+				case "MELSANIA_IO16":
+					return new IoxWinda(parameters, messageSender);
+
+				case "MELSANIA_OUTPUT":
+					return new Output(parameters, messageSender);
+
+				default:
+					Program.Log.WarnFormat("Unknown type: {0}", parameters.SourceType);
+					return null;
+			}
+		}
+	}
+}

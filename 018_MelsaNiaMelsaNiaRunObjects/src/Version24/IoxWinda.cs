@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using DRAREREX.Misc;
+
+namespace MelsaNia.MelsaNiaRun.Objects.Version24
+{
+	public class IoxWinda : BaseChild
+	{
+		private LinkState _linkState;
+
+		internal readonly Dictionary<string, VirtualReader> VirtualReaders = new Dictionary<string, VirtualReader>();
+
+		public IoxWinda(Msg parameters, MessageSenderWrapper msgSender) : base(parameters, msgSender)
+		{
+		}
+
+		internal override void UpdateState(LinkState newState)
+		{
+			// Unchanged states are dropped, so neither the platform nor the virtual readers are
+			// told twice.
+			if (newState == _linkState) return;
+			_linkState = newState;
+			StatesManager.Inst.UpdateState(_parameters.SourceType, _parameters.SourceId, _linkState.ToString());
+			foreach (var virtualReader in VirtualReaders.Values)
+				virtualReader.UpdateState(_linkState);
+		}
+
+		internal override void ParentStateUpdated(LinkState newState)
+		{
+			// A parent returning to set is not copied down; only non-set parent states reach this
+			// device.
+			if (newState != LinkState.LINK_SET) UpdateState(newState);
+		}
+	}
+}

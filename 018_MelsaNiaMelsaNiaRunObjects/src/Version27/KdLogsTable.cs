@@ -1,0 +1,31 @@
+namespace MelsaNia.MelsaNiaRun.Objects.Version27
+{
+	/// <summary>
+	/// Column names of the event log table for protocol version 27. Each value must match the
+	/// database column exactly, because it is used as text when building queries.
+	/// </summary>
+	static class KdLogsTable
+	{
+		internal const string ID = "id";
+		internal const string CZAS = "czas";
+		internal const string KOD_ZDARZENIA = "kod_zdarzenia";
+		internal const string SOURCE = "source";
+		internal const string ADRES_CZYTNIKA = "adres_czytnika";
+		internal const string PREFIX = "prefix";
+		internal const string NUMER = "numer";
+		internal const string CARD_BITS = "card_bits";
+		internal const string CENTRALKA_ID = "centralka_id";
+		internal const string CZYTNIK_ID = "czytnik_id";
+		internal const string SESS_ID = "sess_id";
+		/// <summary>
+		/// The constant name says IAS, but the column name keeps its own spelling. Change the
+		/// string only together with the database schema.
+		/// </summary>
+		internal const string IAS_ZONE_ID = "strefa_sswin_id";
+		internal const string IAS_INPUT_ID = "czujka_sswin_id";
+		internal const string DANE1 = "dane1";
+		internal const string WYKONAJ_AKCJE_DLA_GLOBALNEGO_ANTIPASSBACK = "wykonaj_akcje_dla_globalnego_antipassback";
+
+
+	}
+}

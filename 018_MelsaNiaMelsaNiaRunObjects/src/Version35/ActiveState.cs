@@ -1,0 +1,10 @@
+namespace MelsaNia.MelsaNiaRun.Objects.Version35
+{
+    internal enum ActiveState
+    {
+        UNKNOWN = -1,
+        INACTIVE = 0,
+        ACTIVE = 1,
+        BLOCKED = 2
+    }
+}

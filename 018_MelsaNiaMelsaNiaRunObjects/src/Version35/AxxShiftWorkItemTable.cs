@@ -1,0 +1,8 @@
+namespace MelsaNia.MelsaNiaRun.Objects.Version35
+{
+    //axxShiftWorkItems
+    static class AxxShiftWorkItemTable
+    {
+        internal const string TimezoneId = "TimezoneId";
+    }
+}

@@ -1,0 +1,9 @@
+namespace MelsaNia.MelsaNiaRun.Objects.Version35
+{
+    //dopglobalaccessmask
+    static class DopGlobalAccessMaskTable
+    {
+        internal const string systemState = "systemState";
+        internal const string FLOOR = "floor";
+    }
+}

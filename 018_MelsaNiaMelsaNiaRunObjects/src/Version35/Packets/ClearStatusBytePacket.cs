@@ -1,0 +1,21 @@
+using MelsaNia.MelsaNiaRun.Packets;
+using System;
+
+namespace MelsaNia.MelsaNiaRun.Objects.Version35.Packets
+{
+    class ClearStatusBytePacket : Packet
+    {
+        /// <summary>
+        /// SEQ must be exactly two bytes; any other length throws ArgumentException before Address
+        /// is set.
+        /// </summary>
+        internal ClearStatusBytePacket(byte address, byte[] SEQ)
+        {
+            if (SEQ.Length != 2)
+                throw new ArgumentException("SEQ");
+
+            Address = address;
+            Command = new byte[] { 0x25, SEQ[0], SEQ[1] };
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace MelsaNia.MelsaNiaRun.Objects.Version37
+{
+    //axxHolidays
+    static class AxxHolidayTable
+    {
+        internal const string Day = "Day";
+    }
+}

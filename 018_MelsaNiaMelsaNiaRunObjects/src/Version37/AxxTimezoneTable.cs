@@ -1,0 +1,8 @@
+namespace MelsaNia.MelsaNiaRun.Objects.Version37
+{
+    //axxTimeZones
+    static class AxxTimezoneTable
+    {
+        internal const string NAME = "Name";
+    }
+}

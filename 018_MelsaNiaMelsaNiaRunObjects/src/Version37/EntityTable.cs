@@ -1,0 +1,9 @@
+namespace MelsaNia.MelsaNiaRun.Objects.Version37
+{
+    //entity
+    internal static class EntityTable
+    {
+        internal const string ID = "Id";
+        internal const string TAG = "tag";
+    }
+}

@@ -1,0 +1,18 @@
+namespace MelsaNia.MelsaNiaRun.Objects.Version37
+{
+	/// <summary>
+	/// Column names of the virtual reader table; each virtual reader is tied to a physical reader
+	/// through NUM_RDR.
+	/// </summary>
+	internal static class KdVirtualReaderTable
+	{
+		public const string NUM_RDR = "numRdr";
+		public const string NUM_VIRTUAL_RDR = "numVirtualRdr";
+
+		public const string NUM_OUT = "numOut";
+		public const string TIME_OUT = "timeOut";
+
+		public const string COMMAND_RDR = "commandRdr";
+		public const string COMMAND_RDR_ID = "commandRdrId";
+	}
+}

@@ -1,0 +1,18 @@
+namespace MelsaNia.MelsaNiaRun.Objects.Version37
+{
+	/// <summary>
+	/// Column names mapping a reader or virtual reader to a destination panel, its floor and source
+	/// side.
+	/// </summary>
+	internal static class Reader2DopTable
+	{
+		public const string readerNumber = "readerNumber";
+		public const string dopId = "dopId";
+		public const string dopFloorId = "dopFloorId";
+		public const string dopSourceSideId = "dopSourceSideId";
+
+		public const string virtualReader = "virtualReader";
+		public const string floor = "floor";
+		public const string autoSendRcgifFrame = "autoSendRcgifFrame";
+	}
+}

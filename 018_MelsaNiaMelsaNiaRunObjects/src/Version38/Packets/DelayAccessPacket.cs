@@ -1,0 +1,16 @@
+using MelsaNia.MelsaNiaRun.Packets;
+
+namespace MelsaNia.MelsaNiaRun.Objects.Version38.Packets
+{
+	internal class DelayAccessPacket : Packet
+	{
+		/// <summary>
+		/// eventId needs at least four bytes; the delay follows as one byte.
+		/// </summary>
+		internal DelayAccessPacket(byte address, byte[] eventId, byte delay)
+		{
+			Address = address;
+			Command = new byte[] {0x1f, 0x05, eventId[0], eventId[1], eventId[2], eventId[3], delay};
+		}
+	}
+}

@@ -1,0 +1,13 @@
+namespace MelsaNia.MelsaNiaRun.Objects.Version42
+{
+    /// <summary>
+    /// Per-dop masks, the same columns as in Version39.
+    /// </summary>
+    internal static class DopSpecificAccessMaskTable
+    {
+        internal const string systemState = "systemState";
+        internal const string dopId = "dopId";
+        internal const string dopFloorId = "dopFloorId";
+        internal const string floor = "floor";
+    }
+}

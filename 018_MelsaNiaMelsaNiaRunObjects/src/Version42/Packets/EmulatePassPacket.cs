@@ -1,0 +1,20 @@
+using MelsaNia.MelsaNiaRun.Packets;
+
+namespace MelsaNia.MelsaNiaRun.Objects.Version42.Packets
+{
+    class EmulatePassPacket : Packet
+    {
+        /// <summary>
+        /// card must hold at least eight bytes; only the first eight are sent, after cardBits.
+        /// </summary>
+        internal EmulatePassPacket(byte address,
+                                    byte readerAddress,
+                                    byte cardBits,
+                                    byte[] card)
+        {
+            Address = address;
+            Command = new byte[] { 0x22, readerAddress, cardBits,
+                card[0], card[1], card[2], card[3], card[4], card[5], card[6], card[7] };
+        }
+    }
+}

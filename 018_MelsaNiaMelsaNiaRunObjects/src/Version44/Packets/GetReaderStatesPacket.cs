@@ -1,0 +1,14 @@
+using MelsaNia.MelsaNiaRun.Packets;
+
+namespace MelsaNia.MelsaNiaRun.Objects.Version44.Packets
+{
+    class GetReaderStatesPacket : Packet
+    {        
+        internal GetReaderStatesPacket(byte address)
+        {         
+            Address = address;
+            // Single-byte request with no arguments; only the address varies.
+            Command = new byte[] { 30 };
+        }
+    }
+}

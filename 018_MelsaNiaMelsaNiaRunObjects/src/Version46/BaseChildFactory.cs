@@ -1,0 +1,27 @@
+namespace MelsaNia.MelsaNiaRun.Objects.Version46
+{
+    public class BaseChildFactory
+    {
+        /// <summary>
+        /// Returns null for an unknown source type, after logging it, so callers must check for
+        /// null.
+        /// </summary>
+        public BaseChild Create(DRAREREX.Misc.Msg parameters, MessageSenderWrapper messageSender)
+        {
+            switch (parameters.SourceType)
+            {
+                case "MELSANIA_INPUT":
+                    return new Input(parameters, messageSender);
+                case "MELSANIA_READER":
+                    return new Reader(parameters, messageSender);
+                case "MELSANIA_IO16":
+                    return new IoxWinda(parameters, messageSender);
+                case "MELSANIA_OUTPUT":
+                    return new Output(parameters, messageSender);
+                default:
+                    Program.Log.WarnFormat("Unknown type: {0}", parameters.SourceType);
+                    return null;
+            }
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using DRAREREX.Misc;
+
+namespace MelsaNia.MelsaNiaRun.Objects.Version47
+{
+    public class BaseChildFactory
+    {
+        /// <summary>
+        /// Maps the source type to a child device. Unknown types are logged and return null, so
+        /// callers must check for null.
+        /// </summary>
+        public BaseChild Create(Msg parameters, MessageSenderWrapper messageSender)
+        {
+            switch (parameters.SourceType)
+            {
+                case "MELSANIA_INPUT":
+                    return new Input(parameters, messageSender);
+                case "MELSANIA_READER":
+                    return new Reader(parameters, messageSender);
+                case "MELSANIA_IO16":
+                    return new IoxWinda(parameters, messageSender);
+                case "MELSANIA_OUTPUT":
+                    return new Output(parameters, messageSender);
+                default:
+                    {
+                        Program.Log.WarnFormat("Unknown type: {0}", parameters.SourceType);
+                        return null;
+                    }
+            }
+        }
+    }
+}

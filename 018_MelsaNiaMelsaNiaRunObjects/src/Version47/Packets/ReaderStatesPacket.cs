@@ -1,0 +1,2 @@
+namespace MelsaNia.MelsaNiaRun.Objects.Version47.Packets {
+}

@@ -1,0 +1,48 @@
+using System.Drawing;
+using PersonExtentions;
+using QuadeDor.StorageObjects;
+
+namespace ExtentionLib
+{
+    /// <summary>
+    /// Plugin entry that adds an OnGuard badge as a custom identifier kind.
+    /// </summary>
+    public class BadgeExtention : ICustomIdentifierExtention
+    {
+        public string VisibleName
+        {
+            get   { return "OnGuard Badge"; }
+        }
+
+        public string IdentifierType
+        {
+            // Type key stored with identifiers; changing it would stop existing badge records from
+            // matching this extension.
+            get    { return "ELREVEX_BADGE";  }
+        }
+
+        public Image ExtentionImageSmall
+        {
+            get { return Properties.Resources.ext_img_badge_small; }
+         }
+
+        public Image ExtentionImageLarge
+        {
+            get { return Properties.Resources.ext_img_badge_large; }
+        }
+
+        public Icon ExtentionIcon
+        {
+           get { return Properties.Resources.ext_img_badge_icon; }
+        }
+
+        /// <summary>
+        /// The type name is ignored; every identifier gets a BadgeControl built from the extension
+        /// data and the stored object.
+        /// </summary>
+        public IdentifierControl CreateControl(ExtentionData extentionData, string typeName, IStorageObject identifier)
+        {
+            return new BadgeControl(extentionData, identifier);
+        }
+    }
+}

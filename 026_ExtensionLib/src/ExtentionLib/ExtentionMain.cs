@@ -1,0 +1,67 @@
+using ExtentionLib.Properties;
+using DRAREREX.LocalizationForm;
+using PersonExtentions;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace ExtentionLib
+{
+	/// <summary>
+	/// Enrollment extension offered for the FS80CR, BSVEINS_BS4 and BSVEINS_BS5M readers. It reads
+	/// and writes the template under the "torlarel2_fingerprint" key.
+	/// </summary>
+	public class ExtentionMain : IPersonExtention
+	{
+        public bool OnlyForExistedUsers
+        {
+            get { return false; }
+        }
+
+        public string VisibleName
+        {
+            get { return "Suprema/Torlarel"; }
+        }
+
+        public HashSet<string> SuiatableReaders
+        {
+            get { return new HashSet<string> { "FS80CR", "BSVEINS_BS4", "BSVEINS_BS5M" }; }
+        }
+
+        public Image ExtentionImage
+        {
+            get { return Resources.ext_img_finger; }
+        }
+
+        public bool IsNotifySessionStatus(string readerType)
+        {
+            return true;
+        }
+
+		public bool ProcessExtention(ExtentionData extentionData, ref Dictionary<string, object> extentionParams)
+		{
+            UILocalizer.Get().LocalizeResource(typeof(Resources));
+            DebugForm.Utility.EnableDumpCollector();
+
+            string oldData = null;
+            // A stored value that is not a string reaches the form as null, just as a missing key
+            // does.
+            if (extentionParams.ContainsKey("torlarel2_fingerprint"))
+            {
+                oldData = extentionParams["torlarel2_fingerprint"] as string;
+            }
+
+            MainExtentionForm extentionForm = new MainExtentionForm(extentionData, oldData);
+			// Both keys are written only on OK. On cancel the parameters are left untouched and
+			// false is returned.
+			if (extentionForm.ShowDialog() == DialogResult.OK)
+			{
+				extentionParams["torlarel2_fingerprint"] = extentionForm.GetPersonFingersData();
+                extentionParams["torlarel2_fingerprint_info"] = extentionForm.GetPersonFingersCount();
+				return true;
+			}
+
+			return false;
+		}
+	}
+}

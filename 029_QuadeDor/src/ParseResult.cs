@@ -1,0 +1,13 @@
+namespace QuadeDor
+{
+	/// <summary>
+	/// Ok is the default value, so an unassigned result reads as success.
+	/// </summary>
+	enum ParseResult
+	{
+		Ok,
+		Null,
+		BadCrc,
+		BadLength
+	}
+}

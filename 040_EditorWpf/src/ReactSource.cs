@@ -1,0 +1,10 @@
+using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
+namespace EditorWpf
+{
+	internal class ReactSource : IItemsSource
+	{
+		internal static IdNameSource Source;
+
+		public ItemCollection GetValues() { return Source.GetValues(); }
+	}
+}

@@ -1,0 +1,7 @@
+namespace HoneyServer;
+
+public enum Request
+{
+    Null = 0,
+    ControllerState = 1,
+}

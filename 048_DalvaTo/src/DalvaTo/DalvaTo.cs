@@ -1,0 +1,680 @@
+using System;
+
+namespace DalvaTo
+{
+    /// <summary>
+    /// Holds managed copies of the native buffers, so the data stays usable after the callback that
+    /// produced the struct returns.
+    /// </summary>
+    internal class CapturedFaceData
+    {
+        internal CapturedFaceData.FaceData FaceData1 { get; private set; }
+
+        internal CapturedFaceData.FaceData FaceData2 { get; private set; }
+
+        internal byte[] PictureData { get; private set; }
+
+        internal CapturedFaceData(ref NET_DVR_CAPTURE_FACE_CFG captureFaceData)
+        {
+            // Either template may be null when the device reports a size of zero for it.
+            this.FaceData1 = CapturedFaceData.FaceData.Extract(captureFaceData.dwFaceTemplate1Size, captureFaceData.pFaceTemplate1Buffer, captureFaceData.byFaceQuality1);
+            this.FaceData2 = CapturedFaceData.FaceData.Extract(captureFaceData.dwFaceTemplate2Size, captureFaceData.pFaceTemplate2Buffer, captureFaceData.byFaceQuality2);
+            // A picture size of zero leaves PictureData null instead of an empty array.
+            if (captureFaceData.dwFacePicSize == 0U)
+            {
+                this.PictureData = (byte[])null;
+            }
+            else
+            {
+                this.PictureData = new byte[(int)captureFaceData.dwFacePicSize];
+                System.Runtime.InteropServices.Marshal.Copy(captureFaceData.pFacePicBuffer, this.PictureData, 0, this.PictureData.Length);
+            }
+        }
+
+        internal class FaceData
+        {
+            internal byte Quality { get; private set; }
+
+            internal byte[] TemplateData { get; private set; }
+
+            private FaceData(byte quality, byte[] templateData)
+            {
+                this.Quality = quality;
+                this.TemplateData = templateData;
+            }
+
+            internal static CapturedFaceData.FaceData Extract(
+              uint templateSize,
+              IntPtr templateBuffer,
+              byte quality)
+            {
+                // A size of zero means no template and yields null. No copy is made and the
+                // pointer is not read.
+                if (templateSize == 0U)
+                    return (CapturedFaceData.FaceData)null;
+                // The uint size is cast to int. Sizes above int.MaxValue become negative and the
+                // allocation throws.
+                byte[] destination = new byte[(int)templateSize];
+                System.Runtime.InteropServices.Marshal.Copy(templateBuffer, destination, 0, destination.Length);
+                return new CapturedFaceData.FaceData(quality, destination);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Captures one face sample through a remote-config session. userData receives a
+    /// CapturedFaceData, or null when no completed capture arrived within 15 seconds.
+    /// </summary>
+    internal class CaptureFaceDataAction : SDKAction
+    {
+        private CapturedFaceData _capturedData;
+
+        protected override bool setEventOnError
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        internal CaptureFaceDataAction(IActionInitiator initiator, string echo = "")
+          : base(initiator, TransportAction.FaceCapture, echo)
+        {
+            this._capturedData = (CapturedFaceData)null;
+        }
+
+        protected override void onCallbackData(IntPtr lpBuffer, uint dwBufLen, IntPtr pUserData)
+        {
+            NET_DVR_CAPTURE_FACE_CFG structure = MarshalUtils.GetStructure<NET_DVR_CAPTURE_FACE_CFG>(lpBuffer);
+            // Only the final callback, with capture progress at 100, stores a result. Earlier
+            // progress callbacks are ignored, so _capturedData stays null until the capture
+            // finishes.
+            if ((int)structure.byCaptureProgress != 100)
+                return;
+            this._capturedData = new CapturedFaceData(ref structure);
+        }
+
+        internal override bool DoAction(int userId, out object userData)
+        {
+            userData = (object)null;
+            NET_DVR_CAPTURE_FACE_COND sizedStruct;
+            MarshalUtils.GetSizedStruct<NET_DVR_CAPTURE_FACE_COND>(out sizedStruct);
+            IntPtr structurePtr = MarshalUtils.GetStructurePtr<NET_DVR_CAPTURE_FACE_COND>(ref sizedStruct);
+            int int32 = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2510U, structurePtr, sizedStruct.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
+            if (int32 == -1)
+            {
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr);
+                return false;
+            }
+            // The wait result is ignored. After 15 seconds DoAction reads whatever the callback
+            // stored, so a timeout shows up only as null userData and a false return.
+            this.resetEvent.WaitOne(15000);
+            userData = (object)this._capturedData;
+            // The condition buffer is freed only after the session is stopped. The early-return
+            // path above frees it directly because no session was started.
+            DalvaTo.NET_DVR_StopRemoteConfig(int32);
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr);
+            return userData != null;
+        }
+    }
+
+    internal class CapturedFingerprintData
+    {
+        internal readonly byte[] PictureData;
+        internal readonly byte Quality;
+        internal readonly uint TemplateLength;
+        internal readonly byte FingerNumber;
+        internal readonly byte[] TemplateData;
+        internal readonly SharpHandlers.ISession ExtSession;
+
+        internal CapturedFingerprintData(
+          ref NET_DVR_CAPTURE_FINGERPRINT_CFG captureFingerprintData,
+          SharpHandlers.ISession extSession)
+        {
+            this.Quality = captureFingerprintData.byFingerPrintQuality;
+            this.TemplateLength = captureFingerprintData.dwFingerPrintDataSize;
+            // TemplateData holds the array from the marshalled struct. TemplateLength is the size
+            // the device reported, so use it rather than the array length to count valid bytes.
+            this.TemplateData = captureFingerprintData.byFingerData;
+            if (captureFingerprintData.pFingerPrintPicBuffer != IntPtr.Zero && captureFingerprintData.dwFingerPrintPicSize > 0U)
+            {
+                // The picture is copied only when both the pointer and the size are set. Otherwise
+                // PictureData stays null, never an empty array.
+                this.PictureData = new byte[(int)captureFingerprintData.dwFingerPrintPicSize];
+                System.Runtime.InteropServices.Marshal.Copy(captureFingerprintData.pFingerPrintPicBuffer, this.PictureData, 0, this.PictureData.Length);
+            }
+            else
+                this.PictureData = (byte[])null;
+            this.ExtSession = extSession;
+        }
+    }
+
+    /// <summary>
+    /// Captures one fingerprint for the given finger number. The external session is carried into
+    /// the result so callers can route it back.
+    /// </summary>
+    internal class CaptureFingerprintDataAction : SDKAction
+    {
+        private readonly SharpHandlers.ISession _extSession;
+        private CapturedFingerprintData _capturedData;
+        private byte _fingerNumber;
+
+        protected override bool setEventOnError
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        internal CaptureFingerprintDataAction(
+          IActionInitiator initiator,
+          SharpHandlers.ISession extSession,
+          byte fingerNumber,
+          string echo = "")
+          : base(initiator, TransportAction.FingerprintCapture, echo)
+        {
+            this._extSession = extSession;
+            this._fingerNumber = fingerNumber;
+            this._capturedData = (CapturedFingerprintData)null;
+        }
+
+        protected override void onCallbackData(IntPtr lpBuffer, uint dwBufLen, IntPtr pUserData)
+        {
+            NET_DVR_CAPTURE_FINGERPRINT_CFG structure = MarshalUtils.GetStructure<NET_DVR_CAPTURE_FINGERPRINT_CFG>(lpBuffer);
+            // Every callback replaces the stored data, so the last callback before the wait ends
+            // wins. Unlike the face capture, progress is not checked here.
+            this._capturedData = new CapturedFingerprintData(ref structure, this._extSession);
+        }
+
+        internal override bool DoAction(int userId, out object userData)
+        {
+            userData = (object)null;
+            NET_DVR_CAPTURE_FINGERPRINT_COND sizedStruct;
+            MarshalUtils.GetSizedStruct<NET_DVR_CAPTURE_FINGERPRINT_COND>(out sizedStruct);
+            // The finger number is the only field set on the condition. All other fields keep the
+            // values from GetSizedStruct.
+            sizedStruct.byFingerNo = this._fingerNumber;
+            IntPtr structurePtr = MarshalUtils.GetStructurePtr<NET_DVR_CAPTURE_FINGERPRINT_COND>(ref sizedStruct);
+            int int32 = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2504U, structurePtr, sizedStruct.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
+            if (int32 == -1)
+            {
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr);
+                return false;
+            }
+            this.resetEvent.WaitOne(15000);
+            userData = (object)this._capturedData;
+            DalvaTo.NET_DVR_StopRemoteConfig(int32);
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr);
+            return userData != null;
+        }
+    }
+
+    /// <summary>
+    /// Clears faces either for one card or for all cards, always on reader 1.
+    /// </summary>
+    internal class ClearFaceDataAction : SDKAction
+    {
+        private bool _totalRemoveAll;
+        private string _card;
+
+        internal ClearFaceDataAction(IActionInitiator initiator, string card, string echo = "")
+          : base(initiator, TransportAction.ClearFaceData, echo)
+        {
+            this._card = card;
+            this._totalRemoveAll = false;
+        }
+
+        internal ClearFaceDataAction(IActionInitiator initiator, string echo = "")
+          : base(initiator, TransportAction.ClearFaceData, echo)
+        {
+            this._card = string.Empty;
+            this._totalRemoveAll = true;
+        }
+
+        internal override bool DoAction(int userId, out object userData)
+        {
+            userData = (object)null;
+            NET_DVR_FACE_PARAM_CTRL sizedStruct;
+            MarshalUtils.GetSizedStruct<NET_DVR_FACE_PARAM_CTRL>(out sizedStruct);
+            // Reader mode is used in both cases. The card number is filled in only when a single
+            // card is cleared.
+            sizedStruct.byMode = BIODeleteModes.BY_READER;
+            sizedStruct.struProcessMode.dwCardReaderNo = 1U;
+            if (this._totalRemoveAll)
+            {
+                sizedStruct.struProcessMode.byClearAllCard = ByteToBoolEnum.YES;
+            }
+            else
+            {
+                sizedStruct.struProcessMode.byClearAllCard = ByteToBoolEnum.NO;
+                // The card string is turned into the 32-byte card field. In clear-all mode this
+                // field is left as initialised.
+                sizedStruct.struProcessMode.byCardNo = QuadeDor.Extension.StringToByteArray(this._card, 32U);
+            }
+            IntPtr structurePtr = MarshalUtils.GetStructurePtr<NET_DVR_FACE_PARAM_CTRL>(ref sizedStruct);
+            // The size passed is the marshalled struct size, not dwSize. Success means a nonzero
+            // return from the remote control call.
+            bool flag = DalvaTo.NET_DVR_RemoteControl(userId, 2509U, structurePtr, (uint)System.Runtime.InteropServices.Marshal.SizeOf(typeof(NET_DVR_FACE_PARAM_CTRL))) != 0;
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr);
+            return flag;
+        }
+    }
+
+    /// <summary>
+    /// Clears every fingerprint of one employee on the chosen readers, using card mode with the
+    /// employee number instead of a card number.
+    /// </summary>
+    internal class ClearFingersDataByEmployeeAction : SDKAction
+    {
+        private readonly System.Collections.Generic.List<int> _suitableReaderNumbers;
+        private readonly int _employee;
+
+        internal ClearFingersDataByEmployeeAction(IActionInitiator initiator,
+        System.Collections.Generic.IEnumerable<int> suitableReaderNumbers, int employee, string echo = "")
+          : base(initiator, TransportAction.ClearFingerprintsData, echo)
+        {
+            _employee = employee;
+            // The reader numbers are copied once, so later changes to the caller's sequence do not
+            // affect this action.
+            _suitableReaderNumbers = new System.Collections.Generic.List<int>(suitableReaderNumbers);
+        }
+
+        internal override bool DoAction(int userId, out object userData)
+        {
+            NET_DVR_FINGER_PRINT_INFO_CTRL_V50_BY_CARD sizedStruct;
+
+            userData = null;
+            MarshalUtils.GetSizedStruct(out sizedStruct);
+            sizedStruct.byMode = BIODeleteModes.BY_CARD;
+            // The employee number is sent as its decimal text, for example 1234 becomes "1234", in
+            // the 32-byte field.
+            sizedStruct.struProcessMode.byEmployeeNo = QuadeDor.Extension.StringToByteArray(_employee.ToString(), 32U);
+            // The table has 512 slots, and each reader number is used directly as an index. A
+            // number outside 0 to 511 throws IndexOutOfRangeException before any device call.
+            sizedStruct.struProcessMode.byEnableCardReader = new ByteToValidEnum[512];
+            _suitableReaderNumbers.ForEach(number => { sizedStruct.struProcessMode.byEnableCardReader[number] = ByteToValidEnum.Valid; });
+            sizedStruct.struProcessMode.byFingerPrintID = new ByteToValidEnum[10];
+            // All ten finger slots are marked, so every finger of the person is cleared, not one
+            // finger.
+            System.Linq.Enumerable.ToList<int>(System.Linq.Enumerable.Range(0, 10)).ForEach(l => { sizedStruct.struProcessMode.byFingerPrintID[l] = ByteToValidEnum.Valid; });
+            var buffer = MarshalUtils.GetStructurePtr(ref sizedStruct);
+            var response = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2517U, buffer, sizedStruct.dwSize, callback, IntPtr.Zero);
+            if (response == -1)
+            {
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(buffer);
+                return false;
+            }
+            resetEvent.WaitOne(15000);
+            DalvaTo.NET_DVR_StopRemoteConfig(response);
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(buffer);
+            // Returns true once the session started, even when the 15 second wait timed out.
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// Same request as the employee variant, but keyed by a raw card number byte array.
+    /// </summary>
+    internal class ClearFingersDataByCardAction : SDKAction
+    {
+        private readonly System.Collections.Generic.List<int> _suitableReaderNumbers;
+        private readonly byte[] _personCardNo;
+
+        internal ClearFingersDataByCardAction(IActionInitiator initiator,
+        System.Collections.Generic.IEnumerable<int> suitableReaderNumbers, byte[] cardNo, string echo = "")
+          : base(initiator, TransportAction.ClearFingerprintsData, echo)
+        {
+            _personCardNo = cardNo;
+            _suitableReaderNumbers = new System.Collections.Generic.List<int>(suitableReaderNumbers);
+        }
+
+        internal override bool DoAction(int userId, out object userData)
+        {
+            NET_DVR_FINGER_PRINT_INFO_CTRL_V50_BY_CARD sizedStruct;
+
+            userData = null;
+            MarshalUtils.GetSizedStruct(out sizedStruct);
+            sizedStruct.byMode = BIODeleteModes.BY_CARD;
+            // The caller's array is assigned unchanged, so its length has to suit the card field.
+            sizedStruct.struProcessMode.byCardNo = _personCardNo;
+            sizedStruct.struProcessMode.byEnableCardReader = new ByteToValidEnum[512];
+            _suitableReaderNumbers.ForEach(number => { sizedStruct.struProcessMode.byEnableCardReader[number] = ByteToValidEnum.Valid; });
+            sizedStruct.struProcessMode.byFingerPrintID = new ByteToValidEnum[10];
+            System.Linq.Enumerable.ToList<int>(System.Linq.Enumerable.Range(0, 10)).ForEach(l => { sizedStruct.struProcessMode.byFingerPrintID[l] = ByteToValidEnum.Valid; });
+            var buffer = MarshalUtils.GetStructurePtr(ref sizedStruct);
+            var response = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2517U, buffer, sizedStruct.dwSize, callback, IntPtr.Zero);
+            if (response == -1)
+            {
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(buffer);
+                return false;
+            }
+            resetEvent.WaitOne(15000);
+            DalvaTo.NET_DVR_StopRemoteConfig(response);
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(buffer);
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// Clears all fingerprints on one reader, whatever card they belong to.
+    /// </summary>
+    internal class ClearAllFingersDataAction : SDKAction
+    {
+        private uint _reader;
+
+        internal ClearAllFingersDataAction(IActionInitiator initiator, uint reader, string echo = "")
+          : base(initiator, TransportAction.ClearFingerprintsData, echo)
+        {
+            _reader = reader;
+        }
+
+        internal override bool DoAction(int userId, out object userData)
+        {
+            NET_DVR_FINGER_PRINT_INFO_CTRL_V50_BY_READER sizedStruct;
+
+            userData = null;
+            MarshalUtils.GetSizedStruct(out sizedStruct);
+            sizedStruct.byMode = BIODeleteModes.BY_READER;
+            sizedStruct.struProcessMode.dwCardReaderNo = _reader;
+            sizedStruct.struProcessMode.byClearAllCard = ByteToBoolEnum.YES;
+            var buffer = MarshalUtils.GetStructurePtr(ref sizedStruct);
+            var response = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2517U, buffer, sizedStruct.dwSize, callback, IntPtr.Zero);
+            if (response == -1)
+            {
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(buffer);
+                return false;
+            }
+            resetEvent.WaitOne(15000);
+            DalvaTo.NET_DVR_StopRemoteConfig(response);
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(buffer);
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// Completes at once without a device call. The empty string gives callers a non-null userData.
+    /// </summary>
+    internal class EmptyAction : SDKAction
+    {
+        internal EmptyAction(IActionInitiator initiator, string echo = "")
+          : base(initiator, TransportAction.ServiceEcho, echo)
+        {
+        }
+
+        internal override bool DoAction(int userId, out object userData)
+        {
+            userData = string.Empty;
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// Uploads cached face photos for several cards in one session, one send per dictionary entry.
+    /// </summary>
+    internal class WriteAcsUsersFaceAction : SDKAction
+    {
+        private readonly System.Collections.Generic.IReadOnlyDictionary<string, NET_DVR_FACE_PARAM_CFG> _configs;
+
+        internal WriteAcsUsersFaceAction(IActionInitiator initiator, System.Collections.Generic.Dictionary<string, NET_DVR_FACE_PARAM_CFG> configs, string echo = "")
+          : base(initiator, TransportAction.WriteFaces, echo)
+        {
+            this._configs = (System.Collections.Generic.IReadOnlyDictionary<string, NET_DVR_FACE_PARAM_CFG>)configs;
+        }
+
+        protected override bool setEventOnProcessing
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        protected override bool setEventOnError
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        protected override void onCallbackData(
+          IntPtr lpBuffer,
+          uint dwBufLen,
+          IntPtr pUserData)
+        {
+            NET_DVR_FACE_PARAM_STATUS structure = MarshalUtils.GetStructure<NET_DVR_FACE_PARAM_STATUS>(lpBuffer);
+            System.Diagnostics.Trace.WriteLine(string.Format("WriteAcsUsersFaceAction: data. Error:'{0}', total status: {1}, faceId:{2}, cardNo: {3}", (object)QuadeDor.Utils.ByteArrayToString(structure.byErrorMsg), (object)structure.byTotalStatus, (object)structure.byFaceID, (object)QuadeDor.Utils.ByteArrayToString(structure.byCardNo)));
+            // Each status callback releases the per-photo wait in DoAction.
+            this.resetEvent.Set();
+        }
+
+        internal override bool DoAction(int userId, out object userData)
+        {
+            userData = (object)null;
+            NET_DVR_FACE_PARAM_COND sizedStruct;
+            MarshalUtils.GetSizedStruct<NET_DVR_FACE_PARAM_COND>(out sizedStruct);
+            sizedStruct.byEnableCardReader = new ByteToValidEnum[512];
+            sizedStruct.byEnableCardReader[0] = ByteToValidEnum.Valid;
+            // The count covers every entry, including those later skipped because no photo is
+            // cached.
+            sizedStruct.dwFaceNum = (uint)this._configs.Count;
+            sizedStruct.byFaceID = (byte)0;
+            sizedStruct.byFaceDataType = FaceDataTypeEnum.TEMPLATE;
+            IntPtr structurePtr = MarshalUtils.GetStructurePtr<NET_DVR_FACE_PARAM_COND>(ref sizedStruct);
+            int int32 = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2508U, structurePtr, sizedStruct.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
+            if (int32 == -1)
+            {
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr);
+                return false;
+            }
+            bool flag = true;
+            int num = 0;
+            foreach (System.Collections.Generic.KeyValuePair<string, NET_DVR_FACE_PARAM_CFG> config in this._configs)
+            {
+                // Entries without a cached photo are skipped silently. They neither count nor
+                // clear the result flag.
+                QuadeDor.IPersonPhotoData personPhotoData = QuadeDor.PhotoCacheHelper.GetPersonPhotoData(config.Key);
+                if (personPhotoData != null)
+                {
+                    NET_DVR_FACE_PARAM_CFG structure = config.Value;
+                    structure.dwFaceLen = (uint)personPhotoData.DataRaw.Length;
+                    IntPtr ptr = System.Runtime.InteropServices.Marshal.AllocHGlobal(personPhotoData.DataRaw.Length);
+                    System.Runtime.InteropServices.Marshal.Copy(personPhotoData.DataRaw, 0, ptr, personPhotoData.DataRaw.Length);
+                    structure.pFaceBuffer = ptr;
+                    IntPtr structurePtr1 = MarshalUtils.GetStructurePtr<NET_DVR_FACE_PARAM_CFG>(ref structure);
+                    int num1 = DalvaTo.NET_DVR_SendRemoteConfig(int32, LongCfgSendDataTypesEnum.ACS_INTELLIGENT_IDENTITY_DATA, structurePtr1, structure.dwSize);
+                    System.Diagnostics.Trace.WriteLine(string.Format("{0} . Begin set photo for card {1}.", (object)Action, (object)QuadeDor.Utils.ByteArrayToString(structure.byCardNo)));
+                    // A failed send or a timeout marks the whole action failed, but the loop goes
+                    // on with the next photo.
+                    if (num1 == 0 || !this.resetEvent.WaitOne(15000))
+                    {
+                        System.Diagnostics.Trace.WriteLine(string.Format("{0} . Failed write photo {1}, {2}", (object)Action, (object)QuadeDor.Utils.ByteArrayToString(structure.byCardNo), (object)num1));
+                        flag = false;
+                    }
+                    else
+                        ++num;
+                    // Both the struct copy and the photo buffer are freed after each send, whether
+                    // it succeeded or not.
+                    System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr1);
+                    System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);
+                    // Reset so a late signal for this photo cannot release the wait for the next
+                    // one.
+                    this.resetEvent.Reset();
+                }
+            }
+            System.Diagnostics.Trace.WriteLine(string.Format("WriteAcsUsersFaceAction: end. Count: {0}", (object)num));
+            DalvaTo.NET_DVR_StopRemoteConfig(int32);
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr);
+            return flag;
+        }
+    }
+
+    /// <summary>
+    /// Writes person cards one by one in a single session, waiting up to 10 seconds per card.
+    /// </summary>
+    internal class WriteAcsUsersDataAction : SDKAction
+    {
+        private System.Collections.Generic.List<NET_DVR_CARD_CFG_V50> _configs;
+
+        internal WriteAcsUsersDataAction(IActionInitiator initiator, System.Collections.Generic.IEnumerable<NET_DVR_CARD_CFG_V50> configs, string echo = "")
+          : base(initiator, TransportAction.WritePersons, echo)
+        {
+            this._configs = new System.Collections.Generic.List<NET_DVR_CARD_CFG_V50>(configs);
+        }
+
+        protected override bool setEventOnProcessing
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        protected override bool setEventOnError
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        internal override bool DoAction(int userId, out object userData)
+        {
+            userData = (object)null;
+            NET_DVR_CARD_CFG_COND sizedStruct;
+            MarshalUtils.GetSizedStruct<NET_DVR_CARD_CFG_COND>(out sizedStruct);
+            // Card numbers are checked by the device on write.
+            sizedStruct.byCheckCardNo = ByteToBoolEnum.YES;
+            sizedStruct.dwCardNum = (uint)this._configs.Count;
+            IntPtr structurePtr1 = MarshalUtils.GetStructurePtr<NET_DVR_CARD_CFG_COND>(ref sizedStruct);
+            int int32 = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2179U, structurePtr1, sizedStruct.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
+            if (int32 == -1)
+            {
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr1);
+                return false;
+            }
+            bool flag = true;
+            for (int index = 0; index < this._configs.Count; ++index)
+            {
+                NET_DVR_CARD_CFG_V50 config = this._configs[index];
+                IntPtr structurePtr2 = MarshalUtils.GetStructurePtr<NET_DVR_CARD_CFG_V50>(ref config);
+                // The first failed send or timeout stops the loop, so the remaining cards are not
+                // sent.
+                if (DalvaTo.NET_DVR_SendRemoteConfig(int32, LongCfgSendDataTypesEnum.ACS_SEND_DATA, structurePtr2, config.dwSize) == 0 || !this.resetEvent.WaitOne(10000))
+                {
+                    flag = false;
+                    System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr2);
+                    break;
+                }
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr2);
+                // Reset before the next card so each wait needs a fresh signal.
+                this.resetEvent.Reset();
+            }
+            DalvaTo.NET_DVR_StopRemoteConfig(int32);
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr1);
+            return flag;
+        }
+    }
+
+    internal class GetITSExDevCfg : SDKAction
+    {
+        internal GetITSExDevCfg(IActionInitiator initiator, string echo = "")
+          : base(initiator, TransportAction.GetHostAbility, echo)
+        {
+        }
+
+        internal override bool DoAction(int userId, out object userData)
+        {
+            userData = (object)null;
+            NET_DVR_EXTERNAL_DEVCOND sizedStruct;
+            MarshalUtils.GetSizedStruct<NET_DVR_EXTERNAL_DEVCOND>(out sizedStruct);
+            sizedStruct.byExternalDevTpye = ExtDevTypes.ALL;
+            // The relative index is fixed at 7 and the device type at ALL.
+            sizedStruct.byRelativeIndex = (byte)7;
+            IntPtr structurePtr1 = MarshalUtils.GetStructurePtr<NET_DVR_EXTERNAL_DEVCOND>(ref sizedStruct);
+            // A 4-byte buffer receives the status the call writes out for the single requested
+            // entry.
+            IntPtr num1 = System.Runtime.InteropServices.Marshal.AllocHGlobal(4);
+            IntPtr num2 = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(typeof(NET_DVR_EXTERNAL_DEVCFG)));
+            int num3 = DalvaTo.NET_DVR_GetDeviceConfig(userId, 5085U, 1U, structurePtr1, sizedStruct.dwSize, num1, num2, (uint)System.Runtime.InteropServices.Marshal.SizeOf(typeof(NET_DVR_EXTERNAL_DEVCFG)));
+            // The output struct is read only when the call returns nonzero. Otherwise userData
+            // stays null.
+            if (num3 != 0)
+                userData = (object)MarshalUtils.GetStructure<NET_DVR_EXTERNAL_DEVCFG>(num2);
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(num1);
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(num2);
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr1);
+            return num3 != 0;
+        }
+    }
+
+    /// <summary>
+    /// Uploads one person's face for one card on reader slot 0.
+    /// </summary>
+    internal class WriteAcsUserFaceAction : SDKAction
+    {
+        private string _personId;
+        private string _personCard;
+
+        internal WriteAcsUserFaceAction(IActionInitiator initiator, string personID, string personCard, string echo = "")
+          : base(initiator, TransportAction.WriteFace, echo)
+        {
+            this._personId = personID;
+            this._personCard = personCard;
+        }
+
+        protected override void onCallbackData(IntPtr lpBuffer, uint dwBufLen, IntPtr pUserData)
+        {
+            NET_DVR_FACE_PARAM_STATUS structure = MarshalUtils.GetStructure<NET_DVR_FACE_PARAM_STATUS>(lpBuffer);
+            System.Diagnostics.Trace.WriteLine(string.Format("WriteAcsUserFaceAction: data. Error:'{0}', total status: {1}, faceId:{2}, cardNo: {3}", (object)QuadeDor.Utils.ByteArrayToString(structure.byErrorMsg), (object)structure.byTotalStatus, (object)structure.byFaceID, (object)QuadeDor.Utils.ByteArrayToString(structure.byCardNo)));
+        }
+
+        internal override bool DoAction(int userId, out object userData)
+        {
+            userData = (object)true;
+            using (var personPhotoData = QuadeDor.PhotoCacheHelper.GetPersonPhotoData(this._personId))
+            {
+                // A missing cached photo is reported as a completed call with userData false. This
+                // separates "no photo" from a device failure, which returns false.
+                if (personPhotoData == null)
+                {
+                    userData = (object)false;
+                    return true;
+                }
+                NET_DVR_FACE_PARAM_COND sizedStruct1;
+                MarshalUtils.GetSizedStruct<NET_DVR_FACE_PARAM_COND>(out sizedStruct1);
+                sizedStruct1.byEnableCardReader = new ByteToValidEnum[512];
+                sizedStruct1.byEnableCardReader[0] = ByteToValidEnum.Valid;
+                sizedStruct1.dwFaceNum = 1U;
+                sizedStruct1.byCardNo = QuadeDor.Extension.StringToByteArray(this._personCard, 32U);
+                sizedStruct1.byFaceID = (byte)0;
+                sizedStruct1.byFaceDataType = FaceDataTypeEnum.TEMPLATE;
+                IntPtr structurePtr1 = MarshalUtils.GetStructurePtr(ref sizedStruct1);
+                int int32 = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2508U, structurePtr1, sizedStruct1.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
+                if (int32 == -1)
+                {
+                    System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr1);
+                    return false;
+                }
+                NET_DVR_FACE_PARAM_CFG sizedStruct2;
+                MarshalUtils.GetSizedStruct<NET_DVR_FACE_PARAM_CFG>(out sizedStruct2);
+                sizedStruct2.byCardNo = QuadeDor.Extension.StringToByteArray(this._personCard, 32U);
+                sizedStruct2.byEnableCardReader = new ByteToValidEnum[512];
+                sizedStruct2.byEnableCardReader[0] = ByteToValidEnum.Valid;
+                sizedStruct2.byFaceID = (byte)1;
+                sizedStruct2.byFaceDataType = FaceDataTypeEnum.PICTURE;
+                IntPtr structurePtr2 = MarshalUtils.GetStructurePtr(ref sizedStruct2);
+                int response = DalvaTo.NET_DVR_SendRemoteConfig(int32, LongCfgSendDataTypesEnum.ACS_INTELLIGENT_IDENTITY_DATA, structurePtr2, sizedStruct2.dwSize);
+                // A timeout turns the result into failure, whatever the send returned.
+                if (!this.resetEvent.WaitOne(10000))
+                    response = 0;
+                // The session is stopped before both buffers are freed.
+                DalvaTo.NET_DVR_StopRemoteConfig(int32);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr1);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr2);
+                return response != 0;
+            }
+        }
+    }
+}

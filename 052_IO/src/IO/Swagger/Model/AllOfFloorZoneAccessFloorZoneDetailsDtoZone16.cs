@@ -1,0 +1,106 @@
+using System;
+using System.Linq;
+using System.Text;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+using System.ComponentModel.DataAnnotations;
+using SwaggerDateConverter = IO.Swagger.Client.SwaggerDateConverter;
+
+namespace IO.Swagger.Model
+{
+    /// <summary>
+    /// ZONE16
+    /// </summary>
+    [DataContract]
+        public class AllOfFloorZoneAccessFloorZoneDetailsDtoZone16 : FloorZoneAccess, IEquatable<AllOfFloorZoneAccessFloorZoneDetailsDtoZone16>, IValidatableObject
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="AllOfFloorZoneAccessFloorZoneDetailsDtoZone16" /> class.
+        /// </summary>
+        /// <param name="fromFloorRelayNo">Relay number for floor access.  When activated, the floor &#39;from&#39; is accessible..</param>
+        /// <param name="toFloorRelayNo">Relay number for floor access.  When activated, the floor &#39;to&#39; is accessible..</param>
+        /// <param name="timeZoneId">ID of the time zone.  Time zones are accessed by using TimeZonesApi..</param>
+        public AllOfFloorZoneAccessFloorZoneDetailsDtoZone16(int? fromFloorRelayNo = null, int? toFloorRelayNo = null, string timeZoneId = null) : base(fromFloorRelayNo, toFloorRelayNo, timeZoneId)
+        {
+        }
+        /// <summary>
+        /// Returns the string presentation of the object
+        /// </summary>
+        /// <returns>String presentation of the object</returns>
+        public override string ToString()
+        {
+            // Wraps the base text in a block named after this class, so printed output shows the
+            // concrete type rather than only the base.
+            var sb = new StringBuilder();
+            sb.Append("class AllOfFloorZoneAccessFloorZoneDetailsDtoZone16 {\n");
+            // Every newline in the base text gains two spaces after it, so each base line sits one
+            // level deeper: a line indented two spaces comes out at four. If the base text ends in
+            // a newline, a line of just two spaces is left before the closing brace.
+            sb.Append("  ").Append(base.ToString().Replace("\n", "\n  ")).Append("\n");
+            sb.Append("}\n");
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// Returns the JSON string presentation of the object
+        /// </summary>
+        /// <returns>JSON string presentation of the object</returns>
+        public override string ToJson()
+        {
+            // Under [DataContract], Newtonsoft writes only members marked [DataMember] or
+            // [JsonProperty]. This class declares none, so the JSON holds just the inherited
+            // members marked that way.
+            return Newtonsoft.Json.JsonConvert.SerializeObject(this, Formatting.Indented);
+        }
+
+        /// <summary>
+        /// Returns true if objects are equal
+        /// </summary>
+        /// <param name="input">Object to be compared</param>
+        /// <returns>Boolean</returns>
+        public override bool Equals(object input)
+        {
+            // Any other type becomes null here and so compares unequal, including a plain base
+            // instance or a sibling zone class.
+            return this.Equals(input as AllOfFloorZoneAccessFloorZoneDetailsDtoZone16);
+        }
+
+        /// <summary>
+        /// Returns true if AllOfFloorZoneAccessFloorZoneDetailsDtoZone16 instances are equal
+        /// </summary>
+        /// <param name="input">Instance of AllOfFloorZoneAccessFloorZoneDetailsDtoZone16 to be compared</param>
+        /// <returns>Boolean</returns>
+        public bool Equals(AllOfFloorZoneAccessFloorZoneDetailsDtoZone16 input)
+        {
+            if (input == null)
+                return false;
+
+            return base.Equals(input);
+        }
+
+        /// <summary>
+        /// Gets the hash code
+        /// </summary>
+        /// <returns>Hash code</returns>
+        public override int GetHashCode()
+        {
+            // Must agree with Equals. Both defer to the base, so instances that compare equal hash
+            // alike.
+            return base.GetHashCode();
+        }
+
+
+        /// <summary>
+        /// To validate all properties of the instance
+        /// </summary>
+        /// <param name="validationContext">Validation context</param>
+        /// <returns>Validation Result</returns>
+        IEnumerable<System.ComponentModel.DataAnnotations.ValidationResult> IValidatableObject.Validate(ValidationContext validationContext)
+        {
+            yield break;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using DRAREREX.Misc;
+
+namespace QuadeDor
+{
+	internal class KeySwitch : ParadoxTreeBase
+	{
+		internal KeySwitch(Msg msg) : base(msg) { }
+	}
+}

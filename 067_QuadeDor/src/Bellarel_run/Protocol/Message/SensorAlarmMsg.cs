@@ -1,0 +1,9 @@
+namespace QuadeDor.Bellarel_run.Protocol.Message
+{
+    /// <summary>
+    /// A placeholder type with no members.
+    /// </summary>
+    class SensorAlarmMsg
+    {
+    }
+}

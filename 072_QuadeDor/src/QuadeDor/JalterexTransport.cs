@@ -1,0 +1,342 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using Protocol;
+
+namespace QuadeDor
+{
+    internal class JalterexTransport
+    {
+        private CancellationTokenSource _cts;
+
+        private ConcurrentDictionary<Device, bool> _controllers;
+
+        private volatile bool _tcpReady;
+        private ConcurrentDictionary<TcpClient, TCPRemoteWorker> _tcpClients;
+        internal event EventHandler<ChannelArgs> OnChannelFailed;
+        internal event EventHandler<ChannelArgs> OnChannelOpened;
+
+        private volatile bool _udpReady;
+        private ConcurrentDictionary<string, IPEndPoint> _udpClients;
+
+        internal bool IsReady => _tcpReady || _udpReady;
+
+        internal JalterexTransport()
+        {
+            _tcpClients = new ConcurrentDictionary<TcpClient, TCPRemoteWorker>();
+            _udpClients = new ConcurrentDictionary<string, IPEndPoint>();
+            _controllers = new ConcurrentDictionary<Device, bool>();
+
+            _tcpReady = false;
+            _udpReady = false;
+        }
+
+        internal IReadOnlyList<string> GetAllConnectedDevices()
+        {
+            return _tcpClients.Where(c => !String.IsNullOrWhiteSpace(c.Value.IMEI)).Select(c => c.Value.IMEI).ToList();
+        }
+
+        internal void AddController(Device controller)
+        {
+            var device = _controllers.FirstOrDefault(c => c.Key == controller);
+            if (device.Key == null)
+            {
+                _controllers.TryAdd(controller, false);
+            }
+        }
+        internal void RemoveController(Device controller)
+        {
+            var device = _controllers.FirstOrDefault(c => c.Key == controller);
+            if (device.Key != null)
+            {
+                _controllers.TryRemove(device.Key, out bool _);
+            }
+        }
+
+        internal void Stop()
+        {
+            _cts?.Cancel();
+            _cts = null;
+        }
+
+        internal void Work(IPEndPoint tcpLocalEP, IPEndPoint udpLocalEP)
+        {
+            _cts?.Cancel();
+            _cts = new CancellationTokenSource();
+            if (tcpLocalEP != null) listenTCP(tcpLocalEP, _cts.Token);
+            if (udpLocalEP != null) listenUDP(udpLocalEP, _cts.Token);
+        }
+
+        private void processChannelFailed(string info)
+        {
+            OnChannelFailed.Raise(this, new ChannelArgs(info));
+            foreach (var c in _controllers.Keys)
+            {
+                c.ProcessLinkLost(false);
+            }
+        }
+
+        private async void listenTCP(IPEndPoint localEP, CancellationToken token)
+        {
+            bool firstTry = true;
+            TcpListener listener;
+            while (!token.IsCancellationRequested)
+            {
+                if (!firstTry)
+                {
+                    try
+                    {
+                        await Task.Delay(5000, token);
+                    }
+                    catch
+                    {
+                        break;
+                    }
+                }
+                try
+                {
+                    listener = new TcpListener(localEP);
+                    listener.Start();
+                    _tcpReady = true;
+                    OnChannelOpened.Raise(this, new ChannelArgs($"TCP channel {localEP} opened"));
+                }
+                catch (SocketException ex)
+                {
+                    if (firstTry)
+                    {
+                        firstTry = false;
+                        processChannelFailed($"TCP channel {localEP} failed: {ex.Message}");
+                    }
+                    continue;
+                }
+                var regToken = token.Register(listener.Stop);
+                try
+                {
+                    while (!token.IsCancellationRequested)
+                    {
+                        TcpClient client = await listener.AcceptTcpClientAsync();
+                        IPEndPoint clientEndPoint = client.Client.RemoteEndPoint as IPEndPoint;
+                        Trace.WriteLine($"Jalterex server: TCP Client {clientEndPoint.Address}:{clientEndPoint.Port} accepted.");
+                        var oldClient = _tcpClients.FirstOrDefault(c => ((IPEndPoint)c.Key.Client.RemoteEndPoint).Address.Equals(clientEndPoint.Address));
+                        if (oldClient.Key != null && _tcpClients.TryRemove(oldClient.Key, out TCPRemoteWorker w))
+                        {
+                            oldClient.Key.GetStream().Close();
+                            oldClient.Key.Close();
+                        }
+                        var worker = new TCPRemoteWorker(imei => _controllers.FirstOrDefault(c => c.Key.IMEI == imei).Key);
+                        _tcpClients.TryAdd(client, worker);
+                        worker.Work(client.GetStream(), token);
+                    }
+                    continue;
+                }
+                catch (SocketException)
+                {
+                    Trace.WriteLine("Jalterex server: TCP listener socket exception");
+                    continue;
+                }
+                catch (ObjectDisposedException)
+                {
+                    Trace.WriteLine("Jalterex server: TCP listener disposed exception");
+                    continue;
+                }
+                catch (OperationCanceledException)
+                {
+                    Trace.WriteLine("Jalterex server: TCP listener operation canceled exception");
+                    continue;
+                }
+                catch (Exception ex)
+                {
+                    Trace.WriteLine("Jalterex server: TCP listener unexpected exception: " + ex.Message);
+                    continue;
+                }
+                finally
+                {
+                    _tcpReady = false;
+                    regToken.Dispose();
+                }                
+            }
+        }
+
+        private class TCPRemoteWorker
+        {
+            private Func<string, Device> _findDeviceFunc;
+
+            internal string IMEI { get; private set; }
+
+            internal TCPRemoteWorker(Func<string, Device> findDeviceFunc)
+            {
+                IMEI = String.Empty;
+                _findDeviceFunc = findDeviceFunc;
+            }
+            internal async void Work(NetworkStream stream, CancellationToken ct)
+            {
+                try
+                {
+                    byte[] buffer = new byte[1460];
+                    while (!ct.IsCancellationRequested)
+                    {
+                        int nBytes = await stream.ReadAsync(buffer, 0, buffer.Length, ct);
+                        if (nBytes == 0) break;
+                        byte[] data = buffer.Take(nBytes).ToArray();
+
+                        if (String.IsNullOrWhiteSpace(IMEI))
+                        {
+                            if (IMEIPacket.TryParse(data, out IMEIPacket imei))
+                            {
+                                await stream.WriteAsync(new byte[] { 1 }, 0, 1, ct);
+                                IMEI = imei.IMEI;
+                                Trace.WriteLine($"Jalterex server: Client IMEI: {IMEI}.");
+                            }
+                        }
+                        else
+                        {
+                            bool parsed;
+                            AVLPacketOverTCP packet;
+                            try
+                            {
+                                parsed = AVLPacketOverTCP.TryParse(data, out packet);
+                            }
+                            catch (Exception ex) when (ex is ArgumentException || ex is IndexOutOfRangeException)
+                            {
+                                parsed = false;
+                                packet = null;
+                            }
+                            if (parsed)
+                            {
+                                var answer = packet.CreateAnswer();
+                                await stream.WriteAsync(answer, 0, answer.Length, ct);
+                                var controller = _findDeviceFunc(IMEI);
+                                if (controller != null)
+                                {
+                                    controller.ProcessAVLPacket(packet);
+                                }                                
+                            }
+                            else
+                            {
+                                Trace.WriteLine("Jalterex server: Unable to parse packet!");
+                            }
+                        }
+                    }
+                }
+                catch (SocketException)
+                {
+                    Trace.WriteLine("Jalterex worker: worker socket exception");
+                }
+                catch (ObjectDisposedException)
+                {
+                    Trace.WriteLine("Jalterex worker: worker disposed exception");
+                }
+                catch (OperationCanceledException)
+                {
+                    Trace.WriteLine("Jalterex worker: worker operation canceled exception");
+                }
+            }
+        }
+
+        private async void listenUDP(IPEndPoint localEP, CancellationToken token)
+        {
+            bool firstTry = true;
+            while (!token.IsCancellationRequested)
+            {
+                if (!firstTry)
+                {
+                    try
+                    {
+                        await Task.Delay(5000, token);
+                    }
+                    catch
+                    {
+                        break;
+                    }
+                }
+                UdpClient server;
+                try
+                {
+                    server = new UdpClient(localEP);
+                    _udpReady = true;
+                    OnChannelOpened.Raise(this, new ChannelArgs($"UDP channel {localEP} opened"));
+                }
+                catch (SocketException ex)
+                {
+                    if (firstTry)
+                    {
+                        firstTry = false;
+                        processChannelFailed($"UDP channel {localEP} failed: {ex.Message}");
+                    }
+                    continue;
+                }
+                var regToken = token.Register(server.Close);
+                try
+                {
+                    while (!token.IsCancellationRequested)
+                    {
+                        UdpReceiveResult result = await server.ReceiveAsync();
+                        bool parsed;
+                        AVLPacketOverUDP avlPacket;
+                        try
+                        {
+                            parsed = AVLPacketOverUDP.TryParse(result.Buffer, out avlPacket);
+                        }
+                        catch (Exception ex) when (ex is ArgumentException || ex is IndexOutOfRangeException)
+                        {
+                            parsed = false;
+                            avlPacket = null;
+                        }
+                        if (parsed)
+                        {
+
+                            var answer = avlPacket.CreateAnswer();
+                            await server.SendAsync(answer, answer.Length, result.RemoteEndPoint);
+
+                            var client = _udpClients.FirstOrDefault(c => c.Key == avlPacket.IMEI);
+                            if (client.Key == null)
+                            {
+                                Trace.WriteLine($"Jalterex server: UDP Client {result.RemoteEndPoint.Address}:{result.RemoteEndPoint.Port} accepted. IMEI: {avlPacket.IMEI}");
+                                _udpClients[avlPacket.IMEI] = result.RemoteEndPoint;
+                            }
+                            else if (!client.Value.Equals(result.RemoteEndPoint))
+                            {
+                                Trace.WriteLine($"Jalterex server: UDP Client with IMEI {avlPacket.IMEI} changed EndPoint!!! {client.Value.Address}:{client.Value.Port} -> {result.RemoteEndPoint.Address}:{result.RemoteEndPoint.Port}");
+                            }
+
+                            var controller = _controllers.FirstOrDefault(c => c.Key.IMEI == avlPacket.IMEI).Key;
+                            controller?.ProcessAVLPacket(avlPacket);                            
+                        }
+                    }
+                    continue;
+                }
+                catch (SocketException)
+                {
+                    Trace.WriteLine("Jalterex server: UDP listener socket exception");
+                    continue;
+                }
+                catch (ObjectDisposedException)
+                {
+                    Trace.WriteLine("Jalterex server: UDP listener disposed exception");
+                    continue;
+                }
+                catch (OperationCanceledException)
+                {
+                    Trace.WriteLine("Jalterex server: UDP listener operation canceled exception");
+                    continue;
+                }
+                catch (Exception ex)
+                {
+                    Trace.WriteLine("Jalterex server: UDP listener unexpected exception: " + ex.Message);
+                    continue;
+                }
+                finally
+                {
+                    _udpReady = false;
+                    regToken.Dispose();
+                }
+            }
+        }
+    }
+}

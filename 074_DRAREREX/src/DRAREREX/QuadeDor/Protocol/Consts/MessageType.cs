@@ -1,0 +1,14 @@
+namespace DRAREREX.QuadeDor.Protocol.Consts
+{
+
+    /// <summary>
+    /// Frame type bytes, which are ASCII 'M', 'C' and 'R'.
+    /// </summary>
+    internal enum MessageType : byte 
+    {
+	    Message = 0x4d,     
+	    Command = 0x43,    
+	    Response = 0x52,
+    }
+
+}

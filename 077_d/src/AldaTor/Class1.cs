@@ -1,0 +1,11 @@
+using System.Net.Sockets;
+
+namespace AldaTor
+{
+    public class Class1
+    {
+        public Class1()
+        {
+        }
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+using _uint = System.UInt32;
+using _int = System.Int32;
+using _char = System.Char;
+
+public partial class UslRaw : UslData
+{
+	public byte[] Value;
+	
+	public ushort size;
+	
+	public override uint TypeInfo
+	{
+		get
+		{
+			return 16;
+		}
+	}
+	
+    public static int parse(string s, int spos, int epos, ref UslRaw r)
+	{
+		string s3;
+		ushort ss;
+		byte[] res;
+		int pos0 = spos;
+
+		r = null;
+		spos += Module1.ip(s, spos, epos);
+		s3 = null;
+		spos += Module1.iv(s, spos, epos, ref s3);
+		if (s3 == null)
+		{
+			throw new EConvertException("Spodziewano siê wartoœci typu raw");
+		}
+		// Two text characters per byte, so "0A1B" gives ss = 2; an odd trailing character is not
+		// counted.
+		ss = (ushort)(s3.Length / 2);
+		res = Module1.ConvString2ByteArray(s3);
+		r = new UslRaw(res, ss);
+		return spos - pos0;
+	}
+	
+    public override string stringify(int indent)
+	{
+		int i;
+		string r;
+		
+		i = 0;
+		r = "";
+		// Each byte is appended as its decimal number with no separator, so {0x0A, 0x1B} prints
+		// "1027" and the output cannot be parsed back as raw.
+		if (i < this.size)
+		{
+			do
+			{
+				r = r + this.Value[i];
+				i++;
+			}
+			while (i < this.size);
+		}
+		return r;
+	}
+}
