@@ -13,7 +13,6 @@ using DRAREREX.Misc;
 using DRAREREX.IIDK;
 using JaldeRen;
 using DebugForm.Properties;
-using SharpHandlers.InterComMessages;
 
 namespace DebugForm
 {

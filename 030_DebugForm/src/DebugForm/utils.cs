@@ -8,7 +8,7 @@ namespace DebugForm
 {
     //магические константы для формирования маски имени
     // времени формирования ucs файла с фильтрами  
-    enum SaveModes {Module = 0, ModuleType = 3, Global = 6};
+    enum SaveModes {Module = 0, ModuleType = 3, Global = 6, Unique = 9};
 
     static class Utils
     {
