@@ -129,6 +129,8 @@ namespace DRAREREX.Misc
             if (i < 0) _params.Add(item); else _params[i] = item;
         }
 
+        public void SetParamInt(string name, int value) { SetParam(name, value.ToString(CultureInfo.InvariantCulture)); }
+
         /// <summary>Numbers in the invariant culture, bools as 1 or 0.</summary>
         public void SetParam(string name, object value)
         {

@@ -23,6 +23,7 @@ namespace JaldeRen
         static TreeBase s_root;
 
         readonly CreateChildDelegate _creator;
+        readonly bool _isRoot;
         readonly List<TreeBase> _children = new List<TreeBase>();
         TreeBase _parent;
         bool _extentionManager;
@@ -39,6 +40,7 @@ namespace JaldeRen
             : base(id)
         {
             _creator = creator;
+            _isRoot = true;
             DrarerexParams = new Msg("", id, "");
             s_root = this;
         }
@@ -163,10 +165,17 @@ namespace JaldeRen
         #endregion
 
         #region Senders
-        /// <summary>Sends a message to the core through the root's sender (set by DebugForm).</summary>
+        /// <summary>Sends a message to the core through the program's root (its sender is set by DebugForm).</summary>
         public static void SendMessage(Msg message)
         {
             s_root.SendMsg(ref message);
+        }
+
+        /// <summary>Sends through the root of this object's own tree.</summary>
+        void send(Msg message)
+        {
+            var top = root;
+            (top._isRoot ? top : s_root).SendMsg(ref message);
         }
 
         public static void CreateObject(string type, string parentId, Dictionary<string, object> parameters)
@@ -177,12 +186,12 @@ namespace JaldeRen
         /// <summary>An event of this object: its type, id, the action and param0.</summary>
         public void SendMessage(string action, string param0)
         {
-            SendMessage(new Msg(CoreType, CoreId, action, param0 ?? ""));
+            send(new Msg(CoreType, CoreId, action, param0 ?? ""));
         }
 
         public void SendMessage(string action, Dictionary<string, object> parameters)
         {
-            SendMessage(CoreMessageHelper.CreateMessage(CoreType, CoreId, action, parameters));
+            send(CoreMessageHelper.CreateMessage(CoreType, CoreId, action, parameters));
         }
 
         /// <summary>An event of this object stamped with its own date and time.</summary>
@@ -190,24 +199,24 @@ namespace JaldeRen
         {
             var message = new Msg(CoreType, CoreId, action, param0 ?? "");
             message.SetParamAsDateTime(time, "date", "time");
-            SendMessage(message);
+            send(message);
         }
 
         public void SendMessage(string action, DateTime time, Dictionary<string, object> parameters)
         {
             var message = CoreMessageHelper.CreateMessage(CoreType, CoreId, action, parameters);
             message.SetParamAsDateTime(time, "date", "time");
-            SendMessage(message);
+            send(message);
         }
 
         public void UpdateObject(Dictionary<string, object> parameters)
         {
-            SendMessage(CoreMessageHelper.GetUpdateObjectMessage(CoreType, CoreId, parameters));
+            send(CoreMessageHelper.GetUpdateObjectMessage(CoreType, CoreId, parameters));
         }
 
         public void DeleteObject()
         {
-            SendMessage(CoreMessageHelper.GetDeleteObjectMessage(CoreType, CoreId));
+            send(CoreMessageHelper.GetDeleteObjectMessage(CoreType, CoreId));
         }
         #endregion
 
@@ -273,7 +282,7 @@ namespace JaldeRen
             message.SourceType = CoreType;
             message.SourceId = CoreId;
             message.SetParam("ext_session", ((Session)session).Id);
-            SendMessage(message);
+            send(message);
         }
 
         protected void sendExtentionMessage(ISession session, string action)
