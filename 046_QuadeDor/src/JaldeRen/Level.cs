@@ -162,6 +162,9 @@ namespace JaldeRen
             internal readonly bool Disarm;
             internal readonly bool NotDownload;
 
+            /// <summary>TimeZone values that name no time zone ("*" and "-" of the level).</summary>
+            internal enum SpecialTimezone { AlwaysPass = -1, NeverPass = -2 }
+
             internal AccessPoint(string type, string id, int timeZone, bool arm, bool disarm, bool dnd)
             {
                 Id = id; Type = type; TimeZone = timeZone; Arm = arm; Disarm = disarm; NotDownload = dnd;

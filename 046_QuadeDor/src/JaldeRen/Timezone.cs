@@ -203,10 +203,12 @@ namespace JaldeRen
         {
             get
             {
-                // Uses local time; a timezone with no intervals is never active.
+                // Uses local time; a timezone with no intervals is never active. On a holiday the
+                // intervals that skip holidays (day bit 128, shift work flag 640) do not act.
                 var currentDateTime = DateTime.Now;
-                return Intervals.Any(interval => interval.Includes(currentDateTime)) ||
-                       ShiftworkIntervals.Any(shiftworkInterval => shiftworkInterval.Includes(currentDateTime));
+                bool holiday = SprParser.Get().IntellectHolidays.Any(h => h.Date == currentDateTime.Date);
+                return Intervals.Any(interval => interval.Includes(currentDateTime) && !(holiday && (interval.Day & 128) != 0)) ||
+                       ShiftworkIntervals.Any(shiftworkInterval => shiftworkInterval.Includes(currentDateTime) && !(holiday && shiftworkInterval.SkipHolidays));
             }
         }
 
