@@ -80,9 +80,9 @@ namespace JaldeRen
                     break;
                 case "DELETE":
                     if (target == null) return;
-                    target.onDelete();
                     if (target._parent != null)
                         lock (target._parent._children) target._parent._children.Remove(target);
+                    target.onDelete();
                     break;
                 case "DISABLE_OBJ":
                     if (target == null) return;
