@@ -27,7 +27,7 @@ namespace QuadeDor.run {
                 var liveSensors = FindAllChildren<OptexSensor>(false);
                 _worker.SetupTCP(liveSensors.Where(s => s.ConnectionMode == OptexSensor.ConnectionModes.TCP).Select(s => s.Port));
                 _worker.SetupUDP(liveSensors.Where(s => s.ConnectionMode == OptexSensor.ConnectionModes.UDP).Select(s => s.Port));
-                _worker.SetupOnvif(FindAllChildren<OptexRLS50100V>(false).Select(d => Tuple.Create(new IPEndPoint(d.DeviceIP, d.Port), d.Login, d.Password)));
+                _worker.SetupOnvif(FindAllChildren<OptexRLS50100V>(false).Where(d => d.ConnectionMode == OptexRLS50100V.ConnectionModes.Onvif).Select(d => Tuple.Create(new IPEndPoint(d.DeviceIP, d.Port), d.Login, d.Password)));
             }
         }
 
@@ -60,12 +60,12 @@ namespace QuadeDor.run {
         /// <summary>
         /// Packets whose address and port match no sensor are dropped.
         /// </summary>
-        void IRLSManager.ProcessPacket(IPEndPoint endpoint, OptexPacket packet) => FindFirstChild<OptexSensor>(c => c.DeviceIP.Equals(endpoint.Address) && c.Port == endpoint.Port, false)?.ProcessOptexPacket(packet);
+        void IRLSManager.ProcessPacket(IPEndPoint endpoint, OptexPacket packet) => FindFirstChild<OptexSensor>(c => endpoint.Address.Equals(c.DeviceIP) && c.Port == endpoint.Port, false)?.ProcessOptexPacket(packet);
 
         void IRLSManager.ProcessOnvifPacket(IPEndPoint endpoint, dralaria.lib.onvif.OnvifEventMessage eMsg)
-            => FindFirstChild<OptexRLS50100V>(c => c.DeviceIP.Equals(endpoint.Address) && c.Port == endpoint.Port, false)?.ProcessOnvifEvent(eMsg);
+            => FindFirstChild<OptexRLS50100V>(c => endpoint.Address.Equals(c.DeviceIP) && c.Port == endpoint.Port, false)?.ProcessOnvifEvent(eMsg);
 
         public void ProcessOnvifConnectionChanged(IPEndPoint endpoint, bool connected)
-            => FindFirstChild<OptexRLS50100V>(c => c.DeviceIP.Equals(endpoint.Address) && c.Port == endpoint.Port, false)?.ProcessConnectionChanged(connected);
+            => FindFirstChild<OptexRLS50100V>(c => endpoint.Address.Equals(c.DeviceIP) && c.Port == endpoint.Port, false)?.ProcessConnectionChanged(connected);
     }
 }

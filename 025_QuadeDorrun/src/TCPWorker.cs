@@ -52,6 +52,9 @@ namespace QuadeDor.run {
                         firstTry = false;
                         _manager.ProcessFailure(new IPEndPoint(IPAddress.Any, _port), ex);
                     }
+                    // As UDPWorker: the bind is retried every second.
+                    try { await Task.Delay(1000, token); } catch(TaskCanceledException) { return; }
+                    continue;
                 }
                 firstTry = true;
                 // Stopping the listener makes the pending accept throw ObjectDisposedException,
