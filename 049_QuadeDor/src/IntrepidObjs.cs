@@ -163,7 +163,7 @@ namespace QuadeDor
 					{
 						var time = new DateTime(packet.PacketUserData[2] + 2000, packet.PacketUserData[0], packet.PacketUserData[1],
 							packet.PacketUserData[4], packet.PacketUserData[5], packet.PacketUserData[6]);
-						info = string.Format("param0<{0} {1}>", packet.PacketCommand == 8 ?
+						info = string.Format("{0} {1}", packet.PacketCommand == 8 ?
 							intrepid3_run.Properties.Resources.DeviceTime : intrepid3_run.Properties.Resources.TimeApplied, time.ToString());
 					}
 					this.SendSysMessage(info);

@@ -118,6 +118,10 @@ namespace QuadeDor {
                 }
                 
                 foreach (string m in events) {
+                    // A null event is a sub-state shown by state only (segment cells raise their own).
+                    if (m == null) {
+                        continue;
+                    }
                     if (m == IntrepidEvents.ARMED && !QuadeDor.intrepid3_run.Properties.Settings.Default.NotifySegmentArm) {
                         continue;
                     }

@@ -86,7 +86,7 @@ namespace QuadeDor
         /// <summary>
         /// Не использовать.
         /// </summary>
-        NotUse,
+        None,
         /// <summary>
         /// Состоянием.
         /// </summary>

@@ -142,7 +142,7 @@ namespace QuadeDor
 
       // Uses the overridden Equals on options, so rebuilt but equal settings count as unchanged
       // and return false.
-      if (Address == newAddress && ChannelOptions == newOptions) return false;
+      if (Address == newAddress && Equals(ChannelOptions, newOptions)) return false;
       Address = newAddress;
       ChannelOptions = newOptions;
 

@@ -40,7 +40,7 @@ namespace QuadeDor
       {
         SendSystemMessage(string.Format(modbuswrapper_run.Properties.Resources.CHANNEL_ERROR_FMT, ep, e.Message));
         FindAllChildren<ModbusDevice>(
-          (ModbusDevice d) => d.ChannelOptions == channel.Options, false)
+          (ModbusDevice d) => Equals(d.ChannelOptions, channel.Options), false)
         .ForEach(d => d.ProcessLinkLost());
       };
       channel.OnChannelClosed += (ep) =>

@@ -1,7 +1,7 @@
 using DRAREREX.Misc;
 using System;
 using QuadeDor.modbuswrapper_run.Utility;
-using static QuadeDor.modbuswrapper_run.Protocol.Protocol;
+using Protocol;
 
 namespace QuadeDor
 {

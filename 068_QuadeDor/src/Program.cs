@@ -38,7 +38,7 @@ namespace QuadeDor
             // At least one argument is needed; the first one is passed to SNMPRoot.
             if (args.GetLength(0) < 1)
             {
-                System.Windows.Forms.MessageBox.Show(snmpwrapper_run.Properties.Resources.LOGGER_CAPTION, snmpwrapper_run.Properties.Resources.ERROR_CAPTION);
+                System.Windows.Forms.MessageBox.Show(snmpwrapper_run.Properties.Resources.NO_PARAMETERS_ERROR, snmpwrapper_run.Properties.Resources.ERROR_CAPTION);
                 return;
             }
             Application.EnableVisualStyles();

@@ -74,8 +74,8 @@ namespace QuadeDor
             {
                 string oidStr = variable.OID.GetDigestString();
                 // Matches on OID only, so a channel whose type differs from the packet still
-                // receives the value.
-                var channel = FindFirstChild<SNMPChannel>(c => c.Variable.OID.Equals(variable.OID), false);
+                // receives the value; a channel whose OID did not parse has no OID and matches nothing.
+                var channel = FindFirstChild<SNMPChannel>(c => variable.OID.Equals(c.OID), false);
                 if (channel != null)
                 {
                     channel.ProcessVariable(variable, !packet.IsTrap);

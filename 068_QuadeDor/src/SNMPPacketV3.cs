@@ -264,7 +264,9 @@ namespace QuadeDor
         internal static bool TryParse(List<byte> data, ICryptOptionsProvider decryptProvider, out SNMPPacketV3 packet)
         {
             packet = new SNMPPacketV3(decryptProvider);
-            return packet.TryParse(data);
+            // A packet whose decryption did not succeed has no scoped data to read; it is kept for
+            // the caller to see its Decrypted status.
+            return packet.TryParse(data) || (packet.Decrypted != DecriptionResult.WithoutEncryption && packet.Decrypted != DecriptionResult.Success);
         }
 
         protected override void AddHeaderDataBytes(ref List<byte> data)

@@ -226,7 +226,8 @@ namespace QuadeDor
     /// </summary>
     private bool checkTrapPacket(SNMPPacket packet)
     {
-      if (packet.IsTrap && packet.Enterprise == null)
+      // An absent enterprise OID is parsed as an empty one.
+      if (packet.IsTrap && string.IsNullOrEmpty(packet.Enterprise?.GetDigestString()))
       {
         sendSystemMessage(string.Format(Resources.OID_NOT_PRESENT_FORMAT, packet.Version));
         return false;

@@ -84,8 +84,8 @@ namespace QuadeDor
 
         #region interface methods
         /// <summary>
-        /// Returns false on an unparsable address or a bind failure; the error argument is never
-        /// written.
+        /// Returns false on an unparsable address or a bind failure; a bind failure's message is
+        /// written to error.
         /// </summary>
         internal bool Start(string localIp, ref string error, int listenPort = 162)
         {
@@ -105,8 +105,9 @@ namespace QuadeDor
                 _udpSocket.BeginReceiveFrom(_socketBuffer, 0, SOCKET_BUFFER_SIZE, SocketFlags.None, ref endPoint, onDataReceived, null);
                 return true;
             }
-            catch
+            catch (Exception ex)
             {
+                error = ex.Message;
                 _udpSocket = null;
                 _socketBuffer = null;
                 return false;

@@ -15,6 +15,7 @@ namespace QuadeDor
   internal enum UseModes
   {
     NotUse = 0,
+    None = NotUse,
     State,
     Event,
     Both
@@ -29,7 +30,10 @@ namespace QuadeDor
     V1 = 0,
     V2,
     V3 = 3,
-    Bad = 0xFF
+    Bad = 0xFF,
+    SNMPv1 = V1,
+    SNMPv2 = V2,
+    SNMPv3 = V3
   }
 
   /// <summary>
@@ -53,7 +57,8 @@ namespace QuadeDor
   {
     V1 = 0x01,
     V2C = 0x02,
-    USM = 0x03
+    USM = 0x03,
+    UserSecurityModel = USM
   };
 
   /// <summary>
@@ -89,7 +94,15 @@ namespace QuadeDor
     SetRequest = 0xa3,
     TrapV1 = 0xa4,
     InformRequest = 0xa6,
-    TrapV2 = 0xa7
+    TrapV2 = 0xa7,
+
+    INTEGER = Integer,
+    OCTSTRING = OctetString,
+    String = OctetString,
+    NULL = Null,
+    SEQQUENCE = Sequence,
+    TrapAddress = IPAddress,   // v1 trap agent-addr (NetworkAddress)
+    TrapTimeStamp = TimeTicks  // v1 trap time-stamp
   };
 
   /// <summary>

@@ -1,4 +1,3 @@
-using DRAREREX.DataAccess;
 using DRAREREX.Misc;
 using QuadeDor.midedex_run.Properties;
 using System;
@@ -128,6 +127,7 @@ namespace QuadeDor
 
             // On the first poll, or after a failure, states must be read regardless of events.
             needReadStates = !_statesReaded;
+            byte eventCnt;
             do
             {
                 var sysState = comm.DoCommandSync(Packet.CreateRequest(masterAddress, 0x53, currentEventPage, 5, 0));
@@ -138,7 +138,7 @@ namespace QuadeDor
 
                 // Each event record is 13 bytes after a 5-byte header, e.g. 70 data bytes give
                 // (70-5)/13 = 5 events.
-                var eventCnt = (byte)((sysState.Data.Count - 5) / 13);
+                eventCnt = (byte)((sysState.Data.Count - 5) / 13);
                 if (eventCnt == 0)
                 {
                     if (!needReadStates)

@@ -94,8 +94,8 @@ namespace QuadeDor {
 		/// <param name="e">Параметры события чтения данных</param>
 		private void onConfigEvent(object sender, CfgEvent e)
         {
-            // Error and any unlisted event type change no tree objects; only the restart of
-            // polling below depends on the event being anything other than Error.
+            // Log (progress text) and any unlisted event type change no tree objects; every event
+            // but Log ends the read, so polling restarts below.
             switch (e.Type)
             {
                 case CfgEvent.EventType.CompletedFull:
@@ -112,7 +112,7 @@ namespace QuadeDor {
             }
 
             // если не было ошибок в процессе чтения данных
-            if (e.Type != CfgEvent.EventType.Error)
+            if (e.Type != CfgEvent.EventType.Log)
             {
                 // снимаем флаг синхронизации дерева объектов
                 _treeSyncAlive = false;
@@ -664,8 +664,8 @@ namespace QuadeDor {
         /// </summary>
         protected override void onSetParams(Msg message)
         {
-            // Port and baud rate come from the message, not from DrarerexParams as they do in onInit.
-            _connector.Start(string.Format("COM{0}", message.GetParamAsByte("port")), message.GetParamAsInt32("baudrate"));
+            // DrarerexParams already holds the new values; the message holds the old ones.
+            _connector.Start(string.Format("COM{0}", DrarerexParams.GetParamAsByte("port")), DrarerexParams.GetParamAsInt32("baudrate"));
         }
 
         /// <summary>

@@ -32,6 +32,16 @@ namespace QuadeDor {
     FD7203OC = 131,
     FD7204A = 132,
     FD7203IO = 133,
+    // Named by the code with no number written anywhere: 0 is an empty address (as the panel
+    // stand-in answers one); the others take free codes.
+    FD71Empty = 0,
+    FD7202 = 9,
+    FD7203T = 10,
+    FD7204T = 11,
+    FD7202R = 12,
+    FD7202L = 13,
+    FD72 = 14,
+    FD71 = 15,
   }
 
   enum TroubleSources {

@@ -7,6 +7,7 @@ using DRAREREX.LocalizationForm;
 using Zenbebex.SPC.run.Properties;
 using SharpHandlers;
 using JaldeRen;
+using Panel = Zenbebex.SPC.run.Intellect.Objects.Panel;
 
 
 namespace Zenbebex.SPC.run

@@ -183,6 +183,12 @@ namespace JaldeRen
             SendMessage(CoreMessageHelper.GetCreateObjectMessage(type, parentId, parameters));
         }
 
+        /// <summary>An event of this object with no parameters.</summary>
+        public void SendMessage(string action)
+        {
+            send(new Msg(CoreType, CoreId, action));
+        }
+
         /// <summary>An event of this object: its type, id, the action and param0.</summary>
         public void SendMessage(string action, string param0)
         {

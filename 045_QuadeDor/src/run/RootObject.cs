@@ -73,6 +73,11 @@ namespace QuadeDor.run
             processRootMessage(message);
         }
 
+        // The tree hands DISABLE_OBJ and DELETE to these, not to onMessage.
+        protected override void onDisable() { processRootMessage(new Msg(CoreType, CoreId, "DISABLE_OBJ")); }
+
+        protected override void onDelete() { processRootMessage(new Msg(CoreType, CoreId, "DELETE")); }
+
         public override void Release()
         {
             // Handlers are detached before disconnecting so that a late tick or datagram does not
@@ -292,7 +297,7 @@ namespace QuadeDor.run
             {
                 this.SendMessage("DISCONNECTED");
                 HardwareConnector.Disconnect();
-                SendStateMessage("UNKNOWN");
+                sendObjectStates(this, "UNKNOWN");
                 _isConnected = false;
             }
         }

@@ -64,9 +64,7 @@ namespace JaldeRen
                 return false;
             if (socketSettings == this)
                 return true;
-            // Compares references with ==, since IPEndPoint does not overload the operator, so two
-            // equal-valued endpoints built separately do not match here.
-            return socketSettings.EndPoint == EndPoint;
+            return socketSettings.EndPoint.Equals(EndPoint);
         }
     }
 
@@ -117,6 +115,8 @@ namespace JaldeRen
             while (!sessionData.Token.IsCancellationRequested)
             {
                 int count = await sessionData.Stream.ReadAsync(buffer, 0, buffer.Length);
+                // The panel closed the link: stop reading; the worker's next command fails and reconnects.
+                if (count == 0) break;
                 if (count > 0)
                 {
                     // Each read is parsed on its own, so a message split across two reads is not
@@ -366,13 +366,15 @@ namespace JaldeRen
                         OnLinkLost?.Invoke("Session closed");
                     }
                 }
-                catch (IOException e)
+                catch (Exception e) when (e is IOException || e is System.Net.Sockets.SocketException)
                 {
                     if (firstConnectFlag)
                     {
                         firstConnectFlag = false;
                         OnLinkLost?.Invoke(e.Message);
                     }
+                    // A refused connect fails at once, so the next try waits 1 s as after a failed logon.
+                    token.WaitHandle.WaitOne(1000);
                 }
                 catch (OperationCanceledException)
                 { }

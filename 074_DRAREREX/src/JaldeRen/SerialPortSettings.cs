@@ -1,4 +1,4 @@
-using DRAREREX.QuadeDor;
+using Protocol = DRAREREX.QuadeDor.Protocol;
 
 namespace JaldeRen {
 	internal class SerialPortSettings : ConnectionSettings {

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Sockets;
+using Zenbebex.SPC.run.Contracts;
 
 namespace Zenbebex.SPC.run.Transport
 {
@@ -179,9 +180,8 @@ namespace Zenbebex.SPC.run.Transport
 
         protected override void OnSend(ITransportMessage message)
         {
-            // Sends only to a connected client whose remote end point equals the destination;
-            // EndPoint == compares references, not addresses.
-            var handler = _handlers.Keys.FirstOrDefault(h => h.RemoteEndPoint == message.Destination);
+            // Sends only to a connected client whose remote end point equals the destination.
+            var handler = _handlers.Keys.FirstOrDefault(h => h.RemoteEndPoint.Equals(message.Destination));
             if (handler == null)
             {
                 return;

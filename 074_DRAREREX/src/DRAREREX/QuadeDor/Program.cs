@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.IO;
 using System.Windows.Forms;
@@ -12,7 +13,6 @@ using log4net.Config;
 using JaldeRen;
 using log4net.Repository;
 using DRAREREX.Misc;
-using inUtils = DRAREREX.Logger.Utils;
 using log4net.Repository.Hierarchy;
 using System.Diagnostics.CodeAnalysis;
 
@@ -102,7 +102,7 @@ namespace DRAREREX.QuadeDor
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
 
-            SprParser.Init();
+            SprParser.Init(new Dictionary<int, string> { { 0, "texecom_name" }, { 1, "texecom_modifiers" }, { 2, "texecom_config" }, { 3, "texecom_locks" } });
             // Must follow SprParser.Init, since reader types are registered on the initialised
             // parser.
             SprParser.InitReaderTypes(new[] { "TEXECOM_AREA" });

@@ -233,10 +233,9 @@ namespace Zenbebex.SPC.run.Intellect.Objects
 
                 Request = next;
 
-                // Throws KeyNotFoundException when this endpoint has not yet sent anything,
-                // because there is no entry to increment.
+                // An endpoint that has not yet sent anything starts from 0.
                 lock (SequenceNumbers)
-                    SequenceNumbers[next.EndPoint]++;                                                   /// Если операции идет без ответа их секвенция не прирастает.
+                    SequenceNumbers[next.EndPoint] = (SequenceNumbers.TryGetValue(next.EndPoint, out var sequence) ? sequence : 0) + 1;   /// Если операции идет без ответа их секвенция не прирастает.
                                                                                                         /// Если её не прирашивать в обработчике ответных пакетов то эта операция 
                                                                                                         /// выполняется лишь один раз.
                                                                                                         

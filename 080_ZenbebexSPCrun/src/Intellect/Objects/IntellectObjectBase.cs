@@ -4,12 +4,10 @@ using System.Linq;
 using DRAREREX.Misc;
 using JaldeRen;
 using Zenbebex.SPC.run.Contracts.States;
-using Zenbebex.SPC.run.Core;
 using Zenbebex.SPC.run.Intellect.Notices;
 using Zenbebex.SPC.run.Protocol;
 using Zenbebex.SPC.run.Protocol.PanelControlAndMonitoring;
 using Zenbebex.SPC.run.Utils;
-using LogLevel = Zenbebex.SPC.run.Core.LogLevel;
 
 namespace Zenbebex.SPC.run.Intellect.Objects
 {

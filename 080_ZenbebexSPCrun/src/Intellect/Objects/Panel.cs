@@ -96,12 +96,9 @@ namespace Zenbebex.SPC.run.Intellect.Objects
                     prms.New.GetParamAs("ip_address", IPAddress.Parse),
                     prms.New.GetParamAsInt32("port"));
 
-                // A UDP gate switches to the new address at once. Otherwise EndPoint keeps its
-                // value until ResetEndPoint is called.
-                if (Gate != null && Gate.IsUdp)
-                {
-                    ResetEndPoint();
-                }
+                // The panel switches to the new address at once; over TCP the gate then learns
+                // the panel's source port from its next frame.
+                ResetEndPoint();
             }
             if (prms.IsChanged("poll_master"))
             {

@@ -9,6 +9,7 @@ namespace Zenbebex.SPC.run.Intellect.Objects
     [Flags]
     internal enum PanelState
     {
+        Disconnected = 0x00,
         Connected = 0x01,
         Tamper = 0x02,
         Fault = 0x04,

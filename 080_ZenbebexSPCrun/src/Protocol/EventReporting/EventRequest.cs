@@ -49,7 +49,7 @@ namespace Zenbebex.SPC.run.Protocol.EventReporting
 
         #region Constructor
         /// <summary> <inheritdoc /> </summary>
-        public EventRequest() : base(0, FunctionCode.Event)
+        public EventRequest() : base(0, FunctionCode.Event, (byte)EventSubCode.Event)
         {
         }
         #endregion

@@ -498,9 +498,9 @@ namespace DRAREREX.QuadeDor.Intellect.Objects
 
         protected override void onSetParams(Misc.Msg oldParams)
         {
-            ConnectionSettings oldSettings;
+            ConnectionSettings newSettings;
             // Invalid settings stop and detach the transport so nothing runs on stale settings.
-            if (!tryCreateSettings(oldParams, _protocol, out oldSettings, out bool isTcp2))
+            if (!tryCreateSettings(DrarerexParams, _protocol, out newSettings, out bool isTcp2))
             {
                 if (_transport != null)
                 {
@@ -516,12 +516,12 @@ namespace DRAREREX.QuadeDor.Intellect.Objects
                 return;
             }
 
-            // Both calls build from oldParams, so the settings compared come from the same
-            // message.
-            if (!tryCreateSettings(oldParams, _protocol, out ConnectionSettings newSettings, out bool isTcp) ||
+            // The new settings are compared with those of oldParams; the transport restarts on the
+            // new ones when they differ.
+            if (!tryCreateSettings(oldParams, _protocol, out ConnectionSettings oldSettings, out bool isTcp) ||
                 !oldSettings.Equals(newSettings))
             {
-                resetTransport(oldSettings, isTcp2);
+                resetTransport(newSettings, isTcp2);
             }
         }
 

@@ -2,7 +2,7 @@ namespace DRAREREX.QuadeDor.Protocol.Consts
 {
 
     /// <summary>
-    /// Event message kinds, numbered 0 to 5 by order.
+    /// Event message kinds, numbered 0 to 10 by order.
     /// </summary>
     internal enum EventMessageCode : byte
     {
@@ -12,6 +12,11 @@ namespace DRAREREX.QuadeDor.Protocol.Consts
         Output,
         User,
         Log,
+        DateTime,
+        Network,
+        X10Output,
+        CommandOutput,
+        TestUserRequest,
     }
 
 }

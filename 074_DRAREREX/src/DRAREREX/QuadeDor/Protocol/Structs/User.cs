@@ -126,7 +126,7 @@ namespace DRAREREX.QuadeDor.Protocol.Structs
 
         internal static byte[] ParseAreas(Root root, JaldeRen.User user)
         {
-            var result = new byte[2] {0x00,0x00};
+            var result = new List<byte>();
 
             var intChildren = root.FindAllChildren<IntegrationTreeBase>(x => x.DrarerexParams.SourceType.Contains("TEXECOM_AREA"));
 
@@ -135,13 +135,12 @@ namespace DRAREREX.QuadeDor.Protocol.Structs
                 var currentAP = intChildren.Find(x => ((IntellectMessageHandler)x).SourceId == ap.Id);
                 if (currentAP != null)
                 {
-                    // Numbers above 8 go to byte 0 and the rest to byte 1. The number itself is
-                    // ORed in, not a bit for it.
-                    result[currentAP.Number > 8 ? 0 : 1] |= (byte)currentAP.Number;
+                    // The area numbers; GetRawData turns them into the protocol's bitmap.
+                    result.Add((byte)currentAP.Number);
                 }
             }
 
-            return result;
+            return result.ToArray();
         }
     }
 }
