@@ -46,9 +46,35 @@ namespace DRAREREX.Misc
             Action = action ?? "";
         }
 
-        public Msg(string type, string id, string action, string param0) : this(type, id, action)
+        /// <summary>
+        /// With the parameters in the core's text form: name&lt;value&gt; entries, optionally
+        /// separated by ',' (a value may hold nested &lt;...&gt;), e.g. "param0&lt;Started&gt;".
+        /// Text that isn't in that form becomes param0.
+        /// </summary>
+        public Msg(string type, string id, string action, string parameters) : this(type, id, action)
         {
-            SetParam(PARAM0, param0 ?? "");
+            parameters = parameters ?? "";
+            var parsed = new List<KeyValuePair<string, string>>();
+            int i = 0;
+            while (i < parameters.Length)
+            {
+                var open = parameters.IndexOf('<', i);
+                if (open <= i) break;
+                int depth = 0, close = -1;
+                for (int j = open; j < parameters.Length && close < 0; j++)
+                {
+                    if (parameters[j] == '<') depth++;
+                    else if (parameters[j] == '>' && --depth == 0) close = j;
+                }
+                if (close < 0) break;
+                parsed.Add(new KeyValuePair<string, string>(parameters.Substring(i, open - i).Trim(), parameters.Substring(open + 1, close - open - 1)));
+                i = close + 1;
+                while (i < parameters.Length && (parameters[i] == ',' || parameters[i] == ' ')) i++;
+            }
+            if (i < parameters.Length)
+                SetParam(PARAM0, parameters);
+            else
+                foreach (var p in parsed) SetParam(p.Key, p.Value);
         }
 
         int indexOf(string name)
@@ -203,7 +229,7 @@ namespace DRAREREX.Misc
                     sb.Append(n == 'n' ? '\n' : n == 'r' ? '\r' : n);
                 }
                 else if (c == '|') { fields.Add(sb.ToString()); sb.Clear(); }
-                else if (c == '=' && fields.Count >= 3) sb.Append('\u0001');
+                else if (c == '=' && fields.Count >= 3 && sb.ToString().IndexOf('\u0001') < 0) sb.Append('\u0001');
                 else if (c != '\r' && c != '\n') sb.Append(c);
             }
             fields.Add(sb.ToString());

@@ -67,10 +67,9 @@ namespace Tests.Intrepid
         void core(string text) { var msg = new Msg(text); _root.OnMessage(ref msg); }
 
         /// <summary>Waits (10 s at most) for a message not waited for yet: this action of this object, with this
-        /// state (SET_STATE) or param0 (SYSTEM_MESSAGE: its text inside "param0&lt;&gt;").</summary>
+        /// state (SET_STATE) or param0 (SYSTEM_MESSAGE)).</summary>
         Msg wait(string id, string action, string value = null)
         {
-            if (action == "SYSTEM_MESSAGE" && value != null) value = "param0<" + value + ">";
             var until = DateTime.Now.AddSeconds(10);
             lock (_sent)
                 while (true)
@@ -105,9 +104,9 @@ namespace Tests.Intrepid
         public void ClockRebootAndFlushReactsAnswerAsSystemMessages()
         {
             core("INTREPID3_PM|1.1|SET_DT");
-            Assert.StartsWith("param0<Time applied: ", wait("1.1", "SYSTEM_MESSAGE").GetParam("param0"));
+            Assert.StartsWith("Time applied: ", wait("1.1", "SYSTEM_MESSAGE").GetParam("param0"));
             core("INTREPID3_PM|1.1|GET_DT");
-            Assert.StartsWith("param0<Device time: ", wait("1.1", "SYSTEM_MESSAGE").GetParam("param0"));
+            Assert.StartsWith("Device time: ", wait("1.1", "SYSTEM_MESSAGE").GetParam("param0"));
             core("INTREPID3_PM|1.1|REBOOT");
             wait("1.1", "SYSTEM_MESSAGE", "Device rebooting");
             core("INTREPID3_RMODULE8|1.3|FLUSH");

@@ -160,10 +160,10 @@ namespace Tests.ModbusWrapper
             device.Registers[5] = 8;
             holding.Poll(device).Wait();
             Assert.Equal(new[] {
-                "CORE||SET_STATE|param0=|objtype=MODBUS_WRAPPER_HOLDING|objid=100|state=STATE1",
+                "CORE||SET_STATE|objtype=MODBUS_WRAPPER_HOLDING|objid=100|state=STATE1",
                 "MODBUS_WRAPPER_HOLDING|100|CUSTOM_EVENT|param0=high|param1=1",
                 "MODBUS_WRAPPER_HOLDING|100|PROGRESS_PARAMS|value=15|color=255:0:0|hide_progress=0",
-                "CORE||SET_STATE|param0=|objtype=MODBUS_WRAPPER_HOLDING|objid=100|state=NORMAL",
+                "CORE||SET_STATE|objtype=MODBUS_WRAPPER_HOLDING|objid=100|state=NORMAL",
                 "MODBUS_WRAPPER_HOLDING|100|CUSTOM_EVENT|param0=bit3|param1=2",
                 "MODBUS_WRAPPER_HOLDING|100|PROGRESS_PARAMS|value=1|color=255:0:0|hide_progress=0" },
                 core.Sent.Where(s => !s.Contains("CONNECTED") && !s.Contains("VALUE_CHANGED")).Skip(1));

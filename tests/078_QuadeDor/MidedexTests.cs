@@ -78,10 +78,9 @@ namespace Tests.Midedex
         }
 
         /// <summary>Waits (10 s at most) for a message sent since the last mark: this action of this object, with
-        /// this state (SET_STATE) or text (param0, SYSTEM_MESSAGE text without "param0&lt;&gt;").</summary>
+        /// this state (SET_STATE) or text (param0).</summary>
         Msg wait(string id, string action, string value = null)
         {
-            if (action == "SYSTEM_MESSAGE" && value != null) value = "param0<" + value + ">";
             var until = DateTime.Now.AddSeconds(10);
             lock (_sent)
                 while (true)
@@ -225,7 +224,7 @@ namespace Tests.Midedex
             core("MIDEDEX_FP|1.1|RESTART");
             wait("1.1", "SYSTEM_MESSAGE", "Executed: read panel date and time");
             wait("1.1", "SYSTEM_MESSAGE", "Executed: restart panel");
-            Assert.Contains(sent(), m => m.GetParam("param0").StartsWith("param0<Panel date and time: "));
+            Assert.Contains(sent(), m => m.GetParam("param0").StartsWith("Panel date and time: "));
             wait("1.1", "1_ON");
             mark();
             core("MIDEDEX_FP|1.1|REFRESH_STATES");

@@ -192,7 +192,9 @@ namespace JaldeRen
         /// <summary>An event of this object: its type, id, the action and param0.</summary>
         public void SendMessage(string action, string param0)
         {
-            send(new Msg(CoreType, CoreId, action, param0 ?? ""));
+            var message = new Msg(CoreType, CoreId, action);
+            message.SetParam(Msg.PARAM0, param0 ?? "");
+            send(message);
         }
 
         public void SendMessage(string action, Dictionary<string, object> parameters)
@@ -203,7 +205,8 @@ namespace JaldeRen
         /// <summary>An event of this object stamped with its own date and time.</summary>
         public void SendMessage(string action, DateTime time, string param0)
         {
-            var message = new Msg(CoreType, CoreId, action, param0 ?? "");
+            var message = new Msg(CoreType, CoreId, action);
+            message.SetParam(Msg.PARAM0, param0 ?? "");
             message.SetParamAsDateTime(time, "date", "time");
             send(message);
         }

@@ -63,7 +63,8 @@ namespace QuadeDor
                 return;
             }
             List<IPAddress> localAddresses = NetworkInterface.GetAllNetworkInterfaces()
-                .Where(ni => ni.OperationalStatus == OperationalStatus.Up)
+                // Linux (Mono) reports the loopback interface's status as Unknown, never Up.
+                .Where(ni => ni.OperationalStatus == OperationalStatus.Up || ni.NetworkInterfaceType == NetworkInterfaceType.Loopback)
                 .SelectMany(ni => ni.GetIPProperties().UnicastAddresses
                     .Where(ua => ua.Address.AddressFamily == AddressFamily.InterNetwork)
                     .Select(ua => ua.Address))
