@@ -732,7 +732,7 @@ namespace WinPak.WinPakRun.Objects
 
                 foreach (var level in SprParser.Get().IntellectLevels)
                 {
-                    CoreMessageHelper.GetDeleteObjectMessage("LEVEL", level.Key.ToString());
+                    _eventSender.SendEvent(CoreMessageHelper.GetDeleteObjectMessage("LEVEL", level.Key.ToString()));
                 }
 
                 foreach (var level in levels)
