@@ -215,6 +215,7 @@ namespace QuadeDor
 			}
 			catch
 			{
+				socket.Close();
 				onLinkChanged(false);
 				return null;
 			}

@@ -220,7 +220,7 @@ namespace QuadeDor
 		{
 			foreach (var cnt in FindAllChildren<BellarelCnt>())
 			{
-				if (GetTypeNode(cnt.Address)) break;
+				if (!GetTypeNode(cnt.Address)) break;
 				Thread.Sleep(500);
 			}
 		}

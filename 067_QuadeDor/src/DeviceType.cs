@@ -73,5 +73,8 @@ namespace QuadeDor
 
         //MX5000 Zone Alarm
         NM_MX_ZN = 0x301,
+
+        // Answer for an address with no device
+        NM_MT_UNDEF = 0,
     }
 }

@@ -33,5 +33,17 @@ namespace QuadeDor
         NM_MT_FILTER_ALARMS = 0x11,
         // Shunt
         NM_MT_SHUNT = 0x0E,
+
+        // Codes of the control and diagnostic messages the manager may send; they are only
+        // accepted and ignored, so any codes not used above do.
+        NM_MT_OUTPUTDIAG = 0x08,
+        NM_MT_SENS_ACTIVATE = 0x09,
+        NM_MT_SENS_DEACTIVATE = 0x0A,
+        NM_MT_SENS_TESTACT = 0x0B,
+        NM_MT_SENS_TESTDEACT = 0x0C,
+        NM_MT_SENS_RESET = 0x0D,
+        NM_MT_SENS_ACTIVATE_ALARMDSP = 0x0F,
+        NM_MT_SENS_ENABLE = 0x12,
+        NM_MT_SENS_ENABLE_DSP = 0x13,
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DRAREREX.Misc;
-using DRAREREX.Core;
 using SharpHandlers;
 using JaldeRen;
 using System.Linq.Expressions;

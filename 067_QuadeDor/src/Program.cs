@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using DebugForm;
-using DRAREREX.Core;
 using DRAREREX.Misc;
 using SharpHandlers;
 using JaldeRen;

@@ -90,6 +90,12 @@ namespace DRAREREX.Misc
             return table + "." + column + "." + row.ToString(CultureInfo.InvariantCulture);
         }
 
+        /// <summary>The value, or null when the message has no such parameter.</summary>
+        public string this[string name]
+        {
+            get { var i = indexOf(name); return i < 0 ? null : _params[i].Value; }
+        }
+
         public bool ContainsParam(string name) { return indexOf(name) >= 0; }
         public bool IsExists(string name) { return indexOf(name) >= 0; }
 

@@ -57,7 +57,7 @@ namespace Tests.Personnel
             Assert.Equal(2, userEvents.Count);
             var ann = User.GetUserByCard("1", "100");
             Assert.Equal("Lee", ann.ExtendedParams["surname"]);
-            Assert.Equal("2", User.GetUserByCard(new User.Card("1", "201")).Id);
+            Assert.Equal("2", User.GetUserByCard(new User.Card("201", "1")).Id);
             Assert.Null(User.GetUserByCard("2", "100"));
 
             Assert.Equal("AccessAllowed", state(ann, "R1"));

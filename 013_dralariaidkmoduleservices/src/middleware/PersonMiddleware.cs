@@ -34,7 +34,7 @@ internal class PersonMiddleware : IIdkMiddleware
             var paramValue = msg.GetParam("param0");
             // No dot is added when the text is empty or already ends with one, so "Door opened"
             // gets ". " before the user.
-            var spacer = string.IsNullOrWhiteSpace(paramValue) || paramValue.TrimEnd().EndsWith('.')
+            var spacer = string.IsNullOrWhiteSpace(paramValue) || paramValue.TrimEnd().EndsWith(".")
                 ? ""
                 : ".";
             paramValue =

@@ -1,4 +1,3 @@
-using dralaria.lib.pcsc.extensions;
 
 namespace dralaria.lib.pcsc.apdu
 {

@@ -32,7 +32,7 @@ namespace dralaria.lib.pcsc.apdu
             {
                 SW1 = data[data.Length - 2],
                 SW2 = data[data.Length - 1],
-                _data = data[..^2]
+                _data = data.Take(data.Length - 2).ToArray()
             };
         }
     }

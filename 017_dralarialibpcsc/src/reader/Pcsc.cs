@@ -15,8 +15,8 @@ namespace dralaria.lib.pcsc.reader
         internal Pcsc(string name)
         {
             Name = name;
-            _context = nint.Zero;
-            _cardHandle = nint.Zero;
+            _context = IntPtr.Zero;
+            _cardHandle = IntPtr.Zero;
         }
 
         /// <summary>

@@ -28,7 +28,7 @@ namespace JaldeRen
             internal readonly string Facility;
             internal readonly string Code;
 
-            internal Card(string facility, string code)
+            internal Card(string code, string facility)
             {
                 Facility = facility;
                 Code = code;
@@ -277,7 +277,7 @@ namespace JaldeRen
             var cards = new List<Card>();
             for (int i = 0; i < Math.Max(facilities.Length, codes.Length); i++)
             {
-                var card = new Card(i < facilities.Length ? facilities[i] : "-", i < codes.Length ? codes[i] : "-");
+                var card = new Card(i < codes.Length ? codes[i] : "-", i < facilities.Length ? facilities[i] : "-");
                 // A transform may drop a card by returning null.
                 card = cardTransform == null ? card : cardTransform(card);
                 if (card != null)

@@ -22,6 +22,13 @@ namespace ZKTransport
         EndHugeData = 15,
         WriteDataPart = 17,
         Search = 20,
+        /// <summary>The search broadcast: Search with the text "CallSecurityDevice" as data.</summary>
+        CallSecurityDevice = Search,
+        // A table block too big for one WriteTable: announced, sent in parts, applied, closed.
+        EnableDevice = 16,
+        WriteData = 18,
+        StartRefresh = 19,
+        Disconnect = 21,
         ClearTempData = 25,
         Authenticate = 118,
         FlushHuge = 119,

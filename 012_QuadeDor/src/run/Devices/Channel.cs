@@ -42,7 +42,7 @@ namespace QuadeDor.run.Devices
 
             // States must exist before SetSetupChannel runs, because that call may raise the FAULT
             // state straight away.
-            states = new States("FIBERSENSYS_DEVICE", SourceId);
+            states = new States("FIBERSENSYS_CHANNEL", SourceId);
             SendMessage("CHECK_INITS");
             // The manager thread starts last so that the queue and the states object exist before
             // anything can be dequeued.
@@ -132,7 +132,7 @@ namespace QuadeDor.run.Devices
                     // An update is sent only when the value differs, so a write made from the
                     // platform does not echo back as another update.
                     if (!DrarerexParams.GetParam(localParameter).Equals(e.NewValue))
-                        SendMessage(CoreMessageHelper.GetUpdateObjectMessage("FIBERSENSYS_DEVICE", SourceId, settingsUpdate));
+                        SendMessage(CoreMessageHelper.GetUpdateObjectMessage("FIBERSENSYS_CHANNEL", SourceId, settingsUpdate));
                 }
                 catch { throw new Exception("Not find updating param"); }
             }
@@ -177,12 +177,13 @@ namespace QuadeDor.run.Devices
         /// </summary>
         private async void managerTasks()
         {
-            // This loop spins without sleeping while the queue is empty. Tasks are already running
-            // when they are queued, so awaiting them here only observes their completion.
+            // The loop waits a little while the queue is empty. Tasks are already running when
+            // they are queued, so awaiting them here only observes their completion.
             while (tasks != null)
             {
                 if (tasks.TryDequeue(out Task task))
                     await task;
+                else Thread.Sleep(10);
             }
         }
         #endregion

@@ -217,6 +217,7 @@ namespace QuadeDor.run.Devices
             while (tasks != null)
                 if (tasks.TryDequeue(out Task task))
                     await task;
+                else Thread.Sleep(10);
         } 
         #endregion
     }

@@ -129,8 +129,8 @@ namespace dralaria.lib.pcsc.marshall.scard
             ScardScope privalage,
             out nint context)
         {
-            context = nint.Zero;
-            var res = SCardEstablishContext((int)privalage, nint.Zero, nint.Zero, ref context);
+            context = IntPtr.Zero;
+            var res = SCardEstablishContext((int)privalage, IntPtr.Zero, IntPtr.Zero, ref context);
 
             if (res != NO_ERROR)
                 throw new CExceptionHandler(res);
@@ -142,8 +142,8 @@ namespace dralaria.lib.pcsc.marshall.scard
         /// </summary>
         public static IEnumerable<string> GetReadersLists(nint context, GroupReaders gReaders = GroupReaders.None)
         {
-            nint mszGroups = nint.Zero;
-            nint mszReaders = nint.Zero;
+            nint mszGroups = IntPtr.Zero;
+            nint mszReaders = IntPtr.Zero;
             int pcchReaders = -1;
             string group = "";
             switch (gReaders)
@@ -243,7 +243,7 @@ namespace dralaria.lib.pcsc.marshall.scard
             var pci = getAddr(protocol);
 
             var result = SCardTransmit(hCard, pci, pointer, lenght,
-                nint.Zero, out pbRecvBuffer, ref pcbRecvLength);
+                IntPtr.Zero, out pbRecvBuffer, ref pcbRecvLength);
             // On this error path the send buffer is not freed.
             if (result != NO_ERROR)
                 throw new CExceptionHandler(result);

@@ -24,7 +24,7 @@ namespace JaldeRen.Storage.Database.SqlCe
         /// <summary>
         /// SQL Server Compact Edition connection object.
         /// </summary>
-        private SqlCeConnection _connection = null;
+        private System.Data.SqlServerCe.SqlCeConnection _connection = null;
 
         /// <summary>
         /// Database schema information.
@@ -39,7 +39,7 @@ namespace JaldeRen.Storage.Database.SqlCe
         /// <summary>
         /// Constructor.
         /// </summary>
-        internal SqlCeTable(SqlCeConnection connection, SqlCeTableInfo<TRecord> sqlCeTableInfo, ReaderWriterLockSlim readerWriterLock)
+        internal SqlCeTable(System.Data.SqlServerCe.SqlCeConnection connection, SqlCeTableInfo<TRecord> sqlCeTableInfo, ReaderWriterLockSlim readerWriterLock)
         {
             // All three dependencies are required; the lock is shared, so every method here takes
             // it before touching the connection.

@@ -43,7 +43,9 @@ namespace zk.run
             List<DeviceSettings> settingsList = new List<DeviceSettings>();
             try
             {
-                await client.SendAsync(CallSecurityDeviceData, CallSecurityDeviceData.Length, new IPEndPoint(IPAddress.Broadcast, 65535));
+                // To everyone on the network, or where the core's "ZK Search Address" points.
+                IPAddress target = IPAddress.Parse(DRAREREX.Misc.DRAREREXRegInfo.GetValue("ZK Search Address", IPAddress.Broadcast.ToString()));
+                await client.SendAsync(CallSecurityDeviceData, CallSecurityDeviceData.Length, new IPEndPoint(target, 65535));
 
                 while (!token.IsCancellationRequested)
                 {

@@ -13,7 +13,7 @@ namespace zk.run
         /// </summary>
         internal static readonly Regex StateEventsCommonRegex = new Regex(@"^type=(?<type>rtstate|rtlog)(?<data>(\t.+)+)$");
 
-        internal static bool AreAllParamsEquals(Msg msg1, Msg msg2, params string[] paramNames)
+        internal static bool AreAllParamsEquals(this Msg msg1, Msg msg2, params string[] paramNames)
         {
             return paramNames.All(p => msg1.GetParam(p) == msg2.GetParam(p));
         }
@@ -52,7 +52,7 @@ namespace zk.run
         /// 00:00:00, and 2678400 (31*86400) gives 2000-02-01. Day 31 of a shorter month makes the
         /// DateTime constructor throw.
         /// </summary>
-        internal static DateTime TimeFromSecond(uint seconds)
+        internal static DateTime TimeFromSecond(this uint seconds)
         {
             uint second = seconds % 60;
             seconds /= 60;
@@ -74,7 +74,7 @@ namespace zk.run
         /// product passes int.MaxValue; the 2100 maximum is 3214080000. It then wraps and is
         /// restored by the uint cast only while arithmetic is unchecked.
         /// </summary>
-        internal static uint TimeToSecond(DateTime time)
+        internal static uint TimeToSecond(this DateTime time)
         {
             return (uint)((((((time.Year - START_YEAR) * 12 + (time.Month - 1)) * 31 + (time.Day - 1)) * 24
                 + time.Hour) * 60 + time.Minute) * 60 + time.Second);

@@ -81,7 +81,7 @@ namespace zk.run
 				"patronymic"
 			};
 
-			SprParser.Init(colParamsCorrespondings, targetWithDES, descWithCom);
+			SprParser.Init(colParamsCorrespondings, null, descWithCom);
 			// Must list the same door source types that createDelegate accepts.
 			SprParser.InitReaderTypes("ZK_DOOR", "ZK_DOOR_C5", "ZK_DOOR_INBIO", "ZK_DOOR_EC10");
 

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-namespace obmevan.run.Devices
+namespace zk.run.Devices
 {
     internal class Door : ZKNumberedBase
     {

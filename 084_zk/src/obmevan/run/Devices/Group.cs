@@ -1,5 +1,5 @@
 using System;
-namespace obmevan.run.Devices
+namespace zk.run.Devices
 {
     internal class Group : ZKNumberedBase
     {

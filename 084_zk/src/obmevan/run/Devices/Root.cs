@@ -9,9 +9,9 @@ using System.Threading;
 
 using SprParser=JaldeRen.SprParser;
 using Card = JaldeRen.User.Card;
-using obmevan.run.Properties;
+using zk.run.Properties;
 
-namespace obmevan.run.Devices
+namespace zk.run.Devices
 {
     internal sealed class Root : ZKTreeBase
     {

@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using obmevan.run.Proto;
+using Enums = Proto.Enums;
 
-namespace obmevan.run.Devices
+namespace zk.run.Devices
 {
     #region ZKEvents
     /// <summary>

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
-using obmevan.run.Proto;
+using Enums = Proto.Enums;
 
-namespace obmevan.run.Devices
+namespace zk.run.Devices
 {
     #region ZKStates
     /// <summary>

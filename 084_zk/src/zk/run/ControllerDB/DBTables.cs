@@ -6,8 +6,8 @@ namespace zk.run.ControllerDB
     /// </summary>
     internal static class DBTables
     {
-        internal static readonly string Users = "user";
-        internal static readonly string Authorizations = "userauthorize";
+        internal const string Users = "user";
+        internal const string Authorizations = "userauthorize";
 
         internal static readonly string Holidays = "holiday";
         internal static readonly string TimeZones = "timezone";

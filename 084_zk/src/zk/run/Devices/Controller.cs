@@ -12,14 +12,14 @@ using System.Threading.Tasks;
 
 using DRAREREX.Misc;
 
-using Proto.CfgParameters;
+using Proto;
 using Proto.Enums;
 
 using JaldeRen;
 
 using zk.run.ControllerDB;
-using zk.run.Devices.PULLSdk;
-using zk.run.Devices.ZKTransport;
+using PULLSdk;
+using ZKTransport;
 using zk.run.Notices.MultiStates;
 using zk.run.Properties;
 #endregion
@@ -562,7 +562,7 @@ namespace zk.run.Devices
 
             // Rights are compared per door number in 1..DoorsCount. Users are resent only if some
             // door gained, lost or changed its timezone.
-            if (!Enumerable.Range(1, DoorsCount).Select(n => new
+            if (!Enumerable.Range(1, DoorsCount).Select(n => (byte)n).Select(n => new
             {
                 Prev = previousRights.ContainsKey(n) ? (int?)previousRights[n] : null,
                 Act = actualRights.ContainsKey(n) ? (int?)actualRights[n] : null
