@@ -141,7 +141,7 @@ namespace Satel2Run
                     ParseResult status = SatelPacket.TryParse(rdata, out answer, packet.Answer32, (byte)packet.Command);
                     Program.Log.DebugFormat("in:  {0}", Proto.PrintBytesList(rdata));
 
-                    if (status == ParseResult.SUCCESS)
+                    if (status == ParseResult.Ok)
                         return true;
 
                     Program.Log.DebugFormat("SATEL2 IPtransport ParseResult: {0}, Answer: {1}", status, answer);

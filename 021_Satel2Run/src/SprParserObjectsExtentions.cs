@@ -8,12 +8,12 @@ namespace Satel2Run
         /// Formats a user as "Name Surname [id]". The surname is left out when it is missing or
         /// empty.
         /// </summary>
-        internal static string ToNiceString(User user)
+        internal static string ToNiceString(this User user)
         {
             return string.Format("{0} [{1}]", GetNameAndSurname(user), user.Id);
         }
 
-        internal static string GetNameAndSurname(User user)
+        internal static string GetNameAndSurname(this User user)
         {
             if (user.ExtendedParams.ContainsKey("surname") && !string.IsNullOrEmpty(user.ExtendedParams["surname"]))
             {
