@@ -7,6 +7,7 @@ using DebugForm;
 using SharpHandlers;
 using JaldeRen;
 using DRAREREX.LocalizationForm;
+using CSharpRunUtils;
 
 
 namespace abc_2_run

@@ -488,12 +488,12 @@ namespace Rennovio.Cams.Core
                     parentNode.AppendChildElement(prefix, elementName, nsUri, elementValue.ToString());
                     XPathExpression newnode = navigator.Compile(parentXPath + "/" + elementName);
                     // SelectSingleNode returns the first element with this name under the parent
-                    // in document order.
+                    // in document order; its last sibling is the element just appended.
                     XPathNavigator nn = navigator.SelectSingleNode(newnode);
-                    nn.SetTypedValue(elementValue);
                     while (nn.MoveToNext())
                     {
                     }
+                    nn.SetTypedValue(elementValue);
                     // An attribute is added only when attributeName is non-empty, so passing an
                     // empty name adds just the element.
                     if (!string.IsNullOrEmpty(attributeName))

@@ -76,7 +76,6 @@ namespace Rennovio.Cams.Core{
     public enum CtrlAckMode {ByAny = 1, ByMe, ByAll};
     public enum CtrlStatus {Enabled = 1, Disabled};
     public enum CtrlViewMode {Control = 1, Hide};
-    public delegate void CultureChangedHandler(object sender, CultureEventArgs e);
     public enum DeadDeviceCause {DeviceHeartbeatNotDetected = 1, TransportFailed, WorkerThreadFailed, Nothing};
     public enum DeviceInputOutput {RegisterOutput = 1, CoilOutput, RegisterInput, CoilInput};
     public enum DeviceOutputType {Setting = 1, Resetting};

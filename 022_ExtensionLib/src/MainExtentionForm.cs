@@ -362,7 +362,7 @@ namespace ExtensionLib
                     // "12" becomes "3132" followed by zeros up to 36 characters.
                     data = Bytes2HexStr(Encoding.ASCII.GetBytes(textBoxDataW.Text));
                     data = data.Length == 0 ? (data + "000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000").
-                            Substring(0, 96) : (data + "00000000000000000000000000000000").
+                            Substring(0, 96) : (data + "000000000000000000000000000000000000").
                             Substring(0, 36);
 
                     Byte[] tt = Encoding.ASCII.GetBytes(data);

@@ -8,7 +8,6 @@ using DRAREREX.Misc;
 using SharpHandlers;
 using System.Net.Sockets;
 using System.IO.BACnet;
-using System.IO.BACnet.Serialize;
 using System.IO;
 using QuadeDor.CerberusProRun.Properties;
 using System.IO.BACnet.Storage;

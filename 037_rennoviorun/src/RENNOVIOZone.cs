@@ -221,7 +221,7 @@ namespace rennovio.run
     }
 
     // Обновление состояния зоны
-    internal void UpdateState(String name, String state)
+    internal void UpdateState(String name, String state = "")
     {
       String stateMessage = States.GetStateMessage(name, state);
 

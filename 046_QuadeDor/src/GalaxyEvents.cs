@@ -1047,7 +1047,7 @@ namespace QuadeDor
             {
               Tuple.Create(new LogEventDescr("UNSET", "WYLACZONE", "VYPNOUT"),SIAEventType.USER,Properties.Resources.OP_EX_INFO_0),//:UNSET #/User
             Tuple.Create(new LogEventDescr("UNSET", "WYLACZONE", "VYPNOUT"),SIAEventType.EVENT,Properties.Resources.OP_EX_INFO_1),//: UNSET #/Event
-            Tuple.Create(new LogEventDescr("KSWUNSET", "WYLKLUCZ", "VYPKEYSW"),SIAEventType.ZONE,Properties.Resources.OP_EX_INFO_1)//: KSWUNSET #/Kswzone: KSWUNSET
+            Tuple.Create(new LogEventDescr("KSWUNSET", "WYLKLUCZ", "VYPKEYSW"),SIAEventType.ZONE,Properties.Resources.OP_EX_INFO_2)//: KSWUNSET #/Kswzone: KSWUNSET
             });
 
             //: Events::Reset(:SYSRESET:)

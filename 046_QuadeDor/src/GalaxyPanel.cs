@@ -330,7 +330,7 @@ namespace QuadeDor
             {
                 if (reactInfo.Confirmed != null && !reactInfo.Confirmed.Value)
                 {
-                    sendSystemMessage(reactInfo.ToString(), reactInfo.OperatorID);
+                    sendSystemMessage(reactInfo.ToString(), reactInfo.OperatorID, string.Empty);
                     return;
                 }
             }
@@ -368,7 +368,7 @@ namespace QuadeDor
                         _currentStates.Clear();
                         _currentStates.Add("NORM");
                         sendStates();
-                        sendSystemMessage(reactInfo.ToString(), reactInfo.OperatorID);
+                        sendSystemMessage(reactInfo.ToString(), reactInfo.OperatorID, string.Empty);
                     }
                     break;
                 }

@@ -21,7 +21,7 @@ namespace abc_2_run.Communication
             // Only the address is checked; the loggers are passed on as given.
             if (ipAddress == null) throw new ArgumentNullException("ipAddress");
 
-            Communication.Versions.IAbcVersion abcVersion = null;
+            IAbcVersion abcVersion = null;
 
             // Unrecognised version bytes fall back to AbcVersionUnknown rather than failing, so
             // the connection is always created.

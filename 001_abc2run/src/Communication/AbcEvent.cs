@@ -61,6 +61,7 @@ namespace abc_2_run.Communication
     internal enum AbcGrcZoneType
     {
         Ignore = 0,
+        Undefined = Ignore,
         Moment = 1,
         WithDelayIO = 2,
         Internal = 3

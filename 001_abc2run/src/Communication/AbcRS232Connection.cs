@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using abc_2_run.Communication.Versions;
-using abc_2_run.Communication.Exceptions;
 using System.Threading;
 
 namespace abc_2_run.Communication
@@ -11,7 +10,7 @@ namespace abc_2_run.Communication
     /// and answered over the packet connection, then parsed by the same version object, so byte
     /// layouts live in the version class and not here.
     /// </summary>
-    internal class AbcRS232Connection : IAbcConnection
+    internal abstract class AbcRS232Connection : IAbcConnection
     {
         /// <summary>
         /// Reply wait in milliseconds for ordinary commands; with the retries in SendAndReceive one
@@ -418,6 +417,8 @@ namespace abc_2_run.Communication
         #endregion
 
         #region EventCommands Members
+        public abstract List<AbcEvent> GetEvents();
+
         /// <summary>
         /// The event database erase also uses the long wait for the same reason as the card erase.
         /// </summary>

@@ -1,4 +1,3 @@
-using JaldeRen.Net;
 using System;
 using System.Collections.Generic;
 using System.Linq;

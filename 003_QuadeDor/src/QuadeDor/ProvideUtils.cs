@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO.BACnet;
 using System.IO.BACnet.Storage;
 using DRAREREX.Misc;
+using SharpHandlers;
 
 namespace QuadeDor
 {

@@ -1,17 +1,17 @@
-using ExtentionLib.Properties;
+using ExtensionLib.Properties;
 using DRAREREX.LocalizationForm;
-using PersonExtentions;
+using AM.Extension.Infrastructure;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace ExtentionLib
+namespace ExtensionLib
 {
 	/// <summary>
 	/// Enrollment extension offered for the FS80CR, BSVEINS_BS4 and BSVEINS_BS5M readers. It reads
 	/// and writes the template under the "torlarel2_fingerprint" key.
 	/// </summary>
-	public class ExtentionMain : IPersonExtention
+	public class ExtentionMain : IPersonExtension
 	{
         public bool OnlyForExistedUsers
         {
@@ -23,12 +23,12 @@ namespace ExtentionLib
             get { return "Suprema/Torlarel"; }
         }
 
-        public HashSet<string> SuiatableReaders
+        public HashSet<string> SuitableReaders
         {
             get { return new HashSet<string> { "FS80CR", "BSVEINS_BS4", "BSVEINS_BS5M" }; }
         }
 
-        public Image ExtentionImage
+        public Image ExtensionImage
         {
             get { return Resources.ext_img_finger; }
         }
@@ -38,7 +38,7 @@ namespace ExtentionLib
             return true;
         }
 
-		public bool ProcessExtention(ExtentionData extentionData, ref Dictionary<string, object> extentionParams)
+		public bool ProcessExtension(IExtensionData extentionData, ref Dictionary<string, object> extentionParams)
 		{
             UILocalizer.Get().LocalizeResource(typeof(Resources));
             DebugForm.Utility.EnableDumpCollector();
@@ -51,7 +51,7 @@ namespace ExtentionLib
                 oldData = extentionParams["torlarel2_fingerprint"] as string;
             }
 
-            MainExtentionForm extentionForm = new MainExtentionForm(extentionData, oldData);
+            MainExtensionForm extentionForm = new MainExtensionForm(extentionData, oldData);
 			// Both keys are written only on OK. On cancel the parameters are left untouched and
 			// false is returned.
 			if (extentionForm.ShowDialog() == DialogResult.OK)

@@ -2,10 +2,9 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using TorlarelSDKWrapper;
-using PersonExtentions;
+using static ExtensionLib.TorlarelSDKWrapper;
 
-namespace ExtentionLib
+namespace ExtensionLib
 {
     /// <summary>
     /// Two-scan enrollment through the SDK worker. The first template is accepted, a second is
@@ -257,7 +256,7 @@ namespace ExtentionLib
             // 
             // firstOpPicture
             // 
-            this.firstOpPicture.Image = global::ExtentionLib.Properties.Resources.finger_picture;
+            this.firstOpPicture.Image = global::ExtensionLib.Properties.Resources.finger_picture;
             this.firstOpPicture.Location = new System.Drawing.Point(196, 46);
             this.firstOpPicture.Name = "firstOpPicture";
             this.firstOpPicture.Size = new System.Drawing.Size(64, 64);
@@ -278,7 +277,7 @@ namespace ExtentionLib
             // 
             // secondOpPicture
             // 
-            this.secondOpPicture.Image = global::ExtentionLib.Properties.Resources.finger_picture;
+            this.secondOpPicture.Image = global::ExtensionLib.Properties.Resources.finger_picture;
             this.secondOpPicture.Location = new System.Drawing.Point(196, 116);
             this.secondOpPicture.Name = "secondOpPicture";
             this.secondOpPicture.Size = new System.Drawing.Size(64, 64);
@@ -323,7 +322,7 @@ namespace ExtentionLib
             // 
             // fingerPicture
             // 
-            this.fingerPicture.Image = global::ExtentionLib.Properties.Resources.reader;
+            this.fingerPicture.Image = global::ExtensionLib.Properties.Resources.reader;
             this.fingerPicture.Location = new System.Drawing.Point(0, 0);
             this.fingerPicture.Name = "fingerPicture";
             this.fingerPicture.Size = new System.Drawing.Size(192, 288);

@@ -1,8 +1,9 @@
-using PersonExtentions;
+using AM.Extension.Event;
+using AM.Extension.Infrastructure;
 using System;
 using System.Windows.Forms;
 
-namespace ExtentionLib
+namespace ExtensionLib
 {
 	/// <summary>
 	/// Single-scan capture driven by the core connector. The connector delivers one template, so no
@@ -10,11 +11,11 @@ namespace ExtentionLib
 	/// </summary>
 	public class QuadeDorForm : Form, IFingerCaptureForm
 	{
-		private readonly ExtentionData _extentionData;
+		private readonly IExtensionData _extentionData;
 		private Tuple<string, string> _fingersData;
 		private string _templateData;
 
-		public QuadeDorForm(ExtentionData extentionsData)
+		public QuadeDorForm(IExtensionData extentionsData)
 		{
 			if (extentionsData == null)
 			{
@@ -177,7 +178,7 @@ namespace ExtentionLib
             // 
             // firstOpPicture
             // 
-            this.firstOpPicture.Image = global::ExtentionLib.Properties.Resources.finger_picture;
+            this.firstOpPicture.Image = global::ExtensionLib.Properties.Resources.finger_picture;
             this.firstOpPicture.Location = new System.Drawing.Point(196, 46);
             this.firstOpPicture.Name = "firstOpPicture";
             this.firstOpPicture.Size = new System.Drawing.Size(64, 64);
@@ -198,7 +199,7 @@ namespace ExtentionLib
             // 
             // fingerPicture
             // 
-            this.fingerPicture.Image = global::ExtentionLib.Properties.Resources.bs4_picture;
+            this.fingerPicture.Image = global::ExtensionLib.Properties.Resources.bs4_picture;
             this.fingerPicture.Location = new System.Drawing.Point(0, 0);
             this.fingerPicture.Name = "fingerPicture";
             this.fingerPicture.Size = new System.Drawing.Size(192, 288);

@@ -17,7 +17,7 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("CyrovexEw2.CyrovexEw2Run.Objects")]                         // 056
 [assembly: InternalsVisibleTo("QuadeDor.paradox_run")]                                     // 058
 [assembly: InternalsVisibleTo("QuadeDor.welvenia_run")]                                    // 062
-[assembly: InternalsVisibleTo("safekey.run.Protocol.Impl")]                                // 064
+[assembly: InternalsVisibleTo("safekey.run")]                             // 064
 [assembly: InternalsVisibleTo("QuadeDor.suprema_run.SprHelper.SprStorage.DataBase.Types")] // 069
 [assembly: InternalsVisibleTo("DRAREREX.QuadeDor.run")]                                    // 074
 [assembly: InternalsVisibleTo("WinPak.WinPakRun.Objects")]                                 // 083

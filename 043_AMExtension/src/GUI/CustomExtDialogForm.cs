@@ -5,7 +5,8 @@ namespace AM.Extension.GUI
     /// <summary>
     /// used by another extension class
     /// </summary>
-    public class CustomExtDialogForm : ColorizedForm
+    public abstract class CustomExtDialogForm : ColorizedForm
     {
+        public abstract object GetResult();
     }
 }

@@ -12,7 +12,20 @@ namespace AM.Extension.Model
         Duplication,
         Format,
         AlreadyExists,
-        SystemError
+        SystemError,
+        // named by the host (002 PersonModifyForm) and the card-generator plug-in (016)
+        Invalid,
+        InvalidData,
+        NotUnique,
+        Restricted,
+        InvalidMinCount,
+        InvalidMaxCount,
+        ErrorCode,
+        FulfillmentUnknown,
+        CoreConnectorFailure,
+        UnknownCardFormat,
+        CardDataSizeLimitExceeded,
+        UnsufficientRights
     }
 
     /// <summary>

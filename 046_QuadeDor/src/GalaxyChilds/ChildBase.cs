@@ -6,8 +6,6 @@ namespace QuadeDor.GalaxyChilds
 {
 	using DRAREREX.Misc;
 	using Parsing;
-	using QuadeDor.TransportReacts;
-	using JaldeRen.Galaxy;
 
 	/// <summary>
 	/// Base of panel child objects that carry a numeric address taken from their parameters.

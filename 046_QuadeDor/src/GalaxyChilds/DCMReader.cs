@@ -1,7 +1,6 @@
 using System.Timers;
 using DRAREREX.Misc;
 using QuadeDor.Parsing;
-using JaldeRen.Galaxy;
 
 using Timer = System.Timers.Timer;
 

@@ -4,8 +4,6 @@ using System.Linq;
 using DRAREREX.Misc;
 using QuadeDor.Parsing;
 using QuadeDor.Transport;
-using QuadeDor.TransportReacts;
-using JaldeRen.Galaxy;
 
 namespace QuadeDor.GalaxyChilds
 {

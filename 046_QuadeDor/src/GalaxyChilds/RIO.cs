@@ -1,7 +1,5 @@
 using DRAREREX.Misc;
 using QuadeDor.Parsing;
-using QuadeDor.TransportReacts;
-using JaldeRen.Galaxy;
 
 namespace QuadeDor.GalaxyChilds
 {

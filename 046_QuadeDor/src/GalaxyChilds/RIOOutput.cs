@@ -4,13 +4,8 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 
-using DRAREREX.Galaxy;
 using DRAREREX.Misc;
 
-using QuadeDor.Db;
-using QuadeDor.Led;
-using QuadeDor.User;
-using QuadeDor.Endpoint;
 using QuadeDor.Transport;
 
 using QuadeDor.fentador_run.Properties;
@@ -181,7 +176,7 @@ private void changeState(bool isOn, bool useTimer, int interval, ReactInfo react
 
     // The command is queued on the parent panel's transport rather than sent here; the timer
     // starts as soon as it is queued, not when the panel confirms it.
-    string cmd = PacketBuilder.BuildSetOutputCommand(Address, isOn);
+    Packet cmd = PacketBuilder.BuildSetOutputCommand(Address, isOn);
 
     GetParent<GalaxyPanel>().AddTransportReact(
         createTransportReact( cmd, reactInfo == null ? Resources._SYS_OUTPUT_OFF_BY_TIMER : reactInfo.ToString() ) );

@@ -4,12 +4,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using DRAREREX.Galaxy;
 using DRAREREX.Misc;
 
-using QuadeDor.Db;
-using QuadeDor.Led;
-using QuadeDor.Proxies;
 using QuadeDor.Transport;
 
 using QuadeDor.fentador_run.Properties;

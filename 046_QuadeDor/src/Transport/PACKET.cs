@@ -37,8 +37,8 @@ namespace QuadeDor.Transport
                 {
                     case Protocol.PacketType.ID:
                     case Protocol.PacketType.ASCII:
-                    case Protocol.PacketType.EVENT:
-                    case Protocol.PacketType.MESS:
+                    case Protocol.PacketType.NEW_EVENT:
+                    case Protocol.PacketType.OLD_EVENT:
                         return true;
                 }
                 return false;

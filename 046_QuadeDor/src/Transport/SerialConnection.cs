@@ -186,8 +186,8 @@ namespace QuadeDor.Transport
                         return null; //если здесь не удаётся записать - выходим
                 }
 
-                // An event arrives as an optional binary part (RSP_CMD_X_BYTES or CMD_100_C) and
-                // then an ASCII part. The binary part is kept here until the ASCII part completes
+                // An event arrives as an event part (NEW_EVENT or OLD_EVENT) and
+                // then an ASCII part. The event part is kept here until the ASCII part completes
                 // the event, and then the buffer is reset.
                 if (_eventPackets == null)
                     _eventPackets = new EventPackets();
@@ -205,8 +205,8 @@ namespace QuadeDor.Transport
                         }
                         _eventPackets = null;
                         break;
-                    case Protocol.PacketType.RSP_CMD_X_BYTES:
-                    case Protocol.PacketType.CMD_100_C:
+                    case Protocol.PacketType.NEW_EVENT:
+                    case Protocol.PacketType.OLD_EVENT:
                         _eventPackets.EventPacket = p;
                         break;
                 }

@@ -186,8 +186,8 @@ namespace QuadeDor.Transport
                                             raiseGalaxyEvent(eventPackets);
                                             eventPackets = null;
                                             break;
-                                        case Protocol.PacketType.RSP_CMD_X_BYTES:
-                                        case Protocol.PacketType.CMD_100_C:
+                                        case Protocol.PacketType.NEW_EVENT:
+                                        case Protocol.PacketType.OLD_EVENT:
                                             eventPackets.EventPacket = p;
                                             break;
                                     }

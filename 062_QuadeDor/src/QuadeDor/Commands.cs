@@ -11,6 +11,12 @@ namespace QuadeDor
         static Dictionary<byte, string> _commandDescrSync;
 
         /// <summary>
+        /// Command byte of the controller's result reply ("Result " below): first data byte 0x55
+        /// is ACK, 0xAA is NACK.
+        /// </summary>
+        internal const byte ACK_NACK = 0x55;
+
+        /// <summary>
         /// 0x55 is added first; if a GateCommand member also had value 0x55, Dictionary.Add would
         /// throw here and the type initializer would fail.
         /// </summary>

@@ -846,7 +846,7 @@ namespace QuadeDor
                 ushort val = (ushort)((data[4] << 8) | data[5]);
                 return new Tuple<string, string>(key.ToString(), val.ToString());
             }
-            else if (HardwareConfig.KeyType == HardwareConfig.KeyTypes.Key6)
+            else if (HardwareConfig.KeyType == HardwareConfig.KeyTypes.TouchMemory)
             {
                 long key64 = ((long)data[5] << 40) | ((long)data[4] << 32) | ((long)data[3] << 24) | ((long)data[2] << 16) | ((long)data[1] << 8) | data[0];
                 return new Tuple<string, string>("0", key64.ToString("X12"));

@@ -39,7 +39,7 @@ namespace QuadeDor
                     byte laddr = (byte)(0xFF & addr);
                     // A single try per address keeps the scan short over empty addresses.
                     GatePacket version = _transport.DoCommandSync(Commands.GetVersion(laddr), 1);
-                    if(Utils.CheckPacket(version) == PacketResult.Success)
+                    if(Utils.CheckPacket(version) == TransportResults.Ok)
                     {
                         // Only version replies of exactly 4 bytes are parsed into HardwareConfig.
                         if(version.Data.Count != 4)
@@ -47,7 +47,7 @@ namespace QuadeDor
                         else
                         {
                             GatePacket mode = _transport.DoCommandSync(Commands.GetMode(laddr), 1);
-                            if(Utils.CheckPacket(mode) == PacketResult.Success)
+                            if(Utils.CheckPacket(mode) == TransportResults.Ok)
                             {
                                 HardwareConfig hwConf = new HardwareConfig(version.Data[0], version.Data[1], version.Data[2], version.Data[3], mode.Data[0]);
                                 // Unsupported hardware is reported but still read and added below.
@@ -58,9 +58,9 @@ namespace QuadeDor
                                 {
                                     Commands.GetFlashRead(laddr, (UInt16)0, 4, Bank.First), 
                                     Commands.GetFlashRead(laddr, (UInt16)0, 4, Bank.Second), 
-                                    Commands.GetRtcRead(laddr, (UInt16)Offsets.FreeLogicConfig, 1), 
+                                    Commands.GetRtcRead(laddr, (UInt16)Offsets.ApbConfig, 1), 
                                     Commands.GetEepromRead(laddr, (UInt16)Offsets.RelayTimeoutConfig, 1), 
-                                    Commands.GetEepromRead(laddr, (UInt16)Offsets.ApbConfig, 1)
+                                    Commands.GetEepromRead(laddr, (UInt16)Offsets.FreeLogicConfig, 1)
                                 };
                                 // Parking mode adds a sixth read, which fills part[5] for the
                                 // limits section.
@@ -72,7 +72,7 @@ namespace QuadeDor
                                     // Reads use 10 tries, since the device already answered at
                                     // this address.
                                     GatePacket single = _transport.DoCommandSync(singleCmd, 10);
-                                    if(Utils.CheckPacket(single) != PacketResult.Success)
+                                    if(Utils.CheckPacket(single) != TransportResults.Ok)
                                         addSystemMessage(String.Format(welvenia_run.Properties.Resources.CtrlReadErrorAddressFormat, addr));
                                     else
                                         part.Add(single);

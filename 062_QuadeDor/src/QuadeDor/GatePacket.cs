@@ -210,7 +210,7 @@ namespace QuadeDor
                     packet.Data.AddRange(source.GetRange(6, source.Count - 8));
                     // An ACK_NACK whose first data byte is 0xAA is reported as Nack even though
                     // the frame is valid.
-                    if (packet.Command == (byte)GateCommand.ACK_NACK && packet.Data[0] == 0xAA)
+                    if (packet.Command == Commands.ACK_NACK && packet.Data[0] == 0xAA)
                         return TransportResults.Nack;
                 }
                 return TransportResults.Ok;
@@ -236,8 +236,8 @@ namespace QuadeDor
                     b.Add("  ");
             switch (Command)
             {
-                case (byte)GateCommand.DATA_REQUEST:
-                case (byte)GateCommand.DATA_RESPONSE:
+                case (byte)GateCommand.WriteMemory:
+                case (byte)GateCommand.ReadMemory:
                     // Decoding assumes at least five data bytes: bank, chip, page and a big-endian
                     // 16-bit address.
                     if (AddressTo != 0)
@@ -266,7 +266,7 @@ namespace QuadeDor
                     else
                         bs = string.Join<string>(" ", b);
                     break;
-                case (byte)GateCommand.ACK_NACK:
+                case Commands.ACK_NACK:
                     // 0x55 as the first data byte means acknowledge; any other value is shown as
                     // NACK.
                     bs = Data.First() == 0x55 ? "ACK         " : "NACK!       ";

@@ -5,7 +5,6 @@ using QuadeDor;
 using JaldeRen;
 using DRAREREX.Misc;
 using SharpHandlers;
-using DRAREREX.KernelMsgId;
 
 namespace QuadeDor
 {

@@ -472,7 +472,7 @@ namespace QuadeDor
                     // numbers is used.
                     return true;
                 }
-                if (this._initiator.HardwareConfig.KeyType == HardwareConfig.KeyTypes.Link48
+                if (this._initiator.HardwareConfig.KeyType == HardwareConfig.KeyTypes.TouchMemory
                     && card.Facility == "0" && card.Code.Length == 12)
                 {
                     ulong intCard;
@@ -536,7 +536,7 @@ namespace QuadeDor
             }
 
             data = new List<byte>();
-            if (this._initiator.HardwareConfig.KeyType == HardwareConfig.KeyTypes.Link48)
+            if (this._initiator.HardwareConfig.KeyType == HardwareConfig.KeyTypes.TouchMemory)
                 data.AddRange(BitConverter.GetBytes(code).Take(6));
             else
                 data.AddRange(BitConverter.GetBytes(code).Take(6).Reverse());

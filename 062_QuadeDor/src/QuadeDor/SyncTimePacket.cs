@@ -8,7 +8,7 @@ namespace QuadeDor
     sealed class SyncTimePacket : GatePacket
     {
         internal SyncTimePacket(byte address)
-            : base(address, GateCommand.DATA_REQUEST)
+            : base(address, GateCommand.WriteMemory)
         {
         }
         internal override byte[] GetRawData()

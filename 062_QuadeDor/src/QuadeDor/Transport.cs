@@ -108,9 +108,10 @@ namespace QuadeDor
             // OnChannelFailed once.
             if (isOpened && _ready != TransportStates.Ready)
             {
+                // Ready before the event: its handler starts the poll thread, which checks IsReady.
+                _ready = TransportStates.Ready;
                 if (OnChannelOpened != null)
                     OnChannelOpened(this, new EventArgs());
-                _ready = TransportStates.Ready;
             }
             else if (!isOpened && _ready != TransportStates.NotReady)
             {

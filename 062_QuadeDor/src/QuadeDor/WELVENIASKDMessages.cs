@@ -1,8 +1,6 @@
 using System;
-using SFLogging;
 using DRAREREX.Misc;
 using JaldeRen;
-using SharpHandlers.Logging;
 
 namespace QuadeDor
 {
@@ -120,17 +118,17 @@ namespace QuadeDor
     internal enum GateCommand : byte
     {
         [System.ComponentModel.Description("Read   ")]
-        Read = 4,
+        ReadMemory = 4,
         [System.ComponentModel.Description("Write  ")]
-        Write = 5,
+        WriteMemory = 5,
         [System.ComponentModel.Description("R.Reg  ")]
-        ReadReg = 6,
+        ReadRegister = 6,
         [System.ComponentModel.Description("Open   ")]
         Open = 7,
         [System.ComponentModel.Description("Close  ")]
         Close = 8,
         [System.ComponentModel.Description("Version")]
-        Version = 9,
+        ReadVersion = 9,
         [System.ComponentModel.Description("R.Ports")]
         ReadPorts = 10,
         [System.ComponentModel.Description("S.Rbt  ")]
@@ -140,7 +138,7 @@ namespace QuadeDor
         [System.ComponentModel.Description("H.Rbt  ")]
         HardReboot = 13,
         [System.ComponentModel.Description("Control")]
-        Control = 14,
+        Guard = 14,
         [System.ComponentModel.Description("SetMode")]
         SetMode = 102
     }
@@ -188,6 +186,20 @@ namespace QuadeDor
         Unknown  = 255
     };
     #endregion Banks
+
+    #region Offsets
+    /// <summary>
+    /// Configuration addresses, as Controller reads and writes them: free logic flag and relay
+    /// timeout in EEPROM, APB flag and parking counter (2 bytes, big-endian) in RTC memory.
+    /// </summary>
+    internal enum Offsets : ushort
+    {
+        FreeLogicConfig    = 0x00,
+        RelayTimeoutConfig = 0x02,
+        FreeLogicStatus    = 0x0C,
+        ApbConfig          = 0x16
+    }
+    #endregion Offsets
 
     #region Channel
     /// <summary>

@@ -48,7 +48,7 @@ namespace abc_2_run.Communication.Versions
             return Tuple.Create(version == 0xC3, version);
         }
 
-        public override abc_2_run.Communication.Versions.AbcPacket BuildSetAccessLevel(abc_2_run.Communication.Versions.AbcAccessLevel abcAccessLevel)
+        public override AbcPacket BuildSetAccessLevel(AbcAccessLevel abcAccessLevel)
         {
             if (abcAccessLevel == null) throw new ArgumentNullException("accessLevel");
 
@@ -87,7 +87,7 @@ namespace abc_2_run.Communication.Versions
             return packet.Command == 0x06;
         }
 
-        public override abc_2_run.Communication.Versions.AbcPacket BuildSetDaySchedule(abc_2_run.Communication.Versions.AbcDaySchedule daySchedule)
+        public override AbcPacket BuildSetDaySchedule(AbcDaySchedule daySchedule)
         {
             if (daySchedule == null) throw new ArgumentNullException("daySchedule");
 
@@ -119,7 +119,7 @@ namespace abc_2_run.Communication.Versions
             return packet.Command == 0x06;
         }
 
-        public override abc_2_run.Communication.Versions.AbcPacket BuildSetTimeZone(abc_2_run.Communication.Versions.AbcTimeZone timeZone)
+        public override AbcPacket BuildSetTimeZone(AbcTimeZone timeZone)
         {
             if (timeZone == null) throw new ArgumentNullException("timeZone");
 
@@ -149,7 +149,7 @@ namespace abc_2_run.Communication.Versions
             return packet.Command == 0x06;
         }
 
-        public override abc_2_run.Communication.Versions.AbcPacket BuildSetTimeZoneCorrect(abc_2_run.Communication.Versions.AbcTimeZoneCorrect timeZoneCorrect)
+        public override AbcPacket BuildSetTimeZoneCorrect(AbcTimeZoneCorrect timeZoneCorrect)
         {
             if (timeZoneCorrect == null) throw new ArgumentNullException("timeZoneCorrect");
 
@@ -213,7 +213,7 @@ namespace abc_2_run.Communication.Versions
             return packet.Command == 0x06;
         }
 
-        public override abc_2_run.Communication.Versions.AbcPacket BuildCardRegister(byte bank, byte record, abc_2_run.Communication.Versions.AbcCard card)
+        public override AbcPacket BuildCardRegister(byte bank, byte record, AbcCard card)
         {
             if (card == null) throw new ArgumentNullException("card");
 
@@ -259,7 +259,7 @@ namespace abc_2_run.Communication.Versions
             return true;
         }
 
-        public override abc_2_run.Communication.Versions.AbcPacket BuildCardDescriptChangeMask(abc_2_run.Communication.Versions.AbcCardChangeMask cardChangeMask, abc_2_run.Communication.Versions.AbcCard card)
+        public override AbcPacket BuildCardDescriptChangeMask(AbcCardChangeMask cardChangeMask, AbcCard card)
         {
             if (card == null) throw new ArgumentNullException("card");
 

@@ -42,7 +42,7 @@ namespace abc_2_run.Communication.Versions
             return Tuple.Create(version == 0xD3, version);
         }
 
-        public override abc_2_run.Communication.Versions.AbcPacket BuildSetUsartLine(abc_2_run.Communication.Versions.AbcUsartLine uartLine)
+        public override AbcPacket BuildSetUsartLine(AbcUsartLine uartLine)
         {
             if (uartLine == null) throw new ArgumentNullException("uartLine");
 
@@ -68,7 +68,7 @@ namespace abc_2_run.Communication.Versions
             return packet.Command == 0x06;
         }
 
-        public override abc_2_run.Communication.Versions.AbcPacket BuildSetGrc(abc_2_run.Communication.Versions.AbcGrc grc)
+        public override AbcPacket BuildSetGrc(AbcGrc grc)
         {
             if (grc == null) throw new ArgumentNullException("grc");
 
@@ -170,7 +170,7 @@ namespace abc_2_run.Communication.Versions
             return true;
         }
 
-        public override abc_2_run.Communication.Versions.AbcPacket BuildSetGip(abc_2_run.Communication.Versions.AbcGip gip)
+        public override AbcPacket BuildSetGip(AbcGip gip)
         {
             if (gip == null) throw new ArgumentNullException("gip");
 
@@ -197,7 +197,7 @@ namespace abc_2_run.Communication.Versions
             return true;
         }
 
-        public override abc_2_run.Communication.Versions.AbcPacket BuildSetGuardLevelList(System.Collections.Generic.List<abc_2_run.Communication.Versions.AbcGuardLevel> guardLevelList)
+        public override AbcPacket BuildSetGuardLevelList(System.Collections.Generic.List<AbcGuardLevel> guardLevelList)
         {
             if (guardLevelList == null) throw new ArgumentNullException("guardLevelList");
             // Every guard level must be present, 32 in all, each holding 32 group flags. The
@@ -243,7 +243,7 @@ namespace abc_2_run.Communication.Versions
             return true;
         }
 
-        public override abc_2_run.Communication.Versions.AbcPacket BuildCardRegister(byte bank, byte record, abc_2_run.Communication.Versions.AbcCard card)
+        public override AbcPacket BuildCardRegister(byte bank, byte record, AbcCard card)
         {
             if( card == null ) throw new ArgumentNullException("card");
 
@@ -288,7 +288,7 @@ namespace abc_2_run.Communication.Versions
             return true;
         }
 
-        public override abc_2_run.Communication.Versions.AbcPacket BuildCardDescriptChangeMask(AbcCardChangeMask cardChangeMask, abc_2_run.Communication.Versions.AbcCard card)
+        public override AbcPacket BuildCardDescriptChangeMask(AbcCardChangeMask cardChangeMask, AbcCard card)
         {
             if (card == null) throw new ArgumentNullException("card");
 

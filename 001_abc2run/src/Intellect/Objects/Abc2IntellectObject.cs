@@ -8,7 +8,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using DRAREREX.Misc;
-using DRAREREX.Objects;
 using abc_2_run.Communication;
 using abc_2_run.Intellect.Utils;
 using abc_2_run.abc_2_run.Properties;

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using QuadeDor.opc_wrapper_run.Properties;
-using CalnorixOpcRcw.Misc;
+using AxxOpcRcw.Misc;
 using JaldeRen;
 using JaldeRen.Synchronization;
 using DRAREREX.Misc;

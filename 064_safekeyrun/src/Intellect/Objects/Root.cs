@@ -191,8 +191,8 @@ namespace safekey.run.Intellect.Objects
                         await SendMessageAsync("CONNECTED", ""); //CSk-20100
 
                         await process(_provider, _cancellation.Token);
-                        break;
                     }
+                    break;
                 }
                 catch (CommunicationException ex)
                 {

@@ -32,5 +32,13 @@ namespace CSharpRunUtils.IntellectTree.Synchronization
         /// Удалять, обновлять, создавать, синхронизировать вложенные объекты.
         /// </summary>
         All = Delete | Update | Create | SyncChildren,
+        // The names the device objects and the tree builder use, as the actions above:
+        // values and names are created and kept up to date, a device's own parameters and state
+        // are updated, and "only one" leaves its children alone.
+        SyncValue = Update | Create,
+        SyncName = Update,
+        SyncParameters = Update,
+        SyncState = Update,
+        SyncOnlyOne = None,
     }
 }

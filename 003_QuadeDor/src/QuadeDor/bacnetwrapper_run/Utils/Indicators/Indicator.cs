@@ -1,4 +1,3 @@
-using QuadeDor.bacnetwrapper_run.Manager;
 using System.Collections.Generic;
 using System.IO.BACnet;
 

@@ -1,4 +1,3 @@
-using BACnetDataConverter.Enumerators;
 using System;
 using System.Collections.Generic;
 using System.IO.BACnet;

@@ -1,4 +1,3 @@
-using BACnetDataConverter;
 using System;
 using System.IO.BACnet;
 

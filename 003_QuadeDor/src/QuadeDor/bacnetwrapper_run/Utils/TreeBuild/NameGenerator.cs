@@ -1,6 +1,5 @@
 using CSharpRunUtils.IntellectTree;
 using System.IO.BACnet;
-using BACnetDataConverter;
 
 namespace QuadeDor.bacnetwrapper_run.Utils.TreeBuild
 {

@@ -1,17 +1,8 @@
 using System;
 using System.IO.BACnet;
-using BACnetDataConverter;
 using CSharpRunUtils.IntellectTree;
-using CSharpRun;
-using CSharpRunUtils.Logging;
-using CSharpRunUtils.IntellectTree.Exceptions;
 using CSharpRunUtils.IntellectTree.Synchronization;
-using QuadeDor.bacnetwrapper_run.Utils.IO;
 using QuadeDor.bacnetwrapper_run.Properties;
-using QuadeDor.bacnetwrapper_run.Models.ObjectsTypes;
-using BACnetDataConverter.Enumerators;
-using QuadeDor.bacnetwrapper_run.Utils.BACnetWrapperObjectsCreator;
-using QuadeDor.bacnetwrapper_run.Models.BACnet;
 using QuadeDor.bacnetwrapper_run.Utils.Subscribe;
 
 namespace QuadeDor.bacnetwrapper_run.Utils.TreeBuild

@@ -15,7 +15,7 @@ namespace QuadeDor.bacnetwrapper_run.Utils.TreeBuild
     internal class TreeBuilder
     {
         private bool _run;
-        private object _lockRun;
+        private object _lockRun = new object();
 
         private SyncObject _result;
         private TaskCollection _taskCollection;

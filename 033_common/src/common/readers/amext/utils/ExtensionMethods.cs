@@ -83,9 +83,9 @@ namespace common.readers.amext.utils
         {
             foreach (var p in tabControl.TabPages.OfType<TabPage>()) p.Dispose();
             tabControl.TabPages.Clear();
-            // Card-reading actions (see WhereReader) show only for ReaderOnly, every other action
+            // Card-reading actions (see WhereReader) show only for CardReader, every other action
             // only for the other kinds, so each action appears on exactly one kind of view.
-            var toDisplay = (readerKind == common.readers.amext.models.ReaderKind.ReaderOnly)
+            var toDisplay = (readerKind == common.readers.amext.models.ReaderKind.CardReader)
                 ? reader.Actions.WhereReader().ToArray()
                 : reader.Actions.Except(reader.Actions.WhereReader()).ToArray();
             var toLoad = new TabPage[toDisplay.Length];

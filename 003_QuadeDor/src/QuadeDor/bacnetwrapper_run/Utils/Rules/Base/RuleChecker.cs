@@ -1,5 +1,4 @@
 using System.IO.BACnet;
-using QuadeDor.bacnetwrapper_run.Manager;
 using System.Collections.Generic;
 
 namespace QuadeDor.bacnetwrapper_run.Utils.Rules.Base

@@ -1,0 +1,49 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using common.readers.amext.properties;
+using WebSocket4Net;
+
+namespace common.readers.amext.readers_server
+{
+	partial class Client
+	{
+		/// <summary>
+		/// Opens the service's WebSocket (WSUri) and hooks its message and error handlers; completes
+		/// once it is open, fails on an error before that or on cancellation. onClose is raised when
+		/// the socket closes.
+		/// </summary>
+		private async Task<WebSocket> startWebSocketClient(EventHandler onClose, CancellationToken token)
+		{
+			var ws = new WebSocket(_serverInfo.WSUri.ToString());
+			var opened = new TaskCompletionSource<bool>();
+			EventHandler onOpened = (s, e) => opened.TrySetResult(true);
+			EventHandler<SuperSocket.ClientEngine.ErrorEventArgs> onError =
+				(s, e) => opened.TrySetException(new Exception(Resources.ErrorWebSocketNotOpening, e.Exception));
+			ws.Opened += onOpened;
+			ws.Error += onError;
+			ws.MessageReceived += ws_MessageReceived;
+			try
+			{
+				using (token.Register(() => opened.TrySetCanceled()))
+				{
+					ws.Open();
+					await opened.Task.ConfigureAwait(false);
+				}
+			}
+			catch
+			{
+				ws.Dispose();
+				throw;
+			}
+			finally
+			{
+				ws.Opened -= onOpened;
+				ws.Error -= onError;
+			}
+			ws.Error += ws_ErrorReceived;
+			ws.Closed += onClose;
+			return ws;
+		}
+	}
+}
