@@ -1,5 +1,5 @@
 using DRAREREX.Misc;
-using MA5G_generic_commands;
+using static MA5G_generic_commands;
 using QuadeDor.Interfaces;
 using System;
 using System.Diagnostics;

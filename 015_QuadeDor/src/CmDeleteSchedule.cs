@@ -4,7 +4,7 @@ using System.Linq;
 using QuadeDor.Interfaces;
 using DRAREREX.Misc;
 using System.Diagnostics;
-using MA5G_generic_commands;
+using static MA5G_generic_commands;
 using JaldeRen;
 
 namespace QuadeDor

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using QuadeDor.Interfaces;
 using DRAREREX.Misc;
 using System.Diagnostics;
-using MA5G_generic_commands;
+using static MA5G_generic_commands;
 using Thrift.Collections;
 
 namespace QuadeDor

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using DRAREREX.Misc;
-using MA5G_generic_commands;
+using static MA5G_generic_commands;
 using Newtonsoft.Json;
 using QuadeDor.Interfaces;
 using JaldeRen;
@@ -53,9 +53,9 @@ namespace QuadeDor
                 for (SByte i = _firstFinger; i < _firstFinger + _nubOfFinger; i++)
                 {
                     var userTemplate = new User_templates();
-                    userTemplate.Bio_status = Bio_status.NOT_TESTED;
+                    userTemplate.Bio_status = Bio_status.safe;
                     userTemplate.Template_number = i;
-                    userTemplate.Template_type = Bio_template_type.PK_COMP;
+                    userTemplate.Template_type = Bio_template_type.pkcompv2;
                     // Each slot gets 256 blank bytes before capture.
                     userTemplate.Template_data = new byte[256];
                     userTemplates.Add(userTemplate);
@@ -90,10 +90,10 @@ namespace QuadeDor
                 var opts = new Bio_enroll_optional_param();
                 opts.Events = asyncEvents;
                 opts.Require_best_images = true;
-                opts.Bio1_template_format = Bio_template_type.PK_COMP;
+                opts.Bio1_template_format = Bio_template_type.pkcompv2;
                 // This is the send half of the Thrift call split in two, so the replies can be
                 // read one after another below.
-                _client.send_biofinger_enroll(0, 100, Enrollment_type.ONE_TO_MANY, _nubOfFinger, "999999", user, true, opts);
+                _client.send_biofinger_enroll(0, 100, Enrollment_type.store, _nubOfFinger, "999999", user, true, opts);
 
                 result = _client.recv_biofinger_enroll();
                 enrollResult.Add(result);

@@ -1,5 +1,5 @@
 using DRAREREX.Misc;
-using MA5G_generic_commands;
+using static MA5G_generic_commands;
 using QuadeDor.Interfaces;
 using System;
 using System.Diagnostics;
@@ -32,7 +32,7 @@ namespace QuadeDor
         {
             try
             {
-                THashSet<string> userid = _client.user_DB_get_user_IDs(User_type.PRIVILEGED);
+                THashSet<string> userid = _client.user_DB_get_user_IDs(User_type.all);
                 // A blank message is passed in as the context for CmGetUsers.
                 Msg _mess = new Msg("");
                 var cmGetUsers = new CmGetUsers(userid, _client, _mess, _coreId, _msgSender, _sigmaType);

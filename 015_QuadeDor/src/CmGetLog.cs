@@ -1,5 +1,5 @@
 using DRAREREX.Misc;
-using MA5G_generic_commands;
+using static MA5G_generic_commands;
 using QuadeDor.Interfaces;
 using JaldeRen;
 using Thrift.Collections;
@@ -19,10 +19,10 @@ namespace QuadeDor
     {
         private static readonly THashSet<Transaction_log_DB_fields> FIELDS = new THashSet<Transaction_log_DB_fields>
             {
-                Transaction_log_DB_fields.ACTION_CODE,
-                Transaction_log_DB_fields.DATE_TIME,
-                Transaction_log_DB_fields.SUBJECT,
-                Transaction_log_DB_fields.USERID_CSN
+                Transaction_log_DB_fields.action,
+                Transaction_log_DB_fields.date_time,
+                Transaction_log_DB_fields.name,
+                Transaction_log_DB_fields.userid_csn
             };
 
         private Client _client;
@@ -47,7 +47,7 @@ namespace QuadeDor
                 // LastEventNum is the count of records already handled, which is also the offset
                 // of the next one. -1 means it has not been set up yet.
                 int eventNum = _registry.LastEventNum;
-                Transaction_log_filter filter = new Transaction_log_filter { Filter_type = Transaction_log_filter_type.NONE };
+                Transaction_log_filter filter = new Transaction_log_filter { Filter_type = Transaction_log_filter_type.all };
                 Transaction_log_status status = _client.transaction_log_get_status(filter);
                 
                 if (_registry.LastEventNum == -1)
@@ -124,43 +124,43 @@ namespace QuadeDor
 
                 switch (Transaction_log.Action)
                 {
-                    case Transaction_log_action_code.ACCESS_GRANTED:
+                    case Transaction_log_action_code.tlac_user_control_successful:
                         mesgType = "ACCESS_IN";
                         prm["param1"] = Transaction_log.Userid_csn;
                         break;
-                    case Transaction_log_action_code.REJECTED_BIOMETRIC_MISMATCH:
+                    case Transaction_log_action_code.tlac_biometric_mismatch:
                         mesgType = "BIOMETRIC_MISMATCH";
                         break;
-                    case Transaction_log_action_code.REJECTED_BY_SCHEDULE:
+                    case Transaction_log_action_code.tlac_rejected_by_schedule:
                         mesgType = "REJECTED_BY_SCHEDULE";
                         prm["param1"] = Transaction_log.Userid_csn;
                         break;
-                    case Transaction_log_action_code.DOOR_OPENED_FOR_TOO_LONG:
+                    case Transaction_log_action_code.tlac_door_opened_for_too_long:
                         mesgType = "DOOR_OPENED_FOR_TOO_LONG";
                         _deviceState.AddState("HELD");
                         break;
-                    case Transaction_log_action_code.DOOR_FORCED_OPEN:
+                    case Transaction_log_action_code.tlac_door_forced_open:
                         mesgType = "DOOR_FORCED_OPEN";
                         _deviceState.AddState("CRACKED");
                         break;
-                    case Transaction_log_action_code.DOOR_CLOSED_ALARM_BEEP_STOPPED:
+                    case Transaction_log_action_code.tlac_door_closed_after_alarm:
                         mesgType = "DOOR_CLOSED_AFTER_ALARM";
                         break;
-                    case Transaction_log_action_code.DOOR_OPENED:
+                    case Transaction_log_action_code.tlac_door_unlocked:
                         mesgType = "SYSTEM_MESSAGE";
                         prm["param0"] = RalsalioLite_run.Properties.Resources.DoorOpen;
                         _deviceState.AddState("OPEN_DOOR");
                         break;
-                    case Transaction_log_action_code.DOOR_CLOSED:
+                    case Transaction_log_action_code.tlac_door_locked_back:
                         mesgType = "SYSTEM_MESSAGE";
                         prm["param0"] = RalsalioLite_run.Properties.Resources.DoorClosed;
                         _deviceState.RemoveState("OPEN_DOOR");
                         break;
-                    case Transaction_log_action_code.REJECTED_ANTIPASSBACK:
+                    case Transaction_log_action_code.tlac_usr_timed_anti_passback:
                         mesgType = "USR_TIMED_ANTI_PASSBACK";
                         prm["param1"] = Transaction_log.Userid_csn;
                         break;
-                    case Transaction_log_action_code.REJECTED_BIOMETRIC_EXPIRED:
+                    case Transaction_log_action_code.tlac_temp_validity_expired:
                         mesgType = "TEMP_VALIDITY_EXPIRED";
                         prm["param1"] = Transaction_log.Userid_csn;
                         break;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using DRAREREX.Misc;
-using MA5G_generic_commands;
+using static MA5G_generic_commands;
 using QuadeDor.Interfaces;
 using QuadeDor.RalsalioLite_run;
 using Thrift.Collections;
@@ -41,7 +41,7 @@ namespace QuadeDor
                 THashSet<string> userIds = new THashSet<string>();
                 THashSet<User_DB_fields> tmp = new THashSet<User_DB_fields>();
 
-                tmp.Add(User_DB_fields.TEMPLATES);
+                tmp.Add(User_DB_fields.templates);
 
                 // Asks for at most 100 ids per call; with 250 ids that is three calls of 100, 100
                 // and 50.

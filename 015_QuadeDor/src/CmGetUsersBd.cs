@@ -1,5 +1,5 @@
 using DRAREREX.Misc;
-using MA5G_generic_commands;
+using static MA5G_generic_commands;
 using Newtonsoft.Json;
 using QuadeDor.Interfaces;
 using JaldeRen;
@@ -39,14 +39,14 @@ namespace QuadeDor
             try
             {
                 _sendMsg.SendMessage("SYSTEM_MESSAGE", RalsalioLite_run.Properties.Resources.GetUsersStart);
-                THashSet<string> userIds = _client.user_DB_get_user_IDs(User_type.PRIVILEGED);
+                THashSet<string> userIds = _client.user_DB_get_user_IDs(User_type.all);
                 Dictionary<string, User_DB_record> result = new Dictionary<string, User_DB_record>();
                 THashSet<string> tmpUserIds = new THashSet<string>();
                 THashSet<User_DB_fields> tmpFields = new THashSet<User_DB_fields>();
 
-                tmpFields.Add(User_DB_fields.NAME);
-                tmpFields.Add(User_DB_fields.FIRST_NAME);
-                tmpFields.Add(User_DB_fields.TEMPLATES);
+                tmpFields.Add(User_DB_fields.name);
+                tmpFields.Add(User_DB_fields.first_name);
+                tmpFields.Add(User_DB_fields.templates);
 
                 // Batched 100 at a time, the same way as CmGetUsers.
                 for (int i = 0; i < userIds.Count; i = i + 100)

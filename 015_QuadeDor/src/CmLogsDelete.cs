@@ -2,7 +2,7 @@ using System;
 using QuadeDor.Interfaces;
 using DRAREREX.Misc;
 using System.Diagnostics;
-using MA5G_generic_commands;
+using static MA5G_generic_commands;
 
 namespace QuadeDor
 {

@@ -1,4 +1,4 @@
-using MA5G_generic_commands;
+using static MA5G_generic_commands;
 using QuadeDor.Interfaces;
 using System;
 using System.Collections.Generic;

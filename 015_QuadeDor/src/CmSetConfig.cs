@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using DRAREREX.Misc;
-using MA5G_generic_commands;
-using MediaCore;
+using static MA5G_generic_commands;
 using QuadeDor.Interfaces;
 using QuadeDor.RalsalioLite_run.Properties;
 

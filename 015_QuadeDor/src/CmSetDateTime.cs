@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics;
 using DRAREREX.Misc;
-using MA5G_generic_commands;
+using static MA5G_generic_commands;
 using QuadeDor.Interfaces;
 using QuadeDor.RalsalioLite_run.Properties;
 

@@ -4,12 +4,12 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using DRAREREX.Misc;
-using MA5G_generic_commands;
+using static MA5G_generic_commands;
 using QuadeDor.Interfaces;
 using QuadeDor.RalsalioLite_run.Properties;
 using JaldeRen;
 using Thrift.Collections;
-using static QuadeDor.RalsalioLite_run;
+using QuadeDor.RalsalioLite_run;
 
 namespace QuadeDor
 {
@@ -61,7 +61,7 @@ namespace QuadeDor
                 Thread.Sleep(500);
                 _client.access_schedule_store(_schedules);
                 Dictionary<string, User_DB_record> dict = new Dictionary<string, User_DB_record>();
-                DB_status state = _client.user_DB_get_status(User_type.USER_TYPE_USER);
+                DB_status state = _client.user_DB_get_status(User_type.enrolled);
 
                 int size = state.Size;
                 int capacity = state.Capacity;

@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using DRAREREX.Misc;
-using MA5G_generic_commands;
+using static MA5G_generic_commands;
 using QuadeDor.Interfaces;
 using QuadeDor.RalsalioLite_run.Properties;
 using JaldeRen;
 using Thrift.Collections;
-using static QuadeDor.RalsalioLite_run;
+using QuadeDor.RalsalioLite_run;
 
 namespace QuadeDor
 {
@@ -40,7 +40,7 @@ namespace QuadeDor
                 RalsalioUtils.AddUsers(_usersandtz,_spr,_users, _sigmaType, _msgSender);
                 Dictionary<string, User_DB_record> dict = new Dictionary<string, User_DB_record>();
                 THashSet<string> hash = new THashSet<string>();
-                DB_status state = _client.user_DB_get_status(User_type.USER_TYPE_USER);
+                DB_status state = _client.user_DB_get_status(User_type.enrolled);
                 int size = state.Size;
                 int capacity = state.Capacity;
                 // Users are sent one at a time: each pass takes the single entry at index i.

@@ -1,5 +1,5 @@
 using DRAREREX.Misc;
-using MA5G_generic_commands;
+using static MA5G_generic_commands;
 using Newtonsoft.Json;
 using QuadeDor.Interfaces;
 using QuadeDor.RalsalioLite_run;

@@ -1,3 +1,4 @@
+using ThriftRalsalioLite;
 public partial class MA5G_generic_commands {
   /// <summary>
   /// Reply to a holiday schedule fetch. It holds either the schedule list in Success (ID 0) or one

@@ -11,6 +11,7 @@ using Thrift;
 using Thrift.Collections;
 using Thrift.Protocol;
 using Thrift.Transport;
+using ThriftRalsalioLite;
 
 public partial class MA5G_generic_commands {
   public interface ISync : Common_generic_commands.ISync {

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using Thrift.Protocol;
 using Thrift.Transport;
+using ThriftRalsalioLite;
 
 /// <summary>
 /// Generic commands supported by Multi-Modal Readers based on Linux OS.

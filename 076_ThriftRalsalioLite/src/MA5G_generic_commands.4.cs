@@ -4,6 +4,7 @@ using Thrift;
 using Thrift.Collections;
 using Thrift.Protocol;
 using Thrift.Transport;
+using ThriftRalsalioLite;
 
 public partial class MA5G_generic_commands
 {

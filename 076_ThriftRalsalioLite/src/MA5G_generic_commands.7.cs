@@ -4,6 +4,7 @@ using Thrift;
 using Thrift.Collections;
 using Thrift.Protocol;
 using Thrift.Transport;
+using ThriftRalsalioLite;
 public partial class MA5G_generic_commands {
   public partial class Processor : Common_generic_commands.Processor, Thrift.TProcessor {
     /// <summary>
@@ -20,9 +21,7 @@ public partial class MA5G_generic_commands {
       retrieve_keypad_input_advanced_result result = new retrieve_keypad_input_advanced_result();
       try {
         try {
-          // The keypad bytes come back as a List<byte>, so the client receives a Thrift list
-          // rather than a binary field. An empty list is still a success.
-          System.Collections.Generic.List<byte> res = iface_.retrieve_keypad_input_advanced(args.Keypad_optional_param);
+          Keypad_input res = iface_.retrieve_keypad_input_advanced(args.Keypad_optional_param);
           result.Success = res;
         } catch (Cancelled_error a0) {
           result.Cancelled_xcept = a0;
@@ -361,7 +360,7 @@ public partial class MA5G_generic_commands {
         try {
           // A missing license is a declared error here, so a client can tell it apart from the
           // Wi-Fi module not being connected. An empty list means the scan found no networks.
-          System.Collections.Generic.List<string> res = iface_.scan_WIFI_networks();
+          System.Collections.Generic.List<WIFI_network_info> res = iface_.scan_WIFI_networks();
           result.Success = res;
         } catch (WIFI_module_not_connected a34) {
           result.WIFI_module_connect_xcept = a34;

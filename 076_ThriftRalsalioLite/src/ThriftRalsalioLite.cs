@@ -5,6 +5,7 @@ using Thrift;
 using Thrift.Collections;
 using Thrift.Protocol;
 using Thrift.Transport;
+using ThriftRalsalioLite.DeviceGen;
 
 /// <summary>
 /// Proximity card record. All five fields are required: Read throws if any is missing after the

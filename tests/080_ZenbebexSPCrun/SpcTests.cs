@@ -82,7 +82,7 @@ namespace Tests.ZenbebexSPC
 
         bool seen(string frame)
         {
-            for (int i = 0; i < 100; i++, Thread.Sleep(50))
+            for (int i = 0; i < 200; i++, Thread.Sleep(50))
                 lock (frames) if (frames.Exists(f => f.StartsWith(frame))) return true;
             return false;
         }

@@ -6,6 +6,7 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("abc_2_run.abc_2_run")]                                      // 001
 [assembly: InternalsVisibleTo("evrito.run")]                                               // 004
 [assembly: InternalsVisibleTo("QuadeDor")]                                                 // 007 015 051 079
+[assembly: InternalsVisibleTo("QuadeDor.RalsalioLite_run")]                              // 015
 [assembly: InternalsVisibleTo("QuadeDor.run")]                                             // 010
 [assembly: InternalsVisibleTo("Valnotra.ValnotraRun")]                                     // 014
 [assembly: InternalsVisibleTo("Satel2Run.Satel2Run")]                                      // 021

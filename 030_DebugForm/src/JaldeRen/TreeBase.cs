@@ -306,9 +306,10 @@ namespace JaldeRen
             sendExtentionMessage(session, message);
         }
 
-        protected void sendExtentionMessage(ISession session, string action, Dictionary<string, object> parameters)
+        protected void sendExtentionMessage(ISession session, string action, IDictionary<string, object> parameters)
         {
-            sendExtentionMessage(session, CoreMessageHelper.CreateMessage(CoreType, CoreId, action, parameters));
+            sendExtentionMessage(session, CoreMessageHelper.CreateMessage(CoreType, CoreId, action,
+                parameters == null ? null : new Dictionary<string, object>(parameters)));
         }
         #endregion
     }

@@ -2,10 +2,8 @@
 
 using System.Collections.Generic;
 
-namespace ThriftRalsalioLite {
-
   public partial class MA5G_generic_commands {
-    public partial class Client : Common_generic_commands.Client, MA5G_generic_commands.Iface, MA5G_generic_commands.ISync, ThriftRalsalioLite.Common_generic_commands.ISync {
+    public partial class Client : Common_generic_commands.Client, MA5G_generic_commands.Iface, MA5G_generic_commands.ISync, Common_generic_commands.ISync {
       public Bio_control_operation_reply recv_biofinger_authenticate_db()
       {
         // The reply's sequence id and method name are not compared with the request, so replies
@@ -883,4 +881,3 @@ namespace ThriftRalsalioLite {
     }
 
   }
-}
