@@ -53,7 +53,7 @@ namespace QuadeDor
             // Sized from the enum's value count, so the enum values must be contiguous from zero
             // for the casts below to fit.
             _maps = new Dictionary<string, string>[System.Enum.GetValues(typeof(Interpretation)).Length];
-            _maps[ (int)Interpretation.Events       ] = readMap( mem, "//Event",                "ParadoxEvent" );
+            _maps[ (int)Interpretation.Event        ] = readMap( mem, "//Event",                "ParadoxEvent" );
             _maps[ (int)Interpretation.ZoneState    ] = readMap( mem, "//ZoneStates//State",    "ParadoxState" );
             _maps[ (int)Interpretation.DoorState    ] = readMap( mem, "//DoorStates//State",    "ParadoxState" );
             _maps[ (int)Interpretation.AreaState    ] = readMap( mem, "//AreaStates//State",    "ParadoxState" );

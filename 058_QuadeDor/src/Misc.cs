@@ -86,7 +86,6 @@ namespace QuadeDor
     }
 
     internal delegate void APIEventHandler(object sender, APIEventArgs args);
-    internal delegate void APIJobFunc(IParadoxAPI api, System.Threading.CancellationToken token);
 
     //========================================================================
     // Extends types

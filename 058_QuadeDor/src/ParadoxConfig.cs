@@ -5,13 +5,7 @@ using System.IO.Ports;
 using System.Linq;
 using System.Net.Sockets;
 using System.Xml.Serialization;
-using DRAREREX.Cfg;
-using DRAREREX.Boot;
 using DRAREREX.Misc;
-using DRAREREX.Boot.Watchdog;
-using DRAREREX.Events;
-using DRAREREX.Protocol;
-using DRAREREX.Core.Data;
 using JaldeRen;
 
 namespace QuadeDor

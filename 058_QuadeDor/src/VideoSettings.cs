@@ -1,4 +1,3 @@
-using DRAREREX.IO.Xml;
 
 namespace QuadeDor
 {
