@@ -5,11 +5,19 @@ cd "$(dirname "$0")"
 gcc -shared -fPIC -o stubs/SerialPty/libptyshim.so stubs/SerialPty/ptyshim.c -ldl
 dotnet build Embedded.sln
 set +e
-LD_PRELOAD="$PWD/stubs/SerialPty/libptyshim.so" MONO_IOMAP=all xvfb-run -a \
-  dotnet test tests/Tests.csproj --no-build 2>&1 | tee /tmp/embedded-test.log
+# One Xvfb for the whole run, on a display number it picks free itself (-displayfd), so that
+# another X server starting on this machine at the same time can't take it.
+xvfb_out=$(mktemp); test_log=$(mktemp)
+Xvfb -displayfd 1 -screen 0 1280x1024x24 -nolisten tcp >"$xvfb_out" 2>/dev/null &
+xvfb_pid=$!
+trap 'kill $xvfb_pid 2>/dev/null; rm -f "$xvfb_out" "$test_log"' EXIT
+for _ in $(seq 300); do [ -s "$xvfb_out" ] && break; sleep 0.1; done
+export DISPLAY=":$(head -1 "$xvfb_out")"
+LD_PRELOAD="$PWD/stubs/SerialPty/libptyshim.so" MONO_IOMAP=all \
+  dotnet test tests/Tests.csproj --no-build 2>&1 | tee "$test_log"
 status=${PIPESTATUS[0]}
 set -e
-line=$(grep -E "^(Passed|Failed)!" /tmp/embedded-test.log | tail -1)
+line=$(grep -E "^(Passed|Failed)!" "$test_log" | tail -1)
 passed=$(echo "$line" | sed -nE 's/.*Passed: *([0-9]+).*/\1/p')
 failed=$(echo "$line" | sed -nE 's/.*Failed: *([0-9]+),.*/\1/p')
 echo "${passed:-0} passed, ${failed:-0} failed"

@@ -25,8 +25,7 @@ namespace QuadeDor
             // Success only when the "success" parameter equals 1.
             this.IsSuccess = message.GetParamAsInt32("success") == 1;
             this.RequestGuid = message.GetParamAsGuid("request");
-            // PersonId is read from the "error" parameter, the same one used for Error.
-            this.PersonId = message.GetParam("error");
+            this.PersonId = message.GetParam("person_id");
             this.PersonGuid = message.GetParamAsGuid("person_guid");
             this.Pin = message.GetParam("generated_pin");
             this.Error = message.GetParam("error");

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
-using AM.Extension.ExtensionUI;
 using AM.Extension.Infrastructure;
 using am_reports_lib;
 using QuadeDor.Objects;

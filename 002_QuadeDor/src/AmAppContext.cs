@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using DRAREREX.QT5;
 using QuadeDor.GUI;
 using QuadeDor.Objects;
 using QuadeDor.account_manager_run.Properties;

@@ -62,7 +62,7 @@ namespace QuadeDor
         private static IReportController extractReportController()
         {
             // try to find the "REPORT-CUSTOM" dll
-            String pathFmt = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\custom_report.amreplib";
+            String pathFmt = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "custom_report.amreplib");
             if (File.Exists(pathFmt))
             {
                 Assembly dll = Assembly.LoadFrom(pathFmt);
@@ -167,11 +167,6 @@ namespace QuadeDor
         }
         internal void UpdateFieldsColorSettings(Msg message)
         {
-            if (FiledsColors == null)
-                FiledsColors = new FieldsColorSettings(message);
-            else
-                FiledsColors.Update(message);
-
             if (FiledsColors == null)
                 FiledsColors = new FieldsColorSettings(message);
             else

@@ -229,7 +229,7 @@ namespace QuadeDor
 
                     // With PIN checking on, only the PIN validators decide validity; every one
                     // must pass. With it off, the PIN is checked like any other string.
-                    if (pinCodeSettings.Mode != FieldPINCodeModes.Off)
+                    if (pinCodeSettings.Mode != PINInputModes.Unlimited)
                     {
                         foreach (var validator in Utils.CreatePINValidators(pinCodeSettings))
                         {

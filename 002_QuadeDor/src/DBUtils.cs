@@ -33,18 +33,19 @@ namespace QuadeDor
                 // init decryption
                 ICryptoTransform decryptor = aesAgo.CreateDecryptor(aesAgo.Key, aesAgo.IV);
                 Byte[] outputBlock = new Byte[encryptedBlock.Length];
-                Int32 pos = 0;
+                Int32 pos = 0, outPos = 0;
                 // parts decryption
                 while (true)
                 {
                     Int32 toProcess = Math.Min(encryptedBlock.Length - pos, decryptor.InputBlockSize);
                     if (toProcess < decryptor.InputBlockSize)
                     {
-                        decryptor.TransformFinalBlock(encryptedBlock, pos, toProcess);
+                        Byte[] final = decryptor.TransformFinalBlock(encryptedBlock, pos, toProcess);
+                        Array.Copy(final, 0, outputBlock, outPos, final.Length);
                         decrypted = Encoding.Default.GetString(outputBlock).TrimEnd('\0');
                         return true;
                     }
-                    decryptor.TransformBlock(encryptedBlock, pos, toProcess, outputBlock, pos);
+                    outPos += decryptor.TransformBlock(encryptedBlock, pos, toProcess, outputBlock, outPos);
                     pos += toProcess;
                 }
             }

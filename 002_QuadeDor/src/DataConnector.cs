@@ -1,5 +1,3 @@
-using CustomField;
-using DRAREREX.Extensions.Collections;
 using DRAREREX.Misc;
 using Newtonsoft.Json;
 using QuadeDor.StorageObjects;

@@ -228,7 +228,7 @@ namespace QuadeDor
             return result != null;
         }
 
-        internal static void Setup(SplitContainer splitter, IEnumerable<ParamsControl> paramControls, SplitterEventHandler seh)
+        internal static void Setup(SplitContainer splitter, IEnumerable<ParamsControl> paramControls, SplitterEventHandler seh = null)
         {
             ParamsSplitConatainer treeListSplitParams;
             if (tryFindParamsControl(splitter, paramControls, out treeListSplitParams))

@@ -27,7 +27,7 @@ namespace QuadeDor
 		/// Icons are appended in list order, so image index equals department type only if the
 		/// collection was empty before the call. Small icons are used when isLarge is false.
 		/// </summary>
-		internal static void FillImageList(ImageList.ImageCollection list, bool isLarge)
+		internal static void FillImageList(ImageList.ImageCollection list, bool isLarge = false)
 		{
 			_iconsSync.ForEach((s) => list.Add(isLarge ? s.Item2 : s.Item1));
 		}

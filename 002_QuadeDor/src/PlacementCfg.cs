@@ -1,5 +1,3 @@
-using BioMetricsLib;
-using PassportReader.SDK;
 using System.Security.Cryptography.X509Certificates;
 
 namespace QuadeDor

@@ -6,11 +6,9 @@ using System.Xml.Serialization;
 using System.Configuration;
 
 using DRAREREX.Serialization;
-using DRAREREX.SL.PassportReader;
 
 using am_reports_lib;
 
-using ExtensionApi;
 
 namespace QuadeDor
 {

@@ -8,7 +8,7 @@ using AM.GUI.Theme;
 using QuadeDor.GUI;
 using QuadeDor.account_manager_run.Properties;
 
-namespace QuadeDor
+namespace QuadeDor.GUI
 {
     class TabbedPropertyGrid : ColorizedPropertyGrid
     {
@@ -16,9 +16,9 @@ namespace QuadeDor
         internal TabbedPropertyGrid()
       
         {
-            // Relies on the base PropertyGrid keeping its toolbar at child index 3; a different
-            // child order makes this null and the next line throws.
-            ToolStrip toolStrip = Controls[3] as ToolStrip;
+            // The base PropertyGrid's toolbar is its one ToolStrip child (index 3 on .NET; Mono
+            // orders the children otherwise).
+            ToolStrip toolStrip = Controls.OfType<ToolStrip>().First();
             toolStrip.Items.Add(new ToolStripSeparator());
             _resetButton = new ToolStripButton(Resources.misc_cancel);
             _resetButton.ImageAlign = ContentAlignment.TopCenter;

@@ -16,7 +16,6 @@ using System.Windows.Media.Imaging;
 using DRAREREX.Misc;
 using AM.Extension.Infrastructure;
 using QuadeDor.GUI;
-using QuadeDor.GUI.Add;
 using QuadeDor.Objects;
 using QuadeDor.account_manager_run.Properties;
 using QuadeDor.StorageObjects;
@@ -439,7 +438,7 @@ namespace QuadeDor
                     return paramLib.CreateShortStringValue(field.Descriptor.DBName, field.Value);
             }
 
-            if (field.Descriptor.MaskMode >= FieldMaskModes.Mask)
+            if (field.Descriptor.MaskMode >= MaskModes.MaskReading)
             {
                 var fieldValue = field.Value.ToString();
                 // Masked values are shown as one mask char per character of the value, so only the
@@ -719,6 +718,9 @@ namespace QuadeDor
             return overlappedPerson != null;
         }
 
+        /// <summary>Date comparisons in the order of the date filter's opCombo items.</summary>
+        internal enum CompareMode { Equal, NotEqual, Higher, Lower, InRange, NotInRange }
+
         internal static string GetDateTimeFormat()
         {
             return CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern + " " +
@@ -743,10 +745,8 @@ namespace QuadeDor
             levelsList.SuspendLayout();
             levelsList.Items.Clear();
 
-            var primaryLevelType = isAddRemoveMode ? PersonLevelListViewItem.LevelTypes.PrimaryPersonal : 
-                PersonLevelListViewItem.LevelTypes.Primary;
-            var secondaryLevelType = isAddRemoveMode ? PersonLevelListViewItem.LevelTypes.SecondaryPersonal :
-                PersonLevelListViewItem.LevelTypes.Secondary;
+            var primaryLevelType = PersonLevelListViewItem.LevelTypes.Own;
+            var secondaryLevelType = PersonLevelListViewItem.LevelTypes.Nested;
             // Begin/end and comment columns are shown only when at least one primary level has
             // such data; secondary levels never have it.
             var timesPresent = primaryLevels.Any(l => primaryLevelsTimes.FirstOrDefault(lt => lt.Item1 == l) != null);
@@ -969,7 +969,7 @@ namespace QuadeDor
                 Trace.WriteLine($"am_run: Person field {field.Descriptor.DBName} creation failed. Will be readonly null.");
             }
             return new CustomEditableProperty(field, groupName, value,
-                isReadonly, usePropertyEnter, isRequired, field.Descriptor.MaskMode >= FieldMaskModes.ReadonlyMask, converter);
+                isReadonly, usePropertyEnter, isRequired, field.Descriptor.MaskMode >= MaskModes.ReadOnly, converter);
         }
     }
 }

@@ -4,7 +4,7 @@ using System.Linq.Expressions;
 using System.Net;
 using JaldeRen;
 using DRAREREX.Misc;
-using ExtensionLib.PVSWrapper;
+using static ExtensionLib.PVSWrapper;
 
 namespace QuadeDor
 {

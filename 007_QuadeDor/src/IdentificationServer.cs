@@ -7,7 +7,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
-using QuadeDor.dorranor_run.Properties;
+using QuadeDor.bsveins_run.Properties;
 using JaldeRen;
 
 namespace QuadeDor
@@ -135,6 +135,9 @@ namespace QuadeDor
 					while (!ct.IsCancellationRequested)
 					{
 						var length = await stream.ReadAsync(buffer, 0, buffer.Length, ct);
+						// Nothing read: the terminal has closed the connection.
+						if (length == 0)
+							break;
 						packetBuffer.AddRange(buffer.Take(length));
 						if (DeviceAnswer.TryParse(packetBuffer, out var request))
 						{
@@ -267,7 +270,10 @@ namespace QuadeDor
 						answer.AddRange(Enumerable.Repeat((byte)0, 4));
 				}
 				else
+				{
 					answer.Add((byte)status);
+					answer.AddRange(Enumerable.Repeat((byte)0, 4));
+				}
 				var card = (uint.Parse(identificationData.Card.Facility) << 16) | uint.Parse(identificationData.Card.Code);
 				answer.AddRange(BitConverter.GetBytes(card));
 				answer.AddRange(Enumerable.Repeat((byte)0, 4));

@@ -5,7 +5,6 @@ using SharpHandlers;
 using JaldeRen;
 using System;
 using System.IO.Ports;
-using Languages;
 
 namespace QuadeDor
 {

@@ -1,8 +1,6 @@
-using DRAREREX.Messages;
 using DRAREREX.Misc;
 using SharpHandlers;
 using JaldeRen;
-using JaldeRen.ServerCache.Pages.Terminal;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

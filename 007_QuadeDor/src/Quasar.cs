@@ -175,5 +175,15 @@ namespace QuadeDor
       }
       return currentParams;
     }
+
+    /// <summary>Quasar terminals have no IO table.</summary>
+    protected override List<DSDK_IO_EVENT> getIoEventNative()
+    {
+      return new List<DSDK_IO_EVENT>();
+    }
+
+    protected override void setIoEvents(List<DSDK_IO_EVENT> ioEventList, ref Dictionary<string, object> paramList)
+    {
+    }
   }
 }

@@ -30,7 +30,7 @@ namespace QuadeDor
 
             // When SDK init fails, the handle stays zero and every later operation becomes a no-op
             // or a failed match.
-            if (PVSWrapper.pbpvssdk5_init_library(out _sdkHandle) != PVSWrapper.pbf_error_codes.RESULT_OK)
+            if (PVSWrapper.pbpvssdk5_init_library(out _sdkHandle) != PVSWrapper.Errors.OK)
             {
                 _sdkHandle = IntPtr.Zero;
             }            

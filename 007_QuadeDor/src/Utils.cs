@@ -1,7 +1,7 @@
 using TorlaRel.DeviceSDK;
 using TorlaRel.UniPass2Params;
 using ExtensionLib;
-using ExtensionLib.PVSWrapper;
+using static ExtensionLib.PVSWrapper;
 using Torlarel.FaceMathSDK;
 using DRAREREX.AppSetting;
 using DRAREREX.Misc;

@@ -44,6 +44,19 @@ namespace QuadeDor
             _archTime = DateTime.MinValue;
         }
 
+        /// <summary>
+        /// The OCX exists once the wrapper is shown: it connects to its host then.
+        /// </summary>
+        private void onVisibleChanged(object sender, EventArgs e)
+        {
+            var m = getOcxEx();
+            if (Visible && m != null && !_connected)
+            {
+                m.Connect(Host, "", "", "", 0);
+                _connected = true;
+            }
+        }
+
         private CamMonitor getOcxEx()
         {
             var m = GetOcx() as CamMonitor;

@@ -58,7 +58,7 @@ namespace QuadeDor
                 subItemsTemp.Add(Message.GetParam("rule_service_action_name")); //Событие
             }
 
-            if (showCfg.UserViewMode != ShowConfiguration.UserViewModes.None) //Пользователь
+            if (showCfg.UserViewMode != ShowConfiguration.UserViewModes.Hide) //Пользователь
             {
                 string userStr;
                 // Events without the person flag show a dash instead of a user name.

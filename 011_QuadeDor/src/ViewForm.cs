@@ -373,7 +373,7 @@ namespace QuadeDor
                 if (!config.HideEvent)
                     eventslistView.Columns.Add(_listActionColumn);
                                 
-                if (config.UserViewMode != ShowConfiguration.UserViewModes.NotShow)
+                if (config.UserViewMode != ShowConfiguration.UserViewModes.Hide)
                     eventslistView.Columns.Add(_listUserColumn);
                                    
                 eventslistView.Columns.Add(_listDateTimeColumn);

@@ -4,8 +4,7 @@ using MelsaNia.MelsaNiaRun;
 using MelsaNia.MelsaNiaRun.Channel;
 using JaldeRen;
 using log4net;
-using ForSharp;
-using MelsaNia.MelsaNiaRun.UsersStorage;
+using JaldeRen;
 using MelsaNia.MelsaNiaRun.Packets;
 using SharpHandlers;
 

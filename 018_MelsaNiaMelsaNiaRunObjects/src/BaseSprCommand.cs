@@ -1,4 +1,4 @@
-using MelsaNia.MelsaNiaRun.UsersStorage;
+using JaldeRen;
 using System;
 using System.Collections.Generic;
 using MelsaNia.MelsaNiaRun.Properties;

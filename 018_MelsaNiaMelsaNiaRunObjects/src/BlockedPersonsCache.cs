@@ -1,7 +1,6 @@
-using CoreServices.Messaging;
 using DRAREREX.Misc;
 using log4net;
-using MelsaNia.MelsaNiaRun.UsersStorage;
+using JaldeRen;
 using SharpHandlers;
 using JaldeRen;
 using System;

@@ -127,7 +127,7 @@ namespace MelsaNia.MelsaNiaRun.Objects
         /// Exceptions from ExecuteNonQuery propagate to the caller; only the SQL text and row count
         /// are logged.
         /// </summary>
-        internal static int ExecuteNonQueryAndLog(MySqlCommand command)
+        internal static int ExecuteNonQueryAndLog(this MySqlCommand command)
         {
             Program.Log.DebugFormat("SQL: {0}", command.CommandText);
             var res = command.ExecuteNonQuery();

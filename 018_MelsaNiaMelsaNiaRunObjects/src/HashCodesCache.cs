@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Concurrent;
-using MelsaNia.MelsaNiaRun.UsersStorage;
+using JaldeRen;
 
 namespace MelsaNia.MelsaNiaRun.Objects
 {

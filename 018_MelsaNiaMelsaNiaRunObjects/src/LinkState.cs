@@ -13,5 +13,7 @@ namespace MelsaNia.MelsaNiaRun.Objects
         UPDATING = 4,
         LINK_SET_SECURED = 5,
         LINK_DISABLED = 6,
+        /// <summary>Before the first connection attempt (a controller holder starts in it).</summary>
+        LINK_WAITING = 7,
     }
 }

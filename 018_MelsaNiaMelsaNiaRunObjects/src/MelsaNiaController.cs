@@ -12,11 +12,11 @@ using DRAREREX.Misc;
 using log4net;
 using MySql.Data.MySqlClient;
 using MelsaNia.MelsaNiaRun.Dependency;
-using MelsaNia.MelsaNiaRun.SharpHandlers;
 using MelsaNia.MelsaNiaRun.Channel;
 using MelsaNia.MelsaNiaRun.Packets;
 using Renci.SshNet;
 using JaldeRen;
+using SharpHandlers;
 
 namespace MelsaNia.MelsaNiaRun.Objects
 {
@@ -97,9 +97,9 @@ namespace MelsaNia.MelsaNiaRun.Objects
 							// not reapply identical settings.
 							if (!checkIfAnyParamChanged(_objectSettings[index], msg))
 							{
-								// Assumes the message text is at least 50 characters; a shorter
-								// one makes Substring throw.
-								Program.Log.DebugFormat("Skipped event {0}(...) because there are no changes to the parameters", msg.ToString().Substring(0, 50));
+								// The first 50 characters of the message name it in the log.
+								string text = msg.ToString();
+								Program.Log.DebugFormat("Skipped event {0}(...) because there are no changes to the parameters", text.Substring(0, Math.Min(50, text.Length)));
 								
 								return;
 							}
@@ -784,6 +784,9 @@ namespace MelsaNia.MelsaNiaRun.Objects
 				{
 					_versionSpecific = new Version46.MelsaNiaController(this, _messageSender, _controllersDataQuery);
 				}	
+#if OLD_FIRMWARE_VERSIONS
+				// The older version folders are not built (see README): a controller below
+				// firmware 46 is reported as failed below.
 				else if (firmwareVersion >= 45)
 				{
 					_versionSpecific = new Version45.MelsaNiaController(this, _messageSender, _controllersDataQuery);
@@ -845,6 +848,7 @@ namespace MelsaNia.MelsaNiaRun.Objects
 				{
 					_versionSpecific = new Version1.MelsaNiaController(this, _messageSender);
 				}
+#endif
 				else
 				{
 					Program.Log.ErrorFormat("Failed to create version specific. FW version: {0}", firmwareVersion);

@@ -17,6 +17,8 @@ namespace MelsaNia.MelsaNiaRun.Objects
     /// </summary>
     internal class MelsaNiaControllerDataHolder : BaseObject
     {
+        internal const string PARAM_DISABLE_USER_SYNC = ControllerParams.DISABLE_USER_SYNC;
+        internal const string PARAM_DISABLE_LEVEL_SYNC = ControllerParams.DISABLE_LEVEL_SYNC;
         internal byte _seq;
         protected readonly ConcurrentQueue<Msg> _reacts = new ConcurrentQueue<Msg>();
         protected readonly ConcurrentQueue<BaseSprCommand> _sprCommands = new ConcurrentQueue<BaseSprCommand>();
@@ -28,7 +30,7 @@ namespace MelsaNia.MelsaNiaRun.Objects
         protected volatile bool _stopThread;
 
         protected object _privateDataGuard = new object();
-        private LinkState _linkState;
+        private LinkState _linkState = LinkState.LINK_WAITING;
         private bool _updating;
         private string _addInfo;
         protected List<Msg> _objectSettings = new List<Msg>();

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DRAREREX.Misc;
-using MelsaNia.MelsaNiaRun.Objects.Readers;
 
 namespace MelsaNia.MelsaNiaRun.Objects
 {

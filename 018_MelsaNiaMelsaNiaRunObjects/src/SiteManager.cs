@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DRAREREX.Misc;
-using MelsaNia.MelsaNiaRun.UsersStorage;
+using JaldeRen;
 
 namespace MelsaNia.MelsaNiaRun.Objects
 {
@@ -352,7 +352,7 @@ namespace MelsaNia.MelsaNiaRun.Objects
         {
             foreach (var person in SprParser.Get().IntellectUsers.Values)
             {
-                if (person.Cards.Any(c => c.Facility == facilityCode && c.Code == card))
+                if (person.Cards.Any(c => c.Facility == facilityCode.ToString() && c.Code == card.ToString()))
                 {
                     return person;
                 }

@@ -3,7 +3,7 @@ namespace MelsaNia.MelsaNiaRun.Objects
     using System;
     using System.Linq;
     using Properties;
-    using UsersStorage;
+    using JaldeRen;
 
     internal static class SprParserObjectsExtentions
     {
@@ -39,7 +39,7 @@ namespace MelsaNia.MelsaNiaRun.Objects
             // Returns the first user whose cards match both code and facility; a card code shared
             // by different facilities does not match across them.
             return sprParser.IntellectUsers.Values.FirstOrDefault(
-                user => user.Cards.Any(c => c.Code == card && c.Facility == facility));
+                user => user.Cards.Any(c => c.Code == card.ToString() && c.Facility == facility.ToString()));
         }
 
         internal static bool IsHolidayToday(this SprParser sprParser)
@@ -49,7 +49,7 @@ namespace MelsaNia.MelsaNiaRun.Objects
             return SprParser.Get().IntellectHolidays.Exists(h_ => h_.Date == DateTime.Now.Date);
         }
 
-        internal static User findPersonByAccessCode(ulong value)
+        internal static User findPersonByAccessCode(this ulong value)
         {
             foreach (User user in SprParser.Get().IntellectUsers.Values)
             {

@@ -64,7 +64,7 @@ namespace Satel2Run
             finally
             {
                 _connected = false;
-                Satel2Run.Program.Log.Info("Disconnected with the panel.");
+                Program.Log.Info("Disconnected with the panel.");
             }
         }
         internal override bool Connected

@@ -147,6 +147,42 @@ namespace Satel2Run
             Vault = 8
         };
 
+        /// <summary>
+        /// Kind of an event's long description: byte 2 of the event-text answer (CMD_Get_event_text),
+        /// telling which element the event's source number names.
+        /// </summary>
+        internal enum Events : byte
+        {
+            SYSTEM_EVENT = 0x00,
+            ZONE_ALARM = 0x01,
+            ARMING_USER = 0x02,
+            GROUP_ALARM = 0x04,
+            GROUP_VIOLATION = 0x05,
+            ZONE_ALARM_RESET = 0x06,
+            LCD_KEYPAD_VIOLATE = 0x07,
+            LCD_KEYPAD_KEY_STATE = 0x08,
+            RELAY_SWITCHED_ON = 0x09,
+            RELAY_SWITCHED_OFF = 0x0A,
+            ZONE_VIOLATION = 0x0B,
+            TIMER_COMMAND = 0x0C,
+            FIRE_ALARM = 0x0E,
+            High_temperature = 0x1E,
+            Low_temperature = 0x1F
+        };
+
+        /// <summary>
+        /// Expander type bytes (the function byte of an expander's name answer), as in
+        /// expanderTypes; INT_OR_EX..INT_ERMM and INT_EKM4 are the kinds that drive a door.
+        /// </summary>
+        internal enum Expanders : byte
+        {
+            INT_OR_EX = 0x08,
+            INT_SZ_SZK = 0x09,
+            CA_64_DR = 0x0a,
+            INT_ERMM = 0x0b,
+            INT_EKM4 = 0x13
+        };
+
         private static Dictionary<Commands, Tuple<byte, byte>> answerToLength = new Dictionary<Commands, Tuple<byte, byte>>();
         private static Dictionary<Commands, Tuple<string, string, string, string>> eventsAndStates = new Dictionary<Commands, Tuple<string, string, string, string>>();
         private static Dictionary<int, Tuple<byte, string, string>> events = new Dictionary<int, Tuple<byte, string, string>>();
@@ -973,11 +1009,11 @@ namespace Satel2Run
             // Gives the user count for each panel model. Models not listed here get 240 from
             // GetMaxUsers.
             MaxUsers.Add(Panel.PanelType.INTEGRA_24, 16);
-            MaxUsers.Add(Panel.PanelType.INTEGRA_24_Plus, 64);
-            MaxUsers.Add(Panel.PanelType.INTEGRA_5_32, 192);
-            MaxUsers.Add(Panel.PanelType.INTEGRA_6_32_Plus, 192);
+            MaxUsers.Add(Panel.PanelType.INTEGRA_24_PLUS, 64);
+            MaxUsers.Add(Panel.PanelType.INTEGRA_32, 192);
+            MaxUsers.Add(Panel.PanelType.INTEGRA_32_PLUS, 192);
             MaxUsers.Add(Panel.PanelType.INTEGRA_64, 240);
-            MaxUsers.Add(Panel.PanelType.INTEGRA_64_Plus, 240);
+            MaxUsers.Add(Panel.PanelType.INTEGRA_64_PLUS, 240);
             MaxUsers.Add(Panel.PanelType.INTEGRA_128, 240);
             MaxUsers.Add(Panel.PanelType.INTEGRA_128_WRL_SIM300, 240);
             MaxUsers.Add(Panel.PanelType.INTEGRA_128_WRL_LEON, 240);

@@ -4,6 +4,7 @@ namespace Satel2Run
     using System.IO.Ports;
     using System.Linq;
     using System.Threading;
+    using SerialPort = QuadeDor.SerialPort;
 
     /// <summary>
     /// Serial transport to one panel on a fixed COM port; every command is a blocking write

@@ -1164,7 +1164,7 @@ namespace Satel2Run
         {
             // Captured once so one cycle either refreshes everything or only the changed groups.
             bool requestStates = ReadAllAfterConnection;
-            SatelPacket request = new SatelPacket(Proto.Commands.CMD_RTC_and_basic_status_bits, CommunicationModule.IsVersion2Plus.Value);
+            SatelPacket request = new SatelPacket(Proto.Commands.CMD_GET_ALL_STATES, CommunicationModule.IsVersion2Plus.Value);
            
 			SatelPacket response = _transport.DoCommandSync(this, request);
             if (response != null)
@@ -2224,7 +2224,7 @@ namespace Satel2Run
 	                            sid = string.Format("{0}.{1}", Id, expId + 1);
 	                            sname = string.Format(ElementNameFormat, Name, tryGetAsInt(Id), panChild.Name, panChild.Number, sid);
 
-	                            CreateChildInIntellect(Id, sid, "SATEL2_DOOR", sname, "satel2_door");
+	                            CreateChildInIntellect(Id, sid, "SATEL2_DOOR", sname, null, "satel2_door");
 
                                 newChildren.Add(new Door(new Msg("SATEL2_DOOR", sid, "INIT", String.Format("parent_id<{0}>", Id))));
                             }
@@ -2632,7 +2632,7 @@ namespace Satel2Run
 			var data = Proto.GetPassAsList(Password);
 			data.Add(ADMIN_NUMBER);
 
-			var request = new SatelPacket(Proto.Commands.INT_RS_SSDDdata, data);
+			var request = new SatelPacket(Proto.Commands.CMD_READ_USER_LIST, data);
 			var response = _transport.DoCommandSync(this, request);
 
 			byte code;
@@ -2677,7 +2677,7 @@ namespace Satel2Run
 			var data = Proto.GetPassAsList(Password);
 			data.Add(userNum);
 
-			var request = new SatelPacket(Proto.Commands.INT_RS_US_RTdata, data);
+			var request = new SatelPacket(Proto.Commands.CMD_REMOVE_USER, data);
 			var response = _transport.DoCommandSync(this, request);
 
 			byte code;
@@ -2897,7 +2897,7 @@ namespace Satel2Run
 				return false;
 			}
 
-			SatelPacket request = new SatelPacket(Proto.Commands.INT_RS_US_WTdata, req);
+			SatelPacket request = new SatelPacket(Proto.Commands.CMD_CREATE_USER, req);
 			SatelPacket response = _transport.DoCommandSync(this, request);
 			UserInController uic = new UserInController();
 			var intRes = checkWritePersonResponse(response);
@@ -3000,7 +3000,7 @@ namespace Satel2Run
 				// information about user obtained after the creation and update
 				List<byte> req;
 				getUpdateUserData(user, groups, doors, pin, number, out req);
-				SatelPacket request = new SatelPacket(Proto.Commands.INT_RS_US_UTdata, req);
+				SatelPacket request = new SatelPacket(Proto.Commands.CMD_CHANGE_USER, req);
 				SatelPacket response = _transport.DoCommandSync(this, request);
 				var intRes = checkWritePersonResponse(response);
 				switch (intRes)
@@ -3075,7 +3075,7 @@ namespace Satel2Run
 			{
 				return true;
 			}
-			SatelPacket request = new SatelPacket(Proto.Commands.INT_RS_DD_WRTdata, userLocksData);
+			SatelPacket request = new SatelPacket(Proto.Commands.CMD_WRITE_USER_LOCKS, userLocksData);
 			SatelPacket response = _transport.DoCommandSync(this, request);
 
 			byte code;
@@ -3156,7 +3156,7 @@ namespace Satel2Run
 			{
 				return true;
 			}
-			SatelPacket request = new SatelPacket(Proto.Commands.INT_RS_DD_WRTDNdata, proximityCardsData);
+			SatelPacket request = new SatelPacket(Proto.Commands.CMD_MANAGE_CARD, proximityCardsData);
 			SatelPacket response = _transport.DoCommandSync(this, request);
 
 			byte code;
@@ -3208,8 +3208,8 @@ namespace Satel2Run
 			}
 			if (user.IsAlwaysLevel)
 			{
-				findAllGroups().ForEach(ch => partitions.Add(ch.Number));
-				findAllDoors().ForEach(ch => doors.Add(ch.Number));
+				partitions.AddRange(findAllGroups().Select(ch => ch.Number));
+				doors.AddRange(findAllDoors().Select(ch => ch.Number));
 				return;
 			}
 
@@ -3268,8 +3268,7 @@ namespace Satel2Run
 				if (resp.Data[0] != 0) // Command not completed
 				{
 					Program.Log.InfoFormat("Failed to create person. Bad response. Code: {0}", Proto.GetTextOfAnswer((Proto.AnswerCodes)resp.Data[0]));
-					// Here the lock-not-accepted code is taken to mean the user already exists.
-					if (resp.Data[0] == (byte)Proto.AnswerCodes.LOCK_CommandNotAccepted) // dumplicate user
+					if (resp.Data[0] == (byte)Proto.AnswerCodes.ANS_Selected_user_already_exists) // dumplicate user
 					{
 						return WritePersonResponse.UserDuplicate;
 					}

@@ -9,10 +9,16 @@ namespace Satel2Run
     {
         private static readonly RandomNumberGenerator random = RandomNumberGenerator.Create();
         private const int HEADER_SIZE = 6;
-        [DllImport("satel_encrypt.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern void satel_encrypt(byte[] output, byte[] input, byte count_g, byte[] key);
-        [DllImport("satel_encrypt.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern void satel_decrypt(byte[] output, byte[] input, byte count_g, byte[] key);
+        // The native satel_encrypt.dll can't be had: its two calls go to the managed stand-in
+        // stubs/SatelCipher.
+        public static void satel_encrypt(byte[] output, byte[] input, byte count_g, byte[] key)
+        {
+            SatelCipher.SatelEncrypt.satel_encrypt(output, input, count_g, key);
+        }
+        public static void satel_decrypt(byte[] output, byte[] input, byte count_g, byte[] key)
+        {
+            SatelCipher.SatelEncrypt.satel_decrypt(output, input, count_g, key);
+        }
 
         private static byte nextRandomByte(int maxExclusive)
         {

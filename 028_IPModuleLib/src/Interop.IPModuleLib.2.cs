@@ -252,6 +252,12 @@ namespace IPModuleLib {
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
         [System.Runtime.InteropServices.DispIdAttribute(8)]
         public virtual extern void Stop();
+
+        // _INetFinderEvents_Event, which the class names; the runtime routes both to the
+        // connection point through _INetFinderEvents_EventProvider.
+        public virtual extern event _INetFinderEvents_DeviceReportEventHandler DeviceReport;
+
+        public virtual extern event _INetFinderEvents_ConfigResultEventHandler ConfigResult;
     }
 
     /// <summary>

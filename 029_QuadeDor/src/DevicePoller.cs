@@ -115,7 +115,7 @@ namespace QuadeDor
                 // Online background devices come up on every pass. All other devices share one
                 // slot per pass through _oncePerCycle, which rotates among them and can end a pass
                 // as null.
-                if (_enum.Current.IsOnline == true && _enum.Current.Priority == ItemPriority.Background)
+                if (_enum.Current.IsOnline == true && _enum.Current.Priority == PollPriority.High)
                 {
                     if (_oncePerCycle == _enum.Current) _oncePerCycle = null;
                     return _enum.Current;

@@ -322,7 +322,7 @@ namespace QuadeDor
                 for (byte addr = 0; (addr <= 0x1F) && (!token.IsCancellationRequested); ++addr)
                 {
                     // Addresses that do not answer with five bytes are skipped without a message.
-                    var ansDev = _transport.DoCommandSync(new MelronorPacket(addr, Proto.Commands.GETINFO), 1);
+                    var ansDev = _transport.DoCommandSync(new MelronorPacket(addr, Proto.Commands.CF_REQID), 1);
 
                     if (ansDev != null && ansDev.Data.Count == 5)
                     {

@@ -611,7 +611,7 @@ namespace QuadeDor
             out List<string> newStates)
         {
             // получить состояние датчика
-            var p = new MelronorPacket(LogicAddress, Proto.Commands.CF_STATEREQ);
+            var p = new MelronorPacket(LogicAddress, Proto.Commands.CF_REQSTATE);
             var response = transport.DoCommandSync(p, 3);
 
             if (response == null)
@@ -649,7 +649,7 @@ namespace QuadeDor
             // mismatch is reported once, not on every cycle.
             if (_pollState == PollState.Unknown || _pollState == PollState.WrongType)
             {
-                var p = new MelronorPacket(LogicAddress, Proto.Commands.CF_TYPEREQ);
+                var p = new MelronorPacket(LogicAddress, Proto.Commands.CF_REQID);
                 // The type request uses a single attempt so an absent device costs less time on
                 // the shared line.
                 var response = transport.DoCommandSync(p, 1);

@@ -29,8 +29,8 @@ namespace QuadeDor
             Delay = (byte)(state[1] & 0x30);
             SigType = (MSigType)(state[2] & 0x20);
             // The raw signal is scaled to percent by a divisor chosen by signal type. For example,
-            // a raw 154 under GAas gives 100.
-            Signal = (int)Math.Round(state[3] / (SigType == MSigType.GAas ? 1.54 : 1.53));
+            // a raw 154 under SigPRM gives 100.
+            Signal = (int)Math.Round(state[3] / (SigType == MSigType.SigPRM ? 1.54 : 1.53));
         }
 
         internal void AppendAlarms(List<string> baseStates)
@@ -92,9 +92,9 @@ namespace QuadeDor
                 // 10%.
                 dp.SetAnalogParam(2, Properties.Resources.AnalogParamSensitivity, (100 - Threshold * 6).ToString(), "%");
                 dp.IndicatorValue = maxSignal;
-                // For GAas the signal turns red above threshold * 6. For SigPRD it turns red at
+                // For SigPRM the signal turns red above threshold * 6. For SigPRD it turns red at
                 // 20% or below, or at 90% or above.
-                if ((SigType == MSigType.GAas && maxSignal > Threshold * 6)
+                if ((SigType == MSigType.SigPRM && maxSignal > Threshold * 6)
                     || (SigType == MSigType.SigPRD && (maxSignal <= 20 || maxSignal >= 90)))
                 {
                     dp.IndicatorColor = Color.Red;

@@ -27,6 +27,9 @@ namespace QuadeDor
             Tuple.Create(Answers.ANS_STATENORM,   Commands.CF_REQSTATE, 3),
             Tuple.Create(Answers.ANS_STATENOPROT, Commands.CF_REQSTATE, 3),
             Tuple.Create(Answers.ANS_STATE,       Commands.CF_REQSTATE, 8),
+            Tuple.Create(Answers.ANS_CMD,         Commands.CF_LED, 8),
+            Tuple.Create(Answers.ANS_CMD,         Commands.CF_RELAY, 8),
+            Tuple.Create(Answers.ANS_CMD,         Commands.CF_TEST, 8),
         };
 
         internal enum Answers : byte
@@ -75,7 +78,25 @@ namespace QuadeDor
             CF_REQID,
             CF_EXTCONTACT,
             CF_REQAN,
+            CF_LED,
+            CF_RELAY,
+            CF_TEST,
         };
+
+        /// <summary>
+        /// Parameter numbers of CF_PARREAD / CF_PARSAVE (the first data byte), as the searcher reads
+        /// them: 0 is a detector's sensitivity, 0x23 a double detector's settings.
+        /// </summary>
+        internal enum CfgParamIds : byte
+        {
+            PARAM_SENS = 0x00,
+            PARAM_MIR = 0x23,
+        }
+
+        internal enum TestCodes : byte
+        {
+            TEST_DISPLAY_LED_BR = 0x01,
+        }
 
         internal enum CmdCodes : byte
         {

@@ -115,7 +115,7 @@ namespace QuadeDor
         /// </summary>
         protected override bool tryGetBasePollStates(Transport transport, out List<string> newStates)
         {
-            var ans = transport.DoCommandSync(new MelronorPacket(LogicAddress, Proto.Commands.STATE), 3);
+            var ans = transport.DoCommandSync(new MelronorPacket(LogicAddress, Proto.Commands.CF_REQSTATE), 3);
 
             if (ans == null)
             {

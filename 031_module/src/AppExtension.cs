@@ -25,10 +25,11 @@ internal static class AppExtension
 	{
 		var arguments = new Arguments( args );
 
-		// Maps the numeric --log_level to the names GetLogLevel understands. A missing or unknown
-		// value means OFF.
+		// Maps the numeric --log_level (or ALL, as 033 passes it) to the names GetLogLevel
+		// understands. A missing or unknown value means OFF.
 		var logLevel = arguments["log_level"] switch
 		{
+			"ALL" => "ALL",
 			"0" => "OFF",
 			"1" => "WARN",
 			"2" => "INFO",

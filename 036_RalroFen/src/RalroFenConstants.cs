@@ -480,8 +480,4 @@ namespace RalroFen {
         internal const string UNBLOCK_PIN_ERROR = "UNBLOCK_PIN_ERROR";
     }
 
-    /// <summary>
-    /// A handler for notices raised with NoticeEventArgs.
-    /// </summary>
-    public delegate void NoticeEventHandler(object sender, NoticeEventArgs e);
 }

@@ -1,5 +1,6 @@
 using System;
 using Lorroto.Intellect;
+using Command = Lorroto.Intellect.Reactions;
 
 namespace Lorroto {
   class CommandParser {

@@ -1,6 +1,5 @@
 using System;
 using DRAREREX.Misc;
-using DRAREREX.Network;
 using Lorroto.Intellect;
 
 namespace Lorroto {

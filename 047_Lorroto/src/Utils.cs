@@ -1,4 +1,3 @@
-using DRAREREX.Extensions;
 using DRAREREX.Misc;
 using System;
 using System.Collections.Generic;
@@ -7,6 +6,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using static Lorroto.Intellect.ObjectTypes;
+using static Lorroto.VertXUtils.IntellectMessageParams;
 
 namespace Lorroto {
     internal class Utils {

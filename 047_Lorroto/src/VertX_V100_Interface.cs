@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.XPath;
-using Lorroto.DevHelper;
 using Lorroto.Intellect;
-using Lorroto.Misc;
 using DRAREREX.Misc;
 using log4net;
-using HidController = Lorroto.DevHelper.HidController;
+using HidController = Lorroto.HidController;
 
 namespace Lorroto
 {
@@ -713,7 +711,7 @@ namespace Lorroto
 
         private void processMessageToReader(Msg message)
         {
-            Reader reader = message.SourceType == IntellectTypes.HID_E400_READER
+            Reader reader = message.SourceType == ObjectTypes.HID_E400_READER
                                 ? getE400ReaderByIntellectMsg(message)
                                 : getReaderByIntellectMsg(message);
             if (null != reader)
@@ -769,7 +767,7 @@ namespace Lorroto
 
         private void processMessageToDoor(Msg message)
         {
-            Door door = message.SourceType == IntellectTypes.HID_E400_DOOR
+            Door door = message.SourceType == ObjectTypes.HID_E400_DOOR
                                 ? getE400DoorByIntellectMsg(message)
                                 : getDoorByIntellectMsg(message);
             if (null != door)
@@ -811,13 +809,13 @@ namespace Lorroto
             Relay relay = null;
             switch (intellectType)
             {
-                case IntellectTypes.HID_E400_RELAY:
+                case ObjectTypes.HID_E400_RELAY:
                 case "HID_V2000_RELAY":
                 case "HID_V1000_V100_RELAY":
                     // Throws if two auxiliary relays share the same id.
                     relay = RelayList.SingleOrDefault(p => (p.IntellectId == intellectID));
                     break;
-                case IntellectTypes.HID_E400_DOOR_RELAY:
+                case ObjectTypes.HID_E400_DOOR_RELAY:
                 case "HID_V1000_V100_DOOR_RELAY":
                 case "HID_V2000_DOOR_RELAY":
                     relay = Door1.DoorStrikeRelay.IntellectId == intellectID

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Lorroto.Intellect;
-using DRAREREX.Tools;
 
 namespace Lorroto
 {

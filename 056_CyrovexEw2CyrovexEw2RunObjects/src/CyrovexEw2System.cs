@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Threading;
-using DRAREREX = Contracts_Intellect_2_0;
 using CyrovexEw2.CyrovexEw2Run.Packets;
 using JaldeRen;
 using System.Linq;
@@ -39,7 +38,7 @@ namespace CyrovexEw2.CyrovexEw2Run.Objects {
         private const int CARD_RECORD_LENGTH = 40;
         private const int FIRST_INDEXES_AREA_MEMORY_ADDRESS = 8347648;
         private const int SECOND_INDEXES_AREA_MEMORY_ADDRESS = 8368128;
-        private const int ACTIVE_INDEX_AREA_MEMORY_ADDRESS = 2115668;
+        private const int ACTIVE_INDEX_AREA_MEMORY_ADDRESS = 2115670;
         private const int ACTIVE_AREAS_MEMORY_ADDRESS = 2115669;
         private const int DEFAULT_READER_NUMBER_POSITION = 12;
         private const AsyncModeOptions ASYNC_MODE = AsyncModeOptions.FUCK_ASYNC;

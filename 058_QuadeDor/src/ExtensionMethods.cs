@@ -87,6 +87,14 @@ namespace QuadeDor
         }
 
         /// <summary>
+        /// string.Format with this string as the format.
+        /// </summary>
+        internal static string FormatWith(this string format, params object[] args)
+        {
+            return String.Format(format, args);
+        }
+
+        /// <summary>
         /// Метод получения полного имени.
         /// </summary>
         /// <param name="user">принимает тип пристоединённого пользователя</param>

@@ -320,7 +320,7 @@ namespace QuadeDor
                 // Each record is 12 bytes after the 5-byte header. A payload whose length is not a
                 // multiple of 12 yields no events at all.
                 Enumerable
-                    .Range(0, eventsData.Count % 12 == 0 ? (eventsData.Count / 12) - 1 : 0)
+                    .Range(0, eventsData.Count % 12 == 0 ? eventsData.Count / 12 : 0)
                     .Select(i =>
                     {
                         List<byte> eventPayload = eventsData.GetRange(i * 12, 12);

@@ -189,6 +189,11 @@ namespace QuadeDor
 
 	internal enum DoorCmd { Lock, UnlockSteady, UnlockPresetTime, UnlockCustomTime }
 
+	/// <summary>
+	/// Values of the "interface" parameter: the vendor SDK, or the module's own serial protocol.
+	/// </summary>
+	internal enum APIInterfaceTypes { HighLevel = 0, LowLevel = 1 }
+
 	internal delegate void ParadoxEventHandler(object sender, ParadoxEventArgs e);
 	internal delegate void NoticeEventHandler(object sender, NoticeEventArgs e);
 }

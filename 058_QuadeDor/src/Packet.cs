@@ -213,14 +213,16 @@ namespace QuadeDor
                 (byte)((from >> 8) & MAX_SIZE), (byte)(from & MAX_SIZE), (byte)count }));
         }
 
+        /// <summary>Number is the panel's 1-based time zone number, as ParadoxSpr raises it; WriteMultipleTimezones
+        /// puts number 1 at the table's start.</summary>
         internal static Packet WriteTimeZone(int number, PdxTimeZone tz)
         {
-            return FlashWrite(getTimezoneData(tz), (ushort)(EVO_TZ_OFFSET + (EVO_TZ_DATA_LENGTH * number))).First();
+            return FlashWrite(getTimezoneData(tz), (ushort)(EVO_TZ_OFFSET + (EVO_TZ_DATA_LENGTH * (number - 1)))).First();
         }
 
         internal static Packet WriteAccessLevel(int number, PdxLevel level)
         {
-            return FlashWrite(getAccessLevelData(level), (ushort)(EVO_AL_OFFSET + (EVO_AL_DATA_LENGTH * number))).First();
+            return FlashWrite(getAccessLevelData(level), (ushort)(EVO_AL_OFFSET + (EVO_AL_DATA_LENGTH * (number - 1)))).First();
         }
 
         internal static IEnumerable<Packet> WriteMultipleTimezones(PdxTimeZone[] timeZones)

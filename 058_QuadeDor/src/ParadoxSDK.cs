@@ -208,9 +208,9 @@ namespace QuadeDor
         {
             token.ThrowIfCancellationRequested();
 
-            // The panel serial is parsed as hex, and a non-hex serial throws FormatException. Area
-            // count is fixed at 8.
-            ParadoxConfig config = new ParadoxConfig(int.Parse(_panelInfoEx.SerialNo, System.Globalization.NumberStyles.HexNumber), maxAreaNo: 8, maxPGMs: _panelInfoEx.PGMCount);
+            // The panel serial is parsed as hex, and a non-hex serial throws FormatException. Input
+            // count is fixed at 8, as the low-level reader has it.
+            ParadoxConfig config = new ParadoxConfig(int.Parse(_panelInfoEx.SerialNo, System.Globalization.NumberStyles.HexNumber), inputsCount: 8, pgmCount: _panelInfoEx.PGMCount);
 
             List<ModuleInfo> moduleInfos;
             checkError(ParadoxAPI.DiscoverModules(out moduleInfos));

@@ -174,7 +174,7 @@ namespace QuadeDor
                     ctype = ChangeType.Remove;
                 }
 
-                // Unlike the live handler, this builds the level over the full door search (true).
+                // Doors are searched through the whole tree (true): READ_CFG puts them under their devices.
                 pdxLevels[i] = PdxLevel.Create(sl, _root.FindAllChildren<DeviceDoor>(true));
                 change.Raise(this, i, pdxLevels[i], ctype);
             }
@@ -261,7 +261,7 @@ namespace QuadeDor
             var i = Array.IndexOf(_availableLevels, (e.ObjNew ?? e.ObjOld).Number);
             if (i == -1) return;
 
-            _pdxSpr.Levels[i] = PdxLevel.Create(e.ObjNew, _root.FindAllChildren<DeviceDoor>(false));
+            _pdxSpr.Levels[i] = PdxLevel.Create(e.ObjNew, _root.FindAllChildren<DeviceDoor>(true));
             LevelChanged.Raise(this, i + 1, _pdxSpr.Levels[i], getDynamicChangeType(e.ObjOld, e.ObjNew));
         }
 

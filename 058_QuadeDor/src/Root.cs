@@ -375,15 +375,16 @@ namespace QuadeDor
 
 			/// Создаем битовый массив знакомых устройств
 			var knownDevBits = new System.Collections.BitArray( 256 );
-			// Device numbers are 1-based; number 0 is skipped, and device n sets bit n-1.
+			// Device n sets bit n, as the bus map gives it (CfgReader.readDevices numbers devices
+			// by their bit); number 0 is skipped.
 			FindAllChildren<Device>( c => c.Number != 0, false )
-				.ForEach( d => knownDevBits.Set( d.Number - 1, true ) );
+				.ForEach( d => knownDevBits.Set( d.Number, true ) );
 
 			var resultLog = new List<string> { "EVO bus dump: " };
 			int extra = 0, deficit = 0; int coincidence = 0, excessive = 0;
-			// Eight rows of 32 cover bits 0..255; example: row 1 is labelled (033-064).
+			// Eight rows of 32 cover bits 0..255; example: row 1 is labelled (032-063).
 			for( int i = 0; i < 8; i++ ) { //< 8 blocks of 32 bits (256 bits)
-				string line = string.Format( "({0:D3}-{1:D3}): ", i * 32 + 1, ( i + 1 ) * 32 );
+				string line = string.Format( "({0:D3}-{1:D3}): ", i * 32, i * 32 + 31 );
 				for( int j = 0; j < 32; j++ ) { //< 32 bits in a block
 					int n = i * 32 + j;
 					if( busExistsBits.Get( n ) && knownDevBits.Get( n ) ) {

@@ -56,11 +56,11 @@ namespace QuadeDor
 
 		internal void UpdateState( params string[] state )
 		{
-			state = state ?? new string[ 0 ];
+			// An empty state is compared, stored and sent as LINK_OK.
+			state = ( state ?? new string[ 0 ] ).DefaultIfEmpty( "LINK_OK" ).ToArray();
 			// Send state updated message only if it has been changed.
 			if( _state.Length != state.Length || _state.Except( state ).Any() ) {
-				// An empty state is stored and sent as LINK_OK.
-				_state = state.DefaultIfEmpty( "LINK_OK" ).ToArray();
+				_state = state;
 				TreeBase.SendMessage( CoreMessageHelper.GetSetStateMessage( CoreType, CoreId, _state ) );
 			}
 		}

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using DRAREREX.Misc;
-using DRAREREX.Templates;
 using Ralnotix.Communication;
 using JaldeRen;
 using JaldeRen.Extensions;

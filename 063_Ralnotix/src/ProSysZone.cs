@@ -78,8 +78,8 @@ namespace Ralnotix
             { "A", "H", "N", "Y", "I" };
 
         /// <summary>
-        /// Unlike the partition, this one has no fallback. If no group matches, FirstOrDefault
-        /// returns null and null is passed to the base.
+        /// If no group matches (MASKING alone, for one), the states are passed on as they are, as
+        /// the partition does.
         /// </summary>
         protected override void onStateChanged(string[] oldState, string[] newState)
         {
@@ -91,7 +91,8 @@ namespace Ralnotix
                 // - ... выбираем первый, приоритетнее которого других нет
                 newState = _stateGroupsByPriority
                     .Select(g => newState.Intersect(g).ToArray())
-                    .FirstOrDefault(sl => 0 < sl.Length); // поиск самого приоритетного элемента
+                    .FirstOrDefault(sl => 0 < sl.Length) // поиск самого приоритетного элемента
+                    ?? newState;
                 // В любом случае, в результате возвращаем набор из одного, самого приоритетного элемента
             }
             base.onStateChanged(oldState, newState);

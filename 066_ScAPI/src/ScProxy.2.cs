@@ -28,6 +28,9 @@ namespace ScAPI
     {
         Warning = 4,
         Error = 8,
+        // the names 002 (PassportFieldScanifyListItem) reads for the same two states
+        frsOK = Warning,
+        frsReject = Error,
     }
 
     /// <summary>

@@ -1,7 +1,7 @@
 using DebugForm;
 using Newtonsoft.Json;
 using QuadeDor.G4T;
-using QuadeDor.run.Properties;
+using QuadeDor.Symmetry_run.Properties;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -46,13 +46,13 @@ namespace QuadeDor
         [STAThread]
         private static void Main(string[] args)
         {
-            UILocalizer.Get().LocalizeResource(typeof(run.Properties.Resources));
-            ResourceMng = new ResourceManager(typeof(run.Properties.Resources));
+            UILocalizer.Get().LocalizeResource(typeof(Symmetry_run.Properties.Resources));
+            ResourceMng = new ResourceManager(typeof(Symmetry_run.Properties.Resources));
             // The first argument is the object ID of this server; without it only an error box is
             // shown.
             if (args.GetLength(0) < 1)
             {
-                MessageBox.Show(run.Properties.Resources.NoParametersError, run.Properties.Resources.ErrorCaption, MessageBoxButtons.OK);
+                MessageBox.Show(Symmetry_run.Properties.Resources.NoParametersError, Symmetry_run.Properties.Resources.ErrorCaption, MessageBoxButtons.OK);
             }
             else
             {
@@ -61,7 +61,7 @@ namespace QuadeDor
                 _eventsAll = ReadConf<Event>("Symmetry_routing.json").Where<Event>((Func<Event, bool>)(x => x.ResetMnemonic != 0)).ToList<Event>();
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);
-                Application.Run((Form)new DebugForm.DebugForm(new SymmetryServer(args[0], new JaldeRen.CreateChildDelegate(createDelegate), _eventsAll), (ushort)2404, run.Properties.Resources.notifyIcon_Icon, run.Properties.Resources.LoggerCaption));
+                Application.Run((Form)new DebugForm.DebugForm(new SymmetryServer(args[0], new JaldeRen.CreateChildDelegate(createDelegate), _eventsAll), (ushort)2404, Symmetry_run.Properties.Resources.notifyIcon_Icon, Symmetry_run.Properties.Resources.LoggerCaption));
             }
         }
 

@@ -4,7 +4,6 @@ using System.Linq;
 using DRAREREX.Misc;
 using JaldeRen;
 using JaldeRen.Extensions;
-using JaldeRen.Log;
 
 namespace QuadeDor
 {
@@ -27,7 +26,7 @@ namespace QuadeDor
                     {
                         AlarmID = x.Value,
                         AlarmAction = message.Action == "CLEAR_ALL" ? G4T.enAlarmAction.Clear : G4T.enAlarmAction.Ack,
-                        Message = run.Properties.Resources.ProcessedInt
+                        Message = Symmetry_run.Properties.Resources.ProcessedInt
                     }).ToArray();
                     GetParent<SymmetryServer>().ProcessAlarm(arrayAlarm);
                     break;

@@ -25,7 +25,7 @@ namespace QuadeDor
                     {
                         AlarmID = x.Value,
                         AlarmAction = message.Action == "CLEAR_ALL" ? G4T.enAlarmAction.Clear : G4T.enAlarmAction.Ack,
-                        Message = run.Properties.Resources.ProcessedInt
+                        Message = Symmetry_run.Properties.Resources.ProcessedInt
                     }).ToArray();
                     GetParent<SymmetryServer>().ProcessAlarm(arrayAlarm);
                     break;

@@ -4,7 +4,6 @@ using System.Linq;
 using DRAREREX.Misc;
 using JaldeRen.Extensions;
 using JaldeRen;
-using JaldeRen.Log;
 
 namespace QuadeDor
 {
@@ -35,7 +34,7 @@ namespace QuadeDor
                     {
                         AlarmID = x.Value,
                         AlarmAction = message.Action == "CLEAR_ALL" ? G4T.enAlarmAction.Clear : G4T.enAlarmAction.Ack,
-                        Message = run.Properties.Resources.ProcessedInt
+                        Message = Symmetry_run.Properties.Resources.ProcessedInt
                     }).ToArray();
                     GetParent<SymmetryServer>().ProcessAlarm(arrayAlarm);
                     return;

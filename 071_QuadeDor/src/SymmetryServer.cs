@@ -82,14 +82,14 @@ namespace QuadeDor
             {
                 if (this._deviceState.PrimaryState == "CONNECTED")
                 {
-                    this.SendMessage("SYSTEM_MESSAGE", run.Properties.Resources.StartReadConf);
+                    this.SendMessage("SYSTEM_MESSAGE", Symmetry_run.Properties.Resources.StartReadConf);
                     if (this.readConfiguration())
-                        this.SendMessage("SYSTEM_MESSAGE", run.Properties.Resources.ReadConfCompl);
+                        this.SendMessage("SYSTEM_MESSAGE", Symmetry_run.Properties.Resources.ReadConfCompl);
                     else
-                        this.SendMessage("SYSTEM_MESSAGE", run.Properties.Resources.ReadConfError);
+                        this.SendMessage("SYSTEM_MESSAGE", Symmetry_run.Properties.Resources.ReadConfError);
                 }
                 else
-                    this.SendMessage("SYSTEM_MESSAGE", run.Properties.Resources.ReadConfDisc);
+                    this.SendMessage("SYSTEM_MESSAGE", Symmetry_run.Properties.Resources.ReadConfDisc);
             }
             else
                 base.onMessage(message);
@@ -155,11 +155,11 @@ namespace QuadeDor
              {
                {
                  "address",
-                (object) tuple.Item1
+                (object) tuple.Item2
                },
                {
                  "device_name",
-                (object) tuple.Item2
+                (object) tuple.Item1
                },
                {
                  "name",

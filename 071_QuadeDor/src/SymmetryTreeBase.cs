@@ -1,6 +1,5 @@
 using JaldeRen;
 using JaldeRen.Extensions;
-using JaldeRen.Log;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -90,7 +89,7 @@ namespace QuadeDor
             {
                 AlarmID = x.Value,
                 AlarmAction = G4T.enAlarmAction.Clear,
-                Message = run.Properties.Resources.ProcessedInt
+                Message = Symmetry_run.Properties.Resources.ProcessedInt
             }).ToArray();
             GetParent<SymmetryServer>().ProcessAlarm(arrayAlarm);
         }
@@ -114,7 +113,7 @@ namespace QuadeDor
                     var command = CommandAll[react_success];
                     if (command == null)
                     {
-                        SendMessage("SYSTEM_MESSAGE", run.Properties.Resources.CommandNotFound);
+                        SendMessage("SYSTEM_MESSAGE", Symmetry_run.Properties.Resources.CommandNotFound);
                         return;
                     }
                     G4T.XML_SendDeviceCommandRequest[] commands =
@@ -130,11 +129,11 @@ namespace QuadeDor
                         }
                     };
                     GetParent<SymmetryServer>().SendCommand(commands);
-                    SendMessage("SYSTEM_MESSAGE", run.Properties.Resources.CommandCmpl);
+                    SendMessage("SYSTEM_MESSAGE", Symmetry_run.Properties.Resources.CommandCmpl);
                 }
                 catch (Exception)
                 {
-                    SendMessage("SYSTEM_MESSAGE", run.Properties.Resources.CommandNotFound);
+                    SendMessage("SYSTEM_MESSAGE", Symmetry_run.Properties.Resources.CommandNotFound);
                     return;
                 }
             }
@@ -151,7 +150,7 @@ namespace QuadeDor
                         : CommandAll.Find(x => x.CommandCode == Convert.ToInt32(data[1]));
                     if (command == null)
                     {
-                        SendMessage("SYSTEM_MESSAGE", run.Properties.Resources.CommandNotFound);
+                        SendMessage("SYSTEM_MESSAGE", Symmetry_run.Properties.Resources.CommandNotFound);
                         return;
                     }
                     G4T.XML_SendDeviceCommandRequest[] commands =
@@ -167,11 +166,11 @@ namespace QuadeDor
                                     }
                                 };
                     GetParent<SymmetryServer>().SendCommand(commands);
-                    SendMessage("SYSTEM_MESSAGE", run.Properties.Resources.CommandCmpl);
+                    SendMessage("SYSTEM_MESSAGE", Symmetry_run.Properties.Resources.CommandCmpl);
                 }
                 catch (Exception)
                 {
-                    SendMessage("SYSTEM_MESSAGE", run.Properties.Resources.CommandNotFound);
+                    SendMessage("SYSTEM_MESSAGE", Symmetry_run.Properties.Resources.CommandNotFound);
                 }
             }
         }
@@ -258,7 +257,7 @@ namespace QuadeDor
             {
                 AlarmID = x,
                 AlarmAction = G4T.enAlarmAction.Clear,
-                Message = run.Properties.Resources.ProcessedInt
+                Message = Symmetry_run.Properties.Resources.ProcessedInt
             }).ToArray();
             GetParent<SymmetryServer>().ProcessAlarm(messages);
         }

@@ -230,7 +230,7 @@ namespace QuadeDor
                 XML_AlarmClearRequest[] alarms1 = ((IEnumerable<XML_Alarm>)alarms).Select<XML_Alarm, XML_AlarmClearRequest>((Func<XML_Alarm, XML_AlarmClearRequest>)(x => new XML_AlarmClearRequest()
                 {
                     AlarmID = x.AlarmID,
-                    Message = run.Properties.Resources.ProcessedInt,
+                    Message = Symmetry_run.Properties.Resources.ProcessedInt,
                     AlarmAction = action
                 })).ToArray<XML_AlarmClearRequest>();
                 this.G4TAPI.G4TClearOutstandingAlarm(alarms1);

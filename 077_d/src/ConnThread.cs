@@ -595,9 +595,6 @@ public partial class ConnThread
 		this.framesynclayer = new FSL_L();
 		this.framesynclayer.OnFrameReceived += new FSL_L.OnFrameReceivedDlg(this.OnFSLFrameReceived);
 	}
-	public ConnThread(DeviceType aDevType)
-	{
-	}
 
 	/*-------------------------------------------------------------------------*/
 

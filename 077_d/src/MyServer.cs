@@ -50,6 +50,46 @@ public class MyServer
 		return lb;
 	}
 
+	// Accepts waiting clients and hands each to OnClientAccepted, in the server's own thread; a
+	// stopped listener ends the thread.
+	protected override Boolean Loop(Object param)
+	{
+		TcpClient client = null;
+		try
+		{
+			if (tcpListener.Pending())
+				client = tcpListener.AcceptTcpClient();
+		}
+		catch (Exception)
+		{
+			return false;
+		}
+		if (client == null)
+		{
+			Thread.Sleep(10);
+			return true;
+		}
+		if (this.f_OnClientAccepted != null)
+			this.f_OnClientAccepted(this, client);
+		return true;
+	}
+
+	protected override void Final(Object param)
+	{
+		if (this.f_OnThreadStopping != null)
+			this.f_OnThreadStopping(this);
+
+		Monitor.Enter(this);
+		if (tcpListener != null)
+			tcpListener.Stop();
+		Monitor.Exit(this);
+
+		base.Final(param);
+
+		if (this.f_OnThreadStop != null)
+			this.f_OnThreadStop(this);
+	}
+
 	public MyServer(IPAddress anIp, Int32 aPort)
 		: base()
 	{

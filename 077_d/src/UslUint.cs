@@ -1,5 +1,4 @@
 using System;
-using USLLIB;
 using System.Runtime.InteropServices;
 
 public partial class UslUint : UslData
@@ -13,7 +12,7 @@ public partial class UslUint : UslData
     [return: MarshalAs(UnmanagedType.U1)]
     public unsafe override bool serialize(mbw_t* pmbw)
     {
-        return (ModUslData.usl_put_uint_from_u32(pmbw, Value) != 0);
+        return (Module1.usl_put_uint_from_u32(pmbw, Value) != 0);
     }
     /// <summary>
     /// Returns the count of characters consumed from spos; r stays null if no value is found.
@@ -23,13 +22,13 @@ public partial class UslUint : UslData
         string it = null;
         int spos0 = spos;
         r = null;
-        spos += ModUslData.ip(s, spos, epos);
+        spos += Module1.ip(s, spos, epos);
         // The token is taken only after the call at ip has advanced spos.
-        spos += ModUslData.iv(s, spos, epos, ref it);
+        spos += Module1.iv(s, spos, epos, ref it);
         if (it == null)
         { throw (new EConvertException("Spodziewano siê wartoœci typu uint")); }
         // Throws before this when no token was read.
-        r = new UslUint(ModUslData.ConvString2Uint_crules(it));
+        r = new UslUint(Module1.ConvString2Uint_crules(it));
         return (spos - spos0);
     }
     public override string stringify(int indent)

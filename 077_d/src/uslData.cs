@@ -1,5 +1,4 @@
 using System;
-using USLLIB;
 using System.Runtime.InteropServices;
 
 

@@ -243,14 +243,15 @@ namespace QuadeDor
 
         /// <summary>
         /// Walks the tree depth-first from the parent's children, so a parent is always written
-        /// before its children and they can use its token. If no department has the given id,
-        /// ownerId is null and only departments with a null OwnerId are written at that level.
+        /// before its children and they can use its token. If no department has the given id (the
+        /// first call), the departments without an owner (the core's top level) are written at that
+        /// level.
         /// </summary>
         internal async Task WriteDepartments(IReadOnlyList<Department> departments,
             CancellationToken token, string parentDepartmentId = "0")
         {
             var parentDepartment = departments.FirstOrDefault(d => d.Id == parentDepartmentId);
-            var ownerId = parentDepartment?.Id;
+            var ownerId = parentDepartment?.Id ?? string.Empty;
             var childDepartments = departments.Where(d => d.OwnerId == ownerId).ToList();
 
             foreach (var department in childDepartments)
@@ -506,6 +507,7 @@ namespace QuadeDor
 
             var request = new CardSetRequest
             {
+                Token                   = cardToken,
                 Code                    = cardCode,
                 Name                    = card.GetName(),
                 UserToken               = employee.GetToken(),

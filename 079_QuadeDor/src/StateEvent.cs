@@ -17,6 +17,9 @@ namespace QuadeDor
         }
     }
 
+    /// <summary>A change of state of type T, with its description.</summary>
+    internal delegate void StateEvent<T>(object sender, StateEventArgs<T> e);
+
     internal static class StateEventExt
     {
         /// <summary>

@@ -126,6 +126,9 @@ namespace QuadeDor
             if (scheduleResult.ResultToken == 0)
                 throw new Exception(string.Format(Resources.ErrorTimezoneWriteFmt, Resources.ScheduleAlwaysName));
             updateParms["schedule_always"] = scheduleResult.ResultToken.ToString();
+            // The rules of the "always" group use this token: the root has it only once the core
+            // sends the update below back.
+            var scheduleAlwaysToken = scheduleResult.ResultToken;
             // Never
             var scheduleNever = extSchedules.Find(s => s.Token == _root.ScheduleNever)
                 ?? extSchedules.Find(s => s.Name == Resources.ScheduleNeverName);
@@ -163,7 +166,7 @@ namespace QuadeDor
                     .Select(d => new AccessRuleDetails
                     {
                         DoorToken = d.ObjectToken,
-                        ScheduleToken = _root.ScheduleAlways
+                        ScheduleToken = scheduleAlwaysToken
                     }).ToList()
             };
             var accGroupResult = await _api.AccessGroupSet(writeAccessGroup, token);
@@ -351,9 +354,9 @@ namespace QuadeDor
             // удалены карты
             var oldCards = e.ObjOld == null ? Enumerable.Empty<User.Card>() : e.ObjOld.Cards;
             var newCards = e.ObjNew == null ? Enumerable.Empty<User.Card>() : e.ObjNew.Cards;
-            // Except depends on how User.Card defines equality; a card with changed fields may
-            // count as both removed and new.
-            foreach (var deletedCard in oldCards.Except(newCards))
+            // A card is removed when no new card has its facility code and code (User.Card has no
+            // equality of its own: by reference every card of a resent person counted as removed).
+            foreach (var deletedCard in oldCards.Where(o => !newCards.Any(n => n.Facility == o.Facility && n.Code == o.Code)))
                 _root.ScheduleSprTask(t => _exportMgr.DeleteCard(deletedCard, t));
             if (e.ObjNew == null)
             {

@@ -3,7 +3,8 @@
 // sends each line of its standard input to the connected modules, in the text of
 // DRAREREX.Misc.Msg: TYPE|ID|ACTION|name=value|... . Lines read before a module connects wait
 // for it; "sleep N" pauses N ms; "#" starts a comment. --set Name=Value writes a value under the
-// core's registry key (e.g. Debug=1) before listening.
+// core's registry key (e.g. Debug=1) before listening. --data FILE also serves the core's data
+// service from the tables in FILE and keeps them (DataService.cs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,6 +19,7 @@ namespace Core
     static class Program
     {
         static readonly List<StreamWriter> _modules = new List<StreamWriter>();
+        static bool _data;
 
         static int Main(string[] args)
         {
@@ -30,10 +32,16 @@ namespace Core
                     var pair = args[i + 1].Split(new[] { '=' }, 2);
                     DRAREREXRegInfo.SetValue(null, pair[0], pair.Length > 1 ? pair[1] : "");
                 }
+                else if (args[i] == "--data")
+                {
+                    DataService.Load(args[i + 1]);
+                    DataService.Start();
+                    _data = true;
+                }
             }
             if (port == 0)
             {
-                Console.Error.WriteLine("usage: Core.exe --port N [--set Name=Value ...] < messages");
+                Console.Error.WriteLine("usage: Core.exe --port N [--set Name=Value ...] [--data FILE] < messages");
                 return 2;
             }
             var listener = new TcpListener(IPAddress.Loopback, port);
@@ -86,7 +94,11 @@ namespace Core
                         var reader = new StreamReader(stream, Encoding.UTF8);
                         string text;
                         while ((text = reader.ReadLine()) != null)
+                        {
                             Console.WriteLine("<- " + text);
+                            var echo = _data ? DataService.Apply(new Msg(text)) : null;
+                            if (echo != null) send(echo.ToString());
+                        }
                     }
                     catch (IOException) { }
                     lock (_modules) _modules.Remove(writer);

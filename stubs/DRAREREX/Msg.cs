@@ -21,6 +21,7 @@ namespace DRAREREX.Misc
 
         public string SourceType { get; set; }
         public string SourceId { get; set; }
+        public int SourceIdAsInt32 { get { int value; return int.TryParse(SourceId, out value) ? value : 0; } }
         public string Action { get; set; }
 
         public Msg(string text)
@@ -97,6 +98,14 @@ namespace DRAREREX.Misc
         }
 
         public bool ContainsParam(string name) { return indexOf(name) >= 0; }
+
+        /// <summary>The names of the message's parameters, in their order.</summary>
+        public IEnumerable<string> GetParamNames()
+        {
+            var names = new List<string>();
+            foreach (var p in _params) names.Add(p.Key);
+            return names;
+        }
         public bool IsExists(string name) { return indexOf(name) >= 0; }
 
         /// <summary>The value, or "" when the message has no such parameter.</summary>
@@ -137,6 +146,19 @@ namespace DRAREREX.Misc
             return byte.TryParse(GetParam(name).Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : (byte)0;
         }
 
+        /// <summary>The value as a number with a point or a comma as decimal separator; 0 when it is none.</summary>
+        public double GetParamAsDouble(string name)
+        {
+            double value;
+            return double.TryParse(GetParam(name).Trim().Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : 0;
+        }
+
+        /// <summary>The object that sent the react: "__src_sender" where the core set it, else "sender".</summary>
+        public string GetSrcSenderParam()
+        {
+            return ContainsParam("__src_sender") ? GetParam("__src_sender") : GetParam("sender");
+        }
+
         public Guid GetParamAsGuid(string name)
         {
             Guid value;
@@ -170,6 +192,9 @@ namespace DRAREREX.Misc
             else SetParam(name, Convert.ToString(value, CultureInfo.InvariantCulture));
         }
 
+        /// <summary>A value of a named type, written as SetParam(name, object) writes it (007, 070).</summary>
+        public void SetParam<T>(string name, T value) { SetParam(name, (object)value); }
+
         /// <summary>Writes the date as dd-MM-yy and the time as HH:mm:ss.</summary>
         public void SetParamAsDateTime(DateTime value, string dateParam, string timeParam)
         {
@@ -185,6 +210,14 @@ namespace DRAREREX.Misc
 
         public IEnumerator<KeyValuePair<string, string>> GetEnumerator() { return _params.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+
+        /// <summary>A copy with the same type, id, action and parameters.</summary>
+        public object Clone()
+        {
+            var copy = new Msg(SourceType, SourceId, Action);
+            copy._params.AddRange(_params);
+            return copy;
+        }
 
         public override string ToString() { return ToString(int.MaxValue); }
 

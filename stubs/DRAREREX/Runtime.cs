@@ -17,10 +17,15 @@ namespace DRAREREX.Serialization
 
         public XmlStringSerializer(string xml) { XML = xml; }
 
+        /// <summary>The object, or default(T) when XML holds none (its callers test for null, as Serialize answers false).</summary>
         public T Deserialize()
         {
-            using (var reader = new StringReader(XML ?? ""))
-                return (T)new XmlSerializer(typeof(T)).Deserialize(reader);
+            try
+            {
+                using (var reader = new StringReader(XML ?? ""))
+                    return (T)new XmlSerializer(typeof(T)).Deserialize(reader);
+            }
+            catch (InvalidOperationException) { return default(T); }
         }
 
         public bool Serialize(T value)

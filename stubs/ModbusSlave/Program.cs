@@ -1,12 +1,18 @@
-// Stand-in for a Modbus TCP slave device (a PLC or I/O module; none can be had here) that the
-// Modbus master driver 053_QuadeDor polls. It listens on a loopback address (default 127.0.0.2:
-// the driver refuses 127.0.0.1 as a device address), keeps 100 coils, discrete inputs, holding
-// and input registers (addresses 0..99) in memory and answers MBAP frames: functions 1/2/3/4
-// (read), 5 (write coil), 6 (write holding) and 17 (report server id); a range past 99 gets
-// exception 2, another function exception 1. Each request is printed. Standard input sets
-// values: "coil|discrete|holding|input ADDRESS VALUE"; "sleep N" pauses N ms; "#" a comment.
+// Stand-in for a Modbus slave device (a PLC or I/O module; none can be had here) that the
+// Modbus master driver 053_QuadeDor polls, over TCP or as an RTU slave on a serial line. Over TCP
+// it listens on a loopback address (default 127.0.0.2: the driver refuses 127.0.0.1 as a device
+// address) and answers MBAP frames. With --serial PATH it reads RTU frames (address, function,
+// data, CRC-16 poly 0xA001 low byte first) from that tty (the device end of a socat pty pair) and
+// answers those addressed to its unit (--unit, default 1); a frame with a bad CRC or for another
+// unit gets no answer, as on a real bus. It keeps 100 coils, discrete inputs, holding and input
+// registers (addresses 0..99) in memory and answers functions 1/2/3/4 (read), 5 (write coil),
+// 6 (write holding) and 17 (report server id); a range past 99 gets exception 2, another
+// function exception 1. Each request is printed. Standard input sets values:
+// "coil|discrete|holding|input ADDRESS VALUE"; "sleep N" pauses N ms; "#" a comment.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -27,20 +33,33 @@ namespace ModbusSlave
         {
             var ip = IPAddress.Parse("127.0.0.2");
             int port = 0;
+            byte unit = 1;
+            string serial = null;
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 if (args[i] == "--port") port = int.Parse(args[i + 1]);
                 else if (args[i] == "--ip") ip = IPAddress.Parse(args[i + 1]);
+                else if (args[i] == "--serial") serial = args[i + 1];
+                else if (args[i] == "--unit") unit = byte.Parse(args[i + 1]);
             }
-            if (port == 0 || !IPAddress.IsLoopback(ip))
+            if (serial != null)
             {
-                Console.Error.WriteLine("usage: ModbusSlave.exe --port N [--ip 127.x.x.x] < commands");
+                var tty = new FileStream(serial, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
+                Console.WriteLine("modbus RTU slave {0} on {1}", unit, serial);
+                new Thread(() => serveRtu(tty, unit)) { IsBackground = true }.Start();
+            }
+            else if (port == 0 || !IPAddress.IsLoopback(ip))
+            {
+                Console.Error.WriteLine("usage: ModbusSlave.exe --port N [--ip 127.x.x.x] | --serial TTY [--unit N]  < commands");
                 return 2;
             }
-            var listener = new TcpListener(ip, port);
-            listener.Start();
-            Console.WriteLine("modbus slave listening on " + listener.LocalEndpoint);
-            new Thread(() => { while (true) { var c = listener.AcceptTcpClient(); new Thread(() => serve(c)) { IsBackground = true }.Start(); } }) { IsBackground = true }.Start();
+            else
+            {
+                var listener = new TcpListener(ip, port);
+                listener.Start();
+                Console.WriteLine("modbus slave listening on " + listener.LocalEndpoint);
+                new Thread(() => { while (true) { var c = listener.AcceptTcpClient(); new Thread(() => serve(c)) { IsBackground = true }.Start(); } }) { IsBackground = true }.Start();
+            }
 
             string line;
             while ((line = Console.In.ReadLine()) != null)
@@ -84,6 +103,59 @@ namespace ModbusSlave
             }
             catch (Exception e) { Console.WriteLine("master error: " + e.Message); }
             Console.WriteLine("master disconnected");
+        }
+
+        /// <summary>Reads RTU request frames (8 bytes, or 4 for function 17) from the line and answers them.</summary>
+        static void serveRtu(Stream line, byte unit)
+        {
+            var buffer = new List<byte>();
+            var chunk = new byte[256];
+            int count;
+            try
+            {
+                while ((count = line.Read(chunk, 0, chunk.Length)) > 0)
+                {
+                    buffer.AddRange(chunk.Take(count));
+                    int length;
+                    while (buffer.Count >= 4 && buffer.Count >= (length = buffer[1] == 17 ? 4 : 8))
+                    {
+                        var frame = buffer.Take(length).ToList();
+                        if (Crc(frame, length - 2) != BitConverter.ToUInt16(frame.ToArray(), length - 2))
+                        {
+                            Console.WriteLine("bad CRC, dropped " + BitConverter.ToString(buffer.ToArray()));
+                            buffer.Clear();
+                            break;
+                        }
+                        buffer.RemoveRange(0, length);
+                        var pdu = frame.Skip(1).Take(length - 3).ToArray();
+                        if (frame[0] != unit)
+                        {
+                            Console.WriteLine("unit {0} request {1} -> (not mine)", frame[0], BitConverter.ToString(pdu));
+                            continue;
+                        }
+                        var reply = new List<byte> { unit };
+                        reply.AddRange(answer(pdu));
+                        Console.WriteLine("unit {0} request {1} -> {2}", unit, BitConverter.ToString(pdu), BitConverter.ToString(reply.Skip(1).ToArray()));
+                        reply.AddRange(BitConverter.GetBytes(Crc(reply, reply.Count)));
+                        line.Write(reply.ToArray(), 0, reply.Count);
+                        line.Flush();
+                    }
+                }
+            }
+            catch (IOException e) { Console.WriteLine("line error: " + e.Message); }
+            Console.WriteLine("line closed");
+        }
+
+        /// <summary>Modbus CRC-16: init 0xFFFF, reflected polynomial 0xA001.</summary>
+        static ushort Crc(IList<byte> data, int count)
+        {
+            ushort crc = 0xFFFF;
+            for (int i = 0; i < count; i++)
+            {
+                crc ^= data[i];
+                for (int bit = 0; bit < 8; bit++) crc = (ushort)((crc & 1) != 0 ? (crc >> 1) ^ 0xA001 : crc >> 1);
+            }
+            return crc;
         }
 
         static bool readAll(NetworkStream stream, byte[] buffer, int count)

@@ -158,8 +158,14 @@ namespace System.Data.SqlServerCe
         readonly string _path;
         internal Database Database;
 
+        public SqlCeConnection() { }
         public SqlCeConnection(string connectionString) { _path = Database.PathOf(connectionString); }
-        public void Open() { Database = Database.Open(_path); }
+        public void Open()
+        {
+            if (_path == null)
+                throw new InvalidOperationException("The ConnectionString property has not been initialized.");
+            Database = Database.Open(_path);
+        }
         public void Close() { Database = null; }
         public void Dispose() { Close(); }
         public SqlCeCommand CreateCommand() { return new SqlCeCommand(this); }
@@ -318,6 +324,11 @@ namespace System.Data.SqlServerCe
         internal object[] Values;
         internal SqlCeUpdatableRecord(int count) { Values = new object[count]; }
         public int SetValues(params object[] values) { Array.Copy(values, Values, Values.Length); return Values.Length; }
+        public void SetByte(int ordinal, byte value) { Values[ordinal] = value; }
+        public void SetInt16(int ordinal, short value) { Values[ordinal] = value; }
+        public void SetInt32(int ordinal, int value) { Values[ordinal] = value; }
+        public void SetInt64(int ordinal, long value) { Values[ordinal] = value; }
+        public void SetString(int ordinal, string value) { Values[ordinal] = value; }
     }
 
     public class SqlCeResultSet : IDisposable
@@ -355,6 +366,12 @@ namespace System.Data.SqlServerCe
             Array.Copy(current, values, Math.Min(values.Length, FieldCount));
             return FieldCount;
         }
+
+        public byte GetByte(int ordinal) { return (byte)current[ordinal]; }
+        public short GetInt16(int ordinal) { return (short)current[ordinal]; }
+        public int GetInt32(int ordinal) { return (int)current[ordinal]; }
+        public long GetInt64(int ordinal) { return (long)current[ordinal]; }
+        public string GetString(int ordinal) { return (string)current[ordinal]; }
 
         object[] current
         {

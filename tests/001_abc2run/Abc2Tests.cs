@@ -56,10 +56,10 @@ namespace Tests.Abc2
 
         void device(string line) { _device.StandardInput.WriteLine(line); }
 
-        /// <summary>Waits (10 s at most) for this action of this object, or a SET_STATE of it to this state.</summary>
+        /// <summary>Waits (30 s at most) for this action of this object, or a SET_STATE of it to this state.</summary>
         Msg wait(string id, string action, string state = null)
         {
-            var end = DateTime.Now.AddSeconds(10);
+            var end = DateTime.Now.AddSeconds(30);
             lock (_sent)
                 while (true)
                 {

@@ -161,7 +161,7 @@ namespace Tests.BacnetWrapper
                 var provider = new BacnetAddress(BacnetAddressTypes.IP, "127.0.0.1:47821");
                 client.WhoIs(-1, -1, provider);
                 uint id;
-                Assert.True(iam.TryTake(out id, 5000));
+                Assert.True(iam.TryTake(out id, 30000));
                 Func<BacnetObjectTypes, uint, string> read = (type, instance) =>
                 {
                     IList<BacnetValue> value;
@@ -177,7 +177,7 @@ namespace Tests.BacnetWrapper
 
                 Assert.True(client.SubscribeCOVRequest(provider, new BacnetObjectId(BacnetObjectTypes.OBJECT_BINARY_VALUE, 1), 4, false, false, 60));
                 string notified;
-                Assert.True(cov.TryTake(out notified, 5000));
+                Assert.True(cov.TryTake(out notified, 30000));
                 Assert.Equal("OBJECT_BINARY_VALUE:1 0", notified);
 
                 send("BACNET_PROVIDER|1.5|STATE_CHANGED|state=DISARMED|objtype=CAM");

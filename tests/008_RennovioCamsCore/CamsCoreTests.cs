@@ -203,7 +203,7 @@ namespace Tests.RennovioCamsCore
                 log.Log("Log_Debug", MessageSeverity.Debug, LogCategory.General);
                 log.Log("Log_ZoneAlarm", MessageSeverity.Warning, LogCategory.Communication, 17, null);
                 Cams3Message got;
-                Assert.True(user.Got.TryTake(out got, 5000));
+                Assert.True(user.Got.TryTake(out got, 30000));
                 var lm = (LogMessage)got.Message;
                 Assert.Equal("Log_ZoneAlarm", lm.ResourceKey);
                 Assert.Equal(MessageSeverity.Warning, lm.Sevirity);

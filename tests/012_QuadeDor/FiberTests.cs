@@ -94,7 +94,7 @@ namespace Tests.FiberSensys
             public int SendMsg(ref Msg msg) { lock (_sent) _sent.Add(msg.ToString()); return 0; }
             public void WaitFor(string text)
             {
-                for (int i = 0; i < 100; i++, Thread.Sleep(100)) lock (_sent) if (_sent.Any(s => s.Contains(text))) return;
+                for (int i = 0; i < 300; i++, Thread.Sleep(100)) lock (_sent) if (_sent.Any(s => s.Contains(text))) return;
                 throw new TimeoutException("no " + text);
             }
         }

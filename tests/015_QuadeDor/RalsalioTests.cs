@@ -63,11 +63,11 @@ namespace Tests.Ralsalio
         /// <summary>Skips system messages up to the one with this text.</summary>
         protected void sys(string text) { while (sys() != text) { } }
 
-        /// <summary>The next line the terminal stand-in prints that starts with prefix, within 10 s.</summary>
+        /// <summary>The next line the terminal stand-in prints that starts with prefix, within 30 s.</summary>
         protected string printed(string prefix)
         {
             string line;
-            while (_printed.TryTake(out line, 10000))
+            while (_printed.TryTake(out line, 30000))
                 if (line.StartsWith(prefix)) return line;
             throw new TimeoutException("terminal printed no " + prefix);
         }

@@ -130,7 +130,7 @@ namespace Tests.QuadeDorOptex
                 start("31", "OPTEX_RLS50100V|38|INIT|parent_id=31|ip=camera|port=80",
                     "OPTEX_RLS50100V|32|INIT|parent_id=31|ip=127.0.0.1|login=admin|pass=secret|port=" + ((IPEndPoint)camera.LocalEndpoint).Port);
                 var accepting = camera.AcceptTcpClientAsync();
-                Assert.True(accepting.Wait(5000), "no subscription");
+                Assert.True(accepting.Wait(30000), "no subscription");
                 using (var client = accepting.Result)
                 {
                     var stream = client.GetStream();

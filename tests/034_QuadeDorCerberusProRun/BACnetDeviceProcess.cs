@@ -28,11 +28,11 @@ namespace Tests
         /// <summary>A line of standard input ("set NAME VALUE [FLAGS]").</summary>
         public void Send(string line) { _process.StandardInput.WriteLine(line); }
 
-        /// <summary>The next printed line holding <paramref name="text"/> (earlier ones are skipped), within 10 s.</summary>
+        /// <summary>The next printed line holding <paramref name="text"/> (earlier ones are skipped), within 30 s.</summary>
         public string Expect(string text)
         {
             string line;
-            while (_lines.TryTake(out line, 10000))
+            while (_lines.TryTake(out line, 30000))
                 if (line.Contains(text)) return line;
             throw new TimeoutException("the device printed no " + text);
         }

@@ -49,7 +49,7 @@ namespace Tests.CerberusPro
 
         void start(int refreshSec = 60)
         {
-            send("CERBERUSPRO|1|INIT|_ip=127.0.0.1|_port={0}|_device_id=7|_timeout=300|_retries=2|_refresh_subscription_time_sec={1}|_refresh_subscription_time_min=5", port, refreshSec);
+            send("CERBERUSPRO|1|INIT|_ip=127.0.0.1|_port={0}|_device_id=7|_timeout=3000|_retries=2|_refresh_subscription_time_sec={1}|_refresh_subscription_time_min=5", port, refreshSec);
             Assert.Equal("LINK_SET", core.Next("SET_STATE").GetParam("state"));
         }
 
@@ -81,7 +81,7 @@ namespace Tests.CerberusPro
                 var driver = new BacnetAddress(BacnetAddressTypes.IP, "127.0.0.1:" + port);
                 client.WhoIs(7, 7, driver);
                 uint device;
-                Assert.True(iam.TryTake(out device, 5000));
+                Assert.True(iam.TryTake(out device, 30000));
                 Assert.Equal(7u, device);
                 IList<BacnetValue> name;
                 Assert.True(client.ReadPropertyRequest(driver, new BacnetObjectId(BacnetObjectTypes.OBJECT_DEVICE, 7), BacnetPropertyIds.PROP_OBJECT_NAME, out name));

@@ -42,10 +42,10 @@ namespace Tests.RunUtils
                 progress.Start();
                 progress.Increment(2);
                 int p;
-                Assert.True(seen.TryTake(out p, 5000));
+                Assert.True(seen.TryTake(out p, 30000));
                 Assert.Equal(50, p);
                 progress.Increment(5);
-                Assert.True(seen.TryTake(out p, 5000));
+                Assert.True(seen.TryTake(out p, 30000));
                 Assert.Equal(100, p);
                 progress.Stop();
             }

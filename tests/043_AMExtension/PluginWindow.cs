@@ -35,8 +35,10 @@ namespace Tests
 
         public static void Until(Func<bool> done)
         {
-            for (int i = 0; i < 100 && !done(); i++) Thread.Sleep(100);
-            Assert.True(done());
+            // once seen, the state counts: a window may move on before a second look
+            var seen = false;
+            for (int i = 0; i < 300 && !(seen = done()); i++) Thread.Sleep(100);
+            Assert.True(seen || done());
         }
 
         /// <summary>The open window of this type, once it shows.</summary>

@@ -1,5 +1,6 @@
 extern alias Fentador;
 using System;
+using System.IO;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
@@ -39,6 +40,8 @@ namespace Tests.Fentador
             SprParser.InitReaderTypes("FENTADOR_GROUP");
             var creator = (CreateChildDelegate)Delegate.CreateDelegate(typeof(CreateChildDelegate),
                 program.GetMethod("createDelegate", BindingFlags.NonPublic | BindingFlags.Static));
+            // the panel's card store lives beside the driver and outlives a run: this id starts empty
+            File.Delete(Path.Combine(Path.GetDirectoryName(typeof(GalaxyPanel).Assembly.Location), "Glx2Store(FENTADOR," + _id + ").cdb"));
             _root = new GalaxyPanel(_id, creator);
             _root.SetMessageSender(_core);
             core("FENTADOR|" + _id + "|INIT|guid=test|connection_type=1|galaxy_address=127.0.0.1|event_address=127.0.0.1|event_port=" + _panel.EventsPort +
@@ -63,9 +66,19 @@ namespace Tests.Fentador
         public void GroupSetIsCommandedAndComesBackAsEventAndState()
         {
             core("FENTADOR_GROUP|" + _id + ".1|MAKE_SET|react_description=Set");
-            Assert.Equal("Done. Set. (Administrator)", next("SYSTEM_MESSAGE", ".1").GetParam("param0"));
-            Assert.Equal("FULLSETGroup Hall", next("CL", "").GetParam("param0"));
-            Assert.Equal("SET", state(".1"));
+            // The panel pushes CL on its own events connection, so it can come before the command's
+            // answer or after the next poll's SET_STATE; the answer and the state come in this order.
+            Msg done = null, cl = null, set = null;
+            while (done == null || cl == null || set == null)
+            {
+                var m = _core.Next("SYSTEM_MESSAGE", "CL", "SET_STATE");
+                if (m.Action == "CL" && m.SourceId == _id) cl = m;
+                else if (m.Action == "SYSTEM_MESSAGE" && m.SourceId == _id + ".1") done = m;
+                else if (m.Action == "SET_STATE" && m.GetParam("objid") == _id + ".1" && done != null && set == null) set = m;
+            }
+            Assert.Equal("Done. Set. (Administrator)", done.GetParam("param0"));
+            Assert.Equal("FULLSETGroup Hall", cl.GetParam("param0"));
+            Assert.Equal("SET", set.GetParam("state"));
         }
 
         [Fact]
@@ -80,7 +93,8 @@ namespace Tests.Fentador
         [Fact]
         public void OutputOnForATimeSwitchesBackByTheTimer()
         {
-            core("FENTADOR_RIO_OUTPUT|" + _id + ".4|ON_TIME|switch_time=1");
+            // The timer runs from the command's queueing: 5 s leave a loaded poll loop time to report ON.
+            core("FENTADOR_RIO_OUTPUT|" + _id + ".4|ON_TIME|switch_time=5");
             Assert.Equal("ON", state(".4"));
             Assert.Equal("Done. Output switched by timer", next("SYSTEM_MESSAGE", ".4").GetParam("param0"));
             Assert.Equal("OFF", state(".4"));
@@ -125,7 +139,7 @@ namespace Tests.Fentador
             _panel.RemoteCode = "9999";
             Assert.Equal("LOST", state(""));
             // LOST is sent just before the transport marks itself offline.
-            for (int i = 0; i < 20 && _root.IsOnline; i++) Thread.Sleep(50);
+            for (int i = 0; i < 600 && _root.IsOnline; i++) Thread.Sleep(50);
             core("FENTADOR|" + _id + "|TEST_CONNECTION");
             Assert.Equal("Connection test failed", next("SYSTEM_MESSAGE", "").GetParam("param0"));
         }

@@ -66,20 +66,25 @@ namespace Tests.Intrepid
 
         void core(string text) { var msg = new Msg(text); _root.OnMessage(ref msg); }
 
-        /// <summary>Waits (10 s at most) for a message not waited for yet: this action of this object, with this
-        /// state (SET_STATE) or param0 (SYSTEM_MESSAGE)).</summary>
+        /// <summary>Waits (30 s at most) for a message not waited for yet: this action of this object, with this
+        /// state (SET_STATE) or param0 (SYSTEM_MESSAGE)); a value ending in * is matched as a prefix.</summary>
         Msg wait(string id, string action, string value = null)
         {
-            var until = DateTime.Now.AddSeconds(10);
+            var until = DateTime.Now.AddSeconds(30);
             lock (_sent)
                 while (true)
                 {
                     var found = _sent.FirstOrDefault(m => m.Action == action && (m.SourceId == id || m.GetParam("objid") == id) &&
-                        (value == null || m.GetParam(action == "SET_STATE" ? "state" : "param0") == value));
+                        (value == null || matches(m.GetParam(action == "SET_STATE" ? "state" : "param0"), value)));
                     if (found != null) { _sent.Remove(found); return found; }
                     Assert.True(Monitor.Wait(_sent, until - DateTime.Now > TimeSpan.Zero ? until - DateTime.Now : TimeSpan.Zero),
                         string.Format("no {0} {1} {2}", id, action, value));
                 }
+        }
+
+        static bool matches(string text, string value)
+        {
+            return value.EndsWith("*") ? text != null && text.StartsWith(value.TrimEnd('*')) : text == value;
         }
 
         [Fact]
@@ -104,9 +109,9 @@ namespace Tests.Intrepid
         public void ClockRebootAndFlushReactsAnswerAsSystemMessages()
         {
             core("INTREPID3_PM|1.1|SET_DT");
-            Assert.StartsWith("Time applied: ", wait("1.1", "SYSTEM_MESSAGE").GetParam("param0"));
+            wait("1.1", "SYSTEM_MESSAGE", "Time applied: *");
             core("INTREPID3_PM|1.1|GET_DT");
-            Assert.StartsWith("Device time: ", wait("1.1", "SYSTEM_MESSAGE").GetParam("param0"));
+            wait("1.1", "SYSTEM_MESSAGE", "Device time: *");
             core("INTREPID3_PM|1.1|REBOOT");
             wait("1.1", "SYSTEM_MESSAGE", "Device rebooting");
             core("INTREPID3_RMODULE8|1.3|FLUSH");

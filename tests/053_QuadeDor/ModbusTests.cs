@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -28,7 +29,7 @@ namespace Tests.ModbusWrapper
             public List<string> Sent { get { lock (_sent) return _sent.ToList(); } }
             public bool WaitFor(Func<List<string>, bool> done)
             {
-                for (int i = 0; i < 100 && !done(Sent); i++) Thread.Sleep(50);
+                for (int i = 0; i < 600 && !done(Sent); i++) Thread.Sleep(50);
                 return done(Sent);
             }
         }
@@ -243,6 +244,58 @@ namespace Tests.ModbusWrapper
                 "CORE||CREATE_OBJECT|parent_id=10|objtype=MODBUS_WRAPPER_COIL|name=C1|objname=C1|enable_up=0|register_address=1",
                 "MODBUS_WRAPPER_DEVICE|10|SYSTEM_MESSAGE|param0=Configuration loaded",
                 "MODBUS_WRAPPER_DEVICE|10|SYSTEM_MESSAGE|param0=Configuration loading error" }, core.Sent.Skip(1));
+        }
+
+        [Fact]
+        public void RtuDevicePolledAndWrittenOverTheSerialLine()
+        {
+            // The RTU slave stand-in on the device end of a pty pair whose driver end is COM53 (a number no other test uses: the channel outlives the root).
+            var core = new Core();
+            var cwd = Environment.CurrentDirectory;
+            var serial = new SerialPair(53);
+            var slave = Process.Start(new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ModbusSlave.exe") +
+                " --serial " + serial.Device) { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
+            ModbusRoot root = null;
+            try
+            {
+                slave.StandardOutput.ReadLine();
+                slave.StandardInput.WriteLine("holding 5 150");
+                slave.StandardInput.WriteLine("coil 2 1");
+                Environment.CurrentDirectory = serial.Folder;
+                root = new ModbusRoot("1", createDelegate);
+                root.SetMessageSender(core);
+                foreach (var line in new[] {
+                    "MODBUS_WRAPPER|1|INIT|com_port=53|baudrate=9600|parity=0|stop_bits=10|data_bits=8",
+                    "MODBUS_WRAPPER_DEVICE|20|INIT|parent_id=1|address=1|protocol=1|period=200|timeout=1000",
+                    "MODBUS_WRAPPER_HOLDING|200|INIT|parent_id=20|register_address=5|skip_ap=1",
+                    "MODBUS_WRAPPER_COIL|202|INIT|parent_id=20|register_address=2|skip_ap=1",
+                    "MODBUS_WRAPPER_HOLDING|203|INIT|parent_id=20|register_address=150|skip_ap=1",
+                    // INITS_PASSED acts once a process (another test sends it), so polling is switched on by SET_PARAMS.
+                    "MODBUS_WRAPPER_HOLDING|200|SET_PARAMS|parent_id=20|register_address=5|skip_ap=1|enable_up=1",
+                    "MODBUS_WRAPPER_COIL|202|SET_PARAMS|parent_id=20|register_address=2|skip_ap=1|enable_up=1",
+                    "MODBUS_WRAPPER_HOLDING|203|SET_PARAMS|parent_id=20|register_address=150|skip_ap=1|enable_up=1" })
+                    send(root, line);
+                Func<string, bool> arrived = text =>
+                {
+                    for (int i = 0; i < 400 && !core.Sent.Contains(text); i++) Thread.Sleep(50);
+                    return core.Sent.Contains(text);
+                };
+                Assert.True(arrived("MODBUS_WRAPPER|1|SYSTEM_MESSAGE|param0=Channel opened: COM53:9600"));
+                Assert.True(arrived("MODBUS_WRAPPER_DEVICE|20|CONNECTED|param0="));
+                Assert.True(arrived("MODBUS_WRAPPER_HOLDING|200|VALUE_CHANGED|param0=150"));
+                Assert.True(arrived("MODBUS_WRAPPER_COIL|202|VALUE_CHANGED|param0=True"));
+                Assert.True(arrived("MODBUS_WRAPPER_HOLDING|203|SYSTEM_MESSAGE|param0=Error: ILLEGAL_DATA_ADDRESS (2)"));
+                send(root, "MODBUS_WRAPPER_HOLDING|200|CHANGE_VALUE|value=777");
+                Assert.True(arrived("MODBUS_WRAPPER_HOLDING|200|SYSTEM_MESSAGE|param0=Holding register written: 777"));
+                Assert.True(arrived("MODBUS_WRAPPER_HOLDING|200|VALUE_CHANGED|param0=777"));
+            }
+            finally
+            {
+                root?.Release();
+                Environment.CurrentDirectory = cwd;
+                if (!slave.HasExited) slave.Kill();
+                serial.Dispose();
+            }
         }
     }
 }

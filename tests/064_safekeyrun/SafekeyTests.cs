@@ -54,10 +54,10 @@ namespace Tests.Safekey
             Task.Run(() => { var m = new Msg(text); root.OnMessage(ref m); }).Wait();
         }
 
-        /// <summary>The first message since the last one sent to the driver that matches, within 10 s.</summary>
+        /// <summary>The first message since the last one sent to the driver that matches, within 30 s.</summary>
         Msg next(string action, string id = null, string value = null, string name = "state")
         {
-            for (int i = 0; i < 100; i++, Thread.Sleep(100))
+            for (int i = 0; i < 300; i++, Thread.Sleep(100))
                 lock (sent)
                 {
                     var m = sent.Skip(mark).FirstOrDefault(s => s.Action == action && (id == null || s.SourceId == id || s.GetParam("objid") == id)

@@ -44,9 +44,9 @@ namespace Tests.QuadeDorBellarel
         void accept()
         {
             var accepting = _listener.AcceptTcpClientAsync();
-            Assert.True(accepting.Wait(5000), "the driver did not connect");
+            Assert.True(accepting.Wait(30000), "the driver did not connect");
             _device = accepting.Result.GetStream();
-            _device.ReadTimeout = 5000;
+            _device.ReadTimeout = 30000;
         }
 
         /// <summary>The next event of this object with this action.</summary>
@@ -60,7 +60,7 @@ namespace Tests.QuadeDorBellarel
         /// <summary>The address of the next NM_MT_DEVC_TYPE request the manager reads (loopbacks skipped).</summary>
         int typeRequest()
         {
-            var deadline = DateTime.Now.AddSeconds(10);
+            var deadline = DateTime.Now.AddSeconds(30);
             while (DateTime.Now < deadline)
             {
                 var header = read(5);

@@ -1,3 +1,4 @@
+extern alias snmp;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -7,7 +8,7 @@ using System.Text;
 using System.Threading;
 using DRAREREX.Misc;
 using JaldeRen;
-using QuadeDor;
+using snmp::QuadeDor;
 using SnmpAgent;
 using Xunit;
 

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
@@ -41,7 +43,7 @@ namespace Tests.QuadeDorRun
         }
 
         /// <summary>INIT of the panel (users Ann in area 1, Bob in area 2, Cid without level), areas, zones 1-2 and outputs 1 and 3, INIT_CHECKED.</summary>
-        void start(int port, bool waitConnected = true)
+        void start(int port, bool waitConnected = true, string link = null)
         {
             SprParser.Init(new Dictionary<int, string> { { 0, "texecom_name" }, { 1, "texecom_modifiers" }, { 2, "texecom_config" }, { 3, "texecom_locks" } });
             SprParser.InitReaderTypes(new[] { "TEXECOM_AREA" });
@@ -49,7 +51,7 @@ namespace Tests.QuadeDorRun
                 typeof(DRAREREX.QuadeDor.Program).GetMethod("createDelegate", BindingFlags.NonPublic | BindingFlags.Static));
             root = new Root("1", create);
             root.SetMessageSender(core);
-            send("TEXECOM_PANEL|1|INIT" + connection(port) + "|accounts_params_count=13|accounts_ex_params_count=4|access_levels_ex_params_count=0" +
+            send("TEXECOM_PANEL|1|INIT" + (link ?? connection(port)) + "|accounts_params_count=13|accounts_ex_params_count=4|access_levels_ex_params_count=0" +
                 "|access_levels=" + fields("1", "TEXECOM_AREA", "1.1", "*", "1", "1", "0") + "\x01" + fields("2", "TEXECOM_AREA", "1.2", "*", "1", "1", "0") +
                 "|accounts=" + user("1", "1", "1234", "Ann") + "\x01" + user("2", "2", "5678", "Bob") + "\x01" + user("3", "-", "", "Cid"));
             core.Next("CHECK_INIT");
@@ -191,6 +193,40 @@ namespace Tests.QuadeDorRun
                 Assert.Equal(0, second.ZoneStates[2]);
             }
             finally { root.Release(); second?.Stop(); third.Stop(); }
+        }
+
+        [Fact]
+        public void SerialSessionEventsAndReacts()
+        {
+            // The panel's serial side: a pty linked as COM5 in a folder of its own, joined by socat to the stand-in's port.
+            var p = panel();
+            var folder = Path.Combine(Path.GetTempPath(), "serial" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var socat = Process.Start(new ProcessStartInfo("socat",
+                string.Format("pty,link={0}/COM5,raw,echo=0 TCP:127.0.0.2:{1}", folder, p.Port)) { UseShellExecute = false });
+            var cwd = Environment.CurrentDirectory;
+            try
+            {
+                for (int i = 0; i < 50 && !File.Exists(Path.Combine(folder, "COM5")); i++) Thread.Sleep(100);
+                Environment.CurrentDirectory = folder;
+                start(0, true, "|type=1|connection=0|com_port=COM5|password=1234|log=0|dynamic_send_users=1");
+                p.SetZone(1, 1);
+                Assert.Equal("1.z1", core.Next("ACTIVE").SourceId);
+                send("TEXECOM_AREA|1.1|ARM");
+                Assert.Equal("ARM", core.Next("CMD_FAIL").GetParam("cmd_name"));
+                send("TEXECOM_ZONE|1.z1|OMIT");
+                send("TEXECOM_AREA|1.1|ARM");
+                Assert.Equal("1.1", core.Next("ARMED").SourceId);
+                send("TEXECOM_PANEL|1|READ_CONFIG");
+                Assert.Equal("READ_CONFIG", next("CMD_DONE", "cmd_name", "READ_CONFIG").GetParam("cmd_name"));
+            }
+            finally
+            {
+                root.Release();
+                Environment.CurrentDirectory = cwd;
+                if (!socat.HasExited) socat.Kill();
+                p.Stop();
+            }
         }
     }
 }

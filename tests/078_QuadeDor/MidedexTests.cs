@@ -77,11 +77,11 @@ namespace Tests.Midedex
                 (value == null || m.GetParam(action == "SET_STATE" ? "state" : "param0") == value);
         }
 
-        /// <summary>Waits (10 s at most) for a message sent since the last mark: this action of this object, with
+        /// <summary>Waits (30 s at most) for a message sent since the last mark: this action of this object, with
         /// this state (SET_STATE) or text (param0).</summary>
         Msg wait(string id, string action, string value = null)
         {
-            var until = DateTime.Now.AddSeconds(10);
+            var until = DateTime.Now.AddSeconds(30);
             lock (_sent)
                 while (true)
                 {

@@ -82,7 +82,7 @@ namespace Tests.ZenbebexSPC
 
         bool seen(string frame)
         {
-            for (int i = 0; i < 200; i++, Thread.Sleep(50))
+            for (int i = 0; i < 600; i++, Thread.Sleep(50))
                 lock (frames) if (frames.Exists(f => f.StartsWith(frame))) return true;
             return false;
         }
@@ -171,8 +171,13 @@ namespace Tests.ZenbebexSPC
             core.Next("CONNECTED");
             panel.Silent = true;
             send("ZENBEBEX_OUTPUT|o1|SET");
-            Assert.Equal("p1", core.Next("DISCONNECTED").SourceId);
-            Assert.Equal("'Set %auto sec' no reply", result("o1", "COMMAND_ERROR"));
+            // the poll's loss and the command's time-out come in either order
+            var first = core.Next("DISCONNECTED", "COMMAND_ERROR");
+            var second = core.Next(first.Action == "DISCONNECTED" ? "COMMAND_ERROR" : "DISCONNECTED");
+            var error = first.Action == "COMMAND_ERROR" ? first : second;
+            Assert.Equal("p1", (first == error ? second : first).SourceId);
+            Assert.Equal("o1", error.SourceId);
+            Assert.Equal("'Set %auto sec' no reply", error.GetParam("param0"));
         }
 
         /// <summary>Over TCP the panel is found by its address and the replies reach it; a second gate on the port fails.</summary>

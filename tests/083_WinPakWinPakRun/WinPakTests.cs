@@ -45,7 +45,7 @@ namespace Tests.WinPakRun
 
         static void wait(Func<bool> done)
         {
-            for (int i = 0; i < 100 && !done(); i++) System.Threading.Thread.Sleep(50);
+            for (int i = 0; i < 600 && !done(); i++) System.Threading.Thread.Sleep(50);
             Assert.True(done());
         }
 

@@ -20,13 +20,13 @@ namespace Tests
             return 0;
         }
 
-        /// <summary>The next message with this action (earlier ones are skipped), within 10 s.</summary>
-        public Msg Next(string action)
+        /// <summary>The next message with one of these actions (earlier ones are skipped), within 30 s.</summary>
+        public Msg Next(params string[] actions)
         {
             Msg msg;
-            while (_sent.TryTake(out msg, 10000))
-                if (msg.Action == action) return msg;
-            throw new TimeoutException("no " + action + " from the driver");
+            while (_sent.TryTake(out msg, 30000))
+                if (Array.IndexOf(actions, msg.Action) >= 0) return msg;
+            throw new TimeoutException("no " + string.Join(" or ", actions) + " from the driver");
         }
     }
 

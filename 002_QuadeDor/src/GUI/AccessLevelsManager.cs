@@ -1,9 +1,6 @@
 using AM.GUI.Theme;
-using QuadeDor.Config;
 using QuadeDor.GUI;
-using QuadeDor.GUI.MyWinFormsControls;
 using QuadeDor.Objects;
-using QuadeDor.Readers;
 using QuadeDor.StorageObjects;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using AM.GUI.Theme;
-using QuadeDor.Databases;
 
 
 namespace QuadeDor.GUI

@@ -4,10 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
-using AM.Displayable;
-using Utils = AM.Utils;
 using QuadeDor.StorageObjects;
-using QuadeDor.GUI.Processor;
 
 namespace QuadeDor.GUI
 {
@@ -65,7 +62,7 @@ namespace QuadeDor.GUI
             if (Guid.TryParse(departmentGuidAttr.Value, out var departmentGuid) && departmentGuid != Guid.Empty)
             {
                 var department =
-                    AM.CoreSingleton.Get().Storage.Departments.FirstOrDefault(l => l.CoreGuid == departmentGuid);
+                    CoreSingleton.Get().Storage.Departments.FirstOrDefault(l => l.CoreGuid == departmentGuid);
                 if (department != null)
                 {
                     filter = new DepartmentFilter(department, invert);
@@ -78,7 +75,7 @@ namespace QuadeDor.GUI
         }
         private void onBrowseDepartment(object sender, EventArgs e)
         {
-            if (ObjListSearchFormBase<Department>.CreateDepartmentSearchForm().DoSearch(out var dep))
+            if (ObjListSearchFormBase<Department>.CreateDepartmentSearchForm().DoSearch(out Department dep))
             {
                 _department = dep;
                 depInfoLabel.Text = _department.Name;

@@ -196,7 +196,7 @@ namespace QuadeDor.GUI
         {
             DepartmentTypeComboItem depType = depTypeCombo.SelectedItem as DepartmentTypeComboItem;
             // The "no type" item is stored as 0, the same value OnLoad treats as having no type.
-            this._department.TypeIndex = (depType.DepType == null) ? (uint)0 : depType.DepType.TypeIndex;
+            this._department.TypeIndex = (depType.DepType == null) ? 0 : depType.DepType.TypeIndex;
         }
 
 

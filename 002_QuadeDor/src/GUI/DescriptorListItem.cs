@@ -1,4 +1,3 @@
-using QuadeDor.Databases;
 
 
 namespace QuadeDor.GUI

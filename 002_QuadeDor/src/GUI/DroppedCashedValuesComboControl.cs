@@ -86,7 +86,7 @@ namespace QuadeDor.GUI
             InitializeComponent();
 
             // Поставим DoubleBuffered
-            resultsList.SetListViewDoubleBuffered();
+            JaldeRen.GUIHelper.SetListViewDoubleBuffered(resultsList);
 
             // Выпадающий список не должен содержать заголовков
             resultsList.Columns[0].Width = Width - SystemInformation.VerticalScrollBarWidth;
@@ -134,7 +134,7 @@ namespace QuadeDor.GUI
             base.OnLoad(e);
 
             // Изменим ширину колонок
-            resultsList.ResizeListColumsProperly(false);
+            Utils.ResizeListColumsProperly(resultsList, false);
         }
 
         #region Обработчики событий
@@ -205,7 +205,7 @@ namespace QuadeDor.GUI
             }
 
             // Изменим ширину колонок
-            resultsList.ResizeListColumsProperly(false);
+            Utils.ResizeListColumsProperly(resultsList, false);
 
             // Конец изменения списка вариантов
             resultsList.EndUpdate();

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using JaldeRen;
 using System.ComponentModel;
-using CamMonitor.Resources;
 
 namespace QuadeDor.GUI {
     /// <summary>

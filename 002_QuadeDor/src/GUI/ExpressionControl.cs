@@ -1,4 +1,5 @@
 using AM.GUI.Theme;
+using Settings = AM.GUI.Theme.Settings;
 using QuadeDor.account_manager_run.Properties;
 using QuadeDor.StorageObjects;
 using System;

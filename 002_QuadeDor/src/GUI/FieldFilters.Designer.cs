@@ -1,7 +1,6 @@
 using QuadeDor.GUI;
 using AM;
 using AM;
-using Utils = AM.Utils;
 using Properties = QuadeDor.account_manager_run.Properties;
 
 namespace QuadeDor.GUI
@@ -273,7 +272,7 @@ namespace QuadeDor.GUI
             // 
             // startPicker
             // 
-            this.startPicker.CustomFormat = AM.Utils.GetDateTimeFormat();
+            this.startPicker.CustomFormat = Utils.GetDateTimeFormat();
             this.startPicker.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
             this.startPicker.Location = new System.Drawing.Point(152, 15);
             this.startPicker.Name = "startPicker";
@@ -283,7 +282,7 @@ namespace QuadeDor.GUI
             // 
             // endPicker
             // 
-            this.endPicker.CustomFormat = AM.Utils.GetDateTimeFormat();
+            this.endPicker.CustomFormat = Utils.GetDateTimeFormat();
             this.endPicker.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
             this.endPicker.Location = new System.Drawing.Point(152, 41);
             this.endPicker.Name = "endPicker";

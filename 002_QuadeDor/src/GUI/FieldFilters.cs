@@ -4,8 +4,6 @@ using System.Linq;
 using System.Xml.Linq;
 using QuadeDor.StorageObjects;
 using AM;
-using AM.Displayable;
-using Utils = AM.Utils;
 using Properties = QuadeDor.account_manager_run.Properties;
 
 namespace QuadeDor.GUI
@@ -365,12 +363,12 @@ namespace QuadeDor.GUI
             }
 
             var descriptor =
-                CoreUtils.GetStdPersonFieldDescriptors().FirstOrDefault(d => d.DBType == DBTypes.DateTime && d.DBName == fieldAttr.Value);
+                CoreUtils.GetStdPersonFieldDescriptors().FirstOrDefault(d => d.DBType == FieldDBTypes.DateTime && d.DBName == fieldAttr.Value);
 
             if (descriptor == null)
             {
                 descriptor =
-                CoreSingleton.Get().Storage.CustomPersonFieldDescriptors.FirstOrDefault(d => d.DBType == DBTypes.DateTime && d.DBName == fieldAttr.Value);
+                CoreSingleton.Get().Storage.CustomPersonFieldDescriptors.FirstOrDefault(d => d.DBType == FieldDBTypes.DateTime && d.DBName == fieldAttr.Value);
                 if (descriptor == null)
                 {
                     filter = null;

@@ -10,7 +10,6 @@ using AM.Extension.Infrastructure;
 
 using QuadeDor.StorageObjects;
 
-using am_reports;
 
 namespace QuadeDor.GUI
 {

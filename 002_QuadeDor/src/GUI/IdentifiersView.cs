@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using QuadeDor.Objects;
-using QuadeDor.Objects.Definitions;
 using QuadeDor.StorageObjects;
 using JaldeRen;
 using AM.Extension.Infrastructure;
@@ -200,6 +199,8 @@ namespace QuadeDor.GUI
 
 			return null;
 		}
+
+		protected override SearchFormBase<CustomIdentifier> GetSearchForm() => null;
 
 		protected override StorageObject GetCurrentlySelectedViewObject()
 		{

@@ -10,6 +10,9 @@ namespace QuadeDor.GUI
 {
     internal partial class IntFieldFilter : ExpressionControl
     {
+        /// <summary>Comparisons in the order of opCombo's items.</summary>
+        enum compareTypes { EQ, NEQ, MORE, MOREEQ, LESS, LESSEQ, BEQ, BNE }
+
         int _start;
         int _end;
         int _compare; 

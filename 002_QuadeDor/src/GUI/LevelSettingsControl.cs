@@ -23,7 +23,7 @@ namespace QuadeDor.GUI {
             refreshSettings(null);
         }
 
-        protected List<Reader> getUnusedReaders(string byType) {
+        protected List<Reader> getUnusedReaders(string byType = null) {
             // A null or empty type means no filter is applied, and every free reader is returned.
             if (string.IsNullOrEmpty(byType)) {
                 return _freeReaders.ToList();

@@ -5,9 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using QuadeDor.StorageObjects;
 using JaldeRen;
-using StatisticCore;
-using SpecificUtils;
-using QuadeDor.GUI.QuadeDor;
 using QuadeDor.account_manager_run.Properties;
 
 namespace QuadeDor.GUI

@@ -4,17 +4,14 @@ using System.Drawing;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using AM.Dialog;
 using AM.GUI.Theme;
-using JaldeRen.Forms;
+using am_reports_lib;
 
-using QuadeDor.GUI.ParamsListView;
 using QuadeDor.Objects;
-using QuadeDor.Reports;
 using QuadeDor.StorageObjects;
 using QuadeDor.account_manager_run.Properties;
-using SettingsListViewItem = QuadeDor.SettingsListViewItem;
-using Utils = JaldeRen.Utils;
+using SettingsListViewItem = QuadeDor.GUI.SettingsListViewItem;
+using Utils = QuadeDor.Utils;
 
 namespace QuadeDor.GUI
 {

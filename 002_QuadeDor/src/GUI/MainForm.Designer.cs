@@ -7,7 +7,7 @@ namespace QuadeDor.GUI
     using System.ComponentModel;
     using System.Drawing;
     using QuadeDor.account_manager_run.Properties;
-    using Utils;
+    using static Utils;
     internal partial class MainForm
     {
         private System.ComponentModel.IContainer components;

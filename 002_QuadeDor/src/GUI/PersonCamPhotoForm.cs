@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using AM.GUI.Theme;
 using QuadeDor.account_manager_run.Properties;
+using Settings = QuadeDor.account_manager_run.Properties.Settings;
 using QuadeDor.GUI.Crop;
 using CamMonitorNativeLibrary;
 

@@ -5,7 +5,7 @@ using AM.GUI.Theme;
 using QuadeDor.account_manager_run.Properties;
 using QuadeDor.GUI.Cards;
 using QuadeDor.StorageObjects;
-using QuadeDor.StorageObjects.Person;
+using static QuadeDor.StorageObjects.Person;
 
 namespace QuadeDor.GUI
 {
@@ -32,7 +32,7 @@ namespace QuadeDor.GUI
 			// passed instance.
 			_modifyMode = initial != null;
 			_cardsSettings = cardsSettings;
-			Card = _modifyMode ? initial.Clone() as Card : new Card(String.Empty, String.Empty, CardState.New);
+			Card = _modifyMode ? initial.Clone() as Card : new Card(String.Empty, String.Empty, CardState.Added);
 			// Numeric modes get a digital field and text-like modes a string field. Any other mode
 			// throws, so each new mode must be added here and in the code switch below.
 			switch (_cardsSettings.FacilitySettings.Mode) {
@@ -115,7 +115,7 @@ namespace QuadeDor.GUI
 					Card = new Card(
 						_facilityControl.GetFieldValue(),
 						_codeControl.GetFieldValue(),
-						_modifyMode ? CardState.Modified : CardState.New
+						_modifyMode ? CardState.Updated : CardState.Added
 					);
 					DialogResult = DialogResult.OK;
 					Close();
@@ -131,7 +131,7 @@ namespace QuadeDor.GUI
 			Card = new Card(
 				_facilityControl.GetFieldValue(),
 				_codeControl.GetFieldValue(),
-				_modifyMode ? CardState.Modified : CardState.New
+				_modifyMode ? CardState.Updated : CardState.Added
 			);
 			DialogResult = DialogResult.OK;
 			Close();

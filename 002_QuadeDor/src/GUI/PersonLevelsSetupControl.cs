@@ -6,10 +6,8 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using System.Transactions;
-using QuadeDor.LogicActions;
 using QuadeDor.StorageObjects;
 using QuadeDor.account_manager_run.Properties;
-using AM.Logic;
 
 namespace QuadeDor.GUI
 {
@@ -191,7 +189,7 @@ namespace QuadeDor.GUI
                 // predefined. Dates and comment are then hidden for the whole selection.
                 bool isLevelDatesChangingPossible2 = selectedItems.Any((l)=>
                 {
-                    return l.LevelType != PersonLevelListViewItem.LevelTypes.Object || !l.Level.IsAccessibleForUser() || l.Level.IsPredefined;
+                    return l.LevelType != PersonLevelListViewItem.LevelTypes.Own || !l.Level.IsAccessibleForUser() || l.Level.IsPredefined;
                 });
                 if (isLevelDatesChangingPossible2)
                 {

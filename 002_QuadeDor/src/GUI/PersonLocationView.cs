@@ -1,5 +1,3 @@
-using PltUtils;
-using PltUtilsGUI;
 using QuadeDor.Objects;
 using QuadeDor.StorageObjects;
 using System;

@@ -9,7 +9,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 
-using AM.Extension.Common;
 using AM.Extension.Infrastructure;
 using AM.Extension.Model;
 
@@ -1011,7 +1010,7 @@ namespace QuadeDor.GUI
             {
                 // Cards read from a reader start in the Synced state. A TabNum read from the card
                 // is copied into the "tabnum" field.
-                var newCard = new Person.Card(cardReadForm.CardResult.Facility, cardReadForm.CardResult.CardCode, CardState.Synced);
+                var newCard = new Person.Card(cardReadForm.CardResult.Facility, cardReadForm.CardResult.CardCode, CardState.Added);
                 if (!checkCardUniqueWithNotify(newCard))
                     return;
 
@@ -1494,7 +1493,7 @@ namespace QuadeDor.GUI
                 errorResult = new CardOperationResult(CardOperationError.InvalidData, string.Format("{0}: {1}.", Properties.Resources.PersonCardNumber, error), null);
                 return false;
             }
-            if (!checkCardUniqie(new Person.Card(facility, cardCode, CardState.Synced), out error))
+            if (!checkCardUniqie(new Person.Card(facility, cardCode, CardState.Added), out error))
             {
                 errorResult = new CardOperationResult(CardOperationError.NotUnique, string.Format("{0}: {1}.", Properties.Resources.PersonCardNumber, error), null);
                 return false;
@@ -1519,7 +1518,7 @@ namespace QuadeDor.GUI
             if (!tryValidateCardData(settings, facility, cardCode, out result))
                 return result;
 
-            var newCard = new Person.Card(facility, cardCode, CardState.Synced);
+            var newCard = new Person.Card(facility, cardCode, CardState.Added);
             _managerCardsCache.Add(newCard);
             return new CardOperationResult(newCard);
         }

@@ -19,7 +19,6 @@ namespace QuadeDor.GUI {
 
    using QuadeDor.Objects;
    using QuadeDor.StorageObjects;
-   using QuadeDor.TerminalMessage;
 
    using JaldeRen;
 
@@ -337,12 +336,12 @@ namespace QuadeDor.GUI {
 
          levelsList.ShowItemToolTips = true;
 
-         mainListView.SetListViewDoubleBuffered();
-         levelsList.SetListViewDoubleBuffered();
-         cardsListView.SetListViewDoubleBuffered();
-         responsiblesList.SetListViewDoubleBuffered();
-         schedulesListView.SetListViewDoubleBuffered();
-         docListView.SetListViewDoubleBuffered();
+         JaldeRen.GUIHelper.SetListViewDoubleBuffered(mainListView);
+         JaldeRen.GUIHelper.SetListViewDoubleBuffered(levelsList);
+         JaldeRen.GUIHelper.SetListViewDoubleBuffered(cardsListView);
+         JaldeRen.GUIHelper.SetListViewDoubleBuffered(responsiblesList);
+         JaldeRen.GUIHelper.SetListViewDoubleBuffered(schedulesListView);
+         JaldeRen.GUIHelper.SetListViewDoubleBuffered(docListView);
             }
       /// <summary>
       /// The schedule and document lists allow a single selection only, so a double-click acts on

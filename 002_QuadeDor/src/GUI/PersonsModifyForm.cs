@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Forms;
 using QuadeDor.account_manager_run.Properties;
 using QuadeDor.StorageObjects;
-using SettingsModule;
 
 namespace QuadeDor.GUI
 {
@@ -390,7 +389,7 @@ namespace QuadeDor.GUI
             _exFieldsGrid.SelectedObject = new CustomType(fieldsList2);
 
             ViewGUIParamsBase savedViewGUIParameters;
-            if (VolatileGUIParametersHelper.Get().TryGetViewGUIParameters(base.formGuid, out savedViewGUIParameters))
+            if (VolatileGUIParametersHelper.Get().TryGetViewGUIParameters(formGuid, out savedViewGUIParameters))
             {
                 ParamsPropertyGrid.Setup(_fieldsGrid, savedViewGUIParameters.Controls);
                 ParamsPropertyGrid.Setup(_exFieldsGrid, savedViewGUIParameters.Controls);

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 namespace QuadeDor.GUI
 {
-    using AM.Drawing;
 
     using QuadeDor.StorageObjects;
 

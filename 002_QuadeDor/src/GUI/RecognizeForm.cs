@@ -4,17 +4,11 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using System.IO;
-using ScProxyWrapper;
 using QuadeDor.account_manager_run.Properties;
-using am.auxiliary;
 using WIA;
-using PersonRegistration;
-using CamMonitorNativeLibraryWrapper;
 using System.ComponentModel;
 using DocRecognition;
 using AM.GUI.Theme;
-using AM.Strings.Cardcode;
-using am.app.MRZ;
 
 namespace QuadeDor.GUI
 {
@@ -253,6 +247,67 @@ namespace QuadeDor.GUI
             this.changeInitialImage(bmp);
         }
 
+        /// <summary>
+        /// One colour page at 300 dpi from the scanner's flatbed (WIA item 1), as a bitmap; false
+        /// with the scanner's error text when the scan fails.
+        /// </summary>
+        private bool scan(DeviceInfo info, out Bitmap bmp, out string errorMessage)
+        {
+            bmp = null;
+            errorMessage = null;
+            try
+            {
+                Item item = info.Connect().Items[1];
+                object colorMode = 1, dpi = 300;
+                item.Properties[WIA_SCAN_COLOR_MODE].set_Value(ref colorMode);
+                item.Properties[WIA_HORIZONTAL_SCAN_RESOLUTION_DPI].set_Value(ref dpi);
+                item.Properties[WIA_VERTICAL_SCAN_RESOLUTION_DPI].set_Value(ref dpi);
+                var image = (ImageFile)item.Transfer(FormatID.wiaFormatBMP);
+                using (var ms = new MemoryStream((byte[])image.FileData.get_BinaryData()))
+                using (var scanned = Image.FromStream(ms))
+                    bmp = new Bitmap(scanned);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                errorMessage = ex.Message;
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Runs the engine on the saved image with the chosen template and lists the fields; the
+        /// photo and fields are kept for the person card until Apply.
+        /// </summary>
+        private void recognize(string imagePath)
+        {
+            var template = this.schemeCombo.SelectedItem as DocRecogTemplateComboItem;
+            if (template == null)
+                return;
+            try
+            {
+                Cursor.Current = Cursors.WaitCursor;
+                List<RecognizedListViewItem> items;
+                _resultDetails = _engine.Recognize(imagePath, template.Scheme, out items);
+                this.propsList.Items.AddRange(items.ToArray());
+                this.propsList.Enabled = true;
+                if (_resultDetails != null)
+                {
+                    _resultPhoto = _resultDetails.Photo;
+                    this.photoPicture.Image = _resultPhoto;
+                    this.applyButton.Enabled = true;
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, Resources.ErrorCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            }
+            finally
+            {
+                Cursor.Current = Cursors.Default;
+            }
+        }
+
         private void onApplyButton(object sender, EventArgs e)
         {
             this.DialogResult = DialogResult.OK;
@@ -327,7 +382,7 @@ namespace QuadeDor.GUI
 
             // The temporary file lives next to the executable and is deleted first, so the engine
             // always reads the image from this run.
-            string pathimage = Path.GetDirectoryName(Application.ExecutablePath) + "\\" + TEMP_IMAGE_NAME;
+            string pathimage = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), TEMP_IMAGE_NAME);
 
             if (File.Exists(pathimage))
                 File.Delete(pathimage);

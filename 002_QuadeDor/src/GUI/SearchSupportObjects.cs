@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using AM.GUI.Theme;
-using AM.Runtime;
 using QuadeDor.StorageObjects;
 
 namespace QuadeDor.GUI

@@ -1,5 +1,5 @@
 using AM.GUI.Theme;
-using QuadeDor.Objects.CamOptionsArgs;
+using static QuadeDor.Objects.CamOptionsArgs;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

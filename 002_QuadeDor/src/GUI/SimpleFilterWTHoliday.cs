@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
-using am.extension;
 using QuadeDor.account_manager_run.Properties;
 using QuadeDor.StorageObjects;
 

@@ -245,7 +245,7 @@ namespace QuadeDor.GUI
 		}
 
 
-		protected void DoCreate(Type objType, StorageObject parent, object exData = null)
+		protected void DoCreate(Type objType, StorageObject parent = null, object exData = null)
 		{
 			if (!CoreSingleton.Get().Rights.GetRights(objType).CanСreate)
 			{

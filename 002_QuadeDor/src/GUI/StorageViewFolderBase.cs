@@ -7,8 +7,6 @@ using System.Xml.Linq;
 
 using QuadeDor.StorageObjects;
 using QuadeDor.Objects;
-using QuadeDor.Actions;
-using QuadeDor.GUI.ListItem;
 using DebugForm;
 using QuadeDor.account_manager_run;
 using Properties = QuadeDor.account_manager_run.Properties;

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 
 using QuadeDor.StorageObjects;
 using QuadeDor.account_manager_run.Properties;
-using QuadeDor.GUI.Controls.Expression;
 
 #pragma warning disable 1591
 

@@ -1,4 +1,3 @@
-using QuadeDor.HelperObjects;
 using Properties = QuadeDor.account_manager_run.Properties;
 namespace QuadeDor.GUI {
 	partial class TimezoneModifyForm {

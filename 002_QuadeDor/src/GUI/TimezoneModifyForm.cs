@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using QuadeDor.HelperObjects;
 using QuadeDor.StorageObjects;
 using Properties = QuadeDor.account_manager_run.Properties;
 

@@ -9,7 +9,6 @@ using System.Drawing;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using JaldeRen.Extensions;
 
 namespace QuadeDor.GUI
 {
@@ -434,7 +433,7 @@ namespace QuadeDor.GUI
 			{
 				shiftworkIntervalsList.Items.Add(new IntervalListViewItem(interval));
 			});
-			Utils.ResizeListColumsProperly(shiftworkIntervalsList, single: false);
+			Utils.ResizeListColumsProperly(shiftworkIntervalsList, false);
 		}
 
 		protected override ListViewItem CreateListViewObjectItem(StorageObject obj)

@@ -198,7 +198,7 @@ namespace QuadeDor.GUI
 
         #endregion
 
-        internal abstract bool DoSearch(out List<T> result);
-        internal abstract bool DoSearch(out T result);
+        internal abstract override bool DoSearch(out List<T> result);
+        internal abstract override bool DoSearch(out T result);
     }
 }

@@ -1,7 +1,6 @@
 using AM.GUI.Theme;
 using QuadeDor.StorageObjects;
 using JaldeRen;
-using JaldeRen.Parameters;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -81,10 +80,10 @@ namespace QuadeDor.GUI
                         { 4, new TextListViewSorter.CompareDelegate(timeOnlyComparer) }
                     }));
 
-            initializeViewLogic(needRefreshStorage: true, needAddObjectEditButton: false, needAddObjectServiceModifyButton: false);
+            initializeViewLogic(true, false, false);
             base.updateMenuVisibility();
 
-            holidaysListView.SetListViewDoubleBuffered();
+            JaldeRen.GUIHelper.SetListViewDoubleBuffered(holidaysListView);
         }
 
         protected override ModifyFormBase GetCreationForm(StorageObject parent, object exData = null)

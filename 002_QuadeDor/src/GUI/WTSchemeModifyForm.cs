@@ -72,7 +72,7 @@ namespace QuadeDor.GUI {
 			// the copy. -1 selects no day.
 			refreshDaysList(selectedSchemeDay != null ? scheme.Days.IndexOf(selectedSchemeDay) : -1);
 
-			this.schemeDaysList.SetListViewDoubleBuffered();
+			JaldeRen.GUIHelper.SetListViewDoubleBuffered(this.schemeDaysList);
 		}
 
 		protected override void OnLoad(EventArgs e) {

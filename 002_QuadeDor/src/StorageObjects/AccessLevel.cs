@@ -944,11 +944,4 @@ namespace QuadeDor.StorageObjects
         #endregion
     }
 
-    /// <summary>
-    /// Тип подразделения
-    /// </summary>
-    class DepartmentType
-    {
-        internal int Index { get; set; }
-    }
 }

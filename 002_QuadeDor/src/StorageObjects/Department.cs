@@ -4,6 +4,8 @@ using System.Linq;
 using DRAREREX.Misc;
 using QuadeDor;
 using QuadeDor.account_manager_run;
+using Properties = QuadeDor.account_manager_run.Properties;
+using QuadeDor.Objects;
 
 namespace QuadeDor.StorageObjects
 {

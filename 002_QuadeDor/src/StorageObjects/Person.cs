@@ -555,14 +555,14 @@ namespace QuadeDor.StorageObjects
             }
 
             /// <summary>
-            /// The state argument is ignored, so every card is created with CardState.None,
+            /// The state argument is ignored, so every card is created with CardState.Initial,
             /// including clones.
             /// </summary>
             internal Card(string facility, string cardCode, CardState state)
             {
                 Facility = facility;
                 CardCode = cardCode;
-                State = CardState.None;
+                State = CardState.Initial;
             }
 
             /// <summary>
@@ -729,7 +729,7 @@ namespace QuadeDor.StorageObjects
                     // When the lists differ in length, the missing side becomes "-". For example,
                     // facilities "1" and cards "100 200" give cards (1)100 and (-)200.
                     cards.Add(new Card(facilityCodes.Length <= i ? "-" : facilityCodes[i],
-                        cardCodes.Length <= i ? "-" : cardCodes[i], CardState.None));
+                        cardCodes.Length <= i ? "-" : cardCodes[i], CardState.Initial));
                 }
             }
 

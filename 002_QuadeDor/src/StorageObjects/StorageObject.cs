@@ -4,6 +4,7 @@ using System.Linq;
 using DRAREREX.Misc;
 using QuadeDor;
 using QuadeDor.account_manager_run;
+using Properties = QuadeDor.account_manager_run.Properties;
 
 namespace QuadeDor.StorageObjects
 {

@@ -11,6 +11,17 @@ namespace QuadeDor.StorageObjects
     /// </summary>
     internal class TimeZoneInterval : System.ICloneable
     {
+        /// <summary>Named day sets of an interval (IntervalTreeNode's short texts), as Days bits.</summary>
+        [Flags]
+        internal enum DayTypes
+        {
+            FlagNone = 0,
+            FlagMondayToFriday = Days.Monday | Days.Tuesday | Days.Wednesday | Days.Thursday | Days.Friday,
+            FlagSaturdayAndSunday = Days.Saturday | Days.Sunday,
+            FlagMondayToSunday = FlagMondayToFriday | FlagSaturdayAndSunday,
+            FlagHolidays = Days.Holidays
+        }
+
         private const string DAYS_GROUP = "days";
         private const string SHIFTWORK_GROUP = "shiftwork";
         private const string DATE_GROUP = "date";

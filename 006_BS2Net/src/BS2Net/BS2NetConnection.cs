@@ -126,7 +126,13 @@ namespace BS2Net
 
             // If BS2_Initialize fails, m_context stays set, so a later Initialize call reports
             // Success without retrying.
-            return (BS2NetError)BS2NetNativeMethods.BS2_Initialize(m_context);
+            BS2NetError result = (BS2NetError)BS2NetNativeMethods.BS2_Initialize(m_context);
+            if (result != BS2NetError.Success)
+            {
+                return result;
+            }
+
+            return (BS2NetError)BS2NetNativeMethods.BS2_SetDeviceEventListener(m_context, m_deviceFound, m_deviceAccepted, m_deviceConnected, m_deviceDisconnected);
         }
         public static unsafe void UnInitialize()
         {
@@ -183,6 +189,87 @@ namespace BS2Net
             }
 
             return (BS2NetError)BS2NetNativeMethods.BS2_SetKeepAliveTimeout(m_context, value);
+        }
+
+        /// <summary>
+        /// Hashes a PIN into the PIN_HASH_SIZE bytes a user record carries.
+        /// </summary>
+        public static unsafe BS2NetError MakePinCode(string pin, BS2NetValueArray<byte> pinHash)
+        {
+            if (m_context == null)
+            {
+                throw new System.InvalidOperationException("Not initialized");
+            }
+
+            if (pin == null)
+            {
+                throw new ArgumentNullException("pin");
+            }
+
+            if (pinHash == null)
+            {
+                throw new ArgumentNullException("pinHash");
+            }
+
+            byte* hash = stackalloc byte[PIN_HASH_SIZE];
+            BS2NetError result = 0;
+            IntPtr pPin = Marshal.StringToHGlobalAnsi(pin);
+            try
+            {
+                result = (BS2NetError)BS2NetNativeMethods.BS2_MakePinCode(m_context, (sbyte*)pPin.ToPointer(), hash);
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(pPin);
+            }
+
+            if (result == BS2NetError.Success)
+            {
+                for (int i = 0; i < PIN_HASH_SIZE && i < pinHash.Count; ++i)
+                {
+                    pinHash[i] = hash[i];
+                }
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Turns a QR code's text into the card a terminal matches it with; card is null unless
+        /// the result is Success.
+        /// </summary>
+        public static unsafe BS2NetError WriteQRCode(string qrText, out BS2NetCSNCard card)
+        {
+            card = null;
+            if (qrText == null)
+            {
+                throw new ArgumentNullException("qrText");
+            }
+
+            BS2CSNCard native = new BS2CSNCard();
+            BS2NetError result = 0;
+            IntPtr pText = Marshal.StringToHGlobalAnsi(qrText);
+            try
+            {
+                result = (BS2NetError)BS2NetNativeMethods.BS2_WriteQRCode((sbyte*)pText.ToPointer(), &native);
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(pText);
+            }
+
+            if (result == BS2NetError.Success)
+            {
+                card = new BS2NetCSNCard();
+                card.Type = (BS2NetCardType)native.type;
+                card.Size = native.size;
+                for (int i = 0; i < card.Data.Count; ++i)
+                {
+                    card.Data[i] = native.data[i];
+                }
+            }
+
+            return result;
         }
 
         // Constructor

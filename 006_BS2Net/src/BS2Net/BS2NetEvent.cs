@@ -300,6 +300,23 @@ namespace BS2Net
             return BS2NetUtils.MarshalAs<BS2NetRelayActionData>(this.m_data);
         }
 
+        /// <summary>
+        /// Copies one native event record into result.
+        /// </summary>
+        internal static unsafe void FromBS2Event(BS2Event* source, BS2NetEvent result)
+        {
+            result.m_id = source->id;
+            result.m_dateTime = source->dateTime;
+            result.m_deviceID = source->deviceID;
+            result.m_uid = source->uid;
+            result.m_userId = BS2NetUtils.CharArrayToString(source->userID, 32);
+            for (int i = 0; i < result.m_data.Length; ++i)
+                result.m_data[i] = source->data[i];
+            result.m_code = source->code;
+            result.m_param = source->param;
+            result.m_image = source->image;
+        }
+
         public ushort Code
         {
             get { return m_code; }

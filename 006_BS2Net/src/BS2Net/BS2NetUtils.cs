@@ -111,6 +111,46 @@ namespace BS2Net
         }
 
         /// <summary>
+        /// Encodes source in the code page into result, cut to resultLength - 1 bytes and
+        /// zero-filled to its end, so the native side always finds a terminator.
+        /// </summary>
+        public static unsafe void CustomUnManagedCode(string source, sbyte* result, int resultLength, int codePage)
+        {
+            if (result == null)
+                throw new ArgumentNullException("result");
+            byte[] bytes = Encoding.GetEncoding(codePage).GetBytes(source ?? string.Empty);
+            for (int i = 0; i < resultLength; ++i)
+                result[i] = (sbyte)(i < resultLength - 1 && i < bytes.Length ? bytes[i] : 0);
+        }
+        /// <summary>
+        /// Reads up to sourceLength bytes, stopping at the first zero, in code page 1252 as the
+        /// StringToCharArray overloads write them.
+        /// </summary>
+        public static unsafe void CharArrayToString(sbyte* source, int sourceLength, out string result)
+        {
+            int length = 0;
+            while (length < sourceLength && source[length] != 0)
+                ++length;
+            byte[] bytes = new byte[length];
+            Marshal.Copy(new IntPtr(source), bytes, 0, length);
+            result = Encoding.GetEncoding(1252).GetString(bytes);
+        }
+        // Template slots: a face template of the size TemplateEx holds, a fingerprint template of
+        // the size the person plug-in stores (384 bytes a half).
+        public static BS2NetValueArray<byte> createFaceTemplate(int index)
+        {
+            return new BS2NetValueArray<byte>(552);
+        }
+        public static BS2NetTemplateEx createFaceTemplateEx(int index)
+        {
+            return new BS2NetTemplateEx();
+        }
+        public static BS2NetValueArray<byte> createFingerTemplate(int index)
+        {
+            return new BS2NetValueArray<byte>(384);
+        }
+
+        /// <summary>
         /// The static constructor assigns the epoch after this initializer runs, so TimeZero always
         /// returns 1970-01-01.
         /// </summary>

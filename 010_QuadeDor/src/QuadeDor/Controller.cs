@@ -166,8 +166,10 @@ namespace QuadeDor
         {
             base.onEnable(message);
 
-            // The same handlers are also attached in the constructor; each extra subscription
-            // makes one event queue the update again.
+            // The handlers are attached in the constructor too and dropped on disable: attached once.
+            SPR.OnTimeZoneDynamic -= SPR_OnTimeZoneDynamic;
+            SPR.OnLevelDynamic -= SPR_OnLevelDynamic;
+            SPR.OnUserDynamic -= SPR_OnUserDynamic;
             SPR.OnTimeZoneDynamic += SPR_OnTimeZoneDynamic;
             SPR.OnLevelDynamic += SPR_OnLevelDynamic;
             SPR.OnUserDynamic += SPR_OnUserDynamic;

@@ -8,7 +8,7 @@ using Valnotra.ValnotraRun.Objects.Commands;
 using Valnotra.ValnotraRun.Objects.ProtocolDataTypes;
 
 namespace Valnotra.ValnotraRun.Objects {
-    internal class U700 : BaseObject {
+    internal partial class U700 : BaseObject {
         private readonly ValnotraSystem _valnotraSystem;
         private readonly DateTime _dtOfCreation;
         private ConnThread _connThread;

@@ -61,7 +61,7 @@ namespace Valnotra.ValnotraRun.Objects
 
             foreach (var controller in U700s)
             {
-                if (controller.State != U700.U700State.Online)
+                if (controller.State != U700.U700State.LINK_SET)
                 {
                     return false;
                 }
@@ -119,7 +119,7 @@ namespace Valnotra.ValnotraRun.Objects
         {
             U700s.ForEach(u700 =>
             {
-                if (u700.State == U700.U700State.Online)
+                if (u700.State == U700.U700State.LINK_SET)
                 {
                     u700.Disconnect();
                 }
@@ -738,7 +738,7 @@ namespace Valnotra.ValnotraRun.Objects
                 return null;
             }
 
-            if (controller.State == U700.U700State.Online)
+            if (controller.State == U700.U700State.LINK_SET)
             {
                 return null;
             }

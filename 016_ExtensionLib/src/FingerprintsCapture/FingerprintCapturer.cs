@@ -6,7 +6,7 @@ using AM.Extension;
 using AM.Extension.Event;
 using AM.Extension.Infrastructure;
 using ExtensionLib.Properties;
-using ExtensionLib.QuadeDor;
+using QuadeDor;
 using DRAREREX.Misc;
 
 namespace ExtensionLib.FingerprintsCapture

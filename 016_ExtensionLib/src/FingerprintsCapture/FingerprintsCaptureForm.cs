@@ -20,6 +20,12 @@ namespace ExtensionLib.FingerprintsCapture
         public void SetViewModel(object viewModel)
         {
             this.bindingSourceMain.DataSource = viewModel;
+            // Mono clears a BindingSource's DataMember when its DataSource is set (InitializeComponent
+            // sets it first): chain the finger source again once the view model is there.
+            this.bindingSourceFingers.DataMember = "FingerData";
+            // Mono's CurrencyManager hands a list item's change (the view model's PropertyChanged) to
+            // no binding: push each change to the controls (this also re-reads FingerData).
+            ((System.ComponentModel.INotifyPropertyChanged)viewModel).PropertyChanged += (s, e) => this.bindingSourceMain.ResetBindings(false);
         }
         /// <summary>
         /// Explicit interface members forward to the Form, so the view model sees only IFPCView.

@@ -1,7 +1,6 @@
 using DRAREREX.Misc;
 using System;
 using System.Collections.Generic;
-using static MelsaNia.MelsaNiaRun.ZonesStorage.ZonesStorage;
 
 namespace MelsaNia.MelsaNiaRun.Objects.DistributedCommands
 {
@@ -14,12 +13,12 @@ namespace MelsaNia.MelsaNiaRun.Objects.DistributedCommands
         internal readonly string Action;
         internal readonly string ControllerId;
         internal readonly Msg ZoneSettings;
-        internal readonly UsersStorage.User User;
+        internal readonly JaldeRen.User User;
 
         internal ArmDisarmZoneDistributedCommand(string action, 
                                                  string controllerId, 
                                                  Msg zoneSettings, 
-                                                 UsersStorage.User user)
+                                                 JaldeRen.User user)
         {
             // controllerId may be null; then no controller id is removed from the related set.
             if (string.IsNullOrEmpty(action) ||

@@ -1,5 +1,4 @@
 using MelsaNia.MelsaNiaRun.Objects;
-using MelsaNia.MelsaNiaRun.Objects.Version45.Extensions;
 using MelsaNia.MelsaNiaRun.Packets;
 
 namespace MelsaNia.MelsaNiaRun.Objects.Version46

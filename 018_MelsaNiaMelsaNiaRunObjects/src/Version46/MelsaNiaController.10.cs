@@ -1,15 +1,11 @@
-using DRAREREX.Devices;
 using DRAREREX.Misc;
 using log4net;
 using MySql.Data.MySqlClient;
 using MelsaNia.MelsaNiaRun.Channel;
-using MelsaNia.MelsaNiaRun.Db.IS.DataSets;
-using MelsaNia.MelsaNiaRun.Db.IS.Sub;
 using MelsaNia.MelsaNiaRun.Objects.IAS;
 using MelsaNia.MelsaNiaRun.Objects.Version46.Packets;
 using MelsaNia.MelsaNiaRun.Packets;
-using MelsaNia.MelsaNiaRun.UsersStorage;
-using MelsaNia.MelsaNiaRun.Utils;
+using JaldeRen;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -107,8 +103,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
             bool sendOpenCommandNow = false;
             switch ((OnlineMode)rd.Parameters.GetParamAsInt32("_onlineComEnable"))
             {
-                case OnlineMode.Off:
-                case OnlineMode.Script:
+                case OnlineMode.NotUsed:
+                case OnlineMode.OfflineScript:
                     {
                         break;
                     }
@@ -225,7 +221,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                             }
                             else
                             {
-                                UsersStorage.SprParser.Get().CardConverter.SetFacilityAndCardToMsg(msg, FacilityCode, card);
+                                JaldeRen.SprParser.Get().CardConverter.SetFacilityAndCardToMsg(msg, FacilityCode, card);
                             }
                             // event_id lets the operator's reply be matched back to the controller
                             // session.
@@ -399,7 +395,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                             
                             //OnlineMode case: operator on controller side is not expected!
                             SiteManager.CanPassResult res = CardEqual ?
-                                SiteManager.CanPassResult.AccessAllowed : SiteManager.CanPassResult.CardNotPresented;
+                                SiteManager.CanPassResult.AccessAllowed : SiteManager.CanPassResult.AccessDeniedWrongCard;
 
                             if ((res != SiteManager.CanPassResult.AccessAllowed) && secondFactor.Reader.Parameters.GetParamAsBool("_delegateOnlyAllowed"))
                             {
@@ -412,7 +408,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                             string action = "AR_" + res.ToString();
                             DRAREREX.Misc.Msg msg = new DRAREREX.Misc.Msg(secondFactor.Reader.IntellectType, secondFactor.Reader.IntellectId, action);
                             msg.SetParam("param1", secondFactor.User.Id);
-                            UsersStorage.SprParser.Get().CardConverter.SetFacilityAndCardToMsg(msg, secondFactor.FacilityCode, secondFactor.Card);
+                            JaldeRen.SprParser.Get().CardConverter.SetFacilityAndCardToMsg(msg, secondFactor.FacilityCode, secondFactor.Card);
                             msg.SetParam("event_id", ByteUtils.ConvertArrayToUInt32(secondFactor.EventId, 0, 4));
                             _eventSender.SendEvent(msg);
                             // The queued entry has no Card or FacilityCode, so later repeat checks
@@ -505,8 +501,8 @@ if(secondPinSearch)
                             bool sendOpenCommandNow = false;
                             switch ((OnlineMode)rd.Parameters.GetParamAsInt32("_onlineComEnable"))
                             {
-                                case OnlineMode.Off:
-                                case OnlineMode.Script:
+                                case OnlineMode.NotUsed:
+                                case OnlineMode.OfflineScript:
                                     {
                                         break;
                                     }
@@ -604,7 +600,7 @@ if(secondPinSearch)
                                             {
                                                 msg.SetParam("param1", USERInfo.Id);
                                             }
-                                            UsersStorage.SprParser.Get().CardConverter.SetFacilityAndCardToMsg(msg, FacilityCode, card);
+                                            JaldeRen.SprParser.Get().CardConverter.SetFacilityAndCardToMsg(msg, FacilityCode, card);
                                             msg.SetParam("event_id", ByteUtils.ConvertArrayToUInt32(EventId, 0, 4));
                                             _eventSender.SendEvent(msg);
                                         }

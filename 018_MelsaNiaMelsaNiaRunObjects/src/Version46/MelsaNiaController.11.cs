@@ -1,13 +1,11 @@
 using DRAREREX.Misc;
 using MySql.Data.MySqlClient;
-using MelsaNia.DebugForm;
 using MelsaNia.MelsaNiaRun.Channel;
 using MelsaNia.MelsaNiaRun.Objects.KONE;
 using MelsaNia.MelsaNiaRun.Objects.Version46.Packets;
 using MelsaNia.MelsaNiaRun.Packets;
-using MelsaNia.MelsaNiaRun.PacketsNew;
 using MelsaNia.MelsaNiaRun.Properties;
-using MelsaNia.MelsaNiaRun.UsersStorage;
+using JaldeRen;
 using System;
 using System.Collections.Generic;
 using System.Linq;

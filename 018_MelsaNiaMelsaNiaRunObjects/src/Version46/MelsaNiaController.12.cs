@@ -24,7 +24,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
 
             List<LevelSql> levelsSql = new List<LevelSql>();
 
-            foreach (var level in UsersStorage.SprParser.Get().IntellectLevels.Values)
+            foreach (var level in JaldeRen.SprParser.Get().IntellectLevels.Values)
             {
                 int levelHashCode;
                 // A level without a hash is skipped completely, so neither its row nor its items
@@ -209,13 +209,13 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
             bool success = true;
             // The key is the pair (code, facility), so the same code under different facilities is
             // not a duplicate; the value is the first person seen with that card.
-            var checkWhether = new Dictionary<Tuple<ulong,ulong>, string>();
-            foreach (var u in UsersStorage.SprParser.Get().IntellectUsers.Values)
+            var checkWhether = new Dictionary<Tuple<string, string>, string>();
+            foreach (var u in JaldeRen.SprParser.Get().IntellectUsers.Values)
             {
                 foreach (var card in u.Cards)
                 {
                     string duplicatedUser;
-                    if (checkWhether.TryGetValue(new Tuple<ulong, ulong>(card.Code, card.Facility), out duplicatedUser))
+                    if (checkWhether.TryGetValue(new Tuple<string, string>(card.Code, card.Facility), out duplicatedUser))
                     {
                         var msg = new DRAREREX.Misc.Msg(_dataHolder.Params.Value.SourceType, _dataHolder.Params.Value.SourceId, "CARD_DUPLICATE");
                         msg.SetParam("param0", string.Format(Properties.Resources.CardDuplicate, u.Id, duplicatedUser, card.Facility, card.Code));
@@ -224,7 +224,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                     }
                     else
                     {
-                        checkWhether[new Tuple<ulong, ulong>(card.Code, card.Facility)] = u.Id;
+                        checkWhether[new Tuple<string, string>(card.Code, card.Facility)] = u.Id;
                     }
                 }
             }
@@ -237,7 +237,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
         /// </summary>
         /// <param name="idToUsersMap">Присланный нам пользователь. Ключом является personId (по нему стираем пользователя, если нужно обновить его)</param>
         /// <returns>Возвращает true - Если удалось успешно обновить/добавить всех id</returns>
-        private bool updatePersons(System.Collections.Concurrent.ConcurrentDictionary<string, UsersStorage.User> idToUsersMap)
+        private bool updatePersons(System.Collections.Concurrent.ConcurrentDictionary<string, JaldeRen.User> idToUsersMap)
         {
             // Sending 0 is meant to keep the controller link open while the long person update
             // runs.
@@ -522,7 +522,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
             dbExecNonQuery(sqlInstructs);
         }
 
-        private void dbInsertTimezone(UsersStorage.Timezone tz)
+        private void dbInsertTimezone(JaldeRen.Timezone tz)
         {
             int hashCode;
             if (!HashCodesCache.Get().GetHashCodeForTimezone(tz, out hashCode))
@@ -541,7 +541,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
             dbExecNonQuery(sqlInstructs);
         }
 
-        private List<string> getDbInsertTimezoneIntervals(UsersStorage.Timezone tz)
+        private List<string> getDbInsertTimezoneIntervals(JaldeRen.Timezone tz)
         {
             var rv = new List<string>();
             foreach (var tzi in tz.Intervals)
@@ -553,7 +553,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
             return rv;
         }
 
-        private void dbUpdateTimezone(UsersStorage.Timezone tz)
+        private void dbUpdateTimezone(JaldeRen.Timezone tz)
         {
             int hashCode;
             if (!HashCodesCache.Get().GetHashCodeForTimezone(tz, out hashCode))

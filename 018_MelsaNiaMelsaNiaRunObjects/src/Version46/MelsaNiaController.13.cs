@@ -1,7 +1,7 @@
 using MySql.Data.MySqlClient;
 using MelsaNia.MelsaNiaRun.Objects.KONE;
 using MelsaNia.MelsaNiaRun.Properties;
-using MelsaNia.MelsaNiaRun.UsersStorage;
+using JaldeRen;
 using Renci.SshNet;
 using Renci.SshNet.Sftp;
 using JaldeRen;
@@ -14,10 +14,9 @@ using System.Data.Common;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
-using DRAREREX.Communications;
 using DRAREREX.Misc;
-using Level = MelsaNia.MelsaNiaRun.UsersStorage.Level;
-using Timezone = MelsaNia.MelsaNiaRun.UsersStorage.Timezone;
+using Level = JaldeRen.Level;
+using Timezone = JaldeRen.Timezone;
 
 namespace MelsaNia.MelsaNiaRun.Objects.Version46
 {
@@ -225,7 +224,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                 
             }
 
-            if (!MelsaNia.MelsaNiaRun.UsersStorage.SprParser.Get().IntellectTimeZones.ContainsKey(timezoneId))
+            if (!JaldeRen.SprParser.Get().IntellectTimeZones.ContainsKey(timezoneId))
             {
                 // The out value is -1 on failure and callers must check the return value before
                 // using it.
@@ -405,7 +404,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                 case -1: dbLevelId = ALWAYS_NUMBER; return true;
             }
 
-            if (!MelsaNia.MelsaNiaRun.UsersStorage.SprParser.Get().IntellectLevels.ContainsKey(levelId))
+            if (!JaldeRen.SprParser.Get().IntellectLevels.ContainsKey(levelId))
             {
                 dbLevelId = -1;
                 return false;

@@ -5,12 +5,10 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using DRAREREX.Misc;
-using DRAREREX.JaldeRen;
 using log4net;
 using MySql.Data.MySqlClient;
-using MelsaNia.MelsaNiaRun.UsersStorage;
+using JaldeRen;
 using MelsaNia.MelsaNiaRun.Dependency;
-using MelsaNia.MelsaNiaRun.Objects.CONST;
 using MelsaNia.MelsaNiaRun.Objects.Version46.Packets;
 using MelsaNia.MelsaNiaRun.Objects.KONE;
 using MelsaNia.MelsaNiaRun.Packets;
@@ -150,7 +148,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
 		{
 			internal byte[] EventId;
 			internal Reader Reader;
-			internal MelsaNiaRun.UsersStorage.User User;
+			internal JaldeRen.User User;
 			internal int Trial;
 			internal ulong Card;
 			internal byte[] CardBytes;
@@ -187,7 +185,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
 			internal bool ToArm;
 			internal int ZoneNumber;
 			internal Reader Reader;
-			internal MelsaNiaRun.UsersStorage.User User;
+			internal JaldeRen.User User;
 			internal ulong Card;
 			internal ulong FacilityCode;
 

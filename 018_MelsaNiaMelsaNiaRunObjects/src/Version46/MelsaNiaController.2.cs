@@ -5,7 +5,6 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
     using MelsaNia.MelsaNiaRun.Packets;
     using MelsaNia.MelsaNiaRun.Properties;
     using DRAREREX.Misc;
-    using DRAREREX.Misc.NdrEvo;
     using log4net;
     using MySql.Data.MySqlClient;
     using JaldeRen;

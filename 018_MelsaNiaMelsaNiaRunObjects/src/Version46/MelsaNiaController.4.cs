@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using DRAREREX.Misc;
-using DRAREREX.Misc.TimeEvents;
 using log4net;
 using MySql.Data.MySqlClient;
 using MelsaNia.MelsaNiaRun.Objects.Version46.Packets;
@@ -174,7 +173,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                 case "UPDATE_PERSONS":
                     _dataHolder.SendCmdStartEvent(react);
                     _dataHolder.UpdateState(_dataHolder.State, true, _dataHolder.AddInfo);
-                    result = updatePersons(UsersStorage.SprParser.Get().IntellectUsers);
+                    result = updatePersons(JaldeRen.SprParser.Get().IntellectUsers);
                     _dataHolder.UpdateState(_dataHolder.State, false, _dataHolder.AddInfo);
                     break;
 

@@ -13,7 +13,6 @@ using System.Net.NetworkInformation;
 using System.Threading;
 using Newtonsoft.Json.Linq;
 using System.Data;
-using MelsaNia.MelsaNiaRun.Objects.Drivers;
 using MelsaNia.MelsaNiaRun.Dependency;
 
 namespace MelsaNia.MelsaNiaRun.Objects.Version46

@@ -2,9 +2,7 @@ using DRAREREX.Misc;
 using MySql.Data.MySqlClient;
 using MelsaNia.MelsaNiaRun.Dependency;
 using MelsaNia.MelsaNiaRun.Objects;
-using MelsaNia.MelsaNiaRun.Objects.EventParsing;
 using MelsaNia.MelsaNiaRun.Objects.IAS;
-using MelsaNia.MelsaNiaRun.Objects.SharedReaders;
 using MelsaNia.MelsaNiaRun.Properties;
 using Renci.SshNet;
 using System;
@@ -212,7 +210,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
 			if (_sshTunnel == null) return false;
 
 			sendSSHKeysForCommands(forceGenerateNewKeys: true);
-			generateAndSaveSSHKeysForCommunication(forceRegenerate: true);
+			generateAndSaveSSHKeysForCommunication(forceGenerateNewKeys: true);
 			return true;
 		}
 
@@ -261,7 +259,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
 				{
 					// Connections are closed and link loss is raised before the controller drops
 					// the session during reboot.
-					safeCloseAllConnectionsAndGenerateLinkLost(closeSsh: true, reason: Resources.OnDemand);
+					safeCloseAllConnectionsAndGenerateLinkLost(closeSSHTunel: true, addInfo: Resources.OnDemand);
 					break;
 				}
 			}

@@ -3,12 +3,11 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Data;
 using System.Text;
-using DRAREREX.Data;
 using DRAREREX.Misc;
 using MySql.Data.MySqlClient;
 using MelsaNia.MelsaNiaRun.Objects.IAS;
 using MelsaNia.MelsaNiaRun.Objects.Version46.Packets;
-using MelsaNia.MelsaNiaRun.UsersStorage;
+using JaldeRen;
 
 namespace MelsaNia.MelsaNiaRun.Objects.Version46
 {
@@ -781,8 +780,8 @@ UPDATE {0} SET {1} = {2} WHERE {3}={4};",
 
             sendZoneConfig(zone);
             // Success means the extOpt field reached the pending value within the apply timeout.
-            return updateFieldAndWaitUntilChanged("kdUpdateConf", "extOpt", waitingTimeInMs: TCP_DEFAULT_TIMEOUT,
-                    timeoutInMs: APPLY_TIMEOUT, valueToCheck: (int) ZoneFlags.ExtOptPending) ==
+            return updateFieldAndWaitUntilChanged("kdUpdateConf", "extOpt", TCP_DEFAULT_TIMEOUT,
+                    APPLY_TIMEOUT, (int) ZoneFlags.ExtOptPending) ==
                    UpdateAndWaitResult.Success;
         }
     }

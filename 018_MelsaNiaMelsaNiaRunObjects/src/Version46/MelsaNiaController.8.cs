@@ -3,18 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using DRAREREX.Misc;
-using CrossPlatform;
-using MelsaNia.MelsaNiaRun.Misc;
 using MelsaNia.MelsaNiaRun.Objects.IAS;
 using MelsaNia.MelsaNiaRun.Packets;
-using MelsaNia.MelsaNiaRun.Objects.Configurators;
-using MelsaNia.MelsaNiaRun.Objects.Data;
-using MelsaNia.MelsaNiaRun.Objects.Zones;
 using MelsaNia.MelsaNiaRun.Objects.Version46.Packets;
 using MySql.Data.MySqlClient;
 using MelsaNia.MelsaNiaRun.Dependency;
 using Renci.SshNet.Messages;
-using MelsaNia.MelsaNiaRun.Objects.Exceptions;
 using log4net;
 using System.IO;
 using Newtonsoft.Json;
@@ -186,7 +180,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
             Reader reader = findChild<Reader>(react.SourceId);
             if (reader == null) return false;
             // Blocked or unconfigured readers return null rather than a failure.
-            if (reader.Active == ActiveState.BLOCKED || reader.Active == ActiveState.NONE) return null;
+            if (reader.Active == ActiveState.BLOCKED || reader.Active == ActiveState.UNKNOWN) return null;
 
             try
             {
@@ -393,7 +387,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                 // 10, 9, 8 over three attempts.
                 frameLength = frameLength > 2 ? frameLength - 1 : 1;
             }
-            if (!reader.IsConnected())
+            if (reader.IsConnected() != true)
             {
                 reader.SendInfoMessage(Resources.UnableReaderConnection);
                 return false;
@@ -405,7 +399,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
             // update.
             convertKeyInReaderIfNeeded(reader, oldFwVersion);
 
-            if (!reader.IsConnected()) 
+            if (reader.IsConnected() != true) 
             {
                 reader.SendInfoMessage(Resources.UnableReaderConnection);
                 return false;
@@ -493,7 +487,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                 frameLength = frameLength > 2 ? frameLength - 1 : 1;
             }
 
-            if (!iox.IsConnected())
+            if (iox.IsConnected() != true)
             {
                 iox.SendInfoMessage(Resources.UnableReaderConnection);
                 return false;
@@ -502,7 +496,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
             readPeripheralFwInfo(false);
             iox.SendInfoMessage(String.Format(Resources.InfoFwIo16, iox.Parameters.GetParam("_FwVersion")));
 
-            if (!iox.IsConnected())
+            if (iox.IsConnected() != true)
             {
                 iox.SendInfoMessage(Resources.UnableReaderConnection);
                 return false;

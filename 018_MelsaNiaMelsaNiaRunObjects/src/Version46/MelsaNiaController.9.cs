@@ -4,33 +4,16 @@ using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using System.Timers;
-using DRAREREX.Commands;
-using DRAREREX.Consts;
-using DRAREREX.Enums;
 using DRAREREX.Misc;
-using DRAREREX.SystemState;
 using log4net;
 using MySql.Data.MySqlClient;
 using Newtonsoft.Json;
 using MelsaNia.MelsaNiaRun.Channel;
-using MelsaNia.MelsaNiaRun.Commands;
-using MelsaNia.MelsaNiaRun.Enums;
-using MelsaNia.MelsaNiaRun.NetworkFirmware;
-using MelsaNia.MelsaNiaRun.NetworkFirmware.DownloadSite;
-using MelsaNia.MelsaNiaRun.NetworkFirmware.DownloadSite.Spv;
-using MelsaNia.MelsaNiaRun.NetworkFirmware.DownloadSite.Zip;
-using MelsaNia.MelsaNiaRun.NetworkFirmware.UpdateHexes;
-using MelsaNia.MelsaNiaRun.NetworkFirmware.UnpackExe;
-using MelsaNia.MelsaNiaRun.Objects.CardsFiles;
-using MelsaNia.MelsaNiaRun.Objects.FirmwareFtp;
 using MelsaNia.MelsaNiaRun.Objects.IAS;
-using MelsaNia.MelsaNiaRun.Objects.SignalCountersNet;
 using MelsaNia.MelsaNiaRun.Objects.Version46.Packets;
 using MelsaNia.MelsaNiaRun.Packets;
 using MelsaNia.MelsaNiaRun.Properties;
-using MelsaNia.MelsaNiaRun.State;
-using MelsaNia.MelsaNiaRun.TlvHelpers;
-using MelsaNia.MelsaNiaRun.UsersStorage;
+using JaldeRen;
 using JaldeRen;
 using File = System.IO.File;
 
@@ -795,11 +778,11 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                 ar_.Reader.IntellectId == pinWaiting.Reader.IntellectId &&
                 ar_.User.Id == pinWaiting.User.Id);
             var canPassResult = doesPinCodeMatch
-                ? SiteManager.CanPassResult.OK
-                : SiteManager.CanPassResult.INVALID_PASSWORD;
+                ? SiteManager.CanPassResult.AccessAllowed
+                : SiteManager.CanPassResult.AccessDeniedWrongPin;
             // With _delegateOnlyAllowed set, a failed PIN is refused at once and is not passed on
             // as an AR_ event for another party to decide.
-            if (canPassResult != SiteManager.CanPassResult.OK && pinWaiting.Reader.Parameters.GetParamAsBool("_delegateOnlyAllowed")) // IBM-18180
+            if (canPassResult != SiteManager.CanPassResult.AccessAllowed && pinWaiting.Reader.Parameters.GetParamAsBool("_delegateOnlyAllowed")) // IBM-18180
             {
                 sendNegativeAccessRequestResponsePacket(pinWaiting, null, false, uint.MaxValue, 0xC0);
                 return;

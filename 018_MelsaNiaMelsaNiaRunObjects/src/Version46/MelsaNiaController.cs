@@ -7,20 +7,15 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
     using System.Threading;
     using Channel;
     using Dependency;
-    using EventParsers;
     using DRAREREX.Misc;
-    using Log4Net;
     using MySql.Data.MySqlClient;
     using MelsaNia.MelsaNiaRun.Objects.Version46.Packets;
     using MelsaNia.MelsaNiaRun.Packets;
     using Objects;
-    using Objects.DestinationContainers;
     using Objects.IAS;
-    using Objects.ResetLogic;
     using Packets;
     using Properties;
     using JaldeRen;
-    using WrappedDictionary = DRAREREX.Packager.WrappedDictionary;
 
     // ReSharper disable once UnusedMember.Global
     public partial class MelsaNiaController : IVersionSpecific
@@ -181,10 +176,10 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                     _sshTunnel = null;
                     _dataHolder.UpdateState( LinkState.LINK_LOST, _dataHolder.Updating, String.Format( Resources.FaildSSHConnection, reason ) );
 
-                    // The wait uses the _tcp_timeout value as given, with 2 as the default
+                    // The wait is _tcp_timeout seconds (the unit TcpChannel.Open takes), 2 by default
                     // (TCP_DEFAULT_TIMEOUT / 1000). This pauses the retry loop before the next
                     // connect attempt.
-                    Thread.Sleep( _dataHolder.TryGetPositiveIntegerParam( "_tcp_timeout", TCP_DEFAULT_TIMEOUT / 1000 ) );
+                    Thread.Sleep( _dataHolder.TryGetPositiveIntegerParam( "_tcp_timeout", TCP_DEFAULT_TIMEOUT / 1000 ) * 1000 );
                     return false;
                 }
                 Program.Log.Debug( "SSH tunnel established successfully." );
@@ -235,11 +230,11 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                         _dataHolder.UpdateState( LinkState.LINK_LOST, _dataHolder.Updating, String.Format( "{0}. {1}: {2}",
                             Resources.FailToConnectToDatabase, Resources.Reason, ex.Message ) );
 
-                        Thread.Sleep( _dataHolder.TryGetPositiveIntegerParam( "_tcp_timeout", TCP_DEFAULT_TIMEOUT / 1000 ) );
+                        Thread.Sleep( _dataHolder.TryGetPositiveIntegerParam( "_tcp_timeout", TCP_DEFAULT_TIMEOUT / 1000 ) * 1000 );
                         return false;
                     }
 
-                    Thread.Sleep( _dataHolder.TryGetPositiveIntegerParam( "_tcp_timeout", TCP_DEFAULT_TIMEOUT / 1000 ) );
+                    Thread.Sleep( _dataHolder.TryGetPositiveIntegerParam( "_tcp_timeout", TCP_DEFAULT_TIMEOUT / 1000 ) * 1000 );
                     continue;
                 }
                 break;
@@ -288,7 +283,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                 _dataHolder.UpdateState( LinkState.LINK_LOST, _dataHolder.Updating, String.Format( "{0}. {1}: {2}",
                     Resources.FailToConnectTcp, Resources.Reason, ex.Message ) );
 
-                Thread.Sleep( _dataHolder.TryGetPositiveIntegerParam( "_tcp_timeout", TCP_DEFAULT_TIMEOUT / 1000 ) );
+                Thread.Sleep( _dataHolder.TryGetPositiveIntegerParam( "_tcp_timeout", TCP_DEFAULT_TIMEOUT / 1000 ) * 1000 );
                 return false;
             }
             return true;

@@ -7,21 +7,14 @@ using log4net;
 using MySql.Data.MySqlClient;
 using MelsaNia.MelsaNiaRun.Objects.KONE;
 using MelsaNia.MelsaNiaRun.Properties;
-using MelsaNia.MelsaNiaRun.Statistics.GetSecurityAvailabilityStatistics;
-using MelsaNia.MelsaNiaRun.UsersStorage;
+using JaldeRen;
 using JaldeRen;
 
 namespace MelsaNia.MelsaNiaRun.Objects.Version46
 {
 	public partial class MelsaNiaController : IVersionSpecific
 	{
-		private readonly MelsaNiaControllerDataHolder _dataHolder;
-		private readonly MessageSenderWrapper _eventSender;
-		private readonly Dictionary<int, string> _accessInEventCodeToDescr;
-		private bool _autoReaderFwVersionUpdate;
-		private ConcurrentDictionary<string, string> _readerAndUserActionToParam2;
 		
-		private readonly Dictionary<int, string> _specialInputNumber2Name;
 
 		#region event parsing
 

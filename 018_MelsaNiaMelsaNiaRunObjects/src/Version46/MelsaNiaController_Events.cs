@@ -6,21 +6,14 @@ using System.Data.Common;
 using DRAREREX;
 using DRAREREX.Misc;
 using MelsaNia.MelsaNiaRun;
-using MelsaNia.MelsaNiaRun.Lib;
-using MelsaNia.MelsaNiaRun.Lib.Http;
 using MelsaNia.MelsaNiaRun.Objects;
-using MelsaNia.MelsaNiaRun.Objects.Events.TransportEvents;
 using MelsaNia.MelsaNiaRun.Objects.DistributedCommands;
-using MelsaNia.MelsaNiaRun.Objects.DistributedEvents;
-using MelsaNia.MelsaNiaRun.Objects.DistributedEvents.TransportEvents;
-using MelsaNia.MelsaNiaRun.Objects.Events;
 
 using MelsaNia.MelsaNiaRun.Objects.IAS;
-using MelsaNia.MelsaNiaRun.UsersStorage;
+using JaldeRen;
 
 using MySql.Data.MySqlClient;
 using Newtonsoft.Json;
-using MelsaNia.MelsaNiaRun.Objects.Events.WebRequest;
 
 namespace MelsaNia.MelsaNiaRun.Objects.Version46
 {
@@ -35,11 +28,11 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                 user = SprParser.Get().FindUserByCard(number, facility);
                 if (user == null)
                     return;
-                // Only an AccessState of Success goes on to the dump and state change. Any other
+                // Only an AccessState of AccessAllowed goes on to the dump and state change. Any other
                 // result leaves the person untouched.
                 AccessState state = user.CheckAccessStateCyrovexVersion(ev.SourceId, ev.SourceType);
                 Program.Log.DebugFormat("runAbsentPersonLogic: PersonId: {0} AccessState: {1}", user.Id, state);
-                if (state != AccessState.Success)
+                if (state != AccessState.AccessAllowed)
                     return;
                 // On a day listed as a holiday, the person data is neither dumped nor changed,
                 // even when access was granted.

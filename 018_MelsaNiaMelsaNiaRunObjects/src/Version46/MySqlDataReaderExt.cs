@@ -1,5 +1,4 @@
 using MySql.Data.MySqlClient;
-using MelsaNia.MelsaNiaRun.Objects.Version45.Extensions;
 
 namespace MelsaNia.MelsaNiaRun.Objects.Version46
 {

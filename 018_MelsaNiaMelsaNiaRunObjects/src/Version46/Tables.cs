@@ -182,7 +182,9 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
         ZONE_ARMED = 13,
         DURESS = 14,
         DOOR_TAMPER = 15,
-        DOOR_FAULT = 16
+        DOOR_FAULT = 16,
+        ACCESS_DENIED = 17,
+        ACCESS_GRANTED = 18
     };
     /// <summary>
     /// Zone names are limited to 64 characters, half the 128 allowed for zone inputs and outputs.

@@ -7,7 +7,7 @@ namespace QuadeDor.Base
     /// <summary>
     /// Класс для отправки сообщений
     /// </summary>
-    internal class App
+    internal partial class App
     {
         #region Поля
 

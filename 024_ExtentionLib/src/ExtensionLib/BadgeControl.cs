@@ -14,10 +14,8 @@ using System.Windows.Forms;
 
 using AM.Extension;
 using AM.Extension.Event;
-using AM.Extension.Exchange;
 using AM.Extension.GUI;
 using AM.Extension.Infrastructure;
-using AM.Extension.Logging;
 
 using DRAREREX.Misc;
 
@@ -562,7 +560,7 @@ namespace ExtensionLib
         private GroupBox alGroupBox;
         private ListView levelsList;
         private ColumnHeader mainColumn;
-        private Panel buttonsPanel;
+        private System.Windows.Forms.Panel buttonsPanel;
 
         private void InitializeComponent()
 		{

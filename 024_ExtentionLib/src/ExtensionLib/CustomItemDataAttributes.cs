@@ -9,6 +9,25 @@ using System.Windows.Forms.Design;
 
 namespace ExtensionLib
 {
+    /// <summary>What a field allows (the older half's enum, CustomBaseValue.cs there).</summary>
+    [Flags]
+    internal enum ValueOptions
+    {
+        Generic = 0,
+        Readonly = 1 << 0,
+        Required = 1 << 1,
+        CreateMode = 1 << 2,
+    }
+
+    /// <summary>The state of a field or level row (the older half's enum, with Changed: differs from its first value).</summary>
+    [Flags]
+    internal enum ValueStatus
+    {
+        Generic = 0,
+        Invalid = 1 << 0,
+        ElrevexDiff = 1 << 1,
+        Changed = 1 << 2,
+    }
     /// <summary>
     /// Base for a grid field: keeps options, status flags and a help text that must be recomputed
     /// together whenever options or value change.

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 namespace ExtensionLib
 {
   using QuadeDor;
-  using static AppLib.Keys;
   using ILNLIDObjectBase = CfgObjects.ILNLIDObjectBase;
 
   /// <summary>

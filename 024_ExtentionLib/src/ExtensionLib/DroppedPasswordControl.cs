@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 namespace ExtensionLib
 {
-  using static AppLib.Keys;
 
   /// <summary>
   /// Drop-down editor for a masked, digits-only entry. Result is null until the text holds

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 namespace ExtensionLib
 {
-  using static AppLib.Keys;
   using QuadeDor;
 
   /// <summary>

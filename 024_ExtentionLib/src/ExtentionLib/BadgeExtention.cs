@@ -1,13 +1,13 @@
 using System.Drawing;
-using PersonExtentions;
-using QuadeDor.StorageObjects;
+using AM.Extension.GUI;
+using AM.Extension.Infrastructure;
 
-namespace ExtentionLib
+namespace ExtensionLib
 {
     /// <summary>
     /// Plugin entry that adds an OnGuard badge as a custom identifier kind.
     /// </summary>
-    public class BadgeExtention : ICustomIdentifierExtention
+    public class BadgeExtention : ICustomIdentifierExtension
     {
         public string VisibleName
         {
@@ -21,17 +21,17 @@ namespace ExtentionLib
             get    { return "ELREVEX_BADGE";  }
         }
 
-        public Image ExtentionImageSmall
+        public Image ExtensionImageSmall
         {
             get { return Properties.Resources.ext_img_badge_small; }
          }
 
-        public Image ExtentionImageLarge
+        public Image ExtensionImageLarge
         {
             get { return Properties.Resources.ext_img_badge_large; }
         }
 
-        public Icon ExtentionIcon
+        public Icon ExtensionIcon
         {
            get { return Properties.Resources.ext_img_badge_icon; }
         }
@@ -40,7 +40,7 @@ namespace ExtentionLib
         /// The type name is ignored; every identifier gets a BadgeControl built from the extension
         /// data and the stored object.
         /// </summary>
-        public IdentifierControl CreateControl(ExtentionData extentionData, string typeName, IStorageObject identifier)
+        public IdentifierControl CreateControl(IExtensionData extentionData, string typeName, IStorageObject identifier)
         {
             return new BadgeControl(extentionData, identifier);
         }

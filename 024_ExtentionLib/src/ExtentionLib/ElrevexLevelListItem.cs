@@ -1,7 +1,6 @@
 using System.Windows.Forms;
-using ExtentionLib.Properties;
 
-namespace ExtentionLib
+namespace ExtensionLib
 {
     /// <summary>
     /// List row for one access level, carrying both its Elrevex and Intellect ids plus a status that

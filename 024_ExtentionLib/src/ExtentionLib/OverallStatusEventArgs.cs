@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace ExtentionLib
+namespace ExtensionLib
 {
     /// <summary>
     /// Carries the current error list and whether unsaved changes exist.

@@ -24,6 +24,13 @@ namespace JaldeRen
         }
     }
 
+    /// <summary>Actions of the core's messages that drivers send by name.</summary>
+    public static class MessageAction
+    {
+        /// <summary>A text for the operator (param0).</summary>
+        public const string SYSTEM_MESSAGE = "SYSTEM_MESSAGE";
+    }
+
     public static class GUIHelper
     {
         static void setDoubleBuffered(Control control)

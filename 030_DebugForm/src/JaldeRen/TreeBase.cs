@@ -135,7 +135,7 @@ namespace JaldeRen
         }
 
         public List<T> FindAllChildren<T>() { return FindAllChildren<T>(c => true, true); }
-        public List<T> FindAllChildren<T>(bool recurse) { return FindAllChildren<T>(c => true, recurse); }
+        public List<T> FindAllChildren<T>(bool recursive) { return FindAllChildren<T>(c => true, recursive); }
 
         /// <summary>The children (and with recurse all descendants, depth first) that are a T and match.</summary>
         public List<T> FindAllChildren<T>(Predicate<T> match, bool recurse = true)

@@ -144,7 +144,7 @@ namespace RalroFen.ACE
             {
                 // The failure is wrapped so the message carries the engine's reason and the
                 // original exception stays as the inner exception.
-                throw new Exception(string.Format(Resources.ErrorAceDataLoadFmt, ex.Message), ex);
+                throw new Exception(string.Format(Resources.ErrorAceDataLoadFmt, nameof(AceObjectModel), ex.Message), ex);
             }
         }
 

@@ -156,10 +156,10 @@ namespace RalroFen.ACE
         private void reload(AccessEngine ace, String cardId)
         {
             // Reset takes the first matching row, or null if there is none. The person is then
-            // looked up again by the refreshed PersId.
+            // looked up again by the refreshed PersId (none for a card just added unassigned).
             Reset(ace.Query<AceDbCard>().Where(c => c.CardId == cardId).FirstOrDefault());
             IAcePerson person;
-            Person = Model.Persons.TryGetValue(PersId, out person) ? person : null;
+            Person = PersId != null && Model.Persons.TryGetValue(PersId, out person) ? person : null;
         }
     }
 }

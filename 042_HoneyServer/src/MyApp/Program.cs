@@ -13,7 +13,9 @@ using System;
 using System.Security.AccessControl;
 using System.Threading;
 using System.Threading.Channels;
+#if WINDOWS
 using System.Windows.Forms;
+#endif
 
 
 namespace MyApp
@@ -105,6 +107,8 @@ namespace MyApp
             // As a background thread it does not keep the process alive on its own.
             serverThread.IsBackground = true;
             serverThread.Start();
+#if WINDOWS
+            // The hidden window HoneySys is Windows Forms, which exists only for net8.0-windows.
             Thread wpfThread = new Thread(() =>
             {
                 System.Windows.Forms.Application.Run(new HoneySys(app));
@@ -112,12 +116,15 @@ namespace MyApp
             // Windows Forms requires an STA thread for its message loop.
             wpfThread.SetApartmentState(ApartmentState.STA);
             wpfThread.Start();
+#endif
             // Runs the Avalonia lifetime on the main thread, which Main marks as STA.
             applifeTime.Start(args);
 
             // Wait for both threads to finish
             serverThread.Join();
+#if WINDOWS
             wpfThread.Join();
+#endif
         }
     }
 }

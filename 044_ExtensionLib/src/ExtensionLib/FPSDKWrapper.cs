@@ -31,7 +31,8 @@ namespace ExtensionLib {
         }
     }
 
-    internal static class FPSDKWrapper {
+    internal static partial class FPSDKWrapper {
+#if !LIBZKFP_STANDIN
 
         [DllImport("libzkfp.dll", EntryPoint = "ZKFPM_Init")]
         private static extern SDKError init();
@@ -83,6 +84,7 @@ namespace ExtensionLib {
 
         [DllImport("libzkfp.dll", EntryPoint = "ZKFPM_Identify")]
         private static extern SDKError identify(IntPtr hDBCache, IntPtr fpTemplate, UInt32 cbTemplate, ref Int32 FID, ref Int32 score);
+#endif
 
         /// <summary>
         /// Every exception is swallowed, including a failure to load the library, so shutdown never

@@ -424,6 +424,8 @@ namespace Lorroto.Intellect {
 		internal const String TEMP_DISABLE		= "TEMP_DISABLE"; // Temporary disable relay(duration parameter set to =0 to permanently disable the relay)
 		internal const String DISABLE			= "DISABLE_RELAY"; // Permanently disable relay
 		internal const String ENABLE			= "ENABLE_RELAY";
+		internal const String DISABLE_RELAY	= DISABLE;
+		internal const String ENABLE_RELAY	= ENABLE;
 
 		internal const String SUPPRESS_TAMPER		= "SUPPRESS_TAMPER";
 		internal const String SUPPRESS_TAMPER_OFF	= "SUPPRESS_TAMPER_OFF";

@@ -9,107 +9,107 @@ namespace Lorroto.Intellect
 		internal const string HID = "HID";
 
 		/// <summary>HID controller.</summary>
-		internal const string V1000 = "HID_V1000";
+		internal const string HID_V1000 = "HID_V1000";
 
 		/// <summary>HID V2000 controller.</summary>
-		internal const string V2000 = "HID_V2000";
+		internal const string HID_V2000 = "HID_V2000";
 
 		/// <summary>HID E400 controller.</summary>
-		internal const string E400 = "HID_E400";
+		internal const string HID_E400 = "HID_E400";
 
 		/// <summary>HID interface module.</summary>
-		internal const string V100 = "HID_V1000_V100";
+		internal const string HID_V1000_V100 = "HID_V1000_V100";
 
 		/// <summary>HID interface module.</summary>
-		internal const string V200 = "HID_V1000_V200";
+		internal const string HID_V1000_V200 = "HID_V1000_V200";
 
 		/// <summary>HID interface module.</summary>
-		internal const string V300 = "HID_V1000_V300";
+		internal const string HID_V1000_V300 = "HID_V1000_V300";
 
 		/// <summary>HID door.</summary>
-		internal const string E400_DOOR = "HID_E400_DOOR";
+		internal const string HID_E400_DOOR = "HID_E400_DOOR";
 
 		/// <summary>HID door on V100.</summary>
-		internal const string V100_DOOR = "HID_V1000_V100_DOOR";
+		internal const string HID_V1000_V100_DOOR = "HID_V1000_V100_DOOR";
 
 		/// <summary>HID door on V2000.</summary>
-		internal const string V2000_DOOR = "HID_V2000_DOOR";
+		internal const string HID_V2000_DOOR = "HID_V2000_DOOR";
 
 		/// <summary>HID reader on E400.</summary>
-		internal const string E400_READER = "HID_E400_READER";
+		internal const string HID_E400_READER = "HID_E400_READER";
 
 		/// <summary>HID reader on V100.</summary>
-		internal const string V100_READER = "HID_V1000_V100_READER";
+		internal const string HID_V1000_V100_READER = "HID_V1000_V100_READER";
 
 		/// <summary>HID reader on V2000.</summary>
-		internal const string V2000_READER = "HID_V2000_READER";
+		internal const string HID_V2000_READER = "HID_V2000_READER";
 
 		/// <summary>HID relay.</summary>
-		internal const string E400_RELAY = "HID_E400_RELAY";
+		internal const string HID_E400_RELAY = "HID_E400_RELAY";
 
 		/// <summary>HID relay.</summary>
-		internal const string V1000_RELAY = "HID_V1000_RELAY";
+		internal const string HID_V1000_RELAY = "HID_V1000_RELAY";
 
 		/// <summary>HID relay.</summary>
-		internal const string V2000_RELAY = "HID_V2000_RELAY";
+		internal const string HID_V2000_RELAY = "HID_V2000_RELAY";
 
 		/// <summary>HID interface module relay.</summary>
-		internal const string V100_RELAY = "HID_V1000_V100_RELAY";
+		internal const string HID_V1000_V100_RELAY = "HID_V1000_V100_RELAY";
 
 		/// <summary>HID interface module relay.</summary>
-		internal const string V200_RELAY = "HID_V1000_V200_RELAY";
+		internal const string HID_V1000_V200_RELAY = "HID_V1000_V200_RELAY";
 
 		/// <summary>HID interface module relay.</summary>
-		internal const string V300_RELAY = "HID_V1000_V300_RELAY";
+		internal const string HID_V1000_V300_RELAY = "HID_V1000_V300_RELAY";
 		/// <summary>
 		/// Door relay types have no summary of their own; IsRelay counts them as relays, and each
 		/// controller or interface module lists its own door relay as a permitted child.
 		/// </summary>
-		internal const string V100_DOOR_RELAY = "HID_V1000_V100_DOOR_RELAY";
-		internal const string V2000_DOOR_RELAY = "HID_V2000_DOOR_RELAY";
-		internal const string E400_DOOR_RELAY = "HID_E400_DOOR_RELAY";
+		internal const string HID_V1000_V100_DOOR_RELAY = "HID_V1000_V100_DOOR_RELAY";
+		internal const string HID_V2000_DOOR_RELAY = "HID_V2000_DOOR_RELAY";
+		internal const string HID_E400_DOOR_RELAY = "HID_E400_DOOR_RELAY";
 
 		/// <summary>HID interface module input point.</summary>
-		internal const string V200_IN = "HID_V1000_V200_IN";
+		internal const string HID_V1000_V200_IN = "HID_V1000_V200_IN";
 
 		/// <summary>HID input point.</summary>
-		internal const string V1000_IN = "HID_V1000_IN";
+		internal const string HID_V1000_IN = "HID_V1000_IN";
 
 		/// <summary>HID interface module input point.</summary>
-		internal const string V300_IN = "HID_V1000_V300_IN";
+		internal const string HID_V1000_V300_IN = "HID_V1000_V300_IN";
 
 		/// <summary>V2000 keypad.</summary>
-		internal const string V2000_KEYPAD = "HID_V2000_KEYPAD";
+		internal const string HID_V2000_KEYPAD = "HID_V2000_KEYPAD";
 
 		/// <summary>V1000 keypad.</summary>
-		internal const string V1000_KEYPAD = "HID_V1000_KEYPAD";
+		internal const string HID_V1000_KEYPAD = "HID_V1000_KEYPAD";
 
 		/// <summary>V1000 outputgroup.</summary>
-		internal const string V1000_OUTPUTGROUP = "HID_V1000_OUTPUTGROUP";
+		internal const string HID_V1000_OUTPUTGROUP = "HID_V1000_OUTPUTGROUP";
 
 		/// <summary>V2000 outputgroup.</summary>
-		internal const string V2000_OUTPUTGROUP = "HID_V2000_OUTPUTGROUP";
+		internal const string HID_V2000_OUTPUTGROUP = "HID_V2000_OUTPUTGROUP";
 
 		/// <summary>HID E400 OutputGroup.</summary>
-		internal const string E400_OUTPUTGROUP = "HID_E400_OUTPUTGROUP";
+		internal const string HID_E400_OUTPUTGROUP = "HID_E400_OUTPUTGROUP";
 
 		/// <summary>V2000 timer.</summary>
-		internal const string V2000_TIMER = "HID_V2000_TIMER";
+		internal const string HID_V2000_TIMER = "HID_V2000_TIMER";
 
 		/// <summary>V1000 timer.</summary>
-		internal const string V1000_TIMER = "HID_V1000_TIMER";
+		internal const string HID_V1000_TIMER = "HID_V1000_TIMER";
 
 		/// <summary>HID E400 timer.</summary>
-		internal const string E400_TIMER = "HID_E400_TIMER";
+		internal const string HID_E400_TIMER = "HID_E400_TIMER";
 
 		/// <summary>Integra V-2000 series HID elevator.</summary>
-		internal const string V2000_ELEVATORREADER = "HID_V2000_ELEVATORREADER";
+		internal const string HID_V2000_ELEVATORREADER = "HID_V2000_ELEVATORREADER";
 
 		/// <summary>Integra V-1000 series HID elevator.</summary>
-		internal const string V1000_ELEVATORREADER = "HID_V1000_ELEVATORREADER";
+		internal const string HID_V1000_ELEVATORREADER = "HID_V1000_ELEVATORREADER";
 
 		/// <summary>Integra E-400 series HID elevator.</summary>
-		internal const string E400_ELEVATORREADER = "HID_E400_ELEVATORREADER";
+		internal const string HID_E400_ELEVATORREADER = "HID_E400_ELEVATORREADER";
 
 		/// <summary>IsValidType.</summary>
 		/// <param name="type">type.</param>
@@ -146,7 +146,7 @@ namespace Lorroto.Intellect
 		/// <returns>result.</returns>
 		internal static bool IsTimer(string type)
 		{
-			return (type == V2000_TIMER || type == V1000_TIMER || type == E400_TIMER);
+			return (type == HID_V2000_TIMER || type == HID_V1000_TIMER || type == HID_E400_TIMER);
 		}
 
 		/// <summary>IsElevator.</summary>
@@ -154,7 +154,7 @@ namespace Lorroto.Intellect
 		/// <returns>result.</returns>
 		internal static bool IsElevator(string type)
 		{
-			return (type == V1000_ELEVATORREADER || type == V2000_ELEVATORREADER || type == E400_ELEVATORREADER);
+			return (type == HID_V1000_ELEVATORREADER || type == HID_V2000_ELEVATORREADER || type == HID_E400_ELEVATORREADER);
 		}
 
 		/// <summary>IsController.</summary>
@@ -162,7 +162,7 @@ namespace Lorroto.Intellect
 		/// <returns>result.</returns>
 		internal static bool IsController(string type)
 		{
-			return (type == V1000 || type == V2000 || type == E400);
+			return (type == HID_V1000 || type == HID_V2000 || type == HID_E400);
 		}
 
 		/// <summary>IsInterface.</summary>
@@ -170,7 +170,7 @@ namespace Lorroto.Intellect
 		/// <returns>result.</returns>
 		internal static bool IsInterface(string type)
 		{
-			return (type == V100 || type == V200 || type == V300);
+			return (type == HID_V1000_V100 || type == HID_V1000_V200 || type == HID_V1000_V300);
 		}
 
 		/// <summary>IsReader.</summary>
@@ -178,7 +178,7 @@ namespace Lorroto.Intellect
 		/// <returns>result.</returns>
 		internal static bool IsReader(string type)
 		{
-			return (type == V100_READER || type == V2000_READER || type == E400_READER);
+			return (type == HID_V1000_V100_READER || type == HID_V2000_READER || type == HID_E400_READER);
 		}
 
 		/// <summary>IsDoor.</summary>
@@ -186,7 +186,7 @@ namespace Lorroto.Intellect
 		/// <returns>result.</returns>
 		internal static bool IsDoor(string type)
 		{
-			return (type == V100_DOOR || type == V2000_DOOR || type == E400_DOOR);
+			return (type == HID_V1000_V100_DOOR || type == HID_V2000_DOOR || type == HID_E400_DOOR);
 		}
 
 		/// <summary>IsRelay.</summary>
@@ -197,7 +197,7 @@ namespace Lorroto.Intellect
 			// All nine relay constants count, including the door relays and the relays on
 			// interface modules. A new relay constant must be added here as well, or IsValidType
 			// rejects it.
-			return (type == V1000_RELAY || type == V100_DOOR_RELAY || type == V100_RELAY || type == V200_RELAY || type == V300_RELAY || type == V2000_RELAY || type == E400_RELAY || type == V2000_DOOR_RELAY || type == E400_DOOR_RELAY);
+			return (type == HID_V1000_RELAY || type == HID_V1000_V100_DOOR_RELAY || type == HID_V1000_V100_RELAY || type == HID_V1000_V200_RELAY || type == HID_V1000_V300_RELAY || type == HID_V2000_RELAY || type == HID_E400_RELAY || type == HID_V2000_DOOR_RELAY || type == HID_E400_DOOR_RELAY);
 		}
 
 		/// <summary>IsInputPoint.</summary>
@@ -207,7 +207,7 @@ namespace Lorroto.Intellect
 		{
 			// There is no V100 or V2000 input point, so input points exist only on V1000 and its
 			// V200 and V300 modules.
-			return (type == V1000_IN || type == V200_IN || type == V300_IN);
+			return (type == HID_V1000_IN || type == HID_V1000_V200_IN || type == HID_V1000_V300_IN);
 		}
 
 		/// <summary>IsKeypad.</summary>
@@ -216,7 +216,7 @@ namespace Lorroto.Intellect
 		internal static bool IsKeypad(string type)
 		{
 			// E400 has no keypad type, so IsChildObject never accepts a keypad under E400.
-			return (type == V2000_KEYPAD || type == V1000_KEYPAD);
+			return (type == HID_V2000_KEYPAD || type == HID_V1000_KEYPAD);
 		}
 
 		/// <summary>IsOutputGroup.</summary>
@@ -224,7 +224,7 @@ namespace Lorroto.Intellect
 		/// <returns>result.</returns>
 		internal static bool IsOutputGroup(string type)
 		{
-			return (type == V1000_OUTPUTGROUP || type == V2000_OUTPUTGROUP || type == E400_OUTPUTGROUP);
+			return (type == HID_V1000_OUTPUTGROUP || type == HID_V2000_OUTPUTGROUP || type == HID_E400_OUTPUTGROUP);
 		}
 
 		/// <summary>Determines whether an object of childType may be a child of an object of sourceType.</summary>
@@ -244,59 +244,59 @@ namespace Lorroto.Intellect
 					return IsHID(childType);
 				case HID:
 					return IsController(childType);
-				case V1000:
+				case HID_V1000:
 					// V1000 accepts every relay, interface module and input point type through the
 					// family checks. Its reader and door must be the V100 variants, since V1000
 					// has no door or reader type of its own.
 					return (IsInterface(childType) ||
 						IsRelay(childType) ||
-						childType == V100_READER ||
-						childType == V1000_TIMER ||
-						childType == V1000_ELEVATORREADER ||
-						childType == V100_DOOR ||
+						childType == HID_V1000_V100_READER ||
+						childType == HID_V1000_TIMER ||
+						childType == HID_V1000_ELEVATORREADER ||
+						childType == HID_V1000_V100_DOOR ||
 						IsInputPoint(childType) ||
-						childType == V1000_KEYPAD ||
-						childType == V1000_OUTPUTGROUP);
+						childType == HID_V1000_KEYPAD ||
+						childType == HID_V1000_OUTPUTGROUP);
 				// V2000 and E400 take no interface modules; only their own prefixed leaf types are
 				// accepted.
-				case V2000:
-					return (childType == V2000_DOOR ||
-						childType == V2000_READER ||
-						childType == V2000_RELAY ||
-						childType == V2000_TIMER ||
-						childType == V2000_KEYPAD ||
-						childType == V2000_OUTPUTGROUP ||
-						childType == V2000_DOOR_RELAY ||
-						childType == V2000_ELEVATORREADER);
-				case E400:
-					return (childType == E400_DOOR ||
-						childType == E400_READER ||
-						childType == E400_RELAY ||
-						childType == E400_TIMER ||
-						childType == E400_OUTPUTGROUP ||
-						childType == E400_DOOR_RELAY ||
-						childType == E400_ELEVATORREADER);
-				case V100:
-					return (childType == V100_DOOR ||
-						childType == V100_DOOR_RELAY ||
-						childType == V100_READER ||
-						childType == V100_RELAY ||
-						childType == E400_DOOR ||
-						childType == E400_READER ||
-						childType == E400_RELAY ||
-						childType == E400_DOOR_RELAY ||
-						childType == V2000_DOOR ||
-						childType == V2000_READER ||
-						childType == V2000_RELAY ||
-						childType == V2000_DOOR_RELAY);
-				case V200:
+				case HID_V2000:
+					return (childType == HID_V2000_DOOR ||
+						childType == HID_V2000_READER ||
+						childType == HID_V2000_RELAY ||
+						childType == HID_V2000_TIMER ||
+						childType == HID_V2000_KEYPAD ||
+						childType == HID_V2000_OUTPUTGROUP ||
+						childType == HID_V2000_DOOR_RELAY ||
+						childType == HID_V2000_ELEVATORREADER);
+				case HID_E400:
+					return (childType == HID_E400_DOOR ||
+						childType == HID_E400_READER ||
+						childType == HID_E400_RELAY ||
+						childType == HID_E400_TIMER ||
+						childType == HID_E400_OUTPUTGROUP ||
+						childType == HID_E400_DOOR_RELAY ||
+						childType == HID_E400_ELEVATORREADER);
+				case HID_V1000_V100:
+					return (childType == HID_V1000_V100_DOOR ||
+						childType == HID_V1000_V100_DOOR_RELAY ||
+						childType == HID_V1000_V100_READER ||
+						childType == HID_V1000_V100_RELAY ||
+						childType == HID_E400_DOOR ||
+						childType == HID_E400_READER ||
+						childType == HID_E400_RELAY ||
+						childType == HID_E400_DOOR_RELAY ||
+						childType == HID_V2000_DOOR ||
+						childType == HID_V2000_READER ||
+						childType == HID_V2000_RELAY ||
+						childType == HID_V2000_DOOR_RELAY);
+				case HID_V1000_V200:
 					// V200 and V300 take only their own input points and relays; doors and readers
 					// are never placed under them.
-					return (childType == V200_IN ||
-						childType == V200_RELAY);
-				case V300:
-					return (childType == V300_IN ||
-						childType == V300_RELAY);
+					return (childType == HID_V1000_V200_IN ||
+						childType == HID_V1000_V200_RELAY);
+				case HID_V1000_V300:
+					return (childType == HID_V1000_V300_IN ||
+						childType == HID_V1000_V300_RELAY);
 			}
 			return false;
 		}

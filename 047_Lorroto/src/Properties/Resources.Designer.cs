@@ -95,7 +95,7 @@ namespace Lorroto.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to COM2.
+        ///   Looks up a localized string similar to 2347.
         /// </summary>
         internal static string Port {
             get {

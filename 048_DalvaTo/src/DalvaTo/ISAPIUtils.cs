@@ -26,7 +26,7 @@ namespace DalvaTo
         /// Builds one multipart body, the main header then each part then the closing boundary, and
         /// posts it to url. Returns null if the SDK call fails.
         /// </summary>
-        internal static DalvaTo.ISAPIObjects.ResponseStatus ProcessMultiContent(int userId, string url, List<ISAPIContent> contents)
+        internal static global::DalvaTo.ISAPIObjects.ResponseStatus ProcessMultiContent(int userId, string url, List<ISAPIContent> contents)
         {
             // An empty list throws before any unmanaged memory is allocated.
             if (contents.Count < 1)
@@ -78,14 +78,14 @@ namespace DalvaTo
             string output = Marshal.PtrToStringAnsi(outputConfig.lpOutBuffer, (int)outputConfig.dwReturnedXMLSize);
             Marshal.FreeHGlobal(outputConfig.lpOutBuffer);
             // A reply that is not valid JSON throws here, unlike in ProcessSingle.
-            return JsonConvert.DeserializeObject<DalvaTo.ISAPIObjects.ResponseStatus>(output);
+            return JsonConvert.DeserializeObject<global::DalvaTo.ISAPIObjects.ResponseStatus>(output);
         }
 
         /// <summary>
         /// Posts one object as JSON with nulls omitted. Returns null if the call fails or the reply
         /// cannot be parsed.
         /// </summary>
-        internal static DalvaTo.ISAPIObjects.ResponseStatus ProcessSingle<T>(int userId, string url, T content) where T : class
+        internal static global::DalvaTo.ISAPIObjects.ResponseStatus ProcessSingle<T>(int userId, string url, T content) where T : class
         {
             var contentString = JsonConvert.SerializeObject(content, Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified, NullValueHandling = NullValueHandling.Ignore });
 
@@ -124,12 +124,12 @@ namespace DalvaTo
             string output = Marshal.PtrToStringAnsi(outputConfig.lpOutBuffer, (int)outputConfig.dwReturnedXMLSize);
             Marshal.FreeHGlobal(outputConfig.lpOutBuffer);
 
-            DalvaTo.ISAPIObjects.ResponseStatus responseStatus = null;
+            global::DalvaTo.ISAPIObjects.ResponseStatus responseStatus = null;
             // A parse failure is traced with the reply and its first 5 bytes, and null is
             // returned.
             try
             {
-                responseStatus = JsonConvert.DeserializeObject<DalvaTo.ISAPIObjects.ResponseStatus>(output);
+                responseStatus = JsonConvert.DeserializeObject<global::DalvaTo.ISAPIObjects.ResponseStatus>(output);
             }
             catch (Exception)
             {

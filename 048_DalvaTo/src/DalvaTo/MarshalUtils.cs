@@ -51,5 +51,18 @@ namespace DalvaTo
         {
             return (T)Marshal.PtrToStructure(classPointer, typeof(T));
         }
+
+        /// <summary>
+        /// A zeroed structure whose dwSize field holds its marshalled size, as the SDK requires of
+        /// every sized input structure.
+        /// </summary>
+        internal static void GetSizedStruct<T>(out T structure) where T : struct
+        {
+            object boxed = new T();
+            var sizeField = typeof(T).GetField("dwSize", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            if (sizeField != null)
+                sizeField.SetValue(boxed, (uint)Marshal.SizeOf(typeof(T)));
+            structure = (T)boxed;
+        }
     }
 }

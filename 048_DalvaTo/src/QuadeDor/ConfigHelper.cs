@@ -10,7 +10,6 @@ using DRAREREX.Misc;
 
 using DalvaTo;
 using DalvaTo.ISAPIObjects;
-using JaldeRen.Collections;
 
 using Properties = QuadeDor.veldedor_run.Properties;
 

@@ -174,13 +174,13 @@ namespace QuadeDor
 
             // Actions other than the four listed are ignored without notice.
             if (action == "OPEN")
-                theTransport.EnqueueAction(new GatewayControlAction(this, (SDKGatewayNumberEnum)Number, SDKGatewayCtrlCmdEnum.OPEN, veldedor_run.Properties.Resources.ActionGatewayOpen));
+                theTransport.EnqueueAction(new GatewayControlAction(this, (SDKGatewayNumberEnum)Number, SDKGatewayCtrlCmdEnum.OPEN, string.Format(veldedor_run.Properties.Resources.ActionGatewayOpen, Number)));
             else if (action == "CLOSE")
-                theTransport.EnqueueAction(new GatewayControlAction(this, (SDKGatewayNumberEnum)Number, SDKGatewayCtrlCmdEnum.CLOSE, veldedor_run.Properties.Resources.ActionGatewayClose));
+                theTransport.EnqueueAction(new GatewayControlAction(this, (SDKGatewayNumberEnum)Number, SDKGatewayCtrlCmdEnum.CLOSE, string.Format(veldedor_run.Properties.Resources.ActionGatewayClose, Number)));
             else if (action == "REMAIN_OPEN")
-                theTransport.EnqueueAction(new GatewayControlAction(this, (SDKGatewayNumberEnum)Number, SDKGatewayCtrlCmdEnum.REMAIN_OPEN, veldedor_run.Properties.Resources.ActionGatewayRemainOpen));
+                theTransport.EnqueueAction(new GatewayControlAction(this, (SDKGatewayNumberEnum)Number, SDKGatewayCtrlCmdEnum.REMAIN_OPEN, string.Format(veldedor_run.Properties.Resources.ActionGatewayRemainOpen, Number)));
             else if (action == "REMAIN_CLOSE")
-                theTransport.EnqueueAction(new GatewayControlAction(this, (SDKGatewayNumberEnum)Number, SDKGatewayCtrlCmdEnum.REMAIN_CLOSE, veldedor_run.Properties.Resources.ActionGatewayRemainClose));
+                theTransport.EnqueueAction(new GatewayControlAction(this, (SDKGatewayNumberEnum)Number, SDKGatewayCtrlCmdEnum.REMAIN_CLOSE, string.Format(veldedor_run.Properties.Resources.ActionGatewayRemainClose, Number)));
         }
 
         protected override void onMessage(Msg message)
@@ -214,7 +214,7 @@ namespace QuadeDor
                 case DoorLockStatus.DAMAGE_SHORT: states.Add("LOCK_SHORT"); break;
             }
 
-            switch (e.ActualStatus.byDoorLockStatus[index])
+            switch (e.ActualStatus.byMagneticStatus[index])
             {
                 case DoorLockStatus.ABNORMAL_ALARM: states.Add("MAGNET_EXCEPT"); break;
                 case DoorLockStatus.DAMAGE_BREAKING: states.Add("MAGNET_BREAK"); break;
@@ -336,10 +336,10 @@ namespace QuadeDor
             {
                 case "ON":
                     // Zero-based output index, as for inputs.
-                    theTransport.EnqueueAction(new OutputControlAction(this, Number - 1, OutputControlState.ON, veldedor_run.Properties.Resources.ActionOuputOn));
+                    theTransport.EnqueueAction(new OutputControlAction(this, Number - 1, OutputControlState.ON, string.Format(veldedor_run.Properties.Resources.ActionOuputOn, Number)));
                     break;
                 case "OFF":
-                    theTransport.EnqueueAction(new OutputControlAction(this, Number - 1, OutputControlState.OFF, veldedor_run.Properties.Resources.ActionOutputOff));
+                    theTransport.EnqueueAction(new OutputControlAction(this, Number - 1, OutputControlState.OFF, string.Format(veldedor_run.Properties.Resources.ActionOutputOff, Number)));
                     break;
             }
         }

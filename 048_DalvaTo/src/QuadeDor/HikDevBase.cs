@@ -189,7 +189,7 @@ namespace QuadeDor
                 if (data.Action == TransportAction.GetTime)
                 {
                     var nativeTime = (NET_DVR_TIME)data.UserData;
-                    SendSysMessage(string.Format(Resources.ActionLongSuccessFmt, data.Action, nativeTime.ToString()));
+                    SendSysMessage(string.Format(Resources.ActionDefaultSuccessFmt, data.Action) + " " + nativeTime.ToString());
                     return true;
                 }
             }

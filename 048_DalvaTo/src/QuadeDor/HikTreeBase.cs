@@ -3,11 +3,9 @@ using System.Linq;
 
 using JaldeRen;
 using DRAREREX.Misc;
-using HikUtils;
 
 using DalvaTo;
 using QuadeDor.veldedor_run;
-using DalvaTo.Utils;
 
 namespace QuadeDor
 {

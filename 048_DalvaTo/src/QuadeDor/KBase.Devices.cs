@@ -869,8 +869,8 @@ namespace QuadeDor
                             (uint)user.Value.Item2.Employee, string.Empty);
                         try
                         {
-                            object _tmp;
-                            if (wfa.DoAction(sessionUserId, out _tmp))
+                            object _wfaResult;
+                            if (wfa.DoAction(sessionUserId, out _wfaResult))
                             {
                                 tfinCounter += (UInt32)fingers.Count;
                                 if (tfinCounter - finCounter >= 50)

@@ -1,7 +1,5 @@
 using DRAREREX.Misc;
-using DRAREREX.Misc.ParamObjects;
 using JaldeRen;
-using SprUtil;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,21 +1,10 @@
-using DRAREREX.PanelModels;
-using DRAREREX.DBModel;
-using DRAREREX.DBLib;
-using DRAREREX.ErrorLog;
 using DRAREREX.Misc;
-using DRAREREX.PanelLibrary;
-using DRAREREX.Sign;
-using DRAREREX.MsgBuilder;
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.ComponentModel.DataAnnotations;
-using SQLite.CodeFirst;
 using System.Windows.Forms;
 using System.Data.Entity.Spatial;
 using System.Data.Entity.Infrastructure;
-using DRAREREX.DBModel.PlanogramPanel;
-using DRAREREX.Sign.ISAPI.Models.Args;
-using DRAREREX.Sign.ISAPI.Models.JsonArgs;
 
 namespace QuadeDor
 {

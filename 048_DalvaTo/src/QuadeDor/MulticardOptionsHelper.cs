@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Xml.Linq;
-using SQLite.CodeFirst;
 
 namespace QuadeDor
 {

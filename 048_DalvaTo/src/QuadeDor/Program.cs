@@ -10,6 +10,7 @@ using DebugForm;
 using DalvaTo;
 using JaldeRen;
 using QuadeDor.veldedor_run;
+using zk.run;
 
 namespace QuadeDor
 {

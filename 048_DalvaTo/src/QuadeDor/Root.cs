@@ -153,6 +153,7 @@ namespace QuadeDor
                 _acsReadAfterFindList.TryAdd(id, true);
                 messages.Add(CoreMessageHelper.GetCreateObjectMessage(
                     coreDevType,
+                    id,
                     CoreId,
                     new Dictionary<string, object>
                     {

@@ -3,7 +3,6 @@ using System.Data.Common;
 using System.Data.Entity;
 using System.Data.Entity.ModelConfiguration.Conventions;
 using System.Security.Cryptography;
-using SQLite.CodeFirst;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 
@@ -13,7 +12,6 @@ namespace QuadeDor
     class SyncDBTerminalUser
     {
         [Key]
-        [Autoincrement]
         [Column("employee")]
         public int Employee { get; set; }
         /// <summary>
@@ -49,10 +47,47 @@ namespace QuadeDor
         public DbSet<SyncDBTerminalUser> Users { get; set; }
         protected override void OnModelCreating(DbModelBuilder modelBuilder)
         {
-            // The SQLite schema is created from the model only when the database file does not
-            // exist yet; an existing file's schema is not altered.
-            Database.SetInitializer(new SqliteCreateDatabaseIfNotExists<SyncDBTreminalContext>(modelBuilder));
+            // The SQLite schema is created when the database has no users table yet; an existing
+            // file's schema is not altered (EF6 itself creates no SQLite schema).
+            Database.SetInitializer(new CreateSchemaIfNotExists());
             base.OnModelCreating(modelBuilder);
+        }
+    }
+
+    /// <summary>The users table of SyncDBTerminalUser: employee is the autoincrement key, guid unique.</summary>
+    class CreateSchemaIfNotExists : IDatabaseInitializer<SyncDBTreminalContext>
+    {
+        public void InitializeDatabase(SyncDBTreminalContext context)
+        {
+            context.Database.ExecuteSqlCommand(
+                "CREATE TABLE IF NOT EXISTS users (employee INTEGER PRIMARY KEY AUTOINCREMENT, guid BLOB NOT NULL, " +
+                "cards TEXT, cards_type TEXT, params_hash BLOB, photo_hash BLOB, fingers_hash BLOB)");
+            context.Database.ExecuteSqlCommand("CREATE UNIQUE INDEX IF NOT EXISTS guid_index ON users (guid)");
+        }
+    }
+
+    /// <summary>
+    /// Names the SQLite provider to EF6 in code: Mono's DbProviderFactories finds no factory for a
+    /// connection, so EF6 is given SQLite's factory and provider services here (EF6 picks this class
+    /// up from the context's assembly).
+    /// </summary>
+    class SyncDBConfiguration : DbConfiguration
+    {
+        public SyncDBConfiguration()
+        {
+            SetProviderFactory("System.Data.SQLite", System.Data.SQLite.SQLiteFactory.Instance);
+            SetProviderFactory("System.Data.SQLite.EF6", System.Data.SQLite.EF6.SQLiteProviderFactory.Instance);
+            SetProviderServices("System.Data.SQLite", (System.Data.Entity.Core.Common.DbProviderServices)
+                System.Data.SQLite.EF6.SQLiteProviderFactory.Instance.GetService(typeof(System.Data.Entity.Core.Common.DbProviderServices)));
+            SetProviderFactoryResolver(new SQLiteFactoryResolver());
+        }
+
+        class SQLiteFactoryResolver : System.Data.Entity.Infrastructure.IDbProviderFactoryResolver
+        {
+            public DbProviderFactory ResolveProviderFactory(DbConnection connection)
+            {
+                return connection is System.Data.SQLite.SQLiteConnection ? System.Data.SQLite.SQLiteFactory.Instance : DbProviderFactories.GetFactory(connection);
+            }
         }
     }
 }

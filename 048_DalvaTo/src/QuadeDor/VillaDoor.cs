@@ -48,9 +48,9 @@ namespace QuadeDor
 				data.byPassword = Enumerable.Repeat((byte)0, 16).ToArray(); // all zeros on remove lock pass
 				data.byLockType = IComLockTypes.NORMAL;
 				data.byControlType = ControlDoorTypes.CALLING;
-				data.byControlSrc = Resources.VISOpenOperator.StringToByteArray();
+				data.byControlSrc = Resources.VISOpenOperator.StringToByteArray(SDKConsts.NAME_LEN);
 				// enqueue action
-				GetTransport().EnqueueAction(new IComGatewayControlAction(this, ref data, Resources.ActionGatewayOpen));
+				GetTransport().EnqueueAction(new IComGatewayControlAction(this, ref data, string.Format(Resources.ActionGatewayOpen, data.dwGatewayIndex)));
 				return;
 			}
 

@@ -1,14 +1,10 @@
-using DRAREREX.Messages;
 using DRAREREX.Misc;
 using DalvaTo;
 using JaldeRen;
-using SqlParser;
-using SprUtil;
 using System;
 using System.Runtime.InteropServices;
 using System.Linq;
 using System.Xml.Serialization;
-using DRAREREX.Misc.ParamObjects;
 using System.Globalization;
 
 namespace QuadeDor

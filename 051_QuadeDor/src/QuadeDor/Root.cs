@@ -1212,7 +1212,7 @@ namespace QuadeDor
     }
 
     //--------------------------------------------------------------------------------
-    static int drarerexTzNumberToElrevexTzNumber (int drarerexNumber)
+    internal static int drarerexTzNumberToElrevexTzNumber (int drarerexNumber)
     {
       switch (drarerexNumber)
       {

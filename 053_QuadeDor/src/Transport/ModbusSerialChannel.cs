@@ -243,7 +243,7 @@ namespace QuadeDor.Transport
             {
                 try
                 {
-                    using (var port = new System.IO.Ports.SerialPort(serialOptions.Port, serialOptions.Baudrate, serialOptions.Parity, serialOptions.DataBits, serialOptions.StopBits))
+                    using (var port = new SerialPort(serialOptions.Port, serialOptions.Baudrate, serialOptions.Parity, serialOptions.DataBits, serialOptions.StopBits))
                     using (token.Register(() => { port.Close(); }))
                     {
                         port.ReadTimeout = Options.Timeout;

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace ExtentionLib
+namespace ExtensionLib
 {
     /// <summary>
     /// Dialog in which the core service captures the palm, while this form shows the progress. OK
@@ -11,7 +11,7 @@ namespace ExtentionLib
     public class CtrlVeinReadForm : Form
     {
         private string _palmVeinsData;
-        private PersonExtentions.ExtentionData _extentionData;
+        private AM.Extension.Infrastructure.IExtensionData _extentionData;
         private System.ComponentModel.IContainer components;
         private Button cancelButton;
         private Label infoLabel;
@@ -21,7 +21,7 @@ namespace ExtentionLib
         private DataGridViewTextBoxColumn ColSize;
         private DataGridViewTextBoxColumn ColQuality;
 
-        public CtrlVeinReadForm(PersonExtentions.ExtentionData extentionsData)
+        public CtrlVeinReadForm(AM.Extension.Infrastructure.IExtensionData extentionsData)
         {
             _palmVeinsData = null;
             _extentionData = extentionsData;
@@ -53,7 +53,7 @@ namespace ExtentionLib
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void onCoreMessage(object sender, PersonExtentions.CoreMessageArgs e)
+        private void onCoreMessage(object sender, AM.Extension.Event.CoreMessageArgs e)
         {
             switch (e.Event.Action)
             {

@@ -7,7 +7,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
-namespace ExtentionLib
+namespace ExtensionLib
 {
     /// <summary>
     /// Форма настройки и конфигурирования датчика слепков пальца
@@ -17,7 +17,7 @@ namespace ExtentionLib
         /// <summary>
         /// Контейнер с ссылками на ресурсы
         /// </summary>
-        private readonly PersonExtentions.ExtentionData _extentionData;
+        private readonly AM.Extension.Infrastructure.IExtensionData _extentionData;
         /// <summary>
         /// сканированные и отформатированные данные отпечатка (ASN.1 шаблон в формате BASE64)
         /// </summary>
@@ -54,7 +54,7 @@ namespace ExtentionLib
         /// </summary>
         /// <param name="extentionsData">Контейнер с ссылками на ресурсы</param>
         /// <param name="palmScannerQuality">Уровень качества слепка</param>
-        public PalmScannerForm(PersonExtentions.ExtentionData extentionsData, int palmScannerQuality)
+        public PalmScannerForm(AM.Extension.Infrastructure.IExtensionData extentionsData, int palmScannerQuality)
         {
             _extentionData = extentionsData;
             _palmVeinsData = null;
@@ -227,49 +227,49 @@ namespace ExtentionLib
             Bitmap directionImage;
             switch (message)
             {
-                case (int)PVSWrapper.PalmMessage.hand_to_right:
+                case (int)PVSWrapper.PalmMessage.PalmMoveRight:
                     // The arrows are built from three base images by rotating or flipping them.
                     // Clone gives a separate bitmap for RotateFlip to change.
                     directionImage = (Bitmap)Properties.Resources.ArrowBottom.Clone();
                     directionImage.RotateFlip(RotateFlipType.Rotate90FlipNone);
                     break;
-                case (int)PVSWrapper.PalmMessage.hand_to_left:
+                case (int)PVSWrapper.PalmMessage.PalmMoveLeft:
                     directionImage = (Bitmap)Properties.Resources.ArrowBottom.Clone();
                     directionImage.RotateFlip(RotateFlipType.Rotate270FlipX);
                     break;
                     
-                case (int)PVSWrapper.PalmMessage.hand_to_front:
+                case (int)PVSWrapper.PalmMessage.PalmMoveUp:
                     directionImage = (Bitmap)Properties.Resources.ArrowBottom.Clone();
                     break;
                     
-                case (int)PVSWrapper.PalmMessage.hand_to_back:
+                case (int)PVSWrapper.PalmMessage.PalmMoveDown:
                     directionImage = (Bitmap)Properties.Resources.ArrowBottom.Clone();
                     directionImage.RotateFlip(RotateFlipType.Rotate180FlipX);
                     break;
                     
-                case (int)PVSWrapper.PalmMessage.hand_higher:
+                case (int)PVSWrapper.PalmMessage.PalmMoveFar:
                     directionImage = (Bitmap)Properties.Resources.ArrowUp.Clone();
                     break;
                     
-                case (int)PVSWrapper.PalmMessage.hand_lower:
+                case (int)PVSWrapper.PalmMessage.PalmMoveNear:
                     directionImage = (Bitmap)Properties.Resources.ArrowDown.Clone();
                     break;
                     
-                case (int)PVSWrapper.PalmMessage.hand_up_right:
+                case (int)PVSWrapper.PalmMessage.PalmMoveUpRight:
                     directionImage = (Bitmap)Properties.Resources.ArrowLeftTop.Clone();
                     break;
                     
-                case (int)PVSWrapper.PalmMessage.hand_down_left:
+                case (int)PVSWrapper.PalmMessage.PalmMoveDownLeft:
                     directionImage = (Bitmap)Properties.Resources.ArrowLeftTop.Clone();
                     directionImage.RotateFlip(RotateFlipType.Rotate180FlipX);
                     break;
                     
-                case (int)PVSWrapper.PalmMessage.hand_down_right:
+                case (int)PVSWrapper.PalmMessage.PalmMoveDownRight:
                     directionImage = (Bitmap)Properties.Resources.ArrowLeftTop.Clone();
                     directionImage.RotateFlip(RotateFlipType.RotateNoneFlipX);
                     break;
                     
-                case (int)PVSWrapper.PalmMessage.hand_up_left:
+                case (int)PVSWrapper.PalmMessage.PalmMoveUpLeft:
                     directionImage = (Bitmap)Properties.Resources.ArrowLeftTop.Clone();
                     directionImage.RotateFlip(RotateFlipType.Rotate270FlipX);
                     break;
@@ -363,7 +363,7 @@ namespace ExtentionLib
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void onCoreMessage(object sender, PersonExtentions.CoreMessageArgs e)
+        private void onCoreMessage(object sender, AM.Extension.Event.CoreMessageArgs e)
         {
             // Only SESSION_PALM_DATA is handled here, because the template comes from the local
             // capture rather than from the message.

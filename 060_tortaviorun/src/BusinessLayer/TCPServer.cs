@@ -145,15 +145,14 @@ namespace tortavio.run.BusinessLayer
                 if (_tcpWorkerTask != null)
                     if (!_tcpWorkerTask.IsCompleted)
                     {
-                        // Wait rethrows if the task faulted or was canceled, which the device-list
-                        // task is once its delay is canceled.
                         _tcpWorkerTask.Wait();
                         _tcpWorkerTask = null;
                     }
                 if (_deviceListTask != null)
                     if (!_deviceListTask.IsCompleted)
                     {
-                        _deviceListTask.Wait();
+                        // the device-list task ends canceled once its delay is canceled: that is its normal end
+                        try { _deviceListTask.Wait(); } catch (AggregateException) { }
                         _deviceListTask = null;
                     }
                 // Only the dictionary is cleared; the client connections are not closed here.

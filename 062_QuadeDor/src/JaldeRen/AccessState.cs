@@ -43,5 +43,9 @@ namespace JaldeRen {
 		/// <summary>Проход запрещен антипассбеком
 		/// </summary>
 		Antipassback,
+
+		/// <summary>Today is a holiday (018)
+		/// </summary>
+		IsHolidayToday,
 	}
 }

@@ -14,7 +14,7 @@ namespace JaldeRen
     /// since every static Init* method dereferences _instance and would throw a
     /// NullReferenceException otherwise.
     /// </summary>
-    internal class SprParser
+    internal partial class SprParser
     {
         private static SprParser _instance = null;
 

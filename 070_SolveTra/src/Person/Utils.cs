@@ -9,7 +9,7 @@ static class Utils
     /// Empty, null or non-Base64 input gives an empty array, never null, so bad data looks the same
     /// as no data.
     /// </summary>
-    public static byte[] StringToByteArray(string value)
+    public static byte[] StringToByteArray(this string value)
     {
         if (String.IsNullOrEmpty(value))
         {
@@ -26,7 +26,7 @@ static class Utils
         }
     }
 
-    public static string ByteArrayToString(byte[] value)
+    public static string ByteArrayToString(this byte[] value)
     {
         if (value == null)
         {
@@ -45,7 +45,7 @@ static class Utils
         }
     }
 
-    public static Bitmap StringToBitmap(string value)
+    public static Bitmap StringToBitmap(this string value)
     {
         if (String.IsNullOrEmpty(value))
         {
@@ -66,7 +66,7 @@ static class Utils
         }
     }
 
-    public static string BitmapToString(Bitmap value)
+    public static string BitmapToString(this Bitmap value)
     {
         if (value == null)
         {

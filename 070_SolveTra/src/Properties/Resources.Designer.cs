@@ -1234,5 +1234,15 @@ namespace SolveTra.Properties {
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon (the fingerprint edit form's icon).
+        /// </summary>
+        internal static System.Drawing.Icon Suprema_32_icon {
+            get {
+                object obj = ResourceManager.GetObject("Suprema_32_icon", resourceCulture);
+                return ((System.Drawing.Icon)(obj));
+            }
+        }
     }
 }

@@ -101,9 +101,12 @@ namespace Zenbebex.SPC.run.Transport
                 _onAccept = false;
 
                 // Receiving starts only once a receive callback has been stored; until then the
-                // client is kept with false and started by OnBeginReceive.
-                var state = beginReceive(_callback, handler);
+                // client is kept with false and started by OnBeginReceive. The client is registered
+                // before its first receive, so the reply to its first frame finds it in OnSend.
+                var callback = _callback;
+                var state = callback != null;
                 _handlers.AddOrUpdate(handler, k => state, (k, v) => state);
+                beginReceive(callback, handler);
 
                 // Accept the next client only after this one is registered.
                 beginAccept();

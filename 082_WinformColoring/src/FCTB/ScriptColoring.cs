@@ -54,10 +54,6 @@ namespace WinformColoring.FCTB
             fastColoredTextBox.CommentPrefix = "//";
 
             fastColoredTextBox.AutoIndentNeeded += fctb_AutoIndentNeeded;
-            fastColoredTextBox.OnTextChanged();
-
-            // Colours the text already in the box, not just later edits.
-            fastColoredTextBox.OnSyntaxHighlight(new TextChangedEventArgs(fastColoredTextBox.Range));
 
             // Handlers from an earlier call may belong to another instance, so they are removed by
             // the stored reference.
@@ -75,6 +71,11 @@ namespace WinformColoring.FCTB
             _textChangedDelegate.Clear();
             _textChangedDelegate.Add(TextChanged);
             fastColoredTextBox.TextChanged += TextChanged;
+
+            // Colours the text already in the box, not just later edits: raised once this instance's
+            // TextChanged handler is attached.
+            fastColoredTextBox.OnTextChanged();
+            fastColoredTextBox.OnSyntaxHighlight(new TextChangedEventArgs(fastColoredTextBox.Range));
         }
 
         /// <summary>

@@ -5,7 +5,6 @@ using QuadeDor.StorageObjects;
 
 using QuadeDor.account_manager_run.Properties;
 
-using am.extension.WinForms;
 
 namespace QuadeDor.GUI.Cards
 {

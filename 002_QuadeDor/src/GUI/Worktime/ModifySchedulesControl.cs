@@ -64,7 +64,7 @@ namespace QuadeDor.GUI.Worktime
                     schedulesList.Items.AddRange(
                         _nearestLinks.Select(l => new ScheduleLinkListViewItem(l, ScheduleLinkListViewItem.LinkTypes.Common)).ToArray());
 
-            schedulesList.SetListViewDoubleBuffered();
+            JaldeRen.GUIHelper.SetListViewDoubleBuffered(schedulesList);
             Utils.ResizeListColumsProperly(schedulesList, false);
             schedulesList.EndUpdate();
             _preventUIChanges = false;

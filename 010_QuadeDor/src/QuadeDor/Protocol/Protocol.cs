@@ -1,4 +1,3 @@
-using DRAREREX.Bridge;
 using QuadeDor.Protocol.CGI;
 using QuadeDor.Protocol.SDK;
 using QuadeDor.run.Properties;

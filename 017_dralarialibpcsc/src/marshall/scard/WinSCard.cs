@@ -35,6 +35,17 @@ namespace dralaria.lib.pcsc.marshall.scard
 
         #region NATIVE
 
+#if NET
+        /// <summary>
+        /// Off Windows the same smart-card API is pcsc-lite's library.
+        /// </summary>
+        static WinSCard()
+        {
+            NativeLibrary.SetDllImportResolver(typeof(WinSCard).Assembly, (name, assembly, path) =>
+                name == DLL_SCARD && !OperatingSystem.IsWindows() && NativeLibrary.TryLoad("libpcsclite.so.1", out var lib) ? lib : IntPtr.Zero);
+        }
+#endif
+
         [DllImport(DLL_SCARD, CharSet = CharSet.Auto)]
         private static extern int SCardEstablishContext(
             [In] int dwScope,

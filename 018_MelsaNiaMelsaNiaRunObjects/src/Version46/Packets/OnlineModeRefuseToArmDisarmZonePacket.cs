@@ -1,7 +1,7 @@
 using System;
 using log4net;
 using MelsaNia.MelsaNiaRun.Packets;
-using MelsaNia.MelsaNiaRun.UsersStorage;
+using JaldeRen;
 
 namespace MelsaNia.MelsaNiaRun.Objects.Version46.Packets
 {

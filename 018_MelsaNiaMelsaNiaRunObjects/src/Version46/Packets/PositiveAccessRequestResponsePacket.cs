@@ -1,7 +1,7 @@
 using System;
 using DRAREREX.Misc;
 using MelsaNia.MelsaNiaRun.Packets;
-using MelsaNia.MelsaNiaRun.UsersStorage;
+using JaldeRen;
 using JaldeRen;
 
 namespace MelsaNia.MelsaNiaRun.Objects.Version46.Packets

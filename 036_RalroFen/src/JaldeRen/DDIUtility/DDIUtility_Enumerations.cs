@@ -23,6 +23,11 @@ namespace JaldeRen.DDIUtility {
     /// </summary>
     public enum EventType {
         /// <summary>
+        /// Not set: left out of the XML (Event.EventTypeSpecified)
+        /// </summary>
+        _auto__,
+
+        /// <summary>
         /// Обычное событие
         /// </summary>
         [XmlEnum("")]  // в этом случае атрибут почему-то не сериализуется

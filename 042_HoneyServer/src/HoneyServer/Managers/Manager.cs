@@ -1,6 +1,4 @@
-using Honeywell;
 using HoneyServer.Managers;
-using HoneyServer.SignalR;
 using HoneyServer.Transport;
 using IPModuleLib;
 using Microsoft.AspNetCore.SignalR;
@@ -103,8 +101,9 @@ public partial class Manager(ILogger<Manager> logger) : IManagerTransport, IDisp
                 }
                 else
                 {
-                    // Если нет команды и фоновое чтение не активно – запускаем его.
-                    if (_readStatesTask == null || _readStatesTask.IsCompleted)
+                    // Если нет команды и фоновое чтение не активно – запускаем его
+                    // (once a client has given the panels to poll through /Events).
+                    if (_hConfiguration != null && (_readStatesTask == null || _readStatesTask.IsCompleted))
                     {
                         // Linked to the command token, so stopping command processing also stops
                         // polling, while a single command can cancel polling without stopping the
@@ -119,9 +118,9 @@ public partial class Manager(ILogger<Manager> logger) : IManagerTransport, IDisp
                                 var panels = new List<HoneywellMACStates>() { states };
 
                                 // The states channel holds one item, so this write waits until
-                                // ReadEvent takes the previous result; a poll cycle never
-                                // overwrites unread states.
-                                await _statesChannel.Writer.WriteAsync(new HoneywellStates(panels));
+                                // ReadEvent takes the previous result (or a command cancels the
+                                // poll); a poll cycle never overwrites unread states.
+                                await _statesChannel.Writer.WriteAsync(new HoneywellStates(panels), _readStatesCts.Token);
                             }
                         }, _readStatesCts.Token);
                     }

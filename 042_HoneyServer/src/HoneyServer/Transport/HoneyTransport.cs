@@ -1,6 +1,5 @@
 using System.Threading.Channels;
 using HoneyServer.Managers;
-using HoneyServer.Providers;
 using IPModuleLib;
 using Microsoft.Extensions.Logging;
 
@@ -110,6 +109,46 @@ public class HoneyTransport : IHoneyTransport, IDisposable
     public event _ICooMonitorEvents_VistaArmPartitionResultEventHandler? VistaArmPartitionResult;
     public event _ICooMonitorEvents_VistaDisarmPartitionResultEventHandler? VistaDisarmPartitionResult;
     public event _ICooMonitorEvents_VistaPartitionStatusEventHandler? VistaPartitionStatus;
+
+    /// <summary>
+    /// Shuts down the module running now, if any, and starts a new one listening for panels on the
+    /// port, with every _module_* handler of this class attached.
+    /// </summary>
+    public ValueTask Restart(int port, CancellationToken token)
+    {
+        token.ThrowIfCancellationRequested();
+        _transportLogger.LogInformation($"[{DateTime.Now:yyyy-MM-dd HH:mm:ss}] Transport: Restart on port {port}");
+        _module?.Shutdown();
+        _module = new CooMonitor();
+        _module.DeviceConnected += _module_DeviceConnected;
+        _module.DeviceDisConnected += _module_DeviceDisConnected;
+        _module.VistaCIDReport += _module_VistaCIDReport;
+        _module.VistaPanelStatusEx += _module_VistaPanelStatusEx;
+        _module.VistaPartitionStatus += _module_VistaPartitionStatus;
+        _module.VistaPartitionNumResult += _module_VistaPartitionNumResult;
+        _module.VistaZoneNumResult += _module_VistaZoneNumResult;
+        _module.VistaZoneInfoResult += _module_VistaZoneInfoResult;
+        _module.VistaZoneListByStateResult += _module_VistaZoneListByStateResult;
+        _module.VistaArmPartitionResult += _module_VistaArmPartitionResult;
+        _module.VistaDisarmPartitionResult += _module_VistaDisarmPartitionResult;
+        _module.VistaUserLevelResult += _module_VistaUserLevelResult;
+        _module.VistaPartitionDesc += _module_VistaPartitionDesc;
+        _module.VistaProgramReport += _module_VistaProgramReport;
+        _module.LRRQueryResult += _module_LRRQueryResult;
+        _module.FaultRestore += _module_FaultRestore;
+        _module.SoftZoneAlarm += _module_SoftZoneAlarm;
+        _module.NewTrouble += _module_NewTrouble;
+        _module.NewAlarm += _module_NewAlarm;
+        _module.DuressReport += _module_DuressReport;
+        _module.ArmReport += _module_ArmReport;
+        _module.PanelDisConnected += _module_PanelDisConnected;
+        _module.PanelConnected += _module_PanelConnected;
+        _module.VistaPanelStatus += _module_VistaPanelStatus;
+        _module.PanelStatusEx += _module_PanelStatusEx;
+        _module.PanelStatus += _module_PanelStatus;
+        _module.Startup(port);
+        return ValueTask.CompletedTask;
+    }
 
     /// <summary>
     /// Disposing shuts the module down, and no further module calls or events should be expected

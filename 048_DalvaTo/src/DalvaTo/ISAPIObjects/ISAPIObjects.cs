@@ -4,7 +4,6 @@ using System.Dynamic;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
-using DalvaTo.ISDKObjects;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 // ReSharper disable InconsistentNaming

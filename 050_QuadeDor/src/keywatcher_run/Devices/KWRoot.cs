@@ -673,7 +673,7 @@ namespace QuadeDor.keywatcher_run.Devices
 		{
 			// Only an automatic cancel (timeout) hides the dialog here; the other paths hide it
 			// themselves before stopping.
-			if ( e.Reason == CancelEventArgs.ReasonCancel.Auto )
+			if ( e.Reason == CancelEventArgs.ReasonCancel.Timeout )
 				SendMessage( Strings.HIDE_DIALOG, null );
 		}
 

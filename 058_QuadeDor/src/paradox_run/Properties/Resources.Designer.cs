@@ -636,9 +636,9 @@ namespace QuadeDor.paradox_run.Properties {
             }
         }
         
-        internal static string REACT_MAKE_BUS_DUMP {
+        internal static string PARADOX_MAKE_BUS_DUMP {
             get {
-                return ResourceManager.GetString("REACT_MAKE_BUS_DUMP", resourceCulture);
+                return ResourceManager.GetString("PARADOX_MAKE_BUS_DUMP", resourceCulture);
             }
         }
         

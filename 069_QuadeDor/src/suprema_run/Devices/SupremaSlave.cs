@@ -240,7 +240,8 @@ namespace QuadeDor.suprema_run.Devices
 
         private void beginCardReading()
         {
-            UIntFacilityCode card;
+            uint card;
+            int facilityCode;
             Device.AddTask
             (deviceCommand =>
             {
@@ -248,14 +249,14 @@ namespace QuadeDor.suprema_run.Devices
                 // arrives while the task is still queued is overridden once the scan starts.
                 _isReadingCard = true;
 
-                var result = deviceCommand.ScanCard(out card);
+                var result = deviceCommand.ScanCard(out card, out facilityCode);
 
                 if (result == BSError._OK)
                 {
                     SendMessage("CARD_READ_SUCCESS", new Dictionary<string, object>
                     {
-                        {"card", card.Card}, 
-                        {"facility_code", card.FacilityCode}
+                        {"card", card}, 
+                        {"facility_code", facilityCode}
                     });
                     _isReadingCard = false;
                 }

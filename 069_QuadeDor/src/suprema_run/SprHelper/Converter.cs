@@ -404,7 +404,7 @@ namespace QuadeDor.suprema_run.SprHelper
 			userData.ExpiryTime = user.Expired.HasValue ? user.Expired.Value : DateTime.MaxValue;
 
 			// Only the first card is sent. Facility or code text that does not parse becomes 0.
-			if (writeDataOption == WriteDataOption.All || writeDataOption == WriteDataOption.CardAndTemplates)
+			if (writeDataOption == WriteDataOption.OnlyCard || writeDataOption == WriteDataOption.CardAndTemplates)
 			{
 				if (user.Cards.Count > 0)
 				{
@@ -458,7 +458,7 @@ namespace QuadeDor.suprema_run.SprHelper
 			userData.AuthMode = BSAuthMode.Disabled;
 			userData.Password = user.PinCode;
 
-			// Card data is written for All but templates are not; OnlyTemplates writes templates
+			// Card data is written for OnlyCard but templates are not; OnlyTemplates writes templates
 			// but not the card.
 			if (writeDataOption == WriteDataOption.OnlyTemplates || writeDataOption == WriteDataOption.CardAndTemplates)
 			{

@@ -1,3 +1,4 @@
+using SolveTra.Params.Base;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+using SolveTra.Params.Base;
 using System.Collections.ObjectModel;
 using System.Windows.Forms;
 

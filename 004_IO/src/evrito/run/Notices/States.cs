@@ -1,6 +1,4 @@
-using evrito.run.Model;
 using evrito.run.Properties;
-using evrito.run.Transport;
 
 namespace evrito.run.Notices
 {

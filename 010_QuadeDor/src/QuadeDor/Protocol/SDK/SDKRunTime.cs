@@ -1,11 +1,8 @@
 using DebugForm;
-using DebugForm.Models;
 using MelnonexExtLib;
 using DRAREREX.Misc;
-using DRAREREX.ObjectModel;
 using Newtonsoft.Json;
 using NetSDKCS;
-using QuadeDor.Models;
 using QuadeDor.Utils;
 using JaldeRen;
 using System;
@@ -3150,8 +3147,8 @@ namespace QuadeDor.Protocol.SDK
 
         /// <summary>
         /// Writes one access time schedule. An id from 1 to 125 takes up to four intervals per day
-        /// from tz. -2 writes zero-length intervals, and -1 writes 00:00:00 to 23:59:59 every day.
-        /// Any other id throws.
+        /// from tz (none and disabled when tz is null). -2 writes zero-length intervals, and -1 writes
+        /// 00:00:00 to 23:59:59 every day. Any other id throws.
         /// </summary>
         public Task SetTimeZone(int tzId, Timezone tz)
         {
@@ -3166,9 +3163,10 @@ namespace QuadeDor.Protocol.SDK
                 // position.
                 p.stuTime = new NET_CFG_TIME_SECTION[7 * 4];
 
-                if (tzId > 0 && tzId < 126 & tz != null)
+                // A zone without tz (deleted on the core) is written disabled, with no intervals.
+                if (tzId > 0 && tzId < 126)
                 {
-                    for (int day = 0; day < 7; ++day)
+                    for (int day = 0; day < 7 && tz != null; ++day)
                     {
                         // Bit 0 of iv.Day is taken as the first weekday and stored as device day
                         // 1. Bit 6 wraps round to device day 0. For example, bit 6 with the second

@@ -6,14 +6,14 @@ namespace MelsaNia.MelsaNiaRun.Dependency
     /// <summary>
     /// Base64 helpers for ASCII text.
     /// </summary>
-    class Base64
+    static class Base64
     {
         /// <summary>
         /// Кодирует строку в BASE64
         /// </summary>
         /// <param name="toEncode"></param>
         /// <returns></returns>
-        public static string EncodeTo64(string toEncode)
+        public static string EncodeTo64(this string toEncode)
         {
             // Encoding.ASCII turns every non-ASCII character into '?', so such text does not
             // survive a round trip.
@@ -28,7 +28,7 @@ namespace MelsaNia.MelsaNiaRun.Dependency
         /// </summary>
         /// <param name="encodedData"></param>
         /// <returns></returns>
-        public static string DecodeFrom64(string encodedData)
+        public static string DecodeFrom64(this string encodedData)
         {
             // Throws FormatException when the input is not valid Base64.
             byte[] encodedDataAsBytes

@@ -21,9 +21,7 @@ namespace tortavio.run.Utility
 
             string[] stringBlocks = splitByLen(strToXxtea, 8);
 
-            // Buffer holds at most 20 words, i.e. 160 hex characters; a longer string throws
-            // IndexOutOfRangeException while filling it.
-            uint[] v = new uint[20];
+            uint[] v = new uint[stringBlocks.Length];
 
             foreach (string s in stringBlocks)
             {
@@ -54,7 +52,7 @@ namespace tortavio.run.Utility
 
             string[] stringBlocks = splitByLen(strFromXxtea, 8);
 
-            uint[] v = new uint[20];
+            uint[] v = new uint[stringBlocks.Length];
 
             int j = 0;
             foreach (string s in stringBlocks)

@@ -454,10 +454,13 @@ namespace unifiedcr.module.configuration.repository
 
                 if (configurationRequest.AutoRead != null)
                 {
-                    // Only a value that is already a boolean changes the flag. Any other type,
-                    // including a JsonElement, leaves the stored flag as it was, and no error is
-                    // raised.
-                    if (configurationRequest.AutoRead!.Value.Value is bool autoRead)
+                    // A boolean changes the flag, as given in code or as JSON true/false (as
+                    // SetConfiguration reads it). Any other value leaves the stored flag as it
+                    // was, and no error is raised.
+                    var autoReadValue = configurationRequest.AutoRead!.Value.Value;
+                    if (autoReadValue is JsonElement { ValueKind: JsonValueKind.True or JsonValueKind.False } json)
+                        autoReadValue = json.GetBoolean();
+                    if (autoReadValue is bool autoRead)
                     {
                         _logger.LogDebug("Updating AutoRead for configuration ID {ConfigurationId}", id);
                         configuration.AutoRead = autoRead;

@@ -199,7 +199,7 @@ public class PcscReader : IReader
         return new Result<Param[]>(id: "", result);
     }
 
-    public ValueTask<Result<Param[]>> UseFunction(ReaderRequest function, CultureInfo culture, CancellationToken token)
+    public async ValueTask<Result<Param[]>> UseFunction(ReaderRequest function, CultureInfo culture, CancellationToken token)
     {
         _logger.LogDebug("PCSC request function: {0}", function.Action.Id);
         var name = function.Properties.GetStringById("name");
@@ -221,7 +221,8 @@ public class PcscReader : IReader
                 _ => throw new ArgumentException(function.Action.Id)
             };
 
-            return result;
+            // Awaited here, so the API is disposed only once the read has finished.
+            return await result;
         }
         catch (CExceptionHandler ex)
         {

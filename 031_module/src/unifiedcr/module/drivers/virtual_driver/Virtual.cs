@@ -99,23 +99,29 @@ public class Virtual
     ReaderRequest function,
     CultureInfo culture,
     CancellationToken token) {
-    // Progress messages start before the action is chosen. They keep running on the shared token
-    // after this method returns, and also when the id below is rejected.
-    var sending = runMessageSending($"Driver: {function.Driver}. Function: {function.Action.Id}", token);
-    // Only the three listed action ids are accepted. Any other id throws here, before any delay is
-    // applied.
-    var task = function.Action.Id switch {
-      "uid" => getUid(function.Action, culture, token),
-      "data_read" => getData(culture, token),
-      "read_mykad" => getMykadData(culture, token),
-      _ => throw new ArgumentException(function.Action.Id),
-    };
-    // Wait for whichever finishes first: the progress loop or the configured delay. The loop stops
-    // only on cancellation or failure, so the delay normally decides. WhenAny does not rethrow a
-    // fault from the loop. RequestDelay must parse with TimeSpan.Parse, e.g. "00:00:01.500" gives
-    // 1.5 s, or a FormatException is thrown.
-    await Task.WhenAny([sending, Task.Delay(TimeSpan.Parse(_options.Value.RequestDelay), token)]);
-    return await task;
+    // Progress messages start before the action is chosen and stop once its result is back (or
+    // the id below is rejected).
+    using var progress = CancellationTokenSource.CreateLinkedTokenSource(token);
+    var sending = runMessageSending($"Driver: {function.Driver}. Function: {function.Action.Id}", progress.Token);
+    try {
+      // Only the three listed action ids are accepted. Any other id throws here, before any delay
+      // is applied.
+      var task = function.Action.Id switch {
+        "uid" => getUid(function.Action, culture, token),
+        "data_read" => getData(culture, token),
+        "read_mykad" => getMykadData(culture, token),
+        _ => throw new ArgumentException(function.Action.Id),
+      };
+      // Wait for whichever finishes first: the progress loop or the configured delay. The loop
+      // stops only on cancellation or failure, so the delay normally decides. WhenAny does not
+      // rethrow a fault from the loop. RequestDelay must parse with TimeSpan.Parse, e.g.
+      // "00:00:01.500" gives 1.5 s, or a FormatException is thrown.
+      await Task.WhenAny([sending, Task.Delay(TimeSpan.Parse(_options.Value.RequestDelay), token)]);
+      return await task;
+    }
+    finally {
+      progress.Cancel();
+    }
   }
 
   /// <summary>

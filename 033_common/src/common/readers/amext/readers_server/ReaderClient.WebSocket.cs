@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using common.readers.amext.properties;
@@ -15,7 +16,13 @@ namespace common.readers.amext.readers_server
 		/// </summary>
 		private async Task<WebSocket> startWebSocketClient(EventHandler onClose, CancellationToken token)
 		{
-			var ws = new WebSocket(_serverInfo.WSUri.ToString());
+			// The service takes a socket with a session token only; one it didn't start itself
+			// (an external server) must keep running when this socket closes.
+			var ws = new WebSocket(_serverInfo.WSUri.ToString(), customHeaderItems: new List<KeyValuePair<string, string>>
+			{
+				new KeyValuePair<string, string>("session_token", Guid.NewGuid().ToString("N")),
+				new KeyValuePair<string, string>("external_process", _serverInfo.IsExternal ? "true" : "false"),
+			});
 			var opened = new TaskCompletionSource<bool>();
 			EventHandler onOpened = (s, e) => opened.TrySetResult(true);
 			EventHandler<SuperSocket.ClientEngine.ErrorEventArgs> onError =

@@ -117,7 +117,23 @@ namespace QuadeDor.suprema_run.SDK.BioStar1.API {
         DhcpSuccess = 0xDB,
         NotConnectedFail = 0xDC,
         AdminAuth = 0xF0,
-        EnterMenu = 0xF9
+        EnterMenu = 0xF9,
+
+        // the names the driver's event tables use (another version of this list): aliases of
+        // the codes above; the last five have no code above and take the free codes after NotGranted
+        DOOR_OPENED = Door0Open, DOOR_OPENED_1 = Door1Open,
+        DOOR_CLOSED = Door0Closed, DOOR_CLOSED_1 = Door1Closed,
+        FORCED_OPEN = Door0ForcedOpen, FORCED_OPEN_1 = Door1ForcedOpen,
+        HELD_OPEN = Door0HeldOpen, HELD_OPEN_1 = Door1HeldOpen,
+        RELAY_ON = Door0RelayOn, RELAY_ON_1 = Door1RelayOn,
+        IN_0_CARRIER = InternalInput0, IN_1_CARRIER = InternalInput1, IN_2_CARRIER = InternalInput2, IN_3_CARRIER = InternalInput3,
+        SECURE_IO_0_INPUT_0_CARRIER = Sio0Input0, SECURE_IO_0_INPUT_1_CARRIER = Sio0Input1, SECURE_IO_0_INPUT_2_CARRIER = Sio0Input2, SECURE_IO_0_INPUT_3_CARRIER = Sio0Input3,
+        SECURE_IO_1_INPUT_0_CARRIER = Sio1Input0, SECURE_IO_1_INPUT_1_CARRIER = Sio1Input1, SECURE_IO_1_INPUT_2_CARRIER = Sio1Input2, SECURE_IO_1_INPUT_3_CARRIER = Sio1Input3,
+        SECURE_IO_2_INPUT_0_CARRIER = Sio2Input0, SECURE_IO_2_INPUT_1_CARRIER = Sio2Input1, SECURE_IO_2_INPUT_2_CARRIER = Sio2Input2, SECURE_IO_2_INPUT_3_CARRIER = Sio2Input3,
+        SECURE_IO_3_INPUT_0_CARRIER = Sio3Input0, SECURE_IO_3_INPUT_1_CARRIER = Sio3Input1, SECURE_IO_3_INPUT_2_CARRIER = Sio3Input2, SECURE_IO_3_INPUT_3_CARRIER = Sio3Input3,
+        AccessDenied = NotGranted, DisabledUserID = IdentifyDisabled, ExpiredUserID = IdentifyExpired,
+        DisabledUserCard = 0x79, DBSyncError = 0x7A, RequestExitDeniedCard = 0x7B,
+        RequestExitDeniedFingerprint = 0x7C, ValidVerifyTimezone = 0x7D
     }
 
     enum BEHeaderVersion : byte {
@@ -143,6 +159,14 @@ namespace QuadeDor.suprema_run.SDK.BioStar1.API {
         IdentifyFingerPin = 0x3B,
         IdentifyFace = 0x3D,
         IdentifyFacePin = 0x3E,
+
+        // the names the driver's sub-event table uses: aliases of the codes above
+        VERIFY_FINGER = VerifyFinger, VERIFY_PIN = VerifyPin, VERIFY_CARD_FINGER = VerifyCardFinger,
+        VERIFY_CARD_PIN = VerifyCardPin, VERIFY_CARD = VerifyCard, VERIFY_CARD_FINGER_PIN = VerifyCardFingerPin,
+        VERIFY_FINGER_PIN = VerifyFingerPin, VERIFY_FACE = VerifyFace, VERIFY_CARD_FACE = VerifyCardFace,
+        VERIFY_CARD_FACE_PIN = VerifyCardFacePin, VERIFY_FACE_PIN = VerifyFacePin,
+        IDENTIFY_FINGER = IdentifyFinger, IDENTIFY_FINGER_PIN = IdentifyFingerPin,
+        IDENTIFY_FACE = IdentifyFace, IDENTIFY_FACE_PIN = IdentifyFacePin,
     }
 
     enum BSAdminLevel2 : int {
@@ -197,6 +221,8 @@ namespace QuadeDor.suprema_run.SDK.BioStar1.API {
 
     enum BSError : int {
         Success = 0,
+        _OK = Success,      // the names the driver's commands compare with
+        OK = Success,
         NoAvailableChannel = -100,
         InvalidCommHandle = -101,
         CannotWriteChannel = -102,

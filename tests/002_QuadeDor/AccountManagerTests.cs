@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using DRAREREX.Misc;
+using JaldeRen;
+using QuadeDor;
+using QuadeDor.Objects;
+using Xunit;
+
+namespace Tests.AccountManager
+{
+    /// <summary>
+    /// The account manager (002) as AmAppContext joins it, with the core stand-in on its port and
+    /// the core's data service serving tests/002_QuadeDor/data.txt (two of each object; the night
+    /// shift has an interval whose days are no number).
+    /// </summary>
+    [Collection("TreeBase")]
+    public class AccountManagerTests : IDisposable
+    {
+        readonly Process _core;
+        readonly List<string> _coreOut = new List<string>();
+
+        public AccountManagerTests()
+        {
+            var dir = AppDomain.CurrentDomain.BaseDirectory;
+            _core = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" --port {1} --data \"{2}\"",
+                Path.Combine(dir, "Core.exe"), CoreWorker.CorePort, Path.Combine(dir, "002_data.txt")))
+                { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
+            _core.OutputDataReceived += (s, e) => { lock (_coreOut) { _coreOut.Add(e.Data ?? ""); Monitor.PulseAll(_coreOut); } };
+            _core.BeginOutputReadLine();
+            coreLine(l => l.StartsWith("core stand-in listening"));
+        }
+
+        public void Dispose()
+        {
+            _core.Kill();
+            _core.WaitForExit();
+            _core.Dispose();
+        }
+
+        /// <summary>The first line of the core stand-in's output that matches, within 20 s.</summary>
+        string coreLine(Func<string, bool> match)
+        {
+            var end = DateTime.Now.AddSeconds(20);
+            lock (_coreOut)
+                while (true)
+                {
+                    var line = _coreOut.FirstOrDefault(match);
+                    if (line != null) return line;
+                    var left = end - DateTime.Now;
+                    Assert.True(left > TimeSpan.Zero, "core stand-in printed no such line:\n" + string.Join("\n", _coreOut));
+                    Monitor.Wait(_coreOut, left);
+                }
+        }
+
+        static QuadeDor.Objects.Root newRoot()
+        {
+            var creator = (CreateChildDelegate)Delegate.CreateDelegate(typeof(CreateChildDelegate),
+                typeof(AmAppContext).GetMethod("createDelegate", BindingFlags.NonPublic | BindingFlags.Static));
+            return new QuadeDor.Objects.Root("1", creator);
+        }
+
+        static bool until(Func<bool> done)
+        {
+            for (var end = DateTime.Now.AddSeconds(20); DateTime.Now < end; Thread.Sleep(50))
+                if (done()) return true;
+            return done();
+        }
+
+        [Fact]
+        public void LoadsTheCoresTablesFromTheDataService()
+        {
+            var storage = new DataConnector().Work(null, true).Result;
+
+            Assert.Equal(new[] { "Sales", "Security" }, storage.Departments.Select(d => d.Name).OrderBy(n => n));
+            Assert.Equal(new[] { "Anna", "Boris" }, storage.Persons.Select(p => p.Name).OrderBy(n => n));
+            Assert.Equal("Security", storage.Persons.Single(p => p.CoreId == "2").Owner.Name);
+            Assert.Equal(new[] { "Guards", "Staff" }, storage.AccessLevels.Select(l => l.Name).OrderBy(n => n));
+            Assert.True(storage.TimeZones.Single(t => t.CoreId == "1").IsValid);
+            Assert.False(storage.TimeZones.Single(t => t.CoreId == "2").IsValid);
+            Assert.False(storage.WorktimeFeature);
+        }
+
+        [Fact]
+        public void KeepsTheStorageInStepWithTheCoresObjectMessages()
+        {
+            var root = newRoot();
+            root.SetMessageSender(new CoreProbe());
+            var initialized = false;
+            root.Initialized += delegate { initialized = true; };
+            root.SetStorage(new DataConnector().Work(null, true).Result);
+            Assert.True(initialized);
+
+            var update = new Msg("CORE||UPDATE_OBJECT|objtype=PERSON|objid=2|guid=0f000000-0000-0000-0000-000000000002|name=Boris|parent_id=1|level_id=1");
+            root.OnMessage(ref update);
+            Assert.Equal("Sales", root.GetStorage().Persons.Single(p => p.CoreId == "2").Owner.Name);
+
+            var delete = new Msg("CORE||DELETE_OBJECT|objtype=DEPARTMENT|objid=2");
+            root.OnMessage(ref delete);
+            Assert.Equal(new[] { "Sales" }, root.GetStorage().Departments.Select(d => d.Name));
+        }
+
+        /// <summary>
+        /// From the start: the worker links the root to the core and loads the storage; creating,
+        /// editing and deleting a department and a person go to the core as StorageViewBase sends
+        /// them and come back as the core's echo into the storage.
+        /// </summary>
+        [Fact]
+        public void StartsThenCreatesEditsAndDeletesThroughTheCore()
+        {
+            var root = newRoot();
+            var initialized = new ManualResetEventSlim();
+            root.Initialized += delegate { initialized.Set(); };
+            CoreWorker.Instance.BeginWork(WorkCommand.Load, root);
+            _core.StandardInput.WriteLine("AM|1|INIT|name=AM|operator_id=1|departments_add=1|users_add=1");
+            Assert.True(initialized.Wait(20000), "the root was not initialized");
+            Assert.True(until(() => root.CoreType == "AM"), "no INIT of the AM object");
+            Assert.Equal("Anna", CoreSingleton.Get().LoggedPerson.Name);
+            var storage = root.GetStorage();
+            var core = CoreSingleton.Get();
+
+            var depGuid = Guid.NewGuid();
+            core.Send(new List<Msg> { CoreMessageHelper.GetCreateObjectMessage("DEPARTMENT", null, new Dictionary<string, object>
+                { { "name", "Logistics" }, { "guid", depGuid.ToString() }, { "level_id", "1" } }) });
+            Assert.Contains("__operator_id=1", coreLine(l => l.StartsWith("<- CORE||CREATE_OBJECT|") && l.Contains("Logistics")));
+            Assert.True(until(() => storage.Departments.Any(d => d.CoreGuid == depGuid)), "no echo of the new department");
+            var dep = storage.Departments.Single(d => d.CoreGuid == depGuid);
+            Assert.Equal("3", dep.CoreId);
+
+            core.Send(new List<Msg> { CoreMessageHelper.GetCreateObjectMessage("PERSON", null, new Dictionary<string, object>
+                { { "name", "Clara" }, { "guid", Guid.NewGuid().ToString() }, { "parent_id", dep.CoreId } }) });
+            Assert.True(until(() => storage.Persons.Any(p => p.Name == "Clara" && p.Owner == dep)), "no echo of the new person");
+            var person = storage.Persons.Single(p => p.Name == "Clara");
+
+            core.Send(new List<Msg> { CoreMessageHelper.GetUpdateObjectMessage("PERSON", person.CoreId, new Dictionary<string, object> { { "name", "Clara M." } }),
+                CoreMessageHelper.GetUpdateObjectMessage("DEPARTMENT", dep.CoreId, new Dictionary<string, object> { { "name", "Logistics 2" } }) });
+            Assert.True(until(() => person.Name == "Clara M." && dep.Name == "Logistics 2"), "no echo of the edits");
+
+            core.Send(new List<Msg> { CoreMessageHelper.GetDeleteObjectMessage("PERSON", person.CoreId), CoreMessageHelper.GetDeleteObjectMessage("DEPARTMENT", dep.CoreId) });
+            Assert.True(until(() => !storage.Persons.Contains(person) && !storage.Departments.Contains(dep)), "no echo of the deletes");
+        }
+    }
+}
