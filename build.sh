@@ -13,13 +13,14 @@ xvfb_pid=$!
 trap 'kill $xvfb_pid 2>/dev/null; rm -f "$xvfb_out" "$test_log"' EXIT
 for _ in $(seq 300); do [ -s "$xvfb_out" ] && break; sleep 0.1; done
 export DISPLAY=":$(head -1 "$xvfb_out")"
+# Each test is listed as it ends; a test still running after 15 min is stopped and named (blame).
 LD_PRELOAD="$PWD/stubs/SerialPty/libptyshim.so" MONO_IOMAP=all \
-  dotnet test tests/Tests.csproj --no-build 2>&1 | tee "$test_log"
+  dotnet test tests/Tests.csproj --no-build --logger "console;verbosity=normal" \
+    --blame-hang-timeout 15m --blame-hang-dump-type none 2>&1 | tee "$test_log"
 status=${PIPESTATUS[0]}
 set -e
-line=$(grep -E "^(Passed|Failed)!" "$test_log" | tail -1)
-passed=$(echo "$line" | sed -nE 's/.*Passed: *([0-9]+).*/\1/p')
-failed=$(echo "$line" | sed -nE 's/.*Failed: *([0-9]+),.*/\1/p')
+passed=$(sed -nE 's/^ +Passed: *([0-9]+)$/\1/p' "$test_log" | tail -1)
+failed=$(sed -nE 's/^ +Failed: *([0-9]+)$/\1/p' "$test_log" | tail -1)
 echo "${passed:-0} passed, ${failed:-0} failed"
 [ "${passed:-0}" -gt 0 ] || exit 1
 exit "$status"

@@ -52,7 +52,7 @@ namespace Tests.Abc2
         }
 
         // The driver starts its connection loop from the message: off the test thread.
-        void core(string text) { var msg = new Msg(text); Task.Run(() => _root.OnMessage(ref msg)).Wait(); }
+        void core(string text) { var msg = new Msg(text); CoreProbe.OffTestThread(() => _root.OnMessage(ref msg)); }
 
         void device(string line) { _device.StandardInput.WriteLine(line); }
 

@@ -161,7 +161,7 @@ namespace Tests.MelsaNiaRun
         }
 
         /// <summary>A core message, off the test thread (the driver's router thread in the program).</summary>
-        internal void Core(string text) { var msg = new Msg(text); Task.Run(() => Handler.OnMessage(ref msg)).Wait(); }
+        internal void Core(string text) { var msg = new Msg(text); CoreProbe.OffTestThread(() => Handler.OnMessage(ref msg)); }
 
         internal void Device(string line) { _device.StandardInput.WriteLine(line); }
 

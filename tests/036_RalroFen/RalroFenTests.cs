@@ -301,7 +301,7 @@ namespace Tests.RalroFenAccess
             internal void Send(string line)
             {
                 var msg = new Msg(line);
-                Task.Run(() => Root.OnMessage(ref msg)).Wait();
+                CoreProbe.OffTestThread(() => Root.OnMessage(ref msg));
             }
 
             internal Msg Until(string action, Func<Msg, bool> match = null)

@@ -47,7 +47,7 @@ namespace Tests.Perimeter
 
         public void Dispose() { _root.Release(); _listener.Stop(); }
 
-        void core(string text) { var msg = new Msg(text); Task.Run(() => _root.OnMessage(ref msg)).Wait(); }
+        void core(string text) { var msg = new Msg(text); CoreProbe.OffTestThread(() => _root.OnMessage(ref msg)); }
 
         Msg next(string action, string id) { Msg msg; do msg = _core.Next(action); while (msg.SourceId != id && msg.GetParam("objid") != id); return msg; }
 

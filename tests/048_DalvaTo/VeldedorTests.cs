@@ -65,7 +65,7 @@ namespace Tests.Veldedor
 
         public void Dispose() { _root.Release(); }
 
-        void core(string text) { var msg = new Msg(text); Task.Run(() => _root.OnMessage(ref msg)).Wait(); }
+        void core(string text) { var msg = new Msg(text); CoreProbe.OffTestThread(() => _root.OnMessage(ref msg)); }
 
         Msg next(string action, string id) { Msg msg; do msg = _core.Next(action); while (msg.SourceId != id); return msg; }
 

@@ -61,7 +61,7 @@ namespace Tests.Opc
         static string url(ServerInfo.Spec spec, string clsid, string name) { return new ServerInfo("127.0.0.1", spec, new Guid(clsid), name).URL; }
 
         /// <summary>A core message, handled off the test thread as DebugForm's router does.</summary>
-        void core(string text) { var msg = new Msg(text); Task.Run(() => _root.OnMessage(ref msg)).Wait(); }
+        void core(string text) { var msg = new Msg(text); CoreProbe.OffTestThread(() => _root.OnMessage(ref msg)); }
 
         Msg next(string action, string id) { Msg msg; do msg = _core.Next(action); while (msg.SourceId != id && msg.GetParam("objid") != id); return msg; }
 

@@ -51,7 +51,7 @@ namespace Tests.Safekey
         void send(string text)
         {
             lock (sent) mark = sent.Count;
-            Task.Run(() => { var m = new Msg(text); root.OnMessage(ref m); }).Wait();
+            CoreProbe.OffTestThread(() => { var m = new Msg(text); root.OnMessage(ref m); });
         }
 
         /// <summary>The first message since the last one sent to the driver that matches, within 30 s.</summary>

@@ -73,7 +73,7 @@ namespace Tests.Suprema
             return 0;
         }
 
-        void core(string text) { var msg = new Msg(text); Task.Run(() => _root.OnMessage(ref msg)).Wait(); }
+        void core(string text) { var msg = new Msg(text); CoreProbe.OffTestThread(() => _root.OnMessage(ref msg)); }
 
         void terminal(string line) { _terminal.StandardInput.WriteLine(line); }
 

@@ -39,7 +39,7 @@ namespace Tests.QuadeDorTracker
         public void Dispose() { _root.Release(); }
 
         /// <summary>A core message, handled off the test's synchronization context as DebugForm's router thread does.</summary>
-        void core(string text) { var msg = new Msg(text); Task.Run(() => _root.OnMessage(ref msg)).Wait(); }
+        void core(string text) { var msg = new Msg(text); CoreProbe.OffTestThread(() => _root.OnMessage(ref msg)); }
 
         void start(int mode = 3, string timeout = "600")
         {

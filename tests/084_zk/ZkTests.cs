@@ -55,7 +55,7 @@ namespace Tests.Zk
         /// <summary>Off the test thread, as the program's router thread hands the core's messages over.</summary>
         void send(string text)
         {
-            Task.Run(() => { var m = new Msg(text); root.OnMessage(ref m); }).Wait();
+            CoreProbe.OffTestThread(() => { var m = new Msg(text); root.OnMessage(ref m); });
         }
 
         /// <summary>The next message with this action and this value of name; others are passed over.</summary>

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using System.Threading.Tasks;
 using DRAREREX.Misc;
 using SharpHandlers;
 using Xunit;
@@ -18,6 +19,14 @@ namespace Tests
         {
             _sent.Add(new Msg(msg.ToString()));
             return 0;
+        }
+
+        /// <summary>Runs a core message's handling on a thread of its own, as the program's router thread
+        /// does. Task.Run(...).Wait() may run it inline on the test's thread, where xunit waits for every
+        /// async void method started (a driver's endless listen loop among them) before the test ends.</summary>
+        public static void OffTestThread(Action handle)
+        {
+            Task.Factory.StartNew(handle, CancellationToken.None, TaskCreationOptions.LongRunning, TaskScheduler.Default).Wait();
         }
 
         /// <summary>The next message with one of these actions (earlier ones are skipped), within 30 s.</summary>
