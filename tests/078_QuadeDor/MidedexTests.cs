@@ -15,12 +15,16 @@ using Xunit;
 
 namespace Tests.Midedex
 {
-    /// <summary>The fire-panel driver as Program joins it: the core's messages, the panel network stand-in on a pty as COM7.</summary>
+    /// <summary>The fire-panel driver as Program joins it: the core's messages, the panel network stand-in on a pty as COM&lt;n&gt;.</summary>
     public class MidedexTests : IDisposable, IMessageSender
     {
         readonly List<Msg> _sent = new List<Msg>();
         int _mark;
-        readonly SerialPair _serial = new SerialPair(7);
+        // Each test's line has a port number of its own: an earlier test's driver whose connector
+        // reopens its line after Release (the working folder is shared) looks for its own COM<n>.
+        static int _lastPort = 5;
+        readonly int _port = _lastPort += 2;
+        readonly SerialPair _serial = new SerialPair(_lastPort);
         readonly List<SerialPair> _more = new List<SerialPair>();
         readonly PanelNet _net = new PanelNet(1234);
         readonly ConcurrentQueue<string> _requests = new ConcurrentQueue<string>();
@@ -36,7 +40,7 @@ namespace Tests.Midedex
                 typeof(MidedexRoot).Assembly.GetType("QuadeDor.Program").GetMethod("createDelegate", BindingFlags.NonPublic | BindingFlags.Static));
             _root = new MidedexRoot("1", creator);
             _root.SetMessageSender(this);
-            core("MIDEDEX|1|INIT|port=7|baudrate=9600");
+            core("MIDEDEX|1|INIT|port=" + _port + "|baudrate=9600");
             wait("1", "CHECK_INIT");
             wait("1", "SET_STATE", "ARMED");
         }
@@ -117,12 +121,12 @@ namespace Tests.Midedex
         {
             core("MIDEDEX|1|CHECK_PASSED");
             Assert.True(MidedexRoot.IsInitsReceived);
-            // The new port: a second pair, its driver end linked as COM8 beside COM7.
-            var serial8 = pair(8);
+            // The new port: a second pair, its driver end linked as COM<n+1> beside COM<n>.
+            var serial8 = pair(_port + 1);
             var net8 = new PanelNet(1234);
             serve(net8, serial8);
-            Process.Start("ln", "-s " + Path.Combine(serial8.Folder, "COM8") + " COM8").WaitForExit();
-            core("MIDEDEX|1|SET_PARAMS|port=8|baudrate=9600");
+            Process.Start("ln", "-s " + Path.Combine(serial8.Folder, "COM" + (_port + 1)) + " COM" + (_port + 1)).WaitForExit();
+            core("MIDEDEX|1|SET_PARAMS|port=" + (_port + 1) + "|baudrate=9600");
             Thread.Sleep(1500);
             tree();
             net8.Operate("fire 0 1 1");
@@ -138,7 +142,7 @@ namespace Tests.Midedex
             wait("1.1", "LINK_LOST");
             wait("1.1.2", "SET_STATE", "LOST");
             mark();
-            var again = pair(7);
+            var again = pair(_port);
             serve(new PanelNet(1234), again);
             Environment.CurrentDirectory = again.Folder;
             wait("1", "SET_STATE", "ARMED");
