@@ -187,6 +187,7 @@ namespace Tests.Melnonex
         {
             enable();
             device("drop");
+            printed("unlinked"); // the drop's, so that the one waited for below is the disable's
             wait("10", "SET_STATE", "DISCONNECTED");
             wait("10", "SET_STATE", "CONNECTED");
             core("MELNONEX_AC_CONTROLLER|10|DISABLE_OBJ");
