@@ -602,6 +602,9 @@ namespace QuadeDor {
         /// </summary>
         protected override void onInit(Msg message)
         {
+            // The base init makes the state list first: the connect thread's link event, which
+            // may come as soon as Start, swaps the ARMED/LOST states in it.
+            base.onInit(message);
             _masterAddress = 0;
             // Asks for the init check; the reply arrives in onMessage as "CHECK" or
             // "CHECK_PASSED".
@@ -613,10 +616,6 @@ namespace QuadeDor {
             _connector.OnLinkChanged += onLinkChanged;
             // The port name is built from a byte parameter, for example port 3 gives "COM3".
             _connector.Start(string.Format("COM{0}", DrarerexParams.GetParamAsByte("port")), DrarerexParams.GetParamAsInt32("baudrate"));
-
-            // The base init runs after the connector exists, so anything it triggers can already
-            // send commands.
-            base.onInit(message);
         }
 
         /// <summary>
