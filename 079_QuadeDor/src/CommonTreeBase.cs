@@ -69,25 +69,27 @@ namespace QuadeDor
                 sendCmdName(Resources.WaitTaskFmt, message);
                 return;
             }
+            Exception error = null;
             try
             {
                 sendCmdName(Resources.StartedTaskFmt, message);
                 // The task is stored before it is awaited, so the check above sees it for as long
                 // as it runs.
                 await (_reacts[message.Action] = onMessageAsync(message, Root.Token));
-                sendCmdName(Resources.SuccessTaskFmt, message);
             }
             catch (Exception e)
             {
                 System.Diagnostics.Trace.TraceError("{0}:{1}:{2}:{3}", CoreType, CoreId, message.Action, e.Message);
-                sendCmdName(Resources.ErrorTaskFmt, message, e);
+                error = e;
             }
             finally
             {
                 Task tmp;
-                // Removed in finally, so a failed action can be sent again.
+                // Removed in finally, so a failed action can be sent again, and before its end is
+                // told, so the core may send it again at once.
                 _reacts.TryRemove(message.Action, out tmp);
             }
+            sendCmdName(error == null ? Resources.SuccessTaskFmt : Resources.ErrorTaskFmt, message, error);
         }
 
         protected virtual Task onMessageAsync(Msg message, CancellationToken token)
