@@ -56,21 +56,23 @@ namespace QuadeDor
                 sendCmdEvent("COMMAND_IN_PROGRESS", message);
                 return;
             }
+            Exception error = null;
             try
             {
                 sendCmdEvent("COMMAND_STARTED", message);
                 await onMessageAsync(message);
-                sendCmdEvent("COMMAND_DONE", message);
             }
             catch (Exception ex)
             {
-                sendCmdEvent("COMMAND_FAIL", message, ex);
+                error = ex;
             }
             finally
             {
-                // Frees the action for the next command even after a failure.
+                // Frees the action for the next command even after a failure, and before its end
+                // is told, so the core may send it again at once.
                 _cmds.TryRemove(message.Action, out message);
             }
+            sendCmdEvent(error == null ? "COMMAND_DONE" : "COMMAND_FAIL", message, error);
         }
 
         protected virtual Task onMessageAsync(Msg message)
