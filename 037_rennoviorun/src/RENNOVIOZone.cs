@@ -66,12 +66,12 @@ namespace rennovio.run
       }
       else if (message.Action == "ISOLATE")
       {
+        // Kept until the isolation callback reports the change under this operator's name, then
+        // cleared there; set first, as the callback may come before IsolateZone returns.
+        _operator = message.GetParam("operator");
         // This toggles against the cached flag; the new value only arrives later through
         // ZoneIsolated, which refreshes _isolated.
         _sdkUser.IsolateZone(Id, !Isolated);
-        // Kept until the isolation callback reports the change under this operator's name, then
-        // cleared there.
-        _operator = message.GetParam("operator");
       }
     }
 
