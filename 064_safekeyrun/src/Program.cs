@@ -34,6 +34,7 @@ namespace safekey.run
                 MessageBox.Show("The object id is missing from the command line");
                 return;
             }
+            CSharpRunUtils.Logging.Init(string.Format("SAFEKEY {0} | ", args[0]), typeof(Program));
             // Extended person fields SprConverter reads: the first two come in the full config too.
             SprParser.Init(new Dictionary<int, string> { { 0, "surname" }, { 1, "patronymic" } }, null,
                 new List<string> { "surname", "patronymic", "visit_reg", "phone", "teleph_work", "email", "safekey_company",
