@@ -225,7 +225,7 @@ namespace Tests.Paradox
         public void WrongUserCodeLosesLink()
         {
             start("4321");
-            wait(R, "LINK_LOST", "E pid0004 error authfail usrid");
+            wait(R, "LINK_LOST", "The panel refused the log-in: wrong user code.");
         }
     }
 }

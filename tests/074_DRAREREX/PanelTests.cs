@@ -145,7 +145,7 @@ namespace Tests.QuadeDorRun
             {
                 start(p.Port);
                 send("TEXECOM_PANEL|1|SEND_USERS");
-                core.Next("CMD_FAIL"); // Cid has no area
+                Assert.Equal("Person 3 has no valid access level: not sent to the panel.", core.Next("CMD_FAIL").GetParam("param0")); // Cid has no area
                 core.Next("CMD_DONE");
                 core.Next("CMD_DONE");
                 Assert.Equal(new[] { 1, 2 }, p.Users.Keys.ToArray());
