@@ -241,6 +241,37 @@ namespace Tests.Lenelog
             wait("SYSTEM_MESSAGE", m => m.GetParam("param0") == "Import completed");
         }
 
+        /// <summary>READ_CONFIG, then the core's INIT of each created object, panels first.</summary>
+        List<Msg> readConfig()
+        {
+            core("LENELOG|1|INIT|server=127.0.0.1|server_port=6051|login=admin|password=|guid=|acs_dynamic=0");
+            wait("SYSTEM_MESSAGE", m => m.GetParam("param0") == "OpenAccess session created successfuly");
+            core("LENELOG|1|READ_CONFIG|");
+            wait("SYSTEM_MESSAGE", m => m.GetParam("param0").StartsWith("Configuration read."));
+            List<Msg> created;
+            lock (_sent) created = _sent.Where(m => m.Action == "CREATE_OBJECT").ToList();
+            foreach (var m in created.Where(m => m.GetParam("objtype") == "LENELOG_PANEL").Concat(created.Where(m => m.GetParam("objtype") != "LENELOG_PANEL")))
+                core($"{m.GetParam("objtype")}|{m.GetParam("objid")}|INIT|parent_id={m.GetParam("parent_id")}|name={m.GetParam("name")}|api_data={m.GetParam("api_data")}");
+            return created;
+        }
+
+        [Fact]
+        public void ImportedLevelSkipsTheReaderWhoseTimeZoneIsNotLinked()
+        {
+            readConfig();
+            // time zone 4 is on the server but not linked in the core
+            _server.Instances("Lnl_AccessLevelReaderAssignment").Add(JObject.Parse("{ 'AccessLevelID': 2, 'PanelID': 1, 'ReaderID': 1, 'TimezoneID': 4 }"));
+            _server.Instances("Lnl_AccessLevelReaderAssignment").Add(JObject.Parse("{ 'AccessLevelID': 2, 'PanelID': 1, 'ReaderID': 2, 'TimezoneID': 2 }"));
+            core("LENELOG|1|IMPORT|import_mode=2");
+            wait("CHECK_IMPORT", m => m.GetParam("import_status") == "1");
+            core("LENELOG|1|IMPORT_PASSED|import_mode=2|import_status=1");
+            wait("CHECK_IMPORT", m => m.GetParam("import_status") == "2");
+            var guards = wait("CREATE_OBJECT", m => m.GetParam("objtype") == "LEVEL" && m.GetParam("name") == "OnGuard. Guards");
+            Assert.Equal("1", guards.GetParam("READER.reader_id.count"));
+            Assert.Equal("1.1.2", guards.GetParam("READER.reader_id.0"));
+            Assert.Equal("*", guards.GetParam("READER.time_zone.0"));
+        }
+
         [Fact]
         public void ReaderReactsAndHardwareEventsOfTheHubReachTheCore()
         {

@@ -1293,9 +1293,6 @@ namespace QuadeDor
 
           if (drarerexReaders.Any(r => r.CoreId == expectedReaderId ))
           {
-            intellectParams.Add(string.Format("READER.reader_type.{0}",drarerexReaderIndex), "LENELOG_READER") ;
-            intellectParams.Add(string.Format("READER.reader_id.{0}",drarerexReaderIndex), expectedReaderId) ;
-
             string drarerexTimezoneNumber ;
 
             switch (assg.TimezoneID)
@@ -1324,6 +1321,8 @@ namespace QuadeDor
                 drarerexTimezoneNumber = drarerexTz.Number.ToString();
                 break;
             }
+            intellectParams.Add(string.Format("READER.reader_type.{0}",drarerexReaderIndex), "LENELOG_READER") ;
+            intellectParams.Add(string.Format("READER.reader_id.{0}",drarerexReaderIndex), expectedReaderId) ;
             intellectParams.Add(string.Format("READER.time_zone.{0}",drarerexReaderIndex), drarerexTimezoneNumber) ;
 
             intellectParams.Add(string.Format("READER.arm.{0}",drarerexReaderIndex), string.Empty);
