@@ -284,7 +284,7 @@ namespace OpenAccessServer
                 var status = (long?)target["HardwareStatus"] ?? 1;
                 switch (method)
                 {
-                    case "SetMode": if (json["in_parameter_value_map"] != null) target["Mode"] = json["in_parameter_value_map"]["Mode"] ?? json["in_parameter_value_map"].First; break;
+                    case "SetMode": if (json["in_parameter_value_map"] != null) target["Mode"] = json["in_parameter_value_map"]["Value"]; break;
                     case "GetHardwareStatus": outs["Status"] = status; break;
                     case "Activate": target["HardwareStatus"] = 1; break;
                     case "Deactivate": target["HardwareStatus"] = 0; break;

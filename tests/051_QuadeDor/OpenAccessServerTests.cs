@@ -273,6 +273,15 @@ namespace Tests.Lenelog
         }
 
         [Fact]
+        public void ReaderModeCommandsSetTheModeOnTheServer()
+        {
+            var doorA = readConfig().First(m => m.GetParam("name").Contains("Door A")).GetParam("objid");
+            core("LENELOG_READER|" + doorA + "|MODE_CARD");
+            wait("SYSTEM_MESSAGE", m => m.SourceId == doorA && m.GetParam("param0") == "Method 'SetMode' executed");
+            Assert.Equal("1", (string)instances("LNL_Reader", r => (string)r["ReaderID"] == "1").Single()["Mode"]);
+        }
+
+        [Fact]
         public void ReaderReactsAndHardwareEventsOfTheHubReachTheCore()
         {
             core("LENELOG|1|INIT|server=127.0.0.1|server_port=6051|login=admin|password=|guid=|acs_dynamic=0");
