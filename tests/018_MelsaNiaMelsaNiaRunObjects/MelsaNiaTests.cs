@@ -289,7 +289,7 @@ namespace Tests.MelsaNiaRun
             Assert.Equal("5", ev.GetParam("facility_code"));
             // an event of a reader the driver does not know is reported on the controller
             _f.Device("event 16 9 4712 5");
-            _f.Sent(m => m.SourceId == "2" && m.Action == "INFO" && m.GetParam("param0").Contains("MELSANIA_READER 9 16"));
+            _f.Sent(m => m.SourceId == "2" && m.Action == "INFO" && m.GetParam("param0").Contains("Event 16 from an unknown object MELSANIA_READER 9"));
         }
 
         [Fact]
@@ -370,7 +370,7 @@ namespace Tests.MelsaNiaRun
             _f.Sent(m => m.SourceId == "4" && m.Action == "LINK_LOST");
             _f.Core("MELSANIA|4|SEND_TIME");
             var fail = _f.Sent(m => m.SourceId == "4" && m.Action == "CMD_FAIL" && m.GetParam("source_react") == "SEND_TIME");
-            Assert.Contains("Link lost", fail.GetParam("param0"));
+            Assert.Contains("No link to the controller", fail.GetParam("param0"));
         }
 
         [Fact]
