@@ -150,7 +150,7 @@ namespace Tests.Satel2
             next("VIOLATION", "SATEL2_ZONE", ".1");
 
             core("SATEL2_GROUP|" + _id + ".1|ARMING");
-            Assert.Equal("ARMING Panel answer: Can not arm but can use force arm", next("CMD_FAIL", "SATEL2_GROUP", ".1").GetParam("param0"));
+            Assert.Equal("ARMING Panel answer: Arming is not possible, but force arming is", next("CMD_FAIL", "SATEL2_GROUP", ".1").GetParam("param0"));
 
             core("SATEL2_GROUP|" + _id + ".1|FORCE_ARMING");
             next("CMD_DONE", "SATEL2_GROUP", ".1");
@@ -284,7 +284,7 @@ namespace Tests.Satel2
                     Assert.Equal("INTEGRA 64 v1.21 2020-11-05, ETHM-1 v2.05 2021-03-15", next("NORMAL", "SATEL2", "").GetParam("param0"));
                     panel.Operate("zone 1 1");
                     core("SATEL2_GROUP|" + _id + ".1|ARMING");
-                    Assert.Equal("ARMING Panel answer: Can not arm but can use force arm", next("CMD_FAIL", "SATEL2_GROUP", ".1").GetParam("param0"));
+                    Assert.Equal("ARMING Panel answer: Arming is not possible, but force arming is", next("CMD_FAIL", "SATEL2_GROUP", ".1").GetParam("param0"));
                     core("SATEL2_GROUP|" + _id + ".1|FORCE_ARMING");
                     next("CMD_DONE", "SATEL2_GROUP", ".1");
                     Assert.Equal("armed partitions 1", printed("armed partitions"));
