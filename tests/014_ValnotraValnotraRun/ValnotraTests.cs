@@ -141,7 +141,7 @@ namespace Tests.Valnotra
             Assert.Equal(" (Hall - Office)", next("ENTRY_ACHIEVED", "1.1.1.1.1").GetParam("param0"));
             _u700.Command("card 1 555");
             var denied = next("ACCESS_DENIED", "1.1.1.1.1");
-            Assert.Equal(new[] { "555", "0", "Reason 1," }, new[] { denied.GetParam("card"), denied.GetParam("facility_code"), denied.GetParam("param0") });
+            Assert.Equal(new[] { "555", "0", "Refused, reason code 1," }, new[] { denied.GetParam("card"), denied.GetParam("facility_code"), denied.GetParam("param0") });
 
             core("VALNOTRA|1|SETUP_DELPERSON|person_id=7|core_reassign=0");
             _core.Next("CARD_REMOVED");
@@ -198,7 +198,7 @@ namespace Tests.Valnotra
             Assert.Equal("anti-passback answer CANCEL", said("anti-passback answer"));
             var ask = next("REQUEST_OPERATOR", "1.1.1.1.2");
             Assert.Equal(new[] { "7", "1", "1" }, new[] { ask.GetParam("param1"), ask.GetParam("acp_location"), ask.GetParam("side") });
-            Assert.Equal("Reason 5,", next("ACCESS_DENIED", "1.1.1.1.2").GetParam("param0"));
+            Assert.Equal("Refused, reason code 5,", next("ACCESS_DENIED", "1.1.1.1.2").GetParam("param0"));
             core("VALNOTRA_U700_MODULE_ACP_READER|1.1.1.1.2|UNLOCK_ONCE|param1=7|sender=op");
             next("CMD_DONE", "1.1.1.1.2");
             _u700.Command("card 2 328914");
