@@ -183,12 +183,12 @@ namespace Tests.Suprema
             var host = "|parent_id=1|_ip=127.0.0.1|_port=" + (_port + 100) + "|_autoreconnect=0|_autoreconnect_time=2|_type=1|_id=9";
             core("SUPREMA_HOST|" + _id + "9|INIT" + host);
             core("SUPREMA_HOST|" + _id + "9|SET_PARAMS" + host);
-            Assert.Equal("Socket closed", wait(_id + "9", "LOST_LINK").GetParam("param0"));
+            Assert.Equal("The socket is closed", wait(_id + "9", "LOST_LINK").GetParam("param0"));
             core("SUPREMA_HOST|" + _id + "9|RECONNECT");
             Assert.Equal("Cannot connect to the terminal", wait(_id + "9", "RECONNECT_FAIL").GetParam("param0"));
 
             terminal("drop");
-            Assert.Equal("Channel closed", wait(_id, "LOST_LINK").GetParam("param0"));
+            Assert.Equal("The channel is closed", wait(_id, "LOST_LINK").GetParam("param0"));
             wait(_id, "AUTORECONNECT_SUCCESS");
             wait(_id, "NORMAL_LINK");
         }
