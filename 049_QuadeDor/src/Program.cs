@@ -14,7 +14,7 @@ namespace QuadeDor
 
 		/// <summary>
 		/// Maps the SourceType of a tree message to the object class; an unknown type throws and
-		/// stops building the tree.
+		/// that object is left out of the tree.
 		/// </summary>
 		private static TreeBase createDelegate(Msg msg)
 		{

@@ -176,5 +176,12 @@ namespace Tests.Intrepid
             wait("1.9", "SYSTEM_MESSAGE", "Incorrect address");
             wait("1.9", "DELETE_OBJECT");
         }
+
+        [Fact]
+        public void RelayModuleWithoutItsStatesIsLeftOut()
+        {
+            core("INTREPID3_RMODULE8|1.4|INIT|parent_id=1|_address=4");
+            Assert.Null(_root.FindFirstChild<TreeBase>(n => n.CoreId == "1.4"));
+        }
     }
 }

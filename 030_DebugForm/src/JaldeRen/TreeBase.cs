@@ -54,7 +54,20 @@ namespace JaldeRen
 
         TreeBase root { get { var node = this; while (node._parent != null) node = node._parent; return node; } }
 
+        /// <summary>What a part throws while it makes or handles an object is traced; an object whose
+        /// creation or first INIT throws is left out of the tree.</summary>
         public override void OnMessage(ref Msg msg)
+        {
+            TreeBase created = null;
+            try { dispatch(msg, ref created); }
+            catch (Exception e)
+            {
+                System.Diagnostics.Trace.TraceError("{0}: {1}", msg, e);
+                if (created != null) lock (created._parent._children) created._parent._children.Remove(created);
+            }
+        }
+
+        void dispatch(Msg msg, ref TreeBase created)
         {
             var target = find(msg.SourceType, msg.SourceId);
             switch (msg.Action)
@@ -68,6 +81,7 @@ namespace JaldeRen
                         var parent = find(null, msg.GetParam("parent_id")) ?? this;
                         target._parent = parent;
                         lock (parent._children) parent._children.Add(target);
+                        created = target;
                     }
                     target.DrarerexParams = msg;
                     target.onInit(msg);
