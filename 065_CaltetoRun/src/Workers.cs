@@ -200,7 +200,8 @@ namespace Calteto.Run
 
         /// <summary>
         /// Fills each zone's door list of the other side: core door ids for the lock-side doors of
-        /// a zone, lock-side door ids for a zone only the core has.
+        /// a zone (with createNew, a door the core hasn't yet by the CaltetoId its CREATE_OBJECT
+        /// gives it), lock-side door ids for a zone only the core has.
         /// </summary>
         public void UpdateZonesDoorIds(List<CaltetoDoor> doors, bool createNew)
         {
@@ -211,7 +212,8 @@ namespace Calteto.Run
                     if (zone.InCalteto)
                     {
                         List<string> intellectIds = zone.DoorIds.Select(id => doors.Find(d => d.CaltetoId == id))
-                            .Where(d => d != null && !string.IsNullOrEmpty(d.IntellectId)).Select(d => d.IntellectId).ToList();
+                            .Where(d => d != null).Select(d => string.IsNullOrEmpty(d.IntellectId) && createNew ? d.CaltetoId : d.IntellectId)
+                            .Where(id => !string.IsNullOrEmpty(id)).ToList();
                         if (!intellectIds.SequenceEqual(zone.IntellectDoorIds))
                         {
                             zone.IntellectDoorIds = intellectIds;

@@ -102,7 +102,8 @@ namespace Tests.CaltetoRun
             Assert.Equal("Gate", wait("CALTETO_DOOR", "111", "CREATE_OBJECT").GetParam("name"));
             wait("CALTETO_DOOR", "112", "CREATE_OBJECT");
             wait(m => m.Action == "CREATE_OBJECT" && m.GetParam("objtype") == "CALTETO_ENCODER" && m.GetParam("calteto_id") == "E111", "encoder");
-            wait(m => m.Action == "CREATE_OBJECT" && m.GetParam("objtype") == "CALTETO_ZONE" && m.GetParam("calteto_id") == "Z111", "zone");
+            Assert.Equal("111,112", wait(m => m.Action == "CREATE_OBJECT" && m.GetParam("objtype") == "CALTETO_ZONE" &&
+                m.GetParam("calteto_id") == "Z111", "zone").GetParam("doors"));
         }
 
         [Fact]
