@@ -194,6 +194,8 @@ namespace Tests.RalroFenAccess
             _core.Send("RALROFEN|1|SETUP_DELPERSON|person_id=200|core_reassign=0");
             Assert.Equal(string.Format(Resources.DynamicDeletedFmt, 1), _core.Until("DATA_SYNC_MESSAGE").GetParam("param0"));
             Assert.True(_server.Rows("PERSONS", "LASTNAME", "Novak").Single().ContainsKey("DATEDELETED"));
+            // the engine is read again with Novak's card left unassigned
+            Assert.Equal(ok(), react("RALROFEN|1|READ_CFG"));
         }
 
         [Fact]
