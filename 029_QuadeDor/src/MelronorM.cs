@@ -165,8 +165,7 @@ namespace QuadeDor
 
         private void scheduleConfigWrite(byte par1)
         {
-            var ltr = (byte)(_letter >= 1 && _letter <= 8 ? _letter - 1 : 0);
-            var react = new MelronorReact(LogicAddress, Proto.Commands.CF_PARSAVE, new List<byte> { 3, par1, ltr, 0, 0 }, Properties.Resources.MelronorMConfigEcho);
+            var react = new MelronorReact(LogicAddress, Proto.Commands.CF_PARSAVE, new List<byte> { 3, par1, _letter, 0, 0 }, Properties.Resources.MelronorMConfigEcho);
             // After the write completes, the cached state is cleared so the next poll rereads the
             // device.
             react.Completed += (s, e) => { _state = null; };

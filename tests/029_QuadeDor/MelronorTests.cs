@@ -181,6 +181,18 @@ namespace Tests.Melronor
         }
 
         [Fact]
+        public void BlockMSetupWritesTheLetterAsSynced()
+        {
+            var written = new List<string>();
+            _line.Log = s => { lock (written) if (s.StartsWith("parameter 03 of 3")) written.Add(s); };
+            core("MELRONOR_MELRONOR_M|1.4|INIT|parent_id=1|address=3|type=41|letter=2");
+            wait("1.4", "SET_STATE", "DISARMED|DUTY_MODE|INTRUDER_LOW");
+            core("MELRONOR_MELRONOR_M|1.4|SETUP|mode=2|delay=3|treshold=4");
+            wait("1.4", "SYSTEM_MESSAGE", "Block M configuration written");
+            lock (written) Assert.Equal(new[] { "parameter 03 of 3 = 05-01-00-00", "parameter 03 of 3 = 63-01-00-00" }, written);
+        }
+
+        [Fact]
         public void RelayAndLedCommandsReachTheDevices()
         {
             core("MELRONOR_FORT_K|1.5|INIT|parent_id=1|address=4|type=6");
