@@ -84,7 +84,7 @@ namespace QuadeDor
                     SendSysMessage(Properties.Resources.RootPortFailed);
                     return;
                 }
-                _searcher = new DeviceSearcher(_transport, this.FindAllChildren<TreeBase>(true), CoreId);
+                _searcher = new DeviceSearcher(_transport, this.FindAllChildren<TreeBase>(false), CoreId);
                 // Polling is paused while searching so both do not use the line. Resume is reached
                 // only when the pause succeeded and the search returned.
                 if (await _poller.PauseAsync(_cts.Token))

@@ -85,6 +85,23 @@ namespace Tests.Melronor
         }
 
         [Fact]
+        public void ASecondSearchOverAnUnchangedLineChangesNothing()
+        {
+            core("MELRONOR|1|SEARCH");
+            wait("1", "SYSTEM_MESSAGE", "Search done: 0 updated, 6 created, 0 deleted");
+            List<Msg> created;
+            lock (_sent) created = _sent.Where(m => m.Action == "CREATE_OBJECT").ToList();
+            foreach (var m in created)
+            {
+                var init = new Msg(m.GetParam("objtype"), m.GetParam("objid"), "INIT");
+                foreach (var p in m) init.SetParam(p.Key, p.Value);
+                _root.OnMessage(ref init);
+            }
+            core("MELRONOR|1|SEARCH");
+            wait("1", "SYSTEM_MESSAGE", "Search done: 6 updated, 0 created, 0 deleted");
+        }
+
+        [Fact]
         public void PolledStatesRaiseEventsAndASilentDeviceIsLost()
         {
             core("MELRONOR_SENSOR|1.2|INIT|parent_id=1|address=1|type=0");
