@@ -63,16 +63,16 @@ namespace QuadeDor
 			_displayShown = true;
 		}
 
+		/// <summary>HANDLE_ALARMS is taken here: PollableBase's onCommonMessage does not pass it on.</summary>
 		protected override void onMessage(Msg message)
-		{
-			onCommonMessage(message);
-		}
-
-		protected virtual void onCommonMessage(Msg message)
 		{
 			if (message.Action == "HANDLE_ALARMS")
 				handleAlarms();
+			else
+				onCommonMessage(message);
 		}
+
+		protected virtual void onCommonMessage(Msg message) { }
 
 		/// <summary>Drops the kept alarm states that the last poll did not report again.</summary>
 		protected virtual void handleAlarms()

@@ -110,12 +110,14 @@ namespace Tests.Melronor
             core("MELRONOR_SENSOR|1.2|ARM");
             wait("1.2", "SYSTEM_MESSAGE", "Arm");
             wait("1.2", "ARMED");
+            wait("1.2", "SET_STATE", "ARMED");
             _line.Operate("tamper 1 1");
             wait("1.2", "TAMPER");
             wait("1.2", "SET_STATE", "ARMED|TAMPER");
             _line.Operate("tamper 1 0");
             core("MELRONOR_SENSOR|1.2|HANDLE_ALARMS");
             wait("1.2", "SET_STATE", "ARMED");
+            wait("1.2", "ALARMS_HANDLED");
             _line.Operate("off 1");
             wait("1.2", "LINK_LOST");
             wait("1.2", "SET_STATE", "OFFLINE");
