@@ -85,6 +85,23 @@ namespace Tests.Melronor
         }
 
         [Fact]
+        public void ASecondSearchOverAnUnchangedLineChangesNothing()
+        {
+            core("MELRONOR|1|SEARCH");
+            wait("1", "SYSTEM_MESSAGE", "Search done: 0 updated, 6 created, 0 deleted");
+            List<Msg> created;
+            lock (_sent) created = _sent.Where(m => m.Action == "CREATE_OBJECT").ToList();
+            foreach (var m in created)
+            {
+                var init = new Msg(m.GetParam("objtype"), m.GetParam("objid"), "INIT");
+                foreach (var p in m) init.SetParam(p.Key, p.Value);
+                _root.OnMessage(ref init);
+            }
+            core("MELRONOR|1|SEARCH");
+            wait("1", "SYSTEM_MESSAGE", "Search done: 6 updated, 0 created, 0 deleted");
+        }
+
+        [Fact]
         public void PolledStatesRaiseEventsAndASilentDeviceIsLost()
         {
             core("MELRONOR_SENSOR|1.2|INIT|parent_id=1|address=1|type=0");
@@ -93,12 +110,14 @@ namespace Tests.Melronor
             core("MELRONOR_SENSOR|1.2|ARM");
             wait("1.2", "SYSTEM_MESSAGE", "Arm");
             wait("1.2", "ARMED");
+            wait("1.2", "SET_STATE", "ARMED");
             _line.Operate("tamper 1 1");
             wait("1.2", "TAMPER");
             wait("1.2", "SET_STATE", "ARMED|TAMPER");
             _line.Operate("tamper 1 0");
             core("MELRONOR_SENSOR|1.2|HANDLE_ALARMS");
             wait("1.2", "SET_STATE", "ARMED");
+            wait("1.2", "ALARMS_HANDLED");
             _line.Operate("off 1");
             wait("1.2", "LINK_LOST");
             wait("1.2", "SET_STATE", "OFFLINE");
@@ -178,6 +197,18 @@ namespace Tests.Melronor
             core("MELRONOR_MELRONOR_M|1.4|DISARM");
             wait("1.4", "DISARMED");
             wait("1.4", "SET_STATE", "ADJUST_MODE|INTRUDER_HIGH|DISARMED");
+        }
+
+        [Fact]
+        public void BlockMSetupWritesTheLetterAsSynced()
+        {
+            var written = new List<string>();
+            _line.Log = s => { lock (written) if (s.StartsWith("parameter 03 of 3")) written.Add(s); };
+            core("MELRONOR_MELRONOR_M|1.4|INIT|parent_id=1|address=3|type=41|letter=2");
+            wait("1.4", "SET_STATE", "DISARMED|DUTY_MODE|INTRUDER_LOW");
+            core("MELRONOR_MELRONOR_M|1.4|SETUP|mode=2|delay=3|treshold=4");
+            wait("1.4", "SYSTEM_MESSAGE", "Block M configuration written");
+            lock (written) Assert.Equal(new[] { "parameter 03 of 3 = 05-01-00-00", "parameter 03 of 3 = 63-01-00-00" }, written);
         }
 
         [Fact]
