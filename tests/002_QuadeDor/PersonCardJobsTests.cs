@@ -50,7 +50,7 @@ namespace Tests.AccountManager
                 typeof(AmAppContext).GetMethod("createDelegate", BindingFlags.NonPublic | BindingFlags.Static));
             _root = new QuadeDor.Objects.Root("1", creator);
             _root.SetMessageSender(_probe);
-            var init = new Msg("AM|1|INIT|name=AM|operator_id=1|firserver_host=127.0.0.1|firserver_id=1|firserver_port=6002|db_data=Data Source=127.0.0.1");
+            var init = new Msg("AM|1|INIT|name=AM|operator_id=1|firserver_host=127.0.0.1|firserver_id=1|firserver_port=6002|control_readers=1|db_data=Data Source=127.0.0.1");
             _root.OnMessage(ref init);
             try { _root.SetStorage(new DataConnector().Work(null, true).Result); }
             catch { _core.Kill(); throw; }
@@ -205,6 +205,26 @@ namespace Tests.AccountManager
             click(_card, "_personSaveButton");
             using (var photo = photoOf(_probe.Next("SEND_FILE")))
                 Assert.Equal(new Size(320, 240), photo.Size);
+        }
+
+        [Fact]
+        public void CardReadOnTheReaderIsAddedAndKeepsThePersonnelNumber()
+        {
+            openCard();
+            click(_card, "_cardFromReaderButton");
+            var read = window<PersonReadCardForm>();
+            // the reader last used starts reading at once
+            if (!onUi(read, () => (bool)field(read, "_readInProgress"))) click(read, "beginReadButton");
+            Assert.Equal("1", _probe.Next("BEGIN_READ_CARD").GetParam("reader_id"));
+            var card = new Msg("AM|1|CARD_READ|reader_type=VELDEDOR_CARD_GEN|reader_id=1|facility=7|card=200");
+            _root.OnMessage(ref card);
+            var person = (Person)field(_card, "_person");
+            until(() => onUi(_card, () => person.Cards.Any(c => c.CardCode == "200")));
+
+            click(_card, "_personSaveButton");
+            until(() => !_ui.IsAlive);
+            // what the persons view sends in its UPDATE_OBJECT
+            Assert.Equal("101", _card.GetResult().GetDatabaseParams()["tabnum"]);
         }
 
         [Fact]

@@ -161,7 +161,7 @@ namespace QuadeDor.Objects
             {
                 case "CARD_READ":
                     OnCardRead?.Invoke(this, new ReadCardArgs(message.GetParam("reader_type"), message.GetParam("reader_id"),
-                        message.GetParam("facility"), message.GetParam("card"), message.GetParam("tabnum")));
+                        message.GetParam("facility"), message.GetParam("card"), message.ContainsParam("tabnum") ? message.GetParam("tabnum") : null));
                     return;
                 case "PIN_RESULT":
                     OnPinResult?.Invoke(this, new PinResultArgs(message));
