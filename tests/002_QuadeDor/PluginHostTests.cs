@@ -138,9 +138,17 @@ namespace Tests.AccountManager
                 answer(ask, "PEXT_FACES_GET_DATA", "|operation_session_guid=" + Guid.NewGuid() + "|zalrifen_faces=[]");  // another session's answer: still waiting
                 answer(ask, "PEXT_FACES_GET_DATA", "|operation_session_guid=" + ask.GetParam("operation_session_guid") + "|zalrifen_faces=[]");
                 var edit = window(run, "FaceEditForm");
+                Click(edit, "_addButton");
+                var capture = window(run, "FaceCaptureForm");
+                Click(capture, "_captureButton");
+                var start = sent("PEXT_FACES_CAPTURE");
+                answer(start, "PEXT_FACES_CAPTURE_SUCCESS", "|operation_session_guid=" + start.GetParam("operation_session_guid") + "|count=1|template.0=AQID");
+                Until(() => Enabled(capture, "_okButton"));
+                Click(capture, "_okButton");
+                Until(() => !(bool)edit.Invoke(new Func<bool>(() => capture.Visible)));
                 Click(edit, "_okButton");
                 Assert.True((bool)run.Done());
-                Assert.Equal(0, prms["zalrifen_faces_count"]);
+                Assert.Equal(1, prms["zalrifen_faces_count"]);
             }
         }
 
