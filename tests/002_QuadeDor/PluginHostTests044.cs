@@ -40,6 +40,9 @@ namespace Tests.AccountManager
                     Until(() => shown("Found: this print is already enrolled as finger 0 (score 100)"));
                     capture(1, 200);
                     Until(() => shown("Registered"));
+                    // laid out again at each capture, the window still fits on the screen
+                    var size = (System.Drawing.Size)form.Invoke(new Func<System.Drawing.Size>(() => form.Size));
+                    Assert.True(Screen.PrimaryScreen.WorkingArea.Height >= size.Height && Screen.PrimaryScreen.WorkingArea.Width >= size.Width, size.ToString());
                     form.BeginInvoke(new Action(() => all(form).OfType<Button>().Single(b => b.DialogResult == DialogResult.OK).PerformClick()));
                     Assert.True((bool)run.Done());
                 }

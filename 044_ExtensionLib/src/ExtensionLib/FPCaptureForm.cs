@@ -45,7 +45,8 @@ namespace ExtensionLib
             Text = Resources.UICaption;
             Icon = Resources.main_icon;
             AutoSize = true;
-            var fingers = new FlowLayoutPanel { AutoSize = true, Dock = DockStyle.Fill };
+            // below the caption of its group box, which sizes to it (a docked panel and the box grew each other at each layout)
+            var fingers = new FlowLayoutPanel { AutoSize = true, Location = new Point(3, Font.Height + 3) };
             for (int i = 0; i < 10; i++)
             {
                 var slot = _fingers[i];
@@ -56,12 +57,12 @@ namespace ExtensionLib
                 slot.OnRemoved += (s, e) => { _manager.Remove(fid); _save.Enabled = true; };
                 fingers.Controls.Add(slot);
             }
-            var capture = new FlowLayoutPanel { AutoSize = true, Dock = DockStyle.Fill };
+            var capture = new FlowLayoutPanel { AutoSize = true, Location = fingers.Location };
             var captions = new[] { Resources.UIStep1, Resources.UIStep2, Resources.UIStep3 };
             for (int i = 0; i < 3; i++)
                 capture.Controls.Add(new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.TopDown, Controls = { new Label { Text = captions[i], AutoSize = true }, _steps[i] } });
             var cancel = new AM.GUI.Theme.ColorizedButton { Text = Resources.UICancel, DialogResult = DialogResult.Cancel };
-            var layout = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.TopDown, Dock = DockStyle.Fill };
+            var layout = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.TopDown };
             layout.Controls.AddRange(new Control[] {
                 new FlowLayoutPanel { AutoSize = true, Controls = { new Label { Text = Resources.UIFPReader, AutoSize = true }, _reader } },
                 new AM.GUI.Theme.ColorizedGroupBox { Text = Resources.UIGroupFingers, AutoSize = true, Controls = { fingers } },
