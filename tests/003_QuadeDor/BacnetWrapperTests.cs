@@ -126,7 +126,7 @@ namespace Tests.BacnetWrapper
             send("BACNET_PROPERTY|1.1.2.1|INIT|parent_type=BACNET_OBJECT|parent_id=1.1.2|_property_type=85|_value_type=2|_send_value_to_map=1");
             core.Next("READ_PROPERTIES_SUCCESS");
             send("BACNET_PROPERTY|1.1.2.1|SET_VALUE|value=-7");
-            Assert.Equal("Invalid value.", core.Next("SET_VALUE_FAIL").GetParam("param0"));
+            Assert.Equal("The value is not valid.", core.Next("SET_VALUE_FAIL").GetParam("param0"));
             send("BACNET_PROPERTY|1.1.2.1|SET_VALUE|value=7");
             core.Next("SET_VALUE_SUCCESS");
             Assert.Contains("= 7", device.Expect("WriteProperty OBJECT_MULTI_STATE_VALUE:1 PROP_PRESENT_VALUE"));

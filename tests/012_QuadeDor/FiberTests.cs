@@ -67,14 +67,14 @@ namespace Tests.FiberSensys
             core("FIBERSENSYS_DEVICE|2|READ_CONFIG");
             Assert.Equal(FiberDefenderAPUDevice.DefaultListeningPort.ToString(), _core.Next("UPDATE_OBJECT").GetParam("port"));
             Assert.Equal("10", _core.Next("UPDATE_OBJECT").GetParam("gain"));
-            Assert.Equal("Read config completed.", _core.Next("SYS_INFO").GetParam("param0"));
+            Assert.Equal("The configuration is read.", _core.Next("SYS_INFO").GetParam("param0"));
         }
 
         [Fact]
         public void ChannelParamsAreWrittenToTheApu()
         {
             core("FIBERSENSYS_CHANNEL|3|SET_PARAMS|parent_id=2|channel_name=Ch1|gain=12|wind_rejection=0|enable=1");
-            Assert.Equal("Send config completed.", _core.Next("SYS_INFO").GetParam("param0"));
+            Assert.Equal("The configuration is sent.", _core.Next("SYS_INFO").GetParam("param0"));
             Assert.Equal("12", _apu.Setting("APU1.Ch1", "Gain"));
             Assert.Equal("Disabled", _apu.Setting("APU1.Ch1", "Wind Processing"));
         }

@@ -127,7 +127,7 @@ namespace Tests.Ralsalio
             core("MORPHOLITE_SRV|11|OPEN_DOOR");
             Assert.Equal("Door open command sent", sys());
             Assert.Equal("Door opened", sys());
-            Assert.Equal("Door closed", sys());
+            Assert.Equal("The door is closed", sys());
         }
 
         [Fact]

@@ -88,7 +88,7 @@ namespace Tests.SupremaCr
         public void BadTemplateOrCaptureModeFails()
         {
             core("SUPREMA_CR|1|PEXT_FINGERPRINTS_VERIFICATION|ext_session=s1|operation_session_guid=g5|count=1|template1.0=%%|template2.0=AAAA");
-            Assert.Equal("Format error", _core.Next("PEXT_FINGERPRINTS_VERIFICATION_FAIL").GetParam("error"));
+            Assert.Equal("The fingerprint data has a wrong format", _core.Next("PEXT_FINGERPRINTS_VERIFICATION_FAIL").GetParam("error"));
             core("SUPREMA_CR|1|PEXT_FINGERPRINTS_CAPTURE|ext_session=s1|capture_mode=1|operation_session_guid=g6");
             Assert.Equal("Not supported function (-111)", _core.Next("PEXT_FINGERPRINTS_CAPTURE_FAIL").GetParam("error"));
         }

@@ -109,11 +109,11 @@ namespace Tests.Intrepid
         public void ClockRebootAndFlushReactsAnswerAsSystemMessages()
         {
             core("INTREPID3_PM|1.1|SET_DT");
-            wait("1.1", "SYSTEM_MESSAGE", "Time applied: *");
+            wait("1.1", "SYSTEM_MESSAGE", "The device time is set to *");
             core("INTREPID3_PM|1.1|GET_DT");
-            wait("1.1", "SYSTEM_MESSAGE", "Device time: *");
+            wait("1.1", "SYSTEM_MESSAGE", "The device time is *");
             core("INTREPID3_PM|1.1|REBOOT");
-            wait("1.1", "SYSTEM_MESSAGE", "Device rebooting");
+            wait("1.1", "SYSTEM_MESSAGE", "The device is rebooting");
             core("INTREPID3_RMODULE8|1.3|FLUSH");
             wait("1.3", "SYSTEM_MESSAGE", "Communication buffer cleaning");
         }
@@ -145,7 +145,7 @@ namespace Tests.Intrepid
         public void ExternalAlarmModeTurnsCellAlarmsFalse()
         {
             core("INTREPID3_PM_CS|1.1.1.1|ENABLE_EXT_ALARM_MODE");
-            wait("1.1.1.1", "SYSTEM_MESSAGE", "External alarm mode is enabled");
+            wait("1.1.1.1", "SYSTEM_MESSAGE", "The external alarm mode is on");
             _line.Operate("cell 1 A 15 1");
             wait("1.1.1.1", "FALSE_ALARM");
             wait("1.1.1.1", "SET_STATE", "FALSE_ALARM");
@@ -158,7 +158,7 @@ namespace Tests.Intrepid
         public void NewSegmentBoundsClearTheMap()
         {
             core("INTREPID3_PM_CS|1.1.1.1|SET_PARAMS|parent_id=1.1.1|_address=0|_number=0|_start=30|_end=40|_line=0|name=S");
-            wait("1.1.1.1", "DEL_ALL_AP", "Segment bounds changed");
+            wait("1.1.1.1", "DEL_ALL_AP", "The segment bounds have changed");
         }
 
         [Fact]
@@ -173,7 +173,7 @@ namespace Tests.Intrepid
         public void BadAddressDeletesTheObject()
         {
             core("INTREPID3_330|1.9|INIT|parent_id=1|_address=x");
-            wait("1.9", "SYSTEM_MESSAGE", "Incorrect address");
+            wait("1.9", "SYSTEM_MESSAGE", "The address is not valid");
             wait("1.9", "DELETE_OBJECT");
         }
 

@@ -118,7 +118,7 @@ namespace Tests.KeyWatcher
             core("KEYWATCHER|1|RESET_ALARMS");
             wait("1", "SET_STATE", "NORMAL");
             core("KEYWATCHER|1|GET_ALARMS");
-            wait("1", "SYSTEM_MESSAGE", "No alarms");
+            wait("1", "SYSTEM_MESSAGE", "There are no alarms");
             Assert.Empty(_cabinet.Alarms);
         }
 

@@ -111,7 +111,7 @@ namespace Tests.ModbusWrapper
                 var sent = core.Sent;
                 Assert.Equal("MODBUS_WRAPPER|1|CHECK_INITS|param0=", sent[0]);
                 Assert.Contains("MODBUS_WRAPPER_DEVICE|11|SYSTEM_MESSAGE|param0=Incorrect device address", sent);
-                Assert.Contains("MODBUS_WRAPPER_DEVICE|12|SYSTEM_MESSAGE|param0=Invalid connection settings", sent);
+                Assert.Contains("MODBUS_WRAPPER_DEVICE|12|SYSTEM_MESSAGE|param0=The connection settings are not valid", sent);
                 Assert.Contains("MODBUS_WRAPPER_DEVICE|10|DISCONNECTED|param0=", sent);
                 Assert.Single(sent, s => s.Contains(port + " (at 127.0.0.1) error: Connection refused"));
                 send(root, "MODBUS_WRAPPER_HOLDING|100|DELETE");

@@ -38,7 +38,7 @@ namespace Tests.Welvenia
             _root = new GateRoot("1", creator);
             _root.SetMessageSender(_core);
             core("WELVENIA_SKD|1|INIT|transport=1|ip=127.0.0.1|ip_port=" + port + "|timeout=5000|search_begin=1|search_end=3");
-            Assert.Equal("Connection established", _core.Next("SYSTEM_MESSAGE").GetParam("param0"));
+            Assert.Equal("The connection is established", _core.Next("SYSTEM_MESSAGE").GetParam("param0"));
             core("WELVENIA_SINGLE|1.1|INIT|parent_id=1|address=1" + childParams);
             Assert.Equal("LINK_OK", state());
         }
