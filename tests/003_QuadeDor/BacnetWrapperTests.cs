@@ -119,6 +119,37 @@ namespace Tests.BacnetWrapper
         }
 
         [Fact]
+        public void ADecimalRuleValueReadsTheSameWithADotOrAComma()
+        {
+            var storage = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(storage, "<DeviceStorage><Objects><Object Type=\"OBJECT_DEVICE\" Instance=\"100\"><Properties>"
+                + "<Property Id=\"PROP_OBJECT_NAME\" Tag=\"BACNET_APPLICATION_TAG_CHARACTER_STRING\"><Value>Room 100</Value></Property></Properties></Object>"
+                + "<Object Type=\"OBJECT_ANALOG_VALUE\" Instance=\"1\"><Properties>"
+                + "<Property Id=\"PROP_OBJECT_NAME\" Tag=\"BACNET_APPLICATION_TAG_CHARACTER_STRING\"><Value>AV_TEMPERATURE</Value></Property>"
+                + "<Property Id=\"PROP_PRESENT_VALUE\" Tag=\"BACNET_APPLICATION_TAG_REAL\"><Value>20</Value></Property>"
+                + "<Property Id=\"PROP_STATUS_FLAGS\" Tag=\"BACNET_APPLICATION_TAG_BIT_STRING\"><Value>0000</Value></Property></Properties></Object></Objects></DeviceStorage>");
+            using (var room = new BACnetDeviceProcess(47809, storage))
+            {
+                send(Rule.Replace("_sign.0=0|EVENTS._value.0=2|EVENTS._event.0=FIRE", "_sign.0=4|EVENTS._value.0=25.5|EVENTS._event.0=OVERHEAT")
+                    .Replace("_sign.0=0|STATES._value.0=2|STATES._state.0=ALARM", "_sign.0=4|STATES._value.0=25,5|STATES._state.0=HOT"));
+                send(Device.Replace("47808", "47809"));
+                send("BACNET_OBJECT|1.1.1|INIT|parent_type=BACNET_DEVICE|parent_id=1.1|_object_type=2|_object_id=1|_subscribe=1|_update_time=1000");
+                send("BACNET_PROPERTY|1.1.1.1|INIT|parent_type=BACNET_OBJECT|parent_id=1.1.1|_property_type=85|_value_type=4|_send_value_to_map=1|_rule=1.9");
+                analog("1.1.1.1", "20");
+                room.Send("set AV_TEMPERATURE 27");
+                analog("1.1.1.1", "27");
+                var overheat = core.Next("OVERHEAT", "ANALOG_PARAMS");
+                Assert.Equal("OVERHEAT Alarm on point", overheat.Action + " " + overheat.GetParam("param0"));
+                Msg state;
+                do state = core.Next("SET_STATE"); while (state.GetParam("objid") != "1.1.1.1");
+                Assert.Equal("HOT", state.GetParam("state"));
+                send("BACNET_OBJECT|1.1.1|DELETE");
+                core.Next("UNSUBSCRIBE_SUCCESS");
+            }
+            File.Delete(storage);
+        }
+
+        [Fact]
         public void PolledValuesAreWrittenByType()
         {
             send(Device);

@@ -12,10 +12,11 @@ namespace Tests
         readonly Process _process;
         readonly BlockingCollection<string> _lines = new BlockingCollection<string>();
 
-        public BACnetDeviceProcess(int port)
+        /// <param name="storage">Another storage file than panel.xml, or null.</param>
+        public BACnetDeviceProcess(int port, string storage = null)
         {
             var path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BACnetDevice.exe");
-            _process = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" --ip 127.0.0.2 --port {1}", path, port))
+            _process = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" --ip 127.0.0.2 --port {1}", path, port) + (storage == null ? "" : " --storage \"" + storage + "\""))
                 { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
             _process.OutputDataReceived += (s, e) => { if (e.Data != null) _lines.Add(e.Data); };
             _process.BeginOutputReadLine();

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace QuadeDor.bacnetwrapper_run.Utils.Rules.Base
 {
@@ -17,9 +18,9 @@ namespace QuadeDor.bacnetwrapper_run.Utils.Rules.Base
             }
 
             double bacnetDoubleValue = (double)bacnetValue;
-            // A dot in the rule text is swapped for a comma before conversion, so "21.5" and
-            // "21,5" both give the same number.
-            double ruleDoubleValue = BacnetStringConverter.ToDouble(ruleValue.Replace('.', ','));
+            // A comma in the rule text is read as a decimal point, so "21.5" and "21,5" both give
+            // the same number in any culture.
+            double ruleDoubleValue = Double.Parse(ruleValue.Replace(',', '.'), CultureInfo.InvariantCulture);
 
             switch (ruleSign)
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace QuadeDor.bacnetwrapper_run.Utils.Rules.Base
 {
@@ -18,9 +19,9 @@ namespace QuadeDor.bacnetwrapper_run.Utils.Rules.Base
             }
 
             float bacnetRealValue = (float)bacnetValue;
-            // Dots become commas before conversion, so the same rule text works with either
-            // separator.
-            float ruleRealValue = BacnetStringConverter.ToReal(ruleValue.Replace('.', ','));
+            // Commas are read as decimal points, so the same rule text works with either separator
+            // in any culture.
+            float ruleRealValue = Single.Parse(ruleValue.Replace(',', '.'), CultureInfo.InvariantCulture);
 
             switch (ruleSign)
             {
