@@ -107,8 +107,8 @@ namespace QuadeDor
 									})
 								);
 
-							// Inclusive bound: a count of 4 creates inputs 0 to 4, five objects.
-							for (var i = 0; i <= inputQuantity; i++)
+							// A count of 4 creates inputs 0 to 3.
+							for (var i = 0; i < inputQuantity; i++)
 							{
 								msgs.Add(CoreMessageHelper.GetCreateObjectMessage(
 									"BELLAREL_INPUT",
@@ -121,7 +121,7 @@ namespace QuadeDor
 								);
 							}
 
-							for (var i = 0; i <= outputQuantity; i++)
+							for (var i = 0; i < outputQuantity; i++)
 							{
 								msgs.Add(CoreMessageHelper.GetCreateObjectMessage(
 									"BELLAREL_OUTPUT",

@@ -117,11 +117,12 @@ namespace Tests.QuadeDorBellarel
             core("BELLAREL_SRV|672|READ_CFG");
             next("SYSTEM_MESSAGE", _id);
             Assert.Equal(0, typeRequest());
-            send(2, 0, 0x201, 0, 1, 0);
-            var created = Enumerable.Range(0, 3).Select(i => _core.Next("CREATE_OBJECT")).ToList();
-            Assert.Equal(new[] { "BELLAREL_CNT|672.0|672", "BELLAREL_INPUT|672.0.0|672.0", "BELLAREL_INPUT|672.0.1|672.0" },
+            send(2, 0, 0x201, 0, 2, 1);
+            Assert.Equal(1, typeRequest());
+            send(2, 1, 0x201, 0, 0, 0);
+            var created = Enumerable.Range(0, 5).Select(i => _core.Next("CREATE_OBJECT")).ToList();
+            Assert.Equal(new[] { "BELLAREL_CNT|672.0|672", "BELLAREL_INPUT|672.0.0|672.0", "BELLAREL_INPUT|672.0.1|672.0", "BELLAREL_OUTPUT|672.0.0|672.0", "BELLAREL_CNT|672.1|672" },
                 created.Select(m => m.GetParam("objtype") + "|" + m.GetParam("objid") + "|" + m.GetParam("parent_id")));
-            Assert.Equal("BELLAREL_OUTPUT", _core.Next("CREATE_OBJECT").GetParam("objtype"));
         }
 
         [Fact]
