@@ -76,6 +76,19 @@ namespace Tests.Elredex
         }
 
         [Fact]
+        public void TwoSwipesBetweenLogPollsAreBothReported()
+        {
+            lock (_panel)
+            {
+                _panel.Operate("card 012.1 0C0FA1 granted");
+                _panel.Operate("card 012.1 0A1F40 denied");
+            }
+            var granted = next("ACCESS_IN", "1.3");
+            Assert.Equal(new[] { "12", "4001" }, new[] { granted.GetParam("facility_code"), granted.GetParam("card") });
+            Assert.Equal("8000", next("NOT_ALLOWED", "1.3").GetParam("card"));
+        }
+
+        [Fact]
         public void ReconnectSetsTheRootNormalAgain()
         {
             core("ELREDEX|1|RECONNECT");

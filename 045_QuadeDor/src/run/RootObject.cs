@@ -89,15 +89,15 @@ namespace QuadeDor.run
         }
         
         /// <summary>
-        /// _whatToRead cycles 0 sensors, 1 doors, 2 log. The log query reads from the stored event
-        /// number only after a log reply showed a number different from ours.
+        /// _whatToRead cycles 0 sensors, 1 doors, 2 log. After a log reply showed a number different
+        /// from ours, the log query reads the entries after the stored event number, one a poll.
         /// </summary>
         private string getReadPacket()
         {
             switch (_whatToRead)
             {
                 case 1: return Commands.CHECK_DOOR_STATES;
-                case 2: return _readFromMemory ? Commands.GetReadLogCommand(_eventNumber) : Commands.CHECK_LOG;
+                case 2: return _readFromMemory ? Commands.GetReadLogCommand(_eventNumber % Protocol.Consts.MAX_LOG_NUMBER + 1) : Commands.CHECK_LOG;
                 case 0: 
                 default: return Commands.CHECK_SENSOR_STATES;
             }
@@ -193,14 +193,14 @@ namespace QuadeDor.run
         private void logPacketReceived(LogMessagePacket packet)
         {
             // A reply that is not an access event carries the panel's current log number. If it
-            // differs from ours, the next log poll reads from memory at the stored number.
+            // differs from ours, the next log poll reads from memory the entry after the stored
+            // number; the stored number moves on with each entry read.
             if (!packet.IsAccessEvent)
             {
                 var logNumber = packet.LogNumber;
                 if (logNumber != _eventNumber)
                 {
                     _readFromMemory = true;
-                    updateEventNumber(logNumber);
                 }
                 else
                     _readFromMemory = false;
