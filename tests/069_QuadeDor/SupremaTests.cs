@@ -157,6 +157,17 @@ namespace Tests.Suprema
         }
 
         [Fact]
+        public void AGrantedAccessNamesItsPerson()
+        {
+            core("SUPREMA|1|WRITE_USERS" + config());
+            wait(_id, "WRITE_USERS_SUCESS");
+            terminal("event 0x37 2");
+            var granted = wait(_id, "ACCESS_IN");
+            Assert.Equal("\"Eve Doe\"(ID: 5 Cards: (7)1001)", granted.GetParam("param0"));
+            Assert.Equal("5", granted.GetParam("param1"));
+        }
+
+        [Fact]
         public void CardAndFingerprintAreReadAtTheTerminal()
         {
             core("SUPREMA_HOST|" + _id + "|BEGIN_READ_CARD");

@@ -28,10 +28,9 @@ namespace QuadeDor.suprema_run.Devices
         /// </summary>
         private static readonly HashSet<BEEvent> _eventsWithSubEvent = new HashSet<BEEvent> { BEEvent.AccessDenied, BEEvent.DBSyncError };
         /// <summary>
-        /// Only these events have a user id that is resolved to an Intellect user. ExpiredUserID is
-        /// listed twice, which a HashSet ignores.
+        /// Only these events have a user id that is resolved to an Intellect user.
         /// </summary>
-        private static readonly HashSet<BEEvent> _eventsWithUser = new HashSet<BEEvent> { BEEvent.AccessDenied, BEEvent.DisabledUserID, BEEvent.ExpiredUserID, BEEvent.DBSyncError, BEEvent.RequestExitDeniedCard, BEEvent.DisabledUserCard, BEEvent.ExpiredUserID, BEEvent.RequestExitDeniedFingerprint, BEEvent.ValidVerifyTimezone };
+        private static readonly HashSet<BEEvent> _eventsWithUser = new HashSet<BEEvent> { BEEvent.AccessDenied, BEEvent.DisabledUserID, BEEvent.ExpiredUserID, BEEvent.DBSyncError, BEEvent.RequestExitDeniedCard, BEEvent.DisabledUserCard, BEEvent.VerifySuccess, BEEvent.IdentifySucess, BEEvent.IdentifyDuress, BEEvent.RequestExitDeniedFingerprint, BEEvent.ValidVerifyTimezone };
 
         /// <summary>
         /// список фильтров пользователей
