@@ -146,7 +146,7 @@ namespace Satel2Run
 					msg.SetParam("date", eventTime.ToString("dd-MM-yy"));
 					msg.SetParam("time", eventTime.ToString("HH:mm:ss"));
 					msg.SetParam("fraction", eventTime.Millisecond.ToString());
-                    msg.SetParam("time_of_reading", _events[i].TimeOfReading.ToString("yyyy-MM-dd hh:mm:ss.fff"));
+                    msg.SetParam("time_of_reading", _events[i].TimeOfReading.ToString("yyyy-MM-dd HH:mm:ss.fff"));
                     msg.SetParam("getting_success", getting_success);
                     msg.SetParam("event_code", _events[i].EventCode);
                     msg.SetParam("event_source_number", _events[i].SourceNumber);

@@ -143,6 +143,17 @@ namespace Tests.Satel2
         }
 
         [Fact]
+        public void AnEventsTimeOfReadingIsOnTheTwentyFourHourClock()
+        {
+            started();
+            _panel.Operate("zone 3 1");
+            next("VIOLATION", "SATEL2_ZONE", ".3");
+            _panel.Operate("event 99 11 1 0 Entrance violated");
+            var read = DateTime.ParseExact(next("VIOLATION", "SATEL2_ZONE", ".1").GetParam("time_of_reading"), "yyyy-MM-dd HH:mm:ss.fff", null);
+            Assert.True((DateTime.Now - read).Duration() < TimeSpan.FromMinutes(10), "read at " + read);
+        }
+
+        [Fact]
         public void ArmingIsRefusedOverAViolatedZoneAndForcedArmingArms()
         {
             started();
