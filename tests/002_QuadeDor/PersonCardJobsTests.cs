@@ -213,7 +213,8 @@ namespace Tests.AccountManager
             openCard();
             click(_card, "_cardFromReaderButton");
             var read = window<PersonReadCardForm>();
-            // the reader last used starts reading at once
+            // the reader last used starts reading at once when the form loads (its list filled)
+            until(() => onUi(read, () => ((ComboBox)field(read, "controlReaderCombo")).Items.Count > 0));
             if (!onUi(read, () => (bool)field(read, "_readInProgress"))) click(read, "beginReadButton");
             Assert.Equal("1", _probe.Next("BEGIN_READ_CARD").GetParam("reader_id"));
             var card = new Msg("AM|1|CARD_READ|reader_type=VELDEDOR_CARD_GEN|reader_id=1|facility=7|card=200");
