@@ -21,7 +21,8 @@ status=${PIPESTATUS[0]}
 set -e
 passed=$(sed -nE 's/^ +Passed: *([0-9]+)$/\1/p' "$test_log" | tail -1)
 failed=$(sed -nE 's/^ +Failed: *([0-9]+)$/\1/p' "$test_log" | tail -1)
-grep -E '^ +Failed [A-Za-z]' "$test_log" | sed -E 's/^ +/failed test: /' || true
+# each failed test with its error message and the head of its stack trace
+grep -E -A10 '^ +Failed [A-Za-z]' "$test_log" | sed -E 's/^ +Failed /failed test: /' || true
 echo "${passed:-0} passed, ${failed:-0} failed"
 [ "${passed:-0}" -gt 0 ] || exit 1
 exit "$status"
