@@ -33,7 +33,9 @@ namespace Tests.Fentador
             events.Start();
             _panel.EventsPort = ((IPEndPoint)events.LocalEndpoint).Port;
             events.Stop();
-            _listener.Start();
+            // Mono may free the last test's panel port a moment after its Stop (its accept thread still
+            // blocked there): wait for the port within bounds
+            for (int i = 0; ; i++) try { _listener.Start(); break; } catch (SocketException) when (i < 300) { Thread.Sleep(100); }
             new Thread(() => _panel.Serve(_listener)) { IsBackground = true }.Start();
             var program = typeof(GalaxyPanel).Assembly.GetType("QuadeDor.Program");
             SprParser.Init(new Dictionary<int, string> { { 13, "comment" } });
