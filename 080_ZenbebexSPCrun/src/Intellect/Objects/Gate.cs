@@ -4,6 +4,7 @@ namespace Zenbebex.SPC.run.Intellect.Objects
     using System.Collections.Concurrent;
     using System.Collections.Generic;
     using System.Net;
+    using System.Runtime.CompilerServices;
     using System.Threading;
     using System.Timers;
     using Contracts;
@@ -97,6 +98,9 @@ namespace Zenbebex.SPC.run.Intellect.Objects
             _checker.Enabled = true;
         }
 
+        // The checker, a reply and each new command take the next request one at a time, so none
+        // of them overwrites or clears a request that another has just sent.
+        [MethodImpl(MethodImplOptions.Synchronized)]
         private void onCheckerTick(object sender, ElapsedEventArgs elapsedEventArgs)
         {
             // An unanswered incoming frame blocks the queue for at most CACHE_TIME.
@@ -187,6 +191,7 @@ namespace Zenbebex.SPC.run.Intellect.Objects
             return frame.Parse(data);
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         private bool tryParseResponse(List<byte> data, ref EdpFrame frame)
         {
             if (Request != null)
@@ -214,6 +219,7 @@ namespace Zenbebex.SPC.run.Intellect.Objects
         #endregion
 
         #region Queue processing
+        [MethodImpl(MethodImplOptions.Synchronized)]
         private void processNext()
         {
             // One exchange at a time: a pending reply owed to the panel or an outstanding command
