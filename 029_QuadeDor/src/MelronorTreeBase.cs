@@ -74,7 +74,7 @@ namespace QuadeDor
 
 		protected virtual void onCommonMessage(Msg message) { }
 
-		/// <summary>Drops the kept alarm states that the last poll did not report again.</summary>
+		/// <summary>Drops every kept alarm state; one still on at the line comes back with the next poll.</summary>
 		protected virtual void handleAlarms()
 		{
 			lock (this)

@@ -80,7 +80,7 @@ namespace Tests.Perimeter
             core("RENNOVIO_ZONE|1.1.1.1|ACKNOWLEDGE|operator=Ivan");
             Assert.Equal("Ivan", next("MSG_ZONE_ALARM_CONFIRMED", "1.1.1.1").GetParam("param1"));
             core("RENNOVIO_ZONE|1.1.1.1|ACKNOWLEDGE|operator=Ivan");
-            Assert.Equal("Tracking not resumed..", next("SYSTEM_MESSAGE", "1.1.1.1").GetParam("param0"));
+            Assert.Equal("Tracking not resumed.", next("SYSTEM_MESSAGE", "1.1.1.1").GetParam("param0"));
         }
 
         [Fact]

@@ -88,7 +88,7 @@ namespace QuadeDor.RalsalioLite_run.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Door closed.
+        ///   Looks up a localized string similar to The door is closed.
         /// </summary>
         internal static string DoorClosed {
             get {

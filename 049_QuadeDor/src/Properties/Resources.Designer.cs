@@ -21,7 +21,7 @@ namespace QuadeDor.intrepid3_run.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Bad CRC.
+        ///   Looks up a localized string similar to The packet checksum is wrong.
         /// </summary>
         internal static string BadCrc {
             get { return ResourceManager.GetString("BadCrc", resourceCulture); }
@@ -70,14 +70,14 @@ namespace QuadeDor.intrepid3_run.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Device rebooting.
+        ///   Looks up a localized string similar to The device is rebooting.
         /// </summary>
         internal static string DeviceRebooting {
             get { return ResourceManager.GetString("DeviceRebooting", resourceCulture); }
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Device time:.
+        ///   Looks up a localized string similar to The device time is.
         /// </summary>
         internal static string DeviceTime {
             get { return ResourceManager.GetString("DeviceTime", resourceCulture); }
@@ -91,21 +91,21 @@ namespace QuadeDor.intrepid3_run.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to External alarm mode is disabled.
+        ///   Looks up a localized string similar to The external alarm mode is off.
         /// </summary>
         internal static string ExternalAlarmModeIsDisabled {
             get { return ResourceManager.GetString("ExternalAlarmModeIsDisabled", resourceCulture); }
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to External alarm mode is enabled.
+        ///   Looks up a localized string similar to The external alarm mode is on.
         /// </summary>
         internal static string ExternalAlarmModeIsEnabled {
             get { return ResourceManager.GetString("ExternalAlarmModeIsEnabled", resourceCulture); }
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Incorrect address.
+        ///   Looks up a localized string similar to The address is not valid.
         /// </summary>
         internal static string IncorrectAddress {
             get { return ResourceManager.GetString("IncorrectAddress", resourceCulture); }
@@ -147,7 +147,7 @@ namespace QuadeDor.intrepid3_run.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Interrupted.
+        ///   Looks up a localized string similar to The search was stopped.
         /// </summary>
         internal static string Interrupted {
             get { return ResourceManager.GetString("Interrupted", resourceCulture); }
@@ -175,14 +175,14 @@ namespace QuadeDor.intrepid3_run.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Search in progress.
+        ///   Looks up a localized string similar to A search is already running.
         /// </summary>
         internal static string SearchInProgress {
             get { return ResourceManager.GetString("SearchInProgress", resourceCulture); }
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Segment bounds changed.
+        ///   Looks up a localized string similar to The segment bounds have changed.
         /// </summary>
         internal static string SegmentBoundsChanged {
             get { return ResourceManager.GetString("SegmentBoundsChanged", resourceCulture); }
@@ -203,7 +203,7 @@ namespace QuadeDor.intrepid3_run.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Time applied:.
+        ///   Looks up a localized string similar to The device time is set to.
         /// </summary>
         internal static string TimeApplied {
             get { return ResourceManager.GetString("TimeApplied", resourceCulture); }
@@ -217,14 +217,14 @@ namespace QuadeDor.intrepid3_run.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Unknown error.
+        ///   Looks up a localized string similar to An unknown error occurred.
         /// </summary>
         internal static string UnknownError {
             get { return ResourceManager.GetString("UnknownError", resourceCulture); }
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Unknown poll type.
+        ///   Looks up a localized string similar to The poll type is not known.
         /// </summary>
         internal static string UnknownPollType {
             get { return ResourceManager.GetString("UnknownPollType", resourceCulture); }

@@ -34,43 +34,43 @@ namespace QuadeDor.account_manager_run.Properties {
             set { resourceCulture = value; }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Access level arm short.
+        ///   Looks up a localized string similar to Arm.
         /// </summary>
         internal static string AccessLevelArmShort {
             get { return ResourceManager.GetString("AccessLevelArmShort", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Access level caption.
+        ///   Looks up a localized string similar to Access level.
         /// </summary>
         internal static string AccessLevelCaption {
             get { return ResourceManager.GetString("AccessLevelCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Access level disarm short.
+        ///   Looks up a localized string similar to Disarm.
         /// </summary>
         internal static string AccessLevelDisarmShort {
             get { return ResourceManager.GetString("AccessLevelDisarmShort", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Access level download cards short.
+        ///   Looks up a localized string similar to No download.
         /// </summary>
         internal static string AccessLevelDownloadCardsShort {
             get { return ResourceManager.GetString("AccessLevelDownloadCardsShort", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Access level everywhere.
+        ///   Looks up a localized string similar to Everywhere.
         /// </summary>
         internal static string AccessLevelEverywhere {
             get { return ResourceManager.GetString("AccessLevelEverywhere", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Access level nowhere.
+        ///   Looks up a localized string similar to Nowhere.
         /// </summary>
         internal static string AccessLevelNowhere {
             get { return ResourceManager.GetString("AccessLevelNowhere", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Access levels caption.
+        ///   Looks up a localized string similar to Access levels.
         /// </summary>
         internal static string AccessLevelsCaption {
             get { return ResourceManager.GetString("AccessLevelsCaption", resourceCulture); }
@@ -82,13 +82,13 @@ namespace QuadeDor.account_manager_run.Properties {
             get { return ResourceManager.GetString("AccessPoint", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Area caption.
+        ///   Looks up a localized string similar to Area.
         /// </summary>
         internal static string AreaCaption {
             get { return ResourceManager.GetString("AreaCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Area create default name.
+        ///   Looks up a localized string similar to New area.
         /// </summary>
         internal static string AreaCreateDefaultName {
             get { return ResourceManager.GetString("AreaCreateDefaultName", resourceCulture); }
@@ -106,217 +106,217 @@ namespace QuadeDor.account_manager_run.Properties {
             get { return ResourceManager.GetString("DbUpdate", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Def category auto.
+        ///   Looks up a localized string similar to Car.
         /// </summary>
         internal static string DefCategoryAuto {
             get { return ResourceManager.GetString("DefCategoryAuto", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Def category fio.
+        ///   Looks up a localized string similar to Full name.
         /// </summary>
         internal static string DefCategoryFIO {
             get { return ResourceManager.GetString("DefCategoryFIO", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Def category others.
+        ///   Looks up a localized string similar to Others.
         /// </summary>
         internal static string DefCategoryOthers {
             get { return ResourceManager.GetString("DefCategoryOthers", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Def category person.
+        ///   Looks up a localized string similar to Person.
         /// </summary>
         internal static string DefCategoryPerson {
             get { return ResourceManager.GetString("DefCategoryPerson", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Def category visitor.
+        ///   Looks up a localized string similar to Visitor.
         /// </summary>
         internal static string DefCategoryVisitor {
             get { return ResourceManager.GetString("DefCategoryVisitor", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Department caption.
+        ///   Looks up a localized string similar to Department.
         /// </summary>
         internal static string DepartmentCaption {
             get { return ResourceManager.GetString("DepartmentCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Department create default name.
+        ///   Looks up a localized string similar to New department.
         /// </summary>
         internal static string DepartmentCreateDefaultName {
             get { return ResourceManager.GetString("DepartmentCreateDefaultName", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Departments caption.
+        ///   Looks up a localized string similar to Departments.
         /// </summary>
         internal static string DepartmentsCaption {
             get { return ResourceManager.GetString("DepartmentsCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template0.
+        ///   Looks up a localized string similar to Passport (RU).
         /// </summary>
         internal static string DocRecTemplate0 {
             get { return ResourceManager.GetString("DocRecTemplate0", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template1.
+        ///   Looks up a localized string similar to Foreign passport (RU).
         /// </summary>
         internal static string DocRecTemplate1 {
             get { return ResourceManager.GetString("DocRecTemplate1", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template10.
+        ///   Looks up a localized string similar to Foreign passport (AZ).
         /// </summary>
         internal static string DocRecTemplate10 {
             get { return ResourceManager.GetString("DocRecTemplate10", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template11.
+        ///   Looks up a localized string similar to Passport (BY).
         /// </summary>
         internal static string DocRecTemplate11 {
             get { return ResourceManager.GetString("DocRecTemplate11", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template12.
+        ///   Looks up a localized string similar to Foreign passport (BY).
         /// </summary>
         internal static string DocRecTemplate12 {
             get { return ResourceManager.GetString("DocRecTemplate12", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template13.
+        ///   Looks up a localized string similar to ID card (KZ).
         /// </summary>
         internal static string DocRecTemplate13 {
             get { return ResourceManager.GetString("DocRecTemplate13", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template14.
+        ///   Looks up a localized string similar to ID card, both sides (KZ).
         /// </summary>
         internal static string DocRecTemplate14 {
             get { return ResourceManager.GetString("DocRecTemplate14", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template15.
+        ///   Looks up a localized string similar to Foreign passport (KZ).
         /// </summary>
         internal static string DocRecTemplate15 {
             get { return ResourceManager.GetString("DocRecTemplate15", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template16.
+        ///   Looks up a localized string similar to Driver's licence (KZ).
         /// </summary>
         internal static string DocRecTemplate16 {
             get { return ResourceManager.GetString("DocRecTemplate16", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template17.
+        ///   Looks up a localized string similar to ID card (KG).
         /// </summary>
         internal static string DocRecTemplate17 {
             get { return ResourceManager.GetString("DocRecTemplate17", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template18.
+        ///   Looks up a localized string similar to Driver's licence (KG).
         /// </summary>
         internal static string DocRecTemplate18 {
             get { return ResourceManager.GetString("DocRecTemplate18", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template19.
+        ///   Looks up a localized string similar to Passport (TJ).
         /// </summary>
         internal static string DocRecTemplate19 {
             get { return ResourceManager.GetString("DocRecTemplate19", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template2.
+        ///   Looks up a localized string similar to Foreign passport (MRZ).
         /// </summary>
         internal static string DocRecTemplate2 {
             get { return ResourceManager.GetString("DocRecTemplate2", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template20.
+        ///   Looks up a localized string similar to Foreign passport (TJ).
         /// </summary>
         internal static string DocRecTemplate20 {
             get { return ResourceManager.GetString("DocRecTemplate20", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template21.
+        ///   Looks up a localized string similar to ID card (TJ).
         /// </summary>
         internal static string DocRecTemplate21 {
             get { return ResourceManager.GetString("DocRecTemplate21", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template22.
+        ///   Looks up a localized string similar to Passport (UZ).
         /// </summary>
         internal static string DocRecTemplate22 {
             get { return ResourceManager.GetString("DocRecTemplate22", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template23.
+        ///   Looks up a localized string similar to Foreign passport (UZ).
         /// </summary>
         internal static string DocRecTemplate23 {
             get { return ResourceManager.GetString("DocRecTemplate23", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template24.
+        ///   Looks up a localized string similar to Driver's licence (UZ).
         /// </summary>
         internal static string DocRecTemplate24 {
             get { return ResourceManager.GetString("DocRecTemplate24", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template25.
+        ///   Looks up a localized string similar to Foreign passport (UA).
         /// </summary>
         internal static string DocRecTemplate25 {
             get { return ResourceManager.GetString("DocRecTemplate25", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template3.
+        ///   Looks up a localized string similar to Driver's licence (RU).
         /// </summary>
         internal static string DocRecTemplate3 {
             get { return ResourceManager.GetString("DocRecTemplate3", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template4.
+        ///   Looks up a localized string similar to Taxpayer number (RU).
         /// </summary>
         internal static string DocRecTemplate4 {
             get { return ResourceManager.GetString("DocRecTemplate4", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template5.
+        ///   Looks up a localized string similar to Social security number (RU).
         /// </summary>
         internal static string DocRecTemplate5 {
             get { return ResourceManager.GetString("DocRecTemplate5", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template6.
+        ///   Looks up a localized string similar to Birth certificate (RU).
         /// </summary>
         internal static string DocRecTemplate6 {
             get { return ResourceManager.GetString("DocRecTemplate6", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template7.
+        ///   Looks up a localized string similar to Visa (RU).
         /// </summary>
         internal static string DocRecTemplate7 {
             get { return ResourceManager.GetString("DocRecTemplate7", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template8.
+        ///   Looks up a localized string similar to Vehicle registration (RU).
         /// </summary>
         internal static string DocRecTemplate8 {
             get { return ResourceManager.GetString("DocRecTemplate8", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Doc rec template9.
+        ///   Looks up a localized string similar to ID card (AZ).
         /// </summary>
         internal static string DocRecTemplate9 {
             get { return ResourceManager.GetString("DocRecTemplate9", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Dropped control value not set.
+        ///   Looks up a localized string similar to (not set).
         /// </summary>
         internal static string DroppedControlValueNotSet {
             get { return ResourceManager.GetString("DroppedControlValueNotSet", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Dropped filter default.
+        ///   Looks up a localized string similar to Type to filter.
         /// </summary>
         internal static string DroppedFilterDefault {
             get { return ResourceManager.GetString("DroppedFilterDefault", resourceCulture); }
@@ -328,1237 +328,1237 @@ namespace QuadeDor.account_manager_run.Properties {
             get { return ResourceManager.GetString("EndTime", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Error caption.
+        ///   Looks up a localized string similar to Error.
         /// </summary>
         internal static string ErrorCaption {
             get { return ResourceManager.GetString("ErrorCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Folder create default name.
+        ///   Looks up a localized string similar to New folder.
         /// </summary>
         internal static string FolderCreateDefaultName {
             get { return ResourceManager.GetString("FolderCreateDefaultName", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Folder name.
+        ///   Looks up a localized string similar to Folder.
         /// </summary>
         internal static string FolderName {
             get { return ResourceManager.GetString("FolderName", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Almod form caption.
+        ///   Looks up a localized string similar to Access level.
         /// </summary>
         internal static string GUIALModFormCaption {
             get { return ResourceManager.GetString("GUIALModFormCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Almod menu deselect all visible aps.
+        ///   Looks up a localized string similar to Deselect all visible access points.
         /// </summary>
         internal static string GUIALModMenuDeselectAllVisibleAps {
             get { return ResourceManager.GetString("GUIALModMenuDeselectAllVisibleAps", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Almod menu select all visible aps.
+        ///   Looks up a localized string similar to Select all visible access points.
         /// </summary>
         internal static string GUIALModMenuSelectAllVisibleAps {
             get { return ResourceManager.GetString("GUIALModMenuSelectAllVisibleAps", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Alname is empty.
+        ///   Looks up a localized string similar to Enter a name for the access level..
         /// </summary>
         internal static string GUIALNameIsEmpty {
             get { return ResourceManager.GetString("GUIALNameIsEmpty", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Alsearch apor ap type.
+        ///   Looks up a localized string similar to Access point or type:.
         /// </summary>
         internal static string GUIALSearchAPOrApType {
             get { return ResourceManager.GetString("GUIALSearchAPOrApType", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Alsearch any access point type.
+        ///   Looks up a localized string similar to Any access point type.
         /// </summary>
         internal static string GUIALSearchAnyAccessPointType {
             get { return ResourceManager.GetString("GUIALSearchAnyAccessPointType", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Alsearch any access points.
+        ///   Looks up a localized string similar to Any access points.
         /// </summary>
         internal static string GUIALSearchAnyAccessPoints {
             get { return ResourceManager.GetString("GUIALSearchAnyAccessPoints", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Alsearch form caption.
+        ///   Looks up a localized string similar to Find access levels.
         /// </summary>
         internal static string GUIALSearchFormCaption {
             get { return ResourceManager.GetString("GUIALSearchFormCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Alsearch remove empty.
+        ///   Looks up a localized string similar to Hide empty levels.
         /// </summary>
         internal static string GUIALSearchRemoveEmpty {
             get { return ResourceManager.GetString("GUIALSearchRemoveEmpty", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Alview menu create level.
+        ///   Looks up a localized string similar to Create level.
         /// </summary>
         internal static string GUIALViewMenuCreateLevel {
             get { return ResourceManager.GetString("GUIALViewMenuCreateLevel", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Alview menu create root level.
+        ///   Looks up a localized string similar to Create level in root.
         /// </summary>
         internal static string GUIALViewMenuCreateRootLevel {
             get { return ResourceManager.GetString("GUIALViewMenuCreateRootLevel", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Apsearch any ap.
+        ///   Looks up a localized string similar to Any type.
         /// </summary>
         internal static string GUIAPSearchAnyAP {
             get { return ResourceManager.GetString("GUIAPSearchAnyAP", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Apsearch form caption.
+        ///   Looks up a localized string similar to Select access points.
         /// </summary>
         internal static string GUIAPSearchFormCaption {
             get { return ResourceManager.GetString("GUIAPSearchFormCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Access levels list.
+        ///   Looks up a localized string similar to Access levels.
         /// </summary>
         internal static string GUIAccessLevelsList {
             get { return ResourceManager.GetString("GUIAccessLevelsList", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Al mod menu add exact fmt {0}.
+        ///   Looks up a localized string similar to Add {0}.
         /// </summary>
         internal static string GUIAlModMenuAddExactFmt {
             get { return ResourceManager.GetString("GUIAlModMenuAddExactFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Al mod menu by type fmt {0}.
+        ///   Looks up a localized string similar to Remove all of type {0}.
         /// </summary>
         internal static string GUIAlModMenuByTypeFmt {
             get { return ResourceManager.GetString("GUIAlModMenuByTypeFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Al mod menu list add.
+        ///   Looks up a localized string similar to Add.
         /// </summary>
         internal static string GUIAlModMenuListAdd {
             get { return ResourceManager.GetString("GUIAlModMenuListAdd", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Al mod menu list select.
+        ///   Looks up a localized string similar to Select.
         /// </summary>
         internal static string GUIAlModMenuListSelect {
             get { return ResourceManager.GetString("GUIAlModMenuListSelect", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Al mod menu list select all.
+        ///   Looks up a localized string similar to Select all.
         /// </summary>
         internal static string GUIAlModMenuListSelectAll {
             get { return ResourceManager.GetString("GUIAlModMenuListSelectAll", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Al mod menu remove all.
+        ///   Looks up a localized string similar to Remove all.
         /// </summary>
         internal static string GUIAlModMenuRemoveAll {
             get { return ResourceManager.GetString("GUIAlModMenuRemoveAll", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Async logic object creation error.
+        ///   Looks up a localized string similar to The object could not be created..
         /// </summary>
         internal static string GUIAsyncLogicObjectCreationError {
             get { return ResourceManager.GetString("GUIAsyncLogicObjectCreationError", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Async logic object creation wating.
+        ///   Looks up a localized string similar to Creating the object....
         /// </summary>
         internal static string GUIAsyncLogicObjectCreationWating {
             get { return ResourceManager.GetString("GUIAsyncLogicObjectCreationWating", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Async logic object remove question.
+        ///   Looks up a localized string similar to Remove the selected object?.
         /// </summary>
         internal static string GUIAsyncLogicObjectRemoveQuestion {
             get { return ResourceManager.GetString("GUIAsyncLogicObjectRemoveQuestion", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Async logic object update error.
+        ///   Looks up a localized string similar to The object could not be saved..
         /// </summary>
         internal static string GUIAsyncLogicObjectUpdateError {
             get { return ResourceManager.GetString("GUIAsyncLogicObjectUpdateError", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Async logic object update wating.
+        ///   Looks up a localized string similar to Saving the object....
         /// </summary>
         internal static string GUIAsyncLogicObjectUpdateWating {
             get { return ResourceManager.GetString("GUIAsyncLogicObjectUpdateWating", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Async logic objects remove error.
+        ///   Looks up a localized string similar to The objects could not be removed..
         /// </summary>
         internal static string GUIAsyncLogicObjectsRemoveError {
             get { return ResourceManager.GetString("GUIAsyncLogicObjectsRemoveError", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Async logic objects remove question.
+        ///   Looks up a localized string similar to Remove the selected objects?.
         /// </summary>
         internal static string GUIAsyncLogicObjectsRemoveQuestion {
             get { return ResourceManager.GetString("GUIAsyncLogicObjectsRemoveQuestion", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Async logic objects remove wating.
+        ///   Looks up a localized string similar to Removing the objects....
         /// </summary>
         internal static string GUIAsyncLogicObjectsRemoveWating {
             get { return ResourceManager.GetString("GUIAsyncLogicObjectsRemoveWating", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Async logic objects update error.
+        ///   Looks up a localized string similar to The objects could not be saved..
         /// </summary>
         internal static string GUIAsyncLogicObjectsUpdateError {
             get { return ResourceManager.GetString("GUIAsyncLogicObjectsUpdateError", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Async logic objects update wating.
+        ///   Looks up a localized string similar to Saving the objects....
         /// </summary>
         internal static string GUIAsyncLogicObjectsUpdateWating {
             get { return ResourceManager.GetString("GUIAsyncLogicObjectsUpdateWating", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Auto already exists format {0} {1} {2}.
+        ///   Looks up a localized string similar to This car number is already used by person {0} in department {1} ({2})..
         /// </summary>
         internal static string GUIAutoAlreadyExistsFormat {
             get { return ResourceManager.GetString("GUIAutoAlreadyExistsFormat", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Ciiform mod caption fmt {0} {1}.
+        ///   Looks up a localized string similar to Edit {0}: {1}.
         /// </summary>
         internal static string GUICIIFormModCaptionFmt {
             get { return ResourceManager.GetString("GUICIIFormModCaptionFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Ciiform new caption fmt {0} {1}.
+        ///   Looks up a localized string similar to New {0}: {1}.
         /// </summary>
         internal static string GUICIIFormNewCaptionFmt {
             get { return ResourceManager.GetString("GUICIIFormNewCaptionFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cam form caption.
+        ///   Looks up a localized string similar to Camera photo.
         /// </summary>
         internal static string GUICamFormCaption {
             get { return ResourceManager.GetString("GUICamFormCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cam form capture.
+        ///   Looks up a localized string similar to Capture.
         /// </summary>
         internal static string GUICamFormCapture {
             get { return ResourceManager.GetString("GUICamFormCapture", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cam form capture parameters.
+        ///   Looks up a localized string similar to Capture settings.
         /// </summary>
         internal static string GUICamFormCaptureParameters {
             get { return ResourceManager.GetString("GUICamFormCaptureParameters", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cam form transform0.
+        ///   Looks up a localized string similar to No rotation.
         /// </summary>
         internal static string GUICamFormTransform0 {
             get { return ResourceManager.GetString("GUICamFormTransform0", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cam form transform1.
+        ///   Looks up a localized string similar to Rotate 90 degrees.
         /// </summary>
         internal static string GUICamFormTransform1 {
             get { return ResourceManager.GetString("GUICamFormTransform1", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cam form transform2.
+        ///   Looks up a localized string similar to Rotate 180 degrees.
         /// </summary>
         internal static string GUICamFormTransform2 {
             get { return ResourceManager.GetString("GUICamFormTransform2", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cam form transform3.
+        ///   Looks up a localized string similar to Rotate 270 degrees.
         /// </summary>
         internal static string GUICamFormTransform3 {
             get { return ResourceManager.GetString("GUICamFormTransform3", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cam form transform4.
+        ///   Looks up a localized string similar to Flip horizontally.
         /// </summary>
         internal static string GUICamFormTransform4 {
             get { return ResourceManager.GetString("GUICamFormTransform4", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cam form transform5.
+        ///   Looks up a localized string similar to Rotate 90 degrees and flip.
         /// </summary>
         internal static string GUICamFormTransform5 {
             get { return ResourceManager.GetString("GUICamFormTransform5", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cam form transform6.
+        ///   Looks up a localized string similar to Flip vertically.
         /// </summary>
         internal static string GUICamFormTransform6 {
             get { return ResourceManager.GetString("GUICamFormTransform6", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cam form transform7.
+        ///   Looks up a localized string similar to Rotate 270 degrees and flip.
         /// </summary>
         internal static string GUICamFormTransform7 {
             get { return ResourceManager.GetString("GUICamFormTransform7", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cam form transform8.
+        ///   Looks up a localized string similar to Rotate or flip:.
         /// </summary>
         internal static string GUICamFormTransform8 {
             get { return ResourceManager.GetString("GUICamFormTransform8", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cam form transform9.
+        ///   Looks up a localized string similar to Show title.
         /// </summary>
         internal static string GUICamFormTransform9 {
             get { return ResourceManager.GetString("GUICamFormTransform9", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cam select cam.
+        ///   Looks up a localized string similar to Camera:.
         /// </summary>
         internal static string GUICamSelectCam {
             get { return ResourceManager.GetString("GUICamSelectCam", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cam select caption.
+        ///   Looks up a localized string similar to Select camera.
         /// </summary>
         internal static string GUICamSelectCaption {
             get { return ResourceManager.GetString("GUICamSelectCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cam select compress fmt {0}.
+        ///   Looks up a localized string similar to Compression: {0}.
         /// </summary>
         internal static string GUICamSelectCompressFmt {
             get { return ResourceManager.GetString("GUICamSelectCompressFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cam select no compress.
+        ///   Looks up a localized string similar to none.
         /// </summary>
         internal static string GUICamSelectNoCompress {
             get { return ResourceManager.GetString("GUICamSelectNoCompress", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cam select stream default.
+        ///   Looks up a localized string similar to Default stream.
         /// </summary>
         internal static string GUICamSelectStreamDefault {
             get { return ResourceManager.GetString("GUICamSelectStreamDefault", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cam select stream number fmt {0}.
+        ///   Looks up a localized string similar to Stream {0}.
         /// </summary>
         internal static string GUICamSelectStreamNumberFmt {
             get { return ResourceManager.GetString("GUICamSelectStreamNumberFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Card manager absent.
+        ///   Looks up a localized string similar to No card manager is available..
         /// </summary>
         internal static string GUICardManagerAbsent {
             get { return ResourceManager.GetString("GUICardManagerAbsent", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Card manager begin.
+        ///   Looks up a localized string similar to Start.
         /// </summary>
         internal static string GUICardManagerBegin {
             get { return ResourceManager.GetString("GUICardManagerBegin", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Card manager caption.
+        ///   Looks up a localized string similar to Card manager.
         /// </summary>
         internal static string GUICardManagerCaption {
             get { return ResourceManager.GetString("GUICardManagerCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Card manager column type.
+        ///   Looks up a localized string similar to Type.
         /// </summary>
         internal static string GUICardManagerColumnType {
             get { return ResourceManager.GetString("GUICardManagerColumnType", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Card manager reader.
+        ///   Looks up a localized string similar to Reader.
         /// </summary>
         internal static string GUICardManagerReader {
             get { return ResourceManager.GetString("GUICardManagerReader", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Card manager select caption.
+        ///   Looks up a localized string similar to Select card manager.
         /// </summary>
         internal static string GUICardManagerSelectCaption {
             get { return ResourceManager.GetString("GUICardManagerSelectCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cards confl cards.
+        ///   Looks up a localized string similar to Cards.
         /// </summary>
         internal static string GUICardsConflCards {
             get { return ResourceManager.GetString("GUICardsConflCards", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cards confl form caption.
+        ///   Looks up a localized string similar to Card conflicts.
         /// </summary>
         internal static string GUICardsConflFormCaption {
             get { return ResourceManager.GetString("GUICardsConflFormCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cards confl required.
+        ///   Looks up a localized string similar to Required.
         /// </summary>
         internal static string GUICardsConflRequired {
             get { return ResourceManager.GetString("GUICardsConflRequired", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cards fmt any digit wrong.
+        ///   Looks up a localized string similar to The value must be a number..
         /// </summary>
         internal static string GUICardsFmtAnyDigitWrong {
             get { return ResourceManager.GetString("GUICardsFmtAnyDigitWrong", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cards fmt any empty.
+        ///   Looks up a localized string similar to The value is empty..
         /// </summary>
         internal static string GUICardsFmtAnyEmpty {
             get { return ResourceManager.GetString("GUICardsFmtAnyEmpty", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cards fmt digit limit max fmt {0}.
+        ///   Looks up a localized string similar to The value must be at most {0}..
         /// </summary>
         internal static string GUICardsFmtDigitLimitMaxFmt {
             get { return ResourceManager.GetString("GUICardsFmtDigitLimitMaxFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cards fmt digit limit min fmt {0}.
+        ///   Looks up a localized string similar to The value must be at least {0}..
         /// </summary>
         internal static string GUICardsFmtDigitLimitMinFmt {
             get { return ResourceManager.GetString("GUICardsFmtDigitLimitMinFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cards fmt digit reset as wrong fmt {0}.
+        ///   Looks up a localized string similar to The value of {0} is not a valid number and was reset..
         /// </summary>
         internal static string GUICardsFmtDigitResetAsWrongFmt {
             get { return ResourceManager.GetString("GUICardsFmtDigitResetAsWrongFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cards fmt digit reset by mismatch fmt {0}.
+        ///   Looks up a localized string similar to The value of {0} does not match the field settings and was reset..
         /// </summary>
         internal static string GUICardsFmtDigitResetByMismatchFmt {
             get { return ResourceManager.GetString("GUICardsFmtDigitResetByMismatchFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cards fmt fchar mismatch.
+        ///   Looks up a localized string similar to The value does not match the fixed text..
         /// </summary>
         internal static string GUICardsFmtFCharMismatch {
             get { return ResourceManager.GetString("GUICardsFmtFCharMismatch", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cards fmt fdigit mismatch.
+        ///   Looks up a localized string similar to The value does not match the fixed number..
         /// </summary>
         internal static string GUICardsFmtFDigitMismatch {
             get { return ResourceManager.GetString("GUICardsFmtFDigitMismatch", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cards fmt hexlimit max fmt {0} {1}.
+        ///   Looks up a localized string similar to The value has {0} bytes; at most {1} are allowed..
         /// </summary>
         internal static string GUICardsFmtHEXLimitMaxFmt {
             get { return ResourceManager.GetString("GUICardsFmtHEXLimitMaxFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cards fmt hexlimit min fmt {0} {1}.
+        ///   Looks up a localized string similar to The value has {0} bytes; at least {1} are required..
         /// </summary>
         internal static string GUICardsFmtHEXLimitMinFmt {
             get { return ResourceManager.GetString("GUICardsFmtHEXLimitMinFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cards fmt hextoo long.
+        ///   Looks up a localized string similar to The value is too long: at most 16 hex digits are allowed..
         /// </summary>
         internal static string GUICardsFmtHEXTooLong {
             get { return ResourceManager.GetString("GUICardsFmtHEXTooLong", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cards fmt hexwrong.
+        ///   Looks up a localized string similar to The value must be a hexadecimal number..
         /// </summary>
         internal static string GUICardsFmtHEXWrong {
             get { return ResourceManager.GetString("GUICardsFmtHEXWrong", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cards fmt regex pattern mismatch.
+        ///   Looks up a localized string similar to The value does not match the pattern..
         /// </summary>
         internal static string GUICardsFmtRegexPatternMismatch {
             get { return ResourceManager.GetString("GUICardsFmtRegexPatternMismatch", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cards fmt string limit max fmt {0} {1}.
+        ///   Looks up a localized string similar to The value has {0} characters; at most {1} are allowed..
         /// </summary>
         internal static string GUICardsFmtStringLimitMaxFmt {
             get { return ResourceManager.GetString("GUICardsFmtStringLimitMaxFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cards fmt string limit min fmt {0} {1}.
+        ///   Looks up a localized string similar to The value has {0} characters; at least {1} are required..
         /// </summary>
         internal static string GUICardsFmtStringLimitMinFmt {
             get { return ResourceManager.GetString("GUICardsFmtStringLimitMinFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Cards fmt string reset by mismatch fmt {0}.
+        ///   Looks up a localized string similar to The value of {0} does not match the field settings and was reset..
         /// </summary>
         internal static string GUICardsFmtStringResetByMismatchFmt {
             get { return ResourceManager.GetString("GUICardsFmtStringResetByMismatchFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Columns form caption.
+        ///   Looks up a localized string similar to Columns.
         /// </summary>
         internal static string GUIColumnsFormCaption {
             get { return ResourceManager.GetString("GUIColumnsFormCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Columns view select columns menu.
+        ///   Looks up a localized string similar to Columns....
         /// </summary>
         internal static string GUIColumnsViewSelectColumnsMenu {
             get { return ResourceManager.GetString("GUIColumnsViewSelectColumnsMenu", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common cancel.
+        ///   Looks up a localized string similar to Cancel.
         /// </summary>
         internal static string GUICommonCancel {
             get { return ResourceManager.GetString("GUICommonCancel", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common hours short.
+        ///   Looks up a localized string similar to h.
         /// </summary>
         internal static string GUICommonHoursShort {
             get { return ResourceManager.GetString("GUICommonHoursShort", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common id.
+        ///   Looks up a localized string similar to ID.
         /// </summary>
         internal static string GUICommonID {
             get { return ResourceManager.GetString("GUICommonID", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common menu add.
+        ///   Looks up a localized string similar to Add.
         /// </summary>
         internal static string GUICommonMenuAdd {
             get { return ResourceManager.GetString("GUICommonMenuAdd", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common menu change.
+        ///   Looks up a localized string similar to Change.
         /// </summary>
         internal static string GUICommonMenuChange {
             get { return ResourceManager.GetString("GUICommonMenuChange", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common menu copy.
+        ///   Looks up a localized string similar to Copy.
         /// </summary>
         internal static string GUICommonMenuCopy {
             get { return ResourceManager.GetString("GUICommonMenuCopy", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common menu create.
+        ///   Looks up a localized string similar to Create.
         /// </summary>
         internal static string GUICommonMenuCreate {
             get { return ResourceManager.GetString("GUICommonMenuCreate", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common menu remove.
+        ///   Looks up a localized string similar to Remove.
         /// </summary>
         internal static string GUICommonMenuRemove {
             get { return ResourceManager.GetString("GUICommonMenuRemove", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common menu sort.
+        ///   Looks up a localized string similar to Sort.
         /// </summary>
         internal static string GUICommonMenuSort {
             get { return ResourceManager.GetString("GUICommonMenuSort", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common menu sort by name.
+        ///   Looks up a localized string similar to By name.
         /// </summary>
         internal static string GUICommonMenuSortByName {
             get { return ResourceManager.GetString("GUICommonMenuSortByName", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common menu sort by number.
+        ///   Looks up a localized string similar to By number.
         /// </summary>
         internal static string GUICommonMenuSortByNumber {
             get { return ResourceManager.GetString("GUICommonMenuSortByNumber", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common menu view.
+        ///   Looks up a localized string similar to View.
         /// </summary>
         internal static string GUICommonMenuView {
             get { return ResourceManager.GetString("GUICommonMenuView", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common menu view details.
+        ///   Looks up a localized string similar to Details.
         /// </summary>
         internal static string GUICommonMenuViewDetails {
             get { return ResourceManager.GetString("GUICommonMenuViewDetails", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common menu view large icons.
+        ///   Looks up a localized string similar to Large icons.
         /// </summary>
         internal static string GUICommonMenuViewLargeIcons {
             get { return ResourceManager.GetString("GUICommonMenuViewLargeIcons", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common menu view list.
+        ///   Looks up a localized string similar to List.
         /// </summary>
         internal static string GUICommonMenuViewList {
             get { return ResourceManager.GetString("GUICommonMenuViewList", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common minutes short.
+        ///   Looks up a localized string similar to m.
         /// </summary>
         internal static string GUICommonMinutesShort {
             get { return ResourceManager.GetString("GUICommonMinutesShort", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common name.
+        ///   Looks up a localized string similar to Name.
         /// </summary>
         internal static string GUICommonName {
             get { return ResourceManager.GetString("GUICommonName", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common name exists fmt {0} {1}.
+        ///   Looks up a localized string similar to This name is already used: {0} {1}..
         /// </summary>
         internal static string GUICommonNameExistsFmt {
             get { return ResourceManager.GetString("GUICommonNameExistsFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common no change.
+        ///   Looks up a localized string similar to No change.
         /// </summary>
         internal static string GUICommonNoChange {
             get { return ResourceManager.GetString("GUICommonNoChange", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common not set starts.
+        ///   Looks up a localized string similar to (not set).
         /// </summary>
         internal static string GUICommonNotSetStarts {
             get { return ResourceManager.GetString("GUICommonNotSetStarts", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common number.
+        ///   Looks up a localized string similar to Number.
         /// </summary>
         internal static string GUICommonNumber {
             get { return ResourceManager.GetString("GUICommonNumber", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common ok.
+        ///   Looks up a localized string similar to OK.
         /// </summary>
         internal static string GUICommonOK {
             get { return ResourceManager.GetString("GUICommonOK", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common save.
+        ///   Looks up a localized string similar to Save.
         /// </summary>
         internal static string GUICommonSave {
             get { return ResourceManager.GetString("GUICommonSave", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common seconds short.
+        ///   Looks up a localized string similar to s.
         /// </summary>
         internal static string GUICommonSecondsShort {
             get { return ResourceManager.GetString("GUICommonSecondsShort", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common title.
+        ///   Looks up a localized string similar to Name.
         /// </summary>
         internal static string GUICommonTitle {
             get { return ResourceManager.GetString("GUICommonTitle", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common type.
+        ///   Looks up a localized string similar to Type.
         /// </summary>
         internal static string GUICommonType {
             get { return ResourceManager.GetString("GUICommonType", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common view menu change folder.
+        ///   Looks up a localized string similar to Move to folder.
         /// </summary>
         internal static string GUICommonViewMenuChangeFolder {
             get { return ResourceManager.GetString("GUICommonViewMenuChangeFolder", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common view menu change to root.
+        ///   Looks up a localized string similar to Move to root.
         /// </summary>
         internal static string GUICommonViewMenuChangeToRoot {
             get { return ResourceManager.GetString("GUICommonViewMenuChangeToRoot", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common view menu create folder.
+        ///   Looks up a localized string similar to Create folder.
         /// </summary>
         internal static string GUICommonViewMenuCreateFolder {
             get { return ResourceManager.GetString("GUICommonViewMenuCreateFolder", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Common view menu create root folder.
+        ///   Looks up a localized string similar to Create folder in root.
         /// </summary>
         internal static string GUICommonViewMenuCreateRootFolder {
             get { return ResourceManager.GetString("GUICommonViewMenuCreateRootFolder", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Crop photo form caption.
+        ///   Looks up a localized string similar to Crop photo.
         /// </summary>
         internal static string GUICropPhotoFormCaption {
             get { return ResourceManager.GetString("GUICropPhotoFormCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Crop photo menu clear.
+        ///   Looks up a localized string similar to Clear.
         /// </summary>
         internal static string GUICropPhotoMenuClear {
             get { return ResourceManager.GetString("GUICropPhotoMenuClear", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Crop photo menu crop.
+        ///   Looks up a localized string similar to Crop.
         /// </summary>
         internal static string GUICropPhotoMenuCrop {
             get { return ResourceManager.GetString("GUICropPhotoMenuCrop", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Crop photo menu format.
+        ///   Looks up a localized string similar to Format.
         /// </summary>
         internal static string GUICropPhotoMenuFormat {
             get { return ResourceManager.GetString("GUICropPhotoMenuFormat", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Custom date value no set.
+        ///   Looks up a localized string similar to (not set).
         /// </summary>
         internal static string GUICustomDateValueNoSet {
             get { return ResourceManager.GetString("GUICustomDateValueNoSet", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Custom field length exceeded format {0} {1}.
+        ///   Looks up a localized string similar to At most {0} characters are allowed in {1}..
         /// </summary>
         internal static string GUICustomFieldLengthExceededFormat {
             get { return ResourceManager.GetString("GUICustomFieldLengthExceededFormat", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Custom value bool false.
+        ///   Looks up a localized string similar to No.
         /// </summary>
         internal static string GUICustomValueBoolFalse {
             get { return ResourceManager.GetString("GUICustomValueBoolFalse", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Custom value bool true.
+        ///   Looks up a localized string similar to Yes.
         /// </summary>
         internal static string GUICustomValueBoolTrue {
             get { return ResourceManager.GetString("GUICustomValueBoolTrue", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Delete level link to dep.
+        ///   Looks up a localized string similar to It is used by departments:.
         /// </summary>
         internal static string GUIDeleteLevelLinkToDep {
             get { return ResourceManager.GetString("GUIDeleteLevelLinkToDep", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Delete level link to users.
+        ///   Looks up a localized string similar to It is used by persons:.
         /// </summary>
         internal static string GUIDeleteLevelLinkToUsers {
             get { return ResourceManager.GetString("GUIDeleteLevelLinkToUsers", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Delete link total fmt {0}.
+        ///   Looks up a localized string similar to Total: {0}.
         /// </summary>
         internal static string GUIDeleteLinkTotalFmt {
             get { return ResourceManager.GetString("GUIDeleteLinkTotalFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Delete person link to cii.
+        ///   Looks up a localized string similar to The person has identifiers:.
         /// </summary>
         internal static string GUIDeletePersonLinkToCII {
             get { return ResourceManager.GetString("GUIDeletePersonLinkToCII", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Delete restricted by links.
+        ///   Looks up a localized string similar to It cannot be removed while it is in use..
         /// </summary>
         internal static string GUIDeleteRestrictedByLinks {
             get { return ResourceManager.GetString("GUIDeleteRestrictedByLinks", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Delete tz link to al.
+        ///   Looks up a localized string similar to It is used by access levels:.
         /// </summary>
         internal static string GUIDeleteTzLinkToAl {
             get { return ResourceManager.GetString("GUIDeleteTzLinkToAl", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Dep default type.
+        ///   Looks up a localized string similar to Default.
         /// </summary>
         internal static string GUIDepDefaultType {
             get { return ResourceManager.GetString("GUIDepDefaultType", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Dep empty name.
+        ///   Looks up a localized string similar to Enter a name for the department..
         /// </summary>
         internal static string GUIDepEmptyName {
             get { return ResourceManager.GetString("GUIDepEmptyName", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Dep external id.
+        ///   Looks up a localized string similar to External ID.
         /// </summary>
         internal static string GUIDepExternalID {
             get { return ResourceManager.GetString("GUIDepExternalID", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Dep external idexists.
+        ///   Looks up a localized string similar to This external ID is already used..
         /// </summary>
         internal static string GUIDepExternalIDExists {
             get { return ResourceManager.GetString("GUIDepExternalIDExists", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Dep grid users count.
+        ///   Looks up a localized string similar to Persons.
         /// </summary>
         internal static string GUIDepGridUsersCount {
             get { return ResourceManager.GetString("GUIDepGridUsersCount", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Dep mod ap in al nested conflicts found.
+        ///   Looks up a localized string similar to These persons' own levels repeat access points of the department's levels:.
         /// </summary>
         internal static string GUIDepModApInAlNestedConflictsFound {
             get { return ResourceManager.GetString("GUIDepModApInAlNestedConflictsFound", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Dep mod form caption.
+        ///   Looks up a localized string similar to Department.
         /// </summary>
         internal static string GUIDepModFormCaption {
             get { return ResourceManager.GetString("GUIDepModFormCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Dep remove dep notify.
+        ///   Looks up a localized string similar to Remove the department and everything in it?.
         /// </summary>
         internal static string GUIDepRemoveDepNotify {
             get { return ResourceManager.GetString("GUIDepRemoveDepNotify", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Dep remove deps notif format {0}.
+        ///   Looks up a localized string similar to Remove {0} departments and everything in them?.
         /// </summary>
         internal static string GUIDepRemoveDepsNotifFormat {
             get { return ResourceManager.GetString("GUIDepRemoveDepsNotifFormat", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Dep remove restricted notify.
+        ///   Looks up a localized string similar to This department cannot be removed..
         /// </summary>
         internal static string GUIDepRemoveRestrictedNotify {
             get { return ResourceManager.GetString("GUIDepRemoveRestrictedNotify", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Dep search alany.
+        ///   Looks up a localized string similar to Any.
         /// </summary>
         internal static string GUIDepSearchALAny {
             get { return ResourceManager.GetString("GUIDepSearchALAny", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Dep search form def caption.
+        ///   Looks up a localized string similar to Select department.
         /// </summary>
         internal static string GUIDepSearchFormDefCaption {
             get { return ResourceManager.GetString("GUIDepSearchFormDefCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Dep self moving restrict.
+        ///   Looks up a localized string similar to A department cannot be moved into itself..
         /// </summary>
         internal static string GUIDepSelfMovingRestrict {
             get { return ResourceManager.GetString("GUIDepSelfMovingRestrict", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Dep type.
+        ///   Looks up a localized string similar to Department type.
         /// </summary>
         internal static string GUIDepType {
             get { return ResourceManager.GetString("GUIDepType", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Dep view menu create child.
+        ///   Looks up a localized string similar to Create subdepartment.
         /// </summary>
         internal static string GUIDepViewMenuCreateChild {
             get { return ResourceManager.GetString("GUIDepViewMenuCreateChild", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Dep view menu create root.
+        ///   Looks up a localized string similar to Create department in root.
         /// </summary>
         internal static string GUIDepViewMenuCreateRoot {
             get { return ResourceManager.GetString("GUIDepViewMenuCreateRoot", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Dep view menu move.
+        ///   Looks up a localized string similar to Move to department.
         /// </summary>
         internal static string GUIDepViewMenuMove {
             get { return ResourceManager.GetString("GUIDepViewMenuMove", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Dep view menu move root.
+        ///   Looks up a localized string similar to Move to root.
         /// </summary>
         internal static string GUIDepViewMenuMoveRoot {
             get { return ResourceManager.GetString("GUIDepViewMenuMoveRoot", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Dep view menu remove.
+        ///   Looks up a localized string similar to Remove.
         /// </summary>
         internal static string GUIDepViewMenuRemove {
             get { return ResourceManager.GetString("GUIDepViewMenuRemove", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Email already exists format {0} {1} {2}.
+        ///   Looks up a localized string similar to This email is already used by person {0} in department {1} ({2})..
         /// </summary>
         internal static string GUIEmailAlreadyExistsFormat {
             get { return ResourceManager.GetString("GUIEmailAlreadyExistsFormat", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression alany.
+        ///   Looks up a localized string similar to Any.
         /// </summary>
         internal static string GUIExpressionALAny {
             get { return ResourceManager.GetString("GUIExpressionALAny", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression alsearch temp.
+        ///   Looks up a localized string similar to Temporary access level.
         /// </summary>
         internal static string GUIExpressionALSearchTemp {
             get { return ResourceManager.GetString("GUIExpressionALSearchTemp", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression alsearch temp short.
+        ///   Looks up a localized string similar to Temporary level.
         /// </summary>
         internal static string GUIExpressionALSearchTempShort {
             get { return ResourceManager.GetString("GUIExpressionALSearchTempShort", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression active.
+        ///   Looks up a localized string similar to Active.
         /// </summary>
         internal static string GUIExpressionActive {
             get { return ResourceManager.GetString("GUIExpressionActive", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression cards list.
+        ///   Looks up a localized string similar to Cards.
         /// </summary>
         internal static string GUIExpressionCardsList {
             get { return ResourceManager.GetString("GUIExpressionCardsList", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression check case.
+        ///   Looks up a localized string similar to Match case.
         /// </summary>
         internal static string GUIExpressionCheckCase {
             get { return ResourceManager.GetString("GUIExpressionCheckCase", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression controller add rule.
+        ///   Looks up a localized string similar to Add rule.
         /// </summary>
         internal static string GUIExpressionControllerAddRule {
             get { return ResourceManager.GetString("GUIExpressionControllerAddRule", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression ignore always.
+        ///   Looks up a localized string similar to Ignore "Everywhere".
         /// </summary>
         internal static string GUIExpressionIgnoreAlways {
             get { return ResourceManager.GetString("GUIExpressionIgnoreAlways", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression invert.
+        ///   Looks up a localized string similar to Invert.
         /// </summary>
         internal static string GUIExpressionInvert {
             get { return ResourceManager.GetString("GUIExpressionInvert", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression op alactivation date.
+        ///   Looks up a localized string similar to activates on.
         /// </summary>
         internal static string GUIExpressionOpALActivationDate {
             get { return ResourceManager.GetString("GUIExpressionOpALActivationDate", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression op alactive in this interval.
+        ///   Looks up a localized string similar to active within the interval.
         /// </summary>
         internal static string GUIExpressionOpALActiveInThisInterval {
             get { return ResourceManager.GetString("GUIExpressionOpALActiveInThisInterval", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression op alactive on this day.
+        ///   Looks up a localized string similar to active on the day.
         /// </summary>
         internal static string GUIExpressionOpALActiveOnThisDay {
             get { return ResourceManager.GetString("GUIExpressionOpALActiveOnThisDay", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression op alactive whole interval.
+        ///   Looks up a localized string similar to active for the whole interval.
         /// </summary>
         internal static string GUIExpressionOpALActiveWholeInterval {
             get { return ResourceManager.GetString("GUIExpressionOpALActiveWholeInterval", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression operation contains.
+        ///   Looks up a localized string similar to contains.
         /// </summary>
         internal static string GUIExpressionOperationContains {
             get { return ResourceManager.GetString("GUIExpressionOperationContains", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression operation ends with.
+        ///   Looks up a localized string similar to ends with.
         /// </summary>
         internal static string GUIExpressionOperationEndsWith {
             get { return ResourceManager.GetString("GUIExpressionOperationEndsWith", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression operation equal.
+        ///   Looks up a localized string similar to =.
         /// </summary>
         internal static string GUIExpressionOperationEqual {
             get { return ResourceManager.GetString("GUIExpressionOperationEqual", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression operation higher.
+        ///   Looks up a localized string similar to &gt;.
         /// </summary>
         internal static string GUIExpressionOperationHigher {
             get { return ResourceManager.GetString("GUIExpressionOperationHigher", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression operation higher or equal.
+        ///   Looks up a localized string similar to &gt;=.
         /// </summary>
         internal static string GUIExpressionOperationHigherOrEqual {
             get { return ResourceManager.GetString("GUIExpressionOperationHigherOrEqual", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression operation in range.
+        ///   Looks up a localized string similar to in range.
         /// </summary>
         internal static string GUIExpressionOperationInRange {
             get { return ResourceManager.GetString("GUIExpressionOperationInRange", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression operation lower.
+        ///   Looks up a localized string similar to &lt;.
         /// </summary>
         internal static string GUIExpressionOperationLower {
             get { return ResourceManager.GetString("GUIExpressionOperationLower", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression operation lower or equal.
+        ///   Looks up a localized string similar to &lt;=.
         /// </summary>
         internal static string GUIExpressionOperationLowerOrEqual {
             get { return ResourceManager.GetString("GUIExpressionOperationLowerOrEqual", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression operation not equal.
+        ///   Looks up a localized string similar to &lt;&gt;.
         /// </summary>
         internal static string GUIExpressionOperationNotEqual {
             get { return ResourceManager.GetString("GUIExpressionOperationNotEqual", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression operation out of range.
+        ///   Looks up a localized string similar to out of range.
         /// </summary>
         internal static string GUIExpressionOperationOutOfRange {
             get { return ResourceManager.GetString("GUIExpressionOperationOutOfRange", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression operation starts with.
+        ///   Looks up a localized string similar to starts with.
         /// </summary>
         internal static string GUIExpressionOperationStartsWith {
             get { return ResourceManager.GetString("GUIExpressionOperationStartsWith", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression person card.
+        ///   Looks up a localized string similar to Card.
         /// </summary>
         internal static string GUIExpressionPersonCard {
             get { return ResourceManager.GetString("GUIExpressionPersonCard", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression raw or.
+        ///   Looks up a localized string similar to OR.
         /// </summary>
         internal static string GUIExpressionRawOr {
             get { return ResourceManager.GetString("GUIExpressionRawOr", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression region absence.
+        ///   Looks up a localized string similar to absent.
         /// </summary>
         internal static string GUIExpressionRegionAbsence {
             get { return ResourceManager.GetString("GUIExpressionRegionAbsence", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression region any.
+        ///   Looks up a localized string similar to Any.
         /// </summary>
         internal static string GUIExpressionRegionAny {
             get { return ResourceManager.GetString("GUIExpressionRegionAny", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression region days.
+        ///   Looks up a localized string similar to days.
         /// </summary>
         internal static string GUIExpressionRegionDays {
             get { return ResourceManager.GetString("GUIExpressionRegionDays", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression region hours.
+        ///   Looks up a localized string similar to hours.
         /// </summary>
         internal static string GUIExpressionRegionHours {
             get { return ResourceManager.GetString("GUIExpressionRegionHours", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression region minutes.
+        ///   Looks up a localized string similar to minutes.
         /// </summary>
         internal static string GUIExpressionRegionMinutes {
             get { return ResourceManager.GetString("GUIExpressionRegionMinutes", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression region presence.
+        ///   Looks up a localized string similar to present.
         /// </summary>
         internal static string GUIExpressionRegionPresence {
             get { return ResourceManager.GetString("GUIExpressionRegionPresence", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression region text.
+        ///   Looks up a localized string similar to Location.
         /// </summary>
         internal static string GUIExpressionRegionText {
             get { return ResourceManager.GetString("GUIExpressionRegionText", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression region without.
+        ///   Looks up a localized string similar to None.
         /// </summary>
         internal static string GUIExpressionRegionWithout {
             get { return ResourceManager.GetString("GUIExpressionRegionWithout", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression search crit not set.
+        ///   Looks up a localized string similar to No search rules are set..
         /// </summary>
         internal static string GUIExpressionSearchCritNotSet {
             get { return ResourceManager.GetString("GUIExpressionSearchCritNotSet", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression search result avaliable format {0}.
+        ///   Looks up a localized string similar to , {0} more not shown.
         /// </summary>
         internal static string GUIExpressionSearchResultAvaliableFormat {
             get { return ResourceManager.GetString("GUIExpressionSearchResultAvaliableFormat", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression search result empty.
+        ///   Looks up a localized string similar to Nothing found..
         /// </summary>
         internal static string GUIExpressionSearchResultEmpty {
             get { return ResourceManager.GetString("GUIExpressionSearchResultEmpty", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression search result first shown fmt {0}.
+        ///   Looks up a localized string similar to  (first {0} shown).
         /// </summary>
         internal static string GUIExpressionSearchResultFirstShownFmt {
             get { return ResourceManager.GetString("GUIExpressionSearchResultFirstShownFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression search result prefix.
+        ///   Looks up a localized string similar to Found: .
         /// </summary>
         internal static string GUIExpressionSearchResultPrefix {
             get { return ResourceManager.GetString("GUIExpressionSearchResultPrefix", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression search was modified.
+        ///   Looks up a localized string similar to The search has changed. Run it again to update the results..
         /// </summary>
         internal static string GUIExpressionSearchWasModified {
             get { return ResourceManager.GetString("GUIExpressionSearchWasModified", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression text field name.
+        ///   Looks up a localized string similar to Field.
         /// </summary>
         internal static string GUIExpressionTextFieldName {
             get { return ResourceManager.GetString("GUIExpressionTextFieldName", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Expression without cards.
+        ///   Looks up a localized string similar to Without cards.
         /// </summary>
         internal static string GUIExpressionWithoutCards {
             get { return ResourceManager.GetString("GUIExpressionWithoutCards", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to External already exists format {0} {1} {2}.
+        ///   Looks up a localized string similar to This external ID is already used by person {0} in department {1} ({2})..
         /// </summary>
         internal static string GUIExternalAlreadyExistsFormat {
             get { return ResourceManager.GetString("GUIExternalAlreadyExistsFormat", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Filter by location.
+        ///   Looks up a localized string similar to Location.
         /// </summary>
         internal static string GUIFilterByLocation {
             get { return ResourceManager.GetString("GUIFilterByLocation", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Filter common.
+        ///   Looks up a localized string similar to Common.
         /// </summary>
         internal static string GUIFilterCommon {
             get { return ResourceManager.GetString("GUIFilterCommon", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Filter disable menu.
+        ///   Looks up a localized string similar to Disable.
         /// </summary>
         internal static string GUIFilterDisableMenu {
             get { return ResourceManager.GetString("GUIFilterDisableMenu", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Filter enable menu.
+        ///   Looks up a localized string similar to Enable.
         /// </summary>
         internal static string GUIFilterEnableMenu {
             get { return ResourceManager.GetString("GUIFilterEnableMenu", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Filter extra.
+        ///   Looks up a localized string similar to Extra.
         /// </summary>
         internal static string GUIFilterExtra {
             get { return ResourceManager.GetString("GUIFilterExtra", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Filter oftenly used.
+        ///   Looks up a localized string similar to Often used.
         /// </summary>
         internal static string GUIFilterOftenlyUsed {
             get { return ResourceManager.GetString("GUIFilterOftenlyUsed", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Filter selection form caption.
+        ///   Looks up a localized string similar to Select field.
         /// </summary>
         internal static string GUIFilterSelectionFormCaption {
             get { return ResourceManager.GetString("GUIFilterSelectionFormCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Folder mod form caption.
+        ///   Looks up a localized string similar to Folder.
         /// </summary>
         internal static string GUIFolderModFormCaption {
             get { return ResourceManager.GetString("GUIFolderModFormCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Folder mod form case dupl.
+        ///   Looks up a localized string similar to A folder with this name in another letter case already exists..
         /// </summary>
         internal static string GUIFolderModFormCaseDupl {
             get { return ResourceManager.GetString("GUIFolderModFormCaseDupl", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Folder mod form prec dupl.
+        ///   Looks up a localized string similar to A folder with this name already exists..
         /// </summary>
         internal static string GUIFolderModFormPrecDupl {
             get { return ResourceManager.GetString("GUIFolderModFormPrecDupl", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Folder search form caption.
+        ///   Looks up a localized string similar to Select folder.
         /// </summary>
         internal static string GUIFolderSearchFormCaption {
             get { return ResourceManager.GetString("GUIFolderSearchFormCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Go to timezone.
+        ///   Looks up a localized string similar to Go to time zone.
         /// </summary>
         internal static string GUIGoToTimezone {
             get { return ResourceManager.GetString("GUIGoToTimezone", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Holiday mod form caption.
+        ///   Looks up a localized string similar to Holidays.
         /// </summary>
         internal static string GUIHolidayModFormCaption {
             get { return ResourceManager.GetString("GUIHolidayModFormCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Holildays mod button.
+        ///   Looks up a localized string similar to Holidays....
         /// </summary>
         internal static string GUIHolildaysModButton {
             get { return ResourceManager.GetString("GUIHolildaysModButton", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Interval arm.
+        ///   Looks up a localized string similar to Arm.
         /// </summary>
         internal static string GUIIntervalArm {
             get { return ResourceManager.GetString("GUIIntervalArm", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Interval dnd.
+        ///   Looks up a localized string similar to Do not download.
         /// </summary>
         internal static string GUIIntervalDND {
             get { return ResourceManager.GetString("GUIIntervalDND", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Interval disarm.
+        ///   Looks up a localized string similar to Disarm.
         /// </summary>
         internal static string GUIIntervalDisarm {
             get { return ResourceManager.GetString("GUIIntervalDisarm", resourceCulture); }
@@ -1570,943 +1570,943 @@ namespace QuadeDor.account_manager_run.Properties {
             get { return ResourceManager.GetString("GUIInvalidReader", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Invalid timezone.
+        ///   Looks up a localized string similar to Invalid time zone.
         /// </summary>
         internal static string GUIInvalidTimezone {
             get { return ResourceManager.GetString("GUIInvalidTimezone", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Levels absent.
+        ///   Looks up a localized string similar to No access level is set..
         /// </summary>
         internal static string GUILevelsAbsent {
             get { return ResourceManager.GetString("GUILevelsAbsent", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to List common.
+        ///   Looks up a localized string similar to List.
         /// </summary>
         internal static string GUIListCommon {
             get { return ResourceManager.GetString("GUIListCommon", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Logic action decline.
+        ///   Looks up a localized string similar to Action refused.
         /// </summary>
         internal static string GUILogicActionDecline {
             get { return ResourceManager.GetString("GUILogicActionDecline", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Logic critical error caption.
+        ///   Looks up a localized string similar to Critical error.
         /// </summary>
         internal static string GUILogicCriticalErrorCaption {
             get { return ResourceManager.GetString("GUILogicCriticalErrorCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Logic dep create root restrict.
+        ///   Looks up a localized string similar to You may not create a department in the root..
         /// </summary>
         internal static string GUILogicDepCreateRootRestrict {
             get { return ResourceManager.GetString("GUILogicDepCreateRootRestrict", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Logic dep move root restrict.
+        ///   Looks up a localized string similar to You may not move a department to the root..
         /// </summary>
         internal static string GUILogicDepMoveRootRestrict {
             get { return ResourceManager.GetString("GUILogicDepMoveRootRestrict", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Logic dep parent not found.
+        ///   Looks up a localized string similar to The parent department was not found..
         /// </summary>
         internal static string GUILogicDepParentNotFound {
             get { return ResourceManager.GetString("GUILogicDepParentNotFound", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Logic incorrect operation caption.
+        ///   Looks up a localized string similar to Operation not allowed.
         /// </summary>
         internal static string GUILogicIncorrectOperationCaption {
             get { return ResourceManager.GetString("GUILogicIncorrectOperationCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Logic locked.
+        ///   Looks up a localized string similar to The object is being edited by another user..
         /// </summary>
         internal static string GUILogicLocked {
             get { return ResourceManager.GetString("GUILogicLocked", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Logic object external modified.
+        ///   Looks up a localized string similar to The object was changed by another user. Overwrite the changes?.
         /// </summary>
         internal static string GUILogicObjectExternalModified {
             get { return ResourceManager.GetString("GUILogicObjectExternalModified", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Logic object external removed.
+        ///   Looks up a localized string similar to The object was removed by another user..
         /// </summary>
         internal static string GUILogicObjectExternalRemoved {
             get { return ResourceManager.GetString("GUILogicObjectExternalRemoved", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Logic restricted characters wraning.
+        ///   Looks up a localized string similar to The text holds characters that are not allowed..
         /// </summary>
         internal static string GUILogicRestrictedCharactersWraning {
             get { return ResourceManager.GetString("GUILogicRestrictedCharactersWraning", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Logic right create restrict.
+        ///   Looks up a localized string similar to You have no right to create objects here..
         /// </summary>
         internal static string GUILogicRightCreateRestrict {
             get { return ResourceManager.GetString("GUILogicRightCreateRestrict", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Logic right dep change restrict.
+        ///   Looks up a localized string similar to You have no right to change the department..
         /// </summary>
         internal static string GUILogicRightDepChangeRestrict {
             get { return ResourceManager.GetString("GUILogicRightDepChangeRestrict", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Logic right modify restrict.
+        ///   Looks up a localized string similar to You have no right to change this object..
         /// </summary>
         internal static string GUILogicRightModifyRestrict {
             get { return ResourceManager.GetString("GUILogicRightModifyRestrict", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Logic right remove restrict.
+        ///   Looks up a localized string similar to You have no right to remove this object..
         /// </summary>
         internal static string GUILogicRightRemoveRestrict {
             get { return ResourceManager.GetString("GUILogicRightRemoveRestrict", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Logic system warning.
+        ///   Looks up a localized string similar to Warning.
         /// </summary>
         internal static string GUILogicSystemWarning {
             get { return ResourceManager.GetString("GUILogicSystemWarning", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Main caption.
+        ///   Looks up a localized string similar to Account manager.
         /// </summary>
         internal static string GUIMainCaption {
             get { return ResourceManager.GetString("GUIMainCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Network folder create error fmt {0}.
+        ///   Looks up a localized string similar to The network folder could not be created: {0}.
         /// </summary>
         internal static string GUINetworkFolderCreateErrorFmt {
             get { return ResourceManager.GetString("GUINetworkFolderCreateErrorFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Network path unavaliable fmt {0}.
+        ///   Looks up a localized string similar to The network path {0} is not available..
         /// </summary>
         internal static string GUINetworkPathUnavaliableFmt {
             get { return ResourceManager.GetString("GUINetworkPathUnavaliableFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to No useful apof type.
+        ///   Looks up a localized string similar to There are no access points of this type to add..
         /// </summary>
         internal static string GUINoUsefulAPOfType {
             get { return ResourceManager.GetString("GUINoUsefulAPOfType", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to No useful tz.
+        ///   Looks up a localized string similar to There are no time zones to choose..
         /// </summary>
         internal static string GUINoUsefulTZ {
             get { return ResourceManager.GetString("GUINoUsefulTZ", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Pinalready exists.
+        ///   Looks up a localized string similar to This PIN is already used..
         /// </summary>
         internal static string GUIPINAlreadyExists {
             get { return ResourceManager.GetString("GUIPINAlreadyExists", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Pinalready exists format {0} {1} {2}.
+        ///   Looks up a localized string similar to This PIN is already used by person {0} in department {1} ({2})..
         /// </summary>
         internal static string GUIPINAlreadyExistsFormat {
             get { return ResourceManager.GetString("GUIPINAlreadyExistsFormat", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Passport recog error doc empty.
+        ///   Looks up a localized string similar to The document is empty..
         /// </summary>
         internal static string GUIPassportRecogErrorDocEmpty {
             get { return ResourceManager.GetString("GUIPassportRecogErrorDocEmpty", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Passport recog error validate.
+        ///   Looks up a localized string similar to The document could not be validated..
         /// </summary>
         internal static string GUIPassportRecogErrorValidate {
             get { return ResourceManager.GetString("GUIPassportRecogErrorValidate", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Passport recog field column.
+        ///   Looks up a localized string similar to Field.
         /// </summary>
         internal static string GUIPassportRecogFieldColumn {
             get { return ResourceManager.GetString("GUIPassportRecogFieldColumn", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Passport recog file button.
+        ///   Looks up a localized string similar to From file....
         /// </summary>
         internal static string GUIPassportRecogFileButton {
             get { return ResourceManager.GetString("GUIPassportRecogFileButton", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Passport recog form caption.
+        ///   Looks up a localized string similar to Document recognition.
         /// </summary>
         internal static string GUIPassportRecogFormCaption {
             get { return ResourceManager.GetString("GUIPassportRecogFormCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Passport recog recog button.
+        ///   Looks up a localized string similar to Recognise.
         /// </summary>
         internal static string GUIPassportRecogRecogButton {
             get { return ResourceManager.GetString("GUIPassportRecogRecogButton", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Passport recog rotate0.
+        ///   Looks up a localized string similar to No rotation.
         /// </summary>
         internal static string GUIPassportRecogRotate0 {
             get { return ResourceManager.GetString("GUIPassportRecogRotate0", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Passport recog rotate1.
+        ///   Looks up a localized string similar to Rotate 90 degrees clockwise.
         /// </summary>
         internal static string GUIPassportRecogRotate1 {
             get { return ResourceManager.GetString("GUIPassportRecogRotate1", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Passport recog rotate2.
+        ///   Looks up a localized string similar to Rotate 90 degrees anticlockwise.
         /// </summary>
         internal static string GUIPassportRecogRotate2 {
             get { return ResourceManager.GetString("GUIPassportRecogRotate2", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Passport recog rotate3.
+        ///   Looks up a localized string similar to Rotate 180 degrees.
         /// </summary>
         internal static string GUIPassportRecogRotate3 {
             get { return ResourceManager.GetString("GUIPassportRecogRotate3", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Passport recog rotate label.
+        ///   Looks up a localized string similar to Rotation:.
         /// </summary>
         internal static string GUIPassportRecogRotateLabel {
             get { return ResourceManager.GetString("GUIPassportRecogRotateLabel", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Passport recog scan button.
+        ///   Looks up a localized string similar to Scan.
         /// </summary>
         internal static string GUIPassportRecogScanButton {
             get { return ResourceManager.GetString("GUIPassportRecogScanButton", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Passport recog value column.
+        ///   Looks up a localized string similar to Value.
         /// </summary>
         internal static string GUIPassportRecogValueColumn {
             get { return ResourceManager.GetString("GUIPassportRecogValueColumn", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person altype inherited.
+        ///   Looks up a localized string similar to Inherited.
         /// </summary>
         internal static string GUIPersonALTypeInherited {
             get { return ResourceManager.GetString("GUIPersonALTypeInherited", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person altype marked to add.
+        ///   Looks up a localized string similar to To be added.
         /// </summary>
         internal static string GUIPersonALTypeMarkedToAdd {
             get { return ResourceManager.GetString("GUIPersonALTypeMarkedToAdd", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person altype marked to remove.
+        ///   Looks up a localized string similar to To be removed.
         /// </summary>
         internal static string GUIPersonALTypeMarkedToRemove {
             get { return ResourceManager.GetString("GUIPersonALTypeMarkedToRemove", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person altype own.
+        ///   Looks up a localized string similar to Own.
         /// </summary>
         internal static string GUIPersonALTypeOwn {
             get { return ResourceManager.GetString("GUIPersonALTypeOwn", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person already exists format {0} {1} {2}.
+        ///   Looks up a localized string similar to Person {0} already exists in department {1} ({2})..
         /// </summary>
         internal static string GUIPersonAlreadyExistsFormat {
             get { return ResourceManager.GetString("GUIPersonAlreadyExistsFormat", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person area today at fmt {0}.
+        ///   Looks up a localized string similar to today at {0}.
         /// </summary>
         internal static string GUIPersonAreaTodayAtFmt {
             get { return ResourceManager.GetString("GUIPersonAreaTodayAtFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person area yesterday in fmt {0}.
+        ///   Looks up a localized string similar to yesterday at {0}.
         /// </summary>
         internal static string GUIPersonAreaYesterdayInFmt {
             get { return ResourceManager.GetString("GUIPersonAreaYesterdayInFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person bulk change cards remove all.
+        ///   Looks up a localized string similar to Remove all cards.
         /// </summary>
         internal static string GUIPersonBulkChangeCardsRemoveAll {
             get { return ResourceManager.GetString("GUIPersonBulkChangeCardsRemoveAll", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person bulk change levels add remove.
+        ///   Looks up a localized string similar to Add or remove levels.
         /// </summary>
         internal static string GUIPersonBulkChangeLevelsAddRemove {
             get { return ResourceManager.GetString("GUIPersonBulkChangeLevelsAddRemove", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person bulk change levels assign.
+        ///   Looks up a localized string similar to Assign levels.
         /// </summary>
         internal static string GUIPersonBulkChangeLevelsAssign {
             get { return ResourceManager.GetString("GUIPersonBulkChangeLevelsAssign", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person bulk changes menu.
+        ///   Looks up a localized string similar to Bulk change....
         /// </summary>
         internal static string GUIPersonBulkChangesMenu {
             get { return ResourceManager.GetString("GUIPersonBulkChangesMenu", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person card already assign format {0} {1}.
+        ///   Looks up a localized string similar to This card is already given to {0} ({1})..
         /// </summary>
         internal static string GUIPersonCardAlreadyAssignFormat {
             get { return ResourceManager.GetString("GUIPersonCardAlreadyAssignFormat", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person card already assigne me.
+        ///   Looks up a localized string similar to This card is already given to this person..
         /// </summary>
         internal static string GUIPersonCardAlreadyAssigneMe {
             get { return ResourceManager.GetString("GUIPersonCardAlreadyAssigneMe", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person card mod form caption.
+        ///   Looks up a localized string similar to Card.
         /// </summary>
         internal static string GUIPersonCardModFormCaption {
             get { return ResourceManager.GetString("GUIPersonCardModFormCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person common menu swipe.
+        ///   Looks up a localized string similar to Replace with another level....
         /// </summary>
         internal static string GUIPersonCommonMenuSwipe {
             get { return ResourceManager.GetString("GUIPersonCommonMenuSwipe", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person culture specific default surname.
+        ///   Looks up a localized string similar to New person.
         /// </summary>
         internal static string GUIPersonCultureSpecificDefaultSurname {
             get { return ResourceManager.GetString("GUIPersonCultureSpecificDefaultSurname", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person docs menu.
+        ///   Looks up a localized string similar to Documents folder.
         /// </summary>
         internal static string GUIPersonDocsMenu {
             get { return ResourceManager.GetString("GUIPersonDocsMenu", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person error get camera list.
+        ///   Looks up a localized string similar to The list of cameras could not be read..
         /// </summary>
         internal static string GUIPersonErrorGetCameraList {
             get { return ResourceManager.GetString("GUIPersonErrorGetCameraList", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person form common props.
+        ///   Looks up a localized string similar to General.
         /// </summary>
         internal static string GUIPersonFormCommonProps {
             get { return ResourceManager.GetString("GUIPersonFormCommonProps", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person form ex props.
+        ///   Looks up a localized string similar to Details.
         /// </summary>
         internal static string GUIPersonFormExProps {
             get { return ResourceManager.GetString("GUIPersonFormExProps", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person identifiers.
+        ///   Looks up a localized string similar to Identifiers.
         /// </summary>
         internal static string GUIPersonIdentifiers {
             get { return ResourceManager.GetString("GUIPersonIdentifiers", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person loc change caption.
+        ///   Looks up a localized string similar to Change location.
         /// </summary>
         internal static string GUIPersonLocChangeCaption {
             get { return ResourceManager.GetString("GUIPersonLocChangeCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person loc change menu item.
+        ///   Looks up a localized string similar to Change location....
         /// </summary>
         internal static string GUIPersonLocChangeMenuItem {
             get { return ResourceManager.GetString("GUIPersonLocChangeMenuItem", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person loc entry.
+        ///   Looks up a localized string similar to entry.
         /// </summary>
         internal static string GUIPersonLocEntry {
             get { return ResourceManager.GetString("GUIPersonLocEntry", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person loc exit.
+        ///   Looks up a localized string similar to exit.
         /// </summary>
         internal static string GUIPersonLocExit {
             get { return ResourceManager.GetString("GUIPersonLocExit", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person loc filter entry.
+        ///   Looks up a localized string similar to Entry to:.
         /// </summary>
         internal static string GUIPersonLocFilterEntry {
             get { return ResourceManager.GetString("GUIPersonLocFilterEntry", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person loc filter exit.
+        ///   Looks up a localized string similar to Exit from:.
         /// </summary>
         internal static string GUIPersonLocFilterExit {
             get { return ResourceManager.GetString("GUIPersonLocFilterExit", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person loc multi info ftm {0} {1} {2} {3} {4}.
+        ///   Looks up a localized string similar to Move {0} persons to {4}? This is recorded as an {3} at reader {1} ({2})..
         /// </summary>
         internal static string GUIPersonLocMultiInfoFtm {
             get { return ResourceManager.GetString("GUIPersonLocMultiInfoFtm", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person loc no useful readers.
+        ///   Looks up a localized string similar to There are no readers that can change the location..
         /// </summary>
         internal static string GUIPersonLocNoUsefulReaders {
             get { return ResourceManager.GetString("GUIPersonLocNoUsefulReaders", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person loc rights restrict.
+        ///   Looks up a localized string similar to You have no right to change the location of persons..
         /// </summary>
         internal static string GUIPersonLocRightsRestrict {
             get { return ResourceManager.GetString("GUIPersonLocRightsRestrict", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person loc single info ftm {0} {1} {2} {3} {4} {5}.
+        ///   Looks up a localized string similar to Move {0} ({1}) to {5}? This is recorded as an {4} at reader {2} ({3})..
         /// </summary>
         internal static string GUIPersonLocSingleInfoFtm {
             get { return ResourceManager.GetString("GUIPersonLocSingleInfoFtm", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person menu assign photo.
+        ///   Looks up a localized string similar to Photo.
         /// </summary>
         internal static string GUIPersonMenuAssignPhoto {
             get { return ResourceManager.GetString("GUIPersonMenuAssignPhoto", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person menu change add al.
+        ///   Looks up a localized string similar to Change levels to add.
         /// </summary>
         internal static string GUIPersonMenuChangeAddAL {
             get { return ResourceManager.GetString("GUIPersonMenuChangeAddAL", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person menu change remove al.
+        ///   Looks up a localized string similar to Change levels to remove.
         /// </summary>
         internal static string GUIPersonMenuChangeRemoveAL {
             get { return ResourceManager.GetString("GUIPersonMenuChangeRemoveAL", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person menu crop photo.
+        ///   Looks up a localized string similar to Crop photo.
         /// </summary>
         internal static string GUIPersonMenuCropPhoto {
             get { return ResourceManager.GetString("GUIPersonMenuCropPhoto", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person menu fast lock.
+        ///   Looks up a localized string similar to Lock.
         /// </summary>
         internal static string GUIPersonMenuFastLock {
             get { return ResourceManager.GetString("GUIPersonMenuFastLock", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person menu fast unlock.
+        ///   Looks up a localized string similar to Unlock.
         /// </summary>
         internal static string GUIPersonMenuFastUnlock {
             get { return ResourceManager.GetString("GUIPersonMenuFastUnlock", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person menu from camera.
+        ///   Looks up a localized string similar to From camera.
         /// </summary>
         internal static string GUIPersonMenuFromCamera {
             get { return ResourceManager.GetString("GUIPersonMenuFromCamera", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person menu from reader.
+        ///   Looks up a localized string similar to Read from reader.
         /// </summary>
         internal static string GUIPersonMenuFromReader {
             get { return ResourceManager.GetString("GUIPersonMenuFromReader", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person menu full al.
+        ///   Looks up a localized string similar to Access everywhere.
         /// </summary>
         internal static string GUIPersonMenuFullAL {
             get { return ResourceManager.GetString("GUIPersonMenuFullAL", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person menu inherit dep al.
+        ///   Looks up a localized string similar to Inherit the department's levels.
         /// </summary>
         internal static string GUIPersonMenuInheritDepAL {
             get { return ResourceManager.GetString("GUIPersonMenuInheritDepAL", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person menu not inherit dep al.
+        ///   Looks up a localized string similar to Do not inherit the department's levels.
         /// </summary>
         internal static string GUIPersonMenuNotInheritDepAL {
             get { return ResourceManager.GetString("GUIPersonMenuNotInheritDepAL", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person menu nowhere al.
+        ///   Looks up a localized string similar to Access nowhere.
         /// </summary>
         internal static string GUIPersonMenuNowhereAL {
             get { return ResourceManager.GetString("GUIPersonMenuNowhereAL", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person menu remove photo.
+        ///   Looks up a localized string similar to Remove photo.
         /// </summary>
         internal static string GUIPersonMenuRemovePhoto {
             get { return ResourceManager.GetString("GUIPersonMenuRemovePhoto", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person menu scan passport menu.
+        ///   Looks up a localized string similar to Scan document.
         /// </summary>
         internal static string GUIPersonMenuScanPassportMenu {
             get { return ResourceManager.GetString("GUIPersonMenuScanPassportMenu", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person menu select file.
+        ///   Looks up a localized string similar to From file.
         /// </summary>
         internal static string GUIPersonMenuSelectFile {
             get { return ResourceManager.GetString("GUIPersonMenuSelectFile", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person mod ap in al dupl fmt {0} {1}.
+        ///   Looks up a localized string similar to Access point {0} ({1}) is set in more than one level:.
         /// </summary>
         internal static string GUIPersonModApInAlDuplFmt {
             get { return ResourceManager.GetString("GUIPersonModApInAlDuplFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person mod cancel blocked.
+        ///   Looks up a localized string similar to Cancel is not possible now: an operation is in progress..
         /// </summary>
         internal static string GUIPersonModCancelBlocked {
             get { return ResourceManager.GetString("GUIPersonModCancelBlocked", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person mod fir face data fmt {0}.
+        ///   Looks up a localized string similar to Face found, quality {0}%.
         /// </summary>
         internal static string GUIPersonModFirFaceDataFmt {
             get { return ResourceManager.GetString("GUIPersonModFirFaceDataFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person mod fir face invalid.
+        ///   Looks up a localized string similar to No usable face was found..
         /// </summary>
         internal static string GUIPersonModFirFaceInvalid {
             get { return ResourceManager.GetString("GUIPersonModFirFaceInvalid", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person mod fir not inited.
+        ///   Looks up a localized string similar to The face recognition server is not set up..
         /// </summary>
         internal static string GUIPersonModFirNotInited {
             get { return ResourceManager.GetString("GUIPersonModFirNotInited", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person mod form caption create.
+        ///   Looks up a localized string similar to new.
         /// </summary>
         internal static string GUIPersonModFormCaptionCreate {
             get { return ResourceManager.GetString("GUIPersonModFormCaptionCreate", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person mod form caption format {0} {1}.
+        ///   Looks up a localized string similar to Person {0} ({1}).
         /// </summary>
         internal static string GUIPersonModFormCaptionFormat {
             get { return ResourceManager.GetString("GUIPersonModFormCaptionFormat", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person mod form person cards.
+        ///   Looks up a localized string similar to Cards.
         /// </summary>
         internal static string GUIPersonModFormPersonCards {
             get { return ResourceManager.GetString("GUIPersonModFormPersonCards", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person mod max length warning.
+        ///   Looks up a localized string similar to A field is longer than allowed..
         /// </summary>
         internal static string GUIPersonModMaxLengthWarning {
             get { return ResourceManager.GetString("GUIPersonModMaxLengthWarning", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person mod not avaliable control readers.
+        ///   Looks up a localized string similar to There are no control readers available..
         /// </summary>
         internal static string GUIPersonModNotAvaliableControlReaders {
             get { return ResourceManager.GetString("GUIPersonModNotAvaliableControlReaders", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person mod unable remove inherited.
+        ///   Looks up a localized string similar to An inherited level cannot be removed here; change it in the department..
         /// </summary>
         internal static string GUIPersonModUnableRemoveInherited {
             get { return ResourceManager.GetString("GUIPersonModUnableRemoveInherited", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person mod unable remove prohibited.
+        ///   Looks up a localized string similar to You have no right to remove this level..
         /// </summary>
         internal static string GUIPersonModUnableRemoveProhibited {
             get { return ResourceManager.GetString("GUIPersonModUnableRemoveProhibited", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person name form caption.
+        ///   Looks up a localized string similar to Name.
         /// </summary>
         internal static string GUIPersonNameFormCaption {
             get { return ResourceManager.GetString("GUIPersonNameFormCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person no camera set.
+        ///   Looks up a localized string similar to No camera is set..
         /// </summary>
         internal static string GUIPersonNoCameraSet {
             get { return ResourceManager.GetString("GUIPersonNoCameraSet", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person photo open error.
+        ///   Looks up a localized string similar to The photo could not be opened..
         /// </summary>
         internal static string GUIPersonPhotoOpenError {
             get { return ResourceManager.GetString("GUIPersonPhotoOpenError", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person responsibility caption.
+        ///   Looks up a localized string similar to Responsibility.
         /// </summary>
         internal static string GUIPersonResponsibilityCaption {
             get { return ResourceManager.GetString("GUIPersonResponsibilityCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person set responsible menu.
+        ///   Looks up a localized string similar to Make responsible....
         /// </summary>
         internal static string GUIPersonSetResponsibleMenu {
             get { return ResourceManager.GetString("GUIPersonSetResponsibleMenu", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person temp level remove date menu.
+        ///   Looks up a localized string similar to Remove dates.
         /// </summary>
         internal static string GUIPersonTempLevelRemoveDateMenu {
             get { return ResourceManager.GetString("GUIPersonTempLevelRemoveDateMenu", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person temp level set date menu.
+        ///   Looks up a localized string similar to Set dates....
         /// </summary>
         internal static string GUIPersonTempLevelSetDateMenu {
             get { return ResourceManager.GetString("GUIPersonTempLevelSetDateMenu", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person type change menu.
+        ///   Looks up a localized string similar to Change type.
         /// </summary>
         internal static string GUIPersonTypeChangeMenu {
             get { return ResourceManager.GetString("GUIPersonTypeChangeMenu", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person validation alsetup rights error.
+        ///   Looks up a localized string similar to You have no right to set access levels..
         /// </summary>
         internal static string GUIPersonValidationALSetupRightsError {
             get { return ResourceManager.GetString("GUIPersonValidationALSetupRightsError", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person validation cards clear rights error.
+        ///   Looks up a localized string similar to You have no right to remove cards..
         /// </summary>
         internal static string GUIPersonValidationCardsClearRightsError {
             get { return ResourceManager.GetString("GUIPersonValidationCardsClearRightsError", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person validation cards limit max fmt {0}.
+        ///   Looks up a localized string similar to A person may have at most {0} cards..
         /// </summary>
         internal static string GUIPersonValidationCardsLimitMaxFmt {
             get { return ResourceManager.GetString("GUIPersonValidationCardsLimitMaxFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person validation cards limit min fmt {0}.
+        ///   Looks up a localized string similar to A person must have at least {0} cards..
         /// </summary>
         internal static string GUIPersonValidationCardsLimitMinFmt {
             get { return ResourceManager.GetString("GUIPersonValidationCardsLimitMinFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person validation cards restriction.
+        ///   Looks up a localized string similar to Persons of this type may not have cards..
         /// </summary>
         internal static string GUIPersonValidationCardsRestriction {
             get { return ResourceManager.GetString("GUIPersonValidationCardsRestriction", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person view main column name.
+        ///   Looks up a localized string similar to Name.
         /// </summary>
         internal static string GUIPersonViewMainColumnName {
             get { return ResourceManager.GetString("GUIPersonViewMainColumnName", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person view menu al.
+        ///   Looks up a localized string similar to Access level.
         /// </summary>
         internal static string GUIPersonViewMenuAL {
             get { return ResourceManager.GetString("GUIPersonViewMenuAL", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person view menu by al.
+        ///   Looks up a localized string similar to By access level.
         /// </summary>
         internal static string GUIPersonViewMenuByAL {
             get { return ResourceManager.GetString("GUIPersonViewMenuByAL", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person view menu by card.
+        ///   Looks up a localized string similar to By card.
         /// </summary>
         internal static string GUIPersonViewMenuByCard {
             get { return ResourceManager.GetString("GUIPersonViewMenuByCard", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person view menu by number.
+        ///   Looks up a localized string similar to By number.
         /// </summary>
         internal static string GUIPersonViewMenuByNumber {
             get { return ResourceManager.GetString("GUIPersonViewMenuByNumber", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person view menu by surname.
+        ///   Looks up a localized string similar to By surname.
         /// </summary>
         internal static string GUIPersonViewMenuBySurname {
             get { return ResourceManager.GetString("GUIPersonViewMenuBySurname", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person view menu card.
+        ///   Looks up a localized string similar to Card.
         /// </summary>
         internal static string GUIPersonViewMenuCard {
             get { return ResourceManager.GetString("GUIPersonViewMenuCard", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person view menu card reader.
+        ///   Looks up a localized string similar to Card from reader.
         /// </summary>
         internal static string GUIPersonViewMenuCardReader {
             get { return ResourceManager.GetString("GUIPersonViewMenuCardReader", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person view menu change dep.
+        ///   Looks up a localized string similar to Change department....
         /// </summary>
         internal static string GUIPersonViewMenuChangeDep {
             get { return ResourceManager.GetString("GUIPersonViewMenuChangeDep", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person view menu common.
+        ///   Looks up a localized string similar to Custom search.
         /// </summary>
         internal static string GUIPersonViewMenuCommon {
             get { return ResourceManager.GetString("GUIPersonViewMenuCommon", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person view menu extensions.
+        ///   Looks up a localized string similar to Extensions.
         /// </summary>
         internal static string GUIPersonViewMenuExtensions {
             get { return ResourceManager.GetString("GUIPersonViewMenuExtensions", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person view menu navigate dep.
+        ///   Looks up a localized string similar to Go to department.
         /// </summary>
         internal static string GUIPersonViewMenuNavigateDep {
             get { return ResourceManager.GetString("GUIPersonViewMenuNavigateDep", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person view menu navigate loc.
+        ///   Looks up a localized string similar to Go to location.
         /// </summary>
         internal static string GUIPersonViewMenuNavigateLoc {
             get { return ResourceManager.GetString("GUIPersonViewMenuNavigateLoc", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person view menu number.
+        ///   Looks up a localized string similar to Number.
         /// </summary>
         internal static string GUIPersonViewMenuNumber {
             get { return ResourceManager.GetString("GUIPersonViewMenuNumber", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person view menu print card.
+        ///   Looks up a localized string similar to Print card....
         /// </summary>
         internal static string GUIPersonViewMenuPrintCard {
             get { return ResourceManager.GetString("GUIPersonViewMenuPrintCard", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person view menu search.
+        ///   Looks up a localized string similar to Search.
         /// </summary>
         internal static string GUIPersonViewMenuSearch {
             get { return ResourceManager.GetString("GUIPersonViewMenuSearch", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person view menu search in dep.
+        ///   Looks up a localized string similar to Search in department.
         /// </summary>
         internal static string GUIPersonViewMenuSearchInDep {
             get { return ResourceManager.GetString("GUIPersonViewMenuSearchInDep", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person view menu surname.
+        ///   Looks up a localized string similar to Surname.
         /// </summary>
         internal static string GUIPersonViewMenuSurname {
             get { return ResourceManager.GetString("GUIPersonViewMenuSurname", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person view person already in this dep.
+        ///   Looks up a localized string similar to The person is already in this department..
         /// </summary>
         internal static string GUIPersonViewPersonAlreadyInThisDep {
             get { return ResourceManager.GetString("GUIPersonViewPersonAlreadyInThisDep", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person view persons already in this dep.
+        ///   Looks up a localized string similar to The persons are already in this department..
         /// </summary>
         internal static string GUIPersonViewPersonsAlreadyInThisDep {
             get { return ResourceManager.GetString("GUIPersonViewPersonsAlreadyInThisDep", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Persons bulk unique error.
+        ///   Looks up a localized string similar to A unique field cannot be set to the same value for several persons..
         /// </summary>
         internal static string GUIPersonsBulkUniqueError {
             get { return ResourceManager.GetString("GUIPersonsBulkUniqueError", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Persons form caption format {0}.
+        ///   Looks up a localized string similar to Change {0} persons.
         /// </summary>
         internal static string GUIPersonsFormCaptionFormat {
             get { return ResourceManager.GetString("GUIPersonsFormCaptionFormat", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Pin generation.
+        ///   Looks up a localized string similar to Generating a PIN....
         /// </summary>
         internal static string GUIPinGeneration {
             get { return ResourceManager.GetString("GUIPinGeneration", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Print all button caption.
+        ///   Looks up a localized string similar to Print all.
         /// </summary>
         internal static string GUIPrintAllButtonCaption {
             get { return ResourceManager.GetString("GUIPrintAllButtonCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Print back template.
+        ///   Looks up a localized string similar to Back:.
         /// </summary>
         internal static string GUIPrintBackTemplate {
             get { return ResourceManager.GetString("GUIPrintBackTemplate", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Print button caption.
+        ///   Looks up a localized string similar to Print.
         /// </summary>
         internal static string GUIPrintButtonCaption {
             get { return ResourceManager.GetString("GUIPrintButtonCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Print card template invalid.
+        ///   Looks up a localized string similar to (invalid template).
         /// </summary>
         internal static string GUIPrintCardTemplateInvalid {
             get { return ResourceManager.GetString("GUIPrintCardTemplateInvalid", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Print card template not set.
+        ///   Looks up a localized string similar to (no template).
         /// </summary>
         internal static string GUIPrintCardTemplateNotSet {
             get { return ResourceManager.GetString("GUIPrintCardTemplateNotSet", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Print forced duplex.
+        ///   Looks up a localized string similar to Always two-sided.
         /// </summary>
         internal static string GUIPrintForcedDuplex {
             get { return ResourceManager.GetString("GUIPrintForcedDuplex", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Print front template.
+        ///   Looks up a localized string similar to Front:.
         /// </summary>
         internal static string GUIPrintFrontTemplate {
             get { return ResourceManager.GetString("GUIPrintFrontTemplate", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Print manager form caption.
+        ///   Looks up a localized string similar to Print cards.
         /// </summary>
         internal static string GUIPrintManagerFormCaption {
             get { return ResourceManager.GetString("GUIPrintManagerFormCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Print no avaliable printers.
+        ///   Looks up a localized string similar to No printer is available..
         /// </summary>
         internal static string GUIPrintNoAvaliablePrinters {
             get { return ResourceManager.GetString("GUIPrintNoAvaliablePrinters", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Print preview form caption.
+        ///   Looks up a localized string similar to Print preview.
         /// </summary>
         internal static string GUIPrintPreviewFormCaption {
             get { return ResourceManager.GetString("GUIPrintPreviewFormCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Print printer.
+        ///   Looks up a localized string similar to Printer:.
         /// </summary>
         internal static string GUIPrintPrinter {
             get { return ResourceManager.GetString("GUIPrintPrinter", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Print settings cached.
+        ///   Looks up a localized string similar to Saved settings are used..
         /// </summary>
         internal static string GUIPrintSettingsCached {
             get { return ResourceManager.GetString("GUIPrintSettingsCached", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Print settings default.
+        ///   Looks up a localized string similar to Default settings are used..
         /// </summary>
         internal static string GUIPrintSettingsDefault {
             get { return ResourceManager.GetString("GUIPrintSettingsDefault", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Print state.
+        ///   Looks up a localized string similar to State.
         /// </summary>
         internal static string GUIPrintState {
             get { return ResourceManager.GetString("GUIPrintState", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Print state pending.
+        ///   Looks up a localized string similar to Waiting.
         /// </summary>
         internal static string GUIPrintStatePending {
             get { return ResourceManager.GetString("GUIPrintStatePending", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Print state printed.
+        ///   Looks up a localized string similar to Printed.
         /// </summary>
         internal static string GUIPrintStatePrinted {
             get { return ResourceManager.GetString("GUIPrintStatePrinted", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Print template rotate by.
+        ///   Looks up a localized string similar to Rotate by:.
         /// </summary>
         internal static string GUIPrintTemplateRotateBy {
             get { return ResourceManager.GetString("GUIPrintTemplateRotateBy", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Read card form assign card caption.
+        ///   Looks up a localized string similar to Assign card.
         /// </summary>
         internal static string GUIReadCardFormAssignCardCaption {
             get { return ResourceManager.GetString("GUIReadCardFormAssignCardCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Read card form assign card format {0} {1}.
+        ///   Looks up a localized string similar to Assign the card with facility code {0} and number {1}?.
         /// </summary>
         internal static string GUIReadCardFormAssignCardFormat {
             get { return ResourceManager.GetString("GUIReadCardFormAssignCardFormat", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Read card form begin read.
+        ///   Looks up a localized string similar to Read.
         /// </summary>
         internal static string GUIReadCardFormBeginRead {
             get { return ResourceManager.GetString("GUIReadCardFormBeginRead", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Read card form begin read note.
+        ///   Looks up a localized string similar to Press Read, then present the card to the reader..
         /// </summary>
         internal static string GUIReadCardFormBeginReadNote {
             get { return ResourceManager.GetString("GUIReadCardFormBeginReadNote", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Read card form cancel read note.
+        ///   Looks up a localized string similar to Stop.
         /// </summary>
         internal static string GUIReadCardFormCancelReadNote {
             get { return ResourceManager.GetString("GUIReadCardFormCancelReadNote", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Read card form caption.
+        ///   Looks up a localized string similar to Read card.
         /// </summary>
         internal static string GUIReadCardFormCaption {
             get { return ResourceManager.GetString("GUIReadCardFormCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Read card form please bring card.
+        ///   Looks up a localized string similar to Present the card to the reader..
         /// </summary>
         internal static string GUIReadCardFormPleaseBringCard {
             get { return ResourceManager.GetString("GUIReadCardFormPleaseBringCard", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Read card form reader.
+        ///   Looks up a localized string similar to Reader:.
         /// </summary>
         internal static string GUIReadCardFormReader {
             get { return ResourceManager.GetString("GUIReadCardFormReader", resourceCulture); }
@@ -2518,367 +2518,367 @@ namespace QuadeDor.account_manager_run.Properties {
             get { return ResourceManager.GetString("GUIReaderNotFound", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Region comment label.
+        ///   Looks up a localized string similar to Comment.
         /// </summary>
         internal static string GUIRegionCommentLabel {
             get { return ResourceManager.GetString("GUIRegionCommentLabel", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Region search form caption.
+        ///   Looks up a localized string similar to Select area.
         /// </summary>
         internal static string GUIRegionSearchFormCaption {
             get { return ResourceManager.GetString("GUIRegionSearchFormCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Rename form caption.
+        ///   Looks up a localized string similar to Rename.
         /// </summary>
         internal static string GUIRenameFormCaption {
             get { return ResourceManager.GetString("GUIRenameFormCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Report menu alreports.
+        ///   Looks up a localized string similar to Access level reports.
         /// </summary>
         internal static string GUIReportMenuALReports {
             get { return ResourceManager.GetString("GUIReportMenuALReports", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Report menu access card report.
+        ///   Looks up a localized string similar to Card report.
         /// </summary>
         internal static string GUIReportMenuAccessCardReport {
             get { return ResourceManager.GetString("GUIReportMenuAccessCardReport", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Report menu access level.
+        ///   Looks up a localized string similar to Access level report.
         /// </summary>
         internal static string GUIReportMenuAccessLevel {
             get { return ResourceManager.GetString("GUIReportMenuAccessLevel", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Report menu access point report.
+        ///   Looks up a localized string similar to Access point report.
         /// </summary>
         internal static string GUIReportMenuAccessPointReport {
             get { return ResourceManager.GetString("GUIReportMenuAccessPointReport", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Report menu department report.
+        ///   Looks up a localized string similar to Department report.
         /// </summary>
         internal static string GUIReportMenuDepartmentReport {
             get { return ResourceManager.GetString("GUIReportMenuDepartmentReport", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Report menu general reports.
+        ///   Looks up a localized string similar to General reports.
         /// </summary>
         internal static string GUIReportMenuGeneralReports {
             get { return ResourceManager.GetString("GUIReportMenuGeneralReports", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Report menu persons report.
+        ///   Looks up a localized string similar to Persons report.
         /// </summary>
         internal static string GUIReportMenuPersonsReport {
             get { return ResourceManager.GetString("GUIReportMenuPersonsReport", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Report menu timezone.
+        ///   Looks up a localized string similar to Time zone report.
         /// </summary>
         internal static string GUIReportMenuTimezone {
             get { return ResourceManager.GetString("GUIReportMenuTimezone", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Report menu timezones.
+        ///   Looks up a localized string similar to Time zones report.
         /// </summary>
         internal static string GUIReportMenuTimezones {
             get { return ResourceManager.GetString("GUIReportMenuTimezones", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Required fields not set.
+        ///   Looks up a localized string similar to Required fields are not filled in:.
         /// </summary>
         internal static string GUIRequiredFieldsNotSet {
             get { return ResourceManager.GetString("GUIRequiredFieldsNotSet", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Search def tab cation.
+        ///   Looks up a localized string similar to Search.
         /// </summary>
         internal static string GUISearchDefTabCation {
             get { return ResourceManager.GetString("GUISearchDefTabCation", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Search limit caption.
+        ///   Looks up a localized string similar to Show at most:.
         /// </summary>
         internal static string GUISearchLimitCaption {
             get { return ResourceManager.GetString("GUISearchLimitCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Search no limit.
+        ///   Looks up a localized string similar to All.
         /// </summary>
         internal static string GUISearchNoLimit {
             get { return ResourceManager.GetString("GUISearchNoLimit", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Search parameters.
+        ///   Looks up a localized string similar to Search settings.
         /// </summary>
         internal static string GUISearchParameters {
             get { return ResourceManager.GetString("GUISearchParameters", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Search tab menu close.
+        ///   Looks up a localized string similar to Close.
         /// </summary>
         internal static string GUISearchTabMenuClose {
             get { return ResourceManager.GetString("GUISearchTabMenuClose", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Search tab menu rename.
+        ///   Looks up a localized string similar to Rename.
         /// </summary>
         internal static string GUISearchTabMenuRename {
             get { return ResourceManager.GetString("GUISearchTabMenuRename", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Search tabs limit.
+        ///   Looks up a localized string similar to Too many search tabs are open. Close one first..
         /// </summary>
         internal static string GUISearchTabsLimit {
             get { return ResourceManager.GetString("GUISearchTabsLimit", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Short weekday friday.
+        ///   Looks up a localized string similar to Fri.
         /// </summary>
         internal static string GUIShortWeekdayFriday {
             get { return ResourceManager.GetString("GUIShortWeekdayFriday", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Short weekday holidays.
+        ///   Looks up a localized string similar to Hol.
         /// </summary>
         internal static string GUIShortWeekdayHolidays {
             get { return ResourceManager.GetString("GUIShortWeekdayHolidays", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Short weekday monday.
+        ///   Looks up a localized string similar to Mon.
         /// </summary>
         internal static string GUIShortWeekdayMonday {
             get { return ResourceManager.GetString("GUIShortWeekdayMonday", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Short weekday saturday.
+        ///   Looks up a localized string similar to Sat.
         /// </summary>
         internal static string GUIShortWeekdaySaturday {
             get { return ResourceManager.GetString("GUIShortWeekdaySaturday", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Short weekday sunday.
+        ///   Looks up a localized string similar to Sun.
         /// </summary>
         internal static string GUIShortWeekdaySunday {
             get { return ResourceManager.GetString("GUIShortWeekdaySunday", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Short weekday thursday.
+        ///   Looks up a localized string similar to Thu.
         /// </summary>
         internal static string GUIShortWeekdayThursday {
             get { return ResourceManager.GetString("GUIShortWeekdayThursday", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Short weekday tuesday.
+        ///   Looks up a localized string similar to Tue.
         /// </summary>
         internal static string GUIShortWeekdayTuesday {
             get { return ResourceManager.GetString("GUIShortWeekdayTuesday", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Short weekday wednesday.
+        ///   Looks up a localized string similar to Wed.
         /// </summary>
         internal static string GUIShortWeekdayWednesday {
             get { return ResourceManager.GetString("GUIShortWeekdayWednesday", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Tzinterval caption.
+        ///   Looks up a localized string similar to Interval.
         /// </summary>
         internal static string GUITZIntervalCaption {
             get { return ResourceManager.GetString("GUITZIntervalCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Tzmod form caption.
+        ///   Looks up a localized string similar to Time zone.
         /// </summary>
         internal static string GUITZModFormCaption {
             get { return ResourceManager.GetString("GUITZModFormCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Tzmod form shiftwork intervals.
+        ///   Looks up a localized string similar to Shift intervals.
         /// </summary>
         internal static string GUITZModFormShiftworkIntervals {
             get { return ResourceManager.GetString("GUITZModFormShiftworkIntervals", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Tzmod form simple interals.
+        ///   Looks up a localized string similar to Weekly intervals.
         /// </summary>
         internal static string GUITZModFormSimpleInterals {
             get { return ResourceManager.GetString("GUITZModFormSimpleInterals", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Tzname is empty.
+        ///   Looks up a localized string similar to Enter a name for the time zone..
         /// </summary>
         internal static string GUITZNameIsEmpty {
             get { return ResourceManager.GetString("GUITZNameIsEmpty", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Tzsearch caption.
+        ///   Looks up a localized string similar to Select time zone.
         /// </summary>
         internal static string GUITZSearchCaption {
             get { return ResourceManager.GetString("GUITZSearchCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Tzshiftwork end time.
+        ///   Looks up a localized string similar to End:.
         /// </summary>
         internal static string GUITZShiftworkEndTime {
             get { return ResourceManager.GetString("GUITZShiftworkEndTime", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Tzshiftwork period.
+        ///   Looks up a localized string similar to Period, days.
         /// </summary>
         internal static string GUITZShiftworkPeriod {
             get { return ResourceManager.GetString("GUITZShiftworkPeriod", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Tzshiftwork short start date.
+        ///   Looks up a localized string similar to From.
         /// </summary>
         internal static string GUITZShiftworkShortStartDate {
             get { return ResourceManager.GetString("GUITZShiftworkShortStartDate", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Tzshiftwork start date.
+        ///   Looks up a localized string similar to Start date:.
         /// </summary>
         internal static string GUITZShiftworkStartDate {
             get { return ResourceManager.GetString("GUITZShiftworkStartDate", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Tzshiftwork start time.
+        ///   Looks up a localized string similar to Start:.
         /// </summary>
         internal static string GUITZShiftworkStartTime {
             get { return ResourceManager.GetString("GUITZShiftworkStartTime", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Tzshiftwork text format {0} {1} {2} {3}.
+        ///   Looks up a localized string similar to From {0}, {1} to {2}, every {3} days.
         /// </summary>
         internal static string GUITZShiftworkTextFormat {
             get { return ResourceManager.GetString("GUITZShiftworkTextFormat", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Tzsimple interval parameters.
+        ///   Looks up a localized string similar to Interval settings.
         /// </summary>
         internal static string GUITZSimpleIntervalParameters {
             get { return ResourceManager.GetString("GUITZSimpleIntervalParameters", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Tzsimple interval short empty.
+        ///   Looks up a localized string similar to no days.
         /// </summary>
         internal static string GUITZSimpleIntervalShortEmpty {
             get { return ResourceManager.GetString("GUITZSimpleIntervalShortEmpty", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Tzsimple interval short hol.
+        ///   Looks up a localized string similar to holidays.
         /// </summary>
         internal static string GUITZSimpleIntervalShortHol {
             get { return ResourceManager.GetString("GUITZSimpleIntervalShortHol", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Tzsimple interval short weekdays.
+        ///   Looks up a localized string similar to weekdays.
         /// </summary>
         internal static string GUITZSimpleIntervalShortWeekdays {
             get { return ResourceManager.GetString("GUITZSimpleIntervalShortWeekdays", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Tzsimple interval short weekdays and hol.
+        ///   Looks up a localized string similar to weekdays and holidays.
         /// </summary>
         internal static string GUITZSimpleIntervalShortWeekdaysAndHol {
             get { return ResourceManager.GetString("GUITZSimpleIntervalShortWeekdaysAndHol", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Tzsimple interval short weekend.
+        ///   Looks up a localized string similar to weekend.
         /// </summary>
         internal static string GUITZSimpleIntervalShortWeekend {
             get { return ResourceManager.GetString("GUITZSimpleIntervalShortWeekend", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Tzsimple interval short weekend and hol.
+        ///   Looks up a localized string similar to weekend and holidays.
         /// </summary>
         internal static string GUITZSimpleIntervalShortWeekendAndHol {
             get { return ResourceManager.GetString("GUITZSimpleIntervalShortWeekendAndHol", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Tzsimple interval short whole week.
+        ///   Looks up a localized string similar to every day.
         /// </summary>
         internal static string GUITZSimpleIntervalShortWholeWeek {
             get { return ResourceManager.GetString("GUITZSimpleIntervalShortWholeWeek", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Tzsimple interval short whole week and hol.
+        ///   Looks up a localized string similar to every day and holidays.
         /// </summary>
         internal static string GUITZSimpleIntervalShortWholeWeekAndHol {
             get { return ResourceManager.GetString("GUITZSimpleIntervalShortWholeWeekAndHol", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Tzview menu create root tz.
+        ///   Looks up a localized string similar to Create time zone in root.
         /// </summary>
         internal static string GUITZViewMenuCreateRootTz {
             get { return ResourceManager.GetString("GUITZViewMenuCreateRootTz", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Tzview menu create timezone.
+        ///   Looks up a localized string similar to Create time zone.
         /// </summary>
         internal static string GUITZViewMenuCreateTimezone {
             get { return ResourceManager.GetString("GUITZViewMenuCreateTimezone", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Temp level dates form caption.
+        ///   Looks up a localized string similar to Level dates.
         /// </summary>
         internal static string GUITempLevelDatesFormCaption {
             get { return ResourceManager.GetString("GUITempLevelDatesFormCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Temp level end date label.
+        ///   Looks up a localized string similar to Until:.
         /// </summary>
         internal static string GUITempLevelEndDateLabel {
             get { return ResourceManager.GetString("GUITempLevelEndDateLabel", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Temp level start date label.
+        ///   Looks up a localized string similar to From:.
         /// </summary>
         internal static string GUITempLevelStartDateLabel {
             get { return ResourceManager.GetString("GUITempLevelStartDateLabel", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Timezone holidays.
+        ///   Looks up a localized string similar to Holidays.
         /// </summary>
         internal static string GUITimezoneHolidays {
             get { return ResourceManager.GetString("GUITimezoneHolidays", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Tree common.
+        ///   Looks up a localized string similar to Tree.
         /// </summary>
         internal static string GUITreeCommon {
             get { return ResourceManager.GetString("GUITreeCommon", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Unique already exists format {0} {1} {2} {3}.
+        ///   Looks up a localized string similar to The value of {3} is already used by person {0} in department {1} ({2})..
         /// </summary>
         internal static string GUIUniqueAlreadyExistsFormat {
             get { return ResourceManager.GetString("GUIUniqueAlreadyExistsFormat", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Unique field failed.
+        ///   Looks up a localized string similar to No free value could be made..
         /// </summary>
         internal static string GUIUniqueFieldFailed {
             get { return ResourceManager.GetString("GUIUniqueFieldFailed", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Unique field pattern success.
+        ///   Looks up a localized string similar to The pattern is valid..
         /// </summary>
         internal static string GUIUniqueFieldPatternSuccess {
             get { return ResourceManager.GetString("GUIUniqueFieldPatternSuccess", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Unique field pattern wrong.
+        ///   Looks up a localized string similar to The pattern is not valid..
         /// </summary>
         internal static string GUIUniqueFieldPatternWrong {
             get { return ResourceManager.GetString("GUIUniqueFieldPatternWrong", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Unique field value.
+        ///   Looks up a localized string similar to Value:.
         /// </summary>
         internal static string GUIUniqueFieldValue {
             get { return ResourceManager.GetString("GUIUniqueFieldValue", resourceCulture); }
@@ -2890,31 +2890,31 @@ namespace QuadeDor.account_manager_run.Properties {
             get { return ResourceManager.GetString("GUIUnknownAccessPoint", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to View base menu fast search.
+        ///   Looks up a localized string similar to Find....
         /// </summary>
         internal static string GUIViewBaseMenuFastSearch {
             get { return ResourceManager.GetString("GUIViewBaseMenuFastSearch", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Waiting form dbwaiting text.
+        ///   Looks up a localized string similar to Connecting to the database....
         /// </summary>
         internal static string GUIWaitingFormDBWaitingText {
             get { return ResourceManager.GetString("GUIWaitingFormDBWaitingText", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Gui expression value.
+        ///   Looks up a localized string similar to Value:.
         /// </summary>
         internal static string GuiExpressionValue {
             get { return ResourceManager.GetString("GuiExpressionValue", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Incorrect tree.
+        ///   Looks up a localized string similar to The object tree is not valid..
         /// </summary>
         internal static string IncorrectTree {
             get { return ResourceManager.GetString("IncorrectTree", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Location caption.
+        ///   Looks up a localized string similar to Location.
         /// </summary>
         internal static string LocationCaption {
             get { return ResourceManager.GetString("LocationCaption", resourceCulture); }
@@ -2926,271 +2926,271 @@ namespace QuadeDor.account_manager_run.Properties {
             get { return ResourceManager.GetString("Name", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to No parameters error.
+        ///   Looks up a localized string similar to The program was started without parameters..
         /// </summary>
         internal static string NoParametersError {
             get { return ResourceManager.GetString("NoParametersError", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Pinvalidator name blacklist.
+        ///   Looks up a localized string similar to This PIN is banned..
         /// </summary>
         internal static string PINValidatorNameBlacklist {
             get { return ResourceManager.GetString("PINValidatorNameBlacklist", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Pinvalidator name digital.
+        ///   Looks up a localized string similar to The PIN may hold digits only..
         /// </summary>
         internal static string PINValidatorNameDigital {
             get { return ResourceManager.GetString("PINValidatorNameDigital", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Pinvalidator name increment.
+        ///   Looks up a localized string similar to The PIN has a run of consecutive digits..
         /// </summary>
         internal static string PINValidatorNameIncrement {
             get { return ResourceManager.GetString("PINValidatorNameIncrement", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Pinvalidator name length.
+        ///   Looks up a localized string similar to The PIN length is not allowed..
         /// </summary>
         internal static string PINValidatorNameLength {
             get { return ResourceManager.GetString("PINValidatorNameLength", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Pinvalidator name mirror.
+        ///   Looks up a localized string similar to The PIN has mirrored digits..
         /// </summary>
         internal static string PINValidatorNameMirror {
             get { return ResourceManager.GetString("PINValidatorNameMirror", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Pinvalidator name range.
+        ///   Looks up a localized string similar to The PIN is out of the allowed range..
         /// </summary>
         internal static string PINValidatorNameRange {
             get { return ResourceManager.GetString("PINValidatorNameRange", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Pinvalidator name repeat.
+        ///   Looks up a localized string similar to The PIN has too many repeated digits..
         /// </summary>
         internal static string PINValidatorNameRepeat {
             get { return ResourceManager.GetString("PINValidatorNameRepeat", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person car brand.
+        ///   Looks up a localized string similar to Car make.
         /// </summary>
         internal static string PersonCarBrand {
             get { return ResourceManager.GetString("PersonCarBrand", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person car reg num.
+        ///   Looks up a localized string similar to Car number.
         /// </summary>
         internal static string PersonCarRegNum {
             get { return ResourceManager.GetString("PersonCarRegNum", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person card expire date.
+        ///   Looks up a localized string similar to Card expiry date.
         /// </summary>
         internal static string PersonCardExpireDate {
             get { return ResourceManager.GetString("PersonCardExpireDate", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person card issue date.
+        ///   Looks up a localized string similar to Card issue date.
         /// </summary>
         internal static string PersonCardIssueDate {
             get { return ResourceManager.GetString("PersonCardIssueDate", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person card lost times.
+        ///   Looks up a localized string similar to Cards lost.
         /// </summary>
         internal static string PersonCardLostTimes {
             get { return ResourceManager.GetString("PersonCardLostTimes", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person card number.
+        ///   Looks up a localized string similar to Card number.
         /// </summary>
         internal static string PersonCardNumber {
             get { return ResourceManager.GetString("PersonCardNumber", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person card start date.
+        ///   Looks up a localized string similar to Start date.
         /// </summary>
         internal static string PersonCardStartDate {
             get { return ResourceManager.GetString("PersonCardStartDate", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person comment.
+        ///   Looks up a localized string similar to Comment.
         /// </summary>
         internal static string PersonComment {
             get { return ResourceManager.GetString("PersonComment", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person drivers licence.
+        ///   Looks up a localized string similar to Driver's licence.
         /// </summary>
         internal static string PersonDriversLicence {
             get { return ResourceManager.GetString("PersonDriversLicence", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person email.
+        ///   Looks up a localized string similar to Email.
         /// </summary>
         internal static string PersonEmail {
             get { return ResourceManager.GetString("PersonEmail", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person external id.
+        ///   Looks up a localized string similar to External ID.
         /// </summary>
         internal static string PersonExternalId {
             get { return ResourceManager.GetString("PersonExternalId", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person facility.
+        ///   Looks up a localized string similar to Facility code.
         /// </summary>
         internal static string PersonFacility {
             get { return ResourceManager.GetString("PersonFacility", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person fire date.
+        ///   Looks up a localized string similar to Leaving date.
         /// </summary>
         internal static string PersonFireDate {
             get { return ResourceManager.GetString("PersonFireDate", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person first name.
+        ///   Looks up a localized string similar to First name.
         /// </summary>
         internal static string PersonFirstName {
             get { return ResourceManager.GetString("PersonFirstName", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person has apb.
+        ///   Looks up a localized string similar to Anti-passback.
         /// </summary>
         internal static string PersonHasAPB {
             get { return ResourceManager.GetString("PersonHasAPB", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person hire date.
+        ///   Looks up a localized string similar to Hiring date.
         /// </summary>
         internal static string PersonHireDate {
             get { return ResourceManager.GetString("PersonHireDate", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person is locked.
+        ///   Looks up a localized string similar to Locked.
         /// </summary>
         internal static string PersonIsLocked {
             get { return ResourceManager.GetString("PersonIsLocked", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person last name.
+        ///   Looks up a localized string similar to Surname.
         /// </summary>
         internal static string PersonLastName {
             get { return ResourceManager.GetString("PersonLastName", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person name.
+        ///   Looks up a localized string similar to Surname.
         /// </summary>
         internal static string PersonName {
             get { return ResourceManager.GetString("PersonName", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person passport.
+        ///   Looks up a localized string similar to Passport.
         /// </summary>
         internal static string PersonPassport {
             get { return ResourceManager.GetString("PersonPassport", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person patromynic.
+        ///   Looks up a localized string similar to Patronymic.
         /// </summary>
         internal static string PersonPatromynic {
             get { return ResourceManager.GetString("PersonPatromynic", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person personnel number.
+        ///   Looks up a localized string similar to Personnel number.
         /// </summary>
         internal static string PersonPersonnelNumber {
             get { return ResourceManager.GetString("PersonPersonnelNumber", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person phone.
+        ///   Looks up a localized string similar to Phone.
         /// </summary>
         internal static string PersonPhone {
             get { return ResourceManager.GetString("PersonPhone", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person pin code.
+        ///   Looks up a localized string similar to PIN.
         /// </summary>
         internal static string PersonPinCode {
             get { return ResourceManager.GetString("PersonPinCode", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person post.
+        ///   Looks up a localized string similar to Job title.
         /// </summary>
         internal static string PersonPost {
             get { return ResourceManager.GetString("PersonPost", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person visitor address.
+        ///   Looks up a localized string similar to Address.
         /// </summary>
         internal static string PersonVisitorAddress {
             get { return ResourceManager.GetString("PersonVisitorAddress", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person visitor birthplace.
+        ///   Looks up a localized string similar to Place of birth.
         /// </summary>
         internal static string PersonVisitorBirthplace {
             get { return ResourceManager.GetString("PersonVisitorBirthplace", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person visitor department.
+        ///   Looks up a localized string similar to Department visited.
         /// </summary>
         internal static string PersonVisitorDepartment {
             get { return ResourceManager.GetString("PersonVisitorDepartment", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person visitor document.
+        ///   Looks up a localized string similar to Document.
         /// </summary>
         internal static string PersonVisitorDocument {
             get { return ResourceManager.GetString("PersonVisitorDocument", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person visitor from.
+        ///   Looks up a localized string similar to From.
         /// </summary>
         internal static string PersonVisitorFrom {
             get { return ResourceManager.GetString("PersonVisitorFrom", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person visitor person.
+        ///   Looks up a localized string similar to Person visited.
         /// </summary>
         internal static string PersonVisitorPerson {
             get { return ResourceManager.GetString("PersonVisitorPerson", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person visitor purpose.
+        ///   Looks up a localized string similar to Purpose of visit.
         /// </summary>
         internal static string PersonVisitorPurpose {
             get { return ResourceManager.GetString("PersonVisitorPurpose", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person who assigned card.
+        ///   Looks up a localized string similar to Card given by.
         /// </summary>
         internal static string PersonWhoAssignedCard {
             get { return ResourceManager.GetString("PersonWhoAssignedCard", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person who assigned level.
+        ///   Looks up a localized string similar to Level given by.
         /// </summary>
         internal static string PersonWhoAssignedLevel {
             get { return ResourceManager.GetString("PersonWhoAssignedLevel", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Person work phone.
+        ///   Looks up a localized string similar to Work phone.
         /// </summary>
         internal static string PersonWorkPhone {
             get { return ResourceManager.GetString("PersonWorkPhone", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Region caption.
+        ///   Looks up a localized string similar to Area.
         /// </summary>
         internal static string RegionCaption {
             get { return ResourceManager.GetString("RegionCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Region create default name.
+        ///   Looks up a localized string similar to New area.
         /// </summary>
         internal static string RegionCreateDefaultName {
             get { return ResourceManager.GetString("RegionCreateDefaultName", resourceCulture); }
@@ -3208,673 +3208,673 @@ namespace QuadeDor.account_manager_run.Properties {
             get { return ResourceManager.GetString("TimeZone", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Time zone always.
+        ///   Looks up a localized string similar to Always.
         /// </summary>
         internal static string TimeZoneAlways {
             get { return ResourceManager.GetString("TimeZoneAlways", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Time zone never.
+        ///   Looks up a localized string similar to Never.
         /// </summary>
         internal static string TimeZoneNever {
             get { return ResourceManager.GetString("TimeZoneNever", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Time zones caption.
+        ///   Looks up a localized string similar to Time zones.
         /// </summary>
         internal static string TimeZonesCaption {
             get { return ResourceManager.GetString("TimeZonesCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtcommon begin.
+        ///   Looks up a localized string similar to Start.
         /// </summary>
         internal static string WTCommonBegin {
             get { return ResourceManager.GetString("WTCommonBegin", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtcommon begin date.
+        ///   Looks up a localized string similar to Start date.
         /// </summary>
         internal static string WTCommonBeginDate {
             get { return ResourceManager.GetString("WTCommonBeginDate", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtcommon date.
+        ///   Looks up a localized string similar to Date.
         /// </summary>
         internal static string WTCommonDate {
             get { return ResourceManager.GetString("WTCommonDate", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtcommon dates.
+        ///   Looks up a localized string similar to Dates:.
         /// </summary>
         internal static string WTCommonDates {
             get { return ResourceManager.GetString("WTCommonDates", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtcommon descr.
+        ///   Looks up a localized string similar to Description.
         /// </summary>
         internal static string WTCommonDescr {
             get { return ResourceManager.GetString("WTCommonDescr", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtcommon dur.
+        ///   Looks up a localized string similar to Length.
         /// </summary>
         internal static string WTCommonDur {
             get { return ResourceManager.GetString("WTCommonDur", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtcommon end.
+        ///   Looks up a localized string similar to End.
         /// </summary>
         internal static string WTCommonEnd {
             get { return ResourceManager.GetString("WTCommonEnd", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtcommon type.
+        ///   Looks up a localized string similar to Type.
         /// </summary>
         internal static string WTCommonType {
             get { return ResourceManager.GetString("WTCommonType", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtdoc code.
+        ///   Looks up a localized string similar to Code.
         /// </summary>
         internal static string WTDocCode {
             get { return ResourceManager.GetString("WTDocCode", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtdoc digit code.
+        ///   Looks up a localized string similar to Number code.
         /// </summary>
         internal static string WTDocDigitCode {
             get { return ResourceManager.GetString("WTDocDigitCode", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtdoc dur short.
+        ///   Looks up a localized string similar to Length.
         /// </summary>
         internal static string WTDocDurShort {
             get { return ResourceManager.GetString("WTDocDurShort", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtdoc exc time flag.
+        ///   Looks up a localized string similar to Count as work time.
         /// </summary>
         internal static string WTDocExcTimeFlag {
             get { return ResourceManager.GetString("WTDocExcTimeFlag", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtdoc name empty warning.
+        ///   Looks up a localized string similar to Enter a name for the document..
         /// </summary>
         internal static string WTDocNameEmptyWarning {
             get { return ResourceManager.GetString("WTDocNameEmptyWarning", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtdoc note.
+        ///   Looks up a localized string similar to Note:.
         /// </summary>
         internal static string WTDocNote {
             get { return ResourceManager.GetString("WTDocNote", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtdoc number.
+        ///   Looks up a localized string similar to Number.
         /// </summary>
         internal static string WTDocNumber {
             get { return ResourceManager.GetString("WTDocNumber", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtdoc ovr time flag.
+        ///   Looks up a localized string similar to Add to work time.
         /// </summary>
         internal static string WTDocOvrTimeFlag {
             get { return ResourceManager.GetString("WTDocOvrTimeFlag", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtdoc type.
+        ///   Looks up a localized string similar to Type.
         /// </summary>
         internal static string WTDocType {
             get { return ResourceManager.GetString("WTDocType", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtdocument caption.
+        ///   Looks up a localized string similar to Document.
         /// </summary>
         internal static string WTDocumentCaption {
             get { return ResourceManager.GetString("WTDocumentCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtdocument exc caption.
+        ///   Looks up a localized string similar to Absence document.
         /// </summary>
         internal static string WTDocumentExcCaption {
             get { return ResourceManager.GetString("WTDocumentExcCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtdocument ovr caption.
+        ///   Looks up a localized string similar to Overtime document.
         /// </summary>
         internal static string WTDocumentOvrCaption {
             get { return ResourceManager.GetString("WTDocumentOvrCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtdocuments exc caption.
+        ///   Looks up a localized string similar to Absences.
         /// </summary>
         internal static string WTDocumentsExcCaption {
             get { return ResourceManager.GetString("WTDocumentsExcCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtdocuments ovr caption.
+        ///   Looks up a localized string similar to Overtime.
         /// </summary>
         internal static string WTDocumentsOvrCaption {
             get { return ResourceManager.GetString("WTDocumentsOvrCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtdocuments tab caption.
+        ///   Looks up a localized string similar to Documents.
         /// </summary>
         internal static string WTDocumentsTabCaption {
             get { return ResourceManager.GetString("WTDocumentsTabCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtholiday caption.
+        ///   Looks up a localized string similar to Holiday.
         /// </summary>
         internal static string WTHolidayCaption {
             get { return ResourceManager.GetString("WTHolidayCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtholiday day type.
+        ///   Looks up a localized string similar to Day type:.
         /// </summary>
         internal static string WTHolidayDayType {
             get { return ResourceManager.GetString("WTHolidayDayType", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtholiday modify caption.
+        ///   Looks up a localized string similar to Holiday.
         /// </summary>
         internal static string WTHolidayModifyCaption {
             get { return ResourceManager.GetString("WTHolidayModifyCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtholiday name empty warning.
+        ///   Looks up a localized string similar to Enter a name for the holiday..
         /// </summary>
         internal static string WTHolidayNameEmptyWarning {
             get { return ResourceManager.GetString("WTHolidayNameEmptyWarning", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtholiday search range.
+        ///   Looks up a localized string similar to Dates:.
         /// </summary>
         internal static string WTHolidaySearchRange {
             get { return ResourceManager.GetString("WTHolidaySearchRange", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtholiday time flag.
+        ///   Looks up a localized string similar to Working hours.
         /// </summary>
         internal static string WTHolidayTimeFlag {
             get { return ResourceManager.GetString("WTHolidayTimeFlag", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtholiday type any.
+        ///   Looks up a localized string similar to Any.
         /// </summary>
         internal static string WTHolidayTypeAny {
             get { return ResourceManager.GetString("WTHolidayTypeAny", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtholiday type hol.
+        ///   Looks up a localized string similar to Holiday.
         /// </summary>
         internal static string WTHolidayTypeHol {
             get { return ResourceManager.GetString("WTHolidayTypeHol", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtholiday type pre.
+        ///   Looks up a localized string similar to Day before a holiday.
         /// </summary>
         internal static string WTHolidayTypePre {
             get { return ResourceManager.GetString("WTHolidayTypePre", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtholiday week day.
+        ///   Looks up a localized string similar to Weekday.
         /// </summary>
         internal static string WTHolidayWeekDay {
             get { return ResourceManager.GetString("WTHolidayWeekDay", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtholidays tab caption.
+        ///   Looks up a localized string similar to Holidays.
         /// </summary>
         internal static string WTHolidaysTabCaption {
             get { return ResourceManager.GetString("WTHolidaysTabCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtmain short caption.
+        ///   Looks up a localized string similar to Work time.
         /// </summary>
         internal static string WTMainShortCaption {
             get { return ResourceManager.GetString("WTMainShortCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtmain tab caption.
+        ///   Looks up a localized string similar to Work time.
         /// </summary>
         internal static string WTMainTabCaption {
             get { return ResourceManager.GetString("WTMainTabCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtmodify exc caption.
+        ///   Looks up a localized string similar to Absence document.
         /// </summary>
         internal static string WTModifyExcCaption {
             get { return ResourceManager.GetString("WTModifyExcCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtmodify ovr caption.
+        ///   Looks up a localized string similar to Overtime document.
         /// </summary>
         internal static string WTModifyOvrCaption {
             get { return ResourceManager.GetString("WTModifyOvrCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtmodify period caption.
+        ///   Looks up a localized string similar to Work period.
         /// </summary>
         internal static string WTModifyPeriodCaption {
             get { return ResourceManager.GetString("WTModifyPeriodCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtmodify scheme caption.
+        ///   Looks up a localized string similar to Work scheme.
         /// </summary>
         internal static string WTModifySchemeCaption {
             get { return ResourceManager.GetString("WTModifySchemeCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtnavigate to period.
+        ///   Looks up a localized string similar to Go to period.
         /// </summary>
         internal static string WTNavigateToPeriod {
             get { return ResourceManager.GetString("WTNavigateToPeriod", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtnavigate to scheme.
+        ///   Looks up a localized string similar to Go to scheme.
         /// </summary>
         internal static string WTNavigateToScheme {
             get { return ResourceManager.GetString("WTNavigateToScheme", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtperiod begin time.
+        ///   Looks up a localized string similar to Start.
         /// </summary>
         internal static string WTPeriodBeginTime {
             get { return ResourceManager.GetString("WTPeriodBeginTime", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtperiod caption.
+        ///   Looks up a localized string similar to Work period.
         /// </summary>
         internal static string WTPeriodCaption {
             get { return ResourceManager.GetString("WTPeriodCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtperiod day border.
+        ///   Looks up a localized string similar to Day starts at.
         /// </summary>
         internal static string WTPeriodDayBorder {
             get { return ResourceManager.GetString("WTPeriodDayBorder", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtperiod day jump.
+        ///   Looks up a localized string similar to Overnight.
         /// </summary>
         internal static string WTPeriodDayJump {
             get { return ResourceManager.GetString("WTPeriodDayJump", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtperiod end time.
+        ///   Looks up a localized string similar to End.
         /// </summary>
         internal static string WTPeriodEndTime {
             get { return ResourceManager.GetString("WTPeriodEndTime", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtperiod hol flag.
+        ///   Looks up a localized string similar to Holidays.
         /// </summary>
         internal static string WTPeriodHolFlag {
             get { return ResourceManager.GetString("WTPeriodHolFlag", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtperiod int count.
+        ///   Looks up a localized string similar to Intervals.
         /// </summary>
         internal static string WTPeriodIntCount {
             get { return ResourceManager.GetString("WTPeriodIntCount", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtperiod interval settings group.
+        ///   Looks up a localized string similar to Interval.
         /// </summary>
         internal static string WTPeriodIntervalSettingsGroup {
             get { return ResourceManager.GetString("WTPeriodIntervalSettingsGroup", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtperiod lunch.
+        ///   Looks up a localized string similar to Lunch.
         /// </summary>
         internal static string WTPeriodLunch {
             get { return ResourceManager.GetString("WTPeriodLunch", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtperiod name empty warning.
+        ///   Looks up a localized string similar to Enter a name for the period..
         /// </summary>
         internal static string WTPeriodNameEmptyWarning {
             get { return ResourceManager.GetString("WTPeriodNameEmptyWarning", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtperiod next day.
+        ///   Looks up a localized string similar to Next day.
         /// </summary>
         internal static string WTPeriodNextDay {
             get { return ResourceManager.GetString("WTPeriodNextDay", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtperiod slide.
+        ///   Looks up a localized string similar to Flexible.
         /// </summary>
         internal static string WTPeriodSlide {
             get { return ResourceManager.GetString("WTPeriodSlide", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtperiod slide dur error.
+        ///   Looks up a localized string similar to Set the length of the flexible shift..
         /// </summary>
         internal static string WTPeriodSlideDurError {
             get { return ResourceManager.GetString("WTPeriodSlideDurError", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtperiod slide for shift.
+        ///   Looks up a localized string similar to Shift length:.
         /// </summary>
         internal static string WTPeriodSlideForShift {
             get { return ResourceManager.GetString("WTPeriodSlideForShift", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtperiod slide limit time error.
+        ///   Looks up a localized string similar to The intervals are shorter than the shift length..
         /// </summary>
         internal static string WTPeriodSlideLimitTimeError {
             get { return ResourceManager.GetString("WTPeriodSlideLimitTimeError", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtperiod slide single error.
+        ///   Looks up a localized string similar to A flexible period must have exactly one interval..
         /// </summary>
         internal static string WTPeriodSlideSingleError {
             get { return ResourceManager.GetString("WTPeriodSlideSingleError", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtperiod work time.
+        ///   Looks up a localized string similar to Work time.
         /// </summary>
         internal static string WTPeriodWorkTime {
             get { return ResourceManager.GetString("WTPeriodWorkTime", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtperiods tab caption.
+        ///   Looks up a localized string similar to Periods.
         /// </summary>
         internal static string WTPeriodsTabCaption {
             get { return ResourceManager.GetString("WTPeriodsTabCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtreports bad url.
+        ///   Looks up a localized string similar to The reports address is not valid..
         /// </summary>
         internal static string WTReportsBadURL {
             get { return ResourceManager.GetString("WTReportsBadURL", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtreports empty url.
+        ///   Looks up a localized string similar to The reports address is not set..
         /// </summary>
         internal static string WTReportsEmptyURL {
             get { return ResourceManager.GetString("WTReportsEmptyURL", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtreports redirect menu.
+        ///   Looks up a localized string similar to Work time reports.
         /// </summary>
         internal static string WTReportsRedirectMenu {
             get { return ResourceManager.GetString("WTReportsRedirectMenu", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtschedule caption.
+        ///   Looks up a localized string similar to Work schedule.
         /// </summary>
         internal static string WTScheduleCaption {
             get { return ResourceManager.GetString("WTScheduleCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtschedule menu change regions.
+        ///   Looks up a localized string similar to Change areas....
         /// </summary>
         internal static string WTScheduleMenuChangeRegions {
             get { return ResourceManager.GetString("WTScheduleMenuChangeRegions", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtschedule menu remove all regions.
+        ///   Looks up a localized string similar to Remove all areas.
         /// </summary>
         internal static string WTScheduleMenuRemoveAllRegions {
             get { return ResourceManager.GetString("WTScheduleMenuRemoveAllRegions", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtschedule modify caption.
+        ///   Looks up a localized string similar to Work schedule.
         /// </summary>
         internal static string WTScheduleModifyCaption {
             get { return ResourceManager.GetString("WTScheduleModifyCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtschedule name empty warning.
+        ///   Looks up a localized string similar to Enter a name for the schedule..
         /// </summary>
         internal static string WTScheduleNameEmptyWarning {
             get { return ResourceManager.GetString("WTScheduleNameEmptyWarning", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtschedule short caption.
+        ///   Looks up a localized string similar to Schedule.
         /// </summary>
         internal static string WTScheduleShortCaption {
             get { return ResourceManager.GetString("WTScheduleShortCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtschedule time in reg.
+        ///   Looks up a localized string similar to Longest absence:.
         /// </summary>
         internal static string WTScheduleTimeInReg {
             get { return ResourceManager.GetString("WTScheduleTimeInReg", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtschedule type cmn.
+        ///   Looks up a localized string similar to Common.
         /// </summary>
         internal static string WTScheduleTypeCmn {
             get { return ResourceManager.GetString("WTScheduleTypeCmn", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtschedule type own.
+        ///   Looks up a localized string similar to Own.
         /// </summary>
         internal static string WTScheduleTypeOwn {
             get { return ResourceManager.GetString("WTScheduleTypeOwn", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtschedules caption.
+        ///   Looks up a localized string similar to Schedules.
         /// </summary>
         internal static string WTSchedulesCaption {
             get { return ResourceManager.GetString("WTSchedulesCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtschedules tab caption.
+        ///   Looks up a localized string similar to Schedules.
         /// </summary>
         internal static string WTSchedulesTabCaption {
             get { return ResourceManager.GetString("WTSchedulesTabCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtscheme caption.
+        ///   Looks up a localized string similar to Scheme.
         /// </summary>
         internal static string WTSchemeCaption {
             get { return ResourceManager.GetString("WTSchemeCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtscheme current day.
+        ///   Looks up a localized string similar to Current day.
         /// </summary>
         internal static string WTSchemeCurrentDay {
             get { return ResourceManager.GetString("WTSchemeCurrentDay", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtscheme day.
+        ///   Looks up a localized string similar to Day.
         /// </summary>
         internal static string WTSchemeDay {
             get { return ResourceManager.GetString("WTSchemeDay", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtscheme day number fmt {0}.
+        ///   Looks up a localized string similar to Day {0}.
         /// </summary>
         internal static string WTSchemeDayNumberFmt {
             get { return ResourceManager.GetString("WTSchemeDayNumberFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtscheme days count.
+        ///   Looks up a localized string similar to Days.
         /// </summary>
         internal static string WTSchemeDaysCount {
             get { return ResourceManager.GetString("WTSchemeDaysCount", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtscheme menu clear all periods.
+        ///   Looks up a localized string similar to Clear all periods.
         /// </summary>
         internal static string WTSchemeMenuClearAllPeriods {
             get { return ResourceManager.GetString("WTSchemeMenuClearAllPeriods", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtscheme menu clear periods.
+        ///   Looks up a localized string similar to Clear periods.
         /// </summary>
         internal static string WTSchemeMenuClearPeriods {
             get { return ResourceManager.GetString("WTSchemeMenuClearPeriods", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtscheme menu set all periods.
+        ///   Looks up a localized string similar to Set period for all days.
         /// </summary>
         internal static string WTSchemeMenuSetAllPeriods {
             get { return ResourceManager.GetString("WTSchemeMenuSetAllPeriods", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtscheme menu set periods.
+        ///   Looks up a localized string similar to Set period.
         /// </summary>
         internal static string WTSchemeMenuSetPeriods {
             get { return ResourceManager.GetString("WTSchemeMenuSetPeriods", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtscheme name empty warning.
+        ///   Looks up a localized string similar to Enter a name for the scheme..
         /// </summary>
         internal static string WTSchemeNameEmptyWarning {
             get { return ResourceManager.GetString("WTSchemeNameEmptyWarning", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtscheme search any.
+        ///   Looks up a localized string similar to Any.
         /// </summary>
         internal static string WTSchemeSearchAny {
             get { return ResourceManager.GetString("WTSchemeSearchAny", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtscheme settings gourp.
+        ///   Looks up a localized string similar to Day settings.
         /// </summary>
         internal static string WTSchemeSettingsGourp {
             get { return ResourceManager.GetString("WTSchemeSettingsGourp", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtscheme type.
+        ///   Looks up a localized string similar to Type.
         /// </summary>
         internal static string WTSchemeType {
             get { return ResourceManager.GetString("WTSchemeType", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtscheme type month.
+        ///   Looks up a localized string similar to Monthly.
         /// </summary>
         internal static string WTSchemeTypeMonth {
             get { return ResourceManager.GetString("WTSchemeTypeMonth", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtscheme type shift.
+        ///   Looks up a localized string similar to Shift.
         /// </summary>
         internal static string WTSchemeTypeShift {
             get { return ResourceManager.GetString("WTSchemeTypeShift", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtscheme type week.
+        ///   Looks up a localized string similar to Weekly.
         /// </summary>
         internal static string WTSchemeTypeWeek {
             get { return ResourceManager.GetString("WTSchemeTypeWeek", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtschemes tab caption.
+        ///   Looks up a localized string similar to Schemes.
         /// </summary>
         internal static string WTSchemesTabCaption {
             get { return ResourceManager.GetString("WTSchemesTabCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtsearch document.
+        ///   Looks up a localized string similar to Select document.
         /// </summary>
         internal static string WTSearchDocument {
             get { return ResourceManager.GetString("WTSearchDocument", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtsearch holiday.
+        ///   Looks up a localized string similar to Select holiday.
         /// </summary>
         internal static string WTSearchHoliday {
             get { return ResourceManager.GetString("WTSearchHoliday", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtsearch period.
+        ///   Looks up a localized string similar to Select period.
         /// </summary>
         internal static string WTSearchPeriod {
             get { return ResourceManager.GetString("WTSearchPeriod", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtsearch schedule.
+        ///   Looks up a localized string similar to Select schedule.
         /// </summary>
         internal static string WTSearchSchedule {
             get { return ResourceManager.GetString("WTSearchSchedule", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtsearch scheme.
+        ///   Looks up a localized string similar to Select scheme.
         /// </summary>
         internal static string WTSearchScheme {
             get { return ResourceManager.GetString("WTSearchScheme", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtupdate db.
+        ///   Looks up a localized string similar to Update database.
         /// </summary>
         internal static string WTUpdateDB {
             get { return ResourceManager.GetString("WTUpdateDB", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtutil caption.
+        ///   Looks up a localized string similar to Work time tools.
         /// </summary>
         internal static string WTUtilCaption {
             get { return ResourceManager.GetString("WTUtilCaption", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtutil missed post script.
+        ///   Looks up a localized string similar to The post-update script (DbPostUpdate.sql) was not found..
         /// </summary>
         internal static string WTUtilMissedPostScript {
             get { return ResourceManager.GetString("WTUtilMissedPostScript", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtutil missed pre script.
+        ///   Looks up a localized string similar to The pre-update script (DbPreUpdate.sql) was not found..
         /// </summary>
         internal static string WTUtilMissedPreScript {
             get { return ResourceManager.GetString("WTUtilMissedPreScript", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtutil recalc by journal.
+        ///   Looks up a localized string similar to Recalculate from the journal.
         /// </summary>
         internal static string WTUtilRecalcByJournal {
             get { return ResourceManager.GetString("WTUtilRecalcByJournal", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtutil recalc by proto.
+        ///   Looks up a localized string similar to Recalculate from the event log.
         /// </summary>
         internal static string WTUtilRecalcByProto {
             get { return ResourceManager.GetString("WTUtilRecalcByProto", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtutil triggers absent.
+        ///   Looks up a localized string similar to not installed.
         /// </summary>
         internal static string WTUtilTriggersAbsent {
             get { return ResourceManager.GetString("WTUtilTriggersAbsent", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtutil triggers label.
+        ///   Looks up a localized string similar to Database triggers:.
         /// </summary>
         internal static string WTUtilTriggersLabel {
             get { return ResourceManager.GetString("WTUtilTriggersLabel", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtutil triggers present.
+        ///   Looks up a localized string similar to installed.
         /// </summary>
         internal static string WTUtilTriggersPresent {
             get { return ResourceManager.GetString("WTUtilTriggersPresent", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtutil update triggers.
+        ///   Looks up a localized string similar to Update triggers.
         /// </summary>
         internal static string WTUtilUpdateTriggers {
             get { return ResourceManager.GetString("WTUtilUpdateTriggers", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtutit exec result failed.
+        ///   Looks up a localized string similar to The operation failed..
         /// </summary>
         internal static string WTUtitExecResultFailed {
             get { return ResourceManager.GetString("WTUtitExecResultFailed", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtutit exec result success.
+        ///   Looks up a localized string similar to The operation completed..
         /// </summary>
         internal static string WTUtitExecResultSuccess {
             get { return ResourceManager.GetString("WTUtitExecResultSuccess", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to Wtutit exec result terminated.
+        ///   Looks up a localized string similar to The operation was stopped..
         /// </summary>
         internal static string WTUtitExecResultTerminated {
             get { return ResourceManager.GetString("WTUtitExecResultTerminated", resourceCulture); }

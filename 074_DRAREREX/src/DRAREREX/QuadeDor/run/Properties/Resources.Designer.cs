@@ -74,7 +74,7 @@ namespace DRAREREX.QuadeDor.run.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Command queue cleared.
+        ///   Looks up a localized string similar to The command queue is cleared.
         /// </summary>
         internal static string CommandQueueCleared {
             get {
@@ -165,7 +165,7 @@ namespace DRAREREX.QuadeDor.run.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The access level number format is not valid. Access level numbers supported are of Enum type or string with .NET access level numbers..
+        ///   Looks up a localized string similar to Person {0} has no valid access level: not sent to the panel..
         /// </summary>
         internal static string NotValidAccessLevel {
             get {
