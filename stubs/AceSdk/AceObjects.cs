@@ -320,7 +320,7 @@ public class ACECards : IDisposable
 
     void fill(Dictionary<string, string> row)
     {
-        row["CARDNO"] = CARDNO; row["CODEDATA"] = CODEDATA; row["PERSID"] = PERSID ?? "";
+        row["CARDNO"] = CARDNO; row["CODEDATA"] = CODEDATA; row["PERSID"] = PERSID;
         row["CODETYPE"] = ((int)CODETYPE).ToString(); row["CODEVAR"] = ((int)CODEVAR).ToString();
     }
 

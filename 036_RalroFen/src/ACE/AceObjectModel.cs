@@ -288,7 +288,7 @@ namespace RalroFen.ACE
                     cancellationToken.ThrowIfCancellationRequested();
 
                     // A card whose owner was not loaded is still kept, with no person attached.
-                    if (Persons.TryGetValue(dbCard.PersId, out var pers))
+                    if (dbCard.PersId != null && Persons.TryGetValue(dbCard.PersId, out var pers))
                     {
                         initCard(dbCard, pers);
                     }
