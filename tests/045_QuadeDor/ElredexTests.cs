@@ -89,6 +89,17 @@ namespace Tests.Elredex
         }
 
         [Fact]
+        public void InitResumesTheLogAfterTheStoredEventNumber()
+        {
+            _root.Release();
+            _panel.Operate("card 012.1 0C0FA1 granted");
+            _panel.Operate("card 012.1 0A1F40 denied");
+            core("ELREDEX|1|INIT|address_ip=127.0.0.1|port_ip=" + port + "|event_number=2");
+            _panel.Operate("card 012.1 0F1E61 granted");
+            Assert.Equal("7777", _core.Next("ACCESS_IN", "NOT_ALLOWED").GetParam("card"));
+        }
+
+        [Fact]
         public void ReconnectSetsTheRootNormalAgain()
         {
             core("ELREDEX|1|RECONNECT");

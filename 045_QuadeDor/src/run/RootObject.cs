@@ -45,7 +45,7 @@ namespace QuadeDor.run
             ObjectStates = new HashSet<string>();
             _isConnected = null;
             _readFromMemory = false;
-            _eventNumber = 0;
+            _eventNumber = message.GetParamAsInt32("event_number");
             _isDisabled = false;
             _whatToRead = 0;
             // AutoReset is off, so ticks never overlap; each tick restarts the timer itself. The
@@ -229,7 +229,7 @@ namespace QuadeDor.run
 
         /// <summary>
         /// Values above MAX_LOG_NUMBER wrap to 1, so 119 is stored as 1. The value is written back
-        /// as event_number so that onSetParams can resume from it.
+        /// as event_number so that onInit and onSetParams can resume from it.
         /// </summary>
         private void updateEventNumber(int eventNumber)
         {
