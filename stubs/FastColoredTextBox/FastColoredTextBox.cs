@@ -1,9 +1,10 @@
 // Stands in for the FastColoredTextBox editor control (FastColoredTextBoxNS.FastColoredTextBox), which
 // no registry here serves: only the members 082_WinformColoring and 032_ScriptEditor call, over a
 // RichTextBox. Each character keeps a set of style bits (one a registered Style); a run of text is shown
-// with its first text style's colour and font style and its marker's background; a text change raises
-// TextChanged with the changed lines, Enter asks AutoIndentNeeded for the new line's indent, and a caret
-// move raises SelectionChangedDelayed once it has rested 100 ms.
+// with its first text style's colours and its marker's background, all in the box's font: no bold or
+// italic (Mono's RichTextBox lays mixed fonts out wrongly, a bold run drawn over the text after it); a
+// text change raises TextChanged with the changed lines, Enter asks AutoIndentNeeded for the new line's
+// indent, and a caret move raises SelectionChangedDelayed once it has rested 100 ms.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -107,7 +108,7 @@ namespace FastColoredTextBoxNS
             Render(from, to);
         }
 
-        /// <summary>Shows each run of equal style bits with the colours and font style of its styles.</summary>
+        /// <summary>Shows each run of equal style bits with the colours of its styles.</summary>
         void Render(int from, int to)
         {
             if (from >= to) return;
@@ -121,7 +122,6 @@ namespace FastColoredTextBoxNS
                 {
                     if (i < to && charStyles[i] == charStyles[runStart]) continue;
                     Color fore = ForeColor, back = BackColor;
-                    FontStyle fontStyle = Font.Style;
                     bool foreSet = false;
                     for (int s = 0; s < styles.Count; s++)
                     {
@@ -132,7 +132,6 @@ namespace FastColoredTextBoxNS
                             foreSet = true;
                             if (text.ForeBrush is SolidBrush) fore = ((SolidBrush)text.ForeBrush).Color;
                             if (text.BackgroundBrush is SolidBrush) back = ((SolidBrush)text.BackgroundBrush).Color;
-                            fontStyle = text.FontStyle;
                         }
                         var marker = styles[s] as MarkerStyle;
                         if (marker != null && marker.BackgroundBrush is SolidBrush)
@@ -141,7 +140,6 @@ namespace FastColoredTextBoxNS
                     Select(runStart, i - runStart);
                     SelectionColor = fore;
                     SelectionBackColor = back;
-                    SelectionFont = new Font(Font, fontStyle);
                     runStart = i;
                 }
             }
