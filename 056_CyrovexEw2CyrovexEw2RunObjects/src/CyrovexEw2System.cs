@@ -1965,8 +1965,8 @@ namespace CyrovexEw2.CyrovexEw2Run.Objects {
         /// <summary>
         /// Returns one schedule byte per weekday: 1 means never and 2 means always, and a slot
         /// found in memory is stored as its position plus 3. A day whose intervals match no stored
-        /// schedule falls back to never; when the person has no level pointing at this reader the
-        /// result is never.
+        /// schedule falls back to never; when the person has no level pointing at this reader (or the
+        /// reader is missing) the result is never.
         /// </summary>
         private byte[] getScheduleIndexesForPerson(User person, Controller controller, Reader reader) {
             if (person.IsAlwaysLevel) {
@@ -1977,7 +1977,7 @@ namespace CyrovexEw2.CyrovexEw2Run.Objects {
             }
 
             foreach (Level level in SprParser.Get().GetLevels(person, true)) {
-                Level.AccessPoint accessPoint = level.AccessPoints.FirstOrDefault(ap => ap.Type == reader.IntellectType && ap.Id == reader.IntellectId);
+                Level.AccessPoint accessPoint = level.AccessPoints.FirstOrDefault(ap => reader != null && ap.Type == reader.IntellectType && ap.Id == reader.IntellectId);
                 if (accessPoint == null) {
                     continue;
                 }

@@ -99,6 +99,19 @@ namespace Tests.CyrovexEw2Run
         }
 
         [Fact]
+        public void AccountsAreSentToAControllerWithReaderOneOnly()
+        {
+            init();
+            controller("1.1", 1, false);
+            send("CYROVEX_EW2_READER|1.1.1|INIT|parent_id=1.1|_number=1|_0x304035=10|_use_pin=0");
+            next("LINK_SET", "1.1");
+            send("CYROVEX_EW2_CONTROLLER|1.1|SEND_ACCOUNTS");
+            Assert.Equal("CMD_DONE", _core.Next("CMD_DONE", "CMD_FAIL").Action);
+            _bus.Command("card 1 1 10 1001");
+            next("ACCESS_IN", "1.1.1");
+        }
+
+        [Fact]
         public void DoorsAndOutputsAreSetInControllerMemory()
         {
             init();
