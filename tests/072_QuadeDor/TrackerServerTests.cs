@@ -117,6 +117,22 @@ namespace Tests.QuadeDorTracker
         }
 
         [Fact]
+        public void SecondConnectionFromTheSameAddressEndsTheFirstWorkerAsASocketFault()
+        {
+            var log = new StringWriter();
+            var listener = new TextWriterTraceListener(log);
+            Trace.Listeners.Add(listener);
+            start(mode: 1);
+            var first = tracker("tcp", "imei 356307042441099");
+            first.StandardOutput.ReadLine();
+            Assert.Equal("<- 01", first.StandardOutput.ReadLine());
+            Assert.Contains("<- 00 00 00 01", finish(tracker("tcp", "imei " + Imei, "record 0 55.7558 37.6173 90 40", "send")));
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => log.ToString().Contains("worker socket exception"), 30000));
+            Trace.Listeners.Remove(listener);
+            finish(first);
+        }
+
+        [Fact]
         public void BadParametersAndObjectsAreReported()
         {
             core("JALTEREX|1|INIT|server_mode=1|server_tcp_ip=127.0.0.1|server_tcp_port=0");

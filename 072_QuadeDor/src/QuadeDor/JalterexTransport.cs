@@ -224,7 +224,7 @@ namespace QuadeDor
                         }
                     }
                 }
-                catch (SocketException)
+                catch (Exception ex) when (ex is SocketException || ex is System.IO.IOException)
                 {
                     Trace.WriteLine("Jalterex worker: worker socket exception");
                 }
