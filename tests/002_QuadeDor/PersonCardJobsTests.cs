@@ -229,6 +229,18 @@ namespace Tests.AccountManager
         }
 
         [Fact]
+        public void CardNumberOverTheFormatIsRefusedOnSave()
+        {
+            // the core gives Anna a card number over the AM object's format (0..255)
+            var update = new Msg("CORE||UPDATE_OBJECT|objtype=PERSON|objid=1|guid=0f000000-0000-0000-0000-000000000001|name=Anna|surname=Berg|parent_id=1|level_id=1|tabnum=101|facility_code=7|card=300");
+            _root.OnMessage(ref update);
+            openCard();
+            click(_card, "_personSaveButton");
+            var refused = windowNamed("MessageBoxForm");
+            Assert.EndsWith("\r  Card number: The value must be at most 255." + Environment.NewLine, (string)field(refused, "msgbox_text"));
+        }
+
+        [Fact]
         public void FaceServerChecksTheLoadedPhoto()
         {
             var bin = AppDomain.CurrentDomain.BaseDirectory;
