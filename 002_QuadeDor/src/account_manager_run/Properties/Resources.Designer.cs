@@ -712,25 +712,25 @@ namespace QuadeDor.account_manager_run.Properties {
             get { return ResourceManager.GetString("GUICardsConflRequired", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to The value must be a number..
+        ///   Looks up a localized string similar to The value must be a number.
         /// </summary>
         internal static string GUICardsFmtAnyDigitWrong {
             get { return ResourceManager.GetString("GUICardsFmtAnyDigitWrong", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to The value is empty..
+        ///   Looks up a localized string similar to The value is empty.
         /// </summary>
         internal static string GUICardsFmtAnyEmpty {
             get { return ResourceManager.GetString("GUICardsFmtAnyEmpty", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to The value must be at most {0}..
+        ///   Looks up a localized string similar to The value must be at most {0}.
         /// </summary>
         internal static string GUICardsFmtDigitLimitMaxFmt {
             get { return ResourceManager.GetString("GUICardsFmtDigitLimitMaxFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to The value must be at least {0}..
+        ///   Looks up a localized string similar to The value must be at least {0}.
         /// </summary>
         internal static string GUICardsFmtDigitLimitMinFmt {
             get { return ResourceManager.GetString("GUICardsFmtDigitLimitMinFmt", resourceCulture); }
@@ -748,55 +748,55 @@ namespace QuadeDor.account_manager_run.Properties {
             get { return ResourceManager.GetString("GUICardsFmtDigitResetByMismatchFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to The value does not match the fixed text..
+        ///   Looks up a localized string similar to The value does not match the fixed text.
         /// </summary>
         internal static string GUICardsFmtFCharMismatch {
             get { return ResourceManager.GetString("GUICardsFmtFCharMismatch", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to The value does not match the fixed number..
+        ///   Looks up a localized string similar to The value does not match the fixed number.
         /// </summary>
         internal static string GUICardsFmtFDigitMismatch {
             get { return ResourceManager.GetString("GUICardsFmtFDigitMismatch", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to The value has {0} bytes; at most {1} are allowed..
+        ///   Looks up a localized string similar to The value has {0} bytes; at most {1} are allowed.
         /// </summary>
         internal static string GUICardsFmtHEXLimitMaxFmt {
             get { return ResourceManager.GetString("GUICardsFmtHEXLimitMaxFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to The value has {0} bytes; at least {1} are required..
+        ///   Looks up a localized string similar to The value has {0} bytes; at least {1} are required.
         /// </summary>
         internal static string GUICardsFmtHEXLimitMinFmt {
             get { return ResourceManager.GetString("GUICardsFmtHEXLimitMinFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to The value is too long: at most 16 hex digits are allowed..
+        ///   Looks up a localized string similar to The value is too long: at most 16 hex digits are allowed.
         /// </summary>
         internal static string GUICardsFmtHEXTooLong {
             get { return ResourceManager.GetString("GUICardsFmtHEXTooLong", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to The value must be a hexadecimal number..
+        ///   Looks up a localized string similar to The value must be a hexadecimal number.
         /// </summary>
         internal static string GUICardsFmtHEXWrong {
             get { return ResourceManager.GetString("GUICardsFmtHEXWrong", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to The value does not match the pattern..
+        ///   Looks up a localized string similar to The value does not match the pattern.
         /// </summary>
         internal static string GUICardsFmtRegexPatternMismatch {
             get { return ResourceManager.GetString("GUICardsFmtRegexPatternMismatch", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to The value has {0} characters; at most {1} are allowed..
+        ///   Looks up a localized string similar to The value has {0} characters; at most {1} are allowed.
         /// </summary>
         internal static string GUICardsFmtStringLimitMaxFmt {
             get { return ResourceManager.GetString("GUICardsFmtStringLimitMaxFmt", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to The value has {0} characters; at least {1} are required..
+        ///   Looks up a localized string similar to The value has {0} characters; at least {1} are required.
         /// </summary>
         internal static string GUICardsFmtStringLimitMinFmt {
             get { return ResourceManager.GetString("GUICardsFmtStringLimitMinFmt", resourceCulture); }
@@ -1864,13 +1864,13 @@ namespace QuadeDor.account_manager_run.Properties {
             get { return ResourceManager.GetString("GUIPersonBulkChangesMenu", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to This card is already given to {0} ({1})..
+        ///   Looks up a localized string similar to This card is already given to {0} ({1}).
         /// </summary>
         internal static string GUIPersonCardAlreadyAssignFormat {
             get { return ResourceManager.GetString("GUIPersonCardAlreadyAssignFormat", resourceCulture); }
         }
         /// <summary>
-        ///   Looks up a localized string similar to This card is already given to this person..
+        ///   Looks up a localized string similar to This card is already given to this person.
         /// </summary>
         internal static string GUIPersonCardAlreadyAssigneMe {
             get { return ResourceManager.GetString("GUIPersonCardAlreadyAssigneMe", resourceCulture); }
