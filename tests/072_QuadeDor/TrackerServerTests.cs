@@ -122,14 +122,17 @@ namespace Tests.QuadeDorTracker
             var log = new StringWriter();
             var listener = new TextWriterTraceListener(log);
             Trace.Listeners.Add(listener);
-            start(mode: 1);
-            var first = tracker("tcp", "imei 356307042441099");
-            first.StandardOutput.ReadLine();
-            Assert.Equal("<- 01", first.StandardOutput.ReadLine());
-            Assert.Contains("<- 00 00 00 01", finish(tracker("tcp", "imei " + Imei, "record 0 55.7558 37.6173 90 40", "send")));
-            Assert.True(System.Threading.SpinWait.SpinUntil(() => log.ToString().Contains("worker socket exception"), 30000));
-            Trace.Listeners.Remove(listener);
-            finish(first);
+            try
+            {
+                start(mode: 1);
+                var first = tracker("tcp", "imei 356307042441099");
+                first.StandardOutput.ReadLine();
+                Assert.Equal("<- 01", first.StandardOutput.ReadLine());
+                Assert.Contains("<- 00 00 00 01", finish(tracker("tcp", "imei " + Imei, "record 0 55.7558 37.6173 90 40", "send")));
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => log.ToString().Contains("worker socket exception"), 30000));
+                finish(first);
+            }
+            finally { Trace.Listeners.Remove(listener); }
         }
 
         [Fact]
