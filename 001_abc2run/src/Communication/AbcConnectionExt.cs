@@ -246,11 +246,11 @@ namespace abc_2_run.Communication
                 else
                 {
                     // Near the end, the last 32 bytes of the window are read and the tail is
-                    // right-aligned into them.
+                    // placed into them at its own offset.
                     UInt16 address = (UInt16)(BANK0_DAY_SCHEDULE_ARRAY_ADDRESS + MAX_DAY_SCHEDULE - 32);
                     List<byte> data = AbcConnection.ReadMemory(0, address);
 
-                    for (int j = 0; j < array.Count; j++) { data[data.Count - j - 1] = array[array.Count - j - 1]; }
+                    for (int j = 0; j < array.Count; j++) { data[index - (MAX_DAY_SCHEDULE - 32) + j] = array[j]; }
 
                     if (!AbcConnection.WriteMemory(0, address, data)) { return false; }
                 }
