@@ -44,8 +44,13 @@ namespace abc_2_run.Communication
                 switch (data[i + 2])
                 {
                     case 0x03:
-                        // Reads data[i+5], which can lie beyond the buffer when fewer than 6 bytes
-                        // remain from i.
+                        // Reads data[i+5]; when fewer than 6 bytes remain from i, it waits for more
+                        // data.
+                        if (i + 5 >= data.Count)
+                        {
+                            delete = i;
+                            return null;
+                        }
                         dataLenght = (data[i + 5] & 0x80) == 0x80 ? 14 : 11;
                         break;
                     case 0x05:
@@ -71,7 +76,7 @@ namespace abc_2_run.Communication
 
             // Without a known command, all but the last 3 bytes are dropped, since those could
             // start a header.
-            delete = data.Count - headerLenght;
+            delete = Math.Max(0, data.Count - headerLenght);
             return null;
         }
 
