@@ -120,8 +120,8 @@ namespace abc_2_run.Communication
         /// <returns>Ответ</returns>
         public Answer SendAndReceive(Request request, int timeReceive)
         {
-            // The receive buffer is not cleared here, so stale bytes from an earlier exchange can
-            // be taken as the answer.
+            // Stale bytes from an earlier exchange are dropped so they cannot be taken as the answer.
+            _receiveBuffer.Clear();
             Send(request);
 
             return Receive(timeReceive);
