@@ -80,8 +80,12 @@ namespace abc_2_run.Communication
             {
                 logError(() => $"UDP \"{_localIPEndPoint} => {_remoteIPEndPoint}\" CONNECT : InnerException: {ex.ToString()}");
                 // Any socket failure, such as the local endpoint already being in use, is wrapped
-                // in InnerException. A failed Bind leaves _socket set, so IsConnected reports true
-                // and a later Connect throws AlredyConnectedException.
+                // in InnerException. A failed Bind closes and clears _socket, so IsConnected reports
+                // false and Connect can be called again.
+                _socket?.Close();
+                _socket = null;
+                _sendBuffer = null;
+                _reseiveBuffer = null;
                 throw new InnerException(ex);
             }
         }
