@@ -63,7 +63,7 @@ namespace abc_2_run.Communication.Versions
             if (packet == null) throw new ArgumentNullException("packet");
 
             checkPacket(packet,
-                        new Dictionary<byte, int> { { 0x06, 0x00 }, { 0x02, 0x00 } });
+                        new Dictionary<byte, int> { { 0x06, 0x00 }, { 0x02, 0x00 }, { 0x15, 0x00 } });
 
             return packet.Command == 0x06;
         }
@@ -480,8 +480,8 @@ namespace abc_2_run.Communication.Versions
         }
 
         /// <summary>
-        /// Outputs are numbered from 0 to 7. This method sends B7h, which the class summary lists
-        /// as switching the output off.
+        /// Outputs are numbered from 0 to 7. This method sends B6h, which the class summary lists
+        /// as switching the output on.
         /// </summary>
         public override AbcPacket BuildGrcRocOn(byte address)
         {
@@ -489,14 +489,14 @@ namespace abc_2_run.Communication.Versions
                             String.Format("address greater than or equal to {0}", 8));
             var result = new AbcPacket
             {
-                Command = 0xB7,
+                Command = 0xB6,
                 Data = { address }
             };
             return result;
         }
 
         /// <summary>
-        /// This method sends B6h, which the class summary lists as switching the output on.
+        /// This method sends B7h, which the class summary lists as switching the output off.
         /// </summary>
         public override AbcPacket BuildGrcRocOff(byte address)
         {
@@ -504,7 +504,7 @@ namespace abc_2_run.Communication.Versions
                             String.Format("address greater than or equal to {0}", 8));
             var result = new AbcPacket
             {
-                Command = 0xB6,
+                Command = 0xB7,
                 Data = { address }
             };
             return result;
