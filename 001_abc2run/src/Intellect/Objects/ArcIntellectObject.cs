@@ -82,7 +82,7 @@ namespace abc_2_run.Intellect.Objects
             }
             else
             {
-                if (e.Status.AcTrouble || e.Status.AcTrouble)
+                if (e.Status.AcTrouble || e.Status.DcTrouble)
                     state.Add("AC_DC_TROUBLE");
                 if (e.Status.TamperAlarm)
                     state.Add("TAMPER_ALARM");
