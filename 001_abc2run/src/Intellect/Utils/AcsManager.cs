@@ -15,10 +15,10 @@ namespace abc_2_run.Intellect.Utils
         private const int DAY_IN_WEEK = 7;
         /// <summary>
         /// Cap on how many weekly schedules are assigned controller addresses. With seven
-        /// day-schedule slots per schedule, 36 schedules use addresses 0..251, which fits the
-        /// 256-entry day-schedule index table.
+        /// day-schedule slots per schedule, 18 schedules use addresses 0..125, which fits the
+        /// 128-entry day-schedule table.
         /// </summary>
-        private const int REAL_NUMBER_TIME_ZONE = 36;
+        private const int REAL_NUMBER_TIME_ZONE = 18;
 
         /// <summary>
         /// Запись карточек с истёкшей датой активации
@@ -77,7 +77,7 @@ namespace abc_2_run.Intellect.Utils
             {
                 foreach (var timeZone in JaldeRen.SprParser.Get().IntellectTimeZones.Values)
                 {
-                    // Stops once 36 schedules are placed. Any further schedules in the platform
+                    // Stops once 18 schedules are placed. Any further schedules in the platform
                     // data are left out of the controller and get no association.
                     if (timeZoneAddress >= REAL_NUMBER_TIME_ZONE)
                     {
@@ -739,7 +739,7 @@ namespace abc_2_run.Intellect.Utils
             Timezone timeZone,
             JaldeRen.Storage.IDataProvider dataProvider)
         {
-            // Schedule addresses are limited to the same 36 slots used in the full write.
+            // Schedule addresses are limited to the same 18 slots used in the full write.
             byte? deviceAddress =
                 AcsDeviceIdGenerator.TimeZoneAddress(dataProvider.GetTable<TimeZoneAssociation>(), REAL_NUMBER_TIME_ZONE);
             if (deviceAddress == null)
@@ -1021,8 +1021,8 @@ namespace abc_2_run.Intellect.Utils
                     if (association != null)
                     {
                         // As with levels, the add command is built only as an eligibility test. A
-                        // card that can no longer be built or placed gets a removal command, but
-                        // its mapping is left in the table.
+                        // card that can no longer be built or placed gets a removal command, and
+                        // its mapping is removed from the table.
                         AcsAddCardCommand addCommand = addCard(user, cardIndex, numberOfBanks, dataProvider);
                         if (addCommand == null)
                         {
@@ -1032,7 +1032,8 @@ namespace abc_2_run.Intellect.Utils
                                 association.DeviceFacility,
                                 association.DeviceCode, 
                                 dataProvider);
-                            if (removeCommand != null)
+                            if (removeCommand != null &&
+                                dataProvider.GetTable<CardAssociation>().RemoveByIndex(new CardIntellectIndex(user.Cards[cardIndex].Facility, user.Cards[cardIndex].Code)) != null)
                             {
                                 acsCommandList.Add(removeCommand);
                             }
@@ -1052,8 +1053,8 @@ namespace abc_2_run.Intellect.Utils
             for (int dayOfWeek = 0; dayOfWeek < DAY_IN_WEEK; dayOfWeek++)
             {
                 // Each schedule owns seven consecutive day-schedule addresses, Monday..Sunday
-                // style by bit order. Schedule 5 uses 35..41, and schedule 35 ends at 251, which
-                // still fits in a byte.
+                // style by bit order. Schedule 5 uses 35..41, and schedule 17 ends at 125, which
+                // still fits in the day-schedule table.
                 byte address = (byte)(timeZoneAddress * DAY_IN_WEEK + dayOfWeek);
 
                 // The day bit is 1 << dayOfWeek, so day 0 matches intervals whose Day mask has bit
@@ -1257,7 +1258,7 @@ namespace abc_2_run.Intellect.Utils
                             TimeZoneAssociation intellectTimeZone =
                                 dataProvider.GetTable<TimeZoneAssociation>().FindByIndex(new TimeZoneIntellectIndex(intellectPoint.TimeZone));
                             // A schedule that couldn't be placed on the controller (no intervals,
-                            // or over the 36-slot cap) makes that point deny access.
+                            // or over the 18-slot cap) makes that point deny access.
                             if (intellectTimeZone == null)
                             {
                                 accessLevelAbc.AccessPoints.Add(Communication.AbcAccessPoint.CreateNever());
