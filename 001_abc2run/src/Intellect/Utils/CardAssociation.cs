@@ -35,8 +35,7 @@ namespace abc_2_run.Intellect.Utils
 		internal String Name { get; private set; }
 
 		/// <summary>
-		/// This constructor leaves Name null, so GetHashCode and Equals on such an instance throw
-		/// until Name is set.
+		/// This constructor leaves Name null; GetHashCode and Equals treat a null Name as a value.
 		/// </summary>
 		public CardAssociation()
 		{
@@ -50,8 +49,8 @@ namespace abc_2_run.Intellect.Utils
 		}
 
 		/// <summary>
-		/// Person id, facility and card must be non-null, but name may be null. A null name makes
-		/// GetHashCode and Equals throw NullReferenceException.
+		/// Person id, facility and card must be non-null, but name may be null. GetHashCode and
+		/// Equals accept a null name.
 		/// </summary>
 		public CardAssociation(String intellectPersonId, String intellectFacility, String intellectCard, Byte deviceFacility, UInt16 deviceCard, Byte deviceBank, Byte deviceRecord, String name)
 		{
@@ -82,7 +81,7 @@ namespace abc_2_run.Intellect.Utils
 			unchecked {
 				// All eight fields feed the hash, in a different order from Equals. That is
 				// harmless, because equal objects still share every field.
-				return (((((((17 * 23 + IntellectPersonId.GetHashCode()) * 23 + IntellectFacility.GetHashCode()) * 23 + IntellectCode.GetHashCode()) * 23 + DeviceCode.GetHashCode()) * 23 + DeviceFacility.GetHashCode()) * 23 + DeviceBank.GetHashCode()) * 23 + DeviceRecord.GetHashCode()) * 23 + Name.GetHashCode();
+				return (((((((17 * 23 + IntellectPersonId.GetHashCode()) * 23 + IntellectFacility.GetHashCode()) * 23 + IntellectCode.GetHashCode()) * 23 + DeviceCode.GetHashCode()) * 23 + DeviceFacility.GetHashCode()) * 23 + DeviceBank.GetHashCode()) * 23 + DeviceRecord.GetHashCode()) * 23 + (Name == null ? 0 : Name.GetHashCode());
 			}
 		}
 
@@ -105,7 +104,7 @@ namespace abc_2_run.Intellect.Utils
 				   DeviceCode.Equals(other.DeviceCode) &&
 				   DeviceBank.Equals(other.DeviceBank) &&
 				   DeviceRecord.Equals(other.DeviceRecord) &&
-				   Name.Equals(other.Name);
+				   String.Equals(Name, other.Name);
 		}
 	}
 }
