@@ -83,15 +83,16 @@ namespace abc_2_run.Intellect.Utils
         }
 
         /// <summary>
-        /// The hash is based on the set's identity, not on its contents, so two equal states can
-        /// have different hashes.
+        /// The hash is based on the set's contents and ignores order, so two equal states have
+        /// the same hash.
         /// </summary>
         public override Int32 GetHashCode()
         {
             if (_states == null)
                 return 0;
             
-            return _states.GetHashCode();
+            lock (_states)
+                return _states.Aggregate(0, (hash, value) => hash ^ (value == null ? 0 : value.GetHashCode()));
         }
     }
 }
