@@ -63,8 +63,11 @@ namespace JaldeRen
             var extendedParams = new Dictionary<string, string>();
             foreach (var extDepParams in SprParser.Get().ExtDepParams)
             {
-                // Extended fields are not counted first, so a short string throws instead of
-                // returning false.
+                // Extended fields are not counted first; a string too short for one returns false.
+                if (DEFAULT_PARAMS_COUNT + extDepParams.Key >= paramsArray.Length)
+                {
+                    return false;
+                }
                 extendedParams[extDepParams.Value] = paramsArray[DEFAULT_PARAMS_COUNT + extDepParams.Key];
             }
 
