@@ -95,7 +95,11 @@ namespace JaldeRen
 
             var accessPoints = new List<AccessPoint>();
             // Each group is type, id, timezone, arm, disarm and not-download. A trailing
-            // incomplete group throws an index exception instead of returning false.
+            // incomplete group makes the parse return false.
+            if ((levelParamsSplit.Count - 1) % 6 != 0)
+            {
+                return false;
+            }
             for (int readerIndex = 1; readerIndex < levelParamsSplit.Count; readerIndex += 6)
             {
                 int timeZone;
