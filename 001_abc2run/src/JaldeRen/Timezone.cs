@@ -49,7 +49,7 @@ namespace JaldeRen
             var timezoneParamsSplit = tzString.Split(SeparatorConfig.SEPARATOR2).ToList();
 
             int timezoneNumber;
-            if (timezoneParamsSplit.Count < DEFAULT_PARAMS_COUNT || !int.TryParse(timezoneParamsSplit[0], out timezoneNumber))
+            if (timezoneParamsSplit.Count < 1 || !int.TryParse(timezoneParamsSplit[0], out timezoneNumber))
             {
                 return false;
             }
