@@ -164,9 +164,11 @@ namespace QuadeDor
             trScopeOptions.Timeout = TimeSpan.FromSeconds(recalcTimeoutInSec);
 
             // Each batch gets its own scope, with the same time limit as its command.
-            using (var trScope = new TransactionScope(TransactionScopeOption.Required, trScopeOptions))
+            using (var trScope = new TransactionScope(TransactionScopeOption.Required, trScopeOptions,
+              TransactionScopeAsyncFlowOption.Enabled))
             using (OleDbCommand oleDbCommand = new OleDbCommand(scriptsToken, oleDbConnection))
             {
+              oleDbConnection.EnlistTransaction(Transaction.Current);
               oleDbCommand.CommandTimeout = recalcTimeoutInSec;
               await oleDbCommand.ExecuteNonQueryAsync(token);
               // A cancellation that arrives after the batch ends still stops before Complete and
