@@ -189,14 +189,13 @@ namespace QuadeDor.GUI
             SuspendLayout();
 
             var hasSelection = resultsFieldsList.SelectedItems.Count > 0;
-            // Compares the sum of the selected indices with the sum of a run from the lowest to
-            // the highest selected index; for indices 2, 3, 4 both sides are 9. The Count check
+            // Compares the number of selected indices with the length of the run from the lowest
+            // to the highest selected index; for indices 2, 3, 4 both sides are 3. The Count check
             // comes first, so Max and Min never see an empty sequence.
             var hasContiguousSelection = resultsFieldsList.SelectedIndices.Count > 0
-                                         && resultsFieldsList.SelectedIndices.Cast<int>().Sum() ==
-                                            ( resultsFieldsList.SelectedIndices.Cast<int>().Max()
-                                              + resultsFieldsList.SelectedIndices.Cast<int>().Min() )
-                                            * resultsFieldsList.SelectedIndices.Count / 2;
+                                         && resultsFieldsList.SelectedIndices.Cast<int>().Max()
+                                            - resultsFieldsList.SelectedIndices.Cast<int>().Min() + 1 ==
+                                            resultsFieldsList.SelectedIndices.Count;
             // Despite its name, this is true when the first item is not selected, so the block has
             // room to move up. The contiguity check runs first, so Items[0] is never read when
             // nothing is selected.
