@@ -65,7 +65,7 @@ namespace QuadeDor.GUI.Crop
         {
             // The match is not anchored. Text before the first token or after the last one is
             // ignored, and a token that contains extra text fails later in tryParseSize.
-            var config = Regex.Match(value, CONFIG_PATTERN);  // 1920*1080|460*251|1000*800   (W*H | X*Y | W*H)
+            var config = Regex.Match(value ?? string.Empty, CONFIG_PATTERN);  // 1920*1080|460*251|1000*800   (W*H | X*Y | W*H)
             
             if (!config.Success)
             {
