@@ -182,7 +182,7 @@ namespace QuadeDor.GUI
         private void onDepNameKeyUp(object sender, KeyEventArgs e)
         {
             // Enter takes the same path as the Save button, including the duplicate checks.
-            if (e.KeyValue == 13 && !string.IsNullOrEmpty(depNameEdit.Text))
+            if (e.KeyValue == 13 && !string.IsNullOrWhiteSpace(depNameEdit.Text))
             {
                 this.OnSave(sender, e);
             }
