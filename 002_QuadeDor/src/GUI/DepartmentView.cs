@@ -148,7 +148,7 @@ namespace QuadeDor.GUI
             gridItems.Add(new CustomProperty(department.CoreId, QuadeDor.account_manager_run.Properties.Resources.GUICommonNumber, String.Empty, false, 2));
             gridItems.Add(new CustomProperty(department.ExternalId, QuadeDor.account_manager_run.Properties.Resources.GUIDepExternalID, String.Empty, false, 3));
             // Counts persons placed directly in this department, not those in its sub-departments.
-            gridItems.Add(new CustomProperty((selfSingleton.Storage.Persons).Count(p => p.Owner.CoreId == department.CoreId).ToString(), QuadeDor.account_manager_run.Properties.Resources.GUIDepGridUsersCount, String.Empty, false, 4));
+            gridItems.Add(new CustomProperty((selfSingleton.Storage.Persons).Count(p => p.Owner != null && p.Owner.CoreId == department.CoreId).ToString(), QuadeDor.account_manager_run.Properties.Resources.GUIDepGridUsersCount, String.Empty, false, 4));
 
             var d = QuadeDor.account_manager_run.Properties.Resources.GUIDepDefaultType;
             // Type 0 shows the default type name. So does a nonzero index with no matching
@@ -237,6 +237,16 @@ namespace QuadeDor.GUI
                 // the node holds. ProcessUpdateItem receives that object.
                 var movedDepartment = draggedNode.Department.Clone() as Department;
                 var targetNode = _depTree.GetNodeAt(_depTree.PointToClient(new Point(e.X, e.Y))) as DepartmentTreeNode;
+                if (targetNode == null && !CoreSingleton.Get().Rights.NewRootDepVisible)
+                {
+                    MessageBox.Show(QuadeDor.account_manager_run.Properties.Resources.GUILogicDepMoveRootRestrict, QuadeDor.account_manager_run.Properties.Resources.GUILogicIncorrectOperationCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
+                if (targetNode != null && targetNode.Department.IsChildOf(draggedNode.Department))
+                {
+                    MessageBox.Show(QuadeDor.account_manager_run.Properties.Resources.GUIDepSelfMovingRestrict, QuadeDor.account_manager_run.Properties.Resources.GUILogicIncorrectOperationCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
                 movedDepartment.Owner = targetNode == null ? null : targetNode.Department;
                 movedDepartment.OwnerId = targetNode == null ? string.Empty : targetNode.Department.CoreId;
                 // Marks the moved department so that changeNodeParent or AddItemToObjectsView
@@ -266,7 +276,12 @@ namespace QuadeDor.GUI
             {
                 case (int)Keys.N:
                     {
-                        DoCreate(typeof(Department), _depTree.SelectedNode == null ? null : ((DepartmentTreeNode)_depTree.SelectedNode).Department);
+                        if (_depTree.SelectedNode == null)
+                        {
+                            onCreateRootDepartment(sender, EventArgs.Empty);
+                            return;
+                        }
+                        DoCreate(typeof(Department), ((DepartmentTreeNode)_depTree.SelectedNode).Department);
                         return;
                     }
                 case (int)Keys.Delete:
@@ -276,7 +291,7 @@ namespace QuadeDor.GUI
                     }
                 case (int)Keys.R:
                     {
-                        DoCreate(typeof(Department));
+                        onCreateRootDepartment(sender, EventArgs.Empty);
                         return;
                     }
             }
