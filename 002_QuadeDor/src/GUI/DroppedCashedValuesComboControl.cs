@@ -197,7 +197,7 @@ namespace QuadeDor.GUI
                     // Row 0 is always the "not set" row, so newList.Count > 0 guarantees that row
                     // 1 exists.
                     resultsList.Items[1].Selected = true;
-                    _initialValue = ((ListValueItem)resultsList.Items[0]).ItemValue;
+                    _initialValue = ((ListValueItem)resultsList.Items[1]).ItemValue;
                 }
 
                 // Больше не нужно
