@@ -125,8 +125,10 @@ namespace QuadeDor.GUI
                 return;
 
             control.OnRemove -= onExpressionControlRemove;
+            control.OnExpressionCompleted -= onExpressionCompleted;
             _rawControls.Remove(control);
             _controller.Controls.Remove(control);
+            control.Dispose();
 
             // When the last control goes, the OR button is taken off the form and the owner is
             // told, so it can drop the row.
