@@ -39,13 +39,14 @@ namespace QuadeDor.GUI
             _extensionData = new ExtentionData(_coreConnector, identifier.Owner);
             _extensionControl = extension.CreateControl(_extensionData, _identifier.DBInfo.TypeName, _identifier);
 
-            _extensionControl.Dock = DockStyle.Fill;
-
             if (_extensionControl == null)
             {
                 MessageBox.Show("Invalid Identifier Control provided!");
                 base.Close();
+                return;
             }
+
+            _extensionControl.Dock = DockStyle.Fill;
 
             // InitializeComponent adds _extensionControl to the form, so the control must be
             // created before this call.

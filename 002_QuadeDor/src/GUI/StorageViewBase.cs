@@ -255,7 +255,7 @@ namespace QuadeDor.GUI
 			}
 
 			ModifyFormBase creationForm = GetCreationForm(parent, exData);
-			if (null != creationForm && (creationForm.ShowDialog() == DialogResult.OK))
+			if (null != creationForm && !creationForm.IsDisposed && (creationForm.ShowDialog() == DialogResult.OK))
 			{
 				ProcessCreateItem(creationForm.GetResult(), creationForm.GetExtentionResult());
 			}
@@ -289,7 +289,7 @@ namespace QuadeDor.GUI
 
 			_externalModifyFlag = ExternalModifyFlags.None;
 			ModifyFormBase modifyForm = GetModifyForm(objs, exData);
-			if (DialogResult.OK == modifyForm.ShowDialog())
+			if (!modifyForm.IsDisposed && DialogResult.OK == modifyForm.ShowDialog())
 			{
 				// A removal reported while the dialog was open wins over any other change: the
 				// edit is dropped without asking, because there is nothing left to update.
