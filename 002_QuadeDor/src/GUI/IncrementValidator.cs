@@ -39,8 +39,8 @@ namespace QuadeDor.GUI
             if ((string.IsNullOrEmpty(pin)) || (pin.Length == 1)) //entry is not evaluated
                 return true;
             //offset
-            int max = (_shiftPossible) ? pin.Length : 1;
             int offset = (_skipLeadingZeros ? pin.TakeWhile(c => c == '0').Count() : 0);
+            int max = (_shiftPossible) ? pin.Length : Math.Min(offset + 1, pin.Length);
 
             while (offset < max)
             {
