@@ -195,6 +195,7 @@ namespace QuadeDor.GUI
             {
                 targetList.Clear();
                 targetList.AddRange(newList);
+                _levelsToAddTimes.RemoveAll(l => !_levelsToAdd.Contains(l.Item1));
                 refreshLevelsList();
             }
         }
