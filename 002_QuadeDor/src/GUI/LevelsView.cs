@@ -593,7 +593,7 @@ namespace QuadeDor.GUI
             mainSplitContainer.Location = new Point(0, 0);
             mainSplitContainer.MinimumSize = new Size(400, 200);
             mainSplitContainer.Name = "mainSplitContainer";
-            mainSplitContainer.Orientation = Orientation.Vertical;
+            mainSplitContainer.Orientation = Orientation.Horizontal;
             mainSplitContainer.Panel1.Controls.Add(levelsTreeView);
             mainSplitContainer.Panel1MinSize = 150;
             mainSplitContainer.Panel2.Controls.Add(settingsLayout);
