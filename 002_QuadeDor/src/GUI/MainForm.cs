@@ -710,7 +710,7 @@ namespace QuadeDor.GUI
             {
                 // With the feature off the worktime page is removed, so search tabs follow
                 // directly after the location tab.
-                mainTab.TabPages.Remove(worktimePage);
+                Invoke((Action)(() => mainTab.TabPages.Remove(worktimePage)));
             }
         }
     }
