@@ -28,8 +28,8 @@ namespace QuadeDor.GUI
 				return true;
 
 			// Without shifting, only groups starting at the first checked position are tried.
-			var loopCount = _shiftPossible ? pin.Length : 1;
 			var leadingZerosCount = _skipLeadingZeros ? pin.TakeWhile(c => c == '0').Count() : 0;
+			var loopCount = _shiftPossible ? pin.Length : leadingZerosCount + 1;
 			for (int startPosition = leadingZerosCount; startPosition < loopCount; startPosition++)
 			{
 				// Group lengths grow until fewer than two whole groups fit, then the search stops.
