@@ -30,6 +30,7 @@ namespace QuadeDor.GUI
 		/// </summary>
 		internal PeriodIntervalListViewItem(int intervalIndex, WTPeriodInterval interval) : base(intervalIndex.ToString())
 		{
+			IntervalIndex = intervalIndex;
 			Interval = interval;
 			SubItems.Add(new ListViewSubItem(this, interval.StartTime.ToLongTimeString()));
 			SubItems.Add(new ListViewSubItem(this, interval.EndTime.ToLongTimeString()));
