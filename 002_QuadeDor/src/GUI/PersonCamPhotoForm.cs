@@ -116,16 +116,20 @@ namespace QuadeDor.GUI
 			}
 			// Cleared first so each request consumes exactly one frame.
 			_captureRequest = false;
-			if (_image != null) {
-				_image.Dispose();
-			}
 			// The stream stays open because Image.FromStream needs it for the image's lifetime.
-			_image = Image.FromStream(new MemoryStream(e.frame as byte[]));
+			Image image = Image.FromStream(new MemoryStream(e.frame as byte[]));
 			// Relies on the combo items being in RotateFlipType order, with indexes 0 to 7.
-			_image.RotateFlip((RotateFlipType)rotateFlipOptionsCombo.SelectedIndex);
+			image.RotateFlip((RotateFlipType)rotateFlipOptionsCombo.SelectedIndex);
 			// The overlay is drawn into the picture itself, not onto the preview control.
-			drawFrame(_image);
-			Invoke(new Action(refreshPersonPhoto));
+			drawFrame(image);
+			Invoke(new Action(() => {
+				Image previous = _image;
+				_image = image;
+				refreshPersonPhoto();
+				if (previous != null) {
+					previous.Dispose();
+				}
+			}));
 		}
 
 		private void onLoad(object sender, EventArgs e)
