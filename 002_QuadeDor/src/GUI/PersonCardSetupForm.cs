@@ -109,7 +109,7 @@ namespace QuadeDor.GUI
 			// Enter saves only when the apply-on-Enter option is set. Otherwise the key goes to
 			// the base handling.
 			if (keyData == Keys.Enter) {
-				if (RegistryGUIHelper.Get().GetApplyOnEnterOption()) {
+				if (RegistryGUIHelper.Get().GetApplyOnEnterOption() && _facilityControl.IsValueValid && _codeControl.IsValueValid) {
 					// Built the same way as onSave: Modified when editing an existing card, New
 					// otherwise.
 					Card = new Card(
