@@ -338,7 +338,7 @@ namespace QuadeDor.GUI
         private void setLevelDates()
         {
             List<PersonLevelListViewItem> selectedItems = getSelectedItems();
-            if(selectedItems.Count<1 || selectedItems.Any((item) => item.LevelType == PersonLevelListViewItem.LevelTypes.Nested ||
+            if(!_changeLevelsPossible || selectedItems.Count<1 || selectedItems.Any((item) => item.LevelType == PersonLevelListViewItem.LevelTypes.Nested ||
                 item.Level.IsPredefined || !item.Level.IsAccessibleForUser()))
                 return;//nothing selected or was selected level without object ownership
             List<Tuple<AccessLevel, DateTime, DateTime>> selectedExistsLevelTimes = _person.LevelsTimes.Where((l) =>
