@@ -27,13 +27,13 @@ namespace QuadeDor.GUI
 		}
 
 		/// <summary>
-		/// Replaces the field and its text without checking IsHidden, so a hidden cell shows the
-		/// value after its first update.
+		/// Replaces the field and its text; a hidden cell keeps empty text, so its value is
+		/// never drawn.
 		/// </summary>
 		internal void Update(PersonField updatedField)
 		{
 			Field = updatedField;
-			Text = Utils.GetDecorateFieldValue(updatedField);
+			Text = IsHidden ? string.Empty : Utils.GetDecorateFieldValue(updatedField);
 		}
 	}
 }
