@@ -67,7 +67,7 @@ namespace QuadeDor.GUI
                     if (isWhere)
                     {
                         // The lookup result prevents a second row for a person already shown.
-                        if (!isItemFound)
+                        if (!isItemFound && e.Person.Owner.IsVisibleForUser)
                             ObjectsListView.Items.Add(CreateListViewObjectItem(e.Person));
                     }
                     else if (isWhence)
