@@ -991,6 +991,7 @@ namespace QuadeDor.GUI
             {
                 ((ICardManager)this).IsLocked = oldState;
                 data.RevertChangedParams();
+                _managerCardsCache = null;
             }
         }
         private void onReadCard(object sender, EventArgs e)
