@@ -133,7 +133,7 @@ namespace QuadeDor.GUI
             else if (extraData is Tuple<Department, int>)
             {
                 // A department update refreshes only the items owned by that department, using the
-                // cropped standard descriptors rather than the visible ones.
+                // visible descriptors.
                 Tuple<Department, int> depData = extraData as Tuple<Department, int>;
 
                 if (ObjectsListView.Items.Count > 0)
@@ -143,7 +143,7 @@ namespace QuadeDor.GUI
                         if (listItem.StorageObject.Owner == depData.Item1)
                         {
                             listItem.UpdateEx(getPersonProperties(listItem.StorageObject.TypeIndex, listItem.StorageObject.Fields,
-                                                                CoreUtils.GetCroppedStdPersonFieldDescriptors(), personListItemDataCreator));
+                                                                _visibleDescriptors, personListItemDataCreator));
                         }
                     }
                 }
