@@ -368,6 +368,10 @@ namespace QuadeDor.GUI {
          base.OnHandleCreated(e);
          rootInstance.OnPersonRegionChanged += onPersonRegionChanged;
          }
+      protected override void OnHandleDestroyed(EventArgs e) {
+         rootInstance.OnPersonRegionChanged -= onPersonRegionChanged;
+         base.OnHandleDestroyed(e);
+         }
       protected virtual void onPersonRegionChanged(object sender, PersonRegionChangedArgs e) {
          // Invoke runs the update on the control's thread and blocks the raising thread until it
          // finishes.
