@@ -65,12 +65,16 @@ namespace QuadeDor.GUI
 		internal Rectangle CropRectangle { get; private set; }
 		internal PhotoCropForm(Image image)
 		{
-			// On a null image the dialog closes as Cancel before InitializeComponent, so no
-			// controls are created.
+			// On a null image InitializeComponent is skipped, so no controls are created, and the
+			// dialog closes as Cancel once it loads.
 			if (image == null)
 			{
 				DialogResult = DialogResult.Cancel;
-				Close();
+				Load += (sender, e) =>
+				{
+					DialogResult = DialogResult.Cancel;
+					Close();
+				};
 				return;
 			}
 
