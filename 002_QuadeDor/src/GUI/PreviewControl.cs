@@ -169,7 +169,8 @@ namespace QuadeDor.GUI
 
             if (full)
             {
-                var screen = Screen.FromPoint(Location);
+                var origin = Parent != null ? Parent.PointToScreen(Location) : Location;
+                var screen = Screen.FromPoint(origin);
                 // 90 and 270 are odd quarter turns, for example 270/90 = 3. In that case the
                 // template's width and height swap on screen.
                 var isPortrait = (angle / 90) % 2 != 0;
@@ -193,8 +194,8 @@ namespace QuadeDor.GUI
                 var clientHeight = height > screenHeigth ? screenHeigth : height;
                 // Centres the new size on the old client area, then pushes it back inside the
                 // working area.
-                var sx = Location.X + (ClientSize.Width - (int)clientWidth) / 2;
-                var sy = Location.Y + (ClientSize.Height - (int)clientHeight) / 2;
+                var sx = origin.X + (ClientSize.Width - (int)clientWidth) / 2;
+                var sy = origin.Y + (ClientSize.Height - (int)clientHeight) / 2;
 
                 if (sx + clientWidth > screen.WorkingArea.Right)
                     sx = screen.WorkingArea.Right - (int)clientWidth;
@@ -206,7 +207,7 @@ namespace QuadeDor.GUI
                 else if (sy < screen.WorkingArea.Top)
                     sy = screen.WorkingArea.Top;
 
-                Location = new Point(sx, sy);
+                Location = Parent != null ? Parent.PointToClient(new Point(sx, sy)) : new Point(sx, sy);
                 ClientSize = new Size((int)clientWidth, (int)clientHeight);
             }
             // Rotation is applied as a layout transform, so the viewer's scroll extent follows the
@@ -221,6 +222,7 @@ namespace QuadeDor.GUI
             _hostedImage.Source = null;
             _hostedImage = null;
             _templateHost.Dispose();
+            base.DestroyHandle();
         }
 
         protected override void Dispose(bool disposing)
