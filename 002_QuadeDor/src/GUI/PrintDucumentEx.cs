@@ -21,11 +21,19 @@ namespace QuadeDor.GUI
             PrinterSettings = settings;
         }
 
+        protected override void OnBeginPrint(PrintEventArgs e)
+        {
+            base.OnBeginPrint(e);
+            _imagesEnumerator = _images.GetEnumerator();
+            _imagesEnumerator.MoveNext();
+        }
+
         protected override void OnPrintPage(PrintPageEventArgs e)
         {
             // Each image is drawn at the top-left of its own page. Printing stops after the last
             // image.
-            e.Graphics.DrawImage(_imagesEnumerator.Current, 0, 0);
+            if (_imagesEnumerator.Current != null)
+                e.Graphics.DrawImage(_imagesEnumerator.Current, 0, 0);
             e.HasMorePages = _imagesEnumerator.MoveNext();
         }
     }
