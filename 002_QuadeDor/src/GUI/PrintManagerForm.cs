@@ -118,9 +118,12 @@ namespace QuadeDor.GUI
             if (_printerCombo.SelectedIndex == -1)
             {
                 _selectedSettings = new System.Drawing.Printing.PrinterSettings();
-                _selectedSettings.PrinterName = _printerCombo.Items[0] as string;
                 _savePrinterSpecific = SaveSpecModes.Clear;
-                _printerCombo.SelectedIndex = 0;
+                if (_printerCombo.Items.Count > 0)
+                {
+                    _selectedSettings.PrinterName = _printerCombo.Items[0] as string;
+                    _printerCombo.SelectedIndex = 0;
+                }
             }
 
             _settingsInfoLabel.ResumeLayout();
@@ -459,6 +462,7 @@ namespace QuadeDor.GUI
         private void onFrontTemplateBrowse(object sender, EventArgs e)
         {
             manageTemplate(false, true);
+            checkPrintButtonsState();
         }
 
         /// <summary>
@@ -469,6 +473,7 @@ namespace QuadeDor.GUI
         private void onBackTemplateBrowse(object sender, EventArgs e)
         {
             manageTemplate(true, true);
+            checkPrintButtonsState();
         }
 
         /// <summary>
@@ -489,6 +494,7 @@ namespace QuadeDor.GUI
         private void onForcedDuplexChanged(object sender, EventArgs e)
         {
             updatePreview(true);
+            checkPrintButtonsState();
         }
 
         /// <summary>
