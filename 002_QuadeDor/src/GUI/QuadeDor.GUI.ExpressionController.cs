@@ -56,6 +56,8 @@ namespace QuadeDor.GUI
           var customValuesDesc = selForm.SelectedDescriptor as PersonFieldComboDescriptor;
           if (customValuesDesc.PossibleValues != null && customValuesDesc.PossibleValues.Count > 0)
             control = new CustomValuesFieldFilter(customValuesDesc);
+          else
+            return false;
         }
         else switch (selForm.SelectedDescriptor.DBType)
           {
