@@ -388,7 +388,7 @@ namespace QuadeDor.GUI
                 File.Delete(pathimage);
 
             // A scanned image is cropped to the passport template area before recognition, whereas
-            // a file image is saved as it is. The crop assumes the scan is at least FULL_WIDTH by
+            // a file image is saved whole, as rotated in the preview. The crop assumes the scan is at least FULL_WIDTH by
             // FULL_HEIGHT pixels, matching the scan geometry that drawPassportRects outlines.
             if (_initialImageScanned)
             {                
@@ -422,7 +422,7 @@ namespace QuadeDor.GUI
 
                 GC.Collect();
             }
-            else _initialImage.Save(pathimage, System.Drawing.Imaging.ImageFormat.Jpeg);
+            else passportPicture.Image.Save(pathimage, System.Drawing.Imaging.ImageFormat.Jpeg);
 
             recognize(pathimage);
         }
