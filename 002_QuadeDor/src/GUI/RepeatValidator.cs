@@ -31,8 +31,8 @@ namespace QuadeDor.GUI
 			if (string.IsNullOrEmpty(pin) || pin.Length == 1)
 				return true;
 
-			var loopCount = _shiftPossible ? pin.Length : 1;
 			var leadingZerosCount = _skipLeadingZeros ? pin.TakeWhile(c => c == '0').Count() : 0;
+			var loopCount = _shiftPossible ? pin.Length : leadingZerosCount + 1;
 			for (int startPosition = leadingZerosCount; startPosition < loopCount; startPosition++)
 			{
 				// At least two whole groups must fit, so the group length is capped at half the
