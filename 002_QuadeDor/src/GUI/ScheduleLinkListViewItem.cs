@@ -86,6 +86,11 @@ namespace QuadeDor.GUI
 				SubItems[2].Font = new Font(Font, FontStyle.Strikeout);
 				SubItems[3].Font = new Font(Font, FontStyle.Strikeout);
 			}
+			else
+			{
+				SubItems[2].Font = Font;
+				SubItems[3].Font = Font;
+			}
 		}
 	}
 }
