@@ -48,7 +48,7 @@ namespace QuadeDor.GUI
                 if (item == str)
                     return item;
 
-            return context.PropertyDescriptor.GetValue(null);
+            return context.PropertyDescriptor.GetValue(context.Instance);
         }
     }
 }
