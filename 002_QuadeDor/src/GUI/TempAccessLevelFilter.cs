@@ -28,7 +28,8 @@ namespace QuadeDor.GUI {
 			alCombo.Items.AddRange(lvList.ToArray());
 			
 			// A null level falls back to the first level by name, so "any" (index 0) is only
-			// reached when no access levels exist or the user picks it.
+			// reached when no access levels exist, the user picks it, or a filter saved with any
+			// level is unpacked.
 			_level = levelToSelect??lvList.FirstOrDefault();
 
 			alCombo.SelectedItem = _level;
@@ -92,7 +93,11 @@ namespace QuadeDor.GUI {
 				}
 			}
 			
-			filter = new TempAccessLevelFilter(level, compareOperator, start, end);
+			var tempFilter = new TempAccessLevelFilter(level, compareOperator, start, end);
+			if (string.IsNullOrWhiteSpace(gLev.Value)) {
+				tempFilter.alCombo.SelectedIndex = 0;
+			}
+			filter = tempFilter;
 			return true;
 		}
 		
