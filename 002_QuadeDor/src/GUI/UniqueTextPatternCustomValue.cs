@@ -30,7 +30,7 @@ namespace QuadeDor.GUI
 
         public override string ToString()
         {
-            return PersonFieldInstance.Value.ToString();
+            return PersonFieldInstance.Value?.ToString() ?? string.Empty;
         }
     }
 }
