@@ -172,6 +172,8 @@ namespace QuadeDor.GUI
             intervalStartTrack.Value = interval.StartTime.Hour;
             intervalEndPicker.Value = intervalEndPicker.MinDate.Add(interval.EndTime.TimeOfDay);
             intervalEndTrack.Value = interval.EndTime.Hour;
+            nextDayCheck.Checked = interval.NextDay != PeriodNextDay.No;
+            nextDayCheck.Enabled = !(interval.NextDay == PeriodNextDay.Cross);
             _preventTrackChanges = false;
             intervalSettingsGroup.Enabled = true;
             ResumeLayout();
