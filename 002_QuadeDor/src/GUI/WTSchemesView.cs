@@ -304,7 +304,7 @@ namespace QuadeDor.GUI
             this.mainSplitContainer.Location = new System.Drawing.Point(0, 0);
             this.mainSplitContainer.MinimumSize = new System.Drawing.Size(400, 200);
             this.mainSplitContainer.Name = "mainSplitContainer";
-            this.mainSplitContainer.Orientation = System.Windows.Forms.Orientation.Vertical;
+            this.mainSplitContainer.Orientation = System.Windows.Forms.Orientation.Horizontal;
             // 
             // mainSplitContainer.Panel1
             // 
@@ -436,7 +436,7 @@ namespace QuadeDor.GUI
             this.settingsSplitContainer.Dock = System.Windows.Forms.DockStyle.Fill;
             this.settingsSplitContainer.Location = new System.Drawing.Point(0, 0);
             this.settingsSplitContainer.Name = "settingsSplitContainer";
-            this.settingsSplitContainer.Orientation = System.Windows.Forms.Orientation.Horizontal;
+            this.settingsSplitContainer.Orientation = System.Windows.Forms.Orientation.Vertical;
             // 
             // settingsSplitContainer.Panel1
             // 
