@@ -43,6 +43,7 @@ namespace QuadeDor.GUI.Worktime
             : base()
         {
             InitializeComponent();
+            _settingsControls = new List<Control>() { durPicker, noteText, beginPicker, endPicker, numberText, documentRemoveButton};
             _lastSelectedLink = null;
         }
         internal ModifyExculpatoryControl(IEnumerable<WTDocumentLink> links)
