@@ -39,7 +39,7 @@ namespace QuadeDor
                 System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
             var extraInfo = settings.GetType().GetField("extrainfo",
                 System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-            var cachedData = cachedDevMode.GetValue(settings) as byte[];
+            var cachedData = cachedDevMode.GetValue(settings) as byte[] ?? new byte[0];
             var extraInfoData = extraInfo.GetValue(settings) as byte[];
             // Layout: three little-endian ushort lengths, then the three blocks in that order;
             // e.g. lengths 220, 220, 0 give 6 + 440 = 446 bytes. Each block must stay under 65536
