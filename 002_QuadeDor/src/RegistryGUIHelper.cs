@@ -433,7 +433,7 @@ namespace QuadeDor
 				if (prms != null)
 					_subkey.SetValue(viewGuid.ToString(), prms.ToString());
 				else
-					_subkey.DeleteValue(viewGuid.ToString());
+					_subkey.DeleteValue(viewGuid.ToString(), false);
 			}
 		}
 
