@@ -211,11 +211,11 @@ namespace QuadeDor.StorageObjects
             {
                 if (Settings[i].Reader != null)
                 {
-                    // The key index is the position in Settings, not the running count. If a
-                    // setting without a reader comes before others, the indices have gaps while
-                    // each count below equals the number written. For example, with readers at
-                    // positions 0 and 2, the keys are .0 and .2 and the count is 2.
-                    Settings[i].InjectDatabaseParams(prms, i);
+                    // The key index is the running count, not the position in Settings, so the
+                    // indices stay contiguous when settings without a reader are skipped. For
+                    // example, with readers at positions 0 and 2, the keys are .0 and .1 and the
+                    // count is 2.
+                    Settings[i].InjectDatabaseParams(prms, count);
                     ++count;
                 }
             }
