@@ -1181,7 +1181,7 @@ namespace QuadeDor.StorageObjects
         {
             CardsSettings cardsSettings = root.CardsSettings;
 
-            if (TypeIndex != 0 && Owner != null)
+            if (Owner != null && TypeIndex != 0)
             {
                 DepartmentType departmentType = root
                     .FindFirstChild<DepartmentType>(dt => dt.TypeIndex == TypeIndex);
