@@ -70,9 +70,11 @@ namespace QuadeDor.StorageObjects
 
         public override int GetHashCode()
         {
-            // The hash stays reference based while Equals compares type and id, so two equal
-            // objects can hash differently in sets and dictionaries.
-            return base.GetHashCode();
+            // The hash uses type and id, the same fields that Equals compares.
+            unchecked
+            {
+                return ((CoreType == null ? 0 : CoreType.GetHashCode()) * 397) ^ (CoreId == null ? 0 : CoreId.GetHashCode());
+            }
         }
 
         internal virtual void Update(Msg updatedParams, Storage storage)
