@@ -235,11 +235,11 @@ namespace QuadeDor.StorageObjects
 		#region Data Interaction
 
 		/// <summary>
-		/// Copies values only; IsValid is not carried over and starts false on the clone.
+		/// Copies values; IsValid is carried over to the clone.
 		/// </summary>
 		public object Clone()
 		{
-			return new WTPeriodInterval(PeriodId, StartTime, EndTime, NextDay, IsLunch);
+			return new WTPeriodInterval(PeriodId, StartTime, EndTime, NextDay, IsLunch) { IsValid = IsValid };
 		}
 
 		#endregion // Data Interaction
