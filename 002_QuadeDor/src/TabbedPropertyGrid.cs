@@ -44,10 +44,9 @@ namespace QuadeDor.GUI
 
         private void onResetButtonClick(object sender, EventArgs e)
         {
-            if (SelectedGridItem != null)
+            if (SelectedGridItem != null && SelectedGridItem.PropertyDescriptor != null)
             {
-                // Assumes the selected item has a descriptor; a category row with none would throw
-                // here.
+                // Only items with a descriptor are reset; a category row with none is skipped.
                 SelectedGridItem.PropertyDescriptor.ResetValue(SelectedObject);
                 Refresh();         
             }
