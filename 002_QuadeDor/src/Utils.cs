@@ -220,7 +220,7 @@ namespace QuadeDor
             var renderTargetBitmap = new RenderTargetBitmap((int)(coef * expectedSize.Width), (int)(coef * expectedSize.Height), coef * 96,
                 coef * 96, PixelFormats.Default);
             renderTargetBitmap.Render(editorInstance);
-            using (var ms = new MemoryStream())
+            var ms = new MemoryStream();
             {
                 JpegBitmapEncoder encoder = new JpegBitmapEncoder
                 {
@@ -229,8 +229,8 @@ namespace QuadeDor
                     Frames = {BitmapFrame.Create(renderTargetBitmap)}
                 };
 
-                // The JPEG is decoded from the stream while it is still open, because the stream
-                // is disposed when the using block ends.
+                // The stream is left open because the returned image reads from it for as long
+                // as the image is in use.
                 encoder.Save(ms);
                 return System.Drawing.Image.FromStream(ms);
             }
@@ -537,7 +537,7 @@ namespace QuadeDor
 
 	        try
 	        {
-		        using (var fileStream = new MemoryStream(System.IO.File.ReadAllBytes(expectedFileName)))
+		        var fileStream = new MemoryStream(System.IO.File.ReadAllBytes(expectedFileName));
 		        {
 			        image = loadMetadata
 				        ? Image.FromStream(fileStream, true, true)
