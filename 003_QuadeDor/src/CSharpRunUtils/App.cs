@@ -154,9 +154,9 @@ namespace CSharpRunUtils
 					}
 					else
 					{
-						// The object is still returned and initialised even though it is not
-						// attached, so later lookups will not find it.
+						// The object is not attached, so it is dropped and not initialised.
 						Logging.Error("Object is not created(parent not found): {0}", intellectObject);
+						return null;
 					}
 				}
 				return intellectObject;
