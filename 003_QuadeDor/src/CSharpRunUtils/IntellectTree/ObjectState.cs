@@ -91,16 +91,17 @@ namespace CSharpRunUtils.IntellectTree
         /// <returns>true, если заданный объект равен текущему объекту; в противном случае — false.</returns>
         public override bool Equals(object obj)
         {
-            // The lock covers only this instance's set; the other set is read without taking its
-            // lock.
+            // The other set is read through a snapshot taken under its own lock, then compared
+            // under this instance's lock.
+            var states = obj as ObjectState;
+            if (states == null) return false;
+            if (ReferenceEquals(this, states)) return true;
+            var other = states.ToArray();
             lock (_states)
             {
-                var states = obj as ObjectState;
-                if (states == null) return false;
-                if (ReferenceEquals(this, states)) return true;
                 // Equality ignores order and duplicates, so states built as ("A","B") and
                 // ("B","A","A") are equal.
-                return _states.SetEquals(states._states);
+                return _states.SetEquals(other);
             }
         }
 
@@ -143,9 +144,14 @@ namespace CSharpRunUtils.IntellectTree
         /// <returns>Хэш-код текущего объекта.</returns>
         public override int GetHashCode()
         {
-            // The hash comes from the set reference, not its contents, so two states that are
-            // equal under Equals can hash differently.
-            return _states == null ? 0 : _states.GetHashCode();
+            // The hash comes from the set contents, combined independently of order, so two
+            // states that are equal under Equals hash the same.
+            lock (_states)
+            {
+                int hash = 0;
+                foreach (var s in _states) hash ^= s == null ? 0 : s.GetHashCode();
+                return hash;
+            }
         }
     }
 }
