@@ -67,13 +67,11 @@ namespace CSharpRunUtils.IntellectTree.Synchronization
         /// <param name="deviceSyncObject">Объект устройства.</param>
         private static void createIds(SyncObject intellectSyncObject, SyncObject deviceSyncObject)
         {
-            // A null platform object means this device object has no counterpart, so it gets a
-            // fresh id only when creation is allowed.
+            // A null platform object means this device object has no counterpart; the caller gives
+            // it a fresh id only when creation is allowed.
             if (intellectSyncObject == null)
             {
-                if (deviceSyncObject.SyncOptions.HasFlag(SyncOptions.Create))
-                    deviceSyncObject.Id = generateId(intellectSyncObject, deviceSyncObject);
-                else
+                if (!deviceSyncObject.SyncOptions.HasFlag(SyncOptions.Create))
                     return;
             }
             // Children are walked even for a new object, so a created subtree gets ids for every
@@ -93,6 +91,8 @@ namespace CSharpRunUtils.IntellectTree.Synchronization
                 }
                 else
                 {
+                    if (childDeviceSyncObject.SyncOptions.HasFlag(SyncOptions.Create))
+                        childDeviceSyncObject.Id = generateId(intellectSyncObject, childDeviceSyncObject);
                     createIds(null, childDeviceSyncObject);
                 }
             }
@@ -114,9 +114,8 @@ namespace CSharpRunUtils.IntellectTree.Synchronization
                 // Only siblings of the same type count as clashes, so different types under one
                 // parent may share an id.
                 if (deviceSyncObject.Parent.Contains(x => x.Type == deviceSyncObject.Type && x.Id == id)) continue;
-                // This check never runs here, because the only caller passes a null platform
-                // object.
-                if (intellectSyncObject != null && intellectSyncObject.Parent.Contains(x => x.Type == deviceSyncObject.Type && x.Id == id)) continue;
+                // The platform parent, when it exists, is checked for siblings of the same type too.
+                if (intellectSyncObject != null && intellectSyncObject.Contains(x => x.Type == deviceSyncObject.Type && x.Id == id)) continue;
                 return id;
             }
             // An empty string is returned only if every n up to int.MaxValue is taken.
