@@ -137,7 +137,7 @@ namespace QuadeDor.bacnetwrapper_run.IntellectObjects
             {
                 try
                 {
-                    var subscription = UtilsCOV.HandleSubscriptionRequest(sender, address, invokeId, subscriberProcessIdentifier, monitoredObjectIdentifier, (uint)BacnetObjectTypes.OBJECT_DEVICE, cancellationRequest, issueConfirmedNotifications, lifetime, covIncrement, subscriptions);
+                    var subscription = UtilsCOV.HandleSubscriptionRequest(sender, address, invokeId, subscriberProcessIdentifier, monitoredObjectIdentifier, monitoredProperty.propertyIdentifier, cancellationRequest, issueConfirmedNotifications, lifetime, covIncrement, subscriptions);
                     // The subscription is acknowledged before the first notification is queued.
                     // This keeps the SimpleAck ahead of the Notify on the wire.
                     sender.SimpleAckResponse(address, BacnetConfirmedServices.SERVICE_CONFIRMED_SUBSCRIBE_COV_PROPERTY, invokeId);
@@ -484,7 +484,7 @@ namespace QuadeDor.bacnetwrapper_run.IntellectObjects
                 // The instance number is derived from the last two bytes of the first Ethernet or
                 // Wi-Fi interface that is up. If no such interface exists, the instance starts
                 // from 0.
-                instance = (uint)((id[5] + (id[4] << 8 & 0x3F)) << 6);
+                instance = (uint)((id[5] + ((id[4] & 0x3F) << 8)) << 6);
             }
 
             // Each dot-separated part of IntellectId is added to the instance. For example, "1.2"
@@ -556,7 +556,7 @@ namespace QuadeDor.bacnetwrapper_run.IntellectObjects
 
                 provideUtils.GetParams(msg).ForEach(x => values.AppendFormat("|{0}:{1}", x.Key, x.Value));
 
-                var value = new List<BacnetValue> { new BacnetValue(values) };
+                var value = new List<BacnetValue> { new BacnetValue(values.ToString()) };
 
                 storage.WriteProperty(id, BacnetPropertyIds.PROP_PRESENT_VALUE, 1, value);
             }
