@@ -103,7 +103,8 @@ namespace QuadeDor.bacnetwrapper_run.IntellectObjects
 		{
 			// After release the client is null; readConfiguration run after disable or delete
 			// would pass null to BuildDevice.
-			BacnetClient.Dispose();
+			if (_tokenSource != null) _tokenSource.Cancel();
+			if (BacnetClient != null) BacnetClient.Dispose();
 			BacnetClient = null;
 		}
 
