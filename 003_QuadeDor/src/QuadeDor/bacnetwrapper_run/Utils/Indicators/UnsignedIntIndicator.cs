@@ -22,7 +22,7 @@ namespace QuadeDor.bacnetwrapper_run.Utils.Indicators
 
             // The smaller bound is subtracted so the bounds may come in either order, e.g. min 10,
             // max 0, value 5 gives 50.
-            return (int)(100L * (value - Math.Min(max, min)) / Math.Abs(max - min));
+            return (int)(100L * (value - Math.Min(max, min)) / Math.Abs((long)max - min));
         }
 
         #endregion Public methods
