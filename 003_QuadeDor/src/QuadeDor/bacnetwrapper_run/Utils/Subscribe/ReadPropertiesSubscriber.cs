@@ -117,9 +117,16 @@ namespace QuadeDor.bacnetwrapper_run.Utils.Subscribe
             {
                 // The timer is re-armed in finally, so polling continues after a failure. The
                 // timer is one-shot, so polls never overlap.
-                if (_isSubscribe)
+                Timer timer = _readPropertiesTimer;
+                if (_isSubscribe && timer != null)
                 {
-                    _readPropertiesTimer.Change(_timeInterval, Timeout.Infinite);
+                    try
+                    {
+                        timer.Change(_timeInterval, Timeout.Infinite);
+                    }
+                    catch (ObjectDisposedException)
+                    {
+                    }
                 }
             }
         }
