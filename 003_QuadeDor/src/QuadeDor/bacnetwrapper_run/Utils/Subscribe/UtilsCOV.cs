@@ -37,14 +37,15 @@ namespace QuadeDor.bacnetwrapper_run.Utils.Subscribe
                 }
             }
 
-            // Cancelling a subscription that does not exist falls through and creates one.
-            if (cancellationRequest && monitoredObject != null)
+            // Cancelling a subscription that does not exist is acknowledged without creating one.
+            if (cancellationRequest)
             {
-                monitoredObjects.Remove(monitoredObject);
+                if (monitoredObject != null)
+                    monitoredObjects.Remove(monitoredObject);
                 // An empty list is dropped so the dictionary never holds keys with no subscribers.
-                if (monitoredObjects.Count == 0)
+                if (monitoredObjects != null && monitoredObjects.Count == 0)
                 {
-                    subscriptions.Remove(monitoredObject.MonitoredObjectIdentifier);
+                    subscriptions.Remove(monitoredObjectIdentifier);
                 }
                 // The acknowledgement is sent here only for cancellation; the caller acknowledges
                 // other requests.
@@ -54,14 +55,14 @@ namespace QuadeDor.bacnetwrapper_run.Utils.Subscribe
 
             if (monitoredObject == null)
             {
-                // New subscriptions always monitor every property, whatever propertyId was
-                // requested.
+                // New subscriptions monitor the requested property; PROP_ALL stands for every
+                // property.
                 monitoredObject = new SubscriptionCOV(
                     sender,
                     address,
                     subscriberProcessIdentifier,
                     monitoredObjectIdentifier,
-                    new BacnetPropertyReference((uint)BacnetPropertyIds.PROP_ALL, uint.MaxValue),
+                    new BacnetPropertyReference(propertyId, uint.MaxValue),
                     issueConfirmedNotifications,
                     lifetime,
                     covIncrement
