@@ -102,6 +102,9 @@ namespace QuadeDor.bacnetwrapper_run.Utils.TreeBuild
                     _taskCollection = null;
                     _bacnetAddressSet = null;
                     _timer = null;
+
+                    lock (_lockRun)
+                        _run = false;
                 }
             });
             return true;
@@ -118,7 +121,15 @@ namespace QuadeDor.bacnetwrapper_run.Utils.TreeBuild
             _timer = null;
 
             _bacnetClient.OnIam -= bacnetClientOnIam;
-            _taskCollection.WaitAll();
+            try
+            {
+                _taskCollection.WaitAll();
+            }
+            catch (AggregateException e)
+            {
+                onProcess(TreeBuilderProcessEventArgs.MessageType.Error,
+                    e.InnerException?.Message ?? e.Message, new object[] { "BacnetClient" });
+            }
 
             _bacnetClient.Dispose();
 
