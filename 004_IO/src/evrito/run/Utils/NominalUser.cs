@@ -139,9 +139,9 @@ namespace evrito.run.Utils
 		private int? makeBaseIdentifier(AccessApi access, IdentifierBaseOptionsIdentifierOwner ownerOptions, string idNumber, IdentifierBaseOptions.IdentifierTypeEnum idType)
 		{
 			var idOptions = new IdentifierBaseOptions(ownerOptions, idType, idNumber, IdentifierBaseOptions.LockEnum.All);
-			// Compares the existing uid, not the identifier number, with idNumber; on a match the
-			// existing uid is returned and nothing is posted.
-			var frIds = this.IdList.FirstOrDefault(i => i.IdUid.ToString() == idNumber);
+			// An identifier already on the device with this number is reused; its uid is returned
+			// and nothing is posted.
+			var frIds = this.IdList.FirstOrDefault(i => i.IdNumber == idNumber);
 			if (frIds != null) return frIds.IdUid;
 			
 			var baseId = new BaseIdentifier(idOptions.IdentifierOwner, idOptions.IdentifierType, idOptions.IdentifierNumber, idOptions._Lock);
@@ -150,9 +150,9 @@ namespace evrito.run.Utils
 			switch (idType)
 			{
 				case IdentifierBaseOptions.IdentifierTypeEnum.Card:
-					// With a photo present the card entry is not reported here; AddPhotoToDevice
-					// reports the same uid as a face_id entry instead.
-					if (!File.Exists(this.PhotoAddress))
+					// With a photo present the entry for the user id is not reported here;
+					// AddPhotoToDevice reports the same uid as a face_id entry instead.
+					if (!File.Exists(this.PhotoAddress) || idOptions.IdentifierNumber != this.User.Id)
 							this.ToReturn.Add(new IdentifierEntityList("all", idOptions.IdentifierNumber, "card", (int)response.Uid, new IdOwner(Owner, "owner"), null, null, null, null));
 					break;
 				case IdentifierBaseOptions.IdentifierTypeEnum.InputCode:
@@ -437,8 +437,10 @@ namespace evrito.run.Utils
 				idList = new List<IdentifierEntityList>();
 				return toReturn;
 			}
-			if (faceId != null)
-				uidPairForChange.Add(faceId.IdNumber, faceId.IdUid);
+			if (faceId != null && File.Exists(this.PhotoAddress))
+				uidPairForChange[faceId.IdNumber] = faceId.IdUid;
+			else if (faceId != null && uidPairForChange.TryGetValue(faceId.IdNumber, out var faceUid) && faceUid == faceId.IdUid)
+				uidPairForChange.Remove(faceId.IdNumber);
 
 			// cardsNew is rebuilt again to hold only cards added in the new record.
 			cardsNew = this.createCardList(User);
@@ -514,17 +516,20 @@ namespace evrito.run.Utils
 					Access.AccessIdentifierItemIdentifierUidPatch(updateIdentifier, pair.Value);
 				}
 				// Patched identifiers get their time profiles replaced from current levels.
-				AssignLevels(uidForChange, true);
+				var levelErr = AssignLevels(uidForChange, true);
+				if (!string.IsNullOrEmpty(levelErr))
+					throw new InvalidOperationException(levelErr);
 			}
-			catch (Exception) {}
+			catch (Exception) { throw; }
 		}
 
 		private UpdatedIdentifier makeUpdatedIdentifier(string idNumber, IdentifierBaseOptionsIdentifierOwner ownerId, IdentifierValidOptionsValid ivov)
 		{
 			var iType = IdentifierBaseOptions.IdentifierTypeEnum.Card;
-			// A number that is not one of the user's card numbers is taken to be the face
+			// A number that is not one of the user's card numbers, or that belongs to the user's
+			// face identifier (the user id of a user without cards), is taken to be the face
 			// identifier when a photo exists.
-			if (!UserIdList.Contains(idNumber) && File.Exists(PhotoAddress))
+			if ((!UserIdList.Contains(idNumber) || IdList.Any(e => e.IdNumber == idNumber && e.IdOwner.name == Owner && e.IdType == "face_id")) && File.Exists(PhotoAddress))
 				iType = IdentifierBaseOptions.IdentifierTypeEnum.Faceid;
 				
 			var idOptions = new IdentifierBaseOptions(ownerId, iType, idNumber, IdentifierBaseOptions.LockEnum.All);
@@ -549,7 +554,7 @@ namespace evrito.run.Utils
 				}
 				this.AssignLevels(newIdentifiers);
 			}
-			catch (Exception)	{}
+			catch (Exception)	{ throw; }
 		}
 
 		private void rewriteIdentifier(IdentifierBaseOptionsIdentifierOwner ownerOptions, IdentifierBaseOptions.IdentifierTypeEnum identifierType, Dictionary<string, int?> newIdentifiers, string card)
@@ -558,8 +563,8 @@ namespace evrito.run.Utils
 			var baseId = new BaseIdentifier(idOptions.IdentifierOwner, idOptions.IdentifierType, idOptions.IdentifierNumber, idOptions._Lock);
 			var response = Access.AccessIdentifierPost(baseId);
 
-			// Add throws if the number is already a key; createUser swallows it, so later cards in
-			// the loop are not created.
+			// Add throws if the number is already a key; createUser passes it on, so later cards in
+			// the loop are not created and the caller reports the failure.
 			newIdentifiers.Add(card, response.Uid);
 			this.EvriToUidList.Add(card, response.Uid);
 			switch (identifierType)
