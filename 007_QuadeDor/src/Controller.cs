@@ -148,7 +148,7 @@ namespace QuadeDor
             User userByPalm = null;
             // The captured palm is matched against the cached templates so the client can see
             // whether it already belongs to a user.
-            if (!TemplatesCacheHelper.Get().TryIdentify(biometrics[0].data, out userByPalm))
+            if (biometrics.Count == 0 || !TemplatesCacheHelper.Get().TryIdentify(biometrics[0].data, out userByPalm))
                 userByPalm = null;
             
             sendExtentionMessage(_extSession, "SESSION_PALM_DATA", new Dictionary<string, object>() {
@@ -1153,7 +1153,7 @@ namespace QuadeDor
                 AbstractDevice child = _abstractDevice.Children.Find(child1 => child1.Serial == rdrSerial);
                 if (child == null || !child.GetUserCount(out user_count, out palm_count))
                 {
-                    Trace.WriteLine(string.Format("bsveins {0}: Reading users count completed with error code: {1} - {2}", rdrSerial, child.LastError, Enum.GetName(typeof(BSSDKErrors), child.LastError)));
+                    Trace.WriteLine(string.Format("bsveins {0}: Reading users count completed with error code: {1} - {2}", rdrSerial, child?.LastError, child == null ? null : Enum.GetName(typeof(BSSDKErrors), child.LastError)));
                     return;
                 }
                 msg = new Msg(initiator.CoreType, initiator.CoreId, "INFO");
@@ -1340,7 +1340,7 @@ namespace QuadeDor
                 string msg;
                 if (child == null || !child.Init())
                 {
-                    msg = string.Format(Properties.Resources.ActionNotDoneErrFmt, Properties.Resources.UnipassSPRMsgInitialization, child.LastError);
+                    msg = string.Format(Properties.Resources.ActionNotDoneErrFmt, Properties.Resources.UnipassSPRMsgInitialization, child?.LastError);
                     SendMessage(new Msg(initiator.CoreType, initiator.CoreId, "SYSTEM_MESSAGE", $"param0<{msg}>"));
                     return false;
                 }
@@ -2085,7 +2085,7 @@ namespace QuadeDor
             string faces = user.ExtendedParams["torlarel_face"];
 
             // The stored templates are separated by spaces, and empty entries are skipped.
-            foreach (string fStr in faces.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+            foreach (string fStr in (faces ?? string.Empty).Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 DSDK_USER_TEMPLATE template = new DSDK_USER_TEMPLATE();
                 byte[] result = Convert.FromBase64String(fStr);
@@ -2227,7 +2227,7 @@ namespace QuadeDor
                 uint rdrSerial = initiator.DrarerexParams.GetParamAs<uint>("serial", Convert.ToUInt32);
                 AbstractDevice child = _abstractDevice.Children.Find(child1 => child1.Serial == rdrSerial);
                 if (child == null || !child.AddSchedule(schedule))
-                    Trace.WriteLine(string.Format("bsveins {0}: Writing schedule failed with error code {1} - {2}", rdrSerial, child.LastError, Enum.GetName(typeof(BSSDKErrors),  child.LastError)));
+                    Trace.WriteLine(string.Format("bsveins {0}: Writing schedule failed with error code {1} - {2}", rdrSerial, child?.LastError, child == null ? null : Enum.GetName(typeof(BSSDKErrors),  child.LastError)));
                 else
                     Trace.WriteLine(string.Format("bsveins {0}: Schedule (id: {1}) added successfully", rdrSerial, schedule.id));
             }
@@ -2249,7 +2249,7 @@ namespace QuadeDor
                 uint rdrSerial = initiator.DrarerexParams.GetParamAs<uint>("serial", Convert.ToUInt32);
                 AbstractDevice child = _abstractDevice.Children.Find(child1 => child1.Serial == rdrSerial);
                 if (child == null || !child.AddUser(user, userTemplates, new List<uint>()))
-                    Trace.WriteLine(string.Format("bsveins {3}: Writing user (id: {0}) failed with error code: {1} - {2}", user.uid, child.LastError, Enum.GetName(typeof(BSSDKErrors), child.LastError), rdrSerial));
+                    Trace.WriteLine(string.Format("bsveins {3}: Writing user (id: {0}) failed with error code: {1} - {2}", user.uid, child?.LastError, child == null ? null : Enum.GetName(typeof(BSSDKErrors), child.LastError), rdrSerial));
                 else
                     Trace.WriteLine(string.Format("bsveins {0}: User (id: {1}) added successfully, templates count: {2}", rdrSerial, user.uid, userTemplates.Count));
             }
@@ -2293,7 +2293,7 @@ namespace QuadeDor
                 uint rdrSerial = initiator.DrarerexParams.GetParamAs<uint>("serial", Convert.ToUInt32);
                 AbstractDevice child = _abstractDevice.Children.Find(child1 => child1.Serial == rdrSerial);
                 if (child == null || !child.RemoveUser(user))
-                    Trace.WriteLine(string.Format("bsveins {3}: Remove user (id: {0}) failed with error code: {1} - {2}", user.uid, child.LastError, Enum.GetName(typeof(BSSDKErrors), child.LastError), rdrSerial));
+                    Trace.WriteLine(string.Format("bsveins {3}: Remove user (id: {0}) failed with error code: {1} - {2}", user.uid, child?.LastError, child == null ? null : Enum.GetName(typeof(BSSDKErrors), child.LastError), rdrSerial));
                 else
                     Trace.WriteLine(string.Format("bsveins {0}: User (id: {1}) removed successfully", rdrSerial, user.uid));
             }
