@@ -106,9 +106,9 @@ namespace QuadeDor
                 pair.Add(raw[i]);
             }
 
-            // At least 4 address bytes, 1 command byte, 1 result byte and 2 CRC bytes are
-            // required.
-            if (pair.Count < 8)
+            // At least 4 address bytes, 1 command byte and 2 CRC bytes are required, plus
+            // 1 result byte for commands that have a result.
+            if (pair.Count < 7)
             {
                 return false;
             }
@@ -124,6 +124,10 @@ namespace QuadeDor
          
             var command = (DeviceCommands)pair[4];
             var hasResult = ProtocolUtils.IsCommandHasResult(command);
+            if (hasResult && pair.Count < 8)
+            {
+                return false;
+            }
 
             //проверяем код результата на валидность
             ResultCodes rc;
