@@ -200,9 +200,9 @@ namespace QuadeDor
 				var controller = _findDeviceFunc(request.Address);
 				if (controller == null)
 				{
-					var otherAnswer = getDefaultDenyAnswer(request.Address, identificationData, request.Command).GetRawData().ToArray();
 					try
 					{
+						var otherAnswer = getDefaultDenyAnswer(request.Address, identificationData, request.Command).GetRawData().ToArray();
 						await stream.WriteAsync(otherAnswer, 0, otherAnswer.Length, ct);
 					}
 					catch { }
@@ -274,22 +274,26 @@ namespace QuadeDor
 					answer.Add((byte)status);
 					answer.AddRange(Enumerable.Repeat((byte)0, 4));
 				}
-				var card = (uint.Parse(identificationData.Card.Facility) << 16) | uint.Parse(identificationData.Card.Code);
-				answer.AddRange(BitConverter.GetBytes(card));
-				answer.AddRange(Enumerable.Repeat((byte)0, 4));
-				answer.Add((byte)mode);
-				answer.AddRange(Enumerable.Repeat((byte)0, 50));
-				if (user != null)
-				{
-					answer.Add((byte)user.Name.Length);
-					answer.AddRange(ProtocolUtils.GetTorlarelStringBytes(user.Name));
-				}
-				else
-					answer.Add(0);
-				var packet = new DeviceRequest(request.Address, request.Command, answer).GetRawData().ToArray();
 				try
 				{
+					var card = (uint.Parse(identificationData.Card.Facility) << 16) | uint.Parse(identificationData.Card.Code);
+					answer.AddRange(BitConverter.GetBytes(card));
+					answer.AddRange(Enumerable.Repeat((byte)0, 4));
+					answer.Add((byte)mode);
+					answer.AddRange(Enumerable.Repeat((byte)0, 50));
+					if (user != null)
+					{
+						answer.Add((byte)user.Name.Length);
+						answer.AddRange(ProtocolUtils.GetTorlarelStringBytes(user.Name));
+					}
+					else
+						answer.Add(0);
+					var packet = new DeviceRequest(request.Address, request.Command, answer).GetRawData().ToArray();
 					await stream.WriteAsync(packet, 0, packet.Length, ct);
+				}
+				catch (Exception e)
+				{
+					Trace.WriteLine("IDENT exception: " + e.Message);
 				}
 				finally
 				{
