@@ -166,7 +166,7 @@ namespace QuadeDor
                     // left at its default.
                     if (user.Cards.Count == 0 && UInt32.TryParse(user.Id, out uid))
                         userData.uid = uid;
-                    else
+                    else if (user.Cards.Count > 0)
                     {
                         UInt16 facility_code = 0, user_code = 0;
 
@@ -296,10 +296,10 @@ namespace QuadeDor
             }
             foreach (var param in getChangedParamsStructure())
             {                
-                // FindIndex returns -1 for an id the reader did not report, and indexing with -1
-                // throws.
+                // FindIndex returns -1 for an id the reader did not report, and such a parameter
+                // is skipped.
                 int paramIndex = rdrConfig.FindIndex(p => p.id == param.id);
-                if (rdrConfig[paramIndex].value != param.value)
+                if (paramIndex >= 0 && rdrConfig[paramIndex].value != param.value)
                 {
                     rdrConfig[paramIndex] = param;
                     writeSysParamFlag = true;
@@ -494,6 +494,8 @@ namespace QuadeDor
         {
             Controller ctrl = GetParent<Controller>();
             ctrl.stopPollFlag = true;
+            try
+            {
             UInt64 rawCode = 0;
             // A code of 0 is treated as no card.
             if (!_abstractReader.ScanCard(out rawCode) || rawCode == 0)
@@ -520,6 +522,11 @@ namespace QuadeDor
 
             JaldeRen.TreeBase.SendMessage(msg);
             ctrl.stopPollFlag = false;
+            }
+            finally
+            {
+                ctrl.stopPollFlag = false;
+            }
         }
         
         private void writeIoConfig()
