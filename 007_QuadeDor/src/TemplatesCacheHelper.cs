@@ -5,6 +5,8 @@ using ExtensionLib;
 using System.Collections.Concurrent;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
+using System.Threading;
+using System.Collections.Generic;
 using TemplateDataPrivate = ExtensionLib.PVSWrapper.TemplateDataPrivate;
 using MatchLevel = ExtensionLib.PVSWrapper.MatchLevel;
 
@@ -21,6 +23,9 @@ namespace QuadeDor
         IntPtr _sdkHandle;
 
         private ConcurrentDictionary<User, TemplateDataPrivate[]> _sync;
+
+        // Held for reading while native matching uses cached templates, for writing while they are freed.
+        private readonly ReaderWriterLockSlim _templatesLock = new ReaderWriterLockSlim();
 
         private TemplatesCacheHelper()
         {
@@ -116,6 +121,19 @@ namespace QuadeDor
             }
         }
 
+        private void freeRemovedPalms(TemplateDataPrivate[] templates)
+        {
+            _templatesLock.EnterWriteLock();
+            try
+            {
+                freePalmsHGlobals(templates);
+            }
+            finally
+            {
+                _templatesLock.ExitWriteLock();
+            }
+        }
+
         internal void UpdateUser(User userOld, User userNew)
         {
             if (_sdkHandle != IntPtr.Zero && userOld != null && _sync.ContainsKey(userOld))
@@ -128,12 +146,12 @@ namespace QuadeDor
 
                 if (userNew != null)
                 {
-                    freePalmsHGlobals(prev);
+                    freeRemovedPalms(prev);
                     _sync[userNew] = updackUserPalmStructs(userNew, userNew.ExtendedParams["palm_veins"]);
                 }
                 else
                 {
-                    freePalmsHGlobals(prev);
+                    freeRemovedPalms(prev);
                 }
             }
             else if (userNew != null)
@@ -167,7 +185,16 @@ namespace QuadeDor
 
             var w = new Stopwatch();
             w.Start();
-            var result = PVSWrapper.Identify(_sdkHandle, ref t, _sync[expectedUser]);
+            bool result;
+            _templatesLock.EnterReadLock();
+            try
+            {
+                result = PVSWrapper.Identify(_sdkHandle, ref t, _sync[expectedUser]);
+            }
+            finally
+            {
+                _templatesLock.ExitReadLock();
+            }
             w.Stop();
             Trace.WriteLine(String.Format("bsveins: palm identification stopwatch ({0})", w.ElapsedMilliseconds));
 
@@ -198,8 +225,17 @@ namespace QuadeDor
             w.Start();
             // Users are matched in parallel and the first hit wins; when several users match,
             // which one is returned is not fixed.
-            var result = _sync.AsParallel().FirstOrDefault(
-                p => PVSWrapper.Identify(_sdkHandle, ref templateDataPrivate, p.Value));
+            KeyValuePair<User, TemplateDataPrivate[]> result;
+            _templatesLock.EnterReadLock();
+            try
+            {
+                result = _sync.AsParallel().FirstOrDefault(
+                    p => PVSWrapper.Identify(_sdkHandle, ref templateDataPrivate, p.Value));
+            }
+            finally
+            {
+                _templatesLock.ExitReadLock();
+            }
             w.Stop();
             Trace.WriteLine(String.Format("bsveins: palm identification stopwatch ({0})",
                 w.ElapsedMilliseconds));
