@@ -58,8 +58,7 @@ namespace QuadeDor
 
 		/// <summary>
 		/// Builds one face template from the user's stored photo. It returns false on a non-numeric
-		/// id, no photo, detection or estimate failure, more than one face, or a check that fails.
-		/// With zero faces it returns true while result still holds empty data.
+		/// id, no photo, detection or estimate failure, no face or more than one face, or a check that fails.
 		/// </summary>
 		internal static bool GetTemplateFromPhoto( User user, Torlarel.FaceMathSDK.Algo algoType, out DSDK_USER_TEMPLATE result )
 		{
@@ -80,8 +79,8 @@ namespace QuadeDor
 				Trace.WriteLine( "bsveins FaceSDK: photoPath is empty, user id " + user.Id );
 				return false;
 			}
-			Bitmap bitmap = new Bitmap( photoPath );
 			List<Torlarel.FaceMathSDK.Detection> faces = new List<Torlarel.FaceMathSDK.Detection>();
+			using ( Bitmap bitmap = new Bitmap( photoPath ) )
 			using ( var image = new Torlarel.FaceMathSDK.RGBImage( bitmap ) )
 			{
 				bool bRet = _detector.DetectFace( image, ref faces );
@@ -93,6 +92,11 @@ namespace QuadeDor
 				if ( faces.Count > 1 )
 				{
 					Trace.WriteLine( "bsveins FaceSDK: Too many faces detected while register mode, user id: " + user.Id );
+					return false;
+				}
+				if ( faces.Count == 0 )
+				{
+					Trace.WriteLine( "bsveins FaceSDK: No face detected while register mode, user id: " + user.Id );
 					return false;
 				}
 				// The loop runs at most once, because more than one face has already been
@@ -342,12 +346,16 @@ namespace QuadeDor
 			if ( !matcher.IsInited )
 			{
 				Trace.WriteLine( $"bsveins identify: Init AirPalmSdk error ({matcher.LastError})!" );
+				matcher.Dispose();
 				return false;
 			}
 
 			TorlaRel.PalmVein6.IdentifyCollection identCollection = GetIdentifyCollection();
 			if ( identCollection == null || identCollection.Count == 0 )
+			{
+				matcher.Dispose();
 				return false;
+			}
 
 			List<TorlaRel.PalmVein6.Matcher.IdentifyCandidate> candidates = new List<TorlaRel.PalmVein6.Matcher.IdentifyCandidate>();
 			if ( matcher.Identify( templateData, identCollection, ref candidates, 10 ) )
@@ -392,7 +400,11 @@ namespace QuadeDor
 				}
 			}
 			else
+			{
+				matcher.Dispose();
 				return false;
+			}
+			matcher.Dispose();
 			return true;
 		}
 
