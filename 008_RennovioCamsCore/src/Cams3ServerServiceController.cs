@@ -26,6 +26,7 @@ namespace Rennovio.Cams.Core
         {
             try
             {
+                sc.Refresh();
                 this.Status = sc.Status;
                 IsServiceInstalled = true;
 
@@ -40,6 +41,7 @@ namespace Rennovio.Cams.Core
 
         public bool IsRunning()
         {
+            sc.Refresh();
             if (sc.Status == ServiceControllerStatus.Running)
                 return true;
             else
@@ -48,6 +50,7 @@ namespace Rennovio.Cams.Core
 
         public bool IsStartPending()
         {
+            sc.Refresh();
             if (sc.Status == ServiceControllerStatus.StartPending)
                 return true;
             else
