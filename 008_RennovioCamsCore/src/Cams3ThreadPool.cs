@@ -226,8 +226,12 @@ namespace Rennovio.Cams.Core
                     cams3ThreadPool.ThreadAvailable();
                 }
                 resetEvent.WaitOne();      // wait for more work
-                // After Shutdown the wait returns with the previous Callback still set, so the
-                // last callback may run one more time before the loop exits.
+                // After Shutdown the wait returns and the loop exits without running the
+                // previous callback again.
+                if (stop)
+                {
+                    break;
+                }
                 if (Callback != null)
                 {
                     Callback(Message);      // Do assigned work.
