@@ -96,6 +96,7 @@ namespace Rennovio.Cams.Core
 
                 p1 = coord1;
                 p2 = coord2;
+                coordDiff = new CoordinateDiff(this.p1, this.p2);
             }
             catch (Exception)
             {
@@ -127,6 +128,7 @@ namespace Rennovio.Cams.Core
 
                 p1 = coord1;
                 p2 = coord2;
+                coordDiff = new CoordinateDiff(this.p1, this.p2);
             }
             catch (Exception)
             {
