@@ -52,7 +52,7 @@ namespace Rennovio.Cams.Core
         {
             // Only vertices are tested, so an inner edge that leaves the outer polygon between
             // vertices is not detected. An empty inner list gives true.
-            for (int i = 1; i < innerPoly.Count; i++)
+            for (int i = 0; i < innerPoly.Count; i++)
             {                
                 Coordinate point = innerPoly[i];
                 if (!PointInPolygon(poly, point)) return false;
