@@ -60,9 +60,9 @@ namespace Rennovio.Cams.Core
             int latEnd = coordinate.IndexOf(':');
             int longEnd = coordinate.LastIndexOf(':');
 
-            Lat = Convert.ToDouble(coordinate.Substring(0, latEnd));
-            Long = Convert.ToDouble(coordinate.Substring(latEnd + 1, longEnd - latEnd - 1));
-            Alt = Convert.ToDouble(coordinate.Substring(longEnd + 1, coordinate.Length - longEnd - 1));
+            Lat = Convert.ToDouble(coordinate.Substring(0, latEnd), DatabaseCulture.Culture.NumberFormat);
+            Long = Convert.ToDouble(coordinate.Substring(latEnd + 1, longEnd - latEnd - 1), DatabaseCulture.Culture.NumberFormat);
+            Alt = Convert.ToDouble(coordinate.Substring(longEnd + 1, coordinate.Length - longEnd - 1), DatabaseCulture.Culture.NumberFormat);
         }
 
         /// <summary>
@@ -270,7 +270,7 @@ namespace Rennovio.Cams.Core
 
             if (IsEmpty)
             {
-                return toRet;
+                return Empty;
             }
 
             try
