@@ -270,7 +270,7 @@ namespace Rennovio.Cams.Core
                 if ((options & OptionCheckCatalog) == OptionCheckCatalog)
                 {
                     results = db.CheckCatalog();
-                    results.Add("CheckCatalog:\n");
+                    messages.Add("CheckCatalog:\n");
                     for (int i = 0; i < results.Count; i++)
                     {
                         messages.Add(results[i] + "\n");
@@ -283,7 +283,7 @@ namespace Rennovio.Cams.Core
                 if ((options & OptionCheckTables) == OptionCheckTables)
                 {
                     results = db.CheckTables(RepairType.None);
-                    results.Add("CheckTables:\n");
+                    messages.Add("CheckTables:\n");
                     for (int i = 0; i < results.Count; i++)
                     {
                         messages.Add(results[i] + "\n");
@@ -296,7 +296,7 @@ namespace Rennovio.Cams.Core
                 if ((options & OptionCheckTablesDataOnly) == OptionCheckTablesDataOnly)
                 {
                     results = db.CheckTablesDataOnly();
-                    results.Add("CheckTablesDataOnly:\n");
+                    messages.Add("CheckTablesDataOnly:\n");
                     for (int i = 0; i < results.Count; i++)
                     {
                         messages.Add(results[i] + "\n");
@@ -309,7 +309,7 @@ namespace Rennovio.Cams.Core
                 if ((options & OptionCheckAllocations) == OptionCheckAllocations)
                 {
                     results = db.CheckAllocations(RepairType.None);
-                    results.Add("CheckAllocations:\n");
+                    messages.Add("CheckAllocations:\n");
                     for (int i = 0; i < results.Count; i++)
                     {
                         messages.Add(results[i] + "\n");
@@ -322,7 +322,7 @@ namespace Rennovio.Cams.Core
                 if ((options & OptionCheckAllocationsDataOnly) == OptionCheckAllocationsDataOnly)
                 {
                     results = db.CheckAllocationsDataOnly();
-                    results.Add("CheckAllocationsDataOnly:\n");
+                    messages.Add("CheckAllocationsDataOnly:\n");
                     for (int i = 0; i < results.Count; i++)
                     {
                         messages.Add(results[i] + "\n");
