@@ -202,11 +202,25 @@ namespace Rennovio.Cams.Core
             }
         }
 
+        private static Type ResolveType(string typeName)
+        {
+            Type type = Type.GetType(typeName);
+            if (type != null)
+                return type;
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                type = assembly.GetType(typeName);
+                if (type != null)
+                    return type;
+            }
+            return null;
+        }
+
         private void ExtractParameterFromXmlNode(XmlNode xmlNode)
         {
-            // Type.GetType needs a name it can resolve, such as "System.Int32"; an unknown name
-            // gives null and the parse below fails.
-            Type valueType = Type.GetType(xmlNode.Attributes["type"].Value);
+            // The type name is looked up in the core, this library and then all loaded assemblies;
+            // an unknown name gives null and the parse below fails.
+            Type valueType = ResolveType(xmlNode.Attributes["type"].Value);
 
             string localValueStr = xmlNode.Attributes["localValue"].Value;
 
