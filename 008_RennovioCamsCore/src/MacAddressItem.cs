@@ -47,7 +47,7 @@ namespace Rennovio.Cams.Core
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Mac == null ? 0 : Mac.GetHashCode();
         }
     }
 }
