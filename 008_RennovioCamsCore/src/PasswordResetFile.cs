@@ -85,9 +85,17 @@ namespace Rennovio.Cams.Core
         /// <returns></returns>
         public static bool ExtractResetInfoFromText(string permissionsString, out PasswordResetFile passwordResetFile)
         {
-            XDocument xDoc = XDocument.Load(new System.IO.StringReader(permissionsString));
-            passwordResetFile = new PasswordResetFile();
-            return ExtractResetInfo(xDoc.Root, ref passwordResetFile);
+            try
+            {
+                XDocument xDoc = XDocument.Load(new System.IO.StringReader(permissionsString));
+                passwordResetFile = new PasswordResetFile();
+                return ExtractResetInfo(xDoc.Root, ref passwordResetFile);
+            }
+            catch (Exception)
+            {
+                passwordResetFile = new PasswordResetFile();
+                return false;
+            }
         }
 
         /// <summary>
@@ -99,7 +107,7 @@ namespace Rennovio.Cams.Core
         {
             try
             {
-                passwordResetFile.Version = Convert.ToDouble(rootNode.Attribute("ver").Value);
+                passwordResetFile.Version = Convert.ToDouble(rootNode.Attribute("ver").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
 
                 var resetDate = rootNode.Element("ResetDate");
                 passwordResetFile.ResetDate = DateTime.FromFileTimeUtc(Convert.ToInt64(resetDate.Value));
