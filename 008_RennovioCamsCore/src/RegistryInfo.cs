@@ -71,13 +71,13 @@ namespace Rennovio.Cams.Core
                 CamsXmlFile configFile = new CamsXmlFile(configPath, "server_configuration");
                 if (!configFile.Initialize())
                 {
-                    return Environment.MachineName + ".\\CAMS3";
+                    return ".\\CAMS3";
                 }
 
                 configConnectionString = configFile.GetProperty<string>("config_manager", "config_connection_string", "Data Source=.\\CAMS3;Initial Catalog=Cams3Config;Integrated Security=True");
 
                 string[] elements = configConnectionString.Split(';');
-                name = Environment.MachineName + ".\\CAMS3";
+                name = ".\\CAMS3";
                 foreach (string element in elements)
                 {
                     if (element.Contains("Data Source="))
