@@ -72,6 +72,8 @@ namespace Rennovio.Cams.Core
             this.cableEnd = that.cableEnd;
             this.perimeterStart = that.perimeterStart;
             this.perimeterEnd = that.perimeterEnd;
+            this.sensorStartIdx = that.sensorStartIdx;
+            this.sensorEndIdx = that.sensorEndIdx;
             this.points = that.points;
             Opposite = that.Opposite;
         }
