@@ -60,9 +60,9 @@ namespace Rennovio.Cams.Core
 
             ServerConnectionDetails s = (ServerConnectionDetails)obj;
 
-            // HostAddress must not be null on either side or this throws; names and ids are
+            // A null HostAddress equals only another null HostAddress; names and ids are
             // ignored.
-            return s.HostAddress.CompareTo(HostAddress) == 0 &&
+            return string.Compare(s.HostAddress, HostAddress) == 0 &&
                 s.Port == Port;
         }
     }
