@@ -382,7 +382,7 @@ namespace Rennovio.Cams.Core
             {
                 string xpathServerPairs = string.Format("/{0}/server_comm_module/servers", rootName);
 
-                // SelectNodes returns a snapshot list, so removing nodes while looping over it
+                // The nodes are copied into a list first, so removing nodes while looping over it
                 // does not skip entries.
                 XmlNodeList serverNodes = xmlDoc.SelectNodes(xpathServerPairs);
                 if (serverNodes == null)
@@ -390,7 +390,13 @@ namespace Rennovio.Cams.Core
                     return;
                 }
 
+                List<XmlNode> nodesToRemove = new List<XmlNode>();
                 foreach (XmlNode serverNode in serverNodes)
+                {
+                    nodesToRemove.Add(serverNode);
+                }
+
+                foreach (XmlNode serverNode in nodesToRemove)
                 {
                     serverNode.ParentNode.RemoveChild(serverNode);
                 }
