@@ -80,7 +80,15 @@ namespace Rennovio.Cams.Core
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + Recurrence.GetHashCode();
+                hash = hash * 31 + Day.GetHashCode();
+                hash = hash * 31 + StartTime.GetHashCode();
+                hash = hash * 31 + EndTime.GetHashCode();
+                return hash;
+            }
         }
     }
 }
