@@ -37,8 +37,8 @@ namespace Rennovio.Cams.Core {
         }
 
         /// <summary>
-        /// Equality uses Username alone, and Password is ignored. GetHashCode is not overridden to
-        /// match, so hashed collections may not find equal users.
+        /// Equality uses Username alone, and Password is ignored. GetHashCode is overridden to
+        /// match, so hashed collections find equal users.
         /// </summary>
         public override bool Equals(object obj) {
             WebSdkUser wsuser = obj as WebSdkUser;
@@ -46,6 +46,10 @@ namespace Rennovio.Cams.Core {
                 return false;
             else
                 return Username.Equals(wsuser.Username);
+        }
+
+        public override int GetHashCode() {
+            return Username == null ? 0 : Username.GetHashCode();
         }
 
         public override string ToString() {
