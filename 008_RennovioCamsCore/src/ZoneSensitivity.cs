@@ -30,6 +30,7 @@ namespace Rennovio.Cams.Core
             if (sensitivity == null)
             {
                 this.percent = 100;
+                this.TimespanEntries = new List<TimespanEntry>();
                 return;
             }
             this.percent = sensitivity.percent;
