@@ -42,8 +42,8 @@ namespace QuadeDor
             base.onInit(message);
 
             // "A+B" becomes two states; UpdateState then normalises them.
-            _state = message.GetParam("initial_state").Split(new char[] { '+' }, StringSplitOptions.RemoveEmptyEntries);
-            UpdateState(_state);
+            var initialState = message.GetParam("initial_state").Split(new char[] { '+' }, StringSplitOptions.RemoveEmptyEntries);
+            UpdateState(initialState);
         }
 
         protected override async void onMessage(Msg message)
