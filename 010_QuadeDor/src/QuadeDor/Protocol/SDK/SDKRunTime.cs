@@ -1430,6 +1430,7 @@ namespace QuadeDor.Protocol.SDK
             await Task.Delay(searchTime);
 
             NETClient.StopSearchDevice(handle);
+            GC.KeepAlive(cb);
 
             return searchResult;
         }
@@ -2324,7 +2325,7 @@ namespace QuadeDor.Protocol.SDK
                         tmp.Add(r);
                     }
                 }
-                if (c < FCOP.nTotalCount)
+                if (c == 0 || c < FCOP.nTotalCount)
                     break;
                 start += c;
             }
@@ -2529,12 +2530,11 @@ namespace QuadeDor.Protocol.SDK
 
             {
                 int maxUserCardNumer = ACCaps.UserMaxCardsPerUser;
-                // Only facility-0 cards with a 32-bit numeric code are sent. Because the counter
-                // is decremented before the check, one fewer card than the cap is added; with a
-                // cap of 1, no card is added at all.
+                // Only facility-0 cards with a 32-bit numeric code are sent, up to the per-user
+                // cap.
                 foreach (var card in user.Cards.Where(c => c.Facility == "0" && uint.TryParse(c.Code, out var _)))
                 {
-                    if (--maxUserCardNumer <= 0)
+                    if (maxUserCardNumer-- <= 0)
                         break;
 
                     var info = new NET_ACCESS_CARD_INFO
@@ -2552,8 +2552,8 @@ namespace QuadeDor.Protocol.SDK
                     int maxUserFPNumer = ACCaps.UserMaxFingerPrintsPerUser;
                     foreach (var fpdata in user.GetFingerprints().Where(fp => fp != null))
                     {
-                        // Same counting as for cards: one fewer fingerprint than the cap is
-                        // inserted, and reaching the limit ends the method.
+                        // One fewer fingerprint than the cap is inserted, and reaching the limit
+                        // ends the method.
                         if (--maxUserFPNumer <= 0)
                             return;
 
@@ -2846,7 +2846,7 @@ namespace QuadeDor.Protocol.SDK
 
                     foreach (var fpdata in tm)
                     {
-                        if (--maxUserFPNumer <= 0)
+                        if (maxUserFPNumer-- <= 0)
                             return;
 
                         var info = new NET_ACCESS_FINGERPRINT_INFO { nPacketNum = 1, nPacketLen = fpdata.PacketLen, szUserID = user.Id };
@@ -3254,14 +3254,23 @@ namespace QuadeDor.Protocol.SDK
                     using (var cts = CancellationTokenSource.CreateLinkedTokenSource(token))
                     {
                         Action reg1 = () => ScanCompletion.TrySetException(new TimeoutException());
-                        // The timeout or cancellation also stops the login's alarm listening.
+                        // The timeout or cancellation also stops the login's alarm listening,
+                        // which is started again once the wait ends.
                         Action reg2 = () => NETClient.StopListen(lid);
 
                         using (cts.Token.Register(reg1))
                         using (cts.Token.Register(reg2))
                         {
-                            cts.CancelAfter(TimeSpan.FromSeconds(30));
-                            return await ScanCompletion.Task;
+                            try
+                            {
+                                cts.CancelAfter(TimeSpan.FromSeconds(30));
+                                return await ScanCompletion.Task;
+                            }
+                            finally
+                            {
+                                if (cts.IsCancellationRequested && !token.IsCancellationRequested)
+                                    NETClient.StartListen(lid);
+                            }
                         }
                     }
                 }
