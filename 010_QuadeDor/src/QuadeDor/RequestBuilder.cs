@@ -16,13 +16,13 @@ namespace QuadeDor
         internal Uri BaseUri { get; set; }
 
         /// <summary>
-        /// Without a BaseUri, URIs point at localhost. Only scheme, host and path are kept, so a
-        /// port or query in BaseUri is dropped.
+        /// Without a BaseUri, URIs point at localhost. Only scheme, host, port and path are kept, so a
+        /// query in BaseUri is dropped.
         /// </summary>
         private UrlString createUrlString(string path)
         {
             var host = BaseUri ?? new Uri("http://localhost");
-            return UrlString.Create(host.Scheme, host.Host, host.AbsolutePath, path);
+            return UrlString.Create(host.Scheme, host.Authority, host.AbsolutePath, path);
         }
 
         internal Uri GetConfigUri() =>
@@ -279,13 +279,13 @@ namespace QuadeDor
         }
 
         /// <summary>
-        /// This overload uses path encoding, so spaces become %20 and '&amp;' or '=' are not
-        /// escaped. The generic overload uses form encoding instead.
+        /// This overload escapes reserved characters and writes spaces as %20. The generic
+        /// overload uses form encoding instead.
         /// </summary>
         internal UrlString SetParam(string paramName, string value)
         {
             validateArgNotNull(value, "value");
-            _parameters[paramName] = HttpUtility.UrlPathEncode(value);
+            _parameters[paramName] = HttpUtility.UrlEncode(value).Replace("+", "%20");
             return this;
         }
 
