@@ -80,7 +80,7 @@ namespace QuadeDor.Utils
                 User garbage;
                 _index.TryRemove(toRemove, out garbage);
             }
-            foreach (var toAdd in newCards.Where(oc => !oldCards.Contains(oc)))
+            foreach (var toAdd in newCards)
             {
                 // If two users share a card, the last one processed wins. Removing either user
                 // drops the key.
