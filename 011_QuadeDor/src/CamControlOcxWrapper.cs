@@ -102,9 +102,9 @@ namespace QuadeDor
             {
                 Trace.WriteLine($"Show archive {_currentCamId}, timestamp: {_archTime}");
                 getOcxEx().DoReactMonitor(
-                    $"MONITOR|1|ADD_CAM|cam<{_currentCamId}>,cam_id<{_currentCamId}>,compress<{_currentCompress}");
+                    $"MONITOR|1|ADD_CAM|cam<{_currentCamId}>,cam_id<{_currentCamId}>,compress<{_currentCompress}>");
                 getOcxEx().DoReactMonitor(
-                    $"MONITOR|1|ARCH_FRAME_TIME|cam<{_currentCamId}>,compress<{_currentCompress},date<{_archTime.ToString("dd-MM-yy")}>,time<{_archTime.ToString("HH:mm:ss")}>");
+                    $"MONITOR|1|ARCH_FRAME_TIME|cam<{_currentCamId}>,compress<{_currentCompress}>,date<{_archTime.ToString("dd-MM-yy")}>,time<{_archTime.ToString("HH:mm:ss")}>");
             }
             else if (_showMode == ShowMode.Stream)
             {
@@ -128,6 +128,7 @@ namespace QuadeDor
                 _currentCamId = camId;
                 _currentCompress = compress;
                 _currentStream = stream;
+                _shown = false;
 
                 // An unknown camera is only remembered; it is shown once the list completes and
                 // contains it.
@@ -157,6 +158,7 @@ namespace QuadeDor
                 _currentCamId = camId;
                 _currentCompress = compress;
                 _archTime = dateTime;
+                _shown = false;
 
                 if (_foundCameras.Contains(camId))
                 {
