@@ -120,9 +120,10 @@ namespace QuadeDor
 
         internal void ShowCam(string camId, int? compress, DateTime? dateTime)
         {
-            // The archive time is not compared, so a new time for the same camera and compression
-            // does not seek.
-            if(_showMode != ShowMode.Archive || string.IsNullOrEmpty(_currentCamId) || _currentCamId != camId || _currentCompress != compress)
+            // A given archive time is compared too, so a new time for the same camera and
+            // compression seeks.
+            if(_showMode != ShowMode.Archive || string.IsNullOrEmpty(_currentCamId) || _currentCamId != camId || _currentCompress != compress ||
+                (dateTime.HasValue && _archTime != dateTime.Value))
             {
                 _showMode = ShowMode.Archive;
                 _currentCamId = camId;
