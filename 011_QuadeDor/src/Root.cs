@@ -86,10 +86,11 @@ namespace QuadeDor
             adaptSettings.DoRefreshAllCameras = new AdaptSettings.RefreshAllCameras( _camHelper.SetupAllCameras );
             _viewForm.SetSettings( adaptSettings );
 
-            // Keeps this STA thread alive, checking every 100 ms, until Release clears
-            // _camThreadAlive.
+            // Keeps this STA thread alive, pumping its messages and checking every 100 ms, until
+            // Release clears _camThreadAlive.
             while( _camThreadAlive )
             {
+                System.Windows.Forms.Application.DoEvents();
                 Thread.Sleep( 100 );
             }
         }
