@@ -29,10 +29,10 @@ namespace QuadeDor
 		private List<Tuple<string, string>> getFields(DRAREREX.Misc.Msg prms, string table, string defaultCategory)
 		{
 			List<Tuple<string, string>> fields = new List<Tuple<string, string>>();
-			// The byte index caps the loop at 255; a count above 255 wraps the index and never
-			// ends the loop.
+			// The loop runs once for each configured field index, from 0 up to the configured
+			// count.
 			int fieldCount = prms.GetParamAsInt32(string.Format("{0}.rule_field.count", (object)table));
-			for (byte index = 0; (int)index < fieldCount; ++index)
+			for (int index = 0; index < fieldCount; ++index)
 			{
 				string category = defaultCategory;
 				if (prms.ContainsParam(string.Format("{0}.rule_field_category.{1}", (object)table, (object)index)))
@@ -64,7 +64,7 @@ namespace QuadeDor
 			int skipTimeout = base.DrarerexParams.GetParamAsInt32("rule_skip_timeout");
 			// Values 1 to 6 select a timeout from the table, for example 4 gives 300 s. A value of
 			// 0, anything above 6 or a negative value means the event never expires.
-			if (skipTimeout == 0 || skipTimeout > 6)
+			if (skipTimeout <= 0 || skipTimeout > 6)
 				return false;
 			int[] timeouts = new int[6] { 10, 30, 60, 300, 600, 1800 };
 			int timeoutIndex = skipTimeout - 1;
