@@ -73,6 +73,7 @@ namespace QuadeDor
 
             _skipTimer = new System.Timers.Timer(1000);
             _skipTimer.Elapsed += onSkipTimer;
+            _skipTimer.SynchronizingObject = this;
             _skipTimer.Start();
 
             _templateMessages = new List<EventInstance>();
@@ -182,8 +183,9 @@ namespace QuadeDor
         }
 
         /// <summary>
-        /// Runs on a System.Timers.Timer thread once a second, so every change to controls goes
-        /// through Invoke. It first moves expired events to Expired (or removes them), then marks
+        /// Runs once a second, on the UI thread once the handle exists and on a System.Timers.Timer
+        /// thread before that, so every change to controls goes through Invoke. It first moves
+        /// expired events to Expired (or removes them), then marks
         /// overdue unapproved ones as ExpiredAction, then re-evaluates visibility.
         /// </summary>
         private void onSkipTimer(object sender, ElapsedEventArgs e)
@@ -462,8 +464,10 @@ namespace QuadeDor
         {
             #region comments
             // The selected row index is used directly as the _templateMessages index, which relies
-            // on both lists keeping the same order. It needs a selection to exist.
-            EventInstance inst = _templateMessages[eventslistView.SelectedIndices[0]];
+            // on both lists keeping the same order. Without a selection the event shown in the
+            // editor is used.
+            EventInstance inst = eventslistView.SelectedIndices.Count > 0 ? _templateMessages[eventslistView.SelectedIndices[0]] : _currentInstance;
+            if (inst == null) return;
             string Comment = string.Empty;
             if (_controller.IsReactNeedsToBeCommented(e.ReactID))
             {
@@ -497,7 +501,7 @@ namespace QuadeDor
                 // While the modal dialog was open the timer may have expired or removed this
                 // event, so the reaction is dropped unless the event is still listed and still
                 // awaiting approval.
-                if ((inst.State != EventsState.NeedsApprove) || !this._templateMessages.Contains(inst))
+                if ((inst.State != EventsState.NeedsApprove && inst.State != EventsState.ExpiredAction) || !this._templateMessages.Contains(inst))
                     return;
             }
             #endregion comments
@@ -733,7 +737,7 @@ namespace QuadeDor
             // parsed.
             instance.BackColor = Utils.ParseCOLORREF(message.GetParam("rule_service_color"), _showConfig.BGColor);
                        
-            _templateMessages.Add(instance);
+            this.Invoke(new Action(() => { _templateMessages.Add(instance); }));
             // MaxListLength 0 keeps only the newest event, matching the collapsed list panel. The
             // oldest is removed before the new row is added, so the new event ends up last in both
             // lists and their indices stay aligned.
