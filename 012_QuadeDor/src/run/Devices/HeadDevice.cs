@@ -85,7 +85,7 @@ namespace QuadeDor.run.Devices
                         Channel fiberChannel = FindAllChildren<Channel>(x => x.SourceId == message.GetParam("ID_CHILD")).First();
                         // SDK channel names look like "<device_name>.<channel_name>". The prefix
                         // is stripped before comparing with the platform channel_name.
-                        IChannelDevice iChannel = Channels.First(x => x.Name.Replace(DrarerexParams.GetParam("device_name") + ".", string.Empty) == fiberChannel.DrarerexParams.GetParam("channel_name"));
+                        IChannelDevice iChannel = Channels.FirstOrDefault(x => x.Name.Replace(DrarerexParams.GetParam("device_name") + ".", string.Empty) == fiberChannel.DrarerexParams.GetParam("channel_name"));
                         if (iChannel != null) fiberChannel.SetSetupChannel(iChannel);
                     }
                     break;
