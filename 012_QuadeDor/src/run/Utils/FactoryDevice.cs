@@ -57,9 +57,9 @@ namespace QuadeDor.run.Utils
                 config.Add("xml_report_interval", settings["XML report interval"]["CurrentValue"]);
                 config.Add("comb_reject_filter", settings["Comb Reject Filter"]["CurrentValue"]);
 
-                // These two use the single-value getter, where "N" maps to Fence or Disabled and
+                // These two use the single-value getter, where "N" maps to Buried or Disabled and
                 // any other value maps to the second option.
-                config.Add("sensor_location", ((IAPUConfigDevice)channelDevice).GetSetting("Sensor on Fence") == "N" ? "Fence" : "Buried");
+                config.Add("sensor_location", ((IAPUConfigDevice)channelDevice).GetSetting("Sensor on Fence") == "N" ? "Buried" : "Fence");
                 config.Add("user_relay_mode", ((IAPUConfigDevice)channelDevice).GetSetting("Enable User Controlled Relay Mode") == "N" ? "Disabled" : "Enabled");
 
                 config.Add("enable", settings["Processor 1"]["Enabled"].Contains(true.ToString().ToLower()) ? 1 : 0);
