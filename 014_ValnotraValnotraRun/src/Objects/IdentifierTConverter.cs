@@ -118,7 +118,7 @@ namespace Valnotra.ValnotraRun.Objects
             int i;
             for (i = 0; i < CARD_LENGTH; i++)
             {
-                code += (uNum_uInt64[i] << (i * 8));
+                code += ((long)uNum_uInt64[i] << (i * 8));
             }
 
             facility = 0;
