@@ -259,6 +259,7 @@ namespace Valnotra.ValnotraRun.Objects {
             while (_retQueue.TryDequeue(out ualp) == true) {
                 if (!_connThread.SendApdu(ualp)) {
                     Disconnect();
+                    return;
                 }
             }
 
