@@ -97,9 +97,10 @@ namespace QuadeDor
                 else
                 {
                     // The log shrank below the cursor (cleared from elsewhere, for example). The
-                    // cursor is left as is, so polling stays here until the size grows past it
-                    // again.
+                    // cursor is reset to the start, so the records now in the log are picked up
+                    // on the next poll.
                     Trace.TraceWarning("[ralsalio:" + _msgSender.CoreId + "] ICommands CmGetLog: Log size is smaller then offset");
+                    _registry.LastEventNum = 0;
                 }
             }
             catch (Exception ex)
