@@ -66,9 +66,9 @@ namespace QuadeDor
 
                 updDepartment.SetParam("objtype", "DEPARTMENT");
 
-                // The new department id is the largest existing numeric key plus one. Max throws
-                // on an empty department set, and Convert.ToInt32 throws on a non-numeric key.
-                int maxId = _prParser.IntellectDepartments.Select(kvp => Convert.ToInt32(kvp.Key)).Max() + 1;
+                // The new department id is the largest existing numeric key plus one, or 1 when
+                // there are none yet. Convert.ToInt32 throws on a non-numeric key.
+                int maxId = _prParser.IntellectDepartments.Select(kvp => Convert.ToInt32(kvp.Key)).DefaultIfEmpty(0).Max() + 1;
 
                 updDepartment.SetParam("objid", maxId);
                 // The source id is added to the name so imports from different terminals can be
