@@ -61,7 +61,7 @@ namespace QuadeDor
         /// </summary>
         internal string[] GetStates()
         {
-            string state = PrimaryState;
+            string state = PrimaryState ?? string.Empty;
             if (_multiplieStates.Count > 0)
             {
                 state += "|" + string.Join("|", _multiplieStates);
