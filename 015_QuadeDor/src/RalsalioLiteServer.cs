@@ -37,6 +37,7 @@ namespace QuadeDor
         private List<Template> _templates;
         private RalsalioLiteRegistry _registry;
         private DeviceState _deviceState;
+        private bool _hasConnected;
 
         /// <summary>
         /// Dynamic pushes only happen while the worker is enabled and the "acs_dynamic" parameter
@@ -174,6 +175,8 @@ namespace QuadeDor
         {
             Trace.TraceInformation("[ralsalio:" + CoreId + "] onExtentionSessionEnded");
             
+            if (_extSession == null || session != _extSession)
+                return;
             // Cancelling the device operation before clearing the owner stops a capture still
             // running for the session that ended.
             reconnectRalsalio();
@@ -261,6 +264,7 @@ namespace QuadeDor
                 // Set before the thread starts because processCommandQueue exits at once when
                 // _isEnabled is false.
                 _isEnabled = true;
+                _hasConnected = false;
                 _threadQueue = new Thread(processCommandQueue);
                 _threadQueue.IsBackground = true;
                 _threadQueue.Start();
@@ -386,9 +390,14 @@ namespace QuadeDor
                 // Pause after opening before the first command is sent over the new link.
                 Thread.Sleep(1500);
 
-                // Pending commands from before the drop are discarded; the fresh link starts with
-                // an empty queue.
-                _commandsQueue = new BlockingCollection<ICommands>();
+                // Pending commands from before a drop are discarded; the first link after start
+                // keeps the start-up configuration.
+                if (_hasConnected)
+                {
+                    ICommands dropped;
+                    while (_commandsQueue.TryTake(out dropped)) { }
+                }
+                _hasConnected = true;
 
                 return true;
             }

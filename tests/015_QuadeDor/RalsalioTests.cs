@@ -42,6 +42,8 @@ namespace Tests.Ralsalio
             core("MORPHOLITE_SRV|11|INIT|parent_id=" + _rootId + "|name=T1|ip=127.0.0.1|port=" + _terminal.Port +
                 "|timeout_open_door=1|acs_dynamic=1|ralsalio_type=0|check_clear_log=0|gpi0=3|enable_general_purpose=1|min_duration=50");
             Assert.Equal("Connection established", sys());
+            // The start-up configuration (access schedules enforced) is written on the first link.
+            Assert.Equal("Configuration written to the terminal", sys());
             // The first log poll takes the log's size as its start; once the second one is asked
             // for, later records are reported.
             printed("call transaction_log_get_status");
