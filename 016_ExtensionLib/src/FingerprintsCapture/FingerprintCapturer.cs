@@ -331,6 +331,8 @@ namespace ExtensionLib.FingerprintsCapture
             }
             protected override void Dispose(bool disposing)
             {
+                if (disposing)
+                    FPWrapper.EnrollEvent -= onFPEvent;
                 base.Dispose(disposing);
             }
             #endregion
