@@ -187,9 +187,9 @@ namespace dralaria.lib.pcsc.marshall.scard
             out int activeProtocol)
         {
             // The share mode argument is ignored and 2 is always passed; both T0 and T1 are
-            // offered and the card picks one. The name goes as UTF-16 bytes with no terminator
+            // offered and the card picks one. The name goes as UTF-16 bytes with a nul terminator
             // added.
-            var result = SCardConnect(context, System.Text.Encoding.Unicode.GetBytes(readerName),
+            var result = SCardConnect(context, System.Text.Encoding.Unicode.GetBytes(readerName + "\0"),
                 2,
                 SCARD_PROTOCOL_T0 | SCARD_PROTOCOL_T1,
                 out cardHandle,
