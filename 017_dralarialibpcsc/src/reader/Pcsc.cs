@@ -1,5 +1,6 @@
 using dralaria.lib.pcsc.apdu;
 using dralaria.lib.pcsc.marshall.scard;
+using System.Runtime.InteropServices;
 
 namespace dralaria.lib.pcsc.reader
 {
@@ -12,6 +13,19 @@ namespace dralaria.lib.pcsc.reader
         public string Name { get; }
         private nint _context;
         private nint _cardHandle;
+
+        [DllImport("winscard.dll")]
+        private static extern int SCardDisconnect(nint hCard, int dwDisposition);
+
+        private void DisconnectCard()
+        {
+            if (_cardHandle != 0)
+            {
+                SCardDisconnect(_cardHandle, 0);
+                _cardHandle = 0;
+            }
+        }
+
         internal Pcsc(string name)
         {
             Name = name;
@@ -52,6 +66,7 @@ namespace dralaria.lib.pcsc.reader
         {
             // Every read reconnects to the card and overwrites the handle, so each call starts
             // from a fresh card session.
+            DisconnectCard();
             WinSCard.ConnectCard(_context, Name, 0x0000, out _cardHandle, out _);
             var res = APDUResponse.Parse(WinSCard.TransmitData(_context, _cardHandle,
                 WinSCard.ProtocolT.T1,
@@ -67,6 +82,7 @@ namespace dralaria.lib.pcsc.reader
         /// </summary>
         public byte[] GetData(string key, byte block, bool keyA = true, byte lenght = 16)
         {
+            DisconnectCard();
             WinSCard.ConnectCard(_context, Name, 0x0000, out _cardHandle, out _);
             var res = APDUResponse.Parse(WinSCard.TransmitData(_context, _cardHandle,
                 WinSCard.ProtocolT.T1,
@@ -101,6 +117,7 @@ namespace dralaria.lib.pcsc.reader
         /// </summary>
         public void SelectApp(CardApp app)
         {
+            DisconnectCard();
             WinSCard.ConnectCard(_context, Name, 0x0000, out _cardHandle, out _);
             var resApp = WinSCard.TransmitData(_context, _cardHandle,
                 WinSCard.ProtocolT.T1,
@@ -136,10 +153,11 @@ namespace dralaria.lib.pcsc.reader
         }
 
         /// <summary>
-        /// Releases only the context; the card handle is not disconnected here.
+        /// Disconnects the card handle, if any, then releases the context.
         /// </summary>
         public void Dispose()
         {
+            DisconnectCard();
             WinSCard.ReleaseContext(_context);
         }
     }
