@@ -282,9 +282,8 @@ namespace MelsaNia.MelsaNiaRun.Objects
             {
                 return false;
             }
-            // Unlike the FTP version, this removes every '1' and '2' anywhere in the name: "a12b1"
-            // becomes "ab".
-            var destFile = sourceFileName.Replace("1", "").Replace("2", "");
+            // As in the FTP version, a leading '1' or '2' is dropped from the remote name.
+            var destFile = (sourceFileName[0] == '1' || sourceFileName[0] == '2') ? sourceFileName.Substring(1) : sourceFileName;
             var destFileNameTemp = "temp_" + destFile;
 
             // This path has no outer retry; each helper retries on its own, and the first helper
