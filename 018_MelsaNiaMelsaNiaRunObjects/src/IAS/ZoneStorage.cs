@@ -372,7 +372,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.IAS
                 var zoneNumber = ev.Params.GetParamAsInt32("_number");
                 // A zone with number 0 is dropped and not stored again.
                 if (zoneNumber != 0)
-                    _zones.Add(zoneNumber, new Zone(ev.Params, _messageSender));
+                    _zones[zoneNumber] = new Zone(ev.Params, _messageSender);
             }
             else
             {
