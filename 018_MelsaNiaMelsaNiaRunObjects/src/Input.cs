@@ -232,6 +232,7 @@ namespace MelsaNia.MelsaNiaRun.Objects
                     {
                         intellectStates.Remove(InputIasState.NORMAL);  // Если есть другие состояния, NORMAL удаляем.
                     }
+                    _intellectStateName = null;  // Зоновые состояния не хранятся, следующее состояние связи будет отправлено.
                     StatesManager.Inst.UpdateState(IntellectType, IntellectId, intellectStates.ToArray());
                     break;
             }
