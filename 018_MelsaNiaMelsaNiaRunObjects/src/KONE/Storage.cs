@@ -214,6 +214,10 @@ namespace MelsaNia.MelsaNiaRun.Objects.KONE
                         // The object is rebuilt with the new Params but keeps its old State. It
                         // goes to the end of the list, so child order is not kept.
                         KoneObject tmpKoneObj = tmpKvp.Value.Value.Find(tmp1 => tmp1.IntellectType == react.SourceType && tmp1.IntellectId == react.SourceId);
+                        if (tmpKoneObj == null)
+                        {
+                            break;
+                        }
                         byte? state = tmpKoneObj.State;
                         tmpKvp.Value.Value.Remove(tmpKoneObj);
                         tmpKvp.Value.Value.Add(new KoneObject(react, state));
@@ -239,6 +243,11 @@ namespace MelsaNia.MelsaNiaRun.Objects.KONE
                 case "MELSANIA_KONE_GROUP_DOP_CT":
                     string dopId = react.GetParam("parent_id");
                     Msg dopSets = this.GetObjectSettings("MELSANIA_KONE_GROUP_DOP", dopId);
+                    if (dopSets == null)
+                    {
+                        parentGroupId = null;
+                        return false;
+                    }
                     parentGroupId = dopSets.GetParam("parent_id");
                     return true;
                 case "MELSANIA_KONE_GROUP_CONTROLLER":
