@@ -136,13 +136,22 @@ namespace MelsaNia.MelsaNiaRun.Channel
         }
 
         /// <summary>
-        /// NetworkStream.Read may return fewer bytes than size, and that count is not passed back.
+        /// NetworkStream.Read may return fewer bytes than size, so reading repeats until size bytes arrive.
         /// </summary>
         internal override void Read(byte[] buffer, int offset, int size)
         {
             try
             {
-                _stream.Read(buffer, offset, size);
+                int total = 0;
+                while (total < size)
+                {
+                    int n = _stream.Read(buffer, offset + total, size - total);
+                    if (n == 0)
+                    {
+                        throw new ChannelException("Connection closed by remote side.");
+                    }
+                    total += n;
+                }
             }
             catch (Exception ex)
             {
