@@ -298,7 +298,7 @@ namespace MelsaNia.MelsaNiaRun.Tools {
 		/// </summary>
 		public override void DeleteAllFilesOnFtpServer(string path, string pattern = @".*"){
 			try{
-				var tmp = new FtpMethodCommand(this.login, this.password, String.Format(@"{0}:{1}", this.ip, defaultPort), WebRequestMethods.Ftp.ListDirectory);
+				var tmp = new FtpMethodCommand(this.login, this.password, String.Format(@"{0}:{1}/{2}", this.ip, defaultPort, ftpPath(path, string.Empty)), WebRequestMethods.Ftp.ListDirectory);
 				StringBuilder remoteFiles = new StringBuilder();
 				try {
 					using (Stream response = tmp.WebRequest.GetResponse().GetResponseStream()) {
@@ -325,7 +325,7 @@ namespace MelsaNia.MelsaNiaRun.Tools {
 				foreach (var fileName in remoteFiles.ToString().Split(new[] { '\r', '\n', ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries)) {
 					// pattern is an unanchored .NET regex. The default ".*" matches every name.
 					if (Regex.IsMatch(fileName, pattern)) {
-						var deleteRequest = (FtpWebRequest)WebRequest.Create(String.Format(@"ftp://{0}:{1}/{2}", this.ip, defaultPort, fileName));
+						var deleteRequest = (FtpWebRequest)WebRequest.Create(String.Format(@"ftp://{0}:{1}/{2}", this.ip, defaultPort, ftpPath(path, fileName)));
 						deleteRequest.Method = WebRequestMethods.Ftp.DeleteFile;
 						deleteRequest.Credentials = new NetworkCredential(this.login, this.password);
 						// A failed delete throws to the outer catch and stops the remaining
@@ -345,9 +345,9 @@ namespace MelsaNia.MelsaNiaRun.Tools {
 		/// <param name="fileName">Name of file.</param>
 		public override void DeleteFileOnFtpServer(string fileName, string path = "") {
 			try {
-				// path is not used, so the file is always deleted from the server root. Errors are
+				// An empty path deletes the file from the server root. Errors are
 				// only logged and the caller is not told.
-				var webRequest = (FtpWebRequest)WebRequest.Create(String.Format(@"ftp://{0}:{1}/{2}", this.ip, defaultPort, fileName));
+				var webRequest = (FtpWebRequest)WebRequest.Create(String.Format(@"ftp://{0}:{1}/{2}", this.ip, defaultPort, ftpPath(path, fileName)));
 				webRequest.Method = WebRequestMethods.Ftp.DeleteFile;
 				webRequest.Credentials = new NetworkCredential(this.login, this.password);
 				webRequest.GetResponse();
@@ -358,6 +358,13 @@ namespace MelsaNia.MelsaNiaRun.Tools {
 		}
 
 		#endregion
+
+		/// <summary>
+		/// Joins a remote directory and a file name with '/'. An empty path means the server root.
+		/// </summary>
+		private static string ftpPath(string path, string fileName) {
+			return string.IsNullOrEmpty(path) ? fileName : path.TrimEnd('/') + "/" + fileName;
+		}
 	}
 	/// <summary>
 	/// Transfers go through PSCPUtils.Send, with first as the source and second as the destination.
@@ -414,7 +421,7 @@ namespace MelsaNia.MelsaNiaRun.Tools {
 		/// <param name="fileName">Полное имя экспортируемого файла</param>
 		/// <param name="remote_path">Путь к папке, экспортируемого файла</param>
 		public override bool ExportFrom(string fileName, string remote_path) {
-			return PSCPUtils.Send(ip, login, sshPrivateKey, first: fileName, second: Path.Combine(remote_path, Path.GetFileName(fileName)));
+			return PSCPUtils.Send(ip, login, sshPrivateKey, first: fileName, second: string.IsNullOrEmpty(remote_path) ? Path.GetFileName(fileName) : remote_path.TrimEnd('/') + "/" + Path.GetFileName(fileName));
 		}
 
 		/// <summary>
@@ -445,9 +452,11 @@ namespace MelsaNia.MelsaNiaRun.Tools {
 			{
 				ssh.Connect();
 				// Execute a (SHELL) command - prepare upload directory
-				string grepPattern = (pattern ?? string.Empty)
-					.Replace("*", ".*")
+				// The default ".*" is the FTP version's regex for every name and goes to grep as it is;
+				// other patterns are globs.
+				string grepPattern = pattern == @".*" ? pattern : (pattern ?? string.Empty)
 					.Replace(".", @"\.")
+					.Replace("*", ".*")
 					.Replace("?", ".");
 				// An empty path leaves a bare "cd", which switches to the login's home directory.
 				// "--" stops grep from reading a pattern that starts with "-" as an option.
