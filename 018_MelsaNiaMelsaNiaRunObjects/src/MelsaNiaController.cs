@@ -350,7 +350,13 @@ namespace MelsaNia.MelsaNiaRun.Objects
 							{
 								State = LinkState.LINK_LOST;
 								
-								foreach(Msg os in _objectSettings)
+								List<Msg> settingsSnapshot;
+								lock (_objectSettings)
+								{
+									settingsSnapshot = new List<Msg>(_objectSettings);
+								}
+								
+								foreach(Msg os in settingsSnapshot)
 								{
 									if (os.SourceType == "MELSANIA")
 									{
