@@ -433,7 +433,7 @@ namespace MelsaNia.MelsaNiaRun.Objects
                 Level level;
                 if (!SprParser.Get().IntellectLevels.TryGetValue(levelInfo.Id, out level)) break;
                 atLeastOneFound = true;
-                if (!level.AccessPoints.Any(ap => ap.Id == accessPointId && ap.Type == accessPointType)) break;
+                if (!level.AccessPoints.Any(ap => ap.Id == accessPointId && ap.Type == accessPointType)) continue;
                 tmpAccessState = level.CheckAccessState(accessPointId, accessPointType, levelInfo);
                 if (tmpAccessState != AccessState.AccessAllowed) break;
                 return AccessState.AccessAllowed;
