@@ -54,9 +54,10 @@ namespace MelsaNia.MelsaNiaRun.Objects
             foreach (User user in SprParser.Get().IntellectUsers.Values)
             {
                 ulong access_code;
-                // The indexer throws if a user lacks the "cyrovex_access_code" key; values that fail
+                // Users lacking the "cyrovex_access_code" key are skipped; values that fail
                 // to parse as an unsigned number are skipped.
-                if (ulong.TryParse(user.ExtendedParams["cyrovex_access_code"], out access_code) && value == access_code)
+                if (user.ExtendedParams.ContainsKey("cyrovex_access_code") &&
+                    ulong.TryParse(user.ExtendedParams["cyrovex_access_code"], out access_code) && value == access_code)
                     return user;
             }
 
