@@ -71,7 +71,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version24
 
 		internal override bool? IsConnected()
 		{
-			return !_readerStates.Contains(ReaderState.LINK_LOST);
+			return _state != LinkState.LINK_LOST && !_readerStates.Contains(ReaderState.LINK_LOST);
 		}
 
 		private void sendCurrentStateInIntellect()
