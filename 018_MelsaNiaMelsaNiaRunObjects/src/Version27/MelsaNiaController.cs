@@ -78,8 +78,16 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version27
                 }
                 else if (num3 != num4)
                 {
-                    this.dbUpdateLevel(SprParser.Get().IntellectLevels[num2]);
-                    Program.Log.DebugFormat("Level {0} was updated", num2);
+                    Level liveLevel;
+                    if (SprParser.Get().IntellectLevels.TryGetValue(num2, out liveLevel))
+                    {
+                        this.dbUpdateLevel(liveLevel);
+                        Program.Log.DebugFormat("Level {0} was updated", num2);
+                    }
+                    else
+                    {
+                        Program.Log.WarnFormat("Operator removed access level during synchronization. Level: {0}", num2);
+                    }
                 }
                 else
                 {
