@@ -461,13 +461,14 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version31
 			return result;
 		}
 		/// <summary>
-		/// Level items and week schedule items reference timezones, so they are cleared before
-		/// axxTimezone itself.
+		/// Level items, week schedule items and shift work items reference timezones, so they are
+		/// cleared before axxTimezone itself.
 		/// </summary>
 		private void dbDeleteAllTimezones(ref DateTime lastReadEventsTime)
 		{
 			this.dbFastClearTable("axxAccessLevelItem", ref lastReadEventsTime, 30000);
 			this.dbFastClearTable("axxWeekScheduleItem", ref lastReadEventsTime, 30000);
+			this.dbFastClearTable("axxShiftWorkItem", ref lastReadEventsTime, 30000);
 			this.dbFastClearTable("axxTimezone", ref lastReadEventsTime, 30000);
 		}
 		/// <summary>
