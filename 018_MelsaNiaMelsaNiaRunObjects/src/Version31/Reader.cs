@@ -73,9 +73,14 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version31 {
         }
 
         /// <summary>
-        /// Counts as connected whenever no LINK_LOST is recorded, including when the list is empty.
+        /// Not connected when the link is lost; unknown when the link is not set or the reader is not
+        /// active; otherwise connected whenever no LINK_LOST is recorded, including when the list is empty.
         /// </summary>
         internal override bool? IsConnected() {
+            if (_state == LinkState.LINK_LOST)
+                return false;
+            if (_state != LinkState.LINK_SET || _activeState != ActiveState.ACTIVE)
+                return null;
             return !_readerStates.Contains(ReaderState.LINK_LOST);
         }
 
