@@ -279,9 +279,12 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version33
 
                         checkEvents(ref lastReadEventsTime);
 
-                        cmd.CommandText = String.Format("INSERT INTO {0} ({1},{2},{3}) VALUES {4}", "kdCards",
-                            "cardPrx", "cardNum", "PersonId", kdCardsValues);
-                        cmd.ExecuteNonQuery();
+                        if (kdCardsValues.Length > 0)
+                        {
+                            cmd.CommandText = String.Format("INSERT INTO {0} ({1},{2},{3}) VALUES {4}", "kdCards",
+                                "cardPrx", "cardNum", "PersonId", kdCardsValues);
+                            cmd.ExecuteNonQuery();
+                        }
 
                         checkEvents(ref lastReadEventsTime);
 
