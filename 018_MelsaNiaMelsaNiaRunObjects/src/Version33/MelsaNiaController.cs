@@ -514,8 +514,14 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version33
 					result = handleSetParamsForInput(react);
 					break;
 				case "HANDLE_ALARM":
-					// Throws if no input has this id.
-					this.findChild<Input>(react.SourceId).HandleAlarm();
+					// Reports failure if no input has this id.
+					var alarmInput = this.findChild<Input>(react.SourceId);
+					if (alarmInput == null)
+					{
+						result = false;
+						break;
+					}
+					alarmInput.HandleAlarm();
 					break;
 			}
 			_dataHolder.SendCommandResult(react, result);
