@@ -186,7 +186,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version34
             catch (Exception ex)
             {
                 // Cleanup has its own try block, so a failure while closing does not escape the
-                // method. If cleanup does fail, the method falls through and returns true.
+                // method. If cleanup does fail, the link is still marked lost and false is returned.
                 try
                 {
                     Program.Log.ErrorFormat("Failed to read events. Exception was thrown. {0}", ex.ToString());
@@ -199,6 +199,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version34
                 {
                     Program.Log.ErrorFormat("!!!failed {0}", exc.ToString());
                     // не обращаем внимания на ошибку закрытия порта. к этому моменту его скорее всего не существует.
+                    _dataHolder.UpdateState(LinkState.LINK_LOST, _dataHolder.Updating);
+                    return false;
                 }
             }
             return true;
