@@ -492,7 +492,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version34
 			_eventSender.SendEvent(msg1);
 			// Only one stored request per reader and user is kept, so a newer decision replaces an
 			// older one.
-			_accessRequestList.RemoveAll(ar_ => ar_.Reader.IntellectId == pinWaiting.Reader.IntellectId && ar_.User.Id == pinWaiting.User.Id);
+			_accessRequestList.RemoveAll(ar_ => ar_.Reader.IntellectId == pinWaiting.Reader.IntellectId && ar_.User != null && ar_.User.Id == pinWaiting.User.Id);
 			_accessRequestList.Add(new AccessRequestStruct
 			{
 				Reader = pinWaiting.Reader,
