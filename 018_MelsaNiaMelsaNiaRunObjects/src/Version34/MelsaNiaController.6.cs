@@ -634,7 +634,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version34
                         {
                             var reader = readers.Find(r => r.IntellectType == accessPoint.Type &&
                                                            r.IntellectId == accessPoint.Id);
-                            if (reader != null)
+                            if (reader != null && reader.Number.HasValue)
                             {
                                 sql.InsertAccessLevelItems.Add(
                                     $"({level.Number}, {reader.Number}, {timezonenNumber}, {reader.Parameters.GetParamAsInt32("_pin")})"
