@@ -214,18 +214,20 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version34
 
                         checkEvents(ref lastReadEventsTime);
 
-                        // Unlike the level links below, this insert runs even when no user in the
-                        // batch has a valid card. The statement then ends in "VALUES " with
-                        // nothing after it.
-                        command.CommandText = string.Format("INSERT INTO {0} ({1},{2},{3}) VALUES {4}",
-                                                            "kdCards",
-                                                            "cardPrx",
-                                                            "cardNum",
-                                                            "PersonId",
-                                                            insertKdCardsValuesStrBuilder);
-                        command.ExecuteNonQuery();
+                        // Like the level links below, a batch in which no user has a valid card
+                        // produces no statement at all.
+                        if(insertKdCardsValuesStrBuilder.Length > 0)
+                        {
+                            command.CommandText = string.Format("INSERT INTO {0} ({1},{2},{3}) VALUES {4}",
+                                                                "kdCards",
+                                                                "cardPrx",
+                                                                "cardNum",
+                                                                "PersonId",
+                                                                insertKdCardsValuesStrBuilder);
+                            command.ExecuteNonQuery();
 
-                        checkEvents(ref lastReadEventsTime);
+                            checkEvents(ref lastReadEventsTime);
+                        }
 
                         // A batch in which no user has a level produces no statement at all.
                         if(!String.IsNullOrEmpty(insertAxxPerson2AccessLevelValuesStrBuilder.ToString()))
