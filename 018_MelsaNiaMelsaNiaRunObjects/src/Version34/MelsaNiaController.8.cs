@@ -473,10 +473,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version34
                             Msg dopFloor = koneGroup["MELSANIA_KONE_GROUP_FLOOR"].Find(f => f.SourceId == dopFloorIntellectId);
                             if (dopFloor == null)
                             {
-                                // This return leaves sendKoneCfg entirely, not just this reader.
-                                // COP and call-type rows after this point are then not written,
-                                // although the tables were already emptied at the top.
-                                return;
+                                // This reader is skipped and the next reader is handled.
+                                continue;
                             }
 
                             int dopFloorId = dopFloor.GetParamAsInt32("_floor_id");
