@@ -233,8 +233,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version34
             return false;
 
          string prefix = "FLOOR";
-         // The count comes from the call-type settings, but floor ids at line 222 are read from
-         // the parent panel's list at the same index. Both lists must therefore line up.
+         // The count, the floor ids and the permissions all come from the call-type settings,
+         // indexed in parallel.
          int floorCnt = MsgUtils.GetParamAsInt32(dopCtSettings, prefix, "id", "count");
          HashSet<int> set = new HashSet<int>();
          string dopId = dop.GetParam("_terminal_id");
@@ -252,7 +252,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version34
          for (int i = 0; i < floorCnt; i++)
          {
             checkEvents(ref lastReadEventsTime);
-            string floorIntellectId = dop.GetParam(prefix, "id", i);
+            string floorIntellectId = dopCtSettings.GetParam(prefix, "id", i);
             if (!koneGroup.ContainsKey("MELSANIA_KONE_GROUP_FLOOR"))
                continue;
             Msg floor = koneGroup["MELSANIA_KONE_GROUP_FLOOR"].Find(m => m.SourceId == floorIntellectId);
