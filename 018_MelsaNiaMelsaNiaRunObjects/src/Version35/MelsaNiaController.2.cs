@@ -45,12 +45,13 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version35
 
             #region remove old waiting request on reader if exists
 
-            // A new read on a reader cancels any second-factor wait still open there, so the
+            // A new access read on a reader cancels any second-factor wait still open there, so the
             // controller drops the old session before this read is handled.
             var secondCardWaiting = _secondFactorWaitingList.Find(pw1 =>
                 pw1.Reader.Number.HasValue && pw1.Reader.Number.Value == readerAddress);
 
-            if (secondCardWaiting != null)
+            if (secondCardWaiting != null
+                && !(ne.Command[1] == 255 && ne.Command[2] == 255 && ne.Command[3] == 255 && ne.Command[4] == 255))
             {
                 var removeSessionPacket = new RemoveSessionPacket(1, secondCardWaiting.EventId);
                 // The session is removed on the controller before the local entry is dropped, so
@@ -84,9 +85,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version35
             Array.Reverse(fcBytes);
             var facilityCode = BitConverter.ToUInt32(fcBytes, 0);
 
-            // When this reader flag is set, access is granted at once without a database check.
-            // The method does not return here, so the normal checks below still run for the same
-            // event.
+            // When this reader flag is set, access is granted at once without a database check,
+            // and no further response is sent for the same event.
             if (reader.Parameters.GetParamAsBool("_accessAllowedForAllCards"))
             {
                 Packet positiveResponse =
@@ -103,6 +103,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version35
                 {
                     Program.Log.Info("Access request response is executed [ACCESS_ALLOWED_FOR_ALL_CARDS]");
                 }
+
+                return;
             }
 
             #region check if card is from second factor authentication
