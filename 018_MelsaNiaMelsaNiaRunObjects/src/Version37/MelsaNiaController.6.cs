@@ -430,11 +430,13 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version37
             var eventId = new byte[4] { ne.Command[1], ne.Command[2], ne.Command[3], ne.Command[4] };
             var readerAddress = ne.Command[5];
 
-            // A new read on a reader drops any second-factor wait still open there. The controller
-            // is told to remove that session first, so only one wait exists per reader.
+            // A new card read on a reader drops any second-factor wait still open there. The
+            // controller is told to remove that session first, so only one wait exists per reader.
+            // A second-card event (all-0xFF event id) keeps the wait for the check below.
             var waitingRecord = _secondFactorWaitingList.Find(pw1 => pw1.Reader.Number.HasValue && pw1.Reader.Number.Value == readerAddress);
 
-            if (waitingRecord != null)
+            if (waitingRecord != null &&
+                !(ne.Command[1] == 255 && ne.Command[2] == 255 && ne.Command[3] == 255 && ne.Command[4] == 255))
             {
                 var removeSessionCmd = new RemoveSessionPacket(1, waitingRecord.EventId);
                 CommandExecuter.WritePacket(_comChannel, removeSessionCmd, ref _dataHolder._seq, true, _dataHolder.IsAllLogLevel);
@@ -463,8 +465,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version37
             Array.Reverse(facilityCode_bts);
             var facilityCode = BitConverter.ToUInt32(facilityCode_bts, 0);
 
-            // When all cards are allowed, a grant is sent at once. Processing does not stop here,
-            // so the normal decision below also runs for the same event.
+            // When all cards are allowed, a grant is sent at once and processing stops here, so
+            // no second answer is sent for the same event.
             if (reader.Parameters.GetParamAsBool("_accessAllowedForAllCards"))
             {
                 var packet = new PositiveAccessRequestResponsePacket(1, eventId, reader, 1);
@@ -479,6 +481,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version37
                     Program.Log.Info("Access request response is executed [ACCESS_ALLOWED_FOR_ALL_CARDS]");
                     DoorWasCracked = false;
                 }
+                return;
             }
 
             // на платах cyrovex2 и cyrovex8 при вводе второго фактора для карты приходит последовательность 0xFF, 0xFF, 0xFF, 0xFF  
