@@ -261,7 +261,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version37
                             var dopFloorSettings = koneGroup["MELSANIA_KONE_GROUP_FLOOR"].Find(f => f.SourceId == dopFloorIntellectId);
                             if (dopFloorSettings == null)
                             {
-                                return;
+                                continue;
                             }
 
                             int dopFloorNumber = dopFloorSettings.GetParamAsInt32("_floor_id");
@@ -757,7 +757,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version37
 
             for (int i = 0; i < countOfFloorsInGroup; i++)
             {
-                string floorIntellectId = dopSettigs.GetParam(floorGroupName, "id", i);
+                string floorIntellectId = dopCtSettings.GetParam(floorGroupName, "id", i);
                 if (koneGroup.ContainsKey("MELSANIA_KONE_GROUP_FLOOR"))
                 {
                     var floorSettigs = koneGroup["MELSANIA_KONE_GROUP_FLOOR"].Find(m => m.SourceId == floorIntellectId);
