@@ -613,11 +613,9 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version38
                         if (settings.ContainsKey("MELSANIA_KONE_GROUP_FLOOR"))
                         {
                             var floor = settings["MELSANIA_KONE_GROUP_FLOOR"].Find(f => f.SourceId == dopFloorIntellectId);
-                            // A DOP whose floor cannot be found ends the whole method here, not
-                            // just this reader, so the later COP and call-type rows are never
-                            // written.
+                            // A DOP whose floor cannot be found skips only this reader.
                             if (floor == null)
-                                return;
+                                continue;
                             var dopFloorId = floor.GetParamAsInt32("_floor_id");
 
                             foreach (var floorMsg in settings["MELSANIA_KONE_GROUP_FLOOR"])
