@@ -448,7 +448,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version38
                 cmd.Parameters.AddWithValue("@callType", callType);
                 for (int i = 0; i < count; i++)
                 {
-                    string floorIntellectId = dopMsg.GetParam(elementName, "id", i);
+                    string floorIntellectId = dopCtSettings.GetParam(elementName, "id", i);
                     if (koneGroup.ContainsKey("MELSANIA_KONE_GROUP_FLOOR"))
                     {
                         var msgFloor = koneGroup["MELSANIA_KONE_GROUP_FLOOR"].Find(m => m.SourceId == floorIntellectId);
@@ -848,10 +848,11 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version38
                 else
                 {
                     _dataHolder.SendCommandResult(react, false, failReason: Resources.ConnectionFaild);
+                    safeCloseSSHTunnel();
+                    return;
                 }
 
-                // The copy is attempted even if connectDb failed. In that case a failure result
-                // has already been sent, and a second result follows below.
+                // The copy is attempted only after connectDb succeeded.
                 result = updateFirmwareInternal(react, addInfo);
                 safeCloseSSHTunnel();
             }
