@@ -568,7 +568,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version38
 
 			foreach (Msg zone in list)
 			{
-				sendZoneConfig(zone);
+				if (!sendZoneConfig(zone))
+					throw new InvalidOperationException(String.Format("Failed to apply zone configuration. Zone: {0}", zone.GetParam("_number")));
 			}
 		}
 
