@@ -50,7 +50,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version38
             // controller is told to drop the old session before the entry is removed, so both
             // sides agree that only one session is open.
             AccessRequestStruct prevWaitedReq = _secondFactorWaitingList.Find(pw1 => pw1.Reader.Number.HasValue && (pw1.Reader.Number.Value == readerAddress));
-            if (prevWaitedReq != null)
+            if (prevWaitedReq != null && !(eventId[0] == 255 && eventId[1] == 255 && eventId[2] == 255 && eventId[3] == 255))
             {
                 RemoveSessionPacket removeSessionPacket = new RemoveSessionPacket(1, prevWaitedReq.EventId);
                 CommandExecuter.WritePacket(_comChannel, removeSessionPacket, ref _dataHolder._seq, true, _dataHolder.IsAllLogLevel);
@@ -84,8 +84,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version38
 
 
             // A reader set to allow every card gets a positive response before any check.
-            // Execution still continues into the normal path below. So a second response can
-            // follow for the same event, and a second-factor read is still handled.
+            // Execution still continues into the normal path below, so a second-factor read is
+            // still handled.
             if (reader.Parameters.GetParamAsBool("_accessAllowedForAllCards"))
             {
                 Packet accessAllowed = new PositiveAccessRequestResponsePacket(1, eventId, reader, 1);
@@ -239,6 +239,11 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version38
             switch (onlineComEnable)
             {
                 case 1:
+                    if (reader.Parameters.GetParamAsBool("_accessAllowedForAllCards"))
+                    {
+                        break;
+                    }
+
                     Packet permitResponse;
                     if (mayBeSuspicious)
                     {
