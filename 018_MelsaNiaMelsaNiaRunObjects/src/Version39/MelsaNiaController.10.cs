@@ -570,10 +570,11 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version39
 
 		private void dbDeleteAllTimezones()
 		{
-			// Access-level items go first because they reference time zones, then schedule items,
-			// then the time zones themselves.
+			// Access-level items go first because they reference time zones, then schedule and
+			// shift-work items, then the time zones themselves.
 			dbFastClearTable("axxAccessLevelItem", 50000);
 			dbFastClearTable("axxWeekScheduleItem", 50000);
+			dbFastClearTable("axxShiftWorkItem", 50000);
 			dbFastClearTable("axxTimezone", 50000);
 		}
 
