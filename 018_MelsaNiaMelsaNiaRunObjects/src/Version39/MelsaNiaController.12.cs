@@ -153,7 +153,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version39
                         koneGroupSettings["MELSANIA_KONE_GROUP_FLOOR"].Find(
                             (f) => f.SourceId == dopFloorIntellectId);
 
-                    if (dopFloorSettings == null) return;
+                    if (dopFloorSettings == null) continue;
 
                     int floorId = dopFloorSettings.GetParamAsInt32("_floor_id");
 
@@ -632,7 +632,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version39
 
                 for (int it = 0; it < floorCount; it++)
                 {
-                    string floorIntellectId = dopSettings.GetParam(tableId, "id", it);
+                    string floorIntellectId = dopCtSettings.GetParam(tableId, "id", it);
 
                     if (!koneGroup.ContainsKey("MELSANIA_KONE_GROUP_FLOOR")) continue;
                     Msg floorParams =
