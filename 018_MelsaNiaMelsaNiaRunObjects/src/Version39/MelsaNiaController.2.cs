@@ -715,8 +715,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version39
         {
             //Код события
             int eventCode = int.Parse(reader["kod_zdarzenia"].ToString());
-            // Codes 5000 to 5029 and 5059 go to the IAS parser before the switch runs.
-            if ((5000 <= eventCode && eventCode <= 5029) ||
+            // Codes 5000 to 5033 and 5059 go to the IAS parser before the switch runs.
+            if ((5000 <= eventCode && eventCode <= 5033) ||
                 eventCode == 5059)
             {
                 return parseIASEvent(reader);
