@@ -144,6 +144,27 @@ namespace Tests.Abc2
         }
 
         [Fact]
+        public void CardOfALevelThatComesBackIsWrittenAgain()
+        {
+            const string level = "ABC_2|1|SETUP_LEVEL|level=1|READER.reader_id.count=1|READER.reader_type.0=ABC_2_ARC_READER|READER.reader_id.0=3|READER.time_zone.0=";
+            core("ABC_2|1|INIT|_udp_address=127.0.0.1|_udp_command_port=" + Port + "|_udp_event_port=47202|_controller_version=19|_abc_id=7|_dynamic=1");
+            core("ABC_2_ARC|2|INIT|parent_id=1|_address=1");
+            core("ABC_2_ARC_READER|3|INIT|parent_id=2|_address=2");
+            wait("1", "CONNECTED");
+            core("ABC_2|1|WRITE_ACS");
+            wait("1", "WRITE_ACS_SUCCESS");
+            core(level + "*");
+            wait("1", "ADD_ACCESS_LEVEL_SUCCESS");
+            core("ABC_2|1|SETUP_PERSON|person_id=5|name=Eve|facility_code=12|card=345|level_id=1");
+            wait("1", "ADD_CARD_SUCCESS");
+            core(level + "-");
+            wait("1", "REMOVE_CARD_SUCCESS");
+            core(level + "*");
+            wait("1", "ADD_ACCESS_LEVEL_SUCCESS");
+            wait("1", "ADD_CARD_SUCCESS");
+        }
+
+        [Fact]
         public void NoControllerIsReported()
         {
             start(47299);
