@@ -95,7 +95,11 @@ namespace JaldeRen
 
             var accessPointsArray = new List<AccessPoint>();
 
-            // Assumes full groups of six; a shorter trailing group throws while indexing.
+            // Reads groups of six; a trailing incomplete group makes the parse return false.
+            if ((levelattrs.Count - 1) % 6 != 0)
+            {
+                return false;
+            }
             for (int i = 1; i < levelattrs.Count; i += 6)
             {
                 int timezone;
