@@ -75,7 +75,7 @@ namespace JaldeRen
             // begin time, end time and days.
             var tzattrs = tzString.Split(SeparatorConfig.SEPARATOR2).ToList();
             int tznum;
-            if (tzattrs.Count < DEFAULT_PARAMS_COUNT || !int.TryParse(tzattrs[0], out tznum))
+            if (tzattrs.Count < 1 || !int.TryParse(tzattrs[0], out tznum))
             {
                 return false;
             }
@@ -105,8 +105,7 @@ namespace JaldeRen
             var shiftworkIntervals = new List<ShiftworkInterval>();
             var intervals = new List<Interval>();
 
-            // A count of 1 can only happen after extended parameters were removed, and means no
-            // intervals.
+            // A count of 1 is the number alone, and means no intervals.
             if (tzattrs.Count != 1)
             {
                 // Any leftover field beyond full triples rejects the whole string.
