@@ -50,19 +50,16 @@ namespace abc_2_run.Intellect.Utils
 
         public override bool Equals(Object obj)
         {
+            ObjectState objState = obj as ObjectState;
+            if (objState == null)
+                return false;
+            if (this == objState)
+                return true;
+
+            // The other set is read through a snapshot taken under its own lock.
+            String[] other = objState.ToArray();
             lock (_states)
-            {
-                ObjectState objState = obj as ObjectState;
-                if (objState == null)
-                    return false;
-
-                // The reference check happens after the lock, and only this object's set is
-                // locked, not the other one's.
-                if (this == objState)
-                    return true;
-
-                return _states.SetEquals(objState._states);
-            }
+                return _states.SetEquals(other);
         }
 
         public String[] ToArray()
