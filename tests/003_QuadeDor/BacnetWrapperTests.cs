@@ -174,6 +174,15 @@ namespace Tests.BacnetWrapper
         }
 
         [Fact]
+        public void AnObjectWhoseParentIsNotInTheTreeIsNotInitialised()
+        {
+            var broken = Rule.Replace("EVENTS._sign.0=0", "EVENTS._sign.0=equal");
+            send(broken.Replace("BACNET_RULE|1.9|", "BACNET_RULE|2.9|").Replace("parent_id=1|", "parent_id=2|"));
+            send(broken);
+            Assert.Equal("1.9", core.Next("RULE_DATA_ERROR").SourceId);
+        }
+
+        [Fact]
         public void TheProviderServesCoreObjectsAsABacnetDevice()
         {
             inTemporaryFolder();
