@@ -153,9 +153,16 @@ namespace QuadeDor.bacnetwrapper_run.Utils.Subscribe
             {
                 onError(SubscribeStatusEventArgs.Errors.ReadPropertiesFail, ex.Message);
 
-                if (_isSubscribe)
+                Timer timer = _readPropertiesTimer;
+                if (_isSubscribe && timer != null)
                 {
-                    _readPropertiesTimer.Change(TIMER_SUBSCRIBE_REPEAT_TIME, Timeout.Infinite);
+                    try
+                    {
+                        timer.Change(TIMER_SUBSCRIBE_REPEAT_TIME, Timeout.Infinite);
+                    }
+                    catch (ObjectDisposedException)
+                    {
+                    }
                 }
             }
         }
@@ -183,11 +190,18 @@ namespace QuadeDor.bacnetwrapper_run.Utils.Subscribe
             {
                 onError(SubscribeStatusEventArgs.Errors.SubscribeFail, ex.Message);
 
-                if (_isSubscribe)
+                Timer timer = _readPropertiesTimer;
+                if (_isSubscribe && timer != null)
                 {
                     // On a subscribe failure the cycle restarts with a fresh full read, not just
                     // another subscribe. Values changed while unsubscribed are then picked up.
-                    _readPropertiesTimer.Change(TIMER_SUBSCRIBE_REPEAT_TIME, Timeout.Infinite);
+                    try
+                    {
+                        timer.Change(TIMER_SUBSCRIBE_REPEAT_TIME, Timeout.Infinite);
+                    }
+                    catch (ObjectDisposedException)
+                    {
+                    }
                 }
             }
         }
