@@ -99,6 +99,17 @@ namespace Tests.BacnetWrapper
         }
 
         [Fact]
+        public void ANewObjectDoesNotTakeTheIdOfAnObjectTheDeviceNoLongerHas()
+        {
+            send(Device);
+            send("BACNET_OBJECT|1.1.1|INIT|parent_type=BACNET_DEVICE|parent_id=1.1|_object_type=2|_object_id=99|_subscribe=0|_update_time=1000");
+            send("BACNET_DEVICE|1.1|READ_CFG");
+            Msg created;
+            do created = core.Next("CREATE_OBJECT"); while (created.GetParam("objtype") != "BACNET_OBJECT");
+            Assert.Equal("1.1.2", created.GetParam("objid"));
+        }
+
+        [Fact]
         public void CovValuesGoToTheMapAndTheRules()
         {
             send(Rule);
