@@ -2552,9 +2552,9 @@ namespace QuadeDor.Protocol.SDK
                     int maxUserFPNumer = ACCaps.UserMaxFingerPrintsPerUser;
                     foreach (var fpdata in user.GetFingerprints().Where(fp => fp != null))
                     {
-                        // One fewer fingerprint than the cap is inserted, and reaching the limit
+                        // Fingerprints are inserted up to the per-user cap, and reaching the limit
                         // ends the method.
-                        if (--maxUserFPNumer <= 0)
+                        if (maxUserFPNumer-- <= 0)
                             return;
 
                         var info = new NET_ACCESS_FINGERPRINT_INFO
@@ -2811,7 +2811,7 @@ namespace QuadeDor.Protocol.SDK
 
                     foreach (var info in tm.Where(c => !existingCards.Any(e => e.szCardNo == c)))
                     {
-                        if (--maxUserCardNumer <= 0)
+                        if (maxUserCardNumer-- <= 0)
                             break;
 
                         var newCard = default(NET_ACCESS_CARD_INFO);
