@@ -79,14 +79,14 @@ namespace Tests.Melnonex
 
         /// <summary>Waits (30 s at most) for a message not waited for yet: this action of this object, with this
         /// state (SET_STATE) or param0.</summary>
-        Msg wait(string id, string action, string value = null)
+        Msg wait(string id, string action, string value = null, int seconds = 30)
         {
-            return wait(id, new[] { action }, value);
+            return wait(id, new[] { action }, value, seconds);
         }
 
-        Msg wait(string id, string[] actions, string value = null)
+        Msg wait(string id, string[] actions, string value = null, int seconds = 30)
         {
-            var until = DateTime.Now.AddSeconds(30);
+            var until = DateTime.Now.AddSeconds(seconds);
             lock (_sent)
                 while (true)
                 {
@@ -288,6 +288,18 @@ namespace Tests.Melnonex
             wait("12", "SET_STATE", "BREAK_IN");
             core("MELNONEX_DOOR|12|CLEAR_ALARM");
             wait("12", "SET_STATE", "CLOSE");
+        }
+
+        [Fact]
+        public void AlarmsStillArriveAfterAFingerprintScanTimesOut()
+        {
+            enable();
+            core("MELNONEX_DOOR|11|SCAN_FINGERPRINT|user_id=5|finger_number=2|reader_id=");
+            printed("< capture finger on 0");
+            // No finger is put on the reader: the scan gives up after 30 s.
+            wait("11", "SCAN_FINGERPRINT_ERROR", null, 90);
+            device("alarm breakin 1");
+            wait("12", "BREAK_IN");
         }
 
         [Fact]
