@@ -236,6 +236,17 @@ namespace Tests.Melnonex
         }
 
         [Fact]
+        public void APersonGetsEveryCardUpToTheCap()
+        {
+            enable();
+            // The controller takes five cards a user: all five are written.
+            core("MELNONEX_ROOT|1|SETUP_PERSON|person_id=8|name=Kim|parent_id=|level_id=20|levels_times=|facility_code=0 0 0 0 0|card=1 2 3 4 5|pin=" +
+                "|is_locked=0|is_apb=0|begin=|expired=|area_id=|surname=Roe|patronymic=|melnonex_fingerprints=");
+            wait("10", "USER_ADDED", "[8] Kim");
+            printed("< card 00000005 user 8");
+        }
+
+        [Fact]
         public void LevelChangesFollowOnTheController()
         {
             enable();
