@@ -319,9 +319,10 @@ namespace QuadeDor
 
             foreach (var parameter in newPanams)
             {
-                // Assumes the device already reports this id; if it is absent, FindIndex returns
-                // -1 and the indexer throws.
+                // An id the device does not report gives index -1 and is skipped.
                 var index = currentParams.FindIndex(delegate(DSDK_SYS_PARAMETER p) { return p.id == parameter.id; });
+                if (index < 0)
+                    continue;
                 var ppp = currentParams[index];
 
                 if (ppp.value != parameter.value)

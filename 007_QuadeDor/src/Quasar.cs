@@ -160,7 +160,7 @@ namespace QuadeDor
         // here keep their current device values.
         int index = currentParams.FindIndex((System.Predicate<DSDK_SYS_PARAMETER>) (p => (int) p.id == (int) parameter.id));
         // Only changed entries are replaced, and flag records whether any entry differed.
-        if ((int) currentParams[index].value != (int) parameter.value)
+        if (index >= 0 && (int) currentParams[index].value != (int) parameter.value)
         {
           currentParams[index] = parameter;
           flag = true;

@@ -81,10 +81,9 @@ namespace QuadeDor
 				new DSDK_SYS_PARAMETER{ id = 14, value = (uint)DrarerexParams.GetParamAsInt32( "system_mode" ) }
 			} )
 			{
-				// Assumes the device reports every one of these ids; a missing id gives index -1
-				// and the indexer throws.
+				// An id the device does not report gives index -1 and is skipped.
 				int index = currentParams.FindIndex( p => p.id == parameter.id );
-				if ( currentParams[index].value != parameter.value )
+				if ( index >= 0 && currentParams[index].value != parameter.value )
 				{
 					currentParams[index] = parameter;
 					r = true;

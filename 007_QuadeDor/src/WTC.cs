@@ -55,8 +55,10 @@ namespace QuadeDor
 
             foreach (var parameter in newPanams)
             {
-                // Each id must already be present in currentParams, otherwise index -1 throws.
+                // An id missing from currentParams gives index -1 and is skipped.
                 var index = currentParams.FindIndex(delegate(DSDK_SYS_PARAMETER p) { return p.id == parameter.id; });
+                if (index < 0)
+                    continue;
                 var ppp = currentParams[index];
 
                 if (ppp.value != parameter.value)
