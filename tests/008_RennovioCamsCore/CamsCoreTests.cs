@@ -65,6 +65,23 @@ namespace Tests.RennovioCamsCore
         }
 
         [Fact]
+        public void StoredCoordinateReadsBackUnderCommaCulture()
+        {
+            CamsInstall.Resources();
+            string stored = new Coordinate(-33.8568, 151.2153, 12.5).ToString();
+            CultureInfo old = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Coordinate back = new Coordinate(stored);
+                Assert.Equal(-33.8568, back.Lat, 6);
+                Assert.Equal(151.2153, back.Long, 6);
+                Assert.Equal(12.5, back.Alt, 3);
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = old; }
+        }
+
+        [Fact]
         public void CoordinateIsShownInUtm()
         {
             CamsInstall.Resources();
