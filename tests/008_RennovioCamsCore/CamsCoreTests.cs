@@ -236,6 +236,16 @@ namespace Tests.RennovioCamsCore
         }
 
         [Fact]
+        public void LogParameterOfOtherAssemblyTypeReadsBack()
+        {
+            CamsInstall.Resources();
+            var logged = new LogParameters();
+            logged.Add(System.Net.IPAddress.Parse("10.0.0.7"), null, null);
+            var back = new LogParameters(logged.XmlParameters);
+            Assert.Equal(System.Net.IPAddress.Parse("10.0.0.7"), Assert.Single(back.Parameters).Param);
+        }
+
+        [Fact]
         public void EmailSettingsLoadFromXml()
         {
             var doc = new XmlDocument();
