@@ -202,7 +202,7 @@ namespace Rennovio.Cams.Core
             }
         }
 
-        private static Type ResolveType(string typeName)
+        internal static Type ResolveType(string typeName)
         {
             Type type = Type.GetType(typeName);
             if (type != null)

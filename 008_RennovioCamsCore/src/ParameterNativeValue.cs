@@ -75,7 +75,7 @@ namespace Rennovio.Cams.Core
 
         public object FromString(string valueTypeStr, string nativeValueStr)
         {
-            Type valueType = Type.GetType(valueTypeStr);
+            Type valueType = LogParameters.ResolveType(valueTypeStr);
             return FromString(valueType, nativeValueStr);
         }
 
