@@ -124,7 +124,7 @@ namespace Valnotra.ValnotraRun.Objects
             facility = 0;
             for (int j = CARD_LENGTH, k = 0; j < CARD_LENGTH + FACILITY_LENGTH; j++, k++)
             {
-                facility += (uNum_uInt64[j] << (k * 8));
+                facility += ((long)uNum_uInt64[j] << (k * 8));
             }
 
             return true;
