@@ -187,6 +187,16 @@ namespace Tests.Ralsalio
         }
 
         [Fact]
+        public void AnotherSessionEndingLeavesTheOwnersCapture()
+        {
+            core("MORPHOLITE_SRV|11|EXT_SESSION_START|ext_session=s1");
+            core("MORPHOLITE_SRV|11|EXT_SESSION_START|ext_session=s2");
+            core("MORPHOLITE_SRV|11|EXT_SESSION_END|ext_session=s2");
+            core("MORPHOLITE_SRV|11|START_CAPTURE|ext_session=s1|count_fingerprint=1|first_fingerprint=1");
+            Assert.Equal("80%", _core.Next("CAPTURE_DONE").GetParam("quality"));
+        }
+
+        [Fact]
         public void APersonAddedOrDeletedInTheCoreFollowsOnTheTerminal()
         {
             core("MORPHOLITE|" + _rootId + "|SETUP_PERSON|person_id=9|name=Cy|parent_id=7|facility_code=1|card=900|level_id=10|surname=Lane");
