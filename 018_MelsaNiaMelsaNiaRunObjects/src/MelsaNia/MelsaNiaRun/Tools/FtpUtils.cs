@@ -431,7 +431,7 @@ namespace MelsaNia.MelsaNiaRun.Tools {
 		/// <param name="remote_path">Путь к папке, экспортируемого файла</param>
 		public override bool ExportFromAndDelete(string fileName, string remote_path) {
 			// The local file is kept when the transfer fails.
-			if(false == PSCPUtils.Send(ip, login, sshPrivateKey, first: fileName, second: Path.Combine(remote_path, Path.GetFileName(fileName)))) {
+			if(false == PSCPUtils.Send(ip, login, sshPrivateKey, first: fileName, second: string.IsNullOrEmpty(remote_path) ? Path.GetFileName(fileName) : remote_path.TrimEnd('/') + "/" + Path.GetFileName(fileName))) {
 				return false;
 			}
 			try {
