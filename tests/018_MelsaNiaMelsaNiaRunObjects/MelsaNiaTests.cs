@@ -170,6 +170,8 @@ namespace Tests.MelsaNiaRun
 
         internal List<Msg> SentSoFar() { lock (_sent) return _sent.ToList(); }
 
+        internal List<string> DeviceLinesSoFar() { lock (_deviceLines) return _deviceLines.ToList(); }
+
         /// <summary>The first line the controller stand-in printed that matches, waiting 30 s at most.</summary>
         internal string DeviceLine(Func<string, bool> match) { return waitFor(_deviceLines, match, "controller line"); }
 
@@ -313,6 +315,29 @@ namespace Tests.MelsaNiaRun
             _f.DeviceLine(l => l.EndsWith(" granted at reader 1"));
             _f.Device("card 2 4711 5");
             _f.DeviceLine(l => l.EndsWith(" denied at reader 2"));
+        }
+
+        [Fact]
+        public void OnlineRequestIsGrantedByALaterLevelOfThePerson()
+        {
+            // Dan's first level (5) holds the door only, his second (7) the gate
+            _f.Core("CYROVEX|1|SETUP_LEVEL|level=7|READER.reader_id.count=1|READER.reader_type.0=MELSANIA_READER|READER.reader_id.0=2.2|READER.time_zone.0=1");
+            _f.Core("CYROVEX|1|SETUP_PERSON|person_id=14|name=Dan|surname=Danson|level_id=5,7|facility_code=5|card=4714|is_locked=0");
+            try
+            {
+                _f.Rows("SELECT DISTINCT PersonId, cardPrx, cardNum FROM kdCards WHERE PersonId = 14", "14 5 4714");
+                var earlier = _f.DeviceLinesSoFar();
+                _f.Device("card 2 4714 5");
+                var request = _f.DeviceLine(l => System.Text.RegularExpressions.Regex.IsMatch(l, @"^request \d+$") && !earlier.Contains(l));
+                Assert.EndsWith(" granted at reader 2", _f.DeviceLine(l => l.StartsWith(request + " ") && l.EndsWith(" at reader 2")));
+            }
+            finally
+            {
+                _f.Core("CYROVEX|1|SETUP_DELPERSON|person_id=14|core_reassign=0");
+                _f.Core("CYROVEX|1|SETUP_DELLEVEL|level=7");
+                _f.Rows("SELECT Id FROM axxPerson WHERE Id = 14");
+                _f.Rows("SELECT Id FROM axxAccessLevel WHERE Id = 7");
+            }
         }
 
         [Fact]
