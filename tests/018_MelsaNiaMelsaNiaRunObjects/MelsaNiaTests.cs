@@ -370,6 +370,18 @@ namespace Tests.MelsaNiaRun
         }
 
         [Fact]
+        public void ZoneGivenTheNumberOfAnotherZoneIsWritten()
+        {
+            _f.Core("MELSANIA_INPUT|2.4|INIT|parent_id=2|name=Contact|_number=4");
+            _f.Core("MELSANIA_ZONE|8|INIT|parent_id=3|name=Store|_number=8");
+            // a second zone configured with the same number
+            _f.Core("MELSANIA_ZONE|9|INIT|parent_id=3|name=Office|_number=8|INPUTS.id.count=1|INPUTS.id.0=2.4|INPUTS.type.0=MELSANIA_INPUT|INPUTS.use.0=1|INPUTS.parent_id.0=2");
+            _f.Core("MELSANIA_ZONE|9|SEND_CFG");
+            _f.Sent(m => m.SourceId == "9" && m.Action == "CMD_DONE" && m.GetParam("source_react") == "SEND_CFG");
+            Assert.Contains("8 4 Contact", _f.Query("SELECT id_strefy, numerWejscia, nazwa FROM axxZonesInputs"));
+        }
+
+        [Fact]
         public void ElevatorGroupCommandsReachTheController()
         {
             _f.Core("MELSANIA_KONE_GROUP|20|DISCONNECT_WITH_CONTROLLERS");
