@@ -788,7 +788,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version34
                     // A reader is matched by both type and id, because physical and virtual
                     // readers can share an id.
                     var reader = readers.Find(r => r.IntellectType == accessPoint.Type && r.IntellectId == accessPoint.Id);
-                    if (reader != null)
+                    if (reader != null && reader.Number.HasValue)
                     {
                         dbExecNonQuery(
                             string.Format(
