@@ -296,10 +296,11 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
             byte readerAddress = ne.Command[5];
             // A new read at a reader cancels any second-factor wait still open there. The
             // controller session is removed first, then the local entry, so neither side is left
-            // waiting.
+            // waiting. A second-card read (event id FFFFFFFF) keeps the wait for the check below.
             AccessRequestStruct pinWaitingSelected = _secondFactorWaitingList.Find((pw1) => 
                 (pw1.Reader.Number.HasValue) && (pw1.Reader.Number.Value == readerAddress));
-            if (pinWaitingSelected != null)
+            if (pinWaitingSelected != null &&
+                !((ne.Command[1] == 0xFF) && (ne.Command[2] == 0xFF) && (ne.Command[3] == 0xFF) && (ne.Command[4] == 0xFF)))
             {
                 var removeSession = new RemoveSessionPacket(1, pinWaitingSelected.EventId);
                 CommandExecuter.WritePacket(_comChannel, removeSession, ref _dataHolder._seq, true, _dataHolder.IsAllLogLevel);
