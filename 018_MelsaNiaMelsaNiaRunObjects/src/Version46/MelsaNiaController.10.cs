@@ -331,8 +331,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
             if (isItAboutArmDisarmZone(EventId, rd, card, FacilityCode))
                 return;
 
-            // Reaches no return, so after the all-cards grant the code still runs the checks
-            // below, and a second answer for the same event can follow.
+            // After the all-cards grant no further answer is sent for the same event.
             if (rd.Parameters.GetParamAsBool("_accessAllowedForAllCards"))
             {
                 MelsaNiaRun.Packets.Packet answer;
@@ -352,6 +351,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                         DoorWasCracked = false;
                     }
                 }
+                return;
             }
             {
                 if ((ne.Command[1] == 0xFF) && (ne.Command[2] == 0xFF) && (ne.Command[3] == 0xFF) && (ne.Command[4] == 0xFF))
