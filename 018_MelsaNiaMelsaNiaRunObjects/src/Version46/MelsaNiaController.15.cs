@@ -322,6 +322,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
 				else
 				{
 					this._dataHolder.SendCommandResult(react, false, null, Resources.ConnectionFaild);
+					this.safeCloseSSHTunnel();
+					return;
 				}
 				result = this.updateFirmwareInternal(react, ref addInfo);
 				this.safeCloseSSHTunnel();
