@@ -477,7 +477,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
 			updateInputSettingsInController();
 		}
 
-		private void sendZonesCfg()
+		private bool sendZonesCfg()
 		{
 			delayDissconnection(20);
 
@@ -506,8 +506,9 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
 				sendZoneConfig(zone);
 			}
 
-			// The result is not checked, so a timeout here does not stop the send.
-			updateFieldAndWaitUntilChanged("kdUpdateConf", "extOpt", TCP_DEFAULT_TIMEOUT, APPLY_TIMEOUT, 202);
+			// False when the controller does not confirm the reload in time.
+			return updateFieldAndWaitUntilChanged("kdUpdateConf", "extOpt", TCP_DEFAULT_TIMEOUT, APPLY_TIMEOUT, 202)
+				== UpdateAndWaitResult.Success;
 		}
 
 		private bool removeZoneInputsAndOutputsConfig(Msg zoneParams)

@@ -320,16 +320,17 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                 delayDissconnection(20, true);
                 writeInputSettings(input);
                 updateInputSettingsInController();
+                var zonesApplied = true;
                 if (isZoneSettingsChanged)
                 {
-                    sendZonesCfg();
+                    zonesApplied = sendZonesCfg();
                 }
                 if (isScriptsSettingsChanged)
                 {
                     sendScripts();
                 }
 
-                return true;
+                return zonesApplied;
             }
             catch (Exception ex)
             {
