@@ -215,10 +215,9 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
 
                 int eventCode = int.Parse(reader["kod_zdarzenia"].ToString());
 
-                // Codes 5000 through 5029 are checked before the switch, so they never reach it.
-                // IAS codes outside that range, such as 5030 to 5033 that parseIASEvent lists,
-                // fall through to the switch and end up as unknown events.
-                if (5000 <= eventCode && eventCode <= 5029)
+                // Codes 5000 through 5033 (the IAS codes parseIASEvent lists) are checked before
+                // the switch, so they never reach it.
+                if (5000 <= eventCode && eventCode <= 5033)
                     return parseIASEvent(reader);
                 switch (eventCode)
                 {
