@@ -341,6 +341,20 @@ namespace Tests.MelsaNiaRun
         }
 
         [Fact]
+        public void ReaderThatLetsAllCardsPassAnswersOnlyWithTheGrant()
+        {
+            _f.Core("MELSANIA_READER|2.7|INIT|parent_id=2|name=Turnstile|_number=4|_active=1|_output=4|_output_time=5|_onlineComEnable=1|_accessAllowedForAllCards=1");
+            _f.Sent(m => m.Action == "SET_STATE" && m.GetParam("objid") == "2.7"); // the driver holds the reader
+            // a card that no person holds
+            _f.Device("card 4 999 5");
+            var id = int.Parse(_f.DeviceLine(l => l.EndsWith(" granted at reader 4")).Split(' ')[1]);
+            // the next request is answered after anything else the driver sent for this one
+            _f.Device("card 1 4711 5");
+            _f.DeviceLine(l => l == "request " + (id + 1) + " granted at reader 1");
+            Assert.DoesNotContain("request " + id + " denied at reader 4", _f.DeviceLinesSoFar());
+        }
+
+        [Fact]
         public void ScriptIsWrittenWithTheEventsThatStartIt()
         {
             var js = "function newCard(r){ log(r); }";
