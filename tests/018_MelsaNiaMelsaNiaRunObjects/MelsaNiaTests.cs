@@ -295,6 +295,16 @@ namespace Tests.MelsaNiaRun
         }
 
         [Fact]
+        public void AlarmSystemEventOfAnInputReachesTheCoreOnTheInput()
+        {
+            _f.Core("MELSANIA_INPUT|2.8|INIT|parent_id=2|name=Contact|_number=6");
+            _f.Sent(m => m.Action == "SET_STATE" && m.GetParam("objid") == "2.8"); // the driver holds the input
+            _f.Query("INSERT INTO kdLogs (czas, kod_zdarzenia, czujka_sswin_id) VALUES (NOW(), 5030, 6)");
+            _f.Device("event 16 1 4711 5"); // a second row, with the status bit that makes the driver read the log
+            _f.Sent(m => m.SourceId == "2.8" && m.Action == "5030");
+        }
+
+        [Fact]
         public void SecondWrongPinLocksThePerson()
         {
             _f.Device("event 8041 2 4712 5 12");
