@@ -611,7 +611,13 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
 
                     if (hashCodeOnController != expectedHashCodeOnController)
                     {
-                        dbUpdateTimezone(SprParser.Get().IntellectTimeZones[tzId]);
+                        Timezone liveTimezone;
+                        if (!SprParser.Get().IntellectTimeZones.TryGetValue(tzId, out liveTimezone))
+                        {
+                            Program.Log.WarnFormat("Operator removed timezone during synchronization. Timezone: {0}", tzId);
+                            continue;
+                        }
+                        dbUpdateTimezone(liveTimezone);
                         Program.Log.DebugFormat("Timezone {0} was updated", tzId);
                     }
                 }
@@ -695,7 +701,13 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
 
                     if (hashCodeOnController != expectedHashCodeOnController)
                     {
-                        dbUpdateLevel(SprParser.Get().IntellectLevels[levelId]);
+                        Level liveLevel;
+                        if (!SprParser.Get().IntellectLevels.TryGetValue(levelId, out liveLevel))
+                        {
+                            Program.Log.WarnFormat("Operator removed access level during synchronization. Level: {0}", levelId);
+                            continue;
+                        }
+                        dbUpdateLevel(liveLevel);
                         Program.Log.DebugFormat("Level {0} was updated", levelId);
                     }
                 }
