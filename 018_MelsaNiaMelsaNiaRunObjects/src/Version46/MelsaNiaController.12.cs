@@ -508,6 +508,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
             // TimezoneId.
             dbFastClearTable("axxAccessLevelItem", 50000);
             dbFastClearTable("axxWeekScheduleItem", 50000);
+            dbFastClearTable("axxShiftWorkItem", 50000);
             dbFastClearTable("axxTimezone", 50000);
         }
 
