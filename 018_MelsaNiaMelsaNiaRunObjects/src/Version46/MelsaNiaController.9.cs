@@ -777,7 +777,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
             // list holds at most one entry per pair after the Add at the end.
             _accessRequestList.RemoveAll(ar_ =>
                 ar_.Reader.IntellectId == pinWaiting.Reader.IntellectId &&
-                ar_.User.Id == pinWaiting.User.Id);
+                ar_.User != null && ar_.User.Id == pinWaiting.User.Id);
             var canPassResult = doesPinCodeMatch
                 ? SiteManager.CanPassResult.AccessAllowed
                 : SiteManager.CanPassResult.AccessDeniedWrongPin;
