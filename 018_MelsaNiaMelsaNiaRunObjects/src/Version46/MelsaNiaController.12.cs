@@ -53,7 +53,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                     {
                         //ищем по типу и Id
                         var bch = readers.Find(r => r.IntellectType == ap.Type && r.IntellectId == ap.Id);
-                        if (bch != null)
+                        if (bch != null && bch.Number.HasValue)
                         {
                             lvlSql.InsertAccessLevelItems.Add(string.Format("({0}, {1}, {2}, {3}, {4}, {5})", 
                                 level.Number, bch.Number, dbTimezoneId, bch.Parameters.GetParamAsInt32("_pin"), ap.Arm?1:0, ap.Disarm?1:0));

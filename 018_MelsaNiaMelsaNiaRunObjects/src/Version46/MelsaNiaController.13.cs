@@ -102,7 +102,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                         var reader = allReaders.Find(r => r.IntellectType == ap.Type && r.IntellectId == ap.Id);
                         // A reader that is no longer present on this controller is skipped instead
                         // of writing a row that points at a missing address.
-                        if (reader == null) continue;
+                        if (reader == null || !reader.Number.HasValue) continue;
 
                         queryList.Add(string.Format(@"INSERT INTO {0} ({1}, {2}, {3}, {4}, {5}, {6}) VALUES ({7}, {8}, {9}, {10}, {11}, {12})",
                                                                          SqlQueryBuilder.TABLE_ACCESS_LEVEL_ITEM,
