@@ -104,7 +104,7 @@ namespace QuadeDor.GUI
                 StringBuilder apInALNestedConflicts = new StringBuilder();
                 int conflictsCount = 0;
                 foreach (Person nestedPerson in CoreSingleton.Get().Storage.Persons.Where(
-                    p => p.OwnerLevelsUsed && p.Owner.Equals(_department) && p.AccessLevels.Count > 0))
+                    p => p.OwnerLevelsUsed && _department.Equals(p.Owner) && p.AccessLevels.Count > 0))
                 {
                     // Only persons that use their owner's levels, belong to this department and
                     // have levels of their own are checked against the department's levels.
