@@ -105,6 +105,33 @@ namespace Tests.AccountManager
         }
 
         /// <summary>
+        /// The core sends a level that still lists a reader it no longer has before a known one:
+        /// the level, saved again, sends the known reader's setting at the first index, within the
+        /// count, where the core reads it.
+        /// </summary>
+        [Fact]
+        public void LevelWithAnUnknownReaderFirstIsSavedWithTheKnownReadersSetting()
+        {
+            var root = newRoot();
+            root.SetMessageSender(new CoreProbe());
+            root.SetStorage(new DataConnector().Work(null, true).Result);
+
+            var update = new Msg("CORE||UPDATE_OBJECT|objtype=LEVEL|objid=1|guid=0d000000-0000-0000-0000-000000000001|name=Staff|flags=0|am_folder_guid="
+                + "|READER.reader_id.count=2|READER.reader_type.0=VELDEDOR_CARD_GEN|READER.reader_id.0=9|READER.time_zone.0=1|READER.arm.0=|READER.disarm.0=|READER.not_download_cards.0=0"
+                + "|READER.reader_type.1=VELDEDOR_CARD_GEN|READER.reader_id.1=1|READER.time_zone.1=1|READER.arm.1=|READER.disarm.1=|READER.not_download_cards.1=0");
+            root.OnMessage(ref update);
+            var level = root.GetStorage().AccessLevels.Single(l => l.CoreId == "1");
+            Assert.Equal(2, level.Settings.Count);
+
+            // what the levels view sends in its UPDATE_OBJECT
+            var sent = level.GetDatabaseParams();
+            Assert.Equal(1, sent["READER.reader_id.count"]);
+            Assert.True(sent.ContainsKey("READER.reader_id.0"), "no reader setting at index 0: " + string.Join(", ", sent.Keys));
+            Assert.Equal("1", sent["READER.reader_id.0"]);
+            Assert.Equal("1", sent["READER.time_zone.0"]);
+        }
+
+        /// <summary>
         /// From the start: the worker links the root to the core and loads the storage; creating,
         /// editing and deleting a department and a person go to the core as StorageViewBase sends
         /// them and come back as the core's echo into the storage.
