@@ -1,13 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using DRAREREX.Misc;
 using JaldeRen;
 using QuadeDor;
+using QuadeDor.GUI;
 using QuadeDor.Objects;
 using Xunit;
 
@@ -129,6 +132,72 @@ namespace Tests.AccountManager
             Assert.True(sent.ContainsKey("READER.reader_id.0"), "no reader setting at index 0: " + string.Join(", ", sent.Keys));
             Assert.Equal("1", sent["READER.reader_id.0"]);
             Assert.Equal("1", sent["READER.time_zone.0"]);
+        }
+
+        /// <summary>
+        /// In the departments tree, a department dropped onto its own sub-department is refused
+        /// with a message before any move goes to the core.
+        /// </summary>
+        [Fact]
+        public void DepartmentDroppedOntoItsSubDepartmentIsRefused()
+        {
+            var root = newRoot();
+            root.SetMessageSender(new CoreProbe());
+            var init = new Msg("AM|1|INIT|name=AM|operator_id=1|departments_change=1");
+            root.OnMessage(ref init);
+            root.SetStorage(new DataConnector().Work(null, true).Result);
+            // Security becomes a sub-department of Sales
+            var update = new Msg("CORE||UPDATE_OBJECT|objtype=DEPARTMENT|objid=2|guid=0e000000-0000-0000-0000-000000000002|name=Security|owner_id=1|level_id=2|type=0|flags=0|external_id=");
+            root.OnMessage(ref update);
+
+            Form host = null;
+            DepartmentView view = null;
+            Exception uiError = null;
+            var ui = new Thread(() =>
+            {
+                try
+                {
+                    host = new Form { Size = new Size(640, 520) };
+                    view = new DepartmentView(root, new WaitController(host)) { Dock = DockStyle.Fill };
+                    host.Controls.Add(view);
+                    host.Load += delegate { view.UpdateContent(root.GetStorage(), null); };
+                    Application.Run(host);
+                }
+                catch (Exception e) { uiError = e; }
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
+            ui.Start();
+            try
+            {
+                Assert.True(until(() => uiError != null || host != null && host.IsHandleCreated), "no departments view");
+                Assert.Null(uiError);
+                // the user drags Sales with Ctrl held and drops it on Security
+                host.BeginInvoke(new Action(() =>
+                {
+                    var tree = (TreeView)typeof(DepartmentView).GetField("_depTree", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+                    tree.ExpandAll();
+                    var sales = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "Sales");
+                    var security = sales.Nodes[0];
+                    var at = tree.PointToScreen(new Point(security.Bounds.X + 2, security.Bounds.Y + security.Bounds.Height / 2));
+                    typeof(DepartmentView).GetMethod("onDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { tree,
+                        new DragEventArgs(new DataObject(sales.GetType().ToString(), sales), 0, at.X, at.Y, DragDropEffects.Link, DragDropEffects.Link) });
+                }));
+                Form box = null;
+                Assert.True(until(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name.Contains("MessageBoxForm"))) != null),
+                    "no refusal; open: " + string.Join(",", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name)));
+                Assert.StartsWith("A department cannot be moved into itself.",
+                    (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+            }
+            finally
+            {
+                // the message box first: the view's form closes once the box's modal loop has ended
+                foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f != host).ToList())
+                    f.BeginInvoke(new Action(f.Close));
+                until(() => Application.OpenForms.Cast<Form>().All(f => f == host));
+                if (host != null && host.IsHandleCreated) host.BeginInvoke(new Action(host.Close));
+                ui.Join(20000);
+            }
         }
 
         /// <summary>
