@@ -154,7 +154,7 @@ namespace QuadeDor.StorageObjects
 
         public object Clone()
         {
-            // IsValid is not copied, so a clone reads as invalid.
+            // IsValid is carried over to the clone.
             return new TimeZoneInterval
             {
                 Days = this.Days,
@@ -163,6 +163,7 @@ namespace QuadeDor.StorageObjects
                 StartDate = this.StartDate,
                 StartTime = this.StartTime,
                 TimeZoneId = this.TimeZoneId,
+                IsValid = this.IsValid,
             };
         }
 
