@@ -326,7 +326,7 @@ namespace QuadeDor.GUI
             this.settingsLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 30F));
             this.settingsLayout.Controls.Add(this.cmnSettingsLabel, 0, 0);
             this.settingsLayout.Controls.Add(this.daysList, 0, 1);
-            this.settingsLayout.Controls.Add(this._addSchemeButton, 2, 0);
+            this.settingsLayout.Controls.Add(this._addSchemeButton, 1, 0);
             this.settingsLayout.Dock = System.Windows.Forms.DockStyle.Fill;
             this.settingsLayout.Location = new System.Drawing.Point(0, 0);
             this.settingsLayout.Margin = new System.Windows.Forms.Padding(0);
