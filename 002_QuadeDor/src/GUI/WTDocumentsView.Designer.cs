@@ -235,7 +235,7 @@ namespace QuadeDor.GUI
       this.mainSplitContainer.Location = new System.Drawing.Point(0, 0);
       this.mainSplitContainer.MinimumSize = new System.Drawing.Size(400, 200);
       this.mainSplitContainer.Name = "mainSplitContainer";
-      this.mainSplitContainer.Orientation = System.Windows.Forms.Orientation.Vertical;
+      this.mainSplitContainer.Orientation = System.Windows.Forms.Orientation.Horizontal;
       // 
       // mainSplitContainer.Panel1
       // 

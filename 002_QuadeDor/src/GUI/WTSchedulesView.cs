@@ -327,7 +327,7 @@ namespace QuadeDor.GUI
             this.mainSplitContainer.Location = new System.Drawing.Point(0, 0);
             this.mainSplitContainer.MinimumSize = new System.Drawing.Size(400, 200);
             this.mainSplitContainer.Name = "mainSplitContainer";
-            this.mainSplitContainer.Orientation = System.Windows.Forms.Orientation.Vertical;
+            this.mainSplitContainer.Orientation = System.Windows.Forms.Orientation.Horizontal;
             // 
             // mainSplitContainer.Panel1
             // 
@@ -349,7 +349,7 @@ namespace QuadeDor.GUI
             this.settingsLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 30F));
             this.settingsLayout.Controls.Add(this.cmnSettingsLabel, 0, 0);
             this.settingsLayout.Controls.Add(this.regionsList, 0, 1);
-            this.settingsLayout.Controls.Add(this._addScheduleButton, 2, 0);
+            this.settingsLayout.Controls.Add(this._addScheduleButton, 1, 0);
             this.settingsLayout.Dock = System.Windows.Forms.DockStyle.Fill;
             this.settingsLayout.Location = new System.Drawing.Point(0, 0);
             this.settingsLayout.Margin = new System.Windows.Forms.Padding(0);
@@ -455,7 +455,7 @@ namespace QuadeDor.GUI
             this.settingsSplitContainer.Dock = System.Windows.Forms.DockStyle.Fill;
             this.settingsSplitContainer.Location = new System.Drawing.Point(0, 0);
             this.settingsSplitContainer.Name = "settingsSplitContainer";
-            this.settingsSplitContainer.Orientation = System.Windows.Forms.Orientation.Horizontal;
+            this.settingsSplitContainer.Orientation = System.Windows.Forms.Orientation.Vertical;
             // 
             // settingsSplitContainer.Panel1
             // 
