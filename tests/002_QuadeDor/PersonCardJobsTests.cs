@@ -241,6 +241,30 @@ namespace Tests.AccountManager
         }
 
         [Fact]
+        public void EnterDoesNotApplyACardNumberOverTheFormat()
+        {
+            QuadeDor.account_manager_run.Properties.Settings.Default["ApplyOnEnterAlways"] = true;
+            try
+            {
+                openCard();
+                click(_card, "_cardAddButton");
+                var setup = window<PersonCardSetupForm>();
+                var number = (NumericUpDown)field(field(setup, "_codeControl"), "fieldValueUpDown");
+                until(() => onUi(setup, () => ((QuadeDor.GUI.Cards.CardFieldControlBase)field(setup, "_codeControl")).IsValueValid));
+                // the user types a number over the AM object's format (0..255), which disables OK, then presses Enter
+                onUi(setup, () => number.Value = 300);
+                Assert.False(onUi(setup, () => ((Control)field(setup, "saveButton")).Enabled));
+                var enter = new Message();
+                var args = new object[] { enter, Keys.Enter };
+                onUi(setup, () => typeof(PersonCardSetupForm).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(setup, args));
+                Assert.NotEqual(DialogResult.OK, onUi(setup, () => setup.DialogResult));
+                var person = (Person)field(_card, "_person");
+                Assert.DoesNotContain(onUi(_card, () => person.Cards.ToList()), c => c.CardCode == "300");
+            }
+            finally { QuadeDor.account_manager_run.Properties.Settings.Default["ApplyOnEnterAlways"] = false; }
+        }
+
+        [Fact]
         public void FaceServerChecksTheLoadedPhoto()
         {
             var bin = AppDomain.CurrentDomain.BaseDirectory;
