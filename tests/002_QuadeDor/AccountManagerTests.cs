@@ -12,6 +12,7 @@ using JaldeRen;
 using QuadeDor;
 using QuadeDor.GUI;
 using QuadeDor.Objects;
+using QuadeDor.StorageObjects;
 using Xunit;
 
 namespace Tests.AccountManager
@@ -105,6 +106,26 @@ namespace Tests.AccountManager
             var delete = new Msg("CORE||DELETE_OBJECT|objtype=DEPARTMENT|objid=2");
             root.OnMessage(ref delete);
             Assert.Equal(new[] { "Sales" }, root.GetStorage().Departments.Select(d => d.Name));
+        }
+
+        [Fact]
+        public void AHiddenCellStaysBlankWhenTheCoreUpdatesItsPerson()
+        {
+            var root = newRoot();
+            root.SetMessageSender(new CoreProbe());
+            var init = new Msg("AM|1|INIT|name=AM|operator_id=1");
+            root.OnMessage(ref init);
+            root.SetStorage(new DataConnector().Work(null, true).Result);
+            Func<Person> anna = () => root.GetStorage().Persons.Single(p => p.CoreId == "1");
+            // a persons list row whose post column is hidden from this operator
+            var row = new PersonListItem(anna(), new List<Tuple<PersonField, bool>> {
+                Tuple.Create(anna().Fields.Single(f => f.Descriptor.DBName == "post"), true) });
+            Assert.Equal("", row.SubItems[2].Text);
+
+            var update = new Msg("CORE||UPDATE_OBJECT|objtype=PERSON|objid=1|guid=0f000000-0000-0000-0000-000000000001|name=Anna|surname=Berg|parent_id=1|level_id=1|tabnum=101|post=Director");
+            root.OnMessage(ref update);
+            row.Update(anna());
+            Assert.Equal("", row.SubItems[2].Text);
         }
 
         /// <summary>
