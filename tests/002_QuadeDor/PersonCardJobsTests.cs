@@ -265,6 +265,41 @@ namespace Tests.AccountManager
         }
 
         [Fact]
+        public void LevelDatesStayClosedWhereLevelsMayNotBeChanged()
+        {
+            // the person card's levels control for an operator who may not change levels, as the card sets it up
+            var person = _root.GetStorage().Persons.Single(p => p.CoreId == "1");
+            Form host = null;
+            PersonLevelsSetupControl levels = null;
+            _ui = new Thread(() =>
+            {
+                try
+                {
+                    host = new Form();
+                    levels = new PersonLevelsSetupControl { Dock = DockStyle.Fill };
+                    host.Controls.Add(levels);
+                    levels.Setup(person, false, false);
+                    host.ShowDialog();
+                }
+                catch (Exception e) { _uiError = e; }
+            });
+            _ui.SetApartmentState(ApartmentState.STA);
+            _ui.Start();
+            until(() => _uiError != null || host != null && host.IsHandleCreated);
+            Assert.Null(_uiError);
+            var list = (ListView)field(levels, "_levelsList");
+            onUi(host, () => list.Items[0].Selected = true);
+
+            // the user double-clicks Anna's own level; what runs after the double-click sees whether it opened the dates dialog
+            var datesOpened = new System.Threading.Tasks.TaskCompletionSource<bool>();
+            host.BeginInvoke(new Action(() => typeof(Control).GetMethod("OnMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(list, new object[] { new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0) })));
+            host.BeginInvoke(new Action(() => datesOpened.SetResult(Application.OpenForms.OfType<TempLevelDatesForm>().Any())));
+            Assert.True(datesOpened.Task.Wait(20000));
+            Assert.False(datesOpened.Task.Result);
+        }
+
+        [Fact]
         public void FaceServerChecksTheLoadedPhoto()
         {
             var bin = AppDomain.CurrentDomain.BaseDirectory;
