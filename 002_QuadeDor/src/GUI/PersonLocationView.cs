@@ -67,7 +67,7 @@ namespace QuadeDor.GUI
                     if (isWhere)
                     {
                         // The lookup result prevents a second row for a person already shown.
-                        if (!isItemFound && e.Person.Owner.IsVisibleForUser)
+                        if (!isItemFound && e.Person.Owner != null && e.Person.Owner.IsVisibleForUser)
                             ObjectsListView.Items.Add(CreateListViewObjectItem(e.Person));
                     }
                     else if (isWhence)
@@ -98,7 +98,7 @@ namespace QuadeDor.GUI
 
             var persons = storage
                                 .Persons
-                                .Where(p => p.Owner.IsVisibleForUser && p.Location == region)
+                                .Where(p => p.Owner != null && p.Owner.IsVisibleForUser && p.Location == region)
                                 .ToList();
 
             ObjectsListView
@@ -132,7 +132,7 @@ namespace QuadeDor.GUI
 
             var persons = storage
                                 .Persons
-                                .Where(p => p.Owner.IsVisibleForUser && p.Location != null && p.Location.Owner == area)
+                                .Where(p => p.Owner != null && p.Owner.IsVisibleForUser && p.Location != null && p.Location.Owner == area)
                                 .ToList();
 
             ObjectsListView
