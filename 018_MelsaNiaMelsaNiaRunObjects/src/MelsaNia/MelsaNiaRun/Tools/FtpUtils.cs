@@ -362,7 +362,7 @@ namespace MelsaNia.MelsaNiaRun.Tools {
 		/// <summary>
 		/// Joins a remote directory and a file name with '/'. An empty path means the server root.
 		/// </summary>
-		private static string ftpPath(string path, string fileName) {
+		internal static string ftpPath(string path, string fileName) {
 			return string.IsNullOrEmpty(path) ? fileName : path.TrimEnd('/') + "/" + fileName;
 		}
 	}
@@ -421,7 +421,7 @@ namespace MelsaNia.MelsaNiaRun.Tools {
 		/// <param name="fileName">Полное имя экспортируемого файла</param>
 		/// <param name="remote_path">Путь к папке, экспортируемого файла</param>
 		public override bool ExportFrom(string fileName, string remote_path) {
-			return PSCPUtils.Send(ip, login, sshPrivateKey, first: fileName, second: string.IsNullOrEmpty(remote_path) ? Path.GetFileName(fileName) : remote_path.TrimEnd('/') + "/" + Path.GetFileName(fileName));
+			return PSCPUtils.Send(ip, login, sshPrivateKey, first: fileName, second: FtpUtils.ftpPath(remote_path, Path.GetFileName(fileName)));
 		}
 
 		/// <summary>
@@ -431,7 +431,7 @@ namespace MelsaNia.MelsaNiaRun.Tools {
 		/// <param name="remote_path">Путь к папке, экспортируемого файла</param>
 		public override bool ExportFromAndDelete(string fileName, string remote_path) {
 			// The local file is kept when the transfer fails.
-			if(false == PSCPUtils.Send(ip, login, sshPrivateKey, first: fileName, second: string.IsNullOrEmpty(remote_path) ? Path.GetFileName(fileName) : remote_path.TrimEnd('/') + "/" + Path.GetFileName(fileName))) {
+			if(false == PSCPUtils.Send(ip, login, sshPrivateKey, first: fileName, second: FtpUtils.ftpPath(remote_path, Path.GetFileName(fileName)))) {
 				return false;
 			}
 			try {
