@@ -1,6 +1,5 @@
 using dralaria.lib.pcsc.apdu;
 using dralaria.lib.pcsc.marshall.scard;
-using System.Runtime.InteropServices;
 
 namespace dralaria.lib.pcsc.reader
 {
@@ -14,14 +13,11 @@ namespace dralaria.lib.pcsc.reader
         private nint _context;
         private nint _cardHandle;
 
-        [DllImport("winscard.dll")]
-        private static extern int SCardDisconnect(nint hCard, int dwDisposition);
-
         private void DisconnectCard()
         {
             if (_cardHandle != 0)
             {
-                SCardDisconnect(_cardHandle, 0);
+                WinSCard.SCardDisconnect(_cardHandle, 0);
                 _cardHandle = 0;
             }
         }

@@ -93,7 +93,7 @@ namespace dralaria.lib.pcsc.marshall.scard
             out int lpBytesReturned);
 
         [DllImport(DLL_SCARD, CharSet = CharSet.Auto)]
-        private static extern int SCardDisconnect(
+        internal static extern int SCardDisconnect(
             [In] nint hCard,
             [In] int dwDisposition);
 
