@@ -153,16 +153,25 @@ namespace QuadeDor.bacnetwrapper_run.Utils.Subscribe
             {
                 onError(SubscribeStatusEventArgs.Errors.ReadPropertiesFail, ex.Message);
 
-                Timer timer = _readPropertiesTimer;
-                if (_isSubscribe && timer != null)
+                rearmReadTimer();
+            }
+        }
+
+        /// <summary>
+        /// Re-arms the read timer after a failure, through a local copy: Unsubscribe may dispose
+        /// and clear it meanwhile.
+        /// </summary>
+        private void rearmReadTimer()
+        {
+            Timer timer = _readPropertiesTimer;
+            if (_isSubscribe && timer != null)
+            {
+                try
                 {
-                    try
-                    {
-                        timer.Change(TIMER_SUBSCRIBE_REPEAT_TIME, Timeout.Infinite);
-                    }
-                    catch (ObjectDisposedException)
-                    {
-                    }
+                    timer.Change(TIMER_SUBSCRIBE_REPEAT_TIME, Timeout.Infinite);
+                }
+                catch (ObjectDisposedException)
+                {
                 }
             }
         }
@@ -190,19 +199,9 @@ namespace QuadeDor.bacnetwrapper_run.Utils.Subscribe
             {
                 onError(SubscribeStatusEventArgs.Errors.SubscribeFail, ex.Message);
 
-                Timer timer = _readPropertiesTimer;
-                if (_isSubscribe && timer != null)
-                {
-                    // On a subscribe failure the cycle restarts with a fresh full read, not just
-                    // another subscribe. Values changed while unsubscribed are then picked up.
-                    try
-                    {
-                        timer.Change(TIMER_SUBSCRIBE_REPEAT_TIME, Timeout.Infinite);
-                    }
-                    catch (ObjectDisposedException)
-                    {
-                    }
-                }
+                // On a subscribe failure the cycle restarts with a fresh full read, not just
+                // another subscribe. Values changed while unsubscribed are then picked up.
+                rearmReadTimer();
             }
         }
 
