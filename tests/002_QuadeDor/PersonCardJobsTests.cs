@@ -60,9 +60,10 @@ namespace Tests.AccountManager
         {
             if (_ui != null && _ui.IsAlive)
             {
-                foreach (var f in Application.OpenForms.Cast<Form>().ToList())
+                // the innermost window first: the card closes once the dialog or box over it has ended its modal loop
+                foreach (var f in Application.OpenForms.Cast<Form>().Reverse().ToList())
                     f.BeginInvoke(new Action(f.Close));
-                _ui.Join(5000);
+                _ui.Join(20000);
             }
             _core.Kill();
             _core.WaitForExit();
