@@ -133,21 +133,20 @@ namespace QuadeDor
       for (int i = 0; i < _stdPersonFieldDescriptors.Count; i++)
       {
         string defCategory;
-        // Ranges are tested in order and the first hit wins. Indices 30 and 31 therefore take the
-        // Person category, although the Visitor range also covers them.
+        // Ranges are tested in order and the first hit wins.
         if (0 <= i && i <= 2)
         {
           defCategory = QuadeDor.account_manager_run.Properties.Resources.DefCategoryFIO;
         }
-        else if ((3 <= i && i <= 23) || (30 <= i && i <= 31))
+        else if (3 <= i && i <= 21)
         {
           defCategory = QuadeDor.account_manager_run.Properties.Resources.DefCategoryPerson;
         }
-        else if (24 <= i && i <= 26)
+        else if (22 <= i && i <= 24)
         {
           defCategory = QuadeDor.account_manager_run.Properties.Resources.DefCategoryAuto;
         }
-        else if (27 <= i && i <= 33)
+        else if (25 <= i && i <= 33)
         {
           defCategory = QuadeDor.account_manager_run.Properties.Resources.DefCategoryVisitor;
         }
