@@ -121,6 +121,12 @@ namespace Tests.MelsaNiaRun
             return rows;
         }
 
+        /// <summary>Waits until the zone store, which takes INITs on its own thread, holds the zone, as it does before the core sends the zone's commands.</summary>
+        internal void ZoneStored(string id)
+        {
+            for (var end = DateTime.Now.AddSeconds(30); !MelsaNia.MelsaNiaRun.Objects.IAS.ZoneStorage.Instance.TryGetZoneSettings(id, out _) && DateTime.Now < end; Thread.Sleep(100)) { }
+        }
+
         /// <summary>Waits (30 s at most) until the query's rows are the expected ones.</summary>
         internal void Rows(string sql, params string[] expected)
         {
@@ -382,6 +388,7 @@ namespace Tests.MelsaNiaRun
         {
             _f.Core("MELSANIA_INPUT|2.3|INIT|parent_id=2|name=PIR|_number=3");
             _f.Core("MELSANIA_ZONE|5|INIT|parent_id=3|name=Hall|_number=5|INPUTS.id.count=1|INPUTS.id.0=2.3|INPUTS.type.0=MELSANIA_INPUT|INPUTS.use.0=1|INPUTS.parent_id.0=2");
+            _f.ZoneStored("5");
             _f.Core("MELSANIA_ZONE|5|SEND_CFG");
             _f.Sent(m => m.SourceId == "5" && m.Action == "CMD_DONE" && m.GetParam("source_react") == "SEND_CFG");
             Assert.Contains("5 3 PIR", _f.Query("SELECT id_strefy, numerWejscia, nazwa FROM axxZonesInputs"));
@@ -400,6 +407,7 @@ namespace Tests.MelsaNiaRun
             _f.Core("MELSANIA_ZONE|8|INIT|parent_id=3|name=Store|_number=8");
             // a second zone configured with the same number
             _f.Core("MELSANIA_ZONE|9|INIT|parent_id=3|name=Office|_number=8|INPUTS.id.count=1|INPUTS.id.0=2.4|INPUTS.type.0=MELSANIA_INPUT|INPUTS.use.0=1|INPUTS.parent_id.0=2");
+            _f.ZoneStored("9");
             _f.Core("MELSANIA_ZONE|9|SEND_CFG");
             _f.Sent(m => m.SourceId == "9" && m.Action == "CMD_DONE" && m.GetParam("source_react") == "SEND_CFG");
             Assert.Contains("8 4 Contact", _f.Query("SELECT id_strefy, numerWejscia, nazwa FROM axxZonesInputs"));
