@@ -57,10 +57,13 @@ namespace Tests.Ralnotix
         /// <summary>Panel 10 with partition 10.1 and zone 10.5 (and the given objects), connected.</summary>
         void connect(string accessCode = "1234", params string[] lines)
         {
+            // the panel answers once every object is in: the driver reads the status of the children it holds when it links
+            _panel.Down();
             core("RALNOTIX_PROSYSPLUS|10|INIT|parent_id=1|ip=127.0.0.2|port=" + _port + "|access_code=" + accessCode);
             core("RALNOTIX_PROSYSPLUS_PARTITION|10.1|INIT|parent_id=10");
             core("RALNOTIX_PROSYSPLUS_ZONE|10.5|INIT|parent_id=10");
             foreach (var line in lines) core(line);
+            _panel.Up();
         }
 
         [Fact]
