@@ -644,7 +644,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version39
 
             // Connection is checked before the pass result so a lost reader is reported as a
             // connection problem even when the update itself failed.
-            if (result == false)
+            if (result != true)
                 return false;
 
             Program.Log.Info("Update reader COMPLETED. Controller ready to update next reader.");
