@@ -113,9 +113,9 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version39
 
             //check for unresolved request
             var _unresoletRequest = _secondFactorWaitingList.Find(pw1 => pw1.Reader.Number.HasValue && pw1.Reader.Number.Value == readerAddress);
-            // Only one pending second-factor request is kept per reader. A new read on the same
-            // reader cancels the old session on the controller before anything else happens.
-            if (_unresoletRequest != null) {
+            // Only one pending second-factor request is kept per reader. A new first-card read on the
+            // same reader cancels the old session on the controller before anything else happens.
+            if (_unresoletRequest != null && !(ne.Command[1] == 0xFF && ne.Command[2] == 0xFF && ne.Command[3] == 0xFF && ne.Command[4] == 0xFF)) {
                 var removePacket = new RemoveSessionPacket(1, _unresoletRequest.EventId);
                 CommandExecuter.WritePacket(_comChannel, removePacket, ref _dataHolder._seq, true, _dataHolder.IsAllLogLevel);
                 _secondFactorWaitingList.Remove(_unresoletRequest);
@@ -154,6 +154,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version39
                     Program.Log.Info("Access request response is executed [ACCESS_ALLOWED_FOR_ALL_CARDS]");
                     DoorWasCracked = false;
                 }
+
+                return;
             }
 
             // An event id of FF FF FF FF marks a second-factor card read rather than a fresh read.
@@ -186,7 +188,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version39
                 } else {
                     // Any earlier forwarded request for the same reader and user is dropped before
                     // this one is recorded, so the server reply resolves only the latest request.
-                    _accessRequestList.RemoveAll(ar_ => ar_.Reader.IntellectId == secondAuthenticationRequest.Reader.IntellectId && ar_.User.Id == secondAuthenticationRequest.User.Id);
+                    _accessRequestList.RemoveAll(ar_ => ar_.Reader.IntellectId == secondAuthenticationRequest.Reader.IntellectId && ar_.User != null && ar_.User.Id == secondAuthenticationRequest.User.Id);
                     var canPassResult2 = secondFactorCardIsMatched ? SiteManager.CanPassResult.AccessAllowed : SiteManager.CanPassResult.AccessDeniedNoAccessLevel;
                     // With "_delegateOnlyAllowed", denials are answered locally and never
                     // forwarded to the server.
@@ -339,6 +341,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version39
                             var reactBytes = ByteUtils.ConvertInt32ToByteArray(1);
                             sendNegativeAccessRequestResponsePacket(_accessRequestStructure,
                                 reactBytes[3], reactBytes[2], reactBytes[1], reactBytes[0], null, false);
+                            _accessRequestList.Remove(_accessRequestStructure);
+                            break;
                         } else {
                             aeMsg.Action = "AR_SuspiciousBehavior";
                         }
