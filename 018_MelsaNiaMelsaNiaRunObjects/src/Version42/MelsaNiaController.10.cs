@@ -272,7 +272,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version42
                         readerParams.Add("_delay_for_log", kdReadersReader["czas_na_zamkniecie_log_delay"].ToString());
                         readerParams.Add("_beepOnAccessGranted", kdReadersReader["beepOnAccessGranted"].ToString());
                         readerParams.Add("_closeRelayAfterOpenOrClose", kdReadersReader["closeRelayAfterOpenOrClose"].ToString());
-                        readerParams.Add("_closeRelayDelayTime", kdReadersReader["closeRelayAfterOpenOrClose"].ToString());
+                        readerParams.Add("_closeRelayDelayTime", kdReadersReader["closeRelayDelayTime"].ToString());
                         readerParams.Add("_hold_time_when_unlocked", kdReadersReader["czas_na_zamkniecie_drzwi_otwarcie_na_stale"].ToString());
                         readerParams.Add("_alarmAndLogOnForceDoor", kdReadersReader["alarmAndLogOnForceDoor"].ToString());
                         readerParams.Add("_cancelAlarmsIfPossible", kdReadersReader["cancelAlarmsIfPossible"].ToString());
