@@ -35,7 +35,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version42
 
             // check existing waiting requests
             var previousSecondFactor = _secondFactorWaitingList.Find(pw1 => pw1.Reader.Number.HasValue && pw1.Reader.Number.Value == readerAddress);
-            if (previousSecondFactor != null)
+            if (previousSecondFactor != null && !(ne.Command[1] == 255 && ne.Command[2] == 255 && ne.Command[3] == 255 && ne.Command[4] == 255))
             {
                 var packet = new RemoveSessionPacket(1, previousSecondFactor.EventId);
                 CommandExecuter.WritePacket(_comChannel, packet, ref _dataHolder._seq, true, _dataHolder.IsAllLogLevel);
