@@ -627,6 +627,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version42
                 else
                 {
                     _dataHolder.SendCommandResult(react, false, null, Resources.ConnectionFaild);
+                    safeCloseSSHTunnel();
+                    return;
                 }
 
                 res = updateFirmwareInternal(react, ref addInfo);
