@@ -41,7 +41,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version42
 					MySqlCommand proccessCommand = _dbConnection.CreateCommand();
 					// The oldest rows are taken first, capped per pass, so a large backlog is
 					// removed over several calls.
-					proccessCommand.CommandText = String.Format("SELECT * FROM {0} WHERE TIMESTAMPDIFF(DAY, {1}, NOW()) > {2} ORDER BY {1} LIMIT {3}", "jsDebug", TIME_FIELD, day, LIMIT_FOR_EXPIRED_DEBUG_RAWS);
+					proccessCommand.CommandText = String.Format("SELECT * FROM {0} WHERE {4} = @scriptId AND TIMESTAMPDIFF(DAY, {1}, NOW()) > {2} ORDER BY {1} LIMIT {3}", "jsDebug", TIME_FIELD, day, LIMIT_FOR_EXPIRED_DEBUG_RAWS, FILE_NAME_FIELD);
+					proccessCommand.Parameters.AddWithValue("@scriptId", script_id);
 
 					List<Tuple<string, string, string, string, string>> lst = new List<Tuple<string, string, string, string, string>>();
 
