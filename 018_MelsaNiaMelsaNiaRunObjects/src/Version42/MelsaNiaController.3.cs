@@ -237,10 +237,9 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version42
         private List<Msg> parseEvent(MySqlDataReader reader)
         {
             int eventCode = int.Parse(reader["kod_zdarzenia"].ToString());
-            // The range check runs before the switch, so codes 5000 to 5029 always go to the zone
-            // and input parser and never reach the cases below. Codes 5030 to 5033, which
-            // parseIASEvent lists, land in the default case here instead.
-            if (5000 <= eventCode && eventCode <= 5029)
+            // The range check runs before the switch, so codes 5000 to 5033 always go to the zone
+            // and input parser and never reach the cases below.
+            if (5000 <= eventCode && eventCode <= 5033)
             {
                 return parseIASEvent(reader);
             }
