@@ -103,7 +103,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version42
                 _dataHolder.SendInfoMessage(Resources.UpdatingSshCommands);
                 // The link is kept up long enough to cover the 90 s apply wait below plus the ID
                 // reads that follow.
-                delayDissconnection(70, true);
+                delayDissconnection(120, true);
 
                 // Only paramValue2 is written as a literal. The two public keys go in as
                 // parameters, because key text is not fit to splice into SQL.
@@ -114,7 +114,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version42
                 DbUtils.ExecuteNonQueryAndLog(cmd);
 
                 // Writing 107 to nas_mode's paramValue3 asks the controller to apply the keys.
-                // With no waitingResult given, success means the value has moved off 107. The wait
+                // Success means the field reads back 0, as for the other nas_mode codes. The wait
                 // is 90 s and allows up to 20 failed reads before giving up.
                 var result = updateFieldAndWaitUntilChanged("gc_scripts", "paramValue3", "107", "paramValue1", "nas_mode", 90000, 0, 20);
                 switch (result)
