@@ -703,10 +703,10 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version42
         private int? getReaderFwVersionNumber(Reader reader)
         {
             string fwString = reader.Parameters.GetParam("_FwVersion");
-            // A version string must be exactly 10 characters long. Characters 1 to 3 are parsed as
+            // A version string must be exactly 11 characters long. Characters 3 to 5 are parsed as
             // the reader version, so a string such as "WiegandRdr" gives null.
-            if (fwString.Length != 10) { return null; }
-            if (!int.TryParse(fwString.Substring(1, 3), out int result)) { return null; }
+            if (fwString.Length != 11) { return null; }
+            if (!int.TryParse(fwString.Substring(3, 3), out int result)) { return null; }
             return result;
         }
 
