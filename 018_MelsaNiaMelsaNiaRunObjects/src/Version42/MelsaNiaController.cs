@@ -166,7 +166,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version42 {
                     Program.Log.FatalFormat("Failed to create SSH channel: {0}", result);
                     _sshTunnel = null;
                     _dataHolder.UpdateState(LinkState.LINK_LOST, _dataHolder.Updating, String.Format(Resources.FaildSSHConnection, result));
-                    System.Threading.Thread.Sleep(_dataHolder.TryGetPositiveIntegerParam("_tcp_timeout", TCP_DEFAULT_TIMEOUT / 1000));
+                    System.Threading.Thread.Sleep(_dataHolder.TryGetPositiveIntegerParam("_tcp_timeout", TCP_DEFAULT_TIMEOUT / 1000) * 1000);
                     return false;
                 }
                 Program.Log.Debug("SSH tunnel established successfully.");
@@ -211,10 +211,10 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version42 {
                     if (i == 2) {
                         safeCloseSSHTunnel();
                         _dataHolder.UpdateState(LinkState.LINK_LOST, _dataHolder.Updating, String.Format("{0}. {1}: {2}", Resources.FailToConnectToDatabase, Resources.Reason, ex.Message));
-                        System.Threading.Thread.Sleep(_dataHolder.TryGetPositiveIntegerParam("_tcp_timeout", TCP_DEFAULT_TIMEOUT / 1000));
+                        System.Threading.Thread.Sleep(_dataHolder.TryGetPositiveIntegerParam("_tcp_timeout", TCP_DEFAULT_TIMEOUT / 1000) * 1000);
                         return false;
                     }
-                    System.Threading.Thread.Sleep(_dataHolder.TryGetPositiveIntegerParam("_tcp_timeout", TCP_DEFAULT_TIMEOUT / 1000));
+                    System.Threading.Thread.Sleep(_dataHolder.TryGetPositiveIntegerParam("_tcp_timeout", TCP_DEFAULT_TIMEOUT / 1000) * 1000);
                 }
             }
             
@@ -259,7 +259,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version42 {
 
                 Program.Log.FatalFormat("Failed to open TCP communication port. Exception was thrown. {0}", ex);
                 _dataHolder.UpdateState(LinkState.LINK_LOST, _dataHolder.Updating, String.Format("{0}. {1}: {2}", Resources.FailToConnectTcp, Resources.Reason, ex.Message));
-                System.Threading.Thread.Sleep(_dataHolder.TryGetPositiveIntegerParam("_tcp_timeout", TCP_DEFAULT_TIMEOUT / 1000));
+                System.Threading.Thread.Sleep(_dataHolder.TryGetPositiveIntegerParam("_tcp_timeout", TCP_DEFAULT_TIMEOUT / 1000) * 1000);
                 return false;
             }
 
