@@ -34,7 +34,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version44
 				{
 					int removeOlderThan = script.GetParamInt("_remove_older_than");
 					MySqlCommand mySqlCommand = _dbConnection.CreateCommand();
-					mySqlCommand.CommandText = string.Format("SELECT * FROM {0} WHERE TIMESTAMPDIFF(DAY, {1}, NOW()) > {2} ORDER BY {1} LIMIT {3}", "jsDebug", "time", removeOlderThan, LIMIT_FOR_EXPIRED_DEBUG_RAWS);
+					mySqlCommand.CommandText = string.Format("SELECT * FROM {0} WHERE {4} = @scriptId AND TIMESTAMPDIFF(DAY, {1}, NOW()) > {2} ORDER BY {1} LIMIT {3}", "jsDebug", "time", removeOlderThan, LIMIT_FOR_EXPIRED_DEBUG_RAWS, "fileName");
+					mySqlCommand.Parameters.AddWithValue("@scriptId", scriptId);
 					List<Tuple<string, string, string, string, string>> list = new List<Tuple<string, string, string, string, string>>();
 					try
 					{
