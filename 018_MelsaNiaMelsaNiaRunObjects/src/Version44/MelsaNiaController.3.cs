@@ -168,9 +168,9 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version44
             // Int32.Parse throws on a non-numeric event code, so one malformed row raises out of
             // this method.
             int eventCode = Int32.Parse(reader["kod_zdarzenia"].ToString());
-            // Codes 5000 through 5029 all go to the IAS parser before the switch, so any case
+            // Codes 5000 through 5033 all go to the IAS parser before the switch, so any case
             // label in that range below would never be reached.
-            if (5000 <= eventCode && eventCode <= (5000 + 29))
+            if (5000 <= eventCode && eventCode <= (5000 + 33))
                 return parseIASEvent(reader);
             switch (eventCode)
             {
@@ -362,9 +362,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version44
         #region IAS
         private List<Msg> parseIASEvent(MySqlDataReader sqlReader)
         {
-            // Codes 5030-5033 are listed here but parseEvent only routes 5000-5029 to this method,
-            // so those labels are never hit from that path. Any other IAS code falls through to
-            // the zone parser.
+            // Any IAS code not listed here falls through to the zone parser.
             switch (Int32.Parse(sqlReader["kod_zdarzenia"].ToString()))
             {
                 case 5002:
