@@ -39,7 +39,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version44
         {
             using (MySqlCommand cmd = _dbConnection.CreateCommand())
             {
-                // Keys are controller parameter names and values are local parameter names. Both
+                // Keys are controller parameter names and values are local parameter names (starting
+                // with "_") or fixed values. Both
                 // osdpKey1 and osdpKey2 get the same local key.
                 Dictionary<string, string> basicSettingsKeysAndMethodsNames = new Dictionary<string, string>
                 {
@@ -94,7 +95,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version44
                 {
                     // The value is escaped but the key is not. Every key must stay a fixed literal
                     // from the table above.
-                    cmd.CommandText += string.Format(sql, MySqlHelper.EscapeString(_dataHolder.Params.Value.GetParam(basicSettingsKeyAndMethodName.Value)), basicSettingsKeyAndMethodName.Key);
+                    cmd.CommandText += string.Format(sql, MySqlHelper.EscapeString(basicSettingsKeyAndMethodName.Value.StartsWith("_") ? _dataHolder.Params.Value.GetParam(basicSettingsKeyAndMethodName.Value) : basicSettingsKeyAndMethodName.Value), basicSettingsKeyAndMethodName.Key);
                 }
                 // The stored OSDP timeout is divided by 10 before it is sent. Integer division
                 // drops the remainder, so 125 becomes 12 and values under 10 become 0.
