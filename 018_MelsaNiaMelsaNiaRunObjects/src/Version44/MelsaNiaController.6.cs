@@ -380,7 +380,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version44
                     {
                         string rdrId = item.Value.Parameters.GetParam("_reader_id");
                         var reader = findChild<Reader>(rdrId);
-                        if (reader == null)
+                        if (reader == null || reader.Number == null)
                         {
                             Program.Log.WarnFormat("Cannot find reader RdrId: {0}", rdrId);
                             continue;
