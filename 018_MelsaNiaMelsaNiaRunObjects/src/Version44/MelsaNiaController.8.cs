@@ -364,7 +364,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version44
 
                 for (var i = 0; i < count; ++i)
                 {
-                    var floorIntellectId = dop.GetParam(floorNodeName, "id", i);
+                    var floorIntellectId = dopCtSettings.GetParam(floorNodeName, "id", i);
                     if (koneGroup.ContainsKey("MELSANIA_KONE_GROUP_FLOOR"))
                     {
                         var floor = koneGroup["MELSANIA_KONE_GROUP_FLOOR"].Find(m => m.SourceId == floorIntellectId);
@@ -817,7 +817,11 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version44
                 if (connectDb())
                     _dataHolder.SendInfoMessage(Properties.Resources.DBConnectedUpdating);
                 else
+                {
                     _dataHolder.SendCommandResult(react, false, addInfo: Properties.Resources.ConnectionFaild);
+                    safeCloseSSHTunnel();
+                    return;
+                }
 
                 result = updateFirmwareInternal(react, ref addInfo);
 
