@@ -226,7 +226,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version44
                         Thread.Sleep(_dataHolder.TryGetPositiveIntegerParam("_tcp_timeout", READ_EVENTS_TIMEOUT_SEC));
                         return false;
                     }
-                    Thread.Sleep(_dataHolder.TryGetPositiveIntegerParam("_tcp_timeout", READ_EVENTS_TIMEOUT_SEC));
+                    Thread.Sleep(_dataHolder.TryGetPositiveIntegerParam("_tcp_timeout", READ_EVENTS_TIMEOUT_SEC) * 1000);
                     continue;
                 }
                 // Reaching this point means Open succeeded, so the retry loop ends.
@@ -884,8 +884,9 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version44
                     MySqlCommand cmd = _dbConnection.CreateCommand();
                     // Takes at most LIMIT_FOR_EXPIRED_DEBUG_RAWS (50) of the oldest rows older
                     // than the script's _remove_older_than days.
-                    cmd.CommandText = string.Format("SELECT * FROM {0} WHERE TIMESTAMPDIFF(DAY, {1}, NOW()) > {2} ORDER BY {1} LIMIT {3}",
-                        "jsDebug", "time", removeOlderThan, LIMIT_FOR_EXPIRED_DEBUG_RAWS);
+                    cmd.CommandText = string.Format("SELECT * FROM {0} WHERE TIMESTAMPDIFF(DAY, {1}, NOW()) > {2} AND {4} = @scriptId ORDER BY {1} LIMIT {3}",
+                        "jsDebug", "time", removeOlderThan, LIMIT_FOR_EXPIRED_DEBUG_RAWS, "fileName");
+                    cmd.Parameters.AddWithValue("@scriptId", scriptId);
                     var dataToLog = new List<Tuple<string, string, string, string, string>>();
                     try
                     {
@@ -904,6 +905,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version44
                         if (ids.Count > 0)
                         {
                             var whereClause = buildWhereClause("id", ids);
+                            cmd.Parameters.Clear();
                             cmd.CommandText = string.Format("DELETE FROM {0} {1}", "jsDebug", whereClause);
                             cmd.ExecuteNonQuery();
                         }
