@@ -119,7 +119,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version45
 
                 command.CommandText = "";
                 foreach (var param in paramToDbMap)
-                    command.CommandText += string.Format(tempCommand, MySqlHelper.EscapeString(_dataHolder.Params.Value.GetParam(param.Value)), param.Key);
+                    command.CommandText += string.Format(tempCommand, MySqlHelper.EscapeString(param.Value.StartsWith("_") ? _dataHolder.Params.Value.GetParam(param.Value) : param.Value), param.Key);
 
                 // The application stores _osdp_timeout in milliseconds, but the controller expects
                 // units of 10 ms. Example: 250 ms becomes 25, and 255 ms also becomes 25 because
