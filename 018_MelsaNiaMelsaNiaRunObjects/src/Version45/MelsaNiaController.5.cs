@@ -313,8 +313,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version45
                 return;
             }
 
-            // Open-to-all readers get an immediate positive answer, but processing still goes on
-            // below, so a second answer may follow for the same event.
+            // Open-to-all readers get an immediate positive answer and processing ends there.
             if (reader.Parameters.GetParamAsBool("_accessAllowedForAllCards"))
             {
                 PositiveAccessRequestResponsePacket respOnline = new PositiveAccessRequestResponsePacket(1, eventId, reader, null, null, 0);
@@ -331,6 +330,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version45
                     Program.Log.Info("Access request response is executed [ACCESS_ALLOWED_FOR_ALL_CARDS]");
                     DoorWasCracked = false;
                 }
+                return;
             }
 
             // Reset command came in 0x58 event
@@ -371,7 +371,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version45
                 {
                     // Operator modes clear earlier pending requests of the same user on that
                     // reader before the new outcome goes to the operator.
-                    _accessRequestList.RemoveAll(_ar => (_ar.Reader.IntellectId == secondFactor.Reader.IntellectId) && (_ar.User.Id == secondFactor.User.Id));
+                    _accessRequestList.RemoveAll(_ar => (_ar.Reader.IntellectId == secondFactor.Reader.IntellectId) && (_ar.User != null) && (_ar.User.Id == secondFactor.User.Id));
 
                     // A mismatch is shown to the operator as WasNotRead.
                     SiteManager.CanPassResult resultSecondFactor = isSecondCardMatch ? SiteManager.CanPassResult.AccessAllowed : SiteManager.CanPassResult.WasNotRead;
