@@ -144,10 +144,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version45 {
 							if (koneGroup.ContainsKey("MELSANIA_KONE_GROUP_FLOOR")) {
 								var firstFloor = koneGroup["MELSANIA_KONE_GROUP_FLOOR"].Find(f => f.SourceId == dopFloorIntellectId);
 								if (firstFloor == null) {
-									// A DOP floor that cannot be found ends the whole method, so
-									// the keReader2Dop rows gathered so far and all COP and
-									// call-type rows are never executed.
-									return;
+									// A DOP floor that cannot be found skips only this reader.
+									continue;
 								}
 								int dopFloorId = firstFloor.GetParamAsInt32("_floor_id");
 
