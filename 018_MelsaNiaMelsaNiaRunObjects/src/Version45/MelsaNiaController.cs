@@ -163,10 +163,9 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version45
             // Throws if the event code column is not an integer. The caller must handle that,
             // since there is no fallback here.
             var unitType = int.Parse(reader["kod_zdarzenia"].ToString());
-            // Codes 5000 to 5029 are intrusion-alarm events and must be checked before the switch,
-            // because they never appear in its case lists. parseIASEvent also lists 5030 to 5033,
-            // but those never reach it from here.
-            if (5000 <= unitType && unitType <= 5029)
+            // Codes 5000 to 5033 are intrusion-alarm events and must be checked before the switch,
+            // because they never appear in its case lists.
+            if (5000 <= unitType && unitType <= 5033)
             {
                 return parseIASEvent(reader);
             }
