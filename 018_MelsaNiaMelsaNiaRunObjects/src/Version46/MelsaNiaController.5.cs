@@ -115,14 +115,15 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                     {"pinDuress", "_pinDuress"}
                 };
 
-                // Each map entry writes the local parameter named by the value into the controller
+                // Each map entry writes the local parameter named by the value (or the value itself
+                // when it does not start with "_") into the controller
                 // row named by the key. Both osdpKey1 and osdpKey2 receive the same _osdp_key.
                 // Values are escaped because they are spliced into the SQL text.
                 const string update = "UPDATE devInfoConfig SET paramValue = '{0}' WHERE paramName = '{1}';\r\n";
                 cmd.CommandText = "";
 
                 foreach (var kvp in keyMapIt)
-                    cmd.CommandText += string.Format(update, MySqlHelper.EscapeString(_dataHolder.Params.Value.GetParam(kvp.Value)), kvp.Key);
+                    cmd.CommandText += string.Format(update, MySqlHelper.EscapeString(kvp.Value.StartsWith("_") ? _dataHolder.Params.Value.GetParam(kvp.Value) : kvp.Value), kvp.Key);
                 // The controller expects the OSDP timeout in tens of the local unit. Integer
                 // division drops the remainder, so 250 becomes 25 and 259 also becomes 25.
                 cmd.CommandText += string.Format(update, _dataHolder.Params.Value.GetParamAsInt32("_osdp_timeout") / 10, "osdpTimeout");
