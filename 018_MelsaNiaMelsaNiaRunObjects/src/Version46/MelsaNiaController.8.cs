@@ -560,9 +560,10 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
             {
                 // The poll interval reuses MIN_VIRTUAL_READER_NUMBER as a sleep in milliseconds.
                 Thread.Sleep(MIN_VIRTUAL_READER_NUMBER);
-                // Cancellation here checks "READER_UPDATE_CANCEL", which differs from the
-                // per-attempt cancel names used by the reader and IO16 loops.
-                if (checkForCancelUpdate("READER_UPDATE_CANCEL")) return null;
+                // Cancellation here checks "READER_UPDATE_CANCEL" as well as the per-attempt
+                // cancel name used by the reader or IO16 loop for this peripheral.
+                if (checkForCancelUpdate("READER_UPDATE_CANCEL") ||
+                    checkForCancelUpdate(peripheral is IoxWinda ? "CANCEL_UPDATE_IO16_FIRMWARE" : "READERS_UPDATE_CANCEL")) return null;
 
                 cmd = new CheckProgressUpdateReaderFirmwarePacket(1);
                 if (_dataHolder.IsAllLogLevel) Program.Log.DebugFormat("Check peripheral firmware update process command: {0}", ByteUtils.ArrayToHexString(cmd.Command)); 
