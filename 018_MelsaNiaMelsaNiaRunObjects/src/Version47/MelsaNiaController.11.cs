@@ -273,12 +273,13 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version47
 
             byte readerAddress = ne.Command[5];
 
-            // Any second factor still pending on this reader address is cancelled on the
-            // controller with RemoveSessionPacket before the new event is handled. The card that
+            // Unless the event is a second-factor reply (all 0xFF event ID), any second factor
+            // still pending on this reader address is cancelled on the controller with
+            // RemoveSessionPacket before the new event is handled. The card that
             // follows then starts a fresh session.
             AccessRequestStruct fstWaiting = _secondFactorWaitingList.Find(pw1 => pw1.Reader.Number.HasValue && pw1.Reader.Number.Value == readerAddress);
 
-            if (fstWaiting != null)
+            if (fstWaiting != null && !(ne.Command[1] == 255 && ne.Command[2] == 255 && ne.Command[3] == 255 && ne.Command[4] == 255))
             {
                 RemoveSessionPacket removeSession = new RemoveSessionPacket(1, fstWaiting.EventId);
                 CommandExecuter.WritePacket(_comChannel, removeSession, ref _dataHolder._seq, true, _dataHolder.IsAllLogLevel);
@@ -366,7 +367,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version47
                 // In the operator modes, earlier pending requests of this user on this reader are
                 // dropped. The result is then passed on as AccessAllowed or WrongCard. The stored
                 // entry has no card, so later card-based cleanup does not match it.
-                _accessRequestList.RemoveAll(ar_ => ar_.Reader.IntellectId == secondFactor.Reader.IntellectId && ar_.User.Id == secondFactor.User.Id);
+                _accessRequestList.RemoveAll(ar_ => ar_.Reader.IntellectId == secondFactor.Reader.IntellectId && ar_.User != null && ar_.User.Id == secondFactor.User.Id);
 
                 SiteManager.CanPassResult cpr = isCardMatched ? SiteManager.CanPassResult.AccessAllowed : SiteManager.CanPassResult.WrongCard;
                 if (cpr != SiteManager.CanPassResult.AccessAllowed && secondFactor.Reader.Parameters.GetParamAsBool("_delegateOnlyAllowed"))
