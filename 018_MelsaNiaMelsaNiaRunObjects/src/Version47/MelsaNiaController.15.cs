@@ -216,6 +216,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version47 {
 					_dataHolder.SendInfoMessage(Resources.DBConnectedUpdating);
 				} else {
 					_dataHolder.SendCommandResult(react, false, null, Resources.ConnectionFaild);
+					safeCloseSSHTunnel();
+					return;
 				}
 				updateRes = updateFirmwareInternal(react, ref addInfo);
 				safeCloseSSHTunnel();
