@@ -35,9 +35,10 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version47
                 // LIMIT_FOR_EXPIRED_DEBUG_RAWS rows are removed per call, oldest first.
                 int removeRawByDayCount = scriptParams .GetParamInt("_remove_older_than");
                 var cmd = _dbConnection.CreateCommand();
-                cmd.CommandText = String.Format("SELECT * FROM {0} WHERE TIMESTAMPDIFF(DAY, {1}, NOW()) > {2} ORDER BY {1} LIMIT {3}",
+                cmd.CommandText = String.Format("SELECT * FROM {0} WHERE {4} = @scriptId AND TIMESTAMPDIFF(DAY, {1}, NOW()) > {2} ORDER BY {1} LIMIT {3}",
                     "jsDebug", "time", removeRawByDayCount, 
-                    LIMIT_FOR_EXPIRED_DEBUG_RAWS);
+                    LIMIT_FOR_EXPIRED_DEBUG_RAWS, "fileName");
+                cmd.Parameters.AddWithValue("@scriptId", scriptID);
 
                 List<Tuple<string, string, string, string, string>> deletedRaws = new List<Tuple<string, string, string, string, string>>();
                 try
