@@ -192,7 +192,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version47
                 case "RESTART_CONNECTION":
                     safeCloseAllConnectionsAndGenerateLinkLost(true, Resources.OnDemand);
                     _dataHolder.SendCommandResult(react, true);
-                    break;
+                    return true;
                 case "GET_READER_FIRMWARE_INFO":
                     result = readPeripheralFwInfo(false);
                     // The reader info is read without printing, and no command result is sent.
