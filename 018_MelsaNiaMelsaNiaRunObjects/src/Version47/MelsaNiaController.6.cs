@@ -116,9 +116,9 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version47
                 const string commandTemplate = "UPDATE devInfoConfig SET paramValue = '{0}' WHERE paramName = '{1}';\r\n";
                 comm.CommandText = "";
                 // Every value is escaped before it goes into the quoted SQL literal. Entries
-                // mapped to string.Empty or to a literal such as "0" still go through GetParam.
+                // mapped to string.Empty or to a literal such as "0" are written as they are.
                 foreach (var nameParamPair in fieldValues)
-                    comm.CommandText += string.Format(commandTemplate, MySqlHelper.EscapeString(_dataHolder.Params.Value.GetParam(nameParamPair.Value)), nameParamPair.Key);
+                    comm.CommandText += string.Format(commandTemplate, MySqlHelper.EscapeString(nameParamPair.Value.StartsWith("_") ? _dataHolder.Params.Value.GetParam(nameParamPair.Value) : nameParamPair.Value), nameParamPair.Key);
                 // The timeout is divided by 10 before it is stored. For example, a _osdp_timeout
                 // of 500 is written as osdpTimeout 50. Integer division drops any remainder.
                 comm.CommandText += string.Format(commandTemplate, _dataHolder.Params.Value.GetParamAsInt32("_osdp_timeout") / 10, "osdpTimeout");
