@@ -467,7 +467,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version47
           {
             string readerId = iois.Value.Parameters.GetParam("_reader_id");
             Reader rdr = findChild<Reader>(readerId);
-            if (rdr == null)
+            if (rdr == null || rdr.Number == null)
             {
               Program.Log.WarnFormat("Cannot find reader RdrId: {0}", readerId);
               continue;
