@@ -184,9 +184,9 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version47
             // int.Parse throws on a non-numeric code, so a bad row fails the whole parse instead
             // of reaching the default branch.
             int code = int.Parse(reader["kod_zdarzenia"].ToString());
-            // Codes 5000 to 5029 are routed to the IAS parser before the switch, so any IAS code
+            // Codes 5000 to 5033 are routed to the IAS parser before the switch, so any IAS code
             // in that range listed in the switch below would never be reached there.
-            if ((5000 <= code) && (code <= 5029))
+            if ((5000 <= code) && (code <= 5033))
             {
                 return parseIASEvent(reader);
             }
@@ -401,8 +401,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version47
                 case 5031:
                 case 5032:
                 case 5033:
-                    // Codes 5030 to 5033 are listed here, but parseEvent only forwards 5000 to
-                    // 5029, so this method never receives them from that path.
+                    // Codes 5030 to 5033 are listed here, and parseEvent forwards 5000 to
+                    // 5033, so this method receives them from that path.
                     return parseIASInputEvent(sqlReader);
                 default:
                     // Every IAS code not listed above, such as 5019, 5022 or 5027, is treated as a
