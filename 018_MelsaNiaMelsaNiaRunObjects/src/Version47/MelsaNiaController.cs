@@ -749,8 +749,9 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version47 {
 				MySqlCommand commandSelect = _dbConnection.CreateCommand();
 				// Selects rows older than _remove_older_than days, up to 50 per script per pass,
 				// oldest first.
-				commandSelect.CommandText = string.Format("SELECT * FROM {0} WHERE TIMESTAMPDIFF(DAY, {1}, NOW()) > {2} ORDER BY {1} LIMIT {3}",
-					"jsDebug", "time", removeOlder, LIMIT_FOR_EXPIRED_DEBUG_RAWS);
+				commandSelect.CommandText = string.Format("SELECT * FROM {0} WHERE {4} = @scriptId AND TIMESTAMPDIFF(DAY, {1}, NOW()) > {2} ORDER BY {1} LIMIT {3}",
+					"jsDebug", "time", removeOlder, LIMIT_FOR_EXPIRED_DEBUG_RAWS, "fileName");
+				commandSelect.Parameters.AddWithValue("@scriptId", scriptId);
 				List<Tuple<string, string, string, string, string>> deletedRows = new List<Tuple<string, string, string, string, string>>();
 				try {
 					List<string> deletedIds = new List<string>();
