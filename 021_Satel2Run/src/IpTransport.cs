@@ -124,9 +124,8 @@ namespace Satel2Run
                 int byteCnt = _networkStream.Read(receiveData, 0, receiveData.Length);
                 if (byteCnt != 0)
                 {
-                    // Trailing zero bytes of the buffer are dropped to find the end of the reply;
-                    // a reply that really ends in zero loses those bytes.
-                    int dataEnd = Array.FindLastIndex(receiveData, b => b != 0);
+                    // The end of the reply is given by the number of bytes actually read.
+                    int dataEnd = byteCnt - 1;
                     List<byte> rdata = new List<byte>();
                     rdata.AddRange(receiveData.Take(dataEnd + 1));
 
