@@ -113,6 +113,7 @@ namespace Satel2Run
                 _port.Write(rawData, 0, rawData.Length);
 
                 var fullData = new System.Collections.Generic.List<byte>();
+                var received = new System.Collections.Generic.List<byte>();
                 var timeStamp = Environment.TickCount;
                 // Polls every 10 ms for up to 6000 ms. The subtraction still gives the right
                 // elapsed time when TickCount wraps past int.MaxValue.
@@ -126,9 +127,10 @@ namespace Satel2Run
                     {
                         // Bytes pile up across reads, so a frame that arrives in pieces is parsed
                         // again once more of it has come in.
-                        fullData.AddRange(data.Take(realCount));
+                        received.AddRange(data.Take(realCount));
+                        fullData = new System.Collections.Generic.List<byte>(received);
 
-                        // Decryption runs on the whole buffer and replaces it, so the parse below
+                        // Decryption runs on a copy of all raw bytes so far and replaces it, so the parse below
                         // sees plain bytes. A panel id mismatch ends this attempt straight away.
                         if (satel.EnableEncryption && !decryptFrame(satel, ref fullData))
                         {
