@@ -138,7 +138,8 @@ namespace Satel2Run
 		private void OnUserTempLevelChanged(object sender, UserTempLevelChangedEventArgs e)
 		{
 			// Can run on another thread before INIT, when _settings is still null.
-			if (ManageUsers)
+			var settings = _settings;
+			if (settings != null && settings.GetParamAsBool("_manage_users"))
 			{
 				_userIdsToSync.Enqueue(e.PersonId);
 			}
@@ -2629,6 +2630,12 @@ namespace Satel2Run
 		{
 			usersList = null;
 
+			if (_transport == null)
+			{
+				Program.Log.Info("Failed to read users list. No transport.");
+				return false;
+			}
+
 			var data = Proto.GetPassAsList(Password);
 			data.Add(ADMIN_NUMBER);
 
@@ -3031,13 +3038,18 @@ namespace Satel2Run
 					return false;
 				}
 
+				if (cardData == null && uicData.ProximityCards != null)
+				{
+					// The panel holds the card until the user record goes, so the user is written anew.
+					return removeUserFromController(number) && writeUserToController(user);
+				}
+
 				if (!writeProximityCard(cardData))
 				{
 					return false;
 				}
 
-				// A null here means the user now has no card. Null is saved, but nothing is sent
-				// to clear the card on the panel.
+				// A null here means the user had no stored card either, so null is saved.
 				uicData.ProximityCards = cardData?.ToArray(); // save
 				_storage.InsertOrUpdateUsersData(number, uicData);
 			}
