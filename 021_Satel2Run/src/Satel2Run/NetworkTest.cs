@@ -107,8 +107,9 @@ namespace Satel2Run.Satel2Run
                         stream.Write(new byte[1], 0, 1);
 
                         byte[] bytes = new byte[socket.ReceiveBufferSize];
-                        // Read blocks until the panel sends something or closes the link, so this
-                        // step can hang if the panel stays silent.
+                        // Read blocks until the panel sends something, closes the link or the
+                        // read timeout passes.
+                        stream.ReadTimeout = 5000;
                         stream.Read(bytes, 0, bytes.Length);
                         msgToIntellect = string.Format(Properties.Resources.TestNetworkPortOpened, port);
                     }
