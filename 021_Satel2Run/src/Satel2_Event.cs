@@ -62,7 +62,11 @@ namespace Satel2Run
 			        return;
 			    }
                 //читаем текст нового события
-                firstEvent.ReadEventTextFromPanel();
+                if (!firstEvent.ReadEventTextFromPanel())
+                {
+                    Program.Log.Error("Event text not read OK!");
+                    return;
+                }
 			    DateTime goTime = DateTime.Now.AddSeconds(10);
 
                 //Gather events or until you find the event that we have already handled.
@@ -123,7 +127,7 @@ namespace Satel2Run
 					}
 					else
 					{
-						eventTime = _events.First().TimeOfReading.AddMilliseconds(-(_events.Count - 1));
+						eventTime = _events.First().TimeOfReading.AddMilliseconds(-i);
 					}
 
 				    string param0 = _events[i].EventText;
@@ -247,7 +251,7 @@ namespace Satel2Run
 			{
                 SatelPacket command = new SatelPacket(Proto.Commands.CMD_Get_event_text, CodeToTextDescription, false);
                 SatelPacket response = _satel._transport.DoCommandSync(_satel, command);
-                if (response != null)
+                if (response != null && response.Data != null && response.Data.Count >= 45)
                 {
                     _eventText = response.Data;
                     return true;
@@ -472,7 +476,7 @@ namespace Satel2Run
 			/// </summary>
 			internal int UserControlNumber
 			{
-				get { return EventRecord[7] & 37; }
+				get { return EventRecord[7] & 31; }
 			}
 
 			/// <summary>
@@ -628,7 +632,7 @@ namespace Satel2Run
 				{
 					case (byte)Proto.Events.ARMING_USER:
                         objectType = (GetEventClass == EventClass.ACCESS_CONTROL) ? "SATEL2_EXPANDER" : "SATEL2_GROUP";
-                        objectNo = PartitionNumber;
+                        objectNo = (GetEventClass == EventClass.ACCESS_CONTROL) ? PartitionNumber : PartitionNumber + 1;
                         getUserName(out info, additionalParams);
                         break;
 
