@@ -138,8 +138,13 @@ namespace Satel2Run
             switch (msg.Action)
             {
                 case "INIT":
-                    // INIT for a panel id that already exists replaces the old Satel without
-                    // releasing it.
+                    // INIT for a panel id that already exists releases the old Satel and
+                    // replaces it.
+                    Satel oldSatel;
+                    if (_satels.TryGetValue(msg.SourceId, out oldSatel))
+                    {
+                        oldSatel.Release();
+                    }
                     var newSatel = new Satel(msg.SourceId, this);
                     _satels[msg.SourceId] = newSatel;
                     newSatel.OnMessage(msg);
