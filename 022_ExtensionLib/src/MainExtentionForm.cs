@@ -179,9 +179,12 @@ namespace ExtensionLib
         private void readButton_Click(object sender, EventArgs e)
         {
             // The card steps run on a pool thread, so controls are reached only through Invoke or
-            // the Utils helpers. _mp is a shared field that each press replaces.
+            // the Utils helpers. _mp is a shared field that each press replaces, so each press runs
+            // its card steps under _cardLock, one press at a time.
             var task = new Task(() =>
             {
+              lock (_cardLock)
+              {
                 //Обьявление класса с настройками
                 _mp = new MifareParam();
 
@@ -213,6 +216,7 @@ namespace ExtensionLib
                 Utils.InvokeSetTexboxText(textBoxDataR, Encoding.ASCII.GetString(_mp.blockValue));
 
                 _device.Beep(_mp);
+              }
             });
             task.Start();
 
@@ -224,6 +228,8 @@ namespace ExtensionLib
 
             var task = new Task(() =>
             {
+              lock (_cardLock)
+              {
                 //Обьявление класса с настройками
                 _mp = new MifareParam();
 
@@ -261,6 +267,7 @@ namespace ExtensionLib
                     Utils.InvokeSetControlEnabled(DoneButton, true);
                     Utils.InvokeSetControlEnabled(cancelButton, false);
                 }
+              }
             });
             task.Start();
         }
@@ -270,6 +277,8 @@ namespace ExtensionLib
         {
             var task = new Task(() =>
             {
+              lock (_cardLock)
+              {
                 //Задаем параметры
                 _mp = new MifareParam();
                 fillParams(KeysComboC, SectorComboC, BlockComboW, textBoxOldPasC);
@@ -311,7 +320,7 @@ namespace ExtensionLib
 
                 _device.Beep(_mp);
                 Utils.InvokeAddTexboxTextwithlb(textBoxLog, Resources.NEW_KEY_WRITED);
-
+              }
             });
             task.Start();
 
@@ -453,6 +462,7 @@ namespace ExtensionLib
         private const short vid = 0x483, pid = 0x5751;
 
         IM1100URW.MifareParam _mp = new IM1100URW.MifareParam();
+        private readonly object _cardLock = new object();
         /// <summary>
         /// Обработка событий из ядра
         /// </summary>
