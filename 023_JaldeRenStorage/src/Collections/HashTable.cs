@@ -368,7 +368,7 @@ namespace JaldeRen.Storage.Collections
 
         private void resize()
         {
-            if (_indexCapacity >= _capacities.Length)
+            if (_indexCapacity >= _capacities.Length - 1)
             {
                 return;
             }
