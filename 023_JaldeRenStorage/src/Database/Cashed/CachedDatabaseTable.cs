@@ -116,9 +116,8 @@ namespace JaldeRen.Storage.Database.Cashed
                 var newRecord2 = _databaseTable.UpdateByIndex(indexValue, updateFunc);
 
                 // The record returned from memory is compared with the one returned from the
-                // database using default equality. For reference types without an Equals override,
-                // this is an identity comparison.
-                if (!EqualityComparer<TRecord>.Default.Equals(oldRecord1, newRecord2))
+                // database by presence only, since both sides return distinct instances.
+                if ((oldRecord1 == null) != (newRecord2 == null))
                 {
                     throw new NoSyncException();
                 }
@@ -139,7 +138,7 @@ namespace JaldeRen.Storage.Database.Cashed
 
                 // If both sides return null because nothing matched, they count as equal and null
                 // is returned.
-                if (!EqualityComparer<TRecord>.Default.Equals(oldRecord1, oldRecord2))
+                if ((oldRecord1 == null) != (oldRecord2 == null))
                 {
                     throw new NoSyncException();
                 }
