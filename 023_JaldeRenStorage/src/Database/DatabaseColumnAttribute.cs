@@ -3,8 +3,7 @@ using System;
 namespace JaldeRen.Storage.Database
 {
     /// <summary>
-    /// Length feeds the column SQL type; the converter argument is never stored, so TypeConverter
-    /// is always null.
+    /// Length feeds the column SQL type; TypeConverter holds the optional converter type passed in.
     /// </summary>
     public class DatabaseColumnAttribute : ColumnAttribute
     {
@@ -15,7 +14,7 @@ namespace JaldeRen.Storage.Database
         public DatabaseColumnAttribute(string name, int length = 0, Type typeConverter = null) : base(name)
         {
             Length = length;
-            TypeConverter = null;
+            TypeConverter = typeConverter;
         }
     }
 }
