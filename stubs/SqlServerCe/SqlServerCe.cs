@@ -254,14 +254,14 @@ namespace System.Data.SqlServerCe
                     if (!db.Tables.Remove(name))
                         throw new SqlCeException(25046, "The specified table does not exist. [ " + name + " ]");
                 }
-                else if ((m = Regex.Match(text, @"^CREATE TABLE (\w+) \((.+)\)$", ci)).Success)
+                else if ((m = Regex.Match(text, @"^CREATE TABLE \[?(\w+)\]? \((.+)\)$", ci)).Success)
                 {
                     if (db.Tables.ContainsKey(m.Groups[1].Value))
                         throw new SqlCeException(25504, "The table already exists. [ " + m.Groups[1].Value + " ]");
                     var table = new Table { Name = m.Groups[1].Value };
                     foreach (var col in m.Groups[2].Value.Split(','))
                     {
-                        var c = Regex.Match(col.Trim(), @"^(\w+) (\w+)(?:\((\d+)\))?( NOT NULL)?$", ci);
+                        var c = Regex.Match(col.Trim(), @"^\[?(\w+)\]? (\w+)(?:\((\d+)\))?( NOT NULL)?$", ci);
                         if (!c.Success)
                             throw new SqlCeException(25501, "There was an error parsing the query. [ " + col + " ]");
                         table.Columns.Add(new[] { c.Groups[1].Value, c.Groups[2].Value.ToLowerInvariant(), c.Groups[3].Success ? c.Groups[3].Value : null });

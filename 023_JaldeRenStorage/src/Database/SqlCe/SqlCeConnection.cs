@@ -127,9 +127,9 @@ namespace JaldeRen.Storage.Database.SqlCe
                         }
 
                         // Every column is created NOT NULL with the SQL type from its converter.
-                        command.CommandText = string.Format("CREATE TABLE {0} ({1})", 
-                            tableInfo.Name, 
-                            string.Join(", ", tableInfo.ColumnInfoCollection.Select(x => string.Format("{0} {1} NOT NULL", x.Name, x.ValueConverter.SqlType))));
+                        command.CommandText = string.Format("CREATE TABLE [{0}] ({1})", 
+                            tableInfo.Name.Replace("]", "]]"), 
+                            string.Join(", ", tableInfo.ColumnInfoCollection.Select(x => string.Format("[{0}] {1} NOT NULL", x.Name.Replace("]", "]]"), x.ValueConverter.SqlType))));
                         command.ExecuteNonQuery();
                     }
                 }
