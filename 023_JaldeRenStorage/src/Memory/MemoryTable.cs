@@ -157,6 +157,7 @@ namespace JaldeRen.Storage.Memory
             }
 
             var oldEntity = node.Value;
+            var oldIndexes = _indexHashTable.ToDictionary(x => x.Key, x => x.Value.Item2(oldEntity));
             var newEntity = updateFunc(oldEntity);
 
             // Collects only the indexes whose key changes, with old and new key.
@@ -164,7 +165,7 @@ namespace JaldeRen.Storage.Memory
 
             foreach (var item in _indexHashTable)
             {
-                object oldIndex = item.Value.Item2(oldEntity);
+                object oldIndex = oldIndexes[item.Key];
                 object newIndex = item.Value.Item2(newEntity);
 
                 // Every changed key is checked before the node is touched, so a duplicate throws
