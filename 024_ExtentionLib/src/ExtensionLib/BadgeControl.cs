@@ -424,13 +424,19 @@ namespace ExtensionLib
                 return;
             }
 
+            // The buttons are disabled before the server calls and re-enabled if a call fails.
+            paramsPropGrid.Enabled = false;
+            okButton.Enabled = false;
+            cancelButton.Enabled = false;
+
             try
             {
                 // The badge is created or modified first, because level assignment needs _badgeId,
                 // which for a new badge comes from the create call.
                 if (_badgeParamtersChanged)
                 {
-                    if (_isCreate)
+                    // A badge created by a failed earlier press is modified, not created again.
+                    if (_isCreate && _badgeId == null)
                     {
                         diff.Add("PERSONID", _cardholderId.Value);
                         var createdBadge = await APIUtils.AddInstanceAsync<SPRObjects.LNLBadge>(_elrevexSession, diff);
@@ -441,10 +447,6 @@ namespace ExtensionLib
                         await APIUtils.ModifyInstanceAsync<SPRObjects.LNLBadge>(_elrevexSession, diff);
                     }
 
-                    // The buttons are disabled only once the badge parameters have been sent.
-                    paramsPropGrid.Enabled = false;
-                    okButton.Enabled = false;
-                    cancelButton.Enabled = false;
                 }
 
                 if (_levelsChanged)
@@ -478,10 +480,16 @@ namespace ExtensionLib
             catch (ElrevexOnGuard<Elrevex.Error> ex)
             {
                 MessageBox.Show(this, APIUtils.PrepareElrevexMessage(ex.Result.Error1.Message));
+                paramsPropGrid.Enabled = true;
+                cancelButton.Enabled = true;
+                checkOkButton();
             }
             catch (Exception ex)
             {
                 MessageBox.Show(this, ex.Message);
+                paramsPropGrid.Enabled = true;
+                cancelButton.Enabled = true;
+                checkOkButton();
             }
         }
 
@@ -492,9 +500,9 @@ namespace ExtensionLib
 
         private void onBadgeNameTextChanged(object sender, EventArgs e)
         {
-            // This sets OK from the name length alone (1 to 254 characters), without the checks in
-            // checkOkButton.
-            okButton.Enabled = (badgeNameText.Text.Length > 0 && badgeNameText.Text.Length < 255);
+            // A new name (1 to 254 characters) is itself a change; the badge parameters must still
+            // be valid.
+            okButton.Enabled = _badgeParamtersValid && badgeNameText.Text.Length > 0 && badgeNameText.Text.Length < 255;
         }
 
         private void onLevelRemoveButton(object sender, EventArgs e)
@@ -540,6 +548,10 @@ namespace ExtensionLib
 
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing && _extData != null)
+			{
+				_extData.CoreConnector.OnCoreMessage -= onCoreMessage;
+			}
 			if (disposing && (components != null))
 			{
 				components.Dispose();
