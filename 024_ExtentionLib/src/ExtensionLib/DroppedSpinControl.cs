@@ -124,7 +124,7 @@ namespace ExtensionLib
       this.spin.Location = new System.Drawing.Point(0, 0);
       this.spin.Margin = new System.Windows.Forms.Padding(0);
       this.spin.Maximum = new decimal(new int[] {
-            -1,
+            2147483647,
             0,
             0,
             0});
