@@ -70,7 +70,10 @@ namespace QuadeDor.run
 		{
 			if ( isConnected )
 			{
-				rearm( !_isDisarmed );
+				if ( !_isDisarmed )
+				{
+					rearm( true );
+				}
 				return; //----->
 			}
 			// The non-short-circuit "|" runs both Add and Remove, so a lost link always replaces
@@ -172,6 +175,13 @@ namespace QuadeDor.run
 			if ( !isArmed )
 			{
 				processDisarm();
+			}
+			// Only DISARM is cleared here: a packet after a link loss replaces the states and sends
+			// LINK_ON itself (OptexSensor.ProcessOptexPacket).
+			else if ( _currentStates.Remove( OptexEvents.DISARM ) )
+			{
+				_currentStates.Add( CommonStates.NORM );
+				sendStates();
 			}
 		}
 
