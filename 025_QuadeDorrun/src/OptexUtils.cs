@@ -42,7 +42,7 @@ namespace QuadeDor.run
 			_multiTypeSyncMap.Add( MultiDetects.AA, new List<Areas> { Areas.A11, Areas.A12, Areas.A21, Areas.A22, Areas.A1, Areas.A2 } );
 			_multiTypeSyncMap.Add( MultiDetects.ba, new List<Areas> { Areas.A11, Areas.B11, Areas.A12, Areas.B12, Areas.A1, Areas.B1 } );
 			_multiTypeSyncMap.Add( MultiDetects.Ba, new List<Areas> { Areas.A11, Areas.B11, Areas.B21, Areas.A12, Areas.B12, Areas.B22, Areas.A1, Areas.B1, Areas.B2 } );
-			_multiTypeSyncMap.Add( MultiDetects.bA, new List<Areas> { Areas.A11, Areas.A21, Areas.B11, Areas.A12, Areas.A22, Areas.B12, Areas.A1, Areas.B1 } );
+			_multiTypeSyncMap.Add( MultiDetects.bA, new List<Areas> { Areas.A11, Areas.A21, Areas.B11, Areas.A12, Areas.A22, Areas.B12, Areas.A1, Areas.A2, Areas.B1 } );
 			_multiTypeSyncMap.Add( MultiDetects.BA, new List<Areas> { Areas.B11, Areas.B12, Areas.B21, Areas.B22, Areas.B1, Areas.B2, Areas.A11, Areas.A12, Areas.A21, Areas.A22, Areas.A1, Areas.A2 } );
 
 			_multiTypeRedWallSyncMap = new Dictionary<MultiDetects, List<Areas>>();
