@@ -51,8 +51,8 @@ namespace ExtensionLib
       // Quality is clamped to QUALITY_MIN..QUALITY_MAX, so 120 becomes 100 and 10 becomes 25. Null
       // leaves the SDK quality unset.
       _quality = (quality == null ? default(int?) : Math.Min(Utils.QUALITY_MAX, Math.Max(Utils.QUALITY_MIN, (int)quality)));
-      // Later calls while a thread exists don't start another one.
-      if (_captureThread == null)
+      // Later calls while a thread is alive don't start another one.
+      if (_captureThread == null || !_captureThread.IsAlive)
       {
         _captureFingerFlag = false;
         _mainThreadAlive = true;
