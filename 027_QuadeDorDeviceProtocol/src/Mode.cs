@@ -149,14 +149,14 @@ namespace QuadeDor.DeviceProtocol
         #region operators
 
         /// <summary>
-        /// The check matches by Id but removes by reference. If an equal-Id instance is passed that
-        /// is not the stored one, the event still fires while the list may keep its entry.
+        /// The check and the removal both match by Id, so an equal-Id instance that is not the
+        /// stored one still removes the stored entry.
         /// </summary>
         public static Mode operator -(Mode mode, AccessPoint ap)
         {
             if (mode != null && mode.Aps != null && mode.Aps.FirstOrDefault(x => x.Id == ap.Id) != null)
             {
-                mode._aps.Remove(ap);
+                mode._aps.Remove(mode.Aps.First(x => x.Id == ap.Id));
                 onChangeMode(mode, ChangesType.APRemoved, ap.Id);
             }
             return mode;
