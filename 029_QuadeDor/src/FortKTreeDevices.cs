@@ -828,9 +828,11 @@ namespace QuadeDor
                     _currentStates.Remove("WAS_ALARM");
                 }
                 // The clear throws away every other state, so on a real transition only ARMED or
-                // DISARMED is left, whatever removeAlarms says.
+                // DISARMED is left, plus the alarm states when removeAlarms is false.
+                var kept = _currentStates.Where(s => !removeAlarms && (s == "ALARM" || s == "WAS_ALARM")).ToList();
                 _currentStates.Clear();
                 _currentStates.Add(state);
+                kept.ForEach(s => _currentStates.Add(s));
                 sendCurrentStates();
                 sendMessage(isArmed ? "ARMED" : "DISARMED", "");
             }
