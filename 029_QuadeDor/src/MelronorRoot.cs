@@ -86,16 +86,31 @@ namespace QuadeDor
                 }
                 _searcher = new DeviceSearcher(_transport, this.FindAllChildren<TreeBase>(false), CoreId);
                 // Polling is paused while searching so both do not use the line. Resume is reached
-                // only when the pause succeeded and the search returned.
-                if (await _poller.PauseAsync(_cts.Token))
+                // whenever the pause succeeded.
+                bool paused = false;
+                try
                 {
-                    SendSysMessage(Properties.Resources.BeginSearching);
-                    var msgs = await _searcher.SearchAsync(_cts.Token);
-                    msgs.ForEach(SendMessage);
-                    _poller.Resume();
+                    paused = await _poller.PauseAsync(_cts.Token);
+                    if (paused)
+                    {
+                        SendSysMessage(Properties.Resources.BeginSearching);
+                        var msgs = await _searcher.SearchAsync(_cts.Token);
+                        msgs.ForEach(SendMessage);
+                    }
                 }
-                // The searcher is cleared on both paths so that a later search can start.
-                _searcher = null;
+                catch (Exception e)
+                {
+                    Trace.TraceError("melronor: _searcher: {0}", e.Message);
+                }
+                finally
+                {
+                    if (paused)
+                    {
+                        _poller.Resume();
+                    }
+                    // The searcher is cleared on both paths so that a later search can start.
+                    _searcher = null;
+                }
             }
         }
 
