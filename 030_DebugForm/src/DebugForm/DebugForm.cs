@@ -287,7 +287,7 @@ namespace DebugForm
 
 		private void updateCaption(string text)
 		{
-			notifyIcon.Text = text;
+			notifyIcon.Text = text != null && text.Length > 63 ? text.Substring(0, 63) : text;
 			Text = text;
 		}
 
