@@ -284,9 +284,9 @@ namespace DebugForm
             bool selected = this.columnsListView.SelectedItems.Count > 0;
             //find if selection is solid
             var selectedIndex = new List<int>(this.columnsListView.SelectedIndices.Cast<int>());
-            // Compares the sum of the selected indices with the sum of the whole run from Min to
-            // Max. For 2,3,4 both give 9; for 1,2,5 the sum is 8 against (5+1)*3/2 = 9.
-            bool solidSelection = selectedIndex.Count > 0 && (selectedIndex.Sum() == (selectedIndex.Max() + selectedIndex.Min()) * selectedIndex.Count / 2);
+            // Selected indices are distinct, so the run is solid when Max - Min + 1 equals the
+            // count. For 2,3,4 the span is 3; for 1,2,5 it is 5 against a count of 3.
+            bool solidSelection = selectedIndex.Count > 0 && (selectedIndex.Max() - selectedIndex.Min() + 1 == selectedIndex.Count);
             // The selected count is tested before Items[0] is read, so an empty list never reaches
             // the index.
             this.upBtn.Enabled = solidSelection && selected && (this.columnsListView.SelectedItems.IndexOf(this.columnsListView.Items[0]) == -1);
