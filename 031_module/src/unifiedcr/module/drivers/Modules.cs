@@ -44,8 +44,8 @@ public sealed class Messenger(ILogger<IMessenger> logger) : IMessenger
         }
         catch
         {
-            // Bare catch removes the entry on any failure, including an error from the first send.
-            _socketContainer.Remove(appToken, out _);
+            // Bare catch removes the entry, if it still holds this socket, on any failure, including an error from the first send.
+            _socketContainer.TryRemove(new KeyValuePair<string, WebSocket>(appToken, ws));
         }
     }
 }
