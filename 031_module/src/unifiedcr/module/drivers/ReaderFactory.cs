@@ -66,6 +66,10 @@ public class ReaderFactory(ILogger<ReaderFactory> logger, IEnumerable<IReader> r
 			// Materializes the deferred Concat chain once, after all drivers have been queried.
 			return new Readers(resultsReaders.ToArray());
 		}
+		catch (SmartCardServiceNotRunningException)
+		{
+			throw;
+		}
 		catch (OperationCanceledException ex)
 		{
 			_logger.LogWarning(ex, "GetReaders operation was cancelled");
@@ -75,8 +79,7 @@ public class ReaderFactory(ILogger<ReaderFactory> logger, IEnumerable<IReader> r
 		catch (Exception ex)
 		{
 			_logger.LogError(ex, "Unexpected error occurred while retrieving readers");
-			// Any other error that escapes is wrapped; a SmartCardServiceNotRunningException from
-			// a driver also lands here.
+			// Any other error that escapes is wrapped.
 			throw new ReaderFactoryException("Failed to retrieve readers", ex);
 		}
 	}
