@@ -160,18 +160,17 @@ public class Perco : IReader
     {
         using var cts = CancellationTokenSource.CreateLinkedTokenSource(token);
         cts.CancelAfter(TimeSpan.FromSeconds(15));
-
+        var linkedToken = cts.Token;
 
         var waitForCard = Task.Run(async () =>
         {
             CardInfoResponse result = default;
-            // The loop checks the caller token rather than the linked one, so after the
-            // fifteen-second timeout the polling task keeps running until the caller cancels or a
-            // card shows up.
-            while (!token.IsCancellationRequested && !result.IsCardExisted)
+            // The loop checks the linked token, so polling stops after the fifteen-second timeout,
+            // on caller cancellation or when a card shows up.
+            while (!linkedToken.IsCancellationRequested && !result.IsCardExisted)
             {
-                result = await api.GetCardInfo(token);
-                await Task.Delay(TimeSpan.FromMilliseconds(250), token);
+                result = await api.GetCardInfo(linkedToken);
+                await Task.Delay(TimeSpan.FromMilliseconds(250), linkedToken);
             }
 
             return result;
@@ -193,6 +192,7 @@ public class Perco : IReader
     {
         using var cts = CancellationTokenSource.CreateLinkedTokenSource(token);
         cts.CancelAfter(TimeSpan.FromSeconds(15));
+        var linkedToken = cts.Token;
 
         var waitForCard = Task.Run(async () =>
         {
@@ -200,10 +200,10 @@ public class Perco : IReader
             // Starting the result at 19 makes the loop poll at least once; polling repeats every
             // 250 ms while the reader keeps answering 19.
             result.Result = 19;
-            while (!token.IsCancellationRequested && result.Result == 19)
+            while (!linkedToken.IsCancellationRequested && result.Result == 19)
             {
-                result = await api.GetUid(token);
-                await Task.Delay(TimeSpan.FromMilliseconds(250), token);
+                result = await api.GetUid(linkedToken);
+                await Task.Delay(TimeSpan.FromMilliseconds(250), linkedToken);
             }
 
             return result;
