@@ -33,9 +33,9 @@ namespace ScriptEditor.Theme
             {
                 e.DrawBackground();
                 Brush bgBrush = Brushes.White;
-                Brush shadow = Brushes.White;
-                // Both brushes start white, so an entry matching none of the patterns is drawn
-                // white on white.
+                Brush shadow = new SolidBrush(this._colorScheme.SecondaryColor);
+                // An entry matching none of the patterns is drawn as white text on
+                // SecondaryColor.
                 ListBox lb = (ListBox)sender;
                 string regexError = @"^\d{4}-\d{2}-\d{2} \d{2}:\d{2}:\d{2}.\d{3} (\[\d*\] |)Error line \d*:.*";
                 string regexEvent = @"^\d{4}-\d{2}-\d{2} \d{2}:\d{2}:\d{2}.\d{3} (\[\d*\] |)Event.*";
