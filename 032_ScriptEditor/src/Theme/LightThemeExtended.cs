@@ -31,8 +31,8 @@ namespace ScriptEditor.Theme
             try
             {
                 e.DrawBackground();
-                // Unmatched entries keep a white fill with white text.
-                Brush bgBrush = Brushes.White;
+                // Unmatched entries keep a white fill with black text.
+                Brush bgBrush = Brushes.Black;
                 Brush shadow = Brushes.White;
                 ListBox lb = (ListBox)sender;
                 string regexError = @"^\d{4}-\d{2}-\d{2} \d{2}:\d{2}:\d{2}.\d{3} (\[\d*\] |)Error line \d*:.*";
