@@ -194,6 +194,7 @@ namespace common.readers.amext.readers_server
 					// Cancelling kills a half-started process through its registration before
 					// waiting on the watchers, then the original error is rethrown.
 					timeoutCts.Cancel();
+					_cts.Cancel();
 					await Task.WhenAny(Task.WhenAll(_tasks));
 					throw;
 				}
@@ -277,13 +278,13 @@ namespace common.readers.amext.readers_server
 				// server.
 				while (!process.StandardOutput.EndOfStream)
 				{
-					Trace.TraceInformation("common_readers {0} output: {1}", process.ProcessName, process.StandardOutput.ReadLine());
+					Trace.TraceInformation("common_readers {0} output: {1}", Path.GetFileNameWithoutExtension(process.StartInfo.FileName), process.StandardOutput.ReadLine());
 				}
 
 				// После выхода из цикла - выход из процесса
 				if (process.HasExited)
 				{
-					Message?.Invoke(new CrMessage { Text = $"{process.ProcessName} has exited with code {process.ExitCode}" });
+					Message?.Invoke(new CrMessage { Text = $"{Path.GetFileNameWithoutExtension(process.StartInfo.FileName)} has exited with code {process.ExitCode}" });
 				}
 			}
 		}
