@@ -61,7 +61,7 @@ namespace common.readers.amext.utils
                     Dock = DockStyle.Fill,
                 };
                 cb.Items.AddRange(param.EnumConstraint.Items);
-                var defaultStr = param.EnumConstraint.Default.ToString();
+                var defaultStr = param.EnumConstraint.Default?.ToString();
                 // The default is matched by string form, since the stored default and the item
                 // values need not share a type; with no match the list starts with nothing
                 // selected.
@@ -74,7 +74,7 @@ namespace common.readers.amext.utils
                 return new TextBox()
                 {
                     Name = param.Id,
-                    Text = (param.DefaultValue ?? param.Value).ToString(),
+                    Text = (param.DefaultValue ?? param.Value)?.ToString() ?? "",
                     Dock = DockStyle.Fill
                 };
             }
