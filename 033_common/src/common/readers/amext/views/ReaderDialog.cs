@@ -339,8 +339,8 @@ namespace common.readers.amext.views
             // is set.
             this._readerConfig.AutoRead = this._readerConfig.AutoRead ?? new Param();
             this._readerConfig.AutoRead.Value = this.ReaderInfo.AutoRead;
-            // Auto-read always uses readCard, whatever the reader kind.
-            return await readCard(this._readerConfig, token);
+            // Auto-read uses readCard for card readers and readBiometrics for any other kind.
+            return ReaderInfo.Kind == ReaderKind.CardReader ? await readCard(this._readerConfig, token) : await readBiometrics(this._readerConfig, token);
         }
 
         private async Task<bool> readCard(ReaderRequest req, CancellationToken token)
@@ -383,8 +383,9 @@ namespace common.readers.amext.views
                 if (param.Id == "photo")
                 {
                     using (var ms = new MemoryStream(Convert.FromBase64String(param.Value.ToString())))
+                    using (var img = Image.FromStream(ms))
                     {
-                        personData["service_photo"] = Image.FromStream(ms);
+                        personData["service_photo"] = new Bitmap(img);
                     }
                 }
                 else
