@@ -1032,6 +1032,8 @@ namespace QuadeDor.CerberusProRun
             }
             // The panel object is created before its children, so that it exists when they name it
             // as their parent.
+            if (panelChild == null)
+                return false;
             _messageSender.SendEvent(panelChild.ToCreateMsg(updateNames));
             foreach (var child in objChild)
                 _messageSender.SendEvent(child.ToCreateMsg(updateNames));
@@ -1313,10 +1315,19 @@ namespace QuadeDor.CerberusProRun
             const byte invokeId = 0;
             // uint.MaxValue requests the whole property rather than one array element.
             const uint arrayIndex = uint.MaxValue;
-            if (_bacnetClient.ReadPropertyRequest(bacnetAddress, bacnetObjId, BacnetPropertyIds.PROP_DESCRIPTION, out values, invokeId, arrayIndex))
+            try
             {
-                // Only the first returned value is used as the description.
-                description = ((BacnetValue)values[0]).Value.ToString();
+                if (_bacnetClient.ReadPropertyRequest(bacnetAddress, bacnetObjId, BacnetPropertyIds.PROP_DESCRIPTION, out values, invokeId, arrayIndex))
+                {
+                    // Only the first returned value is used as the description.
+                    description = (values != null && values.Count > 0) ? ((BacnetValue)values[0]).Value.ToString() : null;
+                    return true;
+                }
+            }
+            catch (Exception ex)
+            {
+                Program.Log.InfoFormat("Failed to read description. Object: {0} Ex: {1}", bacnetObjId.ToString(), ex.ToString());
+                description = null;
                 return true;
             }
             description = null;
