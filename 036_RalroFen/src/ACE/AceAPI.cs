@@ -181,9 +181,10 @@ namespace RalroFen.ACE
                 try
                 {
                     var result = ace.Login(credentials.Username, credentials.Password, credentials.Computer);
-                    // The connection task is replaced only after Login returns, so IsConnected
-                    // becomes true only for a login that did not throw.
-                    _alive = taskSource;
+                    // The connection task is replaced only after Login returns a success code, so
+                    // IsConnected becomes true only for a login that succeeded.
+                    if (result == 0)
+                        _alive = taskSource;
                     return result;
                 }
                 catch (Exception ex)
