@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq.Expressions;
 using System.Reflection;
 
@@ -85,6 +86,8 @@ namespace RalroFen.ACE.AceDatabase
 
         protected override Expression VisitConstant(ConstantExpression node)
         {
+            if (node.Value is DateTime)
+                return Expression.Constant($"'{((DateTime)node.Value).ToString("s", CultureInfo.InvariantCulture)}'");
             if ((node.Value is string || node.Value is char) == false)
                 return node;
             // A quote is doubled to escape it, for example O'Neil becomes 'O''Neil'.
