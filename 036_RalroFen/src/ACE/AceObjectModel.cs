@@ -198,7 +198,7 @@ namespace RalroFen.ACE
                             {
                                 initAMCIODevice(dbDev, amc, DeviceTypes[dbDev.Type]);
                             }
-                            else if(devGroups.TryGetValue(dbDev.Id, out var dbDeviceGroup))
+                            else if(devGroups.TryGetValue(dbDev.Id, out var dbDeviceGroup) && dbDeviceGroup != null)
                             {
                                 AceDeviceGroup @group;
                                 // A group is created once per AMC; later devices of the same group
@@ -213,7 +213,7 @@ namespace RalroFen.ACE
                         }
                     }
                 }
-
+            }
 
                 foreach (var kv in profileIdToProfile)
                 {
@@ -297,7 +297,6 @@ namespace RalroFen.ACE
                         initCard(dbCard);
                     }
                 }
-            }
         }
 
         /// <summary>
