@@ -211,7 +211,8 @@ namespace RalroFen
           return;
       }
 
-      // Event message is stamped with the date part of the event creation time only.
+      // Event message is stamped with the event creation time (AceDateTime.Date holds the date and
+      // time of day).
       SendMessage(action, aceEvent.CreateTime.Date, parms);
       SendState();
     }
@@ -222,12 +223,12 @@ namespace RalroFen
       // _obj_state holds the main state first, then flags, joined by '+', e.g. "OPEN+SABOTAGE".
       var states = initMsg.GetParam("_obj_state").Split(new [] { '+' }, StringSplitOptions.RemoveEmptyEntries);
 
-      _state = states.FirstOrDefault();
+      _state = states.FirstOrDefault() ?? "DEFAULT";
       _multiState = new HashSet<string>(states.Skip(1));
 
-      // The parsed values are overwritten right away: every init ends in DEFAULT with no flags,
-      // sent as changed.
-      ResetState();
+      // The parsed values are kept and sent as changed; a missing main state becomes DEFAULT.
+      _isStateChanged = true;
+      SendState();
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
