@@ -292,7 +292,7 @@ namespace RalroFen
 				throw new ArgumentNullException(nameof(classParam));
 			// Reads the user's existing entries so other roots' parameters are kept when this one
 			// is written back. With no user, it starts from empty.
-			var allParms = user != null ? user.ExtendedParams["bis_parms"].Deserialize() : new Dictionary<Guid, BISParms>();
+			var allParms = user != null ? (user.ExtendedParams["bis_parms"].Deserialize() ?? new Dictionary<Guid, BISParms>()) : new Dictionary<Guid, BISParms>();
 			allParms[rootGuid] = classParam;
 			parms["bis_parms"] = allParms.Serialize();
 		}
