@@ -187,11 +187,13 @@ namespace RalroFen
                         }
                     }
                     var docNumber = await _syncManager.SetPersonPIN(personGuid, personPIN, dt, Token);
-                    sendExtentionMessage(_extSession, "SET_PIN_SUCCESS", "param0", docNumber);
+                    if (_extSession == session)
+                        sendExtentionMessage(session, "SET_PIN_SUCCESS", "param0", docNumber);
                 }
                 catch (Exception ex)
                 {
-                    sendExtentionMessage(_extSession, "SET_PIN_ERROR", "param0", ex.Message);
+                    if (_extSession == session)
+                        sendExtentionMessage(session, "SET_PIN_ERROR", "param0", ex.Message);
                 }
             }
             else if (message.Action == "UNBLOCK_PIN")
