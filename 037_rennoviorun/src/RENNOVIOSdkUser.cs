@@ -250,7 +250,11 @@ namespace rennovio.run
           {
             RENNOVIOEvent rennovioEvent = new RENNOVIOEvent(eventId, "ZONE_EVENT", classification, location.CableDistance);
             RENNOVIOZone rennovioZone = _treeDevices.FindFirstChild<RENNOVIOZone>(z => z.Id == zone.Id);
-            if (rennovioZone != null) rennovioEvent.AddSource(rennovioZone);
+            if (rennovioZone != null)
+            {
+              rennovioEvent.AddSource(rennovioZone);
+              if (acknowledged) rennovioEvent.SetState("CONFIRMED");
+            }
           }
         }
       }
