@@ -18,7 +18,7 @@ namespace rennovio.run
     protected static RENNOVIOSdkUser _sdkUser = null;
     /// <summary>
     /// Pending SDK objects not yet in the tree; each CreateNewObjects removes its object once it
-    /// has been created.
+    /// has been created (a zone once every pending sensor it spans has been handled).
     /// </summary>
     protected static List<SdkCtrlData> _controllers = new List<SdkCtrlData>();
     protected static List<SdkSensorData> _sensors = new List<SdkSensorData>();
@@ -62,8 +62,8 @@ namespace rennovio.run
       parameters.Add("name", String.Format("{0} [{1}]", sensor.Name, sensorId));
       CreateObject("RENNOVIO_SENSOR", controllerId, parameters);
       _sensors.Remove(sensor);
-      // A zone that spans several sensors is found for each one, but it is removed from _zones
-      // after the first, so only one sensor gets it when the sensors are handled in sequence.
+      // A zone that spans several sensors is found for each one; it stays in _zones until the
+      // last of its pending sensors has been handled, so every sensor gets it.
       List<SdkZoneData> zones = _zones.FindAll(z => z.SensorSections.Exists(y => y.SensorId == sensor.Id));
       int i = 1;
       foreach (SdkZoneData zone in zones)
@@ -76,7 +76,8 @@ namespace rennovio.run
       parameters.Add("objid", zoneId);
       parameters.Add("name", String.Format("{0} [{1}]", zone.Name, zoneId));
       CreateObject("RENNOVIO_ZONE", sensorId, parameters);
-      _zones.Remove(zone);
+      if (!zone.SensorSections.Exists(y => _sensors.Exists(s => s.Id == y.SensorId)))
+        _zones.Remove(zone);
     }
 
     // Ищем существующие объекты в дереве
