@@ -150,9 +150,9 @@ namespace rennovio.run
       // Events are shared across every node they touch, so each one is listed only once.
       if (!EventList.Contains(rennovioEvent)) EventList.Add(rennovioEvent);
       // если событие пришло по датчику вне зоны, то для него эта зона игнорируется
-      if (rennovioEvent.Name == "SENSOR_ALARM_POS" && rennovioEvent.Distance > _cableEnd)
+      if (rennovioEvent.Name == "SENSOR_ALARM_POS" && (rennovioEvent.Distance < _cableStart || rennovioEvent.Distance > _cableEnd))
       {
-        // A positional sensor alarm past this zone's cable end is marked so the zone never lets it
+        // A positional sensor alarm outside this zone's cable section is marked so the zone never lets it
         // drive its icon.
         if (!rennovioEvent.IgnoreZoneList.Contains(this)) rennovioEvent.IgnoreZoneList.Add(this); // добавляем зону в список игнорируемых для данного события
         return;
