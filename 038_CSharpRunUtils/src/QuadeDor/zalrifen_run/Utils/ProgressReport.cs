@@ -20,8 +20,8 @@ namespace QuadeDor.zalrifen_run.Utils {
         private Timer _timer;
 
         public ProgressReport(int total, TimeSpan interval) {
-            // A negative total is clamped to zero. With a zero total, 0*100/0 gives NaN, and
-            // casting that to int does not give a meaningful percentage.
+            // A negative total is clamped to zero. With a zero total there is no meaningful
+            // percentage, so nothing is reported.
             _total = total < 0 ? 0 : total;
             _interval = interval;
             // do not start by itself, use 'Start' and 'Stop'
@@ -29,6 +29,9 @@ namespace QuadeDor.zalrifen_run.Utils {
         }
 
         private void timerCallback(Object state) {
+            if (_total == 0) {
+                return;
+            }
             // This runs on a thread-pool thread, and _current is read without locking, e.g. 3 of 8
             // rounds to 38.
             OnProgress((int)Math.Round(_current * 100d / _total));
