@@ -79,7 +79,7 @@ namespace EditorWpf
             if (!_templateReceived)
             {
                 Dispatcher.BeginInvoke(new Action<string>(setTitle), "Server is not runned. Shutdown...");
-                (MainWindow as MainWindow).ProcessExternalExit();
+                Dispatcher.Invoke(new Action(() => (MainWindow as MainWindow).ProcessExternalExit()));
                 Thread.Sleep(1000);
                 Dispatcher.BeginInvoke(new Action(shutdown));
             }
@@ -154,10 +154,9 @@ namespace EditorWpf
             if (!_serviceDataReceived)
             {
                 _serviceData.Append(e.Command);
-                // This marker is checked only at the end of the current chunk. The template marker
-                // below is checked against the whole buffer's tail, so it is found even when split
-                // across chunks.
-                if (e.Command.EndsWith("SERVICE_DATA_END"))
+                // This marker, like the template marker below, is checked against the whole
+                // buffer's tail, so it is found even when split across chunks.
+                if (_serviceData.ToString().EndsWith("SERVICE_DATA_END", StringComparison.Ordinal))
                 {
                     _serviceData.Remove(_serviceData.Length - "SERVICE_DATA_END".Length, "SERVICE_DATA_END".Length);
                     _serviceDataReceived = true;
