@@ -43,8 +43,10 @@ namespace EditorWpf
             ShowType = showType;
 
             _imageControl = new System.Windows.Controls.Image();
-            // The GDI handle created by GetHbitmap here is not passed to DeleteObject.
-            _imageControl.Source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(Properties.Resources.camera.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            // The GDI handle created by GetHbitmap here is passed to DeleteObject once WPF has copied it.
+            IntPtr cameraHBitmap = Properties.Resources.camera.GetHbitmap();
+            _imageControl.Source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(cameraHBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            WinGDIAPI.DeleteObject(cameraHBitmap);
             _imageControl.VerticalAlignment = System.Windows.VerticalAlignment.Stretch;
             _imageControl.HorizontalAlignment = System.Windows.HorizontalAlignment.Stretch;
             _mainGrid.MinHeight = 30.0;
