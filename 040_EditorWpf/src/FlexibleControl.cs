@@ -407,6 +407,7 @@ namespace EditorWpf
                 _mainGrid.ContextMenu.Items.Add(miRemove);
                 _mainGrid.ContextMenu.Items.Add(miCopy);
                 _mainGrid.ContextMenu.Items.Add(_alignMenuItem);
+                _mainGrid.ContextMenuOpening += (s, e) => _alignMenuItem.Visibility = GetMainEditor().GetSelectedItems().Count > 1 ? Visibility.Visible : Visibility.Collapsed;
             }
         }
 
