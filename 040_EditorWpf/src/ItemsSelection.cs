@@ -158,7 +158,7 @@ namespace EditorWpf
                         return;
                     }
                 }
-                _items.ForEach(item => item.Resize(null, item.GetVisualRectangle().Height+dv, VerticalAlignment.Center, HorizontalAlignment.Right));
+                _items.ForEach(item => item.Resize(null, item.GetVisualRectangle().Height+dv, VerticalAlignment.Bottom, HorizontalAlignment.Center));
             }
         }
 
@@ -198,7 +198,7 @@ namespace EditorWpf
                     }
                 }
 
-                _items.ForEach(item => item.Resize(item.GetVisualRectangle().Width+dh, null, VerticalAlignment.Bottom, HorizontalAlignment.Center));
+                _items.ForEach(item => item.Resize(item.GetVisualRectangle().Width+dh, null, VerticalAlignment.Center, HorizontalAlignment.Right));
             }
         }
         /// <summary>
