@@ -63,6 +63,7 @@ namespace EditorWpf
                 var socketManager = SocketManagerSingleton.Get();
                 // Subscribed on every save attempt, so repeated attempts add further handlers.
                 socketManager.OnCommandReceived += onCommandReceived;
+                _sendReset.Reset();
                 socketManager.Send("READY_SEND_TEMPLATE");
                 if (!_sendReset.WaitOne(1000))
                 {
@@ -216,11 +217,10 @@ namespace EditorWpf
             bool? result = openFile.ShowDialog();
             if (result.HasValue && result.Value)
             {
-                _templatePath = openFile.FileName;
                 string template;
                 try
                 {
-                    template = Encoding.UTF8.GetString( Convert.FromBase64String(File.ReadAllText(_templatePath)));
+                    template = Encoding.UTF8.GetString( Convert.FromBase64String(File.ReadAllText(openFile.FileName)));
                 }
                 catch (FormatException)
                 {
@@ -228,6 +228,7 @@ namespace EditorWpf
                 }
                 if (mainEditor.LoadTemplate(template, false, true))
                 {
+                    _templatePath = openFile.FileName;
                     //disable setting template name for external mode because editor gets templates from memory
                     if (!App.ExternalModifyMode)
                     {
@@ -320,7 +321,7 @@ namespace EditorWpf
                 // Runs only once closing is confirmed, so the settings window stays open if the
                 // user cancels.
                 SettingsSingleton.Get().SettingsWindow.FinalClose();
-                if(App.ExternalModifyMode)
+                if(App.ExternalModifyMode && !_forceExit)
                 {
                     SocketManagerSingleton.Get().Send("CANCEL_MODIFY");
                 }
