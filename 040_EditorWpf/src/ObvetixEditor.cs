@@ -581,8 +581,8 @@ namespace EditorWpf
                 File.WriteAllBytes(temppath, audiofile);
             }
 
-            // The path is absolute despite UriKind.Relative being passed.
-            _player.Open(new Uri(temppath, UriKind.Relative));
+            // The path is absolute, so it is passed as an absolute Uri.
+            _player.Open(new Uri(temppath, UriKind.Absolute));
             _player.Play();
         }
 
