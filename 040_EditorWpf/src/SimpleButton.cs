@@ -165,9 +165,9 @@ namespace EditorWpf
             res._color1 = XmlUtils.GetColorFromXmlByParam(source, "Color1");
             res._color2 = XmlUtils.GetColorFromXmlByParam(source, "Color2");
             res._gradientAngle = XmlUtils.ParseDouble(source.Attribute("GradientAngle").Value);
-            // A type name that cannot be resolved gives null, which leaves the background unset
-            // after updateBrush.
-            res._brushType = Type.GetType(source.Attribute("BrushType").Value);
+            // A type name that cannot be resolved keeps the default brush type set by the
+            // constructor.
+            res._brushType = Type.GetType(source.Attribute("BrushType").Value) ?? res._brushType;
             res.updateBrush();
 
             res._buttonControl.BorderBrush = new SolidColorBrush(XmlUtils.GetColorFromXmlByParam(source, "BorderBrush"));
