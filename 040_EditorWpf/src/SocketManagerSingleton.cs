@@ -40,6 +40,10 @@ namespace EditorWpf
         {
             if (_socketThread == null)
             {
+                if (_socket == null)
+                {
+                    _socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                }
                 _socketThread = new System.Threading.Thread(socketThread);
                 _socketThread.Start();
             }
@@ -61,8 +65,8 @@ namespace EditorWpf
 
         /// <summary>
         /// Runs as an async socket callback, not on the UI thread, so handlers must marshal UI work
-        /// themselves. Receiving zero bytes means the peer closed: it returns without raising
-        /// OnDisconnected and without posting another receive. Any exception, including one thrown
+        /// themselves. Receiving zero bytes means the peer closed: it clears the connected flag,
+        /// raises OnDisconnected and posts no further receive. Any exception, including one thrown
         /// by a handler, is reported as OnDisconnected.
         /// </summary>
         private void onDataReceived(IAsyncResult e)
@@ -76,6 +80,11 @@ namespace EditorWpf
                 int end = _socket.EndReceive(e);
                 if (end == 0)
                 {
+                    _connected = false;
+                    if (OnDisconnected != null)
+                    {
+                        OnDisconnected(this, new EventArgs());
+                    }
                     return;
                 }
                 if (OnCommandReceived != null)
