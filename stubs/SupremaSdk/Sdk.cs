@@ -139,6 +139,13 @@ namespace Suprema
             }
         }
 
+        /// <summary>Stops a running capture at once, without waiting for a frame.</summary>
+        public UFS_STATUS AbortCapturing()
+        {
+            stop();
+            return UFS_STATUS.UFS_OK;
+        }
+
         /// <summary>The template of the finger of the last frame (at most TemplateSize bytes) and its quality.</summary>
         public UFS_STATUS Extract(byte[] template, out int templateSize, out int enrollQuality)
         {

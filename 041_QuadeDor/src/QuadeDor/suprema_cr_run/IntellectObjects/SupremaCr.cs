@@ -199,6 +199,7 @@ namespace QuadeDor.suprema_cr_run.IntellectObjects
                 // back once it is set.
                 if (!manualResetEvent.Wait(CAPTURE_TIME))
                 {
+                    scanner.AbortCapturing();
                     scanner.CaptureEvent -= proc;
                     sendFingerprintCaptureFail(msg, Properties.Resources.Timeout);
                     return;
