@@ -69,6 +69,11 @@ namespace dralaria.lib.core.module.services
 
         public void Log<TState>(LogLevel logLevel, EventId eventId, TState state, Exception exception, Func<TState, Exception, string> formatter)
         {
+            if (!this.IsEnabled(logLevel))
+            {
+                return;
+            }
+
             // Exceptions passed to the formatter are replaced with null, and any exception is
             // appended on its own line instead.
             this._channel.Writer.TryWrite($"{DateTime.Now:yyyy-MM-dd-HH:mm:ss:ffff}::{logLevel.ToString().ToUpper()}::ThreadId:{Environment.CurrentManagedThreadId}::{eventId.Name}:{eventId.Id}::{formatter(state, null)}{(exception == null ? string.Empty : $"{Environment.NewLine}{exception}")}{Environment.NewLine}");
@@ -78,11 +83,11 @@ namespace dralaria.lib.core.module.services
         {
             await foreach (var message in this._channel.Reader.ReadAllAsync())
             {
-                // A size of zero or less turns rotation off, and every line goes to one unnumbered
-                // name.log file.
-                var filename = this._size > 0 ? this.rotate() : Path.Combine(this._path, $"{this._name}.log");
                 try
                 {
+                    // A size of zero or less turns rotation off, and every line goes to one unnumbered
+                    // name.log file.
+                    var filename = this._size > 0 ? this.rotate() : Path.Combine(this._path, $"{this._name}.log");
                     // Every message opens, appends to and closes the file, so external tools can
                     // read or delete it between writes.
                     using (var stream = new FileStream(filename, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read | FileShare.Write | FileShare.Delete, 4096, true))
