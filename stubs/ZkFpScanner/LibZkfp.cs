@@ -129,6 +129,12 @@ namespace ExtensionLib
             }
         }
 
+        static SDKError closeDBCache(IntPtr cache)
+        {
+            lock (s_lock)
+                return s_caches.Remove(cache) ? SDKError.OK : SDKError.INVALID_HANDLE;
+        }
+
         static SDKError addRegTemplateToDBCache(IntPtr cache, uint fid, IntPtr template, uint cbTemplate)
         {
             lock (s_lock)

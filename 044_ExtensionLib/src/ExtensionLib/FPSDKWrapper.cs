@@ -209,6 +209,7 @@ namespace ExtensionLib {
                 if (!_disposed) {
                     if (disposing) {
                         clearDBCache(_dbCacheHandle);
+                        closeDBCache(_dbCacheHandle);
                     }
 
                     _disposed = true;
@@ -394,6 +395,7 @@ namespace ExtensionLib {
                                 return SDKError.OK;
                             }
                         }
+                        FPSDKWrapper.closeDevice(handle);
                 }
                 Trace.WriteLine(String.Format("zkfp: connect. bad end."));
                 return SDKError.NO_DEVICE;
