@@ -452,6 +452,7 @@ namespace ExtentionLib
             result = new Scanner(devHandle, sData);
             return SDKError.OK;
           }
+          closeDevice(devHandle);
         }
 
         System.Diagnostics.Trace.WriteLine("zkfp: connect. bad end.");
