@@ -11,7 +11,7 @@ namespace ExtentionLib
       // Taken from a throwaway bitmap because ColorPalette cannot be constructed. Not inverted:
       // index c maps to gray c, the opposite of Scanner's palette.
       _grayPalette = new System.Drawing.Bitmap(320, 480, System.Drawing.Imaging.PixelFormat.Format8bppIndexed).Palette;
-      Enumerable.Range(0, 255).ToList()
+      Enumerable.Range(0, 256).ToList()
         .ForEach(c => { _grayPalette.Entries[c] = System.Drawing.Color.FromArgb(255, c, c, c); });
     }
 
