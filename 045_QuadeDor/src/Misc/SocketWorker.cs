@@ -167,8 +167,9 @@ namespace QuadeDor.Misc
                         _socket.BeginReceive(_buffer, 0, _buffer.Length, this.SocketSettings.SocketFlags, new AsyncCallback(receiveData), asyncSocket);
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    _log?.Error( "Receiving data from the socket failed; the receive loop has stopped.", ex );
                 }
             }
         }
