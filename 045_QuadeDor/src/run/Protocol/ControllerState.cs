@@ -21,7 +21,7 @@ namespace QuadeDor.run.Protocol
             Door1State = new DoorState(splittedStates[0]);
             Door2State = new DoorState(splittedStates[1]);
             int doorFlags = 0;
-            int.TryParse(splittedStates[2], out doorFlags);
+            int.TryParse(splittedStates[2], System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out doorFlags);
             Is2DoorController = (doorFlags & 0x04) == 0;
         }
     }
