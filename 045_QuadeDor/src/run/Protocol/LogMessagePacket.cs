@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using QuadeDor.run;
 
@@ -33,7 +34,7 @@ namespace QuadeDor.run.Protocol
                     result = new LogMessagePacket
                     {
                         LogNumber = int.Parse(parts.Groups["logNumber"].Value), 
-                        Date = DateTime.ParseExact(parts.Groups["date"].Value, "HH:mm:ss dd/MM/yyyy", null), 
+                        Date = DateTime.ParseExact(parts.Groups["date"].Value, "HH:mm:ss dd/MM/yyyy", CultureInfo.InvariantCulture), 
                         IsAccessEvent = false
                     };
                     return true;
