@@ -348,7 +348,11 @@ namespace QuadeDor.run
         /// </summary>
         private string getNewObjectId(string objectType, string parentId)
         {
-            var allObjects = FindAllChildren<Device>(false);
+            return getNewObjectId(objectType, parentId, FindAllChildren<Device>(false));
+        }
+
+        private string getNewObjectId(string objectType, string parentId, IEnumerable<Device> allObjects)
+        {
             string parentIdPrefix = parentId + ".";
             var usedIds = allObjects.Where(o => o.CoreType == objectType && o.CoreId.StartsWith(parentIdPrefix)).Select(o => o.CoreId.Split('.').Last());
             for (int i = 1; i <= usedIds.Count() + 1; i++)
@@ -393,7 +397,7 @@ namespace QuadeDor.run
                 }
                 else
                 {
-                    string childId = getNewObjectId(objectType, parentId);
+                    string childId = getNewObjectId(objectType, parentId, FindAllChildren<Device>(false).Concat(allObjects));
                     TreeBase.SendMessage(CoreMessageHelper.GetCreateObjectMessage(objectType, childId, parentId, existingParams));
                     // Tracked locally so that a later row with the same number updates this device
                     // instead of creating a second one.
