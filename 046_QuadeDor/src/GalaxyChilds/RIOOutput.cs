@@ -188,6 +188,10 @@ private void changeState(bool isOn, bool useTimer, int interval, ReactInfo react
         _timer.Interval = interval;
         _timer.Start();
     }
+    else
+    {
+        _timer.Stop();
+    }
 }
 
 private void onTimerElapsed(object sender, System.Timers.ElapsedEventArgs e)
