@@ -268,7 +268,7 @@ namespace QuadeDor
               Tuple.Create(new LogEventDescr("ACFAIL","AWARZAS","VYPADSIT"),SIAEventType.MOD,Properties.Resources.AR_EX_INFO_2),     //: ACFAIL            #/Modul -- W-> zone|
               Tuple.Create(new LogEventDescr("CUFUSE","CABEZP","POJUSTR"),SIAEventType.EVENT,Properties.Resources.AR_EX_INFO_3),     //: CUFUSE:#		: Events::FilterEventParams(:CHECK_FUSE:#)
               Tuple.Create(new LogEventDescr("FUSEAUX1","BEZPZEW1","POJAUX1"),SIAEventType.MOD,Properties.Resources.AR_EX_INFO_4),   //: FUSEAUX1  #		: Events::FilterEventParams(:CHECK_AUX1:#)
-              Tuple.Create(new LogEventDescr("FUSEAUX2","BEZPZEW2","POJAUX1"),SIAEventType.MOD,Properties.Resources.AR_EX_INFO_5),   //: FUSEAUX2  #		: Events::FilterEventParams(:CHECK_AUX2:#)
+              Tuple.Create(new LogEventDescr("FUSEAUX2","BEZPZEW2","POJAUX2"),SIAEventType.MOD,Properties.Resources.AR_EX_INFO_5),   //: FUSEAUX2  #		: Events::FilterEventParams(:CHECK_AUX2:#)
               Tuple.Create(new LogEventDescr("FUSEBELL","BEZPSYR","POJSIREN"),SIAEventType.MOD,Properties.Resources.AR_EX_INFO_6),   //: FUSEBELL  #		: Events::FilterEventParams(:CHECK_BELL:#)
               Tuple.Create(new LogEventDescr("FUSE","BEZPIECZN","POJISTKA"),SIAEventType.MOD,Properties.Resources.AR_EX_INFO_7),      //: FUSE      #		: Events::FilterEventParams? ()(!)#
                           });
@@ -493,13 +493,13 @@ namespace QuadeDor
             //: OMITATM4 #/User
             _eventExInfoSync.Add("BU",new List<Tuple<LogEventDescr,SIAEventType, string>>()
             {
-              Tuple.Create(new LogEventDescr("GRPOMIT", "OMGRUPY", "VYNECHANO"),SIAEventType.USER,Properties.Resources.BU_EX_INFO_0),
-              Tuple.Create(new LogEventDescr("OMITATM1", "OMINATM1", "VYNECHGR"),SIAEventType.EVENT,Properties.Resources.BU_EX_INFO_1),
-              Tuple.Create(new LogEventDescr("OMITATM2", "OMINATM2", "VYNBANK1"),SIAEventType.EVENT,Properties.Resources.BU_EX_INFO_2),
-              Tuple.Create(new LogEventDescr("OMITATM3", "OMINATM3", "VYNBANK2"),SIAEventType.EVENT,Properties.Resources.BU_EX_INFO_3),
-              Tuple.Create(new LogEventDescr("OMITATM4", "OMINATM4", "VYNBANK3"),SIAEventType.EVENT,Properties.Resources.BU_EX_INFO_4),
-              Tuple.Create(new LogEventDescr("FORCEOMT", "OMIN/WYM", "VYNBANK4"),SIAEventType.ZONE,Properties.Resources.BU_EX_INFO_5),//OMIN/WYM
-              Tuple.Create(new LogEventDescr("OMITTED", "OMINIETA", "NUCVYNECH"),SIAEventType.ZONE,Properties.Resources.BU_EX_INFO_6),
+              Tuple.Create(new LogEventDescr("GRPOMIT", "OMGRUPY", "VYNECHGR"),SIAEventType.USER,Properties.Resources.BU_EX_INFO_0),
+              Tuple.Create(new LogEventDescr("OMITATM1", "OMINATM1", "VYNBANK1"),SIAEventType.EVENT,Properties.Resources.BU_EX_INFO_1),
+              Tuple.Create(new LogEventDescr("OMITATM2", "OMINATM2", "VYNBANK2"),SIAEventType.EVENT,Properties.Resources.BU_EX_INFO_2),
+              Tuple.Create(new LogEventDescr("OMITATM3", "OMINATM3", "VYNBANK3"),SIAEventType.EVENT,Properties.Resources.BU_EX_INFO_3),
+              Tuple.Create(new LogEventDescr("OMITATM4", "OMINATM4", "VYNBANK4"),SIAEventType.EVENT,Properties.Resources.BU_EX_INFO_4),
+              Tuple.Create(new LogEventDescr("FORCEOMT", "OMIN/WYM", "NUCVYNECH"),SIAEventType.ZONE,Properties.Resources.BU_EX_INFO_5),//OMIN/WYM
+              Tuple.Create(new LogEventDescr("OMITTED", "OMINIETA", "VYNECHANO"),SIAEventType.ZONE,Properties.Resources.BU_EX_INFO_6),
             });
 
             //: CONFIRM #/User
@@ -612,7 +612,7 @@ namespace QuadeDor
               Tuple.Create(new LogEventDescr("KEYSWITCH", "KLUCZ", "KEYSWITCH"),SIAEventType.ZONE,Properties.Resources.BX_EX_INFO_8),
               Tuple.Create(new LogEventDescr("SECFINAL", "BEZP/OST", "SEC/KONC"),SIAEventType.ZONE,Properties.Resources.BX_EX_INFO_9),
               Tuple.Create(new LogEventDescr("PRTFINAL", "CZESC/OST", "CASTKONC"),SIAEventType.ZONE,Properties.Resources.BX_EX_INFO_10),
-              Tuple.Create(new LogEventDescr("PRTENTRY", "CZESC/OST", "CASTVST"),SIAEventType.ZONE,Properties.Resources.BX_EX_INFO_11),
+              Tuple.Create(new LogEventDescr("PRTENTRY", "CZESC/WEJ", "CASTVST"),SIAEventType.ZONE,Properties.Resources.BX_EX_INFO_11),
               Tuple.Create(new LogEventDescr("PA", "NAPAD", "PA"),SIAEventType.ZONE,Properties.Resources.BX_EX_INFO_12),
               Tuple.Create(new LogEventDescr("PASILENT", "CNAPAD", "PATICHY"),SIAEventType.ZONE,Properties.Resources.BX_EX_INFO_13),
               Tuple.Create(new LogEventDescr("PADELAY", "OPNAPAD", "PAZPOZD"),SIAEventType.ZONE,Properties.Resources.BX_EX_INFO_14),
