@@ -794,9 +794,8 @@ namespace QuadeDor
             }
             var dummy = new GalaxyUser(); // there's empty user for delete
             // Slots after the written users are cleared with an empty user so that slots from a
-            // previous write do not remain. The loop stops at _totalUsers - 1, so the last slot is
-            // never cleared here.
-            for (uint i = writtenCount; i < _totalUsers - 1; ++i)
+            // previous write do not remain. The loop runs up to and including the last slot.
+            for (uint i = writtenCount; i < _totalUsers; ++i)
                 reactList.Add(createTransportReact(Transport.PacketBuilder.BuildSendUserCommand(i + 1, dummy), ""));
 
             var beginMsg = string.Format(fentador_run.Properties.Resources._SYS_INFO_USER_WRITE1_FMT, writtenCount);

@@ -112,7 +112,7 @@ namespace Tests.Fentador
             core("FENTADOR|" + _id + "|WRITE_PERSONS");
             Assert.Equal("Done. Writing 1 users", next("SYSTEM_MESSAGE", "").GetParam("param0"));
             Assert.Equal("Done. Users written", next("SYSTEM_MESSAGE", "").GetParam("param0"));
-            Assert.Equal(95, _panel.Users.Count);
+            Assert.Equal(96, _panel.Users.Count);
         }
 
         [Fact]
