@@ -312,9 +312,14 @@ namespace QuadeDor
                 {
                     // Takes the low byte of the first active level ID; First throws if there is
                     // none.
-                    template = (byte)(user.ActiveLevelIds.First() & 0xff);
+                    var firstLevel = user.ActiveLevelIds.First();
+                    template = (byte)(firstLevel & 0xff);
                     // Level 1 becomes template 0; level 0 wraps round to 255.
                     --template; // Шаблон в нумерации Galaxy начинается с 0
+                    if (firstLevel > 254)
+                    {
+                        template = NONE;
+                    }
                 }
             }
 
