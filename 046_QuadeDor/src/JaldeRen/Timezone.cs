@@ -370,9 +370,9 @@ namespace JaldeRen
                     {
                         if (shiftworkInterval.Period == 0)
                         {
-                            // Compares the full DateTime including time, so a period-0 shift
-                            // matches only if the time parts are equal too.
-                            if (dateTime == shiftworkInterval.StartDate)
+                            // Compares the dates only, so a period-0 shift matches its start
+                            // day whatever the time of day.
+                            if (dateTime.Date == shiftworkInterval.StartDate.Date)
                             {
                                 days |= (1 << day); break;
                             }
