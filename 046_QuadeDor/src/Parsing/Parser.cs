@@ -143,10 +143,10 @@ namespace QuadeDor.Parsing
 			{
 				// Text from index 12 on is the free description; shorter packets are kept whole.
 				siaEvent.ExInfo = asciiExInfo.Length < 12 ? asciiExInfo : asciiExInfo.Substring(12);
-				// Requires at least 11 characters, or Substring throws. A leading sign is moved to
+				// Shorter packets yield only the characters present. A leading sign is moved to
 				// the end, e.g. "-12" becomes "12-".
-				siaEvent.Additional = asciiExInfo.Substring(1, 10).Trim();
-				char sign = siaEvent.Additional[0];
+				siaEvent.Additional = asciiExInfo.Substring(Math.Min(1, asciiExInfo.Length), Math.Max(0, Math.Min(10, asciiExInfo.Length - 1))).Trim();
+				char sign = siaEvent.Additional.FirstOrDefault();
 				if (sign == '+' || sign == '-')
 					siaEvent.Additional = siaEvent.Additional.Substring(1) + sign;
 			}
