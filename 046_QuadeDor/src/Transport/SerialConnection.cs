@@ -86,8 +86,8 @@ namespace QuadeDor.Transport
 
         /// <summary>
         /// Polls every 10 ms until bytesToRead bytes have arrived or the timeout in ms runs out.
-        /// Each Read asks for the full count again, so a chunk that overshoots the remainder never
-        /// reaches exactly 0 and the call ends false.
+        /// Each Read asks only for the bytes still missing, so no bytes of a following packet are
+        /// taken.
         /// </summary>
         private bool readDirect(out List<byte> data, Int32 bytesToRead, Int32 timeout)
         {
@@ -102,7 +102,7 @@ namespace QuadeDor.Transport
                 {
                     if (_serialPort.BytesToRead != 0)
                     {
-                        var redBytes = _serialPort.Read(_buffer, 0, bytesToRead);
+                        var redBytes = _serialPort.Read(_buffer, 0, bytesRemained);
                         if (redBytes > 0)
                         {
                             data.AddRange(_buffer.Take(redBytes));
@@ -143,9 +143,9 @@ namespace QuadeDor.Transport
                     readTryCount = 3;
                 result.AddRange(data);
 
-                // The header byte is put back at the front, so Packet.Parse sees the whole frame
-                // and not just the body.
-                result.Insert(0, x.Value);
+                // The header byte is put back in front of its body, so Packet.Parse sees the whole
+                // frame and not just the body.
+                result.Insert(result.Count - data.Count, x.Value);
 
                 var packets = Packet.Parse(result);
                 if (packets != null)
