@@ -87,6 +87,12 @@ namespace QuadeDor.Transport
                 return false;
             try
             {
+                stopEventsPoll();
+                if (_client != null)
+                {
+                    _client.Close();
+                    _client = null;
+                }
                 var client = new TcpClient(AddressFamily.InterNetwork);
                 client.Connect(_parameters.PanelIP, _parameters.PanelPort);
                 _client = client;
@@ -120,6 +126,9 @@ namespace QuadeDor.Transport
                 _eventsCts.Cancel();
                 if (!_eventsPollTask.IsCompleted)
                     _eventsPollTask.Wait();
+            }
+            catch (AggregateException)
+            {
             }
             finally
             {
@@ -206,6 +215,10 @@ namespace QuadeDor.Transport
                         catch (TaskCanceledException)
                         {
                             //да и эта ситуация нормальная
+                        }
+                        catch (Exception)
+                        {
+                            // connection reset or parsing/handler error: keep serving
                         }
                     }
                 }
