@@ -214,6 +214,7 @@ namespace QuadeDor.Transport
             var reloginSw = new Stopwatch();
             // Disposing on cancel unblocks a synchronous command that is waiting on the link.
             token.Register(() => _connection.Dispose());
+            while (!token.IsCancellationRequested)
             try
             {
                 while (!token.IsCancellationRequested)
@@ -294,7 +295,13 @@ namespace QuadeDor.Transport
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception)
+            {
+                // A failure inside the loop is treated as a lost link and the loop reconnects.
+                state = StateCommand.NeedConnect;
+                reloginSw.Stop();
+                try { doLinkLostRoutine(); } catch (Exception) { }
+            }
         }
         /// <summary>
         /// Процедура перехода к состоянию без линка
