@@ -30,7 +30,7 @@ namespace Lorroto
         private Thread _configurationReader;
         private Timer _configTimer;
         private Timer _inputOutputReadingTimer;
-        private static EventWaitHandle _configWaitHandle;
+        private EventWaitHandle _configWaitHandle;
 
         private volatile bool _configWritingMode;
         private volatile bool _isInitialized;           //createController called?
@@ -89,8 +89,8 @@ namespace Lorroto
             ConfigReadingMode = false;
             _configWritingMode = false;
             _isInitialized = false; _disabled = false;
-            // The handle is static, so a new instance replaces the handle that a running config
-            // read may be waiting on.
+            // Each instance owns its handle, so a new instance leaves the handle of another
+            // instance's running config read untouched.
             _configWaitHandle = new AutoResetEvent(false);
             _inputOutputReadingTimer = new Timer();
             Log.DebugFormat("< {0}", id);
