@@ -564,11 +564,11 @@ namespace Lorroto
             Door1.REXOpenTime = Utils.ParseTimerData(ReadInterfaceMemory(MAC, 0x1AC, 2));
             Door2.HeldTime = Utils.ParseTimerData(ReadInterfaceMemory(MAC, 0x1C2, 2));
             Door2.REXOpenTime = Utils.ParseTimerData(ReadInterfaceMemory(MAC, 0x1CC, 2));
-            // Twelve bytes arrive as 24 characters. Chars 0–1 hold the programmed marker, chars
-            // 2–3 are skipped, reader 1 uses chars 4–13 and reader 2 uses chars 14–23. On a short
-            // read the previous values are kept, not zeroed.
-            memoryData = ReadInterfaceMemory(MAC, 0x7700, 12);
-            if (memoryData.Length == 24)
+            // Thirteen bytes arrive as 26 characters. Chars 0–1 hold the programmed marker, chars
+            // 2–3 and 14–15 are skipped, reader 1 uses chars 4–13 and reader 2 uses chars 16–25.
+            // On a short read the previous values are kept, not zeroed.
+            memoryData = ReadInterfaceMemory(MAC, 0x7700, 13);
+            if (memoryData.Length == 26)
             {
                 EEProgrammed = memoryData.Substring(0, 2);
                 Reader1.Type = Utils.HexStringToDec(memoryData.Substring(4, 2));
@@ -576,11 +576,11 @@ namespace Lorroto
                 Reader1.ReportEnable = Utils.HexStringToDec(memoryData.Substring(8, 2)) == 0;
                 Reader1.IAmAliveTime = Utils.HexStringToDec(memoryData.Substring(10, 2));
                 Reader1.IAmAliveMessage = Utils.HexStringToDec(memoryData.Substring(12, 2));
-                Reader2.Type = Utils.HexStringToDec(memoryData.Substring(14, 2));
-                Reader2.IAmAliveEnable = Utils.HexStringToDec(memoryData.Substring(16, 2)) == 0;
-                Reader2.ReportEnable = Utils.HexStringToDec(memoryData.Substring(18, 2)) == 0;
-                Reader2.IAmAliveTime = Utils.HexStringToDec(memoryData.Substring(20, 2));
-                Reader2.IAmAliveMessage = Utils.HexStringToDec(memoryData.Substring(22, 2));
+                Reader2.Type = Utils.HexStringToDec(memoryData.Substring(16, 2));
+                Reader2.IAmAliveEnable = Utils.HexStringToDec(memoryData.Substring(18, 2)) == 0;
+                Reader2.ReportEnable = Utils.HexStringToDec(memoryData.Substring(20, 2)) == 0;
+                Reader2.IAmAliveTime = Utils.HexStringToDec(memoryData.Substring(22, 2));
+                Reader2.IAmAliveMessage = Utils.HexStringToDec(memoryData.Substring(24, 2));
             }
             memoryData = ReadInterfaceMemory(MAC, 0x7710, 20);
             // Only 20 of the bytes at 0x7710 are read back, which is the door part. The common
