@@ -99,8 +99,8 @@ namespace DalvaTo
         {
             _isFirstTry = true;
             _lastKnownStatus = new NET_DVR_ACS_WORK_STATUS_V50();
-            // TickCount is masked to non-negative. At wrap the difference turns negative and
-            // polling pauses until the 3 s span is seen again.
+            // TickCount is masked to non-negative. The difference is masked the same way, so it
+            // stays correct across the wrap.
             _lastStatusTicks = Environment.TickCount & int.MaxValue;
         }
 
@@ -108,7 +108,7 @@ namespace DalvaTo
         {
             // Status is read at most every 3000 ms. Between reads it returns true so the loop may
             // sleep.
-            if (((Environment.TickCount & int.MaxValue) - _lastStatusTicks) > 3000)
+            if ((((Environment.TickCount & int.MaxValue) - _lastStatusTicks) & int.MaxValue) > 3000)
             {
                 if (!getSystemStatus((int)_userId, out NET_DVR_ACS_WORK_STATUS_V50 status))
                     return null;
