@@ -664,15 +664,20 @@ namespace DalvaTo
                 sizedStruct2.byEnableCardReader[0] = ByteToValidEnum.Valid;
                 sizedStruct2.byFaceID = (byte)1;
                 sizedStruct2.byFaceDataType = FaceDataTypeEnum.PICTURE;
+                sizedStruct2.dwFaceLen = (uint)personPhotoData.DataRaw.Length;
+                IntPtr ptr = System.Runtime.InteropServices.Marshal.AllocHGlobal(personPhotoData.DataRaw.Length);
+                System.Runtime.InteropServices.Marshal.Copy(personPhotoData.DataRaw, 0, ptr, personPhotoData.DataRaw.Length);
+                sizedStruct2.pFaceBuffer = ptr;
                 IntPtr structurePtr2 = MarshalUtils.GetStructurePtr(ref sizedStruct2);
                 int response = DalvaTo.NET_DVR_SendRemoteConfig(int32, LongCfgSendDataTypesEnum.ACS_INTELLIGENT_IDENTITY_DATA, structurePtr2, sizedStruct2.dwSize);
                 // A timeout turns the result into failure, whatever the send returned.
                 if (!this.resetEvent.WaitOne(10000))
                     response = 0;
-                // The session is stopped before both buffers are freed.
+                // The session is stopped before the buffers are freed.
                 DalvaTo.NET_DVR_StopRemoteConfig(int32);
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr1);
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr2);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);
                 return response != 0;
             }
         }
