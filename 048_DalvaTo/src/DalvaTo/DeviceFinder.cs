@@ -91,6 +91,7 @@ namespace DalvaTo
             // The search collects replies for 10 seconds and is then stopped.
             Thread.Sleep(10 * 1000);
             SADPWrapper.SADP_Stop();
+            GC.KeepAlive(nativeCallback);
             OnSearchCompleted.Raise(this, new SearchCompletedArgs(SADPWrapper.SADP_GetLastError(), _devices));
         }
 
