@@ -53,7 +53,7 @@ namespace DalvaTo
                 userData = JsonConvert.DeserializeObject<T>(resultStr, jsonSerializerSettings);
                 return true;
             }
-            catch (JsonSerializationException)
+            catch (JsonException)
             {
                 return false;
             }
