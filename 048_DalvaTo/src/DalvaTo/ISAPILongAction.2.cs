@@ -54,7 +54,14 @@ namespace DalvaTo
                     string dataStr = QuadeDor.Utils.ByteArrayToString(buffer);
                     // Unparseable or null JSON gives a null R; the waiting SendOne then receives
                     // default(R) instead of hanging until timeout.
-                    R data = JsonConvert.DeserializeObject<R>(dataStr);
+                    R data = null;
+                    try
+                    {
+                        data = JsonConvert.DeserializeObject<R>(dataStr);
+                    }
+                    catch (JsonException)
+                    {
+                    }
                     if (data == null)
                     {
                         Trace.WriteLine(string.Format("hik: long op callback data bad. Size: {0}, data: {1}", dwBufLen, dataStr));
