@@ -49,6 +49,7 @@ namespace DalvaTo.ISAPIObjects
             internal CardInfo[] Result { get; set; }
         }
 
+        [JsonProperty]
         internal Cardinfosearch CardInfoSearch { get; set; }
     }
 
