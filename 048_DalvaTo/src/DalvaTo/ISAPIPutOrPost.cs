@@ -68,7 +68,7 @@ namespace DalvaTo
             Marshal.FreeHGlobal(inputData.lpRequestUrl);
             Marshal.FreeHGlobal(inputData.lpInBuffer);
             Marshal.FreeHGlobal(output.lpStatusBuffer);
-            string resultStr = Marshal.PtrToStringAnsi(output.lpOutBuffer);
+            string resultStr = Marshal.PtrToStringAnsi(output.lpOutBuffer, (int)output.dwReturnedXMLSize);
             Marshal.FreeHGlobal(output.lpOutBuffer);
             var result = JsonConvert.DeserializeObject<ResponseStatus>(resultStr);
 
