@@ -54,10 +54,12 @@ namespace DalvaTo
         }
 
         /// <summary>
-        /// An hour of 24 throws here, because DateTime allows hours only from 0 to 23.
+        /// An hour of 24 (end of day) is returned as 23:59, because DateTime allows hours only from 0 to 23.
         /// </summary>
         internal DateTime ToDateTime()
         {
+            if (byHour == 24)
+                return new DateTime(2000, 1, 1, 23, 59, 0);
             return new DateTime(2000, 1, 1, byHour, byMinute, bySecond);
         }
     }
