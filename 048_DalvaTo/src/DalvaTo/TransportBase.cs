@@ -174,7 +174,15 @@ namespace DalvaTo
 
                 // This parse only checks that the JSON is readable. The raw struct is forwarded,
                 // and the subclass parses it again with UTC settings.
-                var ev = JsonConvert.DeserializeObject<ISAPIObjects.ISAPIAlarmEvent>(Encoding.Default.GetString(bytes));
+                ISAPIObjects.ISAPIAlarmEvent ev = null;
+                try
+                {
+                    ev = JsonConvert.DeserializeObject<ISAPIObjects.ISAPIAlarmEvent>(Encoding.Default.GetString(bytes));
+                }
+                catch (JsonException)
+                {
+                    ev = null;
+                }
 
                 if (ev != null)
                     onSDKEvent.Raise(null, new VeldedorEventArgs(alarmer.lUserID, isapi));
@@ -347,6 +355,12 @@ namespace DalvaTo
                 {
                     if (tryGetDVRConfig(out NET_DVR_DEVICECFG_V50? _, out ErrorsEnum checkError))
                     {
+                        if (Abilities == null || _alarmChannelId == -1)
+                        {
+                            Thread.Sleep(1000);
+                            firstTry = true;
+                            continue;
+                        }
                         Trace.WriteLine("NET_DVR_Login_V40: Already logged of " + _ip);
                         return true;
                     }
@@ -476,8 +490,8 @@ namespace DalvaTo
                     {
                         var notWait = false;
 
-                        // Only traced, so the next line throws NullReferenceException and ends the
-                        // thread if Abilities is null.
+                        // login returns true only once Abilities is set, so a null here is only
+                        // traced.
                         if (Abilities == null)
                         {
                             Trace.WriteLine("hik abil: request null for " + _ip + ". Fatal.");
