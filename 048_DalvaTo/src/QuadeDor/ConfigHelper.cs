@@ -1390,6 +1390,7 @@ namespace QuadeDor {
                     {"alarm_time", (int)cfg.byMagneticAlarmTimeout},
                     {"eldwdc", (int)cfg.byEnableDoorLock},
                     {"enable_f_card", (int)cfg.byEnableLeaderCard},
+                    {"lcard_mode", (int)cfg.byLeaderCardMode},
                     {"reamin_open_time", (int)cfg.dwLeaderCardOpenDuration},
                 }, cfg => Utils.ByteArrayToString(cfg.byDoorName), _doors, updateMessages);
             
