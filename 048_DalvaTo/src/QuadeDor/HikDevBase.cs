@@ -141,10 +141,9 @@ namespace QuadeDor
                         cardConverter = new MifareConverter(true);
                         break;
                 }
-            // The converter instance is replaced only when its type changes. A same-type mode
-            // switch, such as W26Str to W26Dec, keeps the existing instance.
-            if (_cardConverter == null || _cardConverter.GetType() != cardConverter.GetType())
-                _cardConverter = cardConverter;
+            // The converter instance is replaced on every call, so a same-type mode switch, such
+            // as W26Str to W26Dec, also takes effect.
+            _cardConverter = cardConverter;
         }
 
         protected override void onInit(Msg message)
@@ -235,7 +234,7 @@ namespace QuadeDor
             {
                 updateCardConverter();
             }
-            if(!Utils.IsAllParamEqual(oldParams, DrarerexParams, "ip", "ip_port", "login", "pass"))
+            if(transport != null && !Utils.IsAllParamEqual(oldParams, DrarerexParams, "ip", "ip_port", "login", "pass"))
             {
                 transport.Restart(DrarerexParams.GetParam("ip"), (ushort)DrarerexParams.GetParamAsInt32("ip_port"), DrarerexParams.GetParam("login"), DrarerexParams.GetParam("pass"));
             }
@@ -472,9 +471,10 @@ namespace QuadeDor
             // door plans were resolved.
             var hadValidDoorPlans = credentialsOld != null && !credentialsOld.Locked && credentialsOld.DoorPlans != null;
             var hasValidDoorPlans = credentialsNew != null && !credentialsNew.Locked && credentialsNew.DoorPlans != null;
-            // The old record is removed when the person loses access or when the primary card
-            // changes. Otherwise the new write overwrites it in place.
-            if (hadValidDoorPlans && (!hasValidDoorPlans || !credentialsNew.Cards.First().Equals(credentialsOld.Cards.First())))
+            // The old record is removed when the person loses access, when the primary card
+            // changes or when a card is removed. Otherwise the new write overwrites it in place.
+            if (hadValidDoorPlans && (!hasValidDoorPlans || !credentialsNew.Cards.First().Equals(credentialsOld.Cards.First()) ||
+                credentialsOld.Cards.Except(credentialsNew.Cards).Any()))
             {
                 actions.AddRange(getUserWriteActions(credentialsOld, true));
             }
@@ -490,7 +490,7 @@ namespace QuadeDor
         {
             // Dynamic updates are applied only when the root has acs_dynamic set to 1 and the
             // device is connected.
-            if ((e.ObjNew == null && e.ObjOld == null) || GetParent<Root>().DrarerexParams.GetParam("acs_dynamic") != "1" || !GetTransport().Connected)
+            if ((e.ObjNew == null && e.ObjOld == null) || GetParent<Root>().DrarerexParams.GetParam("acs_dynamic") != "1" || GetTransport() == null || !GetTransport().Connected)
             {
                 return;
             }
@@ -499,7 +499,7 @@ namespace QuadeDor
 
         private void onTimeZoneDynamic(object sender, DynamicArgs<Timezone> e)
         {
-            if (GetParent<Root>().DrarerexParams.GetParam("acs_dynamic") != "1")
+            if (transport == null || GetParent<Root>().DrarerexParams.GetParam("acs_dynamic") != "1")
                 return;
             bool isDelete;
             Timezone tz;
@@ -530,7 +530,7 @@ namespace QuadeDor
 
         private void onLevelDynamic(object sender, DynamicArgs<Level> e)
         {
-            if (!GetTransport().Connected || GetParent<Root>().DrarerexParams.GetParam("acs_dynamic") != "1")
+            if (GetTransport() == null || !GetTransport().Connected || GetParent<Root>().DrarerexParams.GetParam("acs_dynamic") != "1")
                 return;
             var parser = SprParser.Get();
             // Only modifications are handled. A level that is created or deleted, where one side
@@ -748,7 +748,7 @@ namespace QuadeDor
                 for (var idx = 0; idx < credentials.DoorPlans.Length; idx++)
                 {
                     cfg.byDoorRight[idx] = 1;
-                    cfg.wCardRightPlan[idx * 4 + idx] = credentials.DoorPlans[idx];
+                    cfg.wCardRightPlan[idx * 4] = credentials.DoorPlans[idx];
                 }
             }
             cfg.byLeaderCard = credentials.ExOptions.LeaderCard ? ByteToBoolEnum.YES : ByteToBoolEnum.NO;
@@ -891,7 +891,7 @@ namespace QuadeDor
                         faceSetup.pFaceBuffer = IntPtr.Zero;
                         faceSetup.byFaceID = 1;
                         faceSetup.byFaceDataType = FaceDataTypeEnum.PICTURE;
-                        faceList.Add(user.Id, faceSetup);
+                        faceList[user.Id] = faceSetup;
                     }
                 }
             }
