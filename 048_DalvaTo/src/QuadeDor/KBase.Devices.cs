@@ -77,12 +77,14 @@ namespace QuadeDor
                 userValid.Enable = true;
                 // Dates outside the range the device accepts are clamped to that range's edge. A
                 // reversed period turns the validity check off entirely.
-                userValid.Begin = isValidDateTime(user.Begin.Value) ? user.Begin.Value : ISAPI_MIN_BEGIN;
+                userValid.Begin = isValidDateTime(user.Begin.Value) ? user.Begin.Value
+                    : (user.Begin.Value > ISAPI_MAX_END ? ISAPI_MAX_END : ISAPI_MIN_BEGIN);
             }
             if (user.Expired != null)
             {
                 userValid.Enable = true;
-                userValid.End = isValidDateTime(user.Expired.Value) ? user.Expired.Value : ISAPI_MAX_END;
+                userValid.End = isValidDateTime(user.Expired.Value) ? user.Expired.Value
+                    : (user.Expired.Value < ISAPI_MIN_BEGIN ? ISAPI_MIN_BEGIN : ISAPI_MAX_END);
             }
             if (userValid.Begin > userValid.End)
             {
@@ -299,7 +301,7 @@ namespace QuadeDor
                         DoorsForLeaderCard = string.Empty,
                         CheckCard = false,
                         CheckEmployee = false
-                    }}, 10000).StatusCode <= StatusCodes.OK)
+                    }}, 10000)?.StatusCode <= StatusCodes.OK)
                     {
                         newCards.Add(card);
                     }
@@ -308,11 +310,12 @@ namespace QuadeDor
                         result = SyncResults.Partial;
                     }
                 }
-                // The stored list is replaced by only the newly created cards, and it is left
+                // The newly created cards are added to the stored list, and it is left
                 // alone when none was created.
                 if (newCards.Count > 0)
                 {
-                    user.Cards = string.Join(",", newCards.ToArray());
+                    user.Cards = string.Join(",", (user.Cards ?? string.Empty)
+                        .Split(new[] {','}, StringSplitOptions.RemoveEmptyEntries).Concat(newCards).ToArray());
                     _syncDBContext.SaveChanges();
                 }
                 return result;
