@@ -148,7 +148,7 @@ namespace QuadeDor
             }
         }
 
-        public object Clone()
+        public virtual object Clone()
         {
             return new PersonOptions()
             {
@@ -218,7 +218,7 @@ namespace QuadeDor
         /// <summary>
         /// Copies the Groups list so the clone can be changed independently.
         /// </summary>
-        public new object Clone()
+        public override object Clone()
         {
             return new PersonOptionsWithGroups()
             {
