@@ -172,6 +172,7 @@ namespace QuadeDor
 						return;
 					}
 
+					_captureBioProgress = true;
 					sendExtentionMessage(tmpExtSession, "SESSION_MESSAGE", "info", Resources.SessionTouchFinger);
 					GetParent<HikDevBase>().GetTransport().EnqueueAction(new CaptureFingerprintDataAction(this, tmpExtSession,
                         nFinger, Resources.ActionFingerprintCapture));
