@@ -138,7 +138,7 @@ namespace QuadeDor
             SprParser.InitReaderTypes(new[]
             {
                 "VELDEDOR_26X_DOOR", "VELDEDOR_28X_DOOR", "VELDEDOR_K1T605XF_DOOR", "VELDEDOR_KVX",
-                "VELDEDOR_K5603X_DOOR", "VELDEDOR_K1T606X_DOOR", "VELDEDOR_K1T671X_DOOR", "VELDEDOR_TERMINAL_DOOR"
+                "VELDEDOR_K5603X_DOOR", "VELDEDOR_K1T606X_DOOR", "VELDEDOR_K1T671X_DOOR", "VELDEDOR_TERMINAL_DOOR", "VELDEDOR_K1A801XF_DOOR"
             });
 
             // Visual style setup has to run before the first form is created, so it stays ahead of
