@@ -79,8 +79,8 @@ namespace QuadeDor {
 					packets.Add(readingPacket);
 				// Example: for bounds 10..30 at i=20, 10*100/20 = 50. Equal bounds report 100,
 				// which avoids dividing by zero.
-				ReadingProgress(this, new ProgressArgs(_searchBounds.Value == _searchBounds.Key ?
-					(byte)100 : (byte)((i - _searchBounds.Key) * 100 / (_searchBounds.Value - _searchBounds.Key))));
+				setProgress(_searchBounds.Value == _searchBounds.Key ?
+					(byte)100 : (byte)((i - _searchBounds.Key) * 100 / (_searchBounds.Value - _searchBounds.Key)));
 			}
 			// Devices found before a stop are still delivered.
 			endReading(_readInterrupt, intrepid3_run.Properties.Resources.Interrupted, packets);
@@ -96,7 +96,7 @@ namespace QuadeDor {
 			_readInterrupt = false;
 			_searchBounds = bounds;
 			_readingThread = new Thread(readingCycle);
-			ReadingBegin(this, new StatusArgs(string.Empty, false));
+			beginReading(string.Empty);
 			_readingThread.Start();
 		}
 
