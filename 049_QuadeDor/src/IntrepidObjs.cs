@@ -179,8 +179,14 @@ namespace QuadeDor
 
 		protected override void onSetParams(DRAREREX.Misc.Msg oldParams)
 		{
-			// Convert.ToByte throws for values outside 0..255.
-			var nowAddress = Convert.ToByte(this.DrarerexParams.GetParamAsInt32("_address"));
+			// Values outside 0..255 or unreadable values are reported and the object deletes itself.
+			byte nowAddress;
+			if (!byte.TryParse(this.DrarerexParams.GetParam("_address"), out nowAddress))
+			{
+				this.SendSysMessage(intrepid3_run.Properties.Resources.IncorrectAddress);
+				this.DeleteObject();
+				return;
+			}
 			if(this.DeviceAddress != nowAddress)
 			{
 				// After an address change, the next offline poll probes the new address
