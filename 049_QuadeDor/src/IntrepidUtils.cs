@@ -63,6 +63,21 @@ namespace QuadeDor {
                         continue;
                     }
                     
+                    int dataLength = packetLength - 8;
+                    if (ix + 6 + dataLength >= frame.Length) {
+                        break;
+                    }
+
+                    uint crc = frame[ix - 1];
+                    for (int i = ix; i < ix + 5 + dataLength; i++) {
+                        crc += frame[i];
+                    }
+                    if (BytePairToShort(frame[ix + 5 + dataLength], frame[ix + 6 + dataLength]) != (ushort)~crc) {
+                        //skip frame with invalid crc
+                        hasPacket = false;
+                        continue;
+                    }
+
                     var data = new byte[packetLength - 8];
                     for (int i = 0; i < data.Length; i++) {
                         if (ix + 5 + i < frame.Length) {
