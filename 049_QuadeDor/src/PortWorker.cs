@@ -120,17 +120,7 @@ namespace QuadeDor
 					{
 						int bytesAvail = _serialPort.BytesToRead;
 
-						if (bytesAvail == 0 && readBytes.Count != 0)
-						{
-							byte[] bytesArray = readBytes.ToArray();
-							List<IntrepidPacket> packetList = IntrepidUtils.ParsePackets(ref bytesArray);
-
-							// Only the first parsed packet is returned; extra packets in the same
-							// read are dropped.
-							return packetList.Count != 0 ? packetList[0] : null;
-						}
-
-						if (bytesAvail == 0 && readBytes.Count == 0)
+						if (bytesAvail == 0)
 							Thread.Sleep(50);
 						else
 						{
@@ -141,6 +131,16 @@ namespace QuadeDor
 
 							start = Environment.TickCount;
 						}
+					}
+
+					if (readBytes.Count != 0)
+					{
+						byte[] bytesArray = readBytes.ToArray();
+						List<IntrepidPacket> packetList = IntrepidUtils.ParsePackets(ref bytesArray);
+
+						// Only the first parsed packet is returned; extra packets in the same
+						// read are dropped.
+						return packetList.Count != 0 ? packetList[0] : null;
 					}
 				}
 				catch (Exception)
