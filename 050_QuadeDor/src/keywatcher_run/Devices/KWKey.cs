@@ -58,7 +58,10 @@ namespace QuadeDor.keywatcher_run.Devices
             if (_root != null)
             {
                 if (_block)                             // если заблокирован
+                {
+                    _inventory = _root.IsInventory(Number);
                     SetState(new DeviceState("BLOCKED"), false);
+                }
                 else if (_root.IsInventory(Number))     // если в инвентаре
                 {
                     _inventory = true;
