@@ -111,7 +111,15 @@ namespace QuadeDor
             *   ready to receive them.
             */
             var connectionTask = connection.Start();
-            await connectionTask;
+            try
+            {
+                await connectionTask;
+            }
+            catch
+            {
+                connection.Dispose();
+                throw;
+            }
 
             // Await rethrows a faulted start, so these checks cover only states that reach this
             // point without an exception.
@@ -154,6 +162,7 @@ namespace QuadeDor
 
             while (!token.IsCancellationRequested)
             {
+                HubConnection hubConnection = null;
                 try
                 {
                     if (isAttempFailed)
@@ -165,6 +174,7 @@ namespace QuadeDor
                     }
 
                     var webEventBridgeProxy = await getWebEventBridgeProxy(webEventBridgeUri);
+                    hubConnection = webEventBridgeProxy?.Item2;
 
                     if (webEventBridgeProxy == null) {
                         // A failed connection start is not a lost subscription, so no channel
@@ -219,7 +229,7 @@ namespace QuadeDor
                     while (!token.IsCancellationRequested)
                     {
                         await webEventBridgeProxy.Item1.Invoke("ConnectionHeartbeat", securityInfo, eventSubscription);
-                        await Task.Delay(2000, token);
+                        await Task.WhenAny(Task.Delay(2000, token));
                     }
 
                     // Reached only after cancellation, when the inner loop exits without an
@@ -273,6 +283,13 @@ namespace QuadeDor
                     Trace.WriteLine("lenelog: Events bridge failed: " + axe.Message);
                     isAttempFailed      = true;
                     isSubConnectionLost = false;
+                }
+                finally
+                {
+                    // Stopped without waiting for the server's answer, so a lost server does not
+                    // hold the next attempt back.
+                    hubConnection?.Stop(TimeSpan.Zero);
+                    hubConnection?.Dispose();
                 }
             }
         }
