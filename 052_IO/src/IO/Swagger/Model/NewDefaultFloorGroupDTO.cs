@@ -156,7 +156,8 @@ namespace IO.Swagger.Model
                     if (this.Description != null)
                     hashCode = hashCode * 59 + this.Description.GetHashCode();
                     if (this.Details != null)
-                    hashCode = hashCode * 59 + this.Details.GetHashCode();
+                    foreach (var detail in this.Details)
+                    hashCode = hashCode * 59 + (detail != null ? detail.GetHashCode() : 0);
                 return hashCode;
             }
         }
