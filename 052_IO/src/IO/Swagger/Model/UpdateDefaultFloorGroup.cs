@@ -139,7 +139,7 @@ namespace IO.Swagger.Model
                     hash = hash * 59 + this.Description.GetHashCode();
                 
                 if (this.Details != null)
-                    hash = hash * 59 + this.Details.GetHashCode();
+                    hash = hash * 59 + this.Details.Aggregate(17, (h, d) => h * 59 + (d == null ? 0 : d.GetHashCode()));
                 
                 return hash;
             }
