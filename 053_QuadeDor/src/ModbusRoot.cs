@@ -165,12 +165,14 @@ namespace QuadeDor
         else
         {
           ModbusChannel existingChannel;
-          // A register whose options already have a channel is left where it is.
+          // A register already on the channel for its options is left where it is.
           if (!_channels.TryGetValue(options, out existingChannel))
           {
             existingChannel = createChannel(options);
             _channels[options] = existingChannel;
-
+          }
+          if (existingChannel != pair.Value)
+          {
             if (pair.Value != null)
               pair.Value.ChangeRegisterPoll(pair.Key, false);
             existingChannel.ChangeRegisterPoll(pair.Key, true);
