@@ -197,9 +197,9 @@ namespace QuadeDor
 						}
 						return localRes;
 					case Modes.BitsInDoubleWords:
-						for (var i = 0; i < bytesCount; i += 8)
+						for (var i = 0; i < bytesCount; i += 4)
 						{
-							localRes |= (ulong)(BinaryUtils.BitReverse((source >> (i * 8)) & ulong.MaxValue)) << (i * 8);
+							localRes |= (ulong)(BinaryUtils.BitReverse((uint)((source >> (i * 8)) & 0xFFFFFFFF))) << (i * 8);
 						}
 						return localRes;
 					case Modes.DoubleWords:
