@@ -58,19 +58,19 @@ namespace QuadeDor
 			{
 				var localVal = (short)value;
 				isNegative = localVal < 0;
-				absoluteUlong = (ulong)Math.Abs(localVal);
+				absoluteUlong = (ulong)Math.Abs((int)localVal);
 			}
 			else if (value.GetType() == typeof(int))
 			{
 				var localVal = (int)value;
 				isNegative = localVal < 0;
-				absoluteUlong = Convert.ToUInt64(Math.Abs(localVal));
+				absoluteUlong = Convert.ToUInt64(Math.Abs((long)localVal));
 			}
 			else if (value.GetType() == typeof(long))
 			{
 				var localVal = (long)value;
 				isNegative = localVal < 0;
-				absoluteUlong = (ulong)Math.Abs(localVal);
+				absoluteUlong = unchecked((ulong)(localVal < 0 ? -localVal : localVal));
 			}
 			else if (value.GetType() == typeof(float))
 			{
