@@ -30,8 +30,8 @@ namespace QuadeDor.Transport
             private byte? _currentDevice;
             /// <summary>
             /// Starts as an already completed task so the first Execute issues a fresh read; a read
-            /// still pending after a timeout is reused by the next call instead of starting a
-            /// second concurrent read.
+            /// still pending after a timeout is awaited by the next call, which drops its bytes,
+            /// instead of starting a second concurrent read.
             /// </summary>
             private Task<int> _readTask;
             /// <summary>
@@ -97,6 +97,7 @@ namespace QuadeDor.Transport
                 }
                 var data = request.ToBytes(_currentDevice.Value).ToArray();
                 var readOffset = 0;
+                var staleRead = !_readTask.IsCompleted;
 
                 try
                 {
@@ -114,6 +115,13 @@ namespace QuadeDor.Transport
                             _readTask = _stream.ReadAsync(_buffer, readOffset, _buffer.Length - readOffset);
                         }
                         await Task.WhenAny(timeoutTask, _readTask);
+                        if (staleRead && !timeoutTask.IsCompleted)
+                        {
+                            // A read left over from an earlier request belongs to that request;
+                            // its bytes are dropped and a fresh read starts at offset zero.
+                            staleRead = false;
+                            continue;
+                        }
 
                         // Result is safe to read here: WhenAny returned and the timeout had not
                         // fired, so the read has finished; a zero-byte read means the stream
@@ -289,6 +297,9 @@ namespace QuadeDor.Transport
                                     // worker would throw.
                                     if (devAddr != null)
                                     {
+                                        // Bytes left from an earlier answer are dropped so they are
+                                        // not read as this register's response.
+                                        port.DiscardInBuffer();
                                         worker.SetDevice(devAddr.Value);
                                         try
                                         {
