@@ -110,12 +110,17 @@ namespace QuadeDor.Transport
 
                 try
                 {
+                    if (!_readTask.IsCompleted)
+                    {
+                        await Task.WhenAny(Task.Delay(2000), _readTask);
+                    }
                     await _stream.WriteAsync(data, 0, data.Length);
                     // Fixed 2 s wait; Options.Timeout is not used here, and this delay is not
                     // cancelled by the token.
                     var timeoutTask = Task.Delay(2000);
-                    // A read left pending from a timed-out call is reused, so its late reply can
-                    // be matched against a newer transaction ID and rejected.
+                    // A read left pending from a timed-out call is awaited up to 2 s before the
+                    // request is sent, so its late reply is discarded rather than read for a newer
+                    // request; one still pending then (a device that never answered) is reused.
                     if (_readTask.IsCompleted)
                     {
                         _readTask = _stream.ReadAsync(_buffer, 0, _buffer.Length);
