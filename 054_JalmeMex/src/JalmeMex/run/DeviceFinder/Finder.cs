@@ -57,7 +57,7 @@ namespace JalmeMex.run.DeviceFinder
                     var device = new Dictionary<string, Object>()
                     {
                         { "ctrl_name", item.Substring(plusIndex+1) },
-                        { "ctrl_key", item.Substring(0, plusIndex) }
+                        { "ctrl_key", plusIndex >= 0 ? item.Substring(0, plusIndex) : String.Empty }
                     };
                     result.Add(device);
                 }
