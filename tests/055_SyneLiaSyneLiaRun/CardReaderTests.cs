@@ -34,7 +34,7 @@ namespace Tests.SyneLiaRun
                 Assert.Equal("1234567", core.Next("CARD_PRESENTED_INTERNAL").GetParam("card"));
                 serial.Write("$01#1A*02468ACF\r\n");
                 var card = core.Next("CARD_PRESENTED_INTERNAL");
-                Assert.Equal(new[] { "36117", "4" }, new[] { card.GetParam("card"), card.GetParam("facility_code") });
+                Assert.Equal(new[] { "17767", "35" }, new[] { card.GetParam("card"), card.GetParam("facility_code") });
                 serial.Write("$01#20*02468ACF\r\n");
                 Assert.Equal("32", core.Next("INVALID_BITS_NUMBER").GetParam("param0"));
                 serial.Write("$01*02\r\n");

@@ -321,7 +321,7 @@ namespace SyneLia.SyneLiaRun.Objects
         {
             // Code of workingBits sits in the low bits; e.g. 26 bits in 4 bytes (32 bits) with
             // index 1 starts at bit 1. Bits past the array end are ignored.
-            var startBit = bitArray.Count - workingBits + index;
+            var startBit = index;
             long result = 0;
             var endBit = Math.Min(startBit + length, bitArray.Count);
             for (int i = 0; i + startBit < endBit; ++i)
