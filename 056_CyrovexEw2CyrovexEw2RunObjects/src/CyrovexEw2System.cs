@@ -136,12 +136,16 @@ namespace CyrovexEw2.CyrovexEw2Run.Objects {
         }
 
         /// <summary>
-        /// Each INIT of the system object starts a new worker thread; the INIT message itself is
-        /// also queued and runs first on that thread.
+        /// Each INIT of the system object stops any running worker thread and starts a new one;
+        /// the INIT message itself is also queued.
         /// </summary>
         internal void OnMessage(DRAREREX.Misc.Msg msg) {
             _reacts.Enqueue(msg);
             if (msg.SourceType == "CYROVEX_EW2" && msg.Action == "INIT") {
+                if (_thread != null && _thread.IsAlive) {
+                    _stopThread = true;
+                    _thread.Join();
+                }
                 _stopThread = false;
                 _thread = new System.Threading.Thread(threadFunc);
                 _thread.Start();
@@ -1138,7 +1142,7 @@ namespace CyrovexEw2.CyrovexEw2Run.Objects {
         /// at 0x203100. Bit Number - 1 holds that output's state.
         /// </summary>
         private bool changeOutputStatePermanently(Controller controller, Output output, bool p) {
-            if (!writeByteInMemory(controller, 0x203801 + (output.Number - 1) * 32, 0x00)) {
+            if (!writeByteInMemory(controller, 0x203800 + (output.Number - 1) * 32, 0x00)) {
                 return false;
             }
             int address = 0x203100;
