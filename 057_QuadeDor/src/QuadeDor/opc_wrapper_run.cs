@@ -409,7 +409,7 @@ namespace QuadeDor
 				// Maps the value linearly from the indicator's value range onto its scale.
 				// Example: value range 10..50, scale 0..100 and cur 30 give 20 / 40 * 100 = 50. A
 				// midpoint such as 12.5 rounds away from zero to 13.
-				var aimValue = (int)Math.Round(ind.ScaleMin + (curAbs / inRange) * scaleRange, MidpointRounding.AwayFromZero);
+				var aimValue = (int)Math.Round(ind.ScaleMin + (inRange == 0 ? 0 : curAbs / inRange) * scaleRange, MidpointRounding.AwayFromZero);
 				if(!_lastIndicator.HasValue || _lastIndicator.Value != aimValue)
 				{
 					var prms = new Msg(DrarerexParams.SourceType, DrarerexParams.SourceId, "PROGRESS_PARAMS");
@@ -625,7 +625,8 @@ namespace QuadeDor
 			}
 			// Display server status
 			var status = _opcServer.GetStatus();
-			SendMessage("CONNECTED", string.Format("Version: {0}, time: {1}, Impl: {2}", status.Version, status.CurrentTime, status.ImplInfo));
+			SendMessage("CONNECTED", status == null ? string.Empty
+				: string.Format("Version: {0}, time: {1}, Impl: {2}", status.Version, status.CurrentTime, status.ImplInfo));
 		}
 
 		void onEvents(object sender, List<AeEvent> e)
@@ -644,6 +645,19 @@ namespace QuadeDor
 		internal override void Stop()
 		{
 			onServerShutdown(this, "Manual disconnection");
+		}
+
+		protected override void onServerShutdown(object sender, string e)
+		{
+			if(_opcServer != null)
+			{
+				_opcServer.OnShutdown -= onServerShutdown;
+				_opcServer.OnEvents -= onEvents;
+				_opcServer.Dispose();
+				_opcServer = null;
+			}
+
+			base.onServerShutdown(sender, e);
 		}
 	}
 	static class OpcUtils
