@@ -131,7 +131,7 @@ namespace QuadeDor
             while (_storageStream.Read(buffer, 0, 4) == 4)
             {
                 // Linear scan from slot 0; the first matching slot wins.
-                if (((buffer[0] << 24) + (buffer[1] << 16) + (buffer[2] << 8) + buffer[3]) == uintellectId)
+                if ((((uint)buffer[0] << 24) + ((uint)buffer[1] << 16) + ((uint)buffer[2] << 8) + buffer[3]) == uintellectId)
                 {
                     spaceIndex = (uint)(_storageStream.Position >> 2) - 1;
                     return true;
