@@ -22,7 +22,7 @@ namespace QuadeDor
         public override string ToString()
         {
             StringBuilder sb = new StringBuilder();
-            foreach (var prop in GetType().GetProperties())
+            foreach (var prop in GetType().GetProperties(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
                 sb.AppendFormat(" {0}={1}", prop.Name, prop.GetValue(this));
             return sb.ToString();
         }
