@@ -242,7 +242,7 @@ namespace JaldeRen
                     else
                     {
                         var msg = new Msg(message.SourceType, message.SourceId, "IS_USER_REMOVED",
-                            $"{"person_id"}<{message.GetParamAsInt32("person_id")}>");
+                            $"{"person_id"}<{message.GetParam("person_id")}>");
                         coreSender.SendMsg(ref msg);
                     }
 
