@@ -278,7 +278,7 @@ namespace QuadeDor
         public void ReadBufferedEvents(CancellationToken token)
         {
             // Events read this way arrive through onBufferEvent, not as a return value.
-            ParadoxAPI.ReadBufferedEvents(_panelId, 0);
+            checkError(ParadoxAPI.ReadBufferedEvents(_panelId, 0));
         }
         #endregion
 
