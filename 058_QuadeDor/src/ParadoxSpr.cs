@@ -87,7 +87,7 @@ namespace QuadeDor
 
         internal void UpdateAccessInfo(int[] availableTimezones, int[] availableLevels)
         {
-            updateAccessInfo(availableTimezones, availableLevels, false);
+            updateAccessInfo(availableTimezones, availableLevels, true);
         }
 
         /// <summary>
@@ -147,7 +147,7 @@ namespace QuadeDor
 
                 // Written for Remove too, where stz is null and Create receives null.
                 pdxTimezones[i] = PdxTimeZone.Create(stz);
-                change.Raise(this, i, pdxTimezones[i], ctype);
+                change.Raise(this, i + 1, pdxTimezones[i], ctype);
             }
         }
 
@@ -176,7 +176,7 @@ namespace QuadeDor
 
                 // Doors are searched through the whole tree (true): READ_CFG puts them under their devices.
                 pdxLevels[i] = PdxLevel.Create(sl, _root.FindAllChildren<DeviceDoor>(true));
-                change.Raise(this, i, pdxLevels[i], ctype);
+                change.Raise(this, i + 1, pdxLevels[i], ctype);
             }
         }
 
@@ -200,14 +200,14 @@ namespace QuadeDor
                     // whose id parsed.
                     _cards.RemoveCardSpace(uint.Parse(_pdxSpr.Users[i].Ref.Id));
                     _pdxSpr.Users[i] = null;
-                    // Events here use the raw slot index, while the live handler adds
-                    // NUM_OF_PRESERVED.
-                    change.Raise(this, i, null, ChangeType.Remove);
+                    // Events here add NUM_OF_PRESERVED to the slot index, as the live handler
+                    // does.
+                    change.Raise(this, i + NUM_OF_PRESERVED, null, ChangeType.Remove);
                 }
                 else if (_pdxSpr.Users[i].Level != pu.Level || _pdxSpr.Users[i].TimeZone != pu.TimeZone)
                 {
                     _pdxSpr.Users[i] = pu;
-                    change.Raise(this, i, pu, ChangeType.Modify);
+                    change.Raise(this, i + NUM_OF_PRESERVED, pu, ChangeType.Modify);
                 }
             }
 
@@ -229,7 +229,7 @@ namespace QuadeDor
                 {
                     _cards.SetCardSpace(id, index);
                     _pdxSpr.Users[index] = pu;
-                    change.Raise(this, (int)index, pu, ChangeType.Create);
+                    change.Raise(this, (int)index + NUM_OF_PRESERVED, pu, ChangeType.Create);
                     continue;
                 }
 
@@ -251,8 +251,7 @@ namespace QuadeDor
             if (i == -1) return;
 
             _pdxSpr.TimeZones[i] = PdxTimeZone.Create(e.ObjNew);
-            // Events from the live handlers carry 1-based slot numbers; the bulk pass uses 0-based
-            // ones.
+            // Events carry 1-based slot numbers, as in the bulk pass.
             TimeZoneChanged.Raise(this, i + 1, _pdxSpr.TimeZones[i], getDynamicChangeType(e.ObjOld, e.ObjNew));
         }
 
