@@ -296,7 +296,7 @@ namespace ExtensionLib {
                     PvscrUtils.InvokeSetLabelText(this.infoLabel, string.Format(Resources.PALM_DUPLICATE_FMT, fullName));
                 }
 
-                this._scanner.WriteIOBad();
+                this._scanner?.WriteIOBad();
 
                 return;
             }
@@ -304,7 +304,7 @@ namespace ExtensionLib {
             PvscrUtils.InvokeSetLabelForeColor(this.infoLabel, System.Drawing.Color.DarkGreen);
             PvscrUtils.InvokeSetLabelText(this.infoLabel, Resources.BIOMETRIC_DATA_CAPTURED);
             PvscrUtils.InvokeSetControlEnabled(this.okButton, !isDuplicate);
-            this._scanner.WriteIOGood();
+            this._scanner?.WriteIOGood();
         }
         #endregion
 
