@@ -275,7 +275,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
 			int time = this._dataHolder.Params.Value.GetParamAsBool("_use_firewall") ? 
                 this._dataHolder.Params.Value.GetParamAsInt32("_unprotect_time") : 0;
 			//указали минимально возможное время unprotect + время обновления
-			int sendTime = (240 + time) * MIN_VIRTUAL_READER_NUMBER;
+			int sendTime = (240 + time) * 1000;
 			//по умолчанию миллисекунды - при этом время ограничено сверху числом~2billion 
 			//пересчитаем в реальное время
 			if (File.Exists(Path.Combine(path, "update_auto.tar.cpt")))
