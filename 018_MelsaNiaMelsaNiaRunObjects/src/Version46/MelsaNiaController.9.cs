@@ -494,9 +494,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                         paramsEvent.Add("_delay_for_log", reader["czas_na_zamkniecie_log_delay"].ToString());
                         paramsEvent.Add("_beepOnAccessGranted", reader["beepOnAccessGranted"].ToString());
                         paramsEvent.Add("_closeRelayAfterOpenOrClose", reader["closeRelayAfterOpenOrClose"].ToString());
-                        // This value is filled from the same column as
-                        // _closeRelayAfterOpenOrClose.
-                        paramsEvent.Add("_closeRelayDelayTime", reader["closeRelayAfterOpenOrClose"].ToString());
+                        paramsEvent.Add("_closeRelayDelayTime", reader["closeRelayDelayTime"].ToString());
                         paramsEvent.Add("_hold_time_when_unlocked",
                             reader["czas_na_zamkniecie_drzwi_otwarcie_na_stale"].ToString());
                         paramsEvent.Add("_alarmAndLogOnForceDoor", reader["alarmAndLogOnForceDoor"].ToString());
