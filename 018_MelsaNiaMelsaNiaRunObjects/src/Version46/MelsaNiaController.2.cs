@@ -32,11 +32,11 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                     continue;
                 }
 
-                // The SQL is the same for every script except for the day threshold, and it does
-                // not filter by script, so each pass removes the oldest rows from the whole table.
+                // Each pass removes the oldest rows of this script only, by its own day threshold.
                 int removeOlderThen = scriptParams.GetParamInt("_remove_older_than");
                 MySqlCommand mySqlCommand = _dbConnection.CreateCommand();
-                mySqlCommand.CommandText = string.Format("SELECT * FROM {0} WHERE TIMESTAMPDIFF(DAY, {1}, NOW()) > {2} ORDER BY {1} LIMIT {3}", "jsDebug", "time", removeOlderThen, LIMIT_FOR_EXPIRED_DEBUG_RAWS);
+                mySqlCommand.CommandText = string.Format("SELECT * FROM {0} WHERE {4} = @scriptId AND TIMESTAMPDIFF(DAY, {1}, NOW()) > {2} ORDER BY {1} LIMIT {3}", "jsDebug", "time", removeOlderThen, LIMIT_FOR_EXPIRED_DEBUG_RAWS, "fileName");
+                mySqlCommand.Parameters.AddWithValue("@scriptId", scriptId);
                 List<Tuple<string, string, string, string, string>> expiredRaws = new List<Tuple<string, string, string, string, string>>();
                 try
                 {
