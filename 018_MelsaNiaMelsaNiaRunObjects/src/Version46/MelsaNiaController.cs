@@ -839,8 +839,9 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                     var debugCommand = _dbConnection.CreateCommand();
 
                     //MySQL doesn't have kind of function DATEADD so have to use TIMESTAMPDIFF
-                    debugCommand.CommandText = String.Format( "SELECT * FROM {0} WHERE TIMESTAMPDIFF(DAY, {1}, NOW()) > {2} ORDER BY {1} LIMIT {3}",
-                        "jsDebug", "time", daysToKeepLogs, LIMIT_FOR_EXPIRED_DEBUG_RAWS );
+                    debugCommand.CommandText = String.Format( "SELECT * FROM {0} WHERE {4} = @scriptId AND TIMESTAMPDIFF(DAY, {1}, NOW()) > {2} ORDER BY {1} LIMIT {3}",
+                        "jsDebug", "time", daysToKeepLogs, LIMIT_FOR_EXPIRED_DEBUG_RAWS, "fileName" );
+                    debugCommand.Parameters.AddWithValue( "@scriptId", id );
 
                     var deletedRaws = new List<Tuple<String, String, String, String, String>>();
                     try
