@@ -341,7 +341,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
             int frameLength = _dataHolder.Params.Value.GetParamAsInt32("_reader_update_frame_length") == 0 ? 10 : _dataHolder.Params.Value.GetParamAsInt32("_reader_update_frame_length");
             List<byte> executeCmdAnswers = new List<byte>{ 3, 248, 0 };
             // If the max attempts setting is 0 the loop never runs; updateResult stays null and
-            // the result depends only on the reader still being connected.
+            // the update fails.
             int maxAttempts = _dataHolder.Params.Value.GetParamAsInt32("_reader_update_max_attempts");
             
             bool? updateResult = null;
@@ -405,7 +405,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                 return false;
             }
 
-            if ((updateResult != null && updateResult == false)) return false;
+            if (updateResult != true) return false;
             Program.Log.Info("Update reader COMPLETED. Controller ready to update next reader.");
             _autoReaderFwVersionUpdate = true;
             return true;
@@ -502,7 +502,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                 return false;
             }
 
-            if ((updateResult != null && updateResult == false)) return false;
+            if (updateResult != true) return false;
 
             Program.Log.Info("Update IO16 COMPLETED. Controller ready to update next IO16.");
             _autoReaderFwVersionUpdate = true;
