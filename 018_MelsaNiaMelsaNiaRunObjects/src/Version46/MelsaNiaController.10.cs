@@ -186,8 +186,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                             _accessRequestList.Add(ar_s);
                             DRAREREX.Misc.Msg msg = new DRAREREX.Misc.Msg(rd.IntellectType, rd.IntellectId, string.Empty);
                             // In the suspicious case with "_delegateOnlyAllowed", the refusal is
-                            // sent but the request stays queued and the event is still sent with
-                            // an empty Action.
+                            // sent, the request leaves the queue and no event goes to the operator.
                             if ((res == SiteManager.CanPassResult.AccessAllowed) && (suspBehav))
                             {
                                 if (rd.Parameters.GetParamAsBool("_delegateOnlyAllowed"))
@@ -195,6 +194,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                                     sendNegativeAccessRequestResponsePacket(ar_s, null, false,
                                         (uint)NegativeAccessRequestResult.SuspiciousBehavior,
                                         (int)EventCode.AccessDenied);
+                                    _accessRequestList.Remove(ar_s);
+                                    return;
                                 }
                                 else
                                 {
@@ -587,6 +588,8 @@ if(secondPinSearch)
                                                     sendNegativeAccessRequestResponsePacket(ar_s, null, false,
                                                     (uint)NegativeAccessRequestResult.SuspiciousBehavior,
                                                     (int)EventCode.AccessDenied);
+                                                    _accessRequestList.Remove(ar_s);
+                                                    return;
                                                 }
                                                 else
                                                 {
