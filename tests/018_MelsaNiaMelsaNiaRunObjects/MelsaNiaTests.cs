@@ -434,6 +434,15 @@ namespace Tests.MelsaNiaRun
         }
 
         [Fact]
+        public void SyncGivesAReaderItsRelayDelayTime()
+        {
+            _f.Query("UPDATE kdReaders SET closeRelayAfterOpenOrClose = 1, closeRelayDelayTime = 7 WHERE numRdr = 3");
+            _f.Core("MELSANIA|2|SYNC");
+            var reader = _f.Sent(m => m.Action == "CREATE_OBJECT" && m.GetParam("objtype") == "MELSANIA_READER" && m.GetParam("_number") == "3" && m.GetParam("_closeRelayAfterOpenOrClose") == "1");
+            Assert.Equal("7", reader.GetParam("_closeRelayDelayTime"));
+        }
+
+        [Fact]
         public void ReactOfAControllerWithoutLinkFails()
         {
             _f.Sent(m => m.SourceId == "4" && m.Action == "LINK_LOST");
