@@ -268,10 +268,10 @@ namespace System.Data.SqlServerCe
                     }
                     db.Tables[table.Name] = table;
                 }
-                else if ((m = Regex.Match(text, @"^CREATE UNIQUE INDEX (\w+) ON (\w+)\((.+)\)$", ci)).Success)
+                else if ((m = Regex.Match(text, @"^CREATE UNIQUE INDEX \[?(\w+)\]? ON \[?(\w+)\]?\((.+)\)$", ci)).Success)
                 {
                     var table = db.Get(m.Groups[2].Value);
-                    var columns = m.Groups[3].Value.Split(',').Select(s => s.Trim()).ToArray();
+                    var columns = m.Groups[3].Value.Split(',').Select(s => s.Trim().Trim('[', ']')).ToArray();
                     if (columns.Any(c => table.Column(c) < 0) || table.Indexes.ContainsKey(m.Groups[1].Value))
                         throw new SqlCeException(25501, "There was an error parsing the query. [ " + text + " ]");
                     var cols = columns.Select(table.Column).ToArray();

@@ -116,12 +116,12 @@ namespace JaldeRen.Storage.Database.SqlCe
                         // the command object is reused.
                         command.Parameters.Clear();
                         // Names from attributes are placed into the statement text directly, since
-                        // identifiers cannot be passed as parameters. Example: index "IX_A" on
-                        // table "T" over columns "A" and "B" gives "CREATE UNIQUE INDEX IX_A ON
-                        // T(A, B)".
-                        command.CommandText = string.Format("CREATE UNIQUE INDEX {0} ON {1}({2})", sqlCeIndexInfo.Name, _sqlCeTableInfo.Name, string.Join(", ", sqlCeIndexInfo.ColumnInfoCollection.Select(x =>
+                        // identifiers cannot be passed as parameters; they are bracketed like the table's own
+                        // names. Example: index "IX_A" on table "T" over columns "A" and "B" gives
+                        // "CREATE UNIQUE INDEX [IX_A] ON [T]([A], [B])".
+                        command.CommandText = string.Format("CREATE UNIQUE INDEX [{0}] ON [{1}]({2})", sqlCeIndexInfo.Name.Replace("]", "]]"), _sqlCeTableInfo.Name.Replace("]", "]]"), string.Join(", ", sqlCeIndexInfo.ColumnInfoCollection.Select(x =>
                         {
-                            return x.Name;
+                            return "[" + x.Name.Replace("]", "]]") + "]";
                         })));
                         command.ExecuteNonQuery();
                     }
