@@ -22,6 +22,16 @@ namespace Tests.Storage
         public override bool Equals(object obj) => obj is Card c && (c.Code, c.Person, c.Slot) == (Code, Person, Slot);
     }
 
+    /// <summary>A record as the abc driver's are: no Equals of its own.</summary>
+    [DatabaseTable("PLAIN_CARD")]
+    class PlainCard
+    {
+        [DatabaseColumn("code", 20)] internal string Code { get; private set; }
+        [DatabaseColumn("person", 40)] internal string Person { get; private set; }
+        public PlainCard() { Code = Person = ""; }
+        public PlainCard(string code, string person) { Code = code; Person = person; }
+    }
+
     [DatabaseIndex("idx_code")]
     class CodeIndex
     {
@@ -78,6 +88,30 @@ namespace Tests.Storage
                     Assert.Null(cards.FindByIndex(new CodeIndex("200")));
                     Assert.Single(cards.GetAll());
                     cards.RemoveAll();
+                    Assert.Empty(cards.GetAll());
+                }
+                Assert.Empty(errors);
+            }
+            finally { File.Delete(file); }
+        }
+
+        [Fact]
+        public void RecordsWithoutTheirOwnEqualsAreUpdatedAndRemoved()
+        {
+            var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + "_intellect.sdf");
+            var errors = new List<Exception>();
+            try
+            {
+                using (var db = open(file, errors))
+                using (var connection = db.CreateConnection())
+                {
+                    connection.Open();
+                    connection.CreateTable<PlainCard>();
+                    var cards = connection.GetTable<PlainCard>();
+                    cards.CreateIndex<CodeIndex>();
+                    Assert.True(cards.Add(new PlainCard("100", "Ann")));
+                    Assert.Equal("Ann", cards.UpdateByIndex(new CodeIndex("100"), c => new PlainCard(c.Code, "Ann Lee")).Person);
+                    Assert.Equal("Ann Lee", cards.RemoveByIndex(new CodeIndex("100")).Person);
                     Assert.Empty(cards.GetAll());
                 }
                 Assert.Empty(errors);
