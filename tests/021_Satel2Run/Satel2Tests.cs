@@ -261,6 +261,24 @@ namespace Tests.Satel2
         }
 
         [Fact]
+        public void ACardTakenFromAPersonIsTakenFromThePanel()
+        {
+            started();
+            core("SATEL2_ROOT|1|SETUP_LEVEL|level=5|READER.reader_id.count=1|READER.reader_type.0=SATEL2_GROUP|READER.reader_id.0=" + _id + ".1|READER.time_zone.0=*");
+            core("SATEL2_ROOT|1|SETUP_PERSON|person_id=25" + _id + "|name=Ann|pin=1234|level_id=5|card=1001|facility_code=0");
+            core("SATEL2|" + _id + "|SEND_ACCOUNTS");
+            Msg done;
+            do done = next("CMD_DONE", "SATEL2", ""); while (done.GetParam("param0") != "SEND_ACCOUNTS");
+            _panel.Operate("users");
+            Assert.EndsWith("card 1001", printed("\"Ann\" pin"));
+
+            core("SATEL2_ROOT|1|SETUP_PERSON|person_id=25" + _id + "|name=Ann|pin=1234|level_id=5");
+            printed("created: \"Ann\"");
+            _panel.Operate("users");
+            Assert.EndsWith("card -", printed("\"Ann\" pin"));
+        }
+
+        [Fact]
         public void ATemporaryLevelThatBeginsWritesItsUser()
         {
             started();
