@@ -121,6 +121,17 @@ namespace Tests.QuadeDorOptex
         }
 
         [Fact]
+        public void ArmingAgainClearsTheDisarmState()
+        {
+            int port = freePort();
+            start("41", "OPTEX_SENSOR|42|INIT|parent_id=41|ip=127.0.0.1|proto_type=1|disarmed=1|port=" + port);
+            Assert.Equal("LINK_LOST", state("42"));
+            Assert.Equal("DISARM", state("42"));
+            core("OPTEX_SENSOR|42|SET_PARAMS|parent_id=41|ip=127.0.0.1|proto_type=1|disarmed=0|port=" + port);
+            Assert.Equal("NORM", state("42"));
+        }
+
+        [Fact]
         public void OnvifEventsAndSubscriptionLoss()
         {
             var camera = new TcpListener(IPAddress.Loopback, 0);
