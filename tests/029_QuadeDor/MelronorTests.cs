@@ -164,6 +164,18 @@ namespace Tests.Melronor
         }
 
         [Fact]
+        public void SingleZoneAlarmOutlivesTheArming()
+        {
+            core("MELRONOR_SINGLE|1.3|INIT|parent_id=1|address=2|type=7|ctrl_mode=128");
+            core("MELRONOR_SINGLE_ZONE|1.3.2|INIT|parent_id=1.3|address=2");
+            wait("1.3.2", "SET_STATE", "DISARMED");
+            _line.Operate("zone 2 2");
+            wait("1.3.2", "ALARM");
+            _line.Operate("zone 2 0");  // the alarm ends and the block answers armed
+            wait("1.3.2", "SET_STATE", "ARMED|WAS_ALARM");
+        }
+
+        [Fact]
         public void DoubleModeAndSetupAreWrittenAndReadBack()
         {
             core("MELRONOR_DOUBLE|1.6|INIT|parent_id=1|address=5|type=10|letter=0");
