@@ -116,6 +116,26 @@ namespace Tests.CerberusPro
         }
 
         [Fact]
+        public void ReadChildrenTakesADescriptionWithoutAValue()
+        {
+            // the same panel, but its panel object's description holds no value
+            var storage = Path.Combine(Path.GetTempPath(), "panel_" + port + ".xml");
+            File.WriteAllText(storage, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "panel.xml")).Replace("<Value>Panel 1</Value>", ""));
+            using (new BACnetDeviceProcess(47871, storage))
+            {
+                start();
+                var bare = Device.Replace("47870", "47871");
+                send(bare, "INIT");
+                send(bare, "READ_CHILDREN");
+                var panelObject = core.Next("CREATE_OBJECT");
+                Assert.Equal("CERBERUSPRO_DEVICE:10", panelObject.GetParam("objtype") + ":" + panelObject.GetParam("objid"));
+                Assert.True(string.IsNullOrEmpty(panelObject.GetParam("name")));
+                Assert.Equal("READ_CHILDREN", core.Next("CMD_DONE").GetParam("param0"));
+            }
+            File.Delete(storage);
+        }
+
+        [Fact]
         public void DeviceCommandsWriteTheCommandObject()
         {
             start();
