@@ -211,11 +211,13 @@ namespace RalroFen
                     }
                     
                     var docNumber = await _syncManager.UnblockPersonCard(personGuid, Token);
-                    sendExtentionMessage(_extSession, "UNBLOCK_PIN_SUCCESS", "param0", docNumber);
+                    if (_extSession == session)
+                        sendExtentionMessage(session, "UNBLOCK_PIN_SUCCESS", "param0", docNumber);
                 }
                 catch (Exception ex)
                 {
-                    sendExtentionMessage(_extSession, "UNBLOCK_PIN_ERROR", "param0", ex.Message);
+                    if (_extSession == session)
+                        sendExtentionMessage(session, "UNBLOCK_PIN_ERROR", "param0", ex.Message);
                 }
             }
         }
