@@ -130,7 +130,8 @@ namespace rennovio.run
                     zone.State = DeviceState.COMPLETE;
 
                     // Удаление зоны из списка
-                    _zones.Remove(data);
+                    if (!data.SensorSections.Exists(y => y.SensorId != Id && _sensors.Exists(s => s.Id == y.SensorId)))
+                        _zones.Remove(data);
                 }
                 else
                 {
@@ -145,10 +146,10 @@ namespace rennovio.run
             // Перебираем все дочерние объекты с типом RENNOVIOZone
             List<RENNOVIOZone> zones = FindAllChildren<RENNOVIOZone>(z => true, false);
 
-            // A zone is a candidate when any of its sensor sections points to this sensor. Because
-            // a match removes it from _zones, a zone spanning several sensors is claimed only by
-            // the first sensor that reaches it.
-            List<SdkZoneData> data = _zones.FindAll(z => z.SensorSections.Exists(y => y.SensorId == Id));
+            // A zone is a candidate when any of its sensor sections points to this sensor and this
+            // sensor has no matched node for it. A zone spanning several sensors stays in _zones
+            // until the last of its pending sensors has been handled, so every sensor gets it.
+            List<SdkZoneData> data = _zones.FindAll(z => z.SensorSections.Exists(y => y.SensorId == Id) && !zones.Exists(c => c.Id == z.Id && c.State == DeviceState.COMPLETE));
 
             foreach (RENNOVIOZone zone in zones)
             {
@@ -160,7 +161,8 @@ namespace rennovio.run
                         zone.UpdateField(zd);
                         data.Remove(zd);
 
-                        _zones.Remove(zd);
+                        if (!zd.SensorSections.Exists(y => y.SensorId != Id && _sensors.Exists(s => s.Id == y.SensorId)))
+                            _zones.Remove(zd);
                         zone.State = DeviceState.COMPLETE;
                     }
                     else zone.DeleteObject();
