@@ -62,6 +62,25 @@ namespace Tests.Perimeter
         }
 
         [Fact]
+        public void AZoneOnTwoSensorsGetsANodeUnderEachAndKeepsThemOnTheNextSync()
+        {
+            _server.Operate("sensor 21 10 2 B");
+            _server.Operate("zone 33 20:1000-1500,21:0-300 Span");
+            core("RENNOVIO|1|SYNC");
+            foreach (var expected in new[] { "1.1.1.3 1.1.1 33", "1.1.2 1.1 21", "1.1.2.1 1.1.2 33" })
+            {
+                var created = _core.Next("CREATE_OBJECT");
+                Assert.Equal(expected, string.Join(" ", created.GetParam("objid"), created.GetParam("parent_id"), created.GetParam("rennovio_id")));
+            }
+            _core.Next("MSG_TREE_REFRESHED");
+            core("RENNOVIO_ZONE|1.1.1.3|INIT|parent_id=1.1.1|rennovio_id=33|rennovio_name=Span|rennovio_cable_start=1000|rennovio_cable_end=1500");
+            core("RENNOVIO_SENSOR|1.1.2|INIT|parent_id=1.1|rennovio_id=21|rennovio_controller_id=10|rennovio_number=2|rennovio_name=B");
+            core("RENNOVIO_ZONE|1.1.2.1|INIT|parent_id=1.1.2|rennovio_id=33|rennovio_name=Span|rennovio_cable_start=0|rennovio_cable_end=300");
+            core("RENNOVIO|1|SYNC");
+            Assert.Equal("MSG_TREE_REFRESHED", _core.Next("DELETE_OBJECT", "MSG_TREE_REFRESHED").Action);
+        }
+
+        [Fact]
         public void AZoneAlarmSetsStatePointAndEvent()
         {
             _server.Operate("zone-alarm 30 Intrusion 250");
