@@ -121,6 +121,15 @@ namespace Tests.Perimeter
         }
 
         [Fact]
+        public void ASensorAlarmBeforeAZonesCableStartLeavesThatZonesState()
+        {
+            _server.Operate("sensor-alarm 20 FibreBreak 250");
+            Msg msg;
+            while ((msg = _core.Next("SET_STATE", "MSG_SENSOR_ALARM_POS_ACTIVE")).Action == "SET_STATE")
+                Assert.False(msg.GetParam("objid") == "1.1.1.2" && msg.GetParam("state") == "SENSOR_ALARM_POS_ACTIVE");
+        }
+
+        [Fact]
         public void AClearedZoneEventRemovesItsPoint()
         {
             _server.Operate("zone-event 31 750 Climb");
