@@ -236,6 +236,15 @@ namespace Tests.RalroFenAccess
         }
 
         [Fact]
+        public void ADeviceKeepsTheStateAndFlagsItIsInitializedWith()
+        {
+            connect();
+            _core.Until("SET_STATE", m => m.GetParam("objid") == "1" && m.GetParam("state") == "CONNECTED");
+            _core.Send("RALROFEN_DMS|103|INIT|parent_id=1|bis_id=DMS1|bis_type=DMS|_obj_state=DEFAULT+SABOTAGE");
+            Assert.Equal("DEFAULT|SABOTAGE", _core.Until("SET_STATE", m => m.GetParam("objid") == "103").GetParam("state"));
+        }
+
+        [Fact]
         public void ServerEventsReachTheirDeviceWithCardAndUser()
         {
             connect();
