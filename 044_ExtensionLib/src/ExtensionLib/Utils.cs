@@ -15,7 +15,7 @@ namespace ExtensionLib {
         /// </summary>
         static Utils() {
             _grayPalette = new Bitmap(320, 480, PixelFormat.Format8bppIndexed).Palette;
-            Enumerable.Range(0, 255).ToList().ForEach((c) => _grayPalette.Entries[c] = Color.FromArgb(255, c, c, c));
+            Enumerable.Range(0, 256).ToList().ForEach((c) => _grayPalette.Entries[c] = Color.FromArgb(255, c, c, c));
         }
 		
         /// <summary>
