@@ -243,7 +243,7 @@ namespace ExtensionLib {
                 // The palette is taken from a throwaway bitmap of the scanner's size. Its entries
                 // are inverted, so raw 0 shows as white and raw 200 as gray 55.
                 _grayPalette = new Bitmap(Data.ImageDimentions.Width, Data.ImageDimentions.Height, PixelFormat.Format8bppIndexed).Palette;
-                Enumerable.Range(0, 255).ToList().ForEach((c) => _grayPalette.Entries[c] = Color.FromArgb(255, 255 - c, 255 - c, 255 - c));
+                Enumerable.Range(0, 256).ToList().ForEach((c) => _grayPalette.Entries[c] = Color.FromArgb(255, 255 - c, 255 - c, 255 - c));
             }
 
             /// <summary>
