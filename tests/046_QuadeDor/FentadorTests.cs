@@ -145,5 +145,30 @@ namespace Tests.Fentador
             core("FENTADOR|" + _id + "|TEST_CONNECTION");
             Assert.Equal("Connection test failed", next("SYSTEM_MESSAGE", "").GetParam("param0"));
         }
+
+        [Fact]
+        public void AnEventWithAShortTextStillReachesItsZone()
+        {
+            using (var client = new TcpClient("127.0.0.1", _panel.EventsPort))
+            {
+                var stream = client.GetStream();
+                foreach (var packet in new[] { frame('N', "ti12:00/BA1001"), frame('A', " INTRUDER") })
+                {
+                    stream.Write(packet, 0, packet.Length);
+                    stream.Read(new byte[3], 0, 3);
+                }
+            }
+            Assert.Equal("INTRUDER", next("BA", ".3").GetParam("param0"));
+        }
+
+        static byte[] frame(char type, string text)
+        {
+            var raw = new List<byte> { (byte)text.Length, (byte)type };
+            raw.AddRange(Encoding.ASCII.GetBytes(text));
+            byte sum = 0xFF;
+            foreach (var b in raw) sum ^= b;
+            raw.Add(sum);
+            return raw.ToArray();
+        }
     }
 }
