@@ -42,7 +42,7 @@ namespace DalvaTo
                 return false;
             }
             Marshal.FreeHGlobal(inputData.lpRequestUrl);
-            string resultStr = Marshal.PtrToStringAnsi(output.lpOutBuffer);
+            string resultStr = Marshal.PtrToStringAnsi(output.lpOutBuffer, (int)output.dwReturnedXMLSize);
             Marshal.FreeHGlobal(output.lpOutBuffer);
             var jsonSerializerSettings = new JsonSerializerSettings
             {
