@@ -136,6 +136,20 @@ namespace Tests.Lorroto
         }
 
         [Fact]
+        public void ReaderTwoWrittenToTheBoardReadsBack()
+        {
+            core("HID_V1000_V100_READER|1.1.1.2|INIT|parent_id=1.1.1|is_right=1|reader_type=5|alive_time=7");
+            core("HID|1|WRITE_CONFIG");
+            fromBoth("CONFIG_WRITE_END");
+            core("HID|1|READ_CFG");
+            var readers = new System.Collections.Generic.List<Msg>();
+            for (var m = _core.Next("CREATE_OBJECT"); readers.Count < 2; m = _core.Next("CREATE_OBJECT"))
+                if (m.GetParam("objtype") == "HID_V1000_V100_READER") readers.Add(m);
+            Assert.Equal("5", readers[1].GetParam("reader_type"));
+            Assert.Equal("7", readers[1].GetParam("alive_time"));
+        }
+
+        [Fact]
         public void TimeResetAndRestartReachTheListedControllers()
         {
             core("HID|1|SET_TIME|OBJECTS.type.count=1|OBJECTS.id.0=1.1|OBJECTS.type.0=HID_V2000");
