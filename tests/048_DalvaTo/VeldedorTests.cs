@@ -201,6 +201,19 @@ namespace Tests.Veldedor
         }
 
         [Fact]
+        public void ASecondCardTakenFromAPersonLeavesTheTerminal()
+        {
+            terminal("secret");
+            next("LINK_OK", "2");
+            // (7)1004 and (7)1006 are 459756 and 459758; the person keeps the first
+            core("VELDEDOR|1|SETUP_PERSON|person_id=8|name=Dan|facility_code=7 7|card=1004 1006|level_id=10|is_locked=0");
+            until(() => hasCard("459756") && hasCard("459758"));
+            core("VELDEDOR|1|SETUP_PERSON|person_id=8|name=Dan|facility_code=7|card=1004|level_id=10|is_locked=0");
+            until(() => !hasCard("459758"));
+            until(() => hasCard("459756"));
+        }
+
+        [Fact]
         public void GetTimeReadsTheTerminalsClock()
         {
             terminal("secret");
