@@ -70,7 +70,15 @@ namespace DalvaTo
             Marshal.FreeHGlobal(output.lpStatusBuffer);
             string resultStr = Marshal.PtrToStringAnsi(output.lpOutBuffer, (int)output.dwReturnedXMLSize);
             Marshal.FreeHGlobal(output.lpOutBuffer);
-            var result = JsonConvert.DeserializeObject<ResponseStatus>(resultStr);
+            ResponseStatus result;
+            try
+            {
+                result = JsonConvert.DeserializeObject<ResponseStatus>(resultStr);
+            }
+            catch (JsonException)
+            {
+                result = null;
+            }
 
             if (result == null)
                 userData = null;
