@@ -425,9 +425,7 @@ namespace JaldeRen
                     }
                     else
                     {
-                        // The person id is re-sent as an integer, so a non-numeric id is not
-                        // passed through unchanged.
-                        var command = new Msg(message.SourceType, message.SourceId, "IS_USER_REMOVED", $"{"person_id"}<{message.GetParamAsInt32("person_id")}>");
+                        var command = new Msg(message.SourceType, message.SourceId, "IS_USER_REMOVED", $"{"person_id"}<{message.GetParam("person_id")}>");
                         coreSender.SendMsg(ref command);
                     }
                     break;
