@@ -157,6 +157,19 @@ namespace Tests.Lenelog
         }
 
         [Fact]
+        public void ReleaseStopsTheSubscriptionOnTheServer()
+        {
+            var log = new List<string>();
+            _server.OnLog += t => { lock (log) { log.Add(t); Monitor.PulseAll(log); } };
+            core("LENELOG|1|INIT|server=127.0.0.1|server_port=6051|login=admin|password=|guid=|acs_dynamic=0");
+            wait("SYSTEM_MESSAGE", m => m.GetParam("param0") == "Events bridge connection established");
+            _root.Release();
+            lock (log)
+                while (!log.Contains("hub StopSubscription"))
+                    Assert.True(Monitor.Wait(log, 30000), "no StopSubscription; log: " + string.Join(" / ", log));
+        }
+
+        [Fact]
         public void PanelRelayZoneAndAreaCommandsReachTheServerAndTheirEventsComeBack()
         {
             core("LENELOG|1|INIT|server=127.0.0.1|server_port=6051|login=admin|password=|guid=|acs_dynamic=0");
