@@ -178,6 +178,15 @@ namespace Tests.Intrepid
         }
 
         [Fact]
+        public void AddressChangedPastAByteDeletesTheObject()
+        {
+            core("INTREPID3_330|1.8|INIT|parent_id=1|_address=2");
+            core("INTREPID3_330|1.8|SET_PARAMS|parent_id=1|_address=300");
+            wait("1.8", "SYSTEM_MESSAGE", "The address is not valid");
+            wait("1.8", "DELETE_OBJECT");
+        }
+
+        [Fact]
         public void RelayModuleWithoutItsStatesIsLeftOut()
         {
             core("INTREPID3_RMODULE8|1.4|INIT|parent_id=1|_address=4");
