@@ -213,6 +213,18 @@ namespace Tests.KeyWatcher
         }
 
         [Fact]
+        public void KeyStoredBlockedInTheCabinetIsInInventoryOnceUnblocked()
+        {
+            start();
+            keys(1);
+            wait("1.1", "SET_STATE", "INVENTORY");
+            core("KEYWATCHER_KEY|1.2|INIT|parent_id=1|name=Key 2|_number=2|is_blocked=1");
+            wait("1.2", "SET_STATE", "BLOCKED");
+            core("KEYWATCHER_KEY|1.2|UNBLOCK");
+            wait("1.2", "SET_STATE", "INVENTORY");
+        }
+
+        [Fact]
         public void AWrongPinIsReportedOnceAndNewParametersReconnect()
         {
             start("1111");
