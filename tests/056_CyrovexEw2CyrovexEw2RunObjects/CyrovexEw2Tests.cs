@@ -126,6 +126,11 @@ namespace Tests.CyrovexEw2Run
             send("CYROVEX_EW2_OUTPUT|1.1.5|ON_ONCE");
             next("CMD_DONE", "1.1.5");
             Assert.Equal(new byte[] { 0x82, 0x00, 0x09, 0x02, 0x00 }, _bus.Units[1].Read(Bus.PULSES + 32, 5));
+            // OFF after a pulse clears the pulse slot's start byte.
+            send("CYROVEX_EW2_OUTPUT|1.1.5|OFF");
+            next("CMD_DONE", "1.1.5");
+            Assert.Equal(0x00, _bus.Units[1][Bus.PULSES + 32]);
+            Assert.Equal(0x00, _bus.Units[1][Bus.OUTPUTS]);
         }
 
         [Fact]
