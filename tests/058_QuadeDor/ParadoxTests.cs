@@ -185,6 +185,19 @@ namespace Tests.Paradox
         }
 
         [Fact]
+        public void NewSlotMapsReachThePanel()
+        {
+            start("1234", tables: tables());
+            wait(R, "LINK_OK");
+            // Time zones 1 and 2 change slots.
+            core("PARADOX|" + R + "|SET_PARAMS|interface=1|port=5|user_code=1234" + tables()
+                .Replace("TZ.intellect_tz.0=1", "TZ.intellect_tz.0=2").Replace("TZ.intellect_tz.1=2", "TZ.intellect_tz.1=1"));
+            wait(R, "SYSTEM_MESSAGE", "Command completed: Modify time zone 1");
+            wait(R, "SYSTEM_MESSAGE", "Command completed: Modify time zone 2");
+            Assert.Equal(new byte[] { 20, 0, 23, 0, 0x41, 0, 0, 0, 0, 0, 8, 0, 18, 0, 0x3E }, eeprom(0x365C, 15));
+        }
+
+        [Fact]
         public void BusDumpMarksTheConfiguredModuleOnTheBus()
         {
             start("1234");
