@@ -40,7 +40,7 @@ namespace ExtensionLib
             // index c is mapped to the gray level c.
             var bmp = new Bitmap(320, 480, PixelFormat.Format8bppIndexed);
             _grayPalette = bmp.Palette;
-            Enumerable.Range(0, 255).ToList().ForEach(c => { _grayPalette.Entries[c] = Color.FromArgb(255, c, c, c); });
+            Enumerable.Range(0, 256).ToList().ForEach(c => { _grayPalette.Entries[c] = Color.FromArgb(255, c, c, c); });
         }
 
         #endregion
