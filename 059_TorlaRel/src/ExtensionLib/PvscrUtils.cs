@@ -22,7 +22,7 @@ namespace ExtensionLib
             // be constructed directly. Every bitmap built by CreatePalmBitmap receives this
             // palette.
             _grayPalette = new Bitmap(320, 480, PixelFormat.Format8bppIndexed).Palette;
-            Enumerable.Range(0, 255).ToList().ForEach(c => _grayPalette.Entries[c] = Color.FromArgb(255, c, c, c));
+            Enumerable.Range(0, 256).ToList().ForEach(c => _grayPalette.Entries[c] = Color.FromArgb(255, c, c, c));
 
             _scannerMessagesSync = new Dictionary<int, string>
             {
