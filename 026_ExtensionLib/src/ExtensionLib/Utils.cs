@@ -19,13 +19,12 @@ namespace ExtensionLib
     internal static readonly int QUALITY_MAX = 100;
 
     /// <summary>
-    /// Entry c gets gray level c, so entry 128 is (128,128,128). Range(0, 255) covers entries 0 to
-    /// 254.
+    /// Entry c gets gray level c, so entry 128 is (128,128,128), for entries 0 to 255.
     /// </summary>
     static Utils()
     {
       (from c
-       in Enumerable.Range(0, 255)
+       in Enumerable.Range(0, 256)
        select c).ToList().ForEach(c => { _grayPalette.Entries[c] = Color.FromArgb(255, c, c, c); });
     }
 
