@@ -130,8 +130,7 @@ namespace rennovio.run
                     zone.State = DeviceState.COMPLETE;
 
                     // Удаление зоны из списка
-                    if (!data.SensorSections.Exists(y => y.SensorId != Id && _sensors.Exists(s => s.Id == y.SensorId)))
-                        _zones.Remove(data);
+                    zoneHandled(data, Id);
                 }
                 else
                 {
@@ -161,8 +160,7 @@ namespace rennovio.run
                         zone.UpdateField(zd);
                         data.Remove(zd);
 
-                        if (!zd.SensorSections.Exists(y => y.SensorId != Id && _sensors.Exists(s => s.Id == y.SensorId)))
-                            _zones.Remove(zd);
+                        zoneHandled(zd, Id);
                         zone.State = DeviceState.COMPLETE;
                     }
                     else zone.DeleteObject();

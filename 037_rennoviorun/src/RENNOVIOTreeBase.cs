@@ -76,7 +76,16 @@ namespace rennovio.run
       parameters.Add("objid", zoneId);
       parameters.Add("name", String.Format("{0} [{1}]", zone.Name, zoneId));
       CreateObject("RENNOVIO_ZONE", sensorId, parameters);
-      if (!zone.SensorSections.Exists(y => _sensors.Exists(s => s.Id == y.SensorId)))
+      zoneHandled(zone, sdkSensorId);
+    }
+
+    /// <summary>
+    /// Takes a zone off _zones once no sensor it spans, other than the one handled now, is still
+    /// pending.
+    /// </summary>
+    protected static void zoneHandled(SdkZoneData zone, Int32 sdkSensorId)
+    {
+      if (!zone.SensorSections.Exists(y => y.SensorId != sdkSensorId && _sensors.Exists(s => s.Id == y.SensorId)))
         _zones.Remove(zone);
     }
 
