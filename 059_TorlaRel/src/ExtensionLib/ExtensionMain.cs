@@ -81,9 +81,10 @@ namespace ExtensionLib
             }
             else
             {
-                // Every other reader gets the palm-vein dialog, fed with the stored palm_veins
-                // data even when the reader turns out to be Quasar.
-                Extension.MainExtentionForm mainForm = new Extension.MainExtentionForm(extentionData, person_photo_blob);
+                // Every other reader gets the palm-vein dialog, fed with the stored data from the
+                // same keys its results are saved under.
+                Extension.MainExtentionForm mainForm = new Extension.MainExtentionForm(extentionData,
+                    extentionData.CoreConnector.ReaderCoreType == "BSVEINS_QUASAR" ? bsteq_photo_blob : person_photo_blob);
                 if (mainForm.ShowDialog() == DialogResult.OK)
                 {
                     // Quasar results come from the palm-vein dialog but are stored under the face
