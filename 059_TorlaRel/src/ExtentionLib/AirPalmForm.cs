@@ -474,6 +474,7 @@ namespace ExtentionLib
             {
                 _searchAlreadyRunning = true;
                 btnRefreshScanners.Enabled = false;
+                bool okWasEnabled = okButton.Enabled;
                 okButton.Enabled = false;
                 cancelButton.Enabled = false;
                 scannerOff();
@@ -510,8 +511,8 @@ namespace ExtentionLib
                 }
                 btnRefreshScanners.Enabled = true;
                 cancelButton.Enabled = true;
-                // OK is re-enabled only if templates were already captured.
-                okButton.Enabled = !string.IsNullOrWhiteSpace(_palmVeinsData);
+                // OK is re-enabled only if it was enabled before the search or a passed check arrived during it.
+                okButton.Enabled = okWasEnabled || okButton.Enabled;
             }
         }
 
