@@ -67,14 +67,15 @@ namespace ExtensionLib
                         PvscrUtils.InvokeSetLabelText(infoLabel,
                                    String.Format(Properties.Resources.PALM_DUPLICATE_FMT,
                                    e.Event.GetParam("palm_user_info")));
+                        PvscrUtils.InvokeSetControlEnabled(okButton, false);
                     }
                     else
                     {
                         PvscrUtils.InvokeSetLabelText(infoLabel, Properties.Resources.BIOMETRIC_DATA_CAPTURED);
                         PvscrUtils.InvokeSetControlEnabled(okButton, true);
                     }
-                    // The template is stored for both outcomes. A duplicate result does not enable
-                    // OK.
+                    // The template is stored for both outcomes. A duplicate result disables OK, so
+                    // it cannot be returned.
                     _palmVeinsData = e.Event.GetParam("palm_template");
 
                     // palm_size and palm_quality are space-separated lists read by position. For
