@@ -245,10 +245,16 @@ namespace TorlaRel.PalmVein6
 		/// </summary>
 		public void Dispose()
 		{
+			if (IsDisposed) return;
+
+			if (IsScanning)
+				Cancel();
+
 			if (IsOpened)
 				Close();
 
 			SdkWrapper.pvsdk6_scanner_free(_hscanner);
+			IsDisposed = true;
 		}
 
 		private void Init()
