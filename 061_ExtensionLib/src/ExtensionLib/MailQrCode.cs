@@ -18,8 +18,8 @@ namespace ExtensionLib
 
         internal static void MailIt(Mailer mailer, String destinationEmail, DrawingImage qrImg)
         {
-            // Any failure, from a bad address to a refused connection, is swallowed, so callers
-            // never learn whether the mail went out.
+            // Any failure, from a bad address to a refused connection, is passed on, so callers
+            // learn whether the mail went out.
             try
             {
                 using (MemoryStream ms = new MemoryStream())
@@ -44,7 +44,7 @@ namespace ExtensionLib
                     smtpClient.Send(mail);
                 }
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
         }
         #endregion Public methods
     }
