@@ -18,7 +18,7 @@ namespace ExtentionLib
                 using (MemoryStream ms = new MemoryStream())
                 {
                     // Only a Bitmap is accepted; any other Image type gives null here and the send
-                    // is dropped.
+                    // fails.
                     Bitmap qrBmp = qrImg as Bitmap;
                     qrBmp.Save(ms, ImageFormat.Bmp);
                     // Rewinds to the start so the attachment reads the whole image rather than
@@ -41,6 +41,7 @@ namespace ExtentionLib
             }
             catch (Exception)
             {
+                throw;
             }
         }
     }
