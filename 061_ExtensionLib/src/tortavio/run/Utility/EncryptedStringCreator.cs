@@ -16,10 +16,12 @@ namespace tortavio.run.Utility
             string[] temp2 = new string[10];
             temp[0] = userData;
 
-            // Convert.ToInt32 throws on non-numeric or out-of-range text; a negative number
-            // formats as eight hex digits in two's complement, so the length check below never
-            // rejects it.
-            int tempCardNo = Convert.ToInt32(qrCodeCardNo);
+            // Non-numeric, out-of-range or negative text is rejected here; a negative number would
+            // format as eight hex digits in two's complement, so the length check below cannot
+            // reject it.
+            int tempCardNo;
+            if (!int.TryParse(qrCodeCardNo, out tempCardNo) || tempCardNo < 0)
+                return new[] { Properties.Resources.IncorrectQrNumber };
             temp[1] = String.Format("{0:X8}", tempCardNo); 
 
             if (temp[1].Length != 8)
