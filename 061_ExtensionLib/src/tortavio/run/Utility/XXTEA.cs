@@ -109,6 +109,9 @@ namespace tortavio.run.Utility
             const uint delta = 0x9e3779b9;
             uint e;
 
+            if (n == 1)
+                return;
+
             z = v[n - 1];
             sum = 0;
             // Round count 6 + 52/n, e.g. 32 rounds for 2 words; n must be at least 1 or this
@@ -136,6 +139,9 @@ namespace tortavio.run.Utility
             uint y, z, sum;
 
             const uint delta = 0x9e3779b9;
+
+            if (n == 1)
+                return;
 
             y = v[0];
             uint e;
