@@ -21,7 +21,7 @@ namespace JaldeRen
         /// A shift interval's day field is a flag, a date and a period, for example
         /// "640,16.12.16,0"; a flag of 640 means holidays are skipped.
         /// </summary>
-        private static readonly string SHIFTWORK_DAYS_REGEX = @"^(640|512),(\d{2}).(\d{2}).(\d{4}),(\d{1,3})$";
+        private static readonly string SHIFTWORK_DAYS_REGEX = @"^(640|512),(\d{2}).(\d{2}).(\d{2}(?:\d{2})?),(\d{1,3})$";
         /// <summary>
         /// Times are accepted both with seconds ("17:00:00") and in short form ("20:43").
         /// </summary>
