@@ -203,7 +203,7 @@ namespace QuadeDor
             {
                 // Every lookup is a linear scan from the file start, so cost grows with the number
                 // of slots.
-                if ((uullectIdBufferBytes[0] << 24) + (uullectIdBufferBytes[1] << 16) + (uullectIdBufferBytes[2] << 8) + uullectIdBufferBytes[3] == uintellectId)
+                if ((uint)((uullectIdBufferBytes[0] << 24) + (uullectIdBufferBytes[1] << 16) + (uullectIdBufferBytes[2] << 8) + uullectIdBufferBytes[3]) == uintellectId)
                 {
                     spaceIndex = (uint)(_storageStream.Position >> 2) - 1;
                     return true;
