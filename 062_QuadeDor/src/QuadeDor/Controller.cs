@@ -332,9 +332,8 @@ namespace QuadeDor
             transactionCount = 0;
             try
             {
-                // Unsupported hardware is not polled again until HardwareConfig is cleared by a
-                // link loss.
-                if (HardwareConfig != null && (!HardwareConfig.Supported)) return false;
+                // Unsupported hardware is not polled again. This is not treated as a link loss.
+                if (HardwareConfig != null && (!HardwareConfig.Supported)) return true;
 
                 if (_pollSkipCount > 0)
                 {
@@ -1178,9 +1177,9 @@ namespace QuadeDor
                     return false;
                 }
             }
-            // Slots up to UsersCount go to the first bank. Higher slots go to the second bank with
+            // Slots below UsersCount go to the first bank. Higher slots go to the second bank with
             // UsersCount subtracted. Example: slot 5 gives offset 192+40 = 232 = 0x00E8.
-            if (cardSpace <= HardwareConfig.UsersCount)
+            if (cardSpace < HardwareConfig.UsersCount)
             {
                 ud.MemOffset = (ushort)(192 + (cardSpace << 3));
                 ud.BankToWrite = Bank.First;
