@@ -77,10 +77,12 @@ namespace QuadeDor
                                     else
                                         part.Add(single);
                                 }
+                                if(part.Count != cmds.Count)
+                                    continue;
 
                                 ControllerConfig config = new ControllerConfig();
-                                // part indices follow the order of cmds; a failed read is left out
-                                // of part, which shifts later indices or makes them out of range.
+                                // part indices follow the order of cmds; a device with a failed read
+                                // is skipped above.
                                 Controller.ModifyControllerConfig(config, TransportReact.SpecialTypes.ConfigTimesInPart, part[0].Data);
                                 Controller.ModifyControllerConfig(config, TransportReact.SpecialTypes.ConfigTimesOutPart, part[1].Data);
                                 Controller.ModifyControllerConfig(config, TransportReact.SpecialTypes.ConfigApbPart, part[2].Data);
@@ -116,9 +118,10 @@ namespace QuadeDor
             }
             catch(Exception ex)
             {
-                // On an exception the completion event is never raised, so polling is not
-                // restarted.
+                // On an exception the completion event is still raised with the messages
+                // collected so far, so polling is restarted.
                 MessageBox.Show(ex.ToString());
+                OnDeviceSearchCompleted?.Invoke(this, new UpdateObjectsArgs(_messages));
             }
         }
 
