@@ -140,6 +140,7 @@ namespace QuadeDor
                 if (!line.EndsWith("Read data"))
                 {
                     Trace.WriteLine("DumpParser: Read data not found. Skip line");
+                    i--;
                     continue;
                 }
 
