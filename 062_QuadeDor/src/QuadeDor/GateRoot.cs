@@ -109,6 +109,13 @@ namespace QuadeDor
         public override void Release()
         {
             stopPollThread();
+            if(_transport != null)
+            {
+                _transport.OnChannelOpened -= onChannelOpened;
+                _transport.OnChannelFailed -= onChannelFailed;
+                _transport.Stop();
+                _transport = null;
+            }
             _searcher.OnDeviceSearchCompleted -= OnDeviceSearchCompleted;
             _searcher = null;
         }
@@ -179,6 +186,7 @@ namespace QuadeDor
                                                 DrarerexParams.GetParam("ip_port") != oldMessage.GetParam("ip_port")));
             if(hard)
             {
+                stopPollThread();
                 setupTransport(DrarerexParams);
                 // The search thread keeps the transport reference it was started with, so the new
                 // connection is only used after the search ends.
