@@ -217,9 +217,9 @@ namespace QuadeDor
         /// </summary>
         private void addUserReacts(List<TransportReact> reacts, ref List<Tuple<List<byte>, uint, uint>>.Enumerator validUserIter, ref bool usersAvaliable, Bank bank)
         {
-            // If UsersCount is below 40, this value truncates to 0, and the modulo in the progress
-            // calculation below then throws a DivideByZeroException.
-            var progressPopup = (ushort)(this._initiator.HardwareConfig.UsersCount / 40.0f);
+            // If UsersCount is below 40, this value would truncate to 0, so it is kept at 1 or more
+            // for the modulo in the progress calculation below.
+            var progressPopup = Math.Max((ushort)1, (ushort)(this._initiator.HardwareConfig.UsersCount / 40.0f));
             for (int userIndex = 0; userIndex < this._initiator.HardwareConfig.UsersCount; userIndex += 8)
             {
                 var bulkInfo = new List<Tuple<uint, uint>>();
@@ -327,9 +327,9 @@ namespace QuadeDor
             var validUserIter = allUsersData.GetEnumerator();
 
             var userIterState = validUserIter.MoveNext();
-            // If UsersCount is below 60, this value truncates to 0, and the modulo in the progress
-            // calculation below then throws a DivideByZeroException.
-            var progressPopup = (ushort)(userLimit / 60.0f);
+            // If UsersCount is below 60, this value would truncate to 0, so it is kept at 1 or more
+            // for the modulo in the progress calculation below.
+            var progressPopup = Math.Max((ushort)1, (ushort)(userLimit / 60.0f));
             // A pack holds 12 records of 8 bytes, 96 bytes in all. The slot address comes from
             // Utils.UserOffsetToGateId, not from the 192 + index * 8 formula used in one-door
             // mode.
