@@ -57,7 +57,7 @@ namespace QuadeDor
 
             // Only failures thrown synchronously are caught here; asynchronous results arrive in
             // onSocketConnected.
-            try { _socket.ConnectAsync(connArgs); }
+            try { if (!_socket.ConnectAsync(connArgs)) onSocketConnected(_socket, connArgs); }
             catch (Exception) { changeChannelState(false); }
         }
         /// <summary>
@@ -119,8 +119,8 @@ namespace QuadeDor
                 {
                     // Disconnect and shutdown run only on a connected socket; Dispose always runs
                     // and the field is cleared.
-                    _socket.Disconnect(false);
                     _socket.Shutdown(SocketShutdown.Both);
+                    _socket.Disconnect(false);
                 }
                 _socket.Dispose();
                 _socket = null;
