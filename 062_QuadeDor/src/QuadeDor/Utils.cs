@@ -125,12 +125,12 @@ namespace QuadeDor
         /// <summary>
         /// Sets the top bit of each byte from index from to index to, then appends a byte recording
         /// which ones already had it set. Bit k stands for byte from+k, and the appended byte
-        /// always has bit 7 set. A range of at most 8 bytes fits the 7 low bits plus the marker.
+        /// always has bit 7 set. A range of at most 7 bytes fits the 7 low bits plus the marker.
         /// For example, [0x05,0x90] gives [0x85,0x90,0x81].
         /// </summary>
         internal static void SetMasterByte(List<byte> source, int from, int to)
         {
-            if (source == null || from > to || source.Count < to - from + 1 || to - from > 7)
+            if (source == null || from > to || source.Count < to - from + 1 || to - from > 6)
             {
                 throw new ArgumentException("Ошибка при выставлении старших бит");
             }
