@@ -134,8 +134,8 @@ namespace Ralnotix.Communication
         private int _dataEnd;
         private int _position;
 
-        private int _packetStart;
-        private int _packetEnd;
+        private int _packetStart = UNKNOWN;
+        private int _packetEnd = UNKNOWN;
 
         private bool tryExtractPacket(out string packetText)
         {
@@ -196,14 +196,17 @@ namespace Ralnotix.Communication
         private void reset()
         {
             // Сдвиг данных в начало буфера
+            int start = UNKNOWN == _packetStart ? _position : _packetStart;
             int k = 0;
-            while (_position < _dataEnd)
+            int i = start;
+            while (i < _dataEnd)
             {
-                _buffer[k++] = _buffer[_position++];
+                _buffer[k++] = _buffer[i++];
             }
             _dataEnd = k;
-            _position = 0;
-            _packetEnd = _packetStart = UNKNOWN;
+            _position -= start;
+            _packetStart = UNKNOWN == _packetStart ? UNKNOWN : 0;
+            _packetEnd = UNKNOWN;
         }
 
         private void dispose(bool disposing)
