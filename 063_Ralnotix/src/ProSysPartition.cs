@@ -70,10 +70,10 @@ namespace Ralnotix
                     state.Add("NOT_EXIST");
                 }
                 // Если возможные 'шинковки' отсутствуют, добавляем явное указание, что раздел НЕ готов к постановке
-                if (!state.Contains("R"))
+                if (!state.Contains("R") && !state.Contains("NOT_EXIST"))
                 {
-                    // Without 'R', NOT_READY is added. It is in the last group, so it appears only
-                    // when nothing higher is set.
+                    // Without 'R' on an existing partition, NOT_READY is added. It is in the last
+                    // group, so it appears only when nothing higher is set.
                     state.Add("NOT_READY");
                 }
                 // Ищем самый приоритетный из тех состояний, что установлены для раздела
