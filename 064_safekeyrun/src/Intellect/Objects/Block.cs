@@ -31,12 +31,12 @@ namespace safekey.run.Intellect.Objects
 
 		/// <summary>
 		/// A log with a key place goes to every matching place at any depth. A log with KeyPlace 0
-		/// is handled by the block itself. The async lambdas inside ForEach are not awaited.
+		/// is handled by the block itself. The returned task completes when all matching places are done.
 		/// </summary>
 		public override async Task ProcessLog(Log log)
 		{
 			if (log.KeyPlace != 0)
-				FindAllChildren<Place>(p => p.Id == log.KeyPlace, true).ForEach(async p => await p.ProcessLog(log));
+				await Task.WhenAll(FindAllChildren<Place>(p => p.Id == log.KeyPlace, true).Select(p => p.ProcessLog(log)));
 			else
 				await base.ProcessLog(log);
 		}
