@@ -76,7 +76,7 @@ namespace safekey.run.Intellect.Objects
 		{
 			await base.ProcessLog(log);
 			if (!string.IsNullOrWhiteSpace(log.KeyId))
-				GetParent<Root>().FindAllChildren<Key>(k => k.Id == log.KeyId, true).ForEach(async k => await k.ProcessLog(log));
+				await Task.WhenAll(GetParent<Root>().FindAllChildren<Key>(k => k.Id == log.KeyId, true).Select(k => k.ProcessLog(log)));
 		}
 
 		protected override void OnRefresh()
