@@ -47,12 +47,11 @@ namespace safekey.run.Protocol.Impl
 		}
 
 		/// <summary>
-		/// Hashes FirstName raw, so a space and an empty name compare equal but can hash
-		/// differently.
+		/// Hashes an empty or whitespace FirstName as an empty string, matching Equals.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return HashCodeUtility.GetHashForObjects(base.GetHashCode(), FirstName, LastName, MidName, PrefixName);
+			return HashCodeUtility.GetHashForObjects(base.GetHashCode(), String.IsNullOrWhiteSpace(FirstName) ? String.Empty : FirstName, LastName, MidName, PrefixName);
 		}
 	}
 }
