@@ -45,9 +45,10 @@ namespace safekey.run.Protocol
             {
                 formatter.Serialize(writer, data, namspaces);
                 writer.Flush();
-                // The first character is dropped to strip the byte order mark the writer emits for
-                // encodings like UTF-8.
-                return Encoding.GetString(stream.ToArray()).Remove(0, 1);
+                // A leading byte order mark, which the writer emits for encodings like UTF-8, is
+                // stripped.
+                var text = Encoding.GetString(stream.ToArray());
+                return text.Length > 0 && text[0] == '\uFEFF' ? text.Remove(0, 1) : text;
             }
         }
 
@@ -91,7 +92,7 @@ namespace safekey.run.Protocol
                 Logging.Debug("[Deserialize<{0}>] {1}", typeof(T), data);
                 var formatter = new System.Xml.Serialization.XmlSerializer(typeof(T));
                 using(var stream = new MemoryStream(Encoding.GetBytes(data)))
-                using(var reader = new StreamReader(stream))
+                using(var reader = new StreamReader(stream, Encoding))
                 {
                     return (T)formatter.Deserialize(reader);
                 }
