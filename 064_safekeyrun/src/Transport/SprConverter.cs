@@ -47,7 +47,7 @@ namespace safekey.run.Transport
 
             // The card index counts only cards that passed validation, so names stay consecutive
             // after skipped cards.
-            List<Access> accesses = user.Cards
+            List<Access> accesses = (user.Cards ?? Enumerable.Empty<User.Card>())
                 .Where(SprValidator.CheckCard).Select((card, index) => ConvertToCardInfo(user, card, index))
                 .ToList().Select(card => ConvertToCardAccess(card.Item2, card.Item1, uniqueKeys)).ToList();
 
