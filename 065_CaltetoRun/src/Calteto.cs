@@ -265,6 +265,11 @@ namespace Calteto.Run
                         case "SEND_CFG":
                             // The stop flag is cleared under the same lock that writeAllConfig
                             // checks it under, so a new write does not start already cancelled.
+                            if ((this._threadACS != null) && this._threadACS.IsAlive)
+                            {
+                                this._stopLoadACS = true;
+                                this._threadACS.Join();
+                            }
                             lock (this._loadACSLocker)
                             {
                                 this._stopLoadACS = false;
