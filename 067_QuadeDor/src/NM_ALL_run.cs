@@ -111,6 +111,7 @@ namespace QuadeDor
 			}
 
 			var alarm = diagnosticAlarms.GetAlarm(point);
+			if (alarm == null) return;
 
 			// A cleared alarm uses the same name with "inactive" appended, e.g. "batteryfault"
 			// becomes "batteryfaultinactive".
