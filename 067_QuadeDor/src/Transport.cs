@@ -122,7 +122,7 @@ namespace QuadeDor
 
         private void start()
         {
-            // Retries until the connection succeeds or the transport is disposed.
+            // Retries a socket error until the connection succeeds or the transport is disposed.
             while (!_isDisposed)
             {
                 try
@@ -154,6 +154,13 @@ namespace QuadeDor
 
                     Thread.Sleep(100);
 
+                }
+                catch (Exception ex)
+                {
+                    // Any other error, such as a malformed address or a disposed socket, ends the
+                    // connect loop.
+                    Trace.WriteLine(string.Format("Transport: start: {0}", ex.Message));
+                    break;
                 }
             }
         }
