@@ -117,7 +117,8 @@ namespace QuadeDor
                 else if (lines[i].Length > 0 && lines[i][0] == (char)12)
                 {
                     //there are 0x0C (char 12) data in row with MIB tree content
-                    lineStore.RemoveAt(lineStore.Count - 1); //remove previous row
+                    if (lineStore.Count > 0)
+                        lineStore.RemoveAt(lineStore.Count - 1); //remove previous row
                     i++; //skip current row
                 }
                 else if (!string.IsNullOrWhiteSpace(lines[i]))
@@ -272,6 +273,8 @@ namespace QuadeDor
                                     parentFound = true;
                                     break;
                                 }
+                                //the first assignment line belongs to this object; stop looking ahead
+                                break;
                             }
                         }
                     }
