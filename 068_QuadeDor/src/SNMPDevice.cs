@@ -178,7 +178,7 @@ namespace QuadeDor
                         {
                             // Engine time is derived from the local tick count in seconds.
                             // Example: TickCount 125000 gives 125.
-                            SNMPAuthenticationData data = new SNMPAuthenticationData(_user.EngineId, _user.Name, (uint)(Environment.TickCount / 1000));
+                            SNMPAuthenticationData data = new SNMPAuthenticationData(_user.EngineId, _user.Name, unchecked((uint)Environment.TickCount) / 1000);
                             var pkt = new SNMPPacketV3(type, GetParent<ICryptOptionsProvider>(), _requestCounter++, data, variable);
                             return Tuple.Create(_endPoint, pkt.GetBytes());
                         }
