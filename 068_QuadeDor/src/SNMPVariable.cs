@@ -90,8 +90,13 @@ namespace QuadeDor
                             if (variable.Value != null)
                             {
                                 // A decoded opaque takes the inner Float or Double type; an
-                                // undecodable one keeps Opaque with a null value.
+                                // undecodable one makes the parse fail.
                                 variable.Type = type;
+                            }
+                            else
+                            {
+                                variable = null;
+                                return false;
                             }
                         }
                         break;
