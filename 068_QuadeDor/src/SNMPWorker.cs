@@ -175,7 +175,15 @@ namespace QuadeDor
             EndPoint endPoint = new IPEndPoint(IPAddress.Any, 0);
             // Receiving is rearmed only after the packet has been dispatched, so handlers run one
             // at a time on this callback thread.
-            _udpSocket.BeginReceiveFrom(_socketBuffer, 0, SOCKET_BUFFER_SIZE, SocketFlags.None, ref endPoint, onDataReceived, this);
+            try
+            {
+                _udpSocket.BeginReceiveFrom(_socketBuffer, 0, SOCKET_BUFFER_SIZE, SocketFlags.None, ref endPoint, onDataReceived, this);
+            }
+            catch (ObjectDisposedException)
+            {
+                _waitForClose = false;
+                _closeReset.Set();
+            }
         }     
 
         internal void Stop()
