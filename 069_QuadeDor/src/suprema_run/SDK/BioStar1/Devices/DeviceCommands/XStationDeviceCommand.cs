@@ -59,8 +59,8 @@ namespace QuadeDor.suprema_run.SDK.BioStar1.Devices.DeviceCommands
         public override BSError UpdateUser(UserData userData)
         {
             return execute(() => {
-                // Update goes through the BEPlus user write while AddUser uses the XStation one.
-                return _apiAdapter.WriteUserBEPlus(_deviceType, _deviceId, userData);
+                // Update goes through the same XStation user write as AddUser.
+                return _apiAdapter.WriteUserXStation(_deviceType, _deviceId, userData);
             });
         }
 
