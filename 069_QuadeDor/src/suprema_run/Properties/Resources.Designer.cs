@@ -46,6 +46,10 @@ namespace QuadeDor.suprema_run.Properties {
             get { return ResourceManager.GetString("WritenUsers", resourceCulture); }
         }
 
+        internal static string VERIFY_FINGER {
+            get { return ResourceManager.GetString("VERIFY_FINGER", resourceCulture); }
+        }
+
         internal static string VERIFY_FINGER_PIN {
             get { return ResourceManager.GetString("VERIFY_FINGER_PIN", resourceCulture); }
         }

@@ -14,7 +14,7 @@ namespace QuadeDor.suprema_run.Utils
 		//https://kb.supremainc.com/bssdk/doku.php?id=en:bseventcode - Global event.
 		private static readonly Dictionary<BESubEvent, string> _subEvents = new Dictionary<BESubEvent, string>
         {
-			{ BESubEvent.VERIFY_FINGER,				Properties.Resources.VERIFY_CARD_FINGER },
+			{ BESubEvent.VERIFY_FINGER,				Properties.Resources.VERIFY_FINGER },
             { BESubEvent.VERIFY_PIN,				Properties.Resources.VERIFY_PIN },
             { BESubEvent.VERIFY_CARD_FINGER,		Properties.Resources.VERIFY_CARD_FINGER },
             { BESubEvent.VERIFY_CARD_PIN,			Properties.Resources.VERIFY_CARD_PIN },
