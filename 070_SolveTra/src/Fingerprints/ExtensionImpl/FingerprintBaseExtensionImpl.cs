@@ -45,8 +45,10 @@ namespace SolveTra.Fingerprints.ExtensionImpl
 					throw new Exception("something's going wrong: ProcessExtention(...)");
 
 				// конвертируем данные в updatedParams для клиента
-				if (!convertData(fingerprintDataList, hasImages, ref updatedParams))
+				Dictionary<string, Object> newParams = new Dictionary<string, Object>(updatedParams, updatedParams.Comparer);
+				if (!convertData(fingerprintDataList, hasImages, ref newParams))
 					throw new Exception("something's going wrong: ProcessExtention(...)");
+				updatedParams = newParams;
 			}
 			catch (Exception exc)
 			{
@@ -213,8 +215,8 @@ namespace SolveTra.Fingerprints.ExtensionImpl
 			foreach (FingerprintData fd in fingerprintDataList)
 			{
 				
-				// A null record aborts after the old keys are already removed, so the caller gets
-				// updatedParams without fingerprint data.
+				// A null record aborts after the old keys are already removed, so the passed
+				// dictionary is left without fingerprint data.
 				if (fd == null)
 				{
 					MessageBox.Show(Resources.All_DataCorrupt, Resources.All_Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
