@@ -57,7 +57,10 @@ static class Utils
             using (System.IO.MemoryStream ms =
                 new System.IO.MemoryStream(Convert.FromBase64String(value)))
             {
-                return new Bitmap(ms);
+                using (Bitmap tmp = new Bitmap(ms))
+                {
+                    return new Bitmap(tmp);
+                }
             }
         }
         catch
