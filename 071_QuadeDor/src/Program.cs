@@ -71,7 +71,7 @@ namespace QuadeDor
             {
                 // The file is read next to the executable, not from the current directory.
                 string str = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
-                return JsonConvert.DeserializeObject<List<T>>(File.ReadAllText(Path.Combine(str, fileName)));
+                return JsonConvert.DeserializeObject<List<T>>(File.ReadAllText(Path.Combine(str, fileName))) ?? new List<T>();
             }
             catch (Exception ex)
             {
