@@ -79,7 +79,19 @@ namespace QuadeDor
             this.G4TAPI.InnerChannel.Closed -= new EventHandler(this.closed);
             this.G4TAPI.InnerChannel.Faulted -= new EventHandler(this.faulted);
             this.G4TAPI.InnerChannel.Opened -= new EventHandler(this.opened);
-            this.G4TAPI.Close();
+            // A faulted or failing channel cannot be closed gracefully and is aborted instead.
+            try
+            {
+                this.G4TAPI.Close();
+            }
+            catch (CommunicationException)
+            {
+                this.G4TAPI.Abort();
+            }
+            catch (TimeoutException)
+            {
+                this.G4TAPI.Abort();
+            }
         }
 
         private void opened(object sender, EventArgs e) => this.Opened?.Invoke((object)this, new EventArgs());
