@@ -36,6 +36,8 @@ namespace Protocol
 
         internal static bool TryParse(byte[] raw, ref Int32 parseOffset, out AVLRecord result)
         {
+            try
+            {
             // Wire time is milliseconds since the Unix epoch in UTC; it is converted to local time
             // here, so Timestamp is not UTC.
             DateTime timestamp = (BEGIN_TIME.AddMilliseconds((Int64)raw.GetUInt64Reversed(ref parseOffset))).ToLocalTime();
@@ -43,8 +45,8 @@ namespace Protocol
 
             GeoCoordinate coords = null;
             // Longitude comes before latitude on the wire, but GeoCoordinate takes latitude first.
-            UInt32 lon = raw.GetUInt32Reversed(ref parseOffset);
-            UInt32 lat = raw.GetUInt32Reversed(ref parseOffset);
+            Int32 lon = unchecked((Int32)raw.GetUInt32Reversed(ref parseOffset));
+            Int32 lat = unchecked((Int32)raw.GetUInt32Reversed(ref parseOffset));
             UInt16 alt = raw.GetUInt16Reversed(ref parseOffset);
             UInt16 angle = raw.GetUInt16Reversed(ref parseOffset);
             Byte sats = raw[parseOffset++];
@@ -63,7 +65,6 @@ namespace Protocol
 
             // Declared total of properties across all width groups, used only as a cross-check.
             UInt16 propertyes = raw.GetUInt16Reversed(ref parseOffset);
-            if (propertyes > 0)
             {
                 // Groups must be read in this order (1, 2, 4, 8 byte values, then the null group)
                 // because each one advances parseOffset.
@@ -83,6 +84,17 @@ namespace Protocol
 
             result = new AVLRecord(eventIOID, timestamp, priority, coords, properties);
             return true;
+            }
+            catch (IndexOutOfRangeException)
+            {
+                result = null;
+                return false;
+            }
+            catch (ArgumentException)
+            {
+                result = null;
+                return false;
+            }
         }
     }
 }
