@@ -24,6 +24,8 @@ namespace QuadeDor
         private volatile int _timeout;
         private CancellationTokenSource _timeoutCts;
         private CancellationTokenRegistration _timeoutRegistration;
+        private readonly object _timeoutLock = new object();
+        private DateTime? _lastFixTime;
 
         internal string IMEI { get; private set; }
 
@@ -44,6 +46,7 @@ namespace QuadeDor
         {
             if (record.Coords != null)
             {
+                _lastFixTime = record.Timestamp;
                 if (_lastCoords == null || !_lastCoords.Equals(record.Coords))
                 {
                     _lastCoords = record.Coords;
@@ -118,11 +121,18 @@ namespace QuadeDor
         /// </summary>
         internal void ProcessLinkLost(bool byTimeout)
         {
-            if (_timeoutCts != null)
+            CancellationTokenSource cts;
+            CancellationTokenRegistration registration;
+            lock (_timeoutLock)
             {
-                _timeoutRegistration.Dispose();
-                _timeoutCts.Cancel();
+                cts = _timeoutCts;
+                registration = _timeoutRegistration;
                 _timeoutCts = null;
+            }
+            if (cts != null)
+            {
+                registration.Dispose();
+                cts.Cancel();
             }
             // The online check keeps LINK_LOST from being sent twice when both the timeout and the
             // channel close fire.
@@ -140,20 +150,25 @@ namespace QuadeDor
         /// </summary>
         private void updateTimeoutRoutine(bool isRefresh)
         {
-            if (isRefresh)
+            CancellationTokenSource current;
+            lock (_timeoutLock)
             {
-                if (_timeoutCts == null)
+                if (isRefresh)
                 {
-                    _timeoutCts = new CancellationTokenSource();
-                    _timeoutRegistration = _timeoutCts.Token.Register(() => ProcessLinkLost(true));
+                    if (_timeoutCts == null)
+                    {
+                        _timeoutCts = new CancellationTokenSource();
+                        _timeoutRegistration = _timeoutCts.Token.Register(() => ProcessLinkLost(true));
+                    }
+                    // _timeout is in seconds, e.g. 30 gives a 30000 ms delay.
+                    _timeoutCts.CancelAfter(_timeout * 1000);
+                    return;
                 }
-                // _timeout is in seconds, e.g. 30 gives a 30000 ms delay.
-                _timeoutCts.CancelAfter(_timeout * 1000);
-                return;
+                current = _timeoutCts;
             }
-            if (_timeoutCts != null && !_timeoutCts.IsCancellationRequested)
+            if (current != null && !current.IsCancellationRequested)
             {
-                _timeoutCts.Cancel();
+                current.Cancel();
             }
         }
 
@@ -265,7 +280,7 @@ namespace QuadeDor
             {
                 Dictionary<string, object> coords = new Dictionary<string, object>
                 {
-                    { "TIMESTAMP", _lastTimeStamp }
+                    { "TIMESTAMP", _lastFixTime }
                 };
                 // Each value is null until a fix has arrived.
                 coords.Add("LATITUDE", _lastCoords?.Latitude.ToString("G", CultureInfo.InvariantCulture));
