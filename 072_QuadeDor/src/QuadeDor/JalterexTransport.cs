@@ -123,13 +123,17 @@ namespace QuadeDor
                         TcpClient client = await listener.AcceptTcpClientAsync();
                         IPEndPoint clientEndPoint = client.Client.RemoteEndPoint as IPEndPoint;
                         Trace.WriteLine($"Jalterex server: TCP Client {clientEndPoint.Address}:{clientEndPoint.Port} accepted.");
-                        var oldClient = _tcpClients.FirstOrDefault(c => ((IPEndPoint)c.Key.Client.RemoteEndPoint).Address.Equals(clientEndPoint.Address));
-                        if (oldClient.Key != null && _tcpClients.TryRemove(oldClient.Key, out TCPRemoteWorker w))
+                        TCPRemoteWorker worker = null;
+                        worker = new TCPRemoteWorker(imei =>
                         {
-                            oldClient.Key.GetStream().Close();
-                            oldClient.Key.Close();
-                        }
-                        var worker = new TCPRemoteWorker(imei => _controllers.FirstOrDefault(c => c.Key.IMEI == imei).Key);
+                            var oldClient = _tcpClients.FirstOrDefault(c => c.Value != worker && c.Value.IMEI == imei);
+                            if (oldClient.Key != null && _tcpClients.TryRemove(oldClient.Key, out TCPRemoteWorker w))
+                            {
+                                oldClient.Key.Close();
+                            }
+                            return _controllers.FirstOrDefault(c => c.Key.IMEI == imei).Key;
+                        });
+                        worker.Closed = () => { if (_tcpClients.TryRemove(client, out TCPRemoteWorker _)) client.Close(); };
                         _tcpClients.TryAdd(client, worker);
                         worker.Work(client.GetStream(), token);
                     }
@@ -159,6 +163,7 @@ namespace QuadeDor
                 {
                     _tcpReady = false;
                     regToken.Dispose();
+                    listener.Stop();
                 }                
             }
         }
@@ -168,6 +173,8 @@ namespace QuadeDor
             private Func<string, Device> _findDeviceFunc;
 
             internal string IMEI { get; private set; }
+
+            internal Action Closed { get; set; }
 
             internal TCPRemoteWorker(Func<string, Device> findDeviceFunc)
             {
@@ -235,6 +242,14 @@ namespace QuadeDor
                 catch (OperationCanceledException)
                 {
                     Trace.WriteLine("Jalterex worker: worker operation canceled exception");
+                }
+                catch (Exception ex)
+                {
+                    Trace.WriteLine("Jalterex worker: worker unexpected exception: " + ex.Message);
+                }
+                finally
+                {
+                    Closed?.Invoke();
                 }
             }
         }
@@ -335,6 +350,7 @@ namespace QuadeDor
                 {
                     _udpReady = false;
                     regToken.Dispose();
+                    server.Close();
                 }
             }
         }
