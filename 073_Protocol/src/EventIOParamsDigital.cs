@@ -34,9 +34,9 @@ namespace Protocol
                 return false;
             }
 
-            // With a multiplier the value is converted to long and scaled, then shown with four
+            // With a multiplier the value is converted to double and scaled, then shown with four
             // decimals. For example, 25 × 0.1 gives "2.5000".
-            result = _multiplier == null ? value.ToString() : (value.ToInt64(null)*_multiplier.Value).ToString("F4");
+            result = _multiplier == null ? value.ToString() : (value.ToDouble(null)*_multiplier.Value).ToString("F4");
             return true;
         }
     }
