@@ -43,7 +43,7 @@ namespace DRAREREX.QuadeDor.Protocol.Messages.Events
                 UserNumber = protocol.GetUserNumber(res, 6),
                 DuressCode = res[6 + protocol.AreaBitmapLength],
                 AreaNumber = res[6 + protocol.AreaBitmapLength + 5],
-                LocationId = (LocationId)(res[9 + protocol.AreaBitmapLength] << 8 + res[9 + protocol.AreaBitmapLength + 1]),
+                LocationId = (LocationId)((res[9 + protocol.AreaBitmapLength] << 8) + res[9 + protocol.AreaBitmapLength + 1]),
                 ZoneNumber = res[15 + protocol.AreaBitmapLength]
             };
 
