@@ -187,9 +187,9 @@ namespace DRAREREX.QuadeDor.Protocol
 
         public byte[] GetAreaBitmap(byte[] data, int index)
         {
-            // The bytes are reversed before BitArray reads them, so the last byte supplies areas 1
-            // to 8. This is the opposite order to Protocol640's decoder.
-            return new BitArray(data.Skip(index).Take(AreaBitmapLength).Reverse().ToArray()).Cast<bool>()
+            // BitArray reads the bytes in order, so byte 0 supplies areas 1 to 8, as the encoder
+            // below writes them.
+            return new BitArray(data.Skip(index).Take(AreaBitmapLength).ToArray()).Cast<bool>()
                 .Select((s, i) => new { s, i })
                 .Where(e => e.s)
                 .Select(e => (byte)(e.i + 1))
