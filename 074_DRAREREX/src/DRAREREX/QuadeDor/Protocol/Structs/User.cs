@@ -30,7 +30,7 @@ namespace DRAREREX.QuadeDor.Protocol.Structs
         {
             var res = new List<byte>(23);
             res.AddRange(protocol.GetUserNumber(Number));
-            // Names are cut or space-padded to exactly 8 ASCII bytes. A null Name throws.
+            // Names are cut or space-padded to exactly 8 ASCII bytes.
             res.AddRange(Encoding.ASCII.GetBytes(Name.Length > 8 ? Name.Remove(8) : Name.PadRight(8)));
             if (PassCode != -1)
             {
@@ -77,7 +77,7 @@ namespace DRAREREX.QuadeDor.Protocol.Structs
             #endregion
 
             Number = Convert.ToInt32(dynamicUser.Id);
-            Name = name;
+            Name = name ?? string.Empty;
             // A non-numeric PIN makes Convert.ToInt32 throw.
             PassCode = !string.IsNullOrEmpty(dynamicUser.PinCode) ? Convert.ToInt32(dynamicUser.PinCode) : -1;
             Areas = ParseAreas(root, dynamicUser);
@@ -107,15 +107,17 @@ namespace DRAREREX.QuadeDor.Protocol.Structs
         private void GetRawPassword(int temp, ref List<byte> result)
         {
             {
+                bool leading = true;
                 for (int device = 10000; device > 0; device = device / 100)
                 {
                     int num = temp / device;
-                    if (num == 0 && temp != 0)
+                    if (num == 0 && temp != 0 && leading)
                     {
                         result.Add(0xDD);
                     }
                     else
                     {
+                        leading = false;
                         result.Add((byte)(((num / 10) << 4) + num % 10));
                     }
 
