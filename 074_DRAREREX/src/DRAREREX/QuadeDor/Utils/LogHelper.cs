@@ -154,21 +154,29 @@ namespace DRAREREX.QuadeDor.Utils
 
                 foreach (var ev in rawLogMessages)
                 {
-                    // Panel-level events go to the root; other events go to the first child whose
-                    // type and number match, and are dropped if no child matches.
-                    if (ev.GetSourceType() == "TEXECOM_PANEL")
+                    try
                     {
-                        _root.SendMessage(ev.GetAction(), ev.GetDateTime(), ev.GetParam0());
+                        // Panel-level events go to the root; other events go to the first child whose
+                        // type and number match, and are dropped if no child matches.
+                        if (ev.GetSourceType() == "TEXECOM_PANEL")
+                        {
+                            _root.SendMessage(ev.GetAction(), ev.GetDateTime(), ev.GetParam0());
+                        }
+                        else
+                        {
+                            var ch = _root.FindFirstChild<IntegrationTreeBase>(child => child.CoreType == ev.GetSourceType() && child.Number == ev.Parameter, true);
+                            ch?.SendMessage(ev.GetAction(), ev.GetDateTime(), ev.GetParam0());
+                        }
                     }
-                    else
+                    catch (Exception evEx)
                     {
-                        var ch = _root.FindFirstChild<IntegrationTreeBase>(child => child.CoreType == ev.GetSourceType() && child.Number == ev.Parameter, true);
-                        ch?.SendMessage(ev.GetAction(), ev.GetDateTime(), ev.GetParam0());
+                        Trace.WriteLine("texecom: processLogMessages ex: " + evEx.Message + " ");
                     }
                 }
             }
             catch (Exception ex)
             {
+                _lastRequestedLogData = null;
                 Trace.WriteLine("texecom: processLogMessages ex: " + ex.Message + " ");
             }
         }
