@@ -102,7 +102,7 @@ public partial class ConnThread
 
 		nstream.ReadTimeout = (int)timeout;
 
-		res_read_count = (UInt32)nstream.Read(msg_hdr, 0, 3);
+		res_read_count = read_full(msg_hdr, 0, 3);
 		if (res_read_count < 3)
 			throw new Exception("Nie odebrano spodziewanego nag³ówka komunikatu");
 
@@ -110,7 +110,7 @@ public partial class ConnThread
 		byte[] msg_buf = new byte[msgsize + 3];
 		msg_hdr.CopyTo(msg_buf, 0);
 
-		res_read_count = (uint)nstream.Read(msg_buf, 3, (int)msgsize);
+		res_read_count = read_full(msg_buf, 3, msgsize);
 		if (res_read_count < msgsize)
 		{
 			UInt32 sz = msgsize;
@@ -119,6 +119,19 @@ public partial class ConnThread
 		}
 
 		return msg_buf;
+	}
+
+	private UInt32 read_full(byte[] buf, int offset, UInt32 count)
+	{
+		UInt32 total = 0;
+		while (total < count)
+		{
+			int n = nstream.Read(buf, offset + (int)total, (int)(count - total));
+			if (n <= 0)
+				break;
+			total += (UInt32)n;
+		}
+		return total;
 	}
 
 	private void AuthPassive(byte[] auth1_unc)
@@ -622,7 +635,7 @@ public partial class ConnThread
 					if (u != 0)
 						x.Get(arr, offset, u);
 				}
-				if (u != 0 && timeout != 0)
+				if (u != 0)
 				{
 					copy_count -= u;
 					offset += u;
@@ -630,6 +643,8 @@ public partial class ConnThread
 				}
 				if (MyTask.ThreadState.Startup != this.State && MyTask.ThreadState.Running != this.State)
 					throw new Exception("Próba odczytu z zakoñczonego po³¹czenia");
+				if (timeout == 0)
+					throw new Exception("Przekroczono czas oczekiwania na dane");
 				timeout--;
 				Thread.Sleep(1);
 			} while (copy_count != 0);
