@@ -48,6 +48,7 @@ public class MemBuffer
 			b = (void*)this.f_memory;
 			if (b != null)
 				Module1.delete(b);
+			this.f_memory = null;
 		}
 	}
 	public void Dispose()
