@@ -47,13 +47,13 @@ public partial class UslRaw : UslData
 		
 		i = 0;
 		r = "";
-		// Each byte is appended as its decimal number with no separator, so {0x0A, 0x1B} prints
-		// "1027" and the output cannot be parsed back as raw.
+		// Each byte is appended as two hex digits with no separator, so {0x0A, 0x1B} prints
+		// "0A1B", the same two-characters-per-byte form that parse reads.
 		if (i < this.size)
 		{
 			do
 			{
-				r = r + this.Value[i];
+				r = r + this.Value[i].ToString("X2");
 				i++;
 			}
 			while (i < this.size);
