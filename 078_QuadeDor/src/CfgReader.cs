@@ -146,6 +146,8 @@ namespace QuadeDor
             catch(Exception e)
             {
                 doConfigEvent(midedex_run.Properties.Resources.CfgFailed);
+                if(!_stopped)
+                    doConfigEvent(CfgEvent.EventType.Failed);
                 Trace.WriteLine("uni cfg fail: " + e.ToString());
             }
         }
