@@ -24,6 +24,12 @@ namespace QuadeDor
         {
             // Stops any running connect thread before the port object is replaced.
             Stop();
+            if(_port != null)
+            {
+                _port.DataReceived -= onDataExists;
+                try { _port.Close(); }
+                catch(Exception ex) { Trace.WriteLine("midedex connector: " + ex.ToString()); }
+            }
             _port = new SerialPort(port, baud, Parity.None, 8, StopBits.Two);
             _port.ReadTimeout = 1000;
             _port.DataReceived += onDataExists;
@@ -57,8 +63,8 @@ namespace QuadeDor
             }
         }
         /// <summary>
-        /// Runs on the SerialPort event thread, alongside DoCommandSync on the reader thread, with
-        /// no lock around _buffer.
+        /// Runs on the SerialPort event thread, alongside DoCommandSync on the reader thread; both
+        /// lock _buffer.
         /// </summary>
         private void onDataExists(object sender, SerialDataReceivedEventArgs e)
         {
@@ -66,8 +72,11 @@ namespace QuadeDor
             {
                 byte[] data = new byte[_port.BytesToRead];
                 _port.Read(data, 0, data.Length);
-                _buffer.AddRange(data);
-                checkBuffer();
+                lock(_buffer)
+                {
+                    _buffer.AddRange(data);
+                    checkBuffer();
+                }
             }
             catch(Exception ex)
             {
@@ -107,7 +116,11 @@ namespace QuadeDor
             // With no link, it returns null at once without writing.
             if(IsConnected == null || !IsConnected.Value) return null;
             // Clears old bytes so that a late reply is not taken as this one.
-            _buffer.Clear();
+            lock(_buffer)
+            {
+                _buffer.Clear();
+                _dataReset.Reset();
+            }
             // Sends up to 3 times and waits 5 s each, so a silent panel costs about 15 s before
             // null.
             for(int i = 0;i < 3;i++)
@@ -126,7 +139,10 @@ namespace QuadeDor
                     return null;
                 }
                 if(_dataReset.WaitOne(5000))
-                    return Packet.Parse(_buffer, debug);
+                {
+                    lock(_buffer)
+                        return Packet.Parse(_buffer, debug);
+                }
             }
             return null;
         }
