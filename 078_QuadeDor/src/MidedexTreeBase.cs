@@ -87,7 +87,8 @@ namespace QuadeDor
 		{
 			// Only panels and zones keep link states, but the call still recurses so nested panels
 			// and zones are reached.
-			if (!(this is MidedexPanel) && !(this is MidedexZone)) return;
+			if ((this is MidedexPanel) || (this is MidedexZone))
+			{
 			var isChanged = _currentStates.Remove(link ? "LOST" : "ARMED");
 			if (isChanged) sendMessage(link ? "LINK_OK" : "LINK_LOST", "");
 			if (!_currentStates.Contains(link ? "ARMED" : "LOST"))
@@ -97,6 +98,7 @@ namespace QuadeDor
 			}
 			if (isChanged)
 				sendStates();
+			}
 			if (this is MidedexRoot) sendMessage(link ? "LINK_OK" : "LINK_LOST", "");
 			FindAllChildren<MidedexTreeBase>(false).ForEach(c => c.doLinkRoutine(link));
 		}
