@@ -105,12 +105,12 @@ namespace WinformColoring.Themes.Dark
             // drawn.
             gfx.Clear(_colorScheme.MainColor);
             gfx.DrawLine(p, edge_left, box_top, text_left, box_top);
-            // Edges are placed from the clip rectangle size. A 200 by 100 clip puts the right edge
+            // Edges are placed from the control size. A 200 by 100 box puts the right edge
             // at x = 199 and the bottom edge at y = 98.
-            gfx.DrawLine(p, edge_left, box_top, edge_left, e.ClipRectangle.Height + edge_height_offset);
-            gfx.DrawLine(p, text_right, box_top, e.ClipRectangle.Width + edge_width_offset, box_top);
-            gfx.DrawLine(p, e.ClipRectangle.Width + edge_width_offset, box_top, e.ClipRectangle.Width + edge_width_offset, e.ClipRectangle.Height + edge_height_offset);
-            gfx.DrawLine(p, e.ClipRectangle.Width + edge_width_offset, e.ClipRectangle.Height + edge_height_offset, edge_left, e.ClipRectangle.Height + edge_height_offset);
+            gfx.DrawLine(p, edge_left, box_top, edge_left, box.ClientRectangle.Height + edge_height_offset);
+            gfx.DrawLine(p, text_right, box_top, box.ClientRectangle.Width + edge_width_offset, box_top);
+            gfx.DrawLine(p, box.ClientRectangle.Width + edge_width_offset, box_top, box.ClientRectangle.Width + edge_width_offset, box.ClientRectangle.Height + edge_height_offset);
+            gfx.DrawLine(p, box.ClientRectangle.Width + edge_width_offset, box.ClientRectangle.Height + edge_height_offset, edge_left, box.ClientRectangle.Height + edge_height_offset);
 
             // The caption starts at x = 8, two pixels inside the gap, and at y = 0, so it sits
             // across the top line at y = 6.
