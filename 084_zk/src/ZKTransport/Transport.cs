@@ -22,6 +22,7 @@ namespace ZKTransport
             _receiveBuffer = new byte[BUFFER_SIZE];
             // Starts at zero so the reader waits until a command has been written before it reads.
             _readSemaphore = new SemaphoreSlim(0);
+            _replySemaphore = new SemaphoreSlim(0);
         }
 
         private readonly string _coreId;
@@ -31,6 +32,7 @@ namespace ZKTransport
         private byte[] _receiveBuffer;
         private bool _isAthenticationMode;
         private SemaphoreSlim _readSemaphore;
+        private SemaphoreSlim _replySemaphore;
 
         private static readonly int BUFFER_SIZE = 8 * 1024;
 
@@ -160,7 +162,7 @@ namespace ZKTransport
                             continue;
                         }
                         _bytesInBuffer = offset + read;
-                        _readSemaphore.Release();
+                        _replySemaphore.Release();
                         break;
                     }
                     else
@@ -172,7 +174,7 @@ namespace ZKTransport
                         // Zero bytes signals end of stream or a read failure to DoCommandAsync,
                         // which then returns null.
                         _bytesInBuffer = 0;
-                        _readSemaphore.Release();
+                        _replySemaphore.Release();
                         return;
                     }
                 }
@@ -217,7 +219,7 @@ namespace ZKTransport
                     // Lets the reader start on this reply; the wait below then succeeds only after
                     // the reader releases again.
                     _readSemaphore.Release();
-                    var b = await _readSemaphore.WaitAsync(expectedTimeOut);
+                    var b = await _replySemaphore.WaitAsync(expectedTimeOut);
                     if (!b) continue;
                     if (_bytesInBuffer == 0) return null;
                     Packet answer = null;
