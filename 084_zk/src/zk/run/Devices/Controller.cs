@@ -818,7 +818,7 @@ namespace zk.run.Devices
                         new TransportReact(
                             this,
                             readCfgAction,
-                            Resources.CTRL_GET_CFG_SUCCESS,
+                            null,
                             ServiceActions.CfgReadFinished));
                     break;
                 case "WRITE_CFG":
