@@ -91,6 +91,29 @@ namespace Tests.Welvenia
         }
 
         [Fact]
+        public void APersonWithAnIdAboveInt32IsFoundAgainAndRemoved()
+        {
+            core("WELVENIA_SKD|1|SETUP_PERSON|person_id=3000000000|name=Bob|facility_code=10|card=4321|level_id=*");
+            Assert.Equal("User written", echo());
+            core("WELVENIA_SKD|1|SETUP_DELPERSON|person_id=3000000000|core_reassign=0");
+            Assert.Equal("User removed", echo());
+            _gate.Operate("card 1 10 4321");
+            Assert.Equal("UNKNOWN_CARD", _core.Next("UNKNOWN_CARD", "ACCESS_ALLOWED").Action);
+        }
+
+        [Fact]
+        public void AnUnsupportedControllerIsNotReportedLinkLost()
+        {
+            _gate.Controllers[2].Version[0] = 0x21;
+            core("WELVENIA_SINGLE|1.2|INIT|parent_id=1|address=2");
+            for (int i = 0; i < 4; i++)
+            {
+                _gate.Operate("event 1 20");
+                Assert.Equal("REBOOT", _core.Next("REBOOT", "LINK_LOST").Action);
+            }
+        }
+
+        [Fact]
         public void SentConfigIsReadBackByReadConfigAndBySearch()
         {
             core("WELVENIA_SINGLE|1.1|SET_PARAMS|address=1|time_relay_in=3|relay_timeout=12|use_apb=1|use_free_logic=1");
