@@ -14,6 +14,8 @@
 // (reference 50 and up), which it answers with ACK:
 //   zone N LETTERS | part N LETTERS | panel LETTERS   sets a status and pushes it
 //   message TEXT    pushes MSG=TEXT      drop    closes the connections
+//   pair A ; B      two of the above pushed back to back, the second frame torn in two: its first
+//                   half goes out with the first frame, the rest 200 ms later
 //   sleep N         pauses N ms;  # starts a comment
 using System;
 using System.Collections.Generic;
@@ -41,6 +43,7 @@ namespace RalnotixPanel
         readonly List<string> _received = new List<string>();
         string _panel = "";
         int _eventRef = 49;
+        List<string> _held;
         TcpListener _listener;
 
         class Session
@@ -114,6 +117,13 @@ namespace RalnotixPanel
                 case "panel": lock (_sessions) _panel = w.Length > 1 ? w[1] : ""; push("SSTT=" + _panel); break;
                 case "message": push("MSG=" + line.Trim().Substring(8)); break;
                 case "drop": drop(); break;
+                case "pair":
+                    lock (_sessions) _held = new List<string>();
+                    foreach (var part in line.Trim().Substring(4).Split(';')) Operate(part);
+                    List<string> bodies;
+                    lock (_sessions) { bodies = _held; _held = null; }
+                    pushTorn(bodies);
+                    break;
                 case "sleep": Thread.Sleep(int.Parse(w[1])); break;
                 default: Console.WriteLine("unknown command: " + line); break;
             }
@@ -125,11 +135,38 @@ namespace RalnotixPanel
             int refNum;
             lock (_sessions)
             {
+                if (_held != null) { _held.Add(body); return; }
                 sessions = _sessions.Where(s => s.LoggedIn).ToList();
                 _eventRef = _eventRef >= 99 ? 50 : _eventRef + 1;
                 refNum = _eventRef;
             }
             foreach (var s in sessions) send(s, refNum, body);
+        }
+
+        /// <summary>Pushes the bodies back to back; the last frame is cut in half, the second half sent 200 ms later.</summary>
+        void pushTorn(List<string> bodies)
+        {
+            List<Session> sessions;
+            var refs = new List<int>();
+            lock (_sessions)
+            {
+                sessions = _sessions.Where(s => s.LoggedIn).ToList();
+                foreach (var b in bodies) refs.Add(_eventRef = _eventRef >= 99 ? 50 : _eventRef + 1);
+            }
+            foreach (var s in sessions)
+            {
+                var data = new List<byte>();
+                byte[] last = null;
+                for (int i = 0; i < bodies.Count; i++) data.AddRange(last = frame(s, refs[i], bodies[i]));
+                var cut = data.Count - last.Length / 2;
+                try
+                {
+                    lock (s) s.Socket.Send(data.Take(cut).ToArray());
+                    Thread.Sleep(200);
+                    lock (s) s.Socket.Send(data.Skip(cut).ToArray());
+                }
+                catch (Exception) { }
+            }
         }
 
         void talk(Session session)
@@ -253,6 +290,14 @@ namespace RalnotixPanel
 
         void send(Session session, int refNum, string body)
         {
+            var data = frame(session, refNum, body);
+            try { lock (session) session.Socket.Send(data); }
+            catch (Exception) { }
+        }
+
+        /// <summary>The bytes of one frame to the session.</summary>
+        byte[] frame(Session session, int refNum, string body)
+        {
             var content = refNum.ToString("00") + body;
             var text = "\u0002" + (session.Encrypted ? "\u0011" : "") + content + crc(content).ToString("X4") + "\u0003";
             var frame = Encoding.UTF8.GetBytes(text).ToList();
@@ -266,8 +311,7 @@ namespace RalnotixPanel
             }
             data.Add(ETX);
             Console.WriteLine("<- #" + refNum + " " + body);
-            try { lock (session) session.Socket.Send(data.ToArray()); }
-            catch (Exception) { }
+            return data.ToArray();
         }
 
         static List<byte> unescape(List<byte> data)

@@ -114,6 +114,25 @@ namespace Tests.Ralnotix
         }
 
         [Fact]
+        public void APartitionWithoutEIsReportedAsNotExisting()
+        {
+            connect();
+            state("10.1", "R");
+            _panel.Operate("part 1");
+            state("10.1", "NOT_EXIST");
+        }
+
+        [Fact]
+        public void AFrameWhoseStartCameWithThePreviousOneIsReadWhole()
+        {
+            connect();
+            state("10.5", "O");
+            _panel.Operate("pair zone 5 T ; zone 5 OL");
+            state("10.5", "T");
+            state("10.5", "L");
+        }
+
+        [Fact]
         public void ReadConfigCreatesTheMissingPartitionsAndZones()
         {
             connect();
