@@ -310,7 +310,7 @@ namespace safekey.run.Intellect.Objects
                     }
 
                     token.ThrowIfCancellationRequested();
-                    (await provider.GetLogListAsync()).ToList().ForEach(async l => await ProcessLog(l));
+                    await Task.WhenAll((await provider.GetLogListAsync()).Select(l => ProcessLog(l)));
 
                     await Task.Delay(1000, token);
                 }
@@ -435,7 +435,7 @@ namespace safekey.run.Intellect.Objects
             // Entries with a nonzero block go to the matching Block descendants, searched
             // recursively. Block 0 is handled by this object.
             if (log.Block != 0)
-                FindAllChildren<Block>(b => b.Id == log.Block, true).ForEach(async b => await b.ProcessLog(log));
+                await Task.WhenAll(FindAllChildren<Block>(b => b.Id == log.Block, true).Select(b => b.ProcessLog(log)));
             else
                 await base.ProcessLog(log);
         }
