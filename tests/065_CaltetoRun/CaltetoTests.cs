@@ -133,6 +133,21 @@ namespace Tests.CaltetoRun
         }
 
         [Fact]
+        public void ANewSendCfgAfterABreakEndsTheRunningWriteFirst()
+        {
+            Server.Command("door 181 Lab");
+            init();
+            core("CALTETO_DOOR|181|INIT|parent_id=1|calteto_id=181|name=Lab");
+            string sendCfg = "CALTETO|1|SEND_CFG|acs_param=" + acs("CALTETO|1|SETUP_PERSON|person_id=1801|name=Dan");
+            core(sendCfg);
+            core("CALTETO|1|BREAK_CFG");
+            core(sendCfg);
+            wait("CALTETO", "1", "CFG_WRITE_BROKEN");
+            wait("CALTETO", "1", "CFG_WRITE_DONE");
+            atServer("user 1801 Dan");
+        }
+
+        [Fact]
         public void PersonsAndLevelsFollowTheCore()
         {
             Server.Command("encoder E131 Desk");
