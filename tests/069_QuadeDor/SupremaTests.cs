@@ -157,6 +157,30 @@ namespace Tests.Suprema
         }
 
         [Fact]
+        public void AFingerOnlyVerificationIsNamedSo()
+        {
+            core("SUPREMA|1|WRITE_USERS" + config());
+            wait(_id, "WRITE_USERS_SUCESS");
+            terminal("event 0x78 1 0x2B");
+            Assert.Equal("Verify: fingerprint; \"Bob Doe\"(ID: 6 Cards: (7)1002)", wait(_id, "0x78").GetParam("param0"));
+        }
+
+        [Fact]
+        public void APersonChangeOnAnXStationKeepsItsName()
+        {
+            // Bob on level 12 of the XStation 3003
+            var level = S1 + string.Join(S2, "12", "SUPREMA_SLAVE", _id + "3", "2", "0", "0", "0") + "|access_levels_ex_params_count";
+            core("SUPREMA|1|WRITE_USERS" + config().Replace("|access_levels_ex_params_count", level)
+                .Replace(account("6", "Bob", "11", "1002", "", "2", "1"), account("6", "Bob", "12", "1002", "", "2", "1")));
+            wait(_id + "3", "WRITE_USERS_SUCESS");
+            Assert.Contains("name=Bob pin=", printed("terminal 3003: user 1 enrolled"));
+            core("SUPREMA|1|SETUP_PERSON|person_id=6|name=Rob|parent_id=|level_id=12|levels_times=|facility_code=7|card=1002|pin=|is_locked=0" +
+                "|is_apb=0|begin=|expired=|area_id=|surname=Doe|suprema_security_level=2|suprema_bypass_card=1|suprema_fingerprints=");
+            wait(_id + "3", "UPDATE_USER_SUCCESS");
+            Assert.Contains("name=Rob pin=", printed("terminal 3003: user 1 enrolled"));
+        }
+
+        [Fact]
         public void AGrantedAccessNamesItsPerson()
         {
             core("SUPREMA|1|WRITE_USERS" + config());
