@@ -130,6 +130,14 @@ namespace Tests.Symmetry
         }
 
         [Fact]
+        public void AnEmptyRoutingFileStartsWithoutRouting()
+        {
+            start("");
+            connect();
+            next("CONNECT", Root);
+        }
+
+        [Fact]
         public void RoutingFileBesideTheProgramDropsEntriesWithoutReset()
         {
             start("[{\"DeviceType\":\"DOOR_DEVICE\",\"EnglishResponseName\":\"Door Forced Open\",\"ResponseMnemonic\":18001,\"ResetMnemonic\":18002},"
