@@ -149,11 +149,10 @@ namespace Protocol
                 return false;
             }
 
-            // The value goes through ToInt64, so a UInt64 above Int64.MaxValue throws
-            // OverflowException. Scaled results always get four decimals; for example, 1234 times
-            // 0.001 gives "1.2340".
+            // Scaled results always get four decimals; for example, 1234 times 0.001 gives
+            // "1.2340".
             if (_multiplier.HasValue)
-                result = (value.ToInt64(null) * _multiplier.Value).ToString("F4");
+                result = (value.ToDouble(null) * _multiplier.Value).ToString("F4");
             else
                 result = value.ToString();
 
