@@ -117,22 +117,28 @@ namespace Tests.QuadeDorTracker
         }
 
         [Fact]
-        public void SecondConnectionFromTheSameAddressEndsTheFirstWorkerAsASocketFault()
+        public void SecondTrackerFromTheSameAddressLeavesTheFirstConnected()
         {
-            var log = new StringWriter();
-            var listener = new TextWriterTraceListener(log);
-            Trace.Listeners.Add(listener);
-            try
+            start(mode: 1);
+            var first = tracker("tcp", "imei 356307042441099");
+            first.StandardOutput.ReadLine();
+            Assert.Equal("<- 01", first.StandardOutput.ReadLine());
+            Assert.Contains("<- 00 00 00 01", finish(tracker("tcp", "imei " + Imei, "record 0 55.7558 37.6173 90 40", "send")));
+            first.StandardInput.WriteLine("record 0 55.7558 37.6173 90 40");
+            first.StandardInput.WriteLine("send");
+            Assert.Contains("<- 00 00 00 01", finish(first));
+        }
+
+        [Fact]
+        public void DisconnectedTrackerIsNoLongerFoundBySearch()
+        {
+            start(mode: 1);
+            finish(tracker("tcp", "imei 356307042441099"));
+            Assert.True(System.Threading.SpinWait.SpinUntil(() =>
             {
-                start(mode: 1);
-                var first = tracker("tcp", "imei 356307042441099");
-                first.StandardOutput.ReadLine();
-                Assert.Equal("<- 01", first.StandardOutput.ReadLine());
-                Assert.Contains("<- 00 00 00 01", finish(tracker("tcp", "imei " + Imei, "record 0 55.7558 37.6173 90 40", "send")));
-                Assert.True(System.Threading.SpinWait.SpinUntil(() => log.ToString().Contains("worker socket exception"), 30000));
-                finish(first);
-            }
-            finally { Trace.Listeners.Remove(listener); }
+                core("JALTEREX|1|SEARCH");
+                return _core.Next("SYSTEM_MESSAGE").GetParam("param0").Contains("new: 0");
+            }, 30000));
         }
 
         [Fact]
@@ -143,6 +149,48 @@ namespace Tests.QuadeDorTracker
             core("JALTEREX_DEVICE|12|INIT|parent_id=1|imei=12345");
             _core.Next("Manual objects creation restricted.");
             Assert.Equal("12", _core.Next("DELETE_OBJECT").GetParam("objid"));
+        }
+
+        [Fact]
+        public void RecordsWithoutIOElementsAreAllRead()
+        {
+            start(mode: 1);
+            var output = finish(tracker("tcp", "imei " + Imei, "record 0 55.7558 37.6173 90 40", "record 0 55.756 37.618 95 42", "send"));
+            Assert.Contains("<- 00 00 00 02", output);
+            var geometry = _core.Next("SET_OBJECT_GEOMETRY");
+            Assert.Equal("55.756/37.618", geometry.GetParam("x") + "/" + geometry.GetParam("y"));
+        }
+
+        [Fact]
+        public void SouthernAndWesternCoordinatesAreReportedNegative()
+        {
+            start(mode: 1);
+            Assert.Contains("<- 00 00 00 01", finish(tracker("tcp", "imei " + Imei, "record 0 -33.4489 -70.6693 90 40", "send")));
+            var geometry = _core.Next("SET_OBJECT_GEOMETRY");
+            Assert.Equal("-33.4489/-70.6693", geometry.GetParam("x") + "/" + geometry.GetParam("y"));
+        }
+
+        [Fact]
+        public void CoordinatesCarryTheTimeOfTheLastFix()
+        {
+            start(mode: 1);
+            const string imei = "356307042441099";
+            core("JALTEREX_DEVICE|11|INIT|parent_id=1|timeout=600|imei=" + imei);
+            var device = tracker("tcp", "imei " + imei, "record 0 55.7558 37.6173 90 40", "send");
+            while (!device.StandardOutput.ReadLine().StartsWith("<- 00 00 00")) { }
+            _core.Next("SET_OBJECT_GEOMETRY");
+            // The core gets whole seconds: the second fix is taken in a later second than the first.
+            var now = DateTime.Now;
+            var nextSecond = new DateTime(now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second).AddSeconds(1);
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => DateTime.Now >= nextSecond, 5000));
+            device.StandardInput.WriteLine("record 0 55.756 37.618 95 42");
+            device.StandardInput.WriteLine("send");
+            Assert.Contains("<- 00 00 00 01", finish(device));
+            _core.Next("SET_OBJECT_GEOMETRY");
+            core("JALTEREX_DEVICE|11|GET_COORDINATES");
+            var coords = _core.Next("GET_COORDINATES");
+            Assert.Equal("55.756", coords.GetParam("LATITUDE"));
+            Assert.True(DateTime.Parse(coords.GetParam("TIMESTAMP"), System.Globalization.CultureInfo.InvariantCulture) >= nextSecond, coords.GetParam("TIMESTAMP"));
         }
 
         [Fact]
