@@ -18,8 +18,7 @@ namespace Protocol
             ulong max = UInt64.MaxValue, double? multiplier = null) :
             base(8, description, unit, group, min, max, multiplier) { }
         /// <summary>
-        /// This overload gives scaling with the full ulong range. The multiplier path calls
-        /// ToInt64, which can throw above long.MaxValue.
+        /// This overload gives scaling with the full ulong range.
         /// </summary>
         internal EventIOParamsULong(string description, string unit, ParamGroup group, double multiplier) :
             base(8, description, unit, group, UInt64.MinValue, UInt64.MaxValue, multiplier) { }
