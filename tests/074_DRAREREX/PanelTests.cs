@@ -171,6 +171,28 @@ namespace Tests.QuadeDorRun
         }
 
         [Fact]
+        public void APinWithAZeroPairInTheMiddleReachesThePanelAsIs()
+        {
+            var p = panel();
+            try
+            {
+                start(p.Port);
+                send("TEXECOM_PANEL|1|SETUP_PERSON|person_id=5|name=Eve|level_id=1|pin=120034|texecom_name=EVE");
+                Assert.Equal("ADD_USER", core.Next("CMD_DONE").GetParam("cmd_name"));
+                Assert.Equal(new byte[] { 0x12, 0x00, 0x34 }, p.Users[5].Skip(8).Take(3).ToArray());
+            }
+            finally { root.Release(); p.Stop(); }
+        }
+
+        [Fact]
+        public void AnElite168AreaBitmapIsReadAsItIsWritten()
+        {
+            // Elite 168: two bitmap bytes; a zone's areas read back must be the areas a command addresses.
+            var protocol = DRAREREX.QuadeDor.Protocol.PanelProtocol.GetProtocol(DRAREREX.QuadeDor.Protocol.Consts.PanelType.Elite168);
+            Assert.Equal(new byte[] { 1, 10 }, protocol.GetAreaBitmap(protocol.GetAreaBitmap(1, 10).ToArray(), 0));
+        }
+
+        [Fact]
         public void RefusedLinkIsRetriedAndSetParamsMovesToTheNewPanel()
         {
             var first = panel();
