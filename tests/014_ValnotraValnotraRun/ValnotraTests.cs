@@ -2,6 +2,9 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using DRAREREX.Misc;
 using JaldeRen;
 using Valnotra.ValnotraRun;
@@ -77,6 +80,42 @@ namespace Tests.Valnotra
             Assert.Equal("IDLE", state("1.1.1.1"));
         }
 
+        /// <summary>
+        /// A relay from 127.0.0.4 to the driver, which it reaches from 127.0.0.2. It passes on each
+        /// piece the stand-in writes in two parts, the first 4 bytes and, 100 ms later, the rest, so
+        /// the driver gets every message in two reads.
+        /// </summary>
+        static int splittingRelay()
+        {
+            var listener = new TcpListener(IPAddress.Parse("127.0.0.4"), 0);
+            listener.Start();
+            new Thread(() =>
+            {
+                using (var from = listener.AcceptTcpClient())
+                using (var to = new TcpClient(new IPEndPoint(IPAddress.Parse("127.0.0.2"), 0)) { NoDelay = true })
+                {
+                    listener.Stop();
+                    to.Connect(IPAddress.Loopback, Port);
+                    var up = from.GetStream();
+                    var down = to.GetStream();
+                    new Thread(() => { try { down.CopyTo(up); } catch (Exception) { } from.Close(); }) { IsBackground = true }.Start();
+                    var buffer = new byte[4096];
+                    int n;
+                    try
+                    {
+                        while ((n = up.Read(buffer, 0, buffer.Length)) > 0)
+                        {
+                            down.Write(buffer, 0, Math.Min(4, n));
+                            Thread.Sleep(100);
+                            down.Write(buffer, Math.Min(4, n), n - Math.Min(4, n));
+                        }
+                    }
+                    catch (Exception) { }
+                }
+            }) { IsBackground = true }.Start();
+            return ((IPEndPoint)listener.LocalEndpoint).Port;
+        }
+
         string state(string objid)
         {
             Msg m;
@@ -108,6 +147,14 @@ namespace Tests.Valnotra
             _u700.Drop();
             connect(key: "0011");
             said("link refused");
+        }
+
+        [Fact]
+        public void AControllerWhoseMessagesArriveInPiecesIsLinked()
+        {
+            _u700 = new Controller("127.0.0.4:" + splittingRelay(), "127.0.0.5", Key, "1:1,2") { Log = _said.Add };
+            _u700.Connect();
+            Assert.Equal("1.1", _core.Next("LINK_SET").SourceId);
         }
 
         [Fact]
