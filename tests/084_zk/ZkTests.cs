@@ -158,6 +158,18 @@ namespace Tests.Zk
         }
 
         [Fact]
+        public void AConfigurationReadIsReportedOnce()
+        {
+            connect();
+            send("ZK_CONTROLLER|2|READ_CFG");
+            send("ZK_CONTROLLER|2|SET_TIME");
+            var texts = new List<string>();
+            while (texts.LastOrDefault() != "Controller time set to the server time")
+                texts.Add(core.Next("SYS_MSG").GetParam("param0"));
+            Assert.Single(texts, "Configuration read");
+        }
+
+        [Fact]
         public void DoorCommandsWorkTheLockRelay()
         {
             connect();
