@@ -133,6 +133,32 @@ namespace Tests.Midedex
             wait("1.1.1.1", "SET_STATE", "FIRE");
         }
 
+        /// <summary>Whether this process holds the line behind COM&lt;n&gt; open.</summary>
+        static bool held(string line)
+        {
+            var find = Process.Start(new ProcessStartInfo("find", "/proc/" + Process.GetCurrentProcess().Id + "/fd -lname " + line)
+                { UseShellExecute = false, RedirectStandardOutput = true });
+            var found = find.StandardOutput.ReadToEnd();
+            find.WaitForExit();
+            return found.Trim().Length > 0;
+        }
+
+        [Fact]
+        public void ANewPortLetsTheOldLineGo()
+        {
+            var readlink = Process.Start(new ProcessStartInfo("readlink", "-f COM" + _port) { UseShellExecute = false, RedirectStandardOutput = true });
+            var line = readlink.StandardOutput.ReadToEnd().Trim();
+            readlink.WaitForExit();
+            Assert.True(held(line));
+            var serial8 = pair(_port + 1);
+            serve(new PanelNet(1234), serial8);
+            Process.Start("ln", "-s " + Path.Combine(serial8.Folder, "COM" + (_port + 1)) + " COM" + (_port + 1)).WaitForExit();
+            core("MIDEDEX|1|SET_PARAMS|port=" + (_port + 1) + "|baudrate=9600");
+            var until = DateTime.Now.AddSeconds(30);
+            while (held(line) && DateTime.Now < until) Thread.Sleep(100);
+            Assert.False(held(line), "the old line is still open");
+        }
+
         [Fact]
         public void LinkLostAndBack()
         {
