@@ -48,6 +48,31 @@ namespace Tests.WinformColoringTests
             form.Close();
         }
 
+        class PaintedBox : GroupBox
+        {
+            public void PaintPart(Graphics g, Rectangle clip) { OnPaint(new PaintEventArgs(g, clip)); }
+        }
+
+        [Fact]
+        public void APartlyRepaintedDarkFrameKeepsItsPlace()
+        {
+            var form = new Form();
+            var group = new PaintedBox { Text = "Doors", Size = new Size(100, 50) };
+            form.Controls.Add(group);
+            form.Show();
+            new SkinManager(form, null).Theme = new DarkTheme(null);
+            using (var bmp = new Bitmap(100, 50))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                // only the left half is repainted, as when a window uncovers it
+                g.SetClip(new Rectangle(0, 0, 50, 50));
+                group.PaintPart(g, new Rectangle(0, 0, 50, 50));
+                Assert.Equal(Color.Gray.ToArgb(), bmp.GetPixel(0, 25).ToArgb());
+                Assert.Equal(Color.FromArgb(45, 45, 48).ToArgb(), bmp.GetPixel(49, 25).ToArgb());
+            }
+            form.Close();
+        }
+
         [Fact]
         public void ScriptColouringStylesControllerScript()
         {
