@@ -18,7 +18,7 @@ namespace JaldeRen
         /// <summary>
         /// Рекомендуем почитать https://msdn.microsoft.com/en-us/library/8kb3ddd4%28v=vs.110%29.aspx
         /// </summary>
-        private static readonly string SHIFTWORK_DAYS_REGEX = @"^(640|512),(\d{2}).(\d{2}).(\d{4}),(\d{1,3})$";
+        private static readonly string SHIFTWORK_DAYS_REGEX = @"^(640|512),(\d{2}).(\d{2}).(\d{2}(?:\d{2})?),(\d{1,3})$";
 
         /// <summary>
         /// H:mm also accepts single-digit hours such as 8:30.
