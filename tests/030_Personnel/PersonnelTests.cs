@@ -78,6 +78,15 @@ namespace Tests.Personnel
         }
 
         [Fact]
+        public void AShiftIntervalWithATwoDigitYearHolds()
+        {
+            // Flag, start date, period (0: that day alone), as the format's example 640,16.12.16,0.
+            send(msg("SETUP_TIMEZONE", "time_zone", "2", "INTERVAL.days.count", "1", "INTERVAL.time1.0", time(-1),
+                "INTERVAL.time2.0", time(1), "INTERVAL.days.0", "512," + DateTime.Now.ToString("dd.MM.yy") + ",0"));
+            Assert.Equal("AccessAllowed", state(User.GetUserByCard("1", "100"), "R2"));
+        }
+
+        [Fact]
         public void DeletingAPersonRaisesTheDeleteEvent()
         {
             // Without core_reassign the core is asked first and the person stays until USER_REMOVED.
