@@ -495,6 +495,7 @@ namespace ExtensionLib {
             // close from starting mid-search.
             this._searchAlreadyRunning = true;
             this.btnRefreshScanners.Enabled = false;
+            var okWasEnabled = this.okButton.Enabled;
             this.okButton.Enabled = false;
             this.cancelButton.Enabled = false;
             scannerOff();
@@ -518,8 +519,8 @@ namespace ExtensionLib {
                 this._searchAlreadyRunning = false;
                 this.btnRefreshScanners.Enabled = true;
                 this.cancelButton.Enabled = true;
-                // OK is re-enabled only if templates were already captured before the search.
-                this.okButton.Enabled = !string.IsNullOrWhiteSpace(this._palmVeinsData);
+                // OK is re-enabled only if it was enabled before the search or a passed check arrived during it.
+                this.okButton.Enabled = okWasEnabled || this.okButton.Enabled;
 
                 return;
             }
@@ -536,7 +537,7 @@ namespace ExtensionLib {
 
             this.btnRefreshScanners.Enabled = true;
             this.cancelButton.Enabled = true;
-            this.okButton.Enabled = !string.IsNullOrWhiteSpace(this._palmVeinsData);
+            this.okButton.Enabled = okWasEnabled || this.okButton.Enabled;
         }
 
         #endregion
