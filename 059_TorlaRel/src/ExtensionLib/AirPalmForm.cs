@@ -294,6 +294,7 @@ namespace ExtensionLib {
                 else {
                     PvscrUtils.InvokeSetLabelForeColor(this.infoLabel, System.Drawing.Color.Red);
                     PvscrUtils.InvokeSetLabelText(this.infoLabel, string.Format(Resources.PALM_DUPLICATE_FMT, fullName));
+                    PvscrUtils.InvokeSetControlEnabled(this.okButton, false);
                 }
 
                 this._scanner?.WriteIOBad();

@@ -280,7 +280,7 @@ namespace ExtentionLib
                 }
                 // An empty id or the person's own id counts as no duplicate. The id "-1" enables
                 // OK but still signals bad on the scanner, and any other id is a duplicate that
-                // leaves OK disabled.
+                // disables OK.
                 if (!string.IsNullOrWhiteSpace(userId) && userId != _extentionData.PersonId)
                 {
                     if (userId == "-1")
@@ -295,6 +295,7 @@ namespace ExtentionLib
                     {
                         PvscrUtils.InvokeSetLabelForeColor(infoLabel, Color.Red);
                         PvscrUtils.InvokeSetLabelText(infoLabel, string.Format(Resources.PALM_DUPLICATE_FMT, userInfo));
+                        PvscrUtils.InvokeSetControlEnabled(okButton, enabled: false);
                     }
                     _scanner.WriteIOBad();
                 }
