@@ -69,8 +69,15 @@ namespace ExtensionLib
             _any.CheckedChanged += (s, e) => _devices.Enabled = !_any.Checked;
             search.Click += (s, e) => Search();
             _create.Click += (s, e) => Create();
-            _send.Click += (s, e) => MailQrCode.MailIt(new Mailer(param(ExtParams.SMTP_SERVER), int.TryParse(param(ExtParams.SMTP_PORT), out var port) ? port : 25,
-                param(ExtParams.SMTP_USER), param(ExtParams.SMTP_PASS), param(ExtParams.SMTP_MAILING_ADDRESS)), _email.Text, _qrImage);
+            _send.Click += (s, e) =>
+            {
+                try
+                {
+                    MailQrCode.MailIt(new Mailer(param(ExtParams.SMTP_SERVER), int.TryParse(param(ExtParams.SMTP_PORT), out var port) ? port : 25,
+                        param(ExtParams.SMTP_USER), param(ExtParams.SMTP_PASS), param(ExtParams.SMTP_MAILING_ADDRESS)), _email.Text, _qrImage);
+                }
+                catch (Exception ex) { _info.Text = ex.Message; }
+            };
             _ext.CoreConnector.OnObjectsTree += onObjectsTree;
             _ext.CoreConnector.OnCoreMessage += onCoreMessage;
             Load += (s, e) => Search();
