@@ -48,5 +48,45 @@ namespace Tests.T061
                 Assert.Equal("01DDEEFF", payload.Substring(40));
             }
         }
+
+        /// <summary>A pass for any device, the reader's number given; the form shown.</summary>
+        static QrCodeForm anyDevicePass(AMHost host, string number, params ElementParam[] root)
+        {
+            var form = new QrCodeForm(host, new Dictionary<string, object> { { "fio", "Ivanov" } });
+            form.Show();
+            host.Tree(new ObjectsTree { RequestedType = "TORTAVIO", RootLevel = new[] { new TreeElement { ObjectType = "TORTAVIO", ObjectId = "1", Parameters = root } } });
+            all(form).OfType<CheckBox>().First().Checked = true;   // access to any device
+            all(form).OfType<Button>().Single(b => b.Text == "Create").PerformClick();
+            host.Core("TORTAVIO_DEVICE|1|GET_FACE|number=" + number);
+            return form;
+        }
+
+        [Fact]
+        public void ANegativeNumberFromTheReaderMakesNoPass()
+        {
+            using (var form = anyDevicePass(new AMHost("TORTAVIO_DEVICE", "1"), "-1"))
+            {
+                Assert.Null(form.GetPersonQrData(out var picture));
+                Assert.Equal("Incorrect QR number!", all(form).OfType<Label>().Last().Text);   // the info line
+            }
+        }
+
+        [Fact]
+        public void AMailThatCannotBeSentIsReported()
+        {
+            var closed = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            closed.Start();
+            var port = ((System.Net.IPEndPoint)closed.LocalEndpoint).Port;
+            closed.Stop();                                          // no SMTP server on this port
+            using (var form = anyDevicePass(new AMHost("TORTAVIO_DEVICE", "1"), "1234",
+                new ElementParam { Name = "smtp_server", Value = "127.0.0.1" }, new ElementParam { Name = "smtp_port", Value = port.ToString() },
+                new ElementParam { Name = "mailing_address", Value = "passes@example.com" }))
+            {
+                Assert.NotNull(form.GetPersonQrData(out var picture));
+                all(form).OfType<TextBox>().Last().Text = "ivanov@example.com";     // the e-mail box
+                all(form).OfType<Button>().Single(b => b.Text == "Send").PerformClick();
+                Assert.NotEqual("", all(form).OfType<Label>().Last().Text);                     // the info line tells of the failure
+            }
+        }
     }
 }
