@@ -69,6 +69,38 @@ namespace Tests.AccountManager
         }
 
         [Fact]
+        public void AScannerSearchAfterADuplicatePalmLeavesOkDisabled()
+        {
+            var palm = Path.GetTempFileName();
+            holdPalm(palm, Palm);
+            Environment.SetEnvironmentVariable("PALMVEIN_PALM", palm);
+            try
+            {
+                var ext = CoreSingleton.Get().PersonExtentions.Single(e => e.SuitableReaders.Contains("BSVEINS_AIR_PALM"));
+                var prms = new Dictionary<string, object>();
+                using (var run = new PluginWindow(() => ext.ProcessExtension(personData("BSVEINS_AIR_PALM", "8"), ref prms)))
+                {
+                    var main = palmList(run);
+                    Click(main, "addButton");
+                    var air = window(run, "AirPalmForm");
+                    var check = sent("CHECK_PALM_IDENTITY");
+                    answer(check, "SESSION_PALM_DATA", "|palm_user=7|palm_user_info=Ivanov");     // another person's palm
+                    Until(() => Text(air, "infoLabel").Contains("Ivanov"));
+                    Click(air, "btnRefreshScanners");
+                    // the search ends by opening the first scanner found, which enrols the palm again
+                    Func<string, bool> isCheck = l => l.StartsWith("<- ") && new DRAREREX.Misc.Msg(l.Substring(3)).Action == "CHECK_PALM_IDENTITY";
+                    coreLine(l => isCheck(l) && _coreOut.Count(isCheck) == 2);
+                    Assert.False(Enabled(air, "okButton"));
+                    Click(air, "cancelButton");
+                    Click(main, "cancelButton");
+                    Assert.False((bool)run.Done());
+                }
+                Assert.False(prms.ContainsKey("palm_veins"));
+            }
+            finally { Environment.SetEnvironmentVariable("PALMVEIN_PALM", null); File.Delete(palm); }
+        }
+
+        [Fact]
         public void V5ScannerRetriesALowQualityPalmAndAddsTheNextOne()
         {
             var palm = Path.GetTempFileName();
@@ -97,6 +129,45 @@ namespace Tests.AccountManager
                 Assert.Equal(1, prms["palm_veins_info"]);
             }
             finally { Environment.SetEnvironmentVariable("PALMVEIN_PALM", null); File.Delete(palm); }
+        }
+
+        [Fact]
+        public void ControllerCaptureOfADuplicatePalmAfterAGoodOneDisablesOk()
+        {
+            var ext = CoreSingleton.Get().PersonExtentions.Single(e => e.SuitableReaders.Contains("BSVEINS_WTC"));
+            var prms = new Dictionary<string, object>();
+            using (var run = new PluginWindow(() => ext.ProcessExtension(personData("BSVEINS_WTC", "6"), ref prms)))
+            {
+                var main = palmList(run);
+                Click(main, "addButton");
+                var capture = window(run, "CtrlVeinReadForm");
+                var start = sent("START_CAPTURE_PALM");
+                answer(start, "SESSION_PALM_DATA", "|palm_user=|palm_template=AAAA|palm_size=3|palm_quality=80");
+                Until(() => Enabled(capture, "okButton"));
+                answer(start, "SESSION_PALM_DATA", "|palm_user=7|palm_user_info=Ivanov|palm_template=BBBB|palm_size=3|palm_quality=80");   // another person's palm
+                Until(() => !Enabled(capture, "okButton"));
+                Click(capture, "cancelButton");
+                Click(main, "cancelButton");
+                Assert.False((bool)run.Done());
+            }
+        }
+
+        [Fact]
+        public void QuasarListShowsAndKeepsTheStoredFaceTemplates()
+        {
+            var ext = CoreSingleton.Get().PersonExtentions.Single(e => e.SuitableReaders.Contains("BSVEINS_QUASAR") && e.GetType().Assembly.GetName().Name == "ExtensionLib.torlarel");
+            var face = Convert.ToBase64String(new byte[] { 9, 9, 9 });
+            var prms = new Dictionary<string, object> { { "torlarel_face", face },
+                { "palm_veins", Convert.ToBase64String(new byte[] { 1, 2, 3, 4 }) + " " + Convert.ToBase64String(new byte[] { 5, 6, 7, 8 }) } };
+            using (var run = new PluginWindow(() => ext.ProcessExtension(personData("BSVEINS_QUASAR", "5"), ref prms)))
+            {
+                var main = palmList(run);
+                Until(() => Text(main, "infoLabel") == "Total templates: 1");
+                Click(main, "okButton");
+                Assert.True((bool)run.Done());
+            }
+            Assert.Equal(face, prms["torlarel_face"]);
+            Assert.Equal(1, prms["torlarel_face_info"]);
         }
 
         [Fact]
