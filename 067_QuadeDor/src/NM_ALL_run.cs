@@ -128,6 +128,7 @@ namespace QuadeDor
 			}
 
 			var alarm = diagnosticAlarms.GetAlarm(point);
+			if (alarm == null) return;
 
 			if (!active) alarm += "inactive";
 			SendMessage(alarm, "");
