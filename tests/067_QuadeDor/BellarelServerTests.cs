@@ -1,5 +1,7 @@
 extern alias Bellarel;
 using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -149,6 +151,40 @@ namespace Tests.QuadeDorBellarel
             next("SUPERVISION", "673.5.2");
             send(6, new byte[] { 5, 0, 2, 0, 1, 0, 0 });
             next("ALARM", "673.5.2");
+        }
+
+        /// <summary>Keeps the lines the driver traces.</summary>
+        class TraceLines : TraceListener
+        {
+            public readonly BlockingCollection<string> Lines = new BlockingCollection<string>();
+            public override void Write(string message) { Lines.Add(message); }
+            public override void WriteLine(string message) { Lines.Add(message); }
+        }
+
+        [Fact]
+        public void AMalformedAddressEndsTheConnectLoopAndTheNextAddressConnects()
+        {
+            var closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            var closedPort = ((IPEndPoint)closed.LocalEndpoint).Port;
+            closed.Stop();
+            var trace = new TraceLines();
+            Trace.Listeners.Add(trace);
+            try
+            {
+                start("676", closedPort);
+                core(string.Format("BELLAREL_SRV|676|SET_PARAMS|ip=127.0.0.1x|port={0}|ping=1", closedPort));
+                var deadline = DateTime.Now.AddSeconds(30);
+                string line = null;
+                while (line == null || !(line.StartsWith("Transport: start:") && line.Contains("IP address")))
+                {
+                    Assert.True(DateTime.Now < deadline, "the malformed address was not tried");
+                    trace.Lines.TryTake(out line, 1000);
+                }
+                core(string.Format("BELLAREL_SRV|676|SET_PARAMS|ip=127.0.0.1|port={0}|ping=1", port));
+                accept();
+            }
+            finally { Trace.Listeners.Remove(trace); }
         }
 
         [Fact]
