@@ -9,8 +9,8 @@
 //   trap3 HOST:PORT USER noauth|auth|priv TRAPOID [OID=T:VALUE ...]
 //   set OID=T:VALUE   (the device's own value changes; the next poll reads it)
 //   sleep MS
-// USER: NAME,ENGINEID,MD5|SHA,AUTHPASS,DES|AES|AES192|AES256,PRIVPASS (engine id as text).
-// T: i INTEGER, u Gauge32, c Counter32, t TimeTicks, s OCTET STRING, o OID, a IpAddress.
+// USER: NAME,ENGINEID,MD5|SHA,AUTHPASS,DES|AES|AES192|AES256,PRIVPASS (engine id as text, one byte a character).
+// T: i INTEGER, u Gauge32, c Counter32, t TimeTicks, s OCTET STRING, o OID, a IpAddress, q Opaque (hex).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -115,6 +115,7 @@ namespace SnmpAgent
                 case 's': return Tuple.Create(0x04, Encoding.ASCII.GetBytes(v));
                 case 'o': return Tuple.Create(0x06, Oid(v));
                 case 'a': return Tuple.Create(0x40, IPAddress.Parse(v).GetAddressBytes());
+                case 'q': return Tuple.Create(0x44, Enumerable.Range(0, v.Length / 2).Select(i => Convert.ToByte(v.Substring(2 * i, 2), 16)).ToArray());
             }
             throw new FormatException("unknown value type in " + tv);
         }
@@ -157,7 +158,7 @@ namespace SnmpAgent
             var buf = new byte[1048576];
             for (int i = 0; i < buf.Length; i++) buf[i] = pass[i % pass.Length];
             var ku = h.ComputeHash(buf);
-            return h.ComputeHash(ku.Concat(Encoding.ASCII.GetBytes(Engine)).Concat(ku).ToArray());
+            return h.ComputeHash(ku.Concat(Encoding.GetEncoding(28591).GetBytes(Engine)).Concat(ku).ToArray());
         }
 
         public byte[] Mac(byte[] msg)
@@ -327,7 +328,7 @@ namespace SnmpAgent
             p = s;
             Ber.Read(b, end, ref p, out tag, out s, out l);
             p = s;
-            Ber.Read(b, end, ref p, out tag, out s, out l); h.Engine = Encoding.ASCII.GetString(b, s, l);
+            Ber.Read(b, end, ref p, out tag, out s, out l); h.Engine = Encoding.GetEncoding(28591).GetString(b, s, l);
             Ber.Read(b, end, ref p, out tag, out s, out l); h.Boots = Ber.ToInt(b, s, l, true);
             Ber.Read(b, end, ref p, out tag, out s, out l); h.Time = Ber.ToInt(b, s, l, true);
             Ber.Read(b, end, ref p, out tag, out s, out l); h.User = Encoding.ASCII.GetString(b, s, l);
@@ -370,14 +371,14 @@ namespace SnmpAgent
         static List<byte> v3(byte[] msgId, int flags, Usm u, List<byte> pdu)
         {
             long boots = 1, time = ticks / 100;
-            var scoped = Ber.Tlv(0x30, Ber.Tlv(4, Encoding.ASCII.GetBytes(u.Engine)).Concat(Ber.Tlv(4, new byte[0])).Concat(pdu)).ToArray();
+            var scoped = Ber.Tlv(0x30, Ber.Tlv(4, Encoding.GetEncoding(28591).GetBytes(u.Engine)).Concat(Ber.Tlv(4, new byte[0])).Concat(pdu)).ToArray();
             var salt = new byte[0];
             if ((flags & 2) != 0)
             {
                 salt = Guid.NewGuid().ToByteArray().Take(8).ToArray();
                 scoped = Ber.Tlv(4, u.Crypt(true, scoped, boots, time, salt)).ToArray();
             }
-            var sec = Ber.Tlv(0x30, Ber.Tlv(4, Encoding.ASCII.GetBytes(u.Engine)).Concat(Ber.Tlv(2, Ber.Int(boots))).Concat(Ber.Tlv(2, Ber.Int(time)))
+            var sec = Ber.Tlv(0x30, Ber.Tlv(4, Encoding.GetEncoding(28591).GetBytes(u.Engine)).Concat(Ber.Tlv(2, Ber.Int(boots))).Concat(Ber.Tlv(2, Ber.Int(time)))
                 .Concat(Ber.Tlv(4, Encoding.ASCII.GetBytes(u.Name))).Concat(Ber.Tlv(4, new byte[(flags & 1) != 0 ? 12 : 0])).Concat(Ber.Tlv(4, salt)));
             var global = Ber.Tlv(0x30, Ber.Tlv(2, msgId).Concat(Ber.Tlv(2, Ber.Int(65507))).Concat(Ber.Tlv(4, new[] { (byte)flags })).Concat(Ber.Tlv(2, Ber.Int(3))));
             var msg = Ber.Tlv(0x30, Ber.Tlv(2, Ber.Int(3)).Concat(global).Concat(Ber.Tlv(4, sec)).Concat(scoped)).ToArray();

@@ -112,11 +112,78 @@ namespace Tests.SnmpWrapper
         }
 
         [Fact]
+        public void AV3TrapFromAnEngineIdWithBytesAbove127IsAuthenticatedAndDecrypted()
+        {
+            start("", "V2");
+            send("SNMP_WRAPPER_USER|u2|INIT|user_name=usr2|engine_id=\u0080\u001f\u0088eng02|auth_model=0|auth_pass=authpass2|priv_proto=0|priv_pass=privpass2");
+            agent.Trap3(To, new Usm("usr2,\u0080\u001f\u0088eng02,MD5,authpass2,DES,privpass2"), "priv", "1.3.6.1.4.1.9999.0.2", new string[0]);
+            Assert.Contains("(Authentication Success) -> (Decryption Success)", core.Next("TRAPV3_RECEIVED").GetParam("param0"));
+        }
+
+        [Fact]
         public void AnEncryptedV3TrapWithAWrongAuthPasswordIsReported()
         {
             start("", "V2");
             agent.Trap3(To, new Usm("usr1,eng01,MD5,wrongpass,DES,privpass1"), "priv", "1.3.6.1.4.1.9999.0.2", new string[0]);
             Assert.Equal("Failed", core.Next("SYSTEM_MESSAGE").GetParam("auth_error"));
+        }
+
+        [Fact]
+        public void AnOpaqueValueThatIsNoNumberLeavesTheListenerWorking()
+        {
+            start("", "V2", channel("c1", Level, 2, "|skip_ap=1"));
+            agent.Trap2(To, "1.3.6.1.4.1.9999.0.1", new[] { Level + "=q:0102" });
+            agent.Trap2(To, "1.3.6.1.4.1.9999.0.2", new[] { Level + "=i:8" });
+            Assert.Equal("8", core.Next("VALUE_CHANGED").GetParam("value_str"));
+        }
+
+        /// <summary>Holds the first message with this action until released, as a slow core would.</summary>
+        class Gate : SharpHandlers.IMessageSender
+        {
+            readonly CoreProbe _core;
+            readonly string _action;
+            public readonly ManualResetEventSlim Entered = new ManualResetEventSlim(), Released = new ManualResetEventSlim();
+            public Gate(CoreProbe core, string action) { _core = core; _action = action; }
+            public int SendMsg(ref Msg msg)
+            {
+                if (msg.Action == _action && !Entered.IsSet) { Entered.Set(); Released.Wait(30000); }
+                return _core.SendMsg(ref msg);
+            }
+        }
+
+        [Fact]
+        public void StoppingTheListenerWhileATrapIsHandledRaisesNoUnhandledError()
+        {
+            start("", "V2");
+            var gate = new Gate(core, "TRAPV2_RECEIVED");
+            root.SetMessageSender(gate);
+            var errors = new System.Collections.Concurrent.ConcurrentQueue<object>();
+            UnhandledExceptionEventHandler unhandled = (sender, e) => errors.Enqueue(e.ExceptionObject);
+            AppDomain.CurrentDomain.UnhandledException += unhandled;
+            try
+            {
+                agent.Trap2(To, "1.3.6.1.4.1.9999.0.1", new string[0]);
+                Assert.True(gate.Entered.Wait(30000), "the trap was not handled");
+                var rebind = System.Threading.Tasks.Task.Factory.StartNew(() => send("SNMP_WRAPPER|1|SET_PARAMS|local_ip=127.0.0.1|trap_port=16263"), System.Threading.Tasks.TaskCreationOptions.LongRunning);
+                // The listener's socket is closed once its port can be bound again.
+                for (var deadline = DateTime.Now.AddSeconds(30); ; Thread.Sleep(20))
+                {
+                    Assert.True(DateTime.Now < deadline, "the listener was not closed");
+                    try { using (new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 16262))) break; }
+                    catch (System.Net.Sockets.SocketException) { }
+                }
+                gate.Released.Set();
+                Assert.True(rebind.Wait(30000), "the listener did not restart");
+                Assert.Equal("Module started", core.Next("SYSTEM_MESSAGE").GetParam("param0"));
+                agent.Trap2("127.0.0.1:16263", "1.3.6.1.4.1.9999.0.1", new string[0]);
+                core.Next("TRAPV2_RECEIVED");
+                Assert.Empty(errors);
+            }
+            finally
+            {
+                AppDomain.CurrentDomain.UnhandledException -= unhandled;
+                gate.Released.Set();
+            }
         }
 
         [Fact]
