@@ -39,7 +39,7 @@ namespace QuadeDor
             // bytes).
             int size = hashAlgorithm.HashSize >> 3;
             hashAlgorithm.TransformBlock(magic, 0, size, null, 0);
-            byte[] id = Encoding.GetEncoding(28591).GetBytes(engineId);
+            byte[] id = Utils.EngineIdEncoding.GetBytes(engineId);
             hashAlgorithm.TransformBlock(id, 0, id.Length, null, 0);
             hashAlgorithm.TransformFinalBlock(magic, 0, size);
 

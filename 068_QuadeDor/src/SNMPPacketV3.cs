@@ -40,7 +40,7 @@ namespace QuadeDor
             index = 0;
             if (!Utils.CheckFrame(list, SNMPFrame.String, ref index, out frame, out var data)) return null;
             var result = new SNMPAuthenticationData();
-            result.MsgAutoritativeEngineID = Encoding.GetEncoding(28591).GetString(data.ToArray());
+            result.MsgAutoritativeEngineID = Utils.EngineIdEncoding.GetString(data.ToArray());
 
             if (!Utils.CheckFrame(list, SNMPFrame.Integer, ref index, out frame, out data)) return null;
             result.MsgAutoritativeEngineBoots = Utils.GetReversedUInt(data);
@@ -70,7 +70,7 @@ namespace QuadeDor
         internal List<byte> GetBytes()
         {
             var raw = new List<byte>();
-            raw.AddRange(Utils.CreateFrame(SNMPFrame.String, Encoding.GetEncoding(28591).GetBytes(MsgAutoritativeEngineID)));
+            raw.AddRange(Utils.CreateFrame(SNMPFrame.String, Utils.EngineIdEncoding.GetBytes(MsgAutoritativeEngineID)));
             raw.AddRange(Utils.CreateFrame(SNMPFrame.Integer, Utils.SetReversedUInt64(MsgAutoritativeEngineBoots)));
             raw.AddRange(Utils.CreateFrame(SNMPFrame.Integer, Utils.SetReversedUInt64(MsgAutoritativeEngineTime)));
             raw.AddRange(Utils.CreateFrame(SNMPFrame.String, Encoding.ASCII.GetBytes(MsgUserName)));
@@ -253,7 +253,7 @@ namespace QuadeDor
             index = 0;
             data = frame;
             if (!Utils.CheckFrame(data, SNMPFrame.String, ref index, out sframe, out var sendedData)) return false;
-            this.ContextEngineID = System.Text.Encoding.GetEncoding(28591).GetString(sendedData.ToArray());
+            this.ContextEngineID = Utils.EngineIdEncoding.GetString(sendedData.ToArray());
 
             if (!Utils.CheckFrame(data, SNMPFrame.String, ref index, out sframe, out sendedData)) return false;
             this.ContextName = System.Text.Encoding.ASCII.GetString(sendedData.ToArray());
@@ -274,7 +274,7 @@ namespace QuadeDor
             // Inserting at the front in reverse order leaves the engine ID first, then the context
             // name, then the PDU.
             data.InsertRange(0, Utils.CreateFrame(SNMPFrame.String, Encoding.ASCII.GetBytes(ContextName)));
-            data.InsertRange(0, Utils.CreateFrame(SNMPFrame.String, Encoding.GetEncoding(28591).GetBytes(ContextEngineID)));
+            data.InsertRange(0, Utils.CreateFrame(SNMPFrame.String, Utils.EngineIdEncoding.GetBytes(ContextEngineID)));
             data = Utils.CreateFrame(SNMPFrame.Sequence, data);
 
 

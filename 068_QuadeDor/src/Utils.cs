@@ -15,6 +15,12 @@ namespace QuadeDor
     {
         private static MIBTreeItem _mibRootItem;
 
+        /// <summary>
+        /// Engine ids are octet strings kept one character per byte (ISO-8859-1), in packets and
+        /// key localization alike, so bytes above 127 survive.
+        /// </summary>
+        internal static readonly Encoding EngineIdEncoding = Encoding.GetEncoding(28591);
+
         static Utils()
         {
             // Parsed once per process from the embedded MIB tree resource; a parse failure
