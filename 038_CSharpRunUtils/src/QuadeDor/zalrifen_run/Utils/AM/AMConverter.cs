@@ -53,10 +53,10 @@ namespace QuadeDor.zalrifen_run.Utils.AM
           bs2NetSchedule.Daily.NumDays = (byte) num;
           // The cycle starts on the earliest start date among intervals with a positive period.
           // Every offset computed below is therefore zero or more.
-          bs2NetSchedule.Daily.StartDate = timeZone.ShiftworkIntervals.Where<Timezone.ShiftworkInterval>((Func<Timezone.ShiftworkInterval, bool>) (i => i.Period > 0)).Min<Timezone.ShiftworkInterval, DateTime>((Func<Timezone.ShiftworkInterval, DateTime>) (x => x.StartDate));
+          bs2NetSchedule.Daily.StartDate = timeZone.ShiftworkIntervals.Where(i => i.Period > 0).Min(x => x.StartDate);
           // Only intervals whose period equals the first interval's period are placed; others are
           // ignored.
-          foreach (Timezone.ShiftworkInterval shiftworkInterval in timeZone.ShiftworkIntervals.Where<Timezone.ShiftworkInterval>((Func<Timezone.ShiftworkInterval, bool>) (i => i.Period == num)))
+          foreach (Timezone.ShiftworkInterval shiftworkInterval in timeZone.ShiftworkIntervals.Where(i => i.Period == num))
           {
             // The slot is the day offset from the cycle start. For example, a start on day 1 and
             // an interval starting on day 3 go into slot 2.
@@ -67,10 +67,10 @@ namespace QuadeDor.zalrifen_run.Utils.AM
               BS2NetDaySchedule bs2NetDaySchedule = bs2NetSchedule.Daily.Schedule[days];
               // Periods beyond a day's capacity are dropped; NumPeriods never exceeds
               // Periods.Count.
-              if ((int) bs2NetDaySchedule.NumPeriods < bs2NetDaySchedule.Periods.Count)
+              if (bs2NetDaySchedule.NumPeriods < bs2NetDaySchedule.Periods.Count)
               {
-                bs2NetDaySchedule.Periods[(int) bs2NetDaySchedule.NumPeriods].StartTime = AMConverter.convertTime(shiftworkInterval.BeginDateTime);
-                bs2NetDaySchedule.Periods[(int) bs2NetDaySchedule.NumPeriods].EndTime = AMConverter.convertTime(shiftworkInterval.EndDateTime);
+                bs2NetDaySchedule.Periods[bs2NetDaySchedule.NumPeriods].StartTime = AMConverter.convertTime(shiftworkInterval.BeginDateTime);
+                bs2NetDaySchedule.Periods[bs2NetDaySchedule.NumPeriods].EndTime = AMConverter.convertTime(shiftworkInterval.EndDateTime);
                 ++bs2NetDaySchedule.NumPeriods;
               }
             }
@@ -94,10 +94,10 @@ namespace QuadeDor.zalrifen_run.Utils.AM
         AMConverter.convertInterval(timeZone.Intervals, 128, holidaySchedule.Schedule);
         // The holiday schedule is counted only when it received at least one period, so a zone
         // without holiday intervals sends none.
-        if (holidaySchedule.Schedule.NumPeriods > (byte) 0)
+        if (holidaySchedule.Schedule.NumPeriods > 0)
         {
           holidaySchedule.Id = 1U;
-          bs2NetSchedule.NumHolidayShedules = (byte) 1;
+          bs2NetSchedule.NumHolidayShedules = 1;
         }
       }
       return bs2NetSchedule;
@@ -107,22 +107,22 @@ namespace QuadeDor.zalrifen_run.Utils.AM
     {
       // Minutes since midnight; seconds are dropped. For example, 13:45 becomes 13*60+45 = 825.
       // The largest value, 1439, fits in a short.
-      return (short) ((int) time.Hour * 60 + (int) time.Minute);
+      return (short) (time.Hour * 60 + time.Minute);
     }
 
     private static void convertInterval(IReadOnlyList<Timezone.Interval> intervalList, int intellectDay, BS2NetDaySchedule bsDaySchedule)
     {
       // The count is reset first, so converting into a reused day schedule overwrites it instead
       // of appending.
-      bsDaySchedule.NumPeriods = (byte) 0;
-      foreach (Timezone.Interval interval in (IEnumerable<Timezone.Interval>) intervalList)
+      bsDaySchedule.NumPeriods = 0;
+      foreach (Timezone.Interval interval in intervalList)
       {
         // The interval applies when its mask contains this day's bit. One interval can therefore
         // fill several days.
-        if ((interval.Day & intellectDay) == intellectDay && (int) bsDaySchedule.NumPeriods < bsDaySchedule.Periods.Count)
+        if ((interval.Day & intellectDay) == intellectDay && bsDaySchedule.NumPeriods < bsDaySchedule.Periods.Count)
         {
-          bsDaySchedule.Periods[(int) bsDaySchedule.NumPeriods].StartTime = AMConverter.convertTime(interval.BeginTime);
-          bsDaySchedule.Periods[(int) bsDaySchedule.NumPeriods].EndTime = AMConverter.convertTime(interval.EndTime);
+          bsDaySchedule.Periods[bsDaySchedule.NumPeriods].StartTime = AMConverter.convertTime(interval.BeginTime);
+          bsDaySchedule.Periods[bsDaySchedule.NumPeriods].EndTime = AMConverter.convertTime(interval.EndTime);
           ++bsDaySchedule.NumPeriods;
         }
       }
@@ -142,22 +142,22 @@ namespace QuadeDor.zalrifen_run.Utils.AM
           bs2NetHolidayGroup.Name = "Holidays";
           // Only today's and later dates are kept, and at most 128 of them. Past holidays are
           // dropped, so the result depends on the day of conversion.
-          bs2NetHolidayGroup.Holidays = ((IEnumerable<BS2NetHoliday>) holidays.Where<DateTime>((Func<DateTime, bool>) (h => h >= DateTime.Today)).Select<DateTime, BS2NetHoliday>((Func<DateTime, BS2NetHoliday>) (h => new BS2NetHoliday()
+          bs2NetHolidayGroup.Holidays = holidays.Where(h => h >= DateTime.Today).Select(h => new BS2NetHoliday()
           {
             Date = h,
             Recurrence = recurrence
-          })).Take<BS2NetHoliday>(128)).ToArray<BS2NetHoliday>();
+          }).Take(128).ToArray();
           break;
         default:
           bs2NetHolidayGroup.Name = recurrence.ToString();
           // Recurring groups select holidays by year: the year is 2000 plus the enum value. For
           // example, value 3 selects dates in 2003. No "today or later" filter applies here.
           int recurrenceYear = 2000 + (int) recurrence;
-          bs2NetHolidayGroup.Holidays = ((IEnumerable<BS2NetHoliday>) holidays.Where<DateTime>((Func<DateTime, bool>) (h => h.Year == recurrenceYear)).Select<DateTime, BS2NetHoliday>((Func<DateTime, BS2NetHoliday>) (h => new BS2NetHoliday()
+          bs2NetHolidayGroup.Holidays = holidays.Where(h => h.Year == recurrenceYear).Select(h => new BS2NetHoliday()
           {
             Date = h,
             Recurrence = recurrence
-          })).Take<BS2NetHoliday>(128)).ToArray<BS2NetHoliday>();
+          }).Take(128).ToArray();
           break;
       }
       return bs2NetHolidayGroup;
@@ -173,20 +173,20 @@ namespace QuadeDor.zalrifen_run.Utils.AM
       BS2NetAccessLevel bs2NetAccessLevel = new BS2NetAccessLevel();
       bs2NetAccessLevel.Id = id;
       bs2NetAccessLevel.Name = name;
-      bs2NetAccessLevel.NumDoorSchedules = (byte) 0;
+      bs2NetAccessLevel.NumDoorSchedules = 0;
       foreach (Level.AccessPoint accessPoint in accessLevel.AccessPoints)
       {
         // Door schedules are capped by the device array; further access points are skipped.
-        if ((int) bs2NetAccessLevel.NumDoorSchedules < bs2NetAccessLevel.DoorSchedules.Count)
+        if (bs2NetAccessLevel.NumDoorSchedules < bs2NetAccessLevel.DoorSchedules.Count)
         {
           // A door matches on both core type and core id. Access points with no known door are
           // skipped.
-          DoorIntellectObject doorObject = doorIntellectObjectList.Find((Predicate<DoorIntellectObject>) (x =>
+          DoorIntellectObject doorObject = doorIntellectObjectList.Find(x =>
           {
             if (x.CoreType == accessPoint.Type)
               return x.CoreId == accessPoint.Id;
             return false;
-          }));
+          });
           if (doorObject != null)
           {
             switch (accessPoint.TimeZone)
@@ -194,13 +194,13 @@ namespace QuadeDor.zalrifen_run.Utils.AM
               // -2 maps to the "never" schedule (0) and -1 to the "always" schedule (1). No
               // association lookup happens for these values.
               case -2:
-                bs2NetAccessLevel.DoorSchedules[(int) bs2NetAccessLevel.NumDoorSchedules].DoorId = doorObject.Id;
-                bs2NetAccessLevel.DoorSchedules[(int) bs2NetAccessLevel.NumDoorSchedules].ScheduleId = 0U;
+                bs2NetAccessLevel.DoorSchedules[bs2NetAccessLevel.NumDoorSchedules].DoorId = doorObject.Id;
+                bs2NetAccessLevel.DoorSchedules[bs2NetAccessLevel.NumDoorSchedules].ScheduleId = 0U;
                 ++bs2NetAccessLevel.NumDoorSchedules;
                 continue;
               case -1:
-                bs2NetAccessLevel.DoorSchedules[(int) bs2NetAccessLevel.NumDoorSchedules].DoorId = doorObject.Id;
-                bs2NetAccessLevel.DoorSchedules[(int) bs2NetAccessLevel.NumDoorSchedules].ScheduleId = 1U;
+                bs2NetAccessLevel.DoorSchedules[bs2NetAccessLevel.NumDoorSchedules].DoorId = doorObject.Id;
+                bs2NetAccessLevel.DoorSchedules[bs2NetAccessLevel.NumDoorSchedules].ScheduleId = 1U;
                 ++bs2NetAccessLevel.NumDoorSchedules;
                 continue;
               default:
@@ -209,8 +209,8 @@ namespace QuadeDor.zalrifen_run.Utils.AM
                 Association<int, uint> timeZoneAssociation = associationStorage.FindTimeZoneByIntellectId(accessPoint.TimeZone);
                 if (timeZoneAssociation != null)
                 {
-                  bs2NetAccessLevel.DoorSchedules[(int) bs2NetAccessLevel.NumDoorSchedules].DoorId = doorObject.Id;
-                  bs2NetAccessLevel.DoorSchedules[(int) bs2NetAccessLevel.NumDoorSchedules].ScheduleId = timeZoneAssociation.DeviceId;
+                  bs2NetAccessLevel.DoorSchedules[bs2NetAccessLevel.NumDoorSchedules].DoorId = doorObject.Id;
+                  bs2NetAccessLevel.DoorSchedules[bs2NetAccessLevel.NumDoorSchedules].ScheduleId = timeZoneAssociation.DeviceId;
                   ++bs2NetAccessLevel.NumDoorSchedules;
                   continue;
                 }
@@ -224,9 +224,9 @@ namespace QuadeDor.zalrifen_run.Utils.AM
       bs2NetAccessGroup.Name = name;
       // Each level gets a one-level access group with the same id. Users reference that id as
       // their group.
-      bs2NetAccessGroup.NumAccessLevels = (byte) 1;
+      bs2NetAccessGroup.NumAccessLevels = 1;
       bs2NetAccessGroup.AccessLevels[0] = id;
-      return Tuple.Create<BS2NetAccessLevel, BS2NetAccessGroup>(bs2NetAccessLevel, bs2NetAccessGroup);
+      return Tuple.Create(bs2NetAccessLevel, bs2NetAccessGroup);
     }
 
     public static BS2NetScheduledLockUnlockZone ConvertScheduledLockUnlockZone(
@@ -244,7 +244,7 @@ namespace QuadeDor.zalrifen_run.Utils.AM
         ZoneId = id,
         LockScheduleId = lockIdAssoc?.DeviceId ?? 0U,
         UnlockScheduleId = unlockIdAssoc?.DeviceId ?? 0U,
-        DoorIds = ((IEnumerable<DoorIntellectObject>) doors).Where<DoorIntellectObject>((Func<DoorIntellectObject, bool>) (d => doorIds.ContainsKey(d.CoreId))).Select<DoorIntellectObject, uint>((Func<DoorIntellectObject, uint>) (d => d.Id)).ToArray<uint>()
+        DoorIds = doors.Where(d => doorIds.ContainsKey(d.CoreId)).Select(d => d.Id).ToArray()
       };
     }
 
@@ -257,22 +257,22 @@ namespace QuadeDor.zalrifen_run.Utils.AM
       // The fixed id 1 must match the group id assigned to "always" users in ConvertUser.
       bs2NetAccessLevel.Id = 1U;
       bs2NetAccessLevel.Name = name;
-      bs2NetAccessLevel.NumDoorSchedules = (byte) 0;
+      bs2NetAccessLevel.NumDoorSchedules = 0;
       foreach (DoorIntellectObject doorIntellectObject in doorIntellectObjectList)
       {
-        if ((int) bs2NetAccessLevel.NumDoorSchedules < bs2NetAccessLevel.DoorSchedules.Count)
+        if (bs2NetAccessLevel.NumDoorSchedules < bs2NetAccessLevel.DoorSchedules.Count)
         {
-          bs2NetAccessLevel.DoorSchedules[(int) bs2NetAccessLevel.NumDoorSchedules].DoorId = doorIntellectObject.Id;
-          bs2NetAccessLevel.DoorSchedules[(int) bs2NetAccessLevel.NumDoorSchedules].ScheduleId = 1U;
+          bs2NetAccessLevel.DoorSchedules[bs2NetAccessLevel.NumDoorSchedules].DoorId = doorIntellectObject.Id;
+          bs2NetAccessLevel.DoorSchedules[bs2NetAccessLevel.NumDoorSchedules].ScheduleId = 1U;
           ++bs2NetAccessLevel.NumDoorSchedules;
         }
       }
       BS2NetAccessGroup bs2NetAccessGroup = new BS2NetAccessGroup();
       bs2NetAccessGroup.Id = 1U;
       bs2NetAccessGroup.Name = name;
-      bs2NetAccessGroup.NumAccessLevels = (byte) 1;
+      bs2NetAccessGroup.NumAccessLevels = 1;
       bs2NetAccessGroup.AccessLevels[0] = 1U;
-      return Tuple.Create<BS2NetAccessLevel, BS2NetAccessGroup>(bs2NetAccessLevel, bs2NetAccessGroup);
+      return Tuple.Create(bs2NetAccessLevel, bs2NetAccessGroup);
     }
 
     public static BS2NetUserFaceExBlob ConvertUser(
@@ -287,9 +287,9 @@ namespace QuadeDor.zalrifen_run.Utils.AM
       userFaceExBlob.User.UserId = id;
       // OR-ing in None leaves the flag unchanged for unblocked users.
       userFaceExBlob.User.Flag |= user.IsBlocked ? BS2NetUserFlag.UserIsInactive : BS2NetUserFlag.None;
-      userFaceExBlob.User.NumCards = (byte) 0;
-      userFaceExBlob.User.NumFingers = (byte) 0;
-      userFaceExBlob.User.NumFaces = (byte) 0;
+      userFaceExBlob.User.NumCards = 0;
+      userFaceExBlob.User.NumFingers = 0;
+      userFaceExBlob.User.NumFaces = 0;
       // A missing begin date becomes a fixed early date. A missing expiry becomes ten years from
       // today, so the same user converts differently on different days.
       userFaceExBlob.Setting.StartTime = user.Begin ?? new DateTime(2001, 1, 1);
@@ -327,16 +327,16 @@ namespace QuadeDor.zalrifen_run.Utils.AM
         if (index == 0)
           userFaceExBlob.AccessGroupId[0] = 0U;
       }
-      if (userDataOptions.HasFlag((Enum) Support.Pin) && !string.IsNullOrWhiteSpace(user.PinCode))
+      if (userDataOptions.HasFlag(Support.Pin) && !string.IsNullOrWhiteSpace(user.PinCode))
         BS2NetConnection.MakePinCode(user.PinCode, userFaceExBlob.Pin);
-      if (userDataOptions.HasFlag((Enum) Support.Card))
+      if (userDataOptions.HasFlag(Support.Card))
       {
         List<User.Card> cardList;
         // Cards held in CustomIds for this user are added to the user's own cards. Duplicates are
         // not removed, and cards the converter rejects are skipped.
         if (!CustomIds.Instance.UserCards.TryGetValue(user.Id, out cardList))
           cardList = new List<User.Card>();
-        foreach (User.Card card in user.Cards.Concat<User.Card>((IEnumerable<User.Card>) cardList))
+        foreach (User.Card card in user.Cards.Concat(cardList))
         {
           BS2NetCSNCard cardObj;
           if (CardConverter.TryGetBS2NetCardFromCard(card.Facility, card.Code, out cardObj))
@@ -349,7 +349,7 @@ namespace QuadeDor.zalrifen_run.Utils.AM
       string QRCodeData;
       // A QR code is sent only when the device supports it. A write failure throws and aborts the
       // whole user conversion, unlike a rejected card.
-      if (support.HasFlag((Enum) BS2Support.Qrcode) && user.ExtendedParams.TryGetValue("zalrifen_qr_code", out QRCodeData) && !string.IsNullOrWhiteSpace(QRCodeData))
+      if (support.HasFlag(BS2Support.Qrcode) && user.ExtendedParams.TryGetValue("zalrifen_qr_code", out QRCodeData) && !string.IsNullOrWhiteSpace(QRCodeData))
       {
         BS2NetCSNCard cardObj;
         BS2NetError bs2NetError = BS2NetConnection.WriteQRCode(QRCodeData, out cardObj);
@@ -358,7 +358,7 @@ namespace QuadeDor.zalrifen_run.Utils.AM
         userFaceExBlob.CardObjs.Add(cardObj);
         ++userFaceExBlob.User.NumCards;
       }
-      if (userDataOptions.HasFlag((Enum) Support.Finger))
+      if (userDataOptions.HasFlag(Support.Finger))
       {
         BS2NetList<BS2NetFingerprint> convertFingerprints = AMConverter.convertFingerprints(user.ExtendedParams, "suprema_fingerprints");
         userFaceExBlob.FingerObjs.AddRange(convertFingerprints);
@@ -367,18 +367,18 @@ namespace QuadeDor.zalrifen_run.Utils.AM
       }
       // When the Face option is set, the plain face path is used and extended faces are never
       // tried.
-      if (userDataOptions.HasFlag((Enum) Support.Face))
+      if (userDataOptions.HasFlag(Support.Face))
       {
         BS2NetList<BS2NetFace> faces = AMConverter.ConvertFaces(user.ExtendedParams, "zalrifen_faces");
         userFaceExBlob.FaceObjs.AddRange(faces);
         userFaceExBlob.User.NumFaces = (byte) faces.Count;
       }
-      else if (support.HasFlag((Enum) BS2Support.ExtendedFace))
+      else if (support.HasFlag(BS2Support.ExtendedFace))
       {
         BS2NetList<BS2NetFaceEx> faceExs = AMConverter.ConvertFaceExs(user.Id, user.ExtendedParams, "zalrifen_faces");
         userFaceExBlob.FaceExObjs.AddRange(faceExs);
         userFaceExBlob.User.NumFaces = (byte) faceExs.Count;
-        Trace.TraceInformation(string.Format("suprema: user[{0} faceListCount={1} exCount={2} numFaces={3}", (object) user.Id, (object) faceExs.Count, (object) userFaceExBlob.FaceExObjs.Count, (object) userFaceExBlob.User.NumFaces));
+        Trace.TraceInformation(string.Format("suprema: user[{0} faceListCount={1} exCount={2} numFaces={3}", user.Id, faceExs.Count, userFaceExBlob.FaceExObjs.Count, userFaceExBlob.User.NumFaces));
       }
       // Extended auth settings are sent only when the device reports some capability.
       if (support != BS2Support.None)
@@ -394,13 +394,13 @@ namespace QuadeDor.zalrifen_run.Utils.AM
     private static string getUserFullName(User user)
     {
       StringBuilder stringBuilder = new StringBuilder();
-      stringBuilder.AppendFormat("\"{0}", (object) user.Name);
-      string str1 = (string) null;
+      stringBuilder.AppendFormat("\"{0}", user.Name);
+      string str1 = null;
       if (user.ExtendedParams.TryGetValue("surname", out str1) && !string.IsNullOrEmpty(str1))
-        stringBuilder.AppendFormat(" {0}", (object) str1);
-      string str2 = (string) null;
+        stringBuilder.AppendFormat(" {0}", str1);
+      string str2 = null;
       if (user.ExtendedParams.TryGetValue("patronymic", out str2) && !string.IsNullOrEmpty(str2))
-        stringBuilder.AppendFormat(" {0}", (object) str2);
+        stringBuilder.AppendFormat(" {0}", str2);
       return stringBuilder.ToString();
     }
 
@@ -639,7 +639,7 @@ namespace QuadeDor.zalrifen_run.Utils.AM
       string paramName)
     {
       BS2NetList<BS2NetFingerprint> bs2NetList = new BS2NetList<BS2NetFingerprint>();
-      string str = (string) null;
+      string str = null;
       if (!extendedParams.TryGetValue(paramName, out str))
         return new BS2NetList<BS2NetFingerprint>();
       List<FingerprintIntellectData> fingerprintIntelelctData = FingerprintIntellectDataConverter.StringToFingerprintIntelelctDataList(str);
@@ -670,7 +670,7 @@ namespace QuadeDor.zalrifen_run.Utils.AM
       BS2NetFingerprint bs2NetFingerprint = new BS2NetFingerprint();
       bs2NetFingerprint.Flag = fingerprintIntellectData.Flag == 1 ? BS2NetFingerprintFlag.Duress : BS2NetFingerprintFlag.None;
       // Every fingerprint gets index 0.
-      bs2NetFingerprint.Index = (byte) 0;
+      bs2NetFingerprint.Index = 0;
       try
       {
         // Invalid base64 in either template returns null, which empties the caller's whole list.
@@ -679,7 +679,7 @@ namespace QuadeDor.zalrifen_run.Utils.AM
       }
       catch
       {
-        return (BS2NetFingerprint) null;
+        return null;
       }
       return bs2NetFingerprint;
     }
@@ -689,7 +689,7 @@ namespace QuadeDor.zalrifen_run.Utils.AM
       string paramName)
     {
       BS2NetList<BS2NetFace> bs2NetList = new BS2NetList<BS2NetFace>();
-      string str1 = (string) null;
+      string str1 = null;
       if (!extendedParams.TryGetValue(paramName, out str1))
         return new BS2NetList<BS2NetFace>();
       List<FaceIntellectData> faceList = FaceIntellectDataConverter.StringToIntellectFaceList(str1);
@@ -697,12 +697,12 @@ namespace QuadeDor.zalrifen_run.Utils.AM
         return new BS2NetList<BS2NetFace>();
       byte num = 0;
       // Null entries are kept in the sequence so the loop can reject the whole list on them.
-      foreach (FaceIntellectData faceIntellectData in faceList.Where<FaceIntellectData>((Func<FaceIntellectData, bool>) (d =>
+      foreach (FaceIntellectData faceIntellectData in faceList.Where(d =>
       {
         if (d != null)
           return !d.IsTemplateEx;
         return true;
-      })))
+      }))
       {
         if (faceIntellectData == null)
           return new BS2NetList<BS2NetFace>();
@@ -724,7 +724,7 @@ namespace QuadeDor.zalrifen_run.Utils.AM
       {
         // With image-data validation off, only the header is read to get the size. Both sides must
         // be at least 250 pixels.
-        using (Image image = Image.FromStream((Stream) fileStream, false, false))
+        using (Image image = Image.FromStream(fileStream, false, false))
           return image.Width >= 250 && image.Height >= 250;
       }
     }
@@ -744,16 +744,16 @@ namespace QuadeDor.zalrifen_run.Utils.AM
       string str;
       if (extendedParams.TryGetValue(paramName, out str))
         intellectDataList = FaceIntellectDataConverter.StringToIntellectFaceList(str) ?? intellectDataList;
-      Trace.TraceInformation(string.Format("suprema: user[{0}] faceIntellectDataList={1}", (object) userId, (object) intellectDataList.Count));
+      Trace.TraceInformation(string.Format("suprema: user[{0}] faceIntellectDataList={1}", userId, intellectDataList.Count));
       byte num = 0;
       // Extended faces stop at the first null or failed entry but keep those already converted,
       // unlike ConvertFaces which returns empty.
-      foreach (FaceIntellectData faceIntellectData in intellectDataList.Where<FaceIntellectData>((Func<FaceIntellectData, bool>) (d =>
+      foreach (FaceIntellectData faceIntellectData in intellectDataList.Where(d =>
       {
         if (d != null)
           return d.IsTemplateEx;
         return true;
-      })))
+      }))
       {
         if (faceIntellectData == null)
           break;
@@ -775,7 +775,7 @@ namespace QuadeDor.zalrifen_run.Utils.AM
       catch
       {
         Trace.TraceError("suprema: user[" + userId + "] has a bad photo");
-        AMConverter.Notice?.Invoke((object) null, new NoticeEventArgs(string.Format(Resources.BadUserImageFmt, (object) userId)));
+        AMConverter.Notice?.Invoke(null, new NoticeEventArgs(string.Format(Resources.BadUserImageFmt, userId)));
       }
       return bs2NetList;
     }
@@ -791,7 +791,7 @@ namespace QuadeDor.zalrifen_run.Utils.AM
       bs2NetFace.Flag = faceIntellectData.Flag;
       // More templates than the device holds makes the face unusable, and null is returned.
       if (faceIntellectData.TemplateData.Count > bs2NetFace.TemplateData.Count)
-        return (BS2NetFace) null;
+        return null;
       bs2NetFace.NumOfTemplate = (byte) faceIntellectData.TemplateData.Count;
       for (int index1 = 0; index1 < faceIntellectData.TemplateData.Count; ++index1)
       {
@@ -802,7 +802,7 @@ namespace QuadeDor.zalrifen_run.Utils.AM
         }
         catch
         {
-          return (BS2NetFace) null;
+          return null;
         }
         // An empty template leaves its slot unfilled but is still counted in NumOfTemplate.
         if (source.Length != 0)
@@ -810,7 +810,7 @@ namespace QuadeDor.zalrifen_run.Utils.AM
           // Each decoded template must exactly fill the device slot; any other length returns
           // null.
           if (source.Length != bs2NetFace.TemplateData[index1].Count)
-            return (BS2NetFace) null;
+            return null;
           bs2NetFace.TemplateData[index1].Fill(source);
         }
       }
@@ -827,12 +827,12 @@ namespace QuadeDor.zalrifen_run.Utils.AM
       bs2NetFaceEx.FaceIndex = index;
       bs2NetFaceEx.Flag = faceIntellectData.Flag;
       bs2NetFaceEx.NumOfTemplate = (byte) faceIntellectData.TemplateData.Count;
-      bs2NetFaceEx.ImageLen = (uint) faceIntellectData.ImageLen;
+      bs2NetFaceEx.ImageLen = faceIntellectData.ImageLen;
       bs2NetFaceEx.ImageData.Fill(Convert.FromBase64String(faceIntellectData.ImageData));
       bs2NetFaceEx.IrImageData.Fill(Convert.FromBase64String(faceIntellectData.IRImageData));
       bs2NetFaceEx.IrImageLen = faceIntellectData.IRImageLen;
-      if ((int) bs2NetFaceEx.NumOfTemplate > bs2NetFaceEx.TemplateEx.Count)
-        return (BS2NetFaceEx) null;
+      if (bs2NetFaceEx.NumOfTemplate > bs2NetFaceEx.TemplateEx.Count)
+        return null;
       for (int index1 = 0; index1 < faceIntellectData.TemplateData.Count; ++index1)
       {
         byte[] source;
@@ -842,17 +842,17 @@ namespace QuadeDor.zalrifen_run.Utils.AM
         }
         catch
         {
-          return (BS2NetFaceEx) null;
+          return null;
         }
         if (source.Length != 0)
         {
           if (source.Length != bs2NetFaceEx.TemplateEx[index1].Data.Count)
-            return (BS2NetFaceEx) null;
+            return null;
           bs2NetFaceEx.TemplateEx[index1].Data.Fill(source);
           bs2NetFaceEx.TemplateEx[index1].IsIR = faceIntellectData.TemplateIsIR[index1];
           // The flag read from the data is replaced with 1 once any non-empty template has been
           // filled.
-          bs2NetFaceEx.Flag = (byte) 1;
+          bs2NetFaceEx.Flag = 1;
         }
       }
       return bs2NetFaceEx;
