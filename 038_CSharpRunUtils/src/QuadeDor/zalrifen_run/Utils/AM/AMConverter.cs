@@ -195,12 +195,12 @@ namespace QuadeDor.zalrifen_run.Utils.AM
               // association lookup happens for these values.
               case -2:
                 bs2NetAccessLevel.DoorSchedules[bs2NetAccessLevel.NumDoorSchedules].DoorId = doorObject.Id;
-                bs2NetAccessLevel.DoorSchedules[bs2NetAccessLevel.NumDoorSchedules].ScheduleId = 0U;
+                bs2NetAccessLevel.DoorSchedules[bs2NetAccessLevel.NumDoorSchedules].ScheduleId = SCHEDULE_NEVER;
                 ++bs2NetAccessLevel.NumDoorSchedules;
                 continue;
               case -1:
                 bs2NetAccessLevel.DoorSchedules[bs2NetAccessLevel.NumDoorSchedules].DoorId = doorObject.Id;
-                bs2NetAccessLevel.DoorSchedules[bs2NetAccessLevel.NumDoorSchedules].ScheduleId = 1U;
+                bs2NetAccessLevel.DoorSchedules[bs2NetAccessLevel.NumDoorSchedules].ScheduleId = SCHEDULE_ALWAYS;
                 ++bs2NetAccessLevel.NumDoorSchedules;
                 continue;
               default:
@@ -242,8 +242,8 @@ namespace QuadeDor.zalrifen_run.Utils.AM
       return new BS2NetScheduledLockUnlockZone()
       {
         ZoneId = id,
-        LockScheduleId = lockIdAssoc?.DeviceId ?? 0U,
-        UnlockScheduleId = unlockIdAssoc?.DeviceId ?? 0U,
+        LockScheduleId = lockIdAssoc?.DeviceId ?? SCHEDULE_NEVER,
+        UnlockScheduleId = unlockIdAssoc?.DeviceId ?? SCHEDULE_NEVER,
         DoorIds = doors.Where(d => doorIds.ContainsKey(d.CoreId)).Select(d => d.Id).ToArray()
       };
     }
@@ -255,7 +255,7 @@ namespace QuadeDor.zalrifen_run.Utils.AM
     {
       BS2NetAccessLevel bs2NetAccessLevel = new BS2NetAccessLevel();
       // The fixed id 1 must match the group id assigned to "always" users in ConvertUser.
-      bs2NetAccessLevel.Id = 1U;
+      bs2NetAccessLevel.Id = ACCESS_LEVEL_ALWAYS;
       bs2NetAccessLevel.Name = name;
       bs2NetAccessLevel.NumDoorSchedules = 0;
       foreach (DoorIntellectObject doorIntellectObject in doorIntellectObjectList)
@@ -263,15 +263,15 @@ namespace QuadeDor.zalrifen_run.Utils.AM
         if (bs2NetAccessLevel.NumDoorSchedules < bs2NetAccessLevel.DoorSchedules.Count)
         {
           bs2NetAccessLevel.DoorSchedules[bs2NetAccessLevel.NumDoorSchedules].DoorId = doorIntellectObject.Id;
-          bs2NetAccessLevel.DoorSchedules[bs2NetAccessLevel.NumDoorSchedules].ScheduleId = 1U;
+          bs2NetAccessLevel.DoorSchedules[bs2NetAccessLevel.NumDoorSchedules].ScheduleId = SCHEDULE_ALWAYS;
           ++bs2NetAccessLevel.NumDoorSchedules;
         }
       }
       BS2NetAccessGroup bs2NetAccessGroup = new BS2NetAccessGroup();
-      bs2NetAccessGroup.Id = 1U;
+      bs2NetAccessGroup.Id = ACCESS_GROUP_ALWAYS;
       bs2NetAccessGroup.Name = name;
       bs2NetAccessGroup.NumAccessLevels = 1;
-      bs2NetAccessGroup.AccessLevels[0] = 1U;
+      bs2NetAccessGroup.AccessLevels[0] = ACCESS_LEVEL_ALWAYS;
       return Tuple.Create(bs2NetAccessLevel, bs2NetAccessGroup);
     }
 
@@ -301,10 +301,10 @@ namespace QuadeDor.zalrifen_run.Utils.AM
       userFaceExBlob.UserName = AMConverter.getUserFullName(user);
       // "Never" is checked before "always", so it wins when both are set.
       if (user.IsNeverLevel)
-        userFaceExBlob.AccessGroupId[0] = 0U;
+        userFaceExBlob.AccessGroupId[0] = ACCESS_GROUP_NEVER;
       else if (user.IsAlwaysLevel)
       {
-        userFaceExBlob.AccessGroupId[0] = 1U;
+        userFaceExBlob.AccessGroupId[0] = ACCESS_GROUP_ALWAYS;
       }
       else
       {
@@ -325,7 +325,7 @@ namespace QuadeDor.zalrifen_run.Utils.AM
         }
         // A user with no mapped level gets group 0, the same as "never".
         if (index == 0)
-          userFaceExBlob.AccessGroupId[0] = 0U;
+          userFaceExBlob.AccessGroupId[0] = ACCESS_GROUP_NEVER;
       }
       if (userDataOptions.HasFlag(Support.Pin) && !string.IsNullOrWhiteSpace(user.PinCode))
         BS2NetConnection.MakePinCode(user.PinCode, userFaceExBlob.Pin);
@@ -648,7 +648,7 @@ namespace QuadeDor.zalrifen_run.Utils.AM
       foreach (FingerprintIntellectData fingerprintData in fingerprintIntelelctData)
       {
         // The cap of 10 matches MAX_FINGERPRINTS; extra entries are ignored.
-        if (bs2NetList.Count < 10)
+        if (bs2NetList.Count < MAX_FINGERPRINTS)
         {
           // One null or unconvertible entry discards the whole list, not just that entry.
           if (fingerprintData == null)
