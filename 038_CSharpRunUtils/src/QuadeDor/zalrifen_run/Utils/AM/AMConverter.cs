@@ -42,21 +42,21 @@ namespace QuadeDor.zalrifen_run.Utils.AM
       bs2NetSchedule.Name = name;
       // The shift period comes only from the first shiftwork interval. A daily schedule is built
       // only when there is a period and no weekly intervals; otherwise the weekly branch runs.
-      int num = timeZone.ShiftworkIntervals.Count > 0 ? timeZone.ShiftworkIntervals[0].Period : 0;
-      if (num > 0 && timeZone.Intervals.Count == 0)
+      int shiftPeriod = timeZone.ShiftworkIntervals.Count > 0 ? timeZone.ShiftworkIntervals[0].Period : 0;
+      if (shiftPeriod > 0 && timeZone.Intervals.Count == 0)
       {
         bs2NetSchedule.IsDaily = true;
         // If the period is longer than the device's daily slot count, the schedule is still marked
         // daily but no day is filled.
-        if (num <= ((IEnumerable<BS2NetDaySchedule>) bs2NetSchedule.Daily.Schedule).Count())
+        if (shiftPeriod <= ((IEnumerable<BS2NetDaySchedule>) bs2NetSchedule.Daily.Schedule).Count())
         {
-          bs2NetSchedule.Daily.NumDays = (byte) num;
+          bs2NetSchedule.Daily.NumDays = (byte) shiftPeriod;
           // The cycle starts on the earliest start date among intervals with a positive period.
           // Every offset computed below is therefore zero or more.
           bs2NetSchedule.Daily.StartDate = timeZone.ShiftworkIntervals.Where(i => i.Period > 0).Min(x => x.StartDate);
           // Only intervals whose period equals the first interval's period are placed; others are
           // ignored.
-          foreach (Timezone.ShiftworkInterval shiftworkInterval in timeZone.ShiftworkIntervals.Where(i => i.Period == num))
+          foreach (Timezone.ShiftworkInterval shiftworkInterval in timeZone.ShiftworkIntervals.Where(i => i.Period == shiftPeriod))
           {
             // The slot is the day offset from the cycle start. For example, a start on day 1 and
             // an interval starting on day 3 go into slot 2.
@@ -395,12 +395,12 @@ namespace QuadeDor.zalrifen_run.Utils.AM
     {
       StringBuilder stringBuilder = new StringBuilder();
       stringBuilder.AppendFormat("\"{0}", user.Name);
-      string str1 = null;
-      if (user.ExtendedParams.TryGetValue("surname", out str1) && !string.IsNullOrEmpty(str1))
-        stringBuilder.AppendFormat(" {0}", str1);
-      string str2 = null;
-      if (user.ExtendedParams.TryGetValue("patronymic", out str2) && !string.IsNullOrEmpty(str2))
-        stringBuilder.AppendFormat(" {0}", str2);
+      string surname = null;
+      if (user.ExtendedParams.TryGetValue("surname", out surname) && !string.IsNullOrEmpty(surname))
+        stringBuilder.AppendFormat(" {0}", surname);
+      string patronymic = null;
+      if (user.ExtendedParams.TryGetValue("patronymic", out patronymic) && !string.IsNullOrEmpty(patronymic))
+        stringBuilder.AppendFormat(" {0}", patronymic);
       return stringBuilder.ToString();
     }
 
@@ -639,10 +639,10 @@ namespace QuadeDor.zalrifen_run.Utils.AM
       string paramName)
     {
       BS2NetList<BS2NetFingerprint> bs2NetList = new BS2NetList<BS2NetFingerprint>();
-      string str = null;
-      if (!extendedParams.TryGetValue(paramName, out str))
+      string fingerprintsText = null;
+      if (!extendedParams.TryGetValue(paramName, out fingerprintsText))
         return new BS2NetList<BS2NetFingerprint>();
-      List<FingerprintIntellectData> fingerprintIntelelctData = FingerprintIntellectDataConverter.StringToFingerprintIntelelctDataList(str);
+      List<FingerprintIntellectData> fingerprintIntelelctData = FingerprintIntellectDataConverter.StringToFingerprintIntelelctDataList(fingerprintsText);
       if (fingerprintIntelelctData == null)
         return new BS2NetList<BS2NetFingerprint>();
       foreach (FingerprintIntellectData fingerprintData in fingerprintIntelelctData)
@@ -689,13 +689,13 @@ namespace QuadeDor.zalrifen_run.Utils.AM
       string paramName)
     {
       BS2NetList<BS2NetFace> bs2NetList = new BS2NetList<BS2NetFace>();
-      string str1 = null;
-      if (!extendedParams.TryGetValue(paramName, out str1))
+      string facesText = null;
+      if (!extendedParams.TryGetValue(paramName, out facesText))
         return new BS2NetList<BS2NetFace>();
-      List<FaceIntellectData> faceList = FaceIntellectDataConverter.StringToIntellectFaceList(str1);
+      List<FaceIntellectData> faceList = FaceIntellectDataConverter.StringToIntellectFaceList(facesText);
       if (faceList == null)
         return new BS2NetList<BS2NetFace>();
-      byte num = 0;
+      byte faceIndex = 0;
       // Null entries are kept in the sequence so the loop can reject the whole list on them.
       foreach (FaceIntellectData faceIntellectData in faceList.Where(d =>
       {
@@ -707,7 +707,7 @@ namespace QuadeDor.zalrifen_run.Utils.AM
         if (faceIntellectData == null)
           return new BS2NetList<BS2NetFace>();
         // Face indexes count only non-extended faces, starting at 0.
-        BS2NetFace face = AMConverter.convertFace(faceIntellectData, num++);
+        BS2NetFace face = AMConverter.convertFace(faceIntellectData, faceIndex++);
         if (face == null)
           return new BS2NetList<BS2NetFace>();
         bs2NetList.Add(face);
@@ -741,11 +741,11 @@ namespace QuadeDor.zalrifen_run.Utils.AM
     {
       BS2NetList<BS2NetFaceEx> bs2NetList = new BS2NetList<BS2NetFaceEx>();
       List<FaceIntellectData> intellectDataList = new List<FaceIntellectData>();
-      string str;
-      if (extendedParams.TryGetValue(paramName, out str))
-        intellectDataList = FaceIntellectDataConverter.StringToIntellectFaceList(str) ?? intellectDataList;
+      string facesText;
+      if (extendedParams.TryGetValue(paramName, out facesText))
+        intellectDataList = FaceIntellectDataConverter.StringToIntellectFaceList(facesText) ?? intellectDataList;
       Trace.TraceInformation(string.Format("suprema: user[{0}] faceIntellectDataList={1}", userId, intellectDataList.Count));
-      byte num = 0;
+      byte faceIndex = 0;
       // Extended faces stop at the first null or failed entry but keep those already converted,
       // unlike ConvertFaces which returns empty.
       foreach (FaceIntellectData faceIntellectData in intellectDataList.Where(d =>
@@ -757,7 +757,7 @@ namespace QuadeDor.zalrifen_run.Utils.AM
       {
         if (faceIntellectData == null)
           break;
-        BS2NetFaceEx faceEx = AMConverter.convertFaceEx(faceIntellectData, num++);
+        BS2NetFaceEx faceEx = AMConverter.convertFaceEx(faceIntellectData, faceIndex++);
         if (faceEx == null)
           break;
         bs2NetList.Add(faceEx);
@@ -793,12 +793,12 @@ namespace QuadeDor.zalrifen_run.Utils.AM
       if (faceIntellectData.TemplateData.Count > bs2NetFace.TemplateData.Count)
         return null;
       bs2NetFace.NumOfTemplate = (byte) faceIntellectData.TemplateData.Count;
-      for (int index1 = 0; index1 < faceIntellectData.TemplateData.Count; ++index1)
+      for (int templateIndex = 0; templateIndex < faceIntellectData.TemplateData.Count; ++templateIndex)
       {
         byte[] source;
         try
         {
-          source = Convert.FromBase64String(faceIntellectData.TemplateData[index1]);
+          source = Convert.FromBase64String(faceIntellectData.TemplateData[templateIndex]);
         }
         catch
         {
@@ -809,9 +809,9 @@ namespace QuadeDor.zalrifen_run.Utils.AM
         {
           // Each decoded template must exactly fill the device slot; any other length returns
           // null.
-          if (source.Length != bs2NetFace.TemplateData[index1].Count)
+          if (source.Length != bs2NetFace.TemplateData[templateIndex].Count)
             return null;
-          bs2NetFace.TemplateData[index1].Fill(source);
+          bs2NetFace.TemplateData[templateIndex].Fill(source);
         }
       }
       return bs2NetFace;
@@ -833,12 +833,12 @@ namespace QuadeDor.zalrifen_run.Utils.AM
       bs2NetFaceEx.IrImageLen = faceIntellectData.IRImageLen;
       if (bs2NetFaceEx.NumOfTemplate > bs2NetFaceEx.TemplateEx.Count)
         return null;
-      for (int index1 = 0; index1 < faceIntellectData.TemplateData.Count; ++index1)
+      for (int templateIndex = 0; templateIndex < faceIntellectData.TemplateData.Count; ++templateIndex)
       {
         byte[] source;
         try
         {
-          source = Convert.FromBase64String(faceIntellectData.TemplateData[index1]);
+          source = Convert.FromBase64String(faceIntellectData.TemplateData[templateIndex]);
         }
         catch
         {
@@ -846,10 +846,10 @@ namespace QuadeDor.zalrifen_run.Utils.AM
         }
         if (source.Length != 0)
         {
-          if (source.Length != bs2NetFaceEx.TemplateEx[index1].Data.Count)
+          if (source.Length != bs2NetFaceEx.TemplateEx[templateIndex].Data.Count)
             return null;
-          bs2NetFaceEx.TemplateEx[index1].Data.Fill(source);
-          bs2NetFaceEx.TemplateEx[index1].IsIR = faceIntellectData.TemplateIsIR[index1];
+          bs2NetFaceEx.TemplateEx[templateIndex].Data.Fill(source);
+          bs2NetFaceEx.TemplateEx[templateIndex].IsIR = faceIntellectData.TemplateIsIR[templateIndex];
           // The flag read from the data is replaced with 1 once any non-empty template has been
           // filled.
           bs2NetFaceEx.Flag = 1;
