@@ -85,20 +85,20 @@ namespace RalroFen {
             np.Guid = Guid.NewGuid();
             await np.UpdateAsync(cancellationToken);
           }
-          IEnumerable<string> ch;
-          int x;
-          if(np.Profile != null && profileLevels.TryGetValue(np.Profile, out x))
-            ch = new[] { x.ToString() };
+          IEnumerable<string> levels;
+          int profileLevel;
+          if(np.Profile != null && profileLevels.TryGetValue(np.Profile, out profileLevel))
+            levels = new[] { profileLevel.ToString() };
           else {
-            var chardefs = np.Authorizations.Values.Where(authLevels.ContainsKey)
+            var authLevelNumbers = np.Authorizations.Values.Where(authLevels.ContainsKey)
                                                  .Select(a => authLevels[a].Number);
             // A person with no mapped rights gets "-" as their single level entry.
-            ch = chardefs.Any()? chardefs.Select(l => l.ToString()) : new [] {"-"};
+            levels = authLevelNumbers.Any()? authLevelNumbers.Select(l => l.ToString()) : new [] {"-"};
           }
-          var user_ = _core.GetUser(np.Guid);
+          var existingUser = _core.GetUser(np.Guid);
           // An existing user keeps its department; only new users go to the class department.
-          var orgId = user_?.DepId;
-          coreTasks.Add(_core.CreateOrUpdateUserAsync(np.GetUserParams(ch), orgId ?? classDepId, classParam, cancellationToken));
+          var orgId = existingUser?.DepId;
+          coreTasks.Add(_core.CreateOrUpdateUserAsync(np.GetUserParams(levels), orgId ?? classDepId, classParam, cancellationToken));
         }
         // The finally block reports the final count even if a creation threw.
         try { await Task.WhenAll(coreTasks); }

@@ -45,8 +45,8 @@ namespace RalroFen
             {
                 System.Windows.Forms.Application.EnableVisualStyles();
                 System.Windows.Forms.Application.SetCompatibleTextRenderingDefault(false);
-                var x = DRAREREX.LocalizationForm.UILocalizer.Get();
-                x.LocalizeResource(typeof(run.Properties.Resources));
+                var localizer = DRAREREX.LocalizationForm.UILocalizer.Get();
+                localizer.LocalizeResource(typeof(run.Properties.Resources));
 
                 // The first argument is the object id used for diagnostics and the Root node, so
                 // startup fails before anything else runs without it.
