@@ -55,8 +55,7 @@ public class Configuration
     public async ValueTask<ReaderResponse> GetConfiguration(CancellationToken token)
     {
         using var stream = this.getFileStream();
-        var response = await JsonSerializer.DeserializeAsync<ReaderResponse>(stream, _options, token);
-        return response;
+        return await JsonSerializer.DeserializeAsync<ReaderResponse>(stream, _options, token);
     }
 
 

@@ -181,8 +181,7 @@ public class Perco : IReader
         // cancellation.
         if (await Task.WhenAny(waitForCard, Task.Delay(-1, cts.Token)) is Task<CardInfoResponse> _waitForCard)
         {
-            var res = await _waitForCard;
-            return res;
+            return await _waitForCard;
         }
         else
             throw new TimeoutException("The card was not attached");
@@ -211,8 +210,7 @@ public class Perco : IReader
 
         if (await Task.WhenAny(waitForCard, Task.Delay(-1, cts.Token)) is Task<UidResponse> _waitForCard)
         {
-            var res = await _waitForCard;
-            return res;
+            return await _waitForCard;
         }
         else
             throw new TimeoutException("The card was not attached");
