@@ -104,8 +104,7 @@ namespace RalroFen
 				throw new ArgumentNullException(nameof(user));
 			try
 			{
-				var guid = Guid.Parse(user.ExtendedParams["guid"]);
-				return guid;
+				return Guid.Parse(user.ExtendedParams["guid"]);
 			}
 			catch (Exception exc)
 			{
