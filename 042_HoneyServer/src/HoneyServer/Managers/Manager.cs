@@ -185,8 +185,7 @@ public partial class Manager(ILogger<Manager> logger) : IManagerTransport, IDisp
             }
         };
         await _commandChannel.Writer.WriteAsync(cmd);
-        var result = await tcs.Task;
-        return result;
+        return await tcs.Task;
     }
     private async Task<List<HoneywellPartitions>> GetPartitionsAsync(string mac)
     {
@@ -354,8 +353,7 @@ public partial class Manager(ILogger<Manager> logger) : IManagerTransport, IDisp
         // Waits if ten commands are already queued, so the caller is held back instead of the
         // queue growing.
         await _commandChannel.Writer.WriteAsync(command);
-        var result = await tcs.Task;
-        return result;
+        return await tcs.Task;
     }
     public async Task<HoneywellArmDisarmPartitionResult> Disarm(string mac, int partition, string code)
     {
@@ -375,8 +373,7 @@ public partial class Manager(ILogger<Manager> logger) : IManagerTransport, IDisp
         };
 
         await _commandChannel.Writer.WriteAsync(command);
-        var result = await tcs.Task;
-        return result;
+        return await tcs.Task;
     }
 
     /// <summary>
@@ -400,8 +397,7 @@ public partial class Manager(ILogger<Manager> logger) : IManagerTransport, IDisp
         };
 
         await _commandChannel.Writer.WriteAsync(command);
-        var result = await tcs.Task;
-        return result;
+        return await tcs.Task;
     }
 
     private void HandleVistaPartitionNumResult(string strMac, VistaCalErrorCode errCode, int lPartitionNum)
