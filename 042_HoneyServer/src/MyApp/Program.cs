@@ -67,11 +67,10 @@ namespace MyApp
             builder.Services.AddSingleton<IManagerServer, Manager>(serviceProvider =>
             {
                 var logger = serviceProvider.GetRequiredService<ILogger<Manager>>();
-                var logger1 = serviceProvider.GetRequiredService<ILogger<HoneyTransport>>();
+                var transportLogger = serviceProvider.GetRequiredService<ILogger<HoneyTransport>>();
                 var lifeTime = serviceProvider.GetRequiredService<IHostApplicationLifetime>();
-                var manag = new Manager(logger, logger1, lifeTime, vistaPort);
+                return new Manager(logger, transportLogger, lifeTime, vistaPort);
 
-                return manag;
             });
             builder.Services.AddEndpointsApiExplorer();
             // Shutdown is explicit only, so closing Avalonia windows never ends the process by

@@ -271,11 +271,11 @@ public partial class Manager(ILogger<Manager> logger) : IManagerTransport, IDisp
             token.ThrowIfCancellationRequested();
             List<HoneywellPartitionsStates> partitionsList = [];
             // Запрашиваем Состояние панели
-            var m00 = await GetPanelStateAsync(controller.Mac, token);
+            var panelState = await GetPanelStateAsync(controller.Mac, token);
 
             // partitionsList is filled after this object is created; the list is shared, so the
             // yielded result includes all partitions added below.
-            var m0 = new HoneywellMACStates(m00, controller.Mac, partitionsList);
+            var macStates = new HoneywellMACStates(panelState, controller.Mac, partitionsList);
             // Перебираем все разделы на панели
             for (int partN = 1; partN <= controller.Partitions.Count; partN++)
             {
@@ -294,11 +294,11 @@ public partial class Manager(ILogger<Manager> logger) : IManagerTransport, IDisp
                 // The partition-state wait stops on either polling cancellation or a 60-second
                 // limit, whichever comes first.
                 cts.CancelAfter(TimeSpan.FromSeconds(60));
-                var m2 = await _transport.GetPartitionState(controller.Mac, partN);
-                var m3 = await _partitionStatusChannel.Reader.ReadAsync(cts.Token);
-                partitionsList.Add(new HoneywellPartitionsStates(m3, partN, zonesList));
+                var requestResult = await _transport.GetPartitionState(controller.Mac, partN);
+                var partitionState = await _partitionStatusChannel.Reader.ReadAsync(cts.Token);
+                partitionsList.Add(new HoneywellPartitionsStates(partitionState, partN, zonesList));
             }
-            yield return m0;
+            yield return macStates;
         }
 
         _logger.LogInformation($"States read successfully.");
