@@ -15,17 +15,17 @@ namespace QuadeDor.suprema_cr_run
         /// </summary>
         public static string GetString(UFS_STATUS status)
         {
-            string str = null;
-            if (_ufsStatusDictionary.TryGetValue(status, out str))
-                return str;
+            string message = null;
+            if (_ufsStatusDictionary.TryGetValue(status, out message))
+                return message;
             return string.Format(Properties.Resources.UnknownErrorN, status);
         }
 
         public static string GetString(UFM_STATUS status)
         {
-            string str = null;
-            if (_ufmStatusDictionary.TryGetValue(status, out str))
-                return str;
+            string message = null;
+            if (_ufmStatusDictionary.TryGetValue(status, out message))
+                return message;
             return string.Format(Properties.Resources.UnknownErrorN, status);
         }
 
