@@ -258,9 +258,9 @@ namespace DebugForm
 				return;
 
 			logListView.BeginUpdate();
-			uint k = 0;
+			uint dequeueCount = 0;
 			// add all saved change logs to our log
-			while (k <= MAX_LOG_LINES && !_tempLogs.IsEmpty)
+			while (dequeueCount <= MAX_LOG_LINES && !_tempLogs.IsEmpty)
 			{
 				LogData log;
 				if (_tempLogs.TryDequeue(out log))
@@ -270,7 +270,7 @@ namespace DebugForm
 						logListView.Items.RemoveAt(0);
 					logListView.Items.Add(new LogListViewItem(log, _paramColumns));
 				}
-				++k;
+				++dequeueCount;
 			}
 			logListView.EndUpdate();
 		}

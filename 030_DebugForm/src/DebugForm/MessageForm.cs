@@ -28,10 +28,10 @@ namespace DebugForm
                 new CustomProperty(message.Action, Properties.Resources.MFormPropNameAction, Properties.Resources.MFormPropCommonCategory)
             };
 
-            var e = message.GetEnumerator();
-            while (e.MoveNext())
+            var paramEnumerator = message.GetEnumerator();
+            while (paramEnumerator.MoveNext())
             {
-                cProps.Add(new CustomProperty(e.Current.Value, e.Current.Key, Properties.Resources.MFormPropParamsCategoty));
+                cProps.Add(new CustomProperty(paramEnumerator.Current.Value, paramEnumerator.Current.Key, Properties.Resources.MFormPropParamsCategoty));
             }
 
             messagePropGrid.SelectedObject = new CustomType(cProps);
@@ -47,8 +47,8 @@ namespace DebugForm
             {
                 return;
             }
-            var o = (sourceObject as string);
-            if (String.IsNullOrWhiteSpace(o))
+            var base64Text = (sourceObject as string);
+            if (String.IsNullOrWhiteSpace(base64Text))
             {
                 return;
             }
@@ -56,7 +56,7 @@ namespace DebugForm
             XElement xmlElement;
             try
             {
-                xmlElement = XElement.Parse(Encoding.Default.GetString(Convert.FromBase64String(o)));
+                xmlElement = XElement.Parse(Encoding.Default.GetString(Convert.FromBase64String(base64Text)));
             }
             catch
             {
