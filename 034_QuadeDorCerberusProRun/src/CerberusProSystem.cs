@@ -525,16 +525,16 @@ namespace QuadeDor.CerberusProRun
         {
             // The event is a copy built from the message text, so changing its action and
             // parameters leaves the original untouched.
-            var aMsg = new Msg(msg.ToString());
-            aMsg.Action = newAction;
+            var eventMsg = new Msg(msg.ToString());
+            eventMsg.Action = newAction;
             string oldAction = msg.Action;
             if (string.IsNullOrEmpty(addInfo))
-                aMsg.SetParam("param0", oldAction);
+                eventMsg.SetParam("param0", oldAction);
             else
-                aMsg.SetParam("param0", string.Format("{0} {1}", oldAction, addInfo));
-            aMsg.SetParam("param1", msg.GetParam("user_id"));
-            aMsg.SetParam("param2", getSrcSenderParam(msg));
-            _messageSender.SendEvent(aMsg);
+                eventMsg.SetParam("param0", string.Format("{0} {1}", oldAction, addInfo));
+            eventMsg.SetParam("param1", msg.GetParam("user_id"));
+            eventMsg.SetParam("param2", getSrcSenderParam(msg));
+            _messageSender.SendEvent(eventMsg);
         }
         /// <summary>
         /// __src_sender, when present, takes precedence over sender.
