@@ -142,8 +142,8 @@ public class Virtual
     rnd.NextBytes(data);
     // The action must declare at least two outputs, in this order: the number first, then the
     // facility.
-    var num = action.Output[0];
-    var fct = action.Output[1];
+    var numberOutput = action.Output[0];
+    var facilityOutput = action.Output[1];
 
     // The format value must be 0 to 9; any other value throws NotImplementedException. Formats
     // with no facility part put a marker in the facility slot instead: "m" for plain numbers, "mh"
@@ -154,44 +154,44 @@ public class Virtual
       "",
       format switch {
         0 => [
-          num with { Value = id.GetNumber().Card },
-          fct with { Value = "m" }
+          numberOutput with { Value = id.GetNumber().Card },
+          facilityOutput with { Value = "m" }
         ],
         1 => [
-          num with { Value = id.GetHexNumber().Card },
-          fct with { Value = "mh" }
+          numberOutput with { Value = id.GetHexNumber().Card },
+          facilityOutput with { Value = "mh" }
         ],
         2 => [
-          num with { Value = id.GetW24().Card },
-          fct with { Value = id.GetW24().Facility }
+          numberOutput with { Value = id.GetW24().Card },
+          facilityOutput with { Value = id.GetW24().Facility }
         ],
         3 => [
-          num with { Value = id.GetW32().Card },
-          fct with { Value = id.GetW32().Facility }
+          numberOutput with { Value = id.GetW32().Card },
+          facilityOutput with { Value = id.GetW32().Facility }
         ],
         4 => [
-          num with { Value = id.GetW24d().Card },
-          fct with { Value = "m" }
+          numberOutput with { Value = id.GetW24d().Card },
+          facilityOutput with { Value = "m" }
         ],
         5 => [
-          num with { Value = id.GetW32d().Card },
-          fct with { Value = "m" }
+          numberOutput with { Value = id.GetW32d().Card },
+          facilityOutput with { Value = "m" }
         ],
         6 => [
-          num with { Value = id.GetHidNumber().Card },
-          fct with { Value = "m" }
+          numberOutput with { Value = id.GetHidNumber().Card },
+          facilityOutput with { Value = "m" }
         ],
         7 => [
-          num with { Value = id.GetHidHex().Card },
-          fct with { Value = "mh" }
+          numberOutput with { Value = id.GetHidHex().Card },
+          facilityOutput with { Value = "mh" }
         ],
         8 => [
-          num with { Value = id.GetHidW24().Card },
-          fct with { Value = id.GetHidW24().Facility }
+          numberOutput with { Value = id.GetHidW24().Card },
+          facilityOutput with { Value = id.GetHidW24().Facility }
         ],
         9 => [
-          num with { Value = id.GetHidW32().Card },
-          fct with { Value = id.GetHidW32().Facility }
+          numberOutput with { Value = id.GetHidW32().Card },
+          facilityOutput with { Value = id.GetHidW32().Facility }
         ],
         _ => throw new NotImplementedException()
       }
