@@ -1,6 +1,7 @@
 // The controller commands that Version46's react handling calls and that no file of the folder
 // holds (time, restart, factory settings, full configuration, scripts, environment and peripheral
-// firmware reads): written from their callers (.cs, .4, .8, .9) with the folder's packets and tables.
+// firmware reads): written from their callers (MelsaNiaController.cs and its ControllerReacts,
+// OutputReactsAndPeripheralUpdate and InputReactsAndSync pieces) with the folder's packets and tables.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
