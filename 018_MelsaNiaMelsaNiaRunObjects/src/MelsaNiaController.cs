@@ -98,8 +98,8 @@ namespace MelsaNia.MelsaNiaRun.Objects
 							if (!checkIfAnyParamChanged(_objectSettings[index], msg))
 							{
 								// The first 50 characters of the message name it in the log.
-								string text = msg.ToString();
-								Program.Log.DebugFormat("Skipped event {0}(...) because there are no changes to the parameters", text.Substring(0, Math.Min(50, text.Length)));
+								string msgText = msg.ToString();
+								Program.Log.DebugFormat("Skipped event {0}(...) because there are no changes to the parameters", msgText.Substring(0, Math.Min(50, msgText.Length)));
 								
 								return;
 							}

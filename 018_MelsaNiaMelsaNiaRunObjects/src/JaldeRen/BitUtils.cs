@@ -41,13 +41,13 @@ namespace JaldeRen
             // Builds a mask of count ones. Example: b=0b10110100, offset 2, count 3 gives 0b101101
             // & 0b111 = 5. A count of 0 or less still gives a mask of 1.
             b = (byte)(b >> offset);
-            int num = 1;
+            int mask = 1;
             for (int i = 1; i < count; i++)
             {
-                num = num * 2;
-                num++;
+                mask = mask * 2;
+                mask++;
             }
-            return b & num;
+            return b & mask;
         }
 
         /// <summary>

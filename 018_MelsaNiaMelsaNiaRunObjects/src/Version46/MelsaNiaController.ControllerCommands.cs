@@ -115,8 +115,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
             Packet response = executeCommand(new EnvironmentParametersPacket(1), 3, _dataHolder.IsAllLogLevel);
             if (response == null || response.Command.Length == 0) return null;
             float voltage;
-            string text = Encoding.ASCII.GetString(response.Command).Trim('\0', ' ', '\n');
-            return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out voltage) ? voltage : (float?)null;
+            string voltageText = Encoding.ASCII.GetString(response.Command).Trim('\0', ' ', '\n');
+            return float.TryParse(voltageText, NumberStyles.Float, CultureInfo.InvariantCulture, out voltage) ? voltage : (float?)null;
         }
 
         /// <summary>

@@ -448,11 +448,11 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                 using (MySqlCommand cmd = _dbConnection.CreateCommand())
                 {
                     cmd.CommandText = string.Format("select {0} from {1} where {2}={3} and {4}='{5}' and {6}='{7}'", "id", "jsFilters", "perm_id", evt.Item2, "perm_type", evt.Item3, "perm_action", evt.Item4);
-                    object obj = cmd.ExecuteScalar();
+                    object existingFilterId = cmd.ExecuteScalar();
                     // The filter row is created only when no row exists for this perm_id,
                     // perm_type and perm_action. An existing filter keeps its original id, even if
                     // that differs from evt.Item1.
-                    if (obj == null)
+                    if (existingFilterId == null)
                     {
                         cmd.CommandText = string.Format("insert {0} ({1},{2},{3},{4}) values ('{5}','{6}','{7}','{8}')", "jsFilters", "id", "perm_id", "perm_type", "perm_action", evt.Item1, evt.Item2, evt.Item3, evt.Item4);
                         DbUtils.ExecuteNonQueryAndLog(cmd);

@@ -637,8 +637,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
 			{
 				foreach (var virtualReader in ioxWinda.VirtualReaders.Values)
 				{
-					int? num = virtualReader.Number;
-					if (num != null) usedNumVirtualRdrs.Add(num.Value);
+					int? number = virtualReader.Number;
+					if (number != null) usedNumVirtualRdrs.Add(number.Value);
 				}
 			}
 			return usedNumVirtualRdrs;

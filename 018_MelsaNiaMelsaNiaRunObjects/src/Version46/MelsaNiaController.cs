@@ -881,9 +881,9 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
 
                     if( deletedRaws.Count > 0 )
                     {
-                        String text = String.Format( "{0} raws from {1} related to script {2} were removed", deletedRaws.Count, "jsDebug", id );
+                        String operatorMessage = String.Format( "{0} raws from {1} related to script {2} were removed", deletedRaws.Count, "jsDebug", id );
                         var message = new Msg( _dataHolder.Params.Value.SourceType, _dataHolder.Params.Value.SourceId, ReactType.INFO );
-                        message.SetParam( "param0", text );
+                        message.SetParam( "param0", operatorMessage );
                         _eventSender.SendEvent( message );
                     }
 

@@ -200,10 +200,10 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                 string param = "_suppress_" + msg.Action;
                 if (!childReader.Parameters.ContainsParam(param))
                     return false;
-                bool flag = childReader.Parameters.GetParamAsInt32(param) == 1;
-                if (flag)
+                bool suppressed = childReader.Parameters.GetParamAsInt32(param) == 1;
+                if (suppressed)
                     Program.Log.InfoFormat("Event was suppressed. {0}", msg.ToString());
-                return flag;
+                return suppressed;
             }
 
         /// <summary>

@@ -49,11 +49,11 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46.Packets
 
             if (react != null)
             {
-                byte num;
+                byte doubleUserAuthenticationNumber;
                 // Only values above 1 replace the default count of 1. The count is sent only when
                 // waiting for a pass is enabled, and 0 is sent otherwise.
-                if ((num = react.GetParamAsByte("double_user_authentication_number")) > 1)
-                    doubleAuthCount = num;
+                if ((doubleUserAuthenticationNumber = react.GetParamAsByte("double_user_authentication_number")) > 1)
+                    doubleAuthCount = doubleUserAuthenticationNumber;
 
                 if (!String.IsNullOrEmpty(react.GetParam("output")))
                     outputState = react.GetParamAsByte("output");
