@@ -9,43 +9,43 @@ public partial class MA5G_generic_commands {
         /// </summary>
         public override string ToString() {
             System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder("biofinger_identify_args(");
-            bool flag = true;
+            bool __first = true;
             if (this.__isset.database_id) {
-                if (!flag) {
+                if (!__first) {
                     stringBuilder.Append(", ");
                 }
 
-                flag = false;
+                __first = false;
                 stringBuilder.Append("Database_id: ");
                 stringBuilder.Append(this.Database_id);
             }
 
             if (this.__isset.timeout_in_sec) {
-                if (!flag) {
+                if (!__first) {
                     stringBuilder.Append(", ");
                 }
 
-                flag = false;
+                __first = false;
                 stringBuilder.Append("Timeout_in_sec: ");
                 stringBuilder.Append(this.Timeout_in_sec);
             }
 
             if (this.__isset.threshold) {
-                if (!flag) {
+                if (!__first) {
                     stringBuilder.Append(", ");
                 }
 
-                flag = false;
+                __first = false;
                 stringBuilder.Append("Threshold: ");
                 stringBuilder.Append(this.Threshold);
             }
 
             if (this.__isset.enable_intermediate_replies) {
-                if (!flag) {
+                if (!__first) {
                     stringBuilder.Append(", ");
                 }
 
-                flag = false;
+                __first = false;
                 stringBuilder.Append("Enable_intermediate_replies: ");
                 // A bool is appended through Boolean.ToString, so it prints as "True" or "False".
                 stringBuilder.Append(this.Enable_intermediate_replies);
@@ -54,11 +54,11 @@ public partial class MA5G_generic_commands {
             // A reference member is printed only when it is flagged and non-null. A member set to
             // null is left out entirely rather than shown as <null>.
             if ((this.Optional_param != null) && (this.__isset.optional_param)) {
-                if (!flag) {
+                if (!__first) {
                     stringBuilder.Append(", ");
                 }
 
-                flag = false;
+                __first = false;
                 stringBuilder.Append("Optional_param: ");
                 stringBuilder.Append(this.Optional_param == null ? "<null>" : this.Optional_param.ToString());
             }
@@ -369,43 +369,43 @@ public partial class MA5G_generic_commands {
         /// </summary>
         public override string ToString() {
             System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder("biofinger_identify_result(");
-            bool flag = true;
+            bool __first = true;
             if ((this.Success != null) && (this.__isset.success)) {
-                if (!flag) {
+                if (!__first) {
                     stringBuilder.Append(", ");
                 }
 
-                flag = false;
+                __first = false;
                 stringBuilder.Append("Success: ");
                 stringBuilder.Append(this.Success == null ? "<null>" : this.Success.ToString());
             }
 
             if ((this.DB_empty_xcept != null) && (this.__isset.DB_empty_xcept)) {
-                if (!flag) {
+                if (!__first) {
                     stringBuilder.Append(", ");
                 }
 
-                flag = false;
+                __first = false;
                 stringBuilder.Append("DB_empty_xcept: ");
                 stringBuilder.Append(this.DB_empty_xcept == null ? "<null>" : this.DB_empty_xcept.ToString());
             }
 
             if ((this.Timeout_xcept != null) && (this.__isset.timeout_xcept)) {
-                if (!flag) {
+                if (!__first) {
                     stringBuilder.Append(", ");
                 }
 
-                flag = false;
+                __first = false;
                 stringBuilder.Append("Timeout_xcept: ");
                 stringBuilder.Append(this.Timeout_xcept == null ? "<null>" : this.Timeout_xcept.ToString());
             }
 
             if ((this.Invalid_argument_xcept != null) && (this.__isset.invalid_argument_xcept)) {
-                if (!flag) {
+                if (!__first) {
                     stringBuilder.Append(", ");
                 }
 
-                flag = false;
+                __first = false;
                 stringBuilder.Append("Invalid_argument_xcept: ");
                 stringBuilder.Append(this.Invalid_argument_xcept == null
                     ? "<null>"
@@ -413,21 +413,21 @@ public partial class MA5G_generic_commands {
             }
 
             if ((this.Cancelled_xcept != null) && (this.__isset.cancelled_xcept)) {
-                if (!flag) {
+                if (!__first) {
                     stringBuilder.Append(", ");
                 }
 
-                flag = false;
+                __first = false;
                 stringBuilder.Append("Cancelled_xcept: ");
                 stringBuilder.Append(this.Cancelled_xcept == null ? "<null>" : this.Cancelled_xcept.ToString());
             }
 
             if ((this.Misplaced_finger_xcept != null) && (this.__isset.misplaced_finger_xcept)) {
-                if (!flag) {
+                if (!__first) {
                     stringBuilder.Append(", ");
                 }
 
-                flag = false;
+                __first = false;
                 stringBuilder.Append("Misplaced_finger_xcept: ");
                 stringBuilder.Append(this.Misplaced_finger_xcept == null
                     ? "<null>"
@@ -435,11 +435,11 @@ public partial class MA5G_generic_commands {
             }
 
             if ((this.Generic_xcept != null) && (this.__isset.generic_xcept)) {
-                if (!flag) {
+                if (!__first) {
                     stringBuilder.Append(", ");
                 }
 
-                flag = false;
+                __first = false;
                 stringBuilder.Append("Generic_xcept: ");
                 stringBuilder.Append(this.Generic_xcept == null ? "<null>" : this.Generic_xcept.ToString());
             }
@@ -624,33 +624,33 @@ public partial class MA5G_generic_commands {
 
         public override string ToString() {
             System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder("bioface_identify_args(");
-            bool flag = true;
+            bool __first = true;
             if (this.__isset.timeout_in_sec) {
-                if (!flag) {
+                if (!__first) {
                     stringBuilder.Append(", ");
                 }
 
-                flag = false;
+                __first = false;
                 stringBuilder.Append("Timeout_in_sec: ");
                 stringBuilder.Append(this.Timeout_in_sec);
             }
 
             if (this.__isset.threshold) {
-                if (!flag) {
+                if (!__first) {
                     stringBuilder.Append(", ");
                 }
 
-                flag = false;
+                __first = false;
                 stringBuilder.Append("Threshold: ");
                 stringBuilder.Append(this.Threshold);
             }
 
             if ((this.Optional_param != null) && (this.__isset.optional_param)) {
-                if (!flag) {
+                if (!__first) {
                     stringBuilder.Append(", ");
                 }
 
-                flag = false;
+                __first = false;
                 stringBuilder.Append("Optional_param: ");
                 stringBuilder.Append(this.Optional_param == null ? "<null>" : this.Optional_param.ToString());
             }
@@ -923,45 +923,45 @@ public partial class MA5G_generic_commands {
 
         public override string ToString() {
             System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder("bioface_identify_result(");
-            bool flag = true;
+            bool __first = true;
             // This prints every flagged, non-null member, so it can show more than Write would
             // send.
             if ((this.Success != null) && (this.__isset.success)) {
-                if (!flag) {
+                if (!__first) {
                     stringBuilder.Append(", ");
                 }
 
-                flag = false;
+                __first = false;
                 stringBuilder.Append("Success: ");
                 stringBuilder.Append(this.Success == null ? "<null>" : this.Success.ToString());
             }
 
             if ((this.DB_empty_xcept != null) && (this.__isset.DB_empty_xcept)) {
-                if (!flag) {
+                if (!__first) {
                     stringBuilder.Append(", ");
                 }
 
-                flag = false;
+                __first = false;
                 stringBuilder.Append("DB_empty_xcept: ");
                 stringBuilder.Append(this.DB_empty_xcept == null ? "<null>" : this.DB_empty_xcept.ToString());
             }
 
             if ((this.Timeout_xcept != null) && (this.__isset.timeout_xcept)) {
-                if (!flag) {
+                if (!__first) {
                     stringBuilder.Append(", ");
                 }
 
-                flag = false;
+                __first = false;
                 stringBuilder.Append("Timeout_xcept: ");
                 stringBuilder.Append(this.Timeout_xcept == null ? "<null>" : this.Timeout_xcept.ToString());
             }
 
             if ((this.Invalid_argument_xcept != null) && (this.__isset.invalid_argument_xcept)) {
-                if (!flag) {
+                if (!__first) {
                     stringBuilder.Append(", ");
                 }
 
-                flag = false;
+                __first = false;
                 stringBuilder.Append("Invalid_argument_xcept: ");
                 stringBuilder.Append(this.Invalid_argument_xcept == null
                     ? "<null>"
@@ -969,21 +969,21 @@ public partial class MA5G_generic_commands {
             }
 
             if ((this.Cancelled_xcept != null) && (this.__isset.cancelled_xcept)) {
-                if (!flag) {
+                if (!__first) {
                     stringBuilder.Append(", ");
                 }
 
-                flag = false;
+                __first = false;
                 stringBuilder.Append("Cancelled_xcept: ");
                 stringBuilder.Append(this.Cancelled_xcept == null ? "<null>" : this.Cancelled_xcept.ToString());
             }
 
             if ((this.Misplaced_finger_xcept != null) && (this.__isset.misplaced_finger_xcept)) {
-                if (!flag) {
+                if (!__first) {
                     stringBuilder.Append(", ");
                 }
 
-                flag = false;
+                __first = false;
                 stringBuilder.Append("Misplaced_finger_xcept: ");
                 stringBuilder.Append(this.Misplaced_finger_xcept == null
                     ? "<null>"
@@ -991,11 +991,11 @@ public partial class MA5G_generic_commands {
             }
 
             if ((this.Generic_xcept != null) && (this.__isset.generic_xcept)) {
-                if (!flag) {
+                if (!__first) {
                     stringBuilder.Append(", ");
                 }
 
-                flag = false;
+                __first = false;
                 stringBuilder.Append("Generic_xcept: ");
                 stringBuilder.Append(this.Generic_xcept == null ? "<null>" : this.Generic_xcept.ToString());
             }
