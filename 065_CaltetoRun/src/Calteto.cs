@@ -444,8 +444,8 @@ namespace Calteto.Run
             {
                 this.sendToQueue(this._levelWorker, SHIP.CreateCommand("CaltetoDBGroup", isDelMessage ? "Delete" : "InsertOrUpdate", createMsgArgument));
             }
-            Msg msg3 = this._levelWorker.GetUpdateAccessLevelIdsMessage(this._sourceId);
-            base.SendMsg(ref msg3);
+            Msg levelIdsMessage = this._levelWorker.GetUpdateAccessLevelIdsMessage(this._sourceId);
+            base.SendMsg(ref levelIdsMessage);
         }
 
         /// <summary>
@@ -462,8 +462,8 @@ namespace Calteto.Run
                 if (CaltetoException.IsException(cmdArgs))
                 {
                     CaltetoException error = new CaltetoException(cmdArgs.CmdParam);
-                    Msg msg2 = Utils.CreateMsg("CALTETO_DOOR", message.SourceId, "SERVER_ERROR", error.Message, DateTime.Now);
-                    base.SendMsg(ref msg2);
+                    Msg errorMessage = Utils.CreateMsg("CALTETO_DOOR", message.SourceId, "SERVER_ERROR", error.Message, DateTime.Now);
+                    base.SendMsg(ref errorMessage);
                 }
                 else
                 {
@@ -477,15 +477,15 @@ namespace Calteto.Run
                     }
                     else
                     {
-                        foreach (XmlNode node2 in node.SelectNodes("OnlineDoorActionResult"))
+                        foreach (XmlNode resultNode in node.SelectNodes("OnlineDoorActionResult"))
                         {
-                            string str3 = node2.SelectSingleNode("ErrorCode").InnerText;
-                            string intellectId = this._doorWorker.GetIntellectId(node2.SelectSingleNode("DoorID").InnerText);
+                            string errorCode = resultNode.SelectSingleNode("ErrorCode").InnerText;
+                            string intellectId = this._doorWorker.GetIntellectId(resultNode.SelectSingleNode("DoorID").InnerText);
                             // ErrorCode "0" means success and is reported as the upper-cased
                             // action, for example "open" becomes "OPEN". Any other code is
                             // reported as SERVER_ERROR carrying that code.
-                            Msg msg3 = Utils.CreateMsg("CALTETO_DOOR", intellectId, (str3 != "0") ? "SERVER_ERROR" : action.ToUpper(), (str3 != "0") ? str3 : string.Empty, DateTime.Now);
-                            base.SendMsg(ref msg3);
+                            Msg resultMessage = Utils.CreateMsg("CALTETO_DOOR", intellectId, (errorCode != "0") ? "SERVER_ERROR" : action.ToUpper(), (errorCode != "0") ? errorCode : string.Empty, DateTime.Now);
+                            base.SendMsg(ref resultMessage);
                         }
                     }
                 }
@@ -551,9 +551,9 @@ namespace Calteto.Run
         {
             this._encoders.Clear();
             XmlNode node = SHIP.CreateNewParamNode(new OutGetRows { DbEntityName = "Dataset_encoders", MaxRow = 0x400 }.GetParams());
-            CommandArgs args2 = this.sendAtOnce(new CommandArgs("Dataset.GetRows", node));
+            CommandArgs rowsArgs = this.sendAtOnce(new CommandArgs("Dataset.GetRows", node));
             InGetRows rows = new InGetRows();
-            rows.Parse(args2.CmdParam);
+            rows.Parse(rowsArgs.CmdParam);
             this._encoders.ParseRows(rows.RowList.Rows);
         }
 
@@ -637,16 +637,16 @@ namespace Calteto.Run
             List<Msg> messages = worker.GetIntellectUpdateMessages(this._sourceId);
             for (int i = 0; i < messages.Count; i++)
             {
-                Msg msg2 = messages[i];
-                base.SendMsg(ref msg2);
+                Msg updateMessage = messages[i];
+                base.SendMsg(ref updateMessage);
             }
             if (createNew)
             {
                 messages = worker.GetIntellectCreateMessages(this._sourceId, this._sourceId, createIntellectId);
                 for (int j = 0; j < messages.Count; j++)
                 {
-                    Msg msg3 = messages[j];
-                    base.SendMsg(ref msg3);
+                    Msg createMessage = messages[j];
+                    base.SendMsg(ref createMessage);
                 }
             }
         }
@@ -781,13 +781,13 @@ namespace Calteto.Run
         /// </summary>
         private void writeConfigToCalteto<T>(ObjectWorker<T> worker) where T: CaltetoObject, new()
         {
-            foreach (Dictionary<string, object> dictionary2 in worker.GetCaltetoDeleteMessages(false, new string[0]))
+            foreach (Dictionary<string, object> deleteMsgArgument in worker.GetCaltetoDeleteMessages(false, new string[0]))
             {
-                this.sendToQueue(worker, SHIP.CreateCommand(worker.GetCaltetoElementName(), "Delete", dictionary2));
+                this.sendToQueue(worker, SHIP.CreateCommand(worker.GetCaltetoElementName(), "Delete", deleteMsgArgument));
             }
-            foreach (Dictionary<string, object> dictionary3 in worker.GetCaltetoCreateMessages(new string[0]))
+            foreach (Dictionary<string, object> createMsgArgument in worker.GetCaltetoCreateMessages(new string[0]))
             {
-                this.sendToQueue(worker, SHIP.CreateCommand(worker.GetCaltetoElementName(), "InsertOrUpdate", dictionary3));
+                this.sendToQueue(worker, SHIP.CreateCommand(worker.GetCaltetoElementName(), "InsertOrUpdate", createMsgArgument));
             }
         }
 
@@ -861,8 +861,8 @@ namespace Calteto.Run
                         {
                             this.DoorStates[intId] = evt.OperationCode;
                             string action = (evt.OperationCode == 0x3e9) ? "DISCONNECT" : "CONNECT";
-                            Msg msg2 = Utils.CreateMsg("CALTETO_DOOR", this._doorWorker.GetIntellectId(evt.DoorID), action, userId, userType, new Dictionary<string, string> { }, evt.EventDateTime);
-                            base.SendMsg(ref msg2);
+                            Msg connectionMessage = Utils.CreateMsg("CALTETO_DOOR", this._doorWorker.GetIntellectId(evt.DoorID), action, userId, userType, new Dictionary<string, string> { }, evt.EventDateTime);
+                            base.SendMsg(ref connectionMessage);
                         }
                     }
                     else
@@ -878,10 +878,10 @@ namespace Calteto.Run
                 {
                     // Events whose resource name starts with FromHostEvent are reported on the
                     // controller object. All others go to the door.
-                    string str6 = eventName.StartsWith(Resources.FromHostEvent) ? "CALTETO" : "CALTETO_DOOR";
-                    string str7 = eventName.StartsWith(Resources.FromHostEvent) ? base.SourceId : this._doorWorker.GetIntellectId(evt.DoorID);
-                    bool flag2 = false;
-                    bool flag3 = false;
+                    string eventSourceType = eventName.StartsWith(Resources.FromHostEvent) ? "CALTETO" : "CALTETO_DOOR";
+                    string eventSourceId = eventName.StartsWith(Resources.FromHostEvent) ? base.SourceId : this._doorWorker.GetIntellectId(evt.DoorID);
+                    bool isAccessIn = false;
+                    bool isAccessOut = false;
                     if (!string.IsNullOrEmpty(evt.SubjectID))
                     {
                         switch (evt.SubjectType)
@@ -895,8 +895,8 @@ namespace Calteto.Run
                                     // At an entry reader, a non-close event gives ACCESS_IN. A
                                     // close event at an entry reader, or a non-close event at an
                                     // exit reader, gives ACCESS_OUT1. ACCESS_IN is checked first.
-                                    flag3 = Utils.IsDoorCloseEvent(eventName) == (evt.IsExit == IsExitDesc.EntryReader);
-                                    flag2 = !Utils.IsDoorCloseEvent(eventName) && (evt.IsExit == IsExitDesc.EntryReader);
+                                    isAccessOut = Utils.IsDoorCloseEvent(eventName) == (evt.IsExit == IsExitDesc.EntryReader);
+                                    isAccessIn = !Utils.IsDoorCloseEvent(eventName) && (evt.IsExit == IsExitDesc.EntryReader);
                                 }
                                 break;
 
@@ -905,26 +905,26 @@ namespace Calteto.Run
                                 break;
                         }
                     }
-                    Msg message = Utils.CreateMsg(str6, str7, eventName, userId, userType, new Dictionary<string, string>(), evt.EventDateTime);
+                    Msg message = Utils.CreateMsg(eventSourceType, eventSourceId, eventName, userId, userType, new Dictionary<string, string>(), evt.EventDateTime);
                     base.SendMsg(ref message);
-                    if (flag2)
+                    if (isAccessIn)
                     {
-                        Msg msg4 = new Msg(message.ToString());
-                        msg4.Action = "ACCESS_IN";
-                        base.SendMsg(ref msg4);
+                        Msg accessInMessage = new Msg(message.ToString());
+                        accessInMessage.Action = "ACCESS_IN";
+                        base.SendMsg(ref accessInMessage);
                     }
-                    else if (flag3)
+                    else if (isAccessOut)
                     {
-                        Msg msg5 = new Msg(message.ToString());
-                        msg5.Action = "ACCESS_OUT1";
-                        base.SendMsg(ref msg5);
+                        Msg accessOutMessage = new Msg(message.ToString());
+                        accessOutMessage.Action = "ACCESS_OUT1";
+                        base.SendMsg(ref accessOutMessage);
                     }
                 }
             }
             if (datetimeChanged)
             {
-                Msg msg6 = Utils.CreateUpdateMessage(this._sourceId, "CALTETO", this._sourceId, new Dictionary<string, string> { { "last_audit_trail", this._lastAuditRead.ToString(ParamForObject.LAST_AUDIT_TRAIL_FORMAT) } });
-                base.SendMsg(ref msg6);
+                Msg lastAuditMessage = Utils.CreateUpdateMessage(this._sourceId, "CALTETO", this._sourceId, new Dictionary<string, string> { { "last_audit_trail", this._lastAuditRead.ToString(ParamForObject.LAST_AUDIT_TRAIL_FORMAT) } });
+                base.SendMsg(ref lastAuditMessage);
             }
         }
 
