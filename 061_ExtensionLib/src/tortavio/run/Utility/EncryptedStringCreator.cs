@@ -12,9 +12,9 @@ namespace tortavio.run.Utility
     {
         public static string[] MakeEncryptedString(string userData, string userKey, string qrCodeCardNo, bool unencrypted, bool timeLimit, int passes, DoorOpenType openType, int delayTime, DateTime startTime, DateTime endTime, int numberOfRooms, string projectNo, Dictionary<string, bool> rooms, Dictionary<string, bool> macs) 
         {
-            string[] temp = new string[6];
-            string[] temp2 = new string[10];
-            temp[0] = userData;
+            string[] fields = new string[6];
+            string[] subFields = new string[10];
+            fields[0] = userData;
 
             // Non-numeric, out-of-range or negative text is rejected here; a negative number would
             // format as eight hex digits in two's complement, so the length check below cannot
@@ -22,9 +22,9 @@ namespace tortavio.run.Utility
             int tempCardNo;
             if (!int.TryParse(qrCodeCardNo, out tempCardNo) || tempCardNo < 0)
                 return new[] { Properties.Resources.IncorrectQrNumber };
-            temp[1] = String.Format("{0:X8}", tempCardNo); 
+            fields[1] = String.Format("{0:X8}", tempCardNo); 
 
-            if (temp[1].Length != 8)
+            if (fields[1].Length != 8)
                 return new[] { Properties.Resources.IncorrectQrNumber };
 
             int allUnencrypted = 0;
@@ -32,26 +32,26 @@ namespace tortavio.run.Utility
                 allUnencrypted = 1;
 
             if (timeLimit == true)
-                temp2[0] = "01";
+                subFields[0] = "01";
             else
-                temp2[0] = "00";
+                subFields[0] = "00";
 
             if ((passes < 0) || (passes > 255))
                 return new[] { Properties.Resources.WrongPasses };
-            temp2[1] = String.Format("{0:X2}", passes);
+            subFields[1] = String.Format("{0:X2}", passes);
 
-            temp2[2] = ((int)openType).ToString("d2");
+            subFields[2] = ((int)openType).ToString("d2");
 
             int allOpenType = (int)openType;
 
             if ((delayTime < 0) || (delayTime > 65535))
                 return new[] { Properties.Resources.WrongDelayTime };
-            temp2[3] = String.Format("{0:X4}", delayTime);
+            subFields[3] = String.Format("{0:X4}", delayTime);
             // The flag byte, pass count, open type and delay are fixed-width hex fields, e.g.
             // timeLimit, 3 passes, type 1, 10 s gives "01" "03" "01" "000A" "300000".
-            temp2[4] = "300000";
+            subFields[4] = "300000";
 
-            temp[3] = temp2[0] + temp2[1] + temp2[2] + temp2[3] + temp2[4];
+            fields[3] = subFields[0] + subFields[1] + subFields[2] + subFields[3] + subFields[4];
 
             String tempStart_Time;
             String tempEnd_Time;
@@ -84,20 +84,20 @@ namespace tortavio.run.Utility
             tempStart_Time = tempStart_Time.Remove(0, 2);
             tempEnd_Time = tempEnd_Time.Remove(0, 2);
 
-            temp[4] = tempStart_Time + tempEnd_Time;
+            fields[4] = tempStart_Time + tempEnd_Time;
 
             // Open type 1 lists room keys of 8 characters each after a count byte and an
             // 8-character project number; the count comes from numberOfRooms, not from how many
             // rooms are selected.
             if (allOpenType == 1)
             {
-                temp2[0] = String.Format("{0:X2}", numberOfRooms);
+                subFields[0] = String.Format("{0:X2}", numberOfRooms);
 
                 if (projectNo.Length != 8)
                     return new[] { Properties.Resources.WrongProjectNo };
 
-                temp2[1] = projectNo;
-                temp2[2] = String.Empty;
+                subFields[1] = projectNo;
+                subFields[2] = String.Empty;
 
                 foreach (var roomPair in rooms)
                 {
@@ -105,15 +105,15 @@ namespace tortavio.run.Utility
                     {
                         if (roomPair.Key.Length != 8)
                             return new[] { Properties.Resources.WrongRoom };
-                        temp2[2] += roomPair.Key;
+                        subFields[2] += roomPair.Key;
                     }
                 }
 
-                temp[5] = temp2[0] + temp2[1] + temp2[2];
+                fields[5] = subFields[0] + subFields[1] + subFields[2];
             }
             else if (allOpenType == 2)
             {
-                temp2[1] = String.Empty;
+                subFields[1] = String.Empty;
 
                 int count = 0;
 
@@ -124,18 +124,18 @@ namespace tortavio.run.Utility
                         if (MACPair.Key.Length != 6)
                             return new[] { Properties.Resources.WrongMAC };
 
-                        temp2[1] += MACPair.Key;
+                        subFields[1] += MACPair.Key;
                         count++;
                     }
                 }
 
-                temp2[0] = String.Format("{0:X2}", count);
+                subFields[0] = String.Format("{0:X2}", count);
                 
-                temp[5] = temp2[0] + temp2[1];
+                fields[5] = subFields[0] + subFields[1];
             }
             else if (allOpenType == 3)
             {
-                temp2[1] = String.Empty;
+                subFields[1] = String.Empty;
 
                 int count = 0;
 
@@ -146,19 +146,19 @@ namespace tortavio.run.Utility
                         if (MACPair.Key.Length != 4)
                             return new[] { Properties.Resources.WrongMAC4 };
 
-                        temp2[1] += MACPair.Key;
+                        subFields[1] += MACPair.Key;
                         count++;
                     }
                 }
 
-                temp2[0] = String.Format("{0:X2}", count);
+                subFields[0] = String.Format("{0:X2}", count);
 
-                temp[5] = temp2[0] + temp2[1];
+                fields[5] = subFields[0] + subFields[1];
             }
 
-            // Any other open type leaves temp[5] null, which concatenates as empty, so the payload
+            // Any other open type leaves fields[5] null, which concatenates as empty, so the payload
             // is just the 34-character header and times.
-            String toXxTea = temp[3] + temp[4] + temp[5];
+            String toXxTea = fields[3] + fields[4] + fields[5];
 
             if (toXxTea.Length > 1000)
                 return new[] { Properties.Resources.TooLong };
@@ -172,11 +172,11 @@ namespace tortavio.run.Utility
                 if (qwordNumber * 8 < toXxTea.Length)
                     qwordNumber++;
 
-                temp2[0] = String.Format("{0:X2}", qwordNumber);
-                temp2[1] = "00";
-                temp2[2] = userKey;
+                subFields[0] = String.Format("{0:X2}", qwordNumber);
+                subFields[1] = "00";
+                subFields[2] = userKey;
 
-                temp[2] = temp2[0] + temp2[1] + temp2[2];
+                fields[2] = subFields[0] + subFields[1] + subFields[2];
             }
             else
             {
@@ -185,18 +185,18 @@ namespace tortavio.run.Utility
                 if (toXxTea.Length % 8 != 0)
                     qwordNumber++;
 
-                temp2[0] = String.Format("{0:X2}", qwordNumber);
+                subFields[0] = String.Format("{0:X2}", qwordNumber);
                 // Second byte is the leftover hex characters divided by two, i.e. the bytes in the
                 // last partial block; for 58 characters that is 2 % 8 / 2 = 1.
-                temp2[1] = String.Format("{0:X2}", toXxTea.Length % 8 / 2);
-                temp2[2] = userKey;
+                subFields[1] = String.Format("{0:X2}", toXxTea.Length % 8 / 2);
+                subFields[2] = userKey;
 
-                temp[2] = temp2[0] + temp2[1] + temp2[2];
+                fields[2] = subFields[0] + subFields[1] + subFields[2];
             }
 
             // The char '|' joins as text because the left operand is a string; userKey follows the
             // block count and remainder bytes with no separator.
-            string qrData = temp[0] + '|' + temp[1] + temp[2];
+            string qrData = fields[0] + '|' + fields[1] + fields[2];
             return new[] { qrData, toXxTea };
         }
     }
