@@ -309,9 +309,9 @@ namespace CyrovexEw2.CyrovexEw2Run.Objects {
                 }
 
                 Packet anEvent = response;
-                MarkLogAsReadPacket request1 = new MarkLogAsReadPacket(controller.Address);
-                writePacket(controller, request1);
-                response = readResponse(request1);
+                MarkLogAsReadPacket markReadRequest = new MarkLogAsReadPacket(controller.Address);
+                writePacket(controller, markReadRequest);
+                response = readResponse(markReadRequest);
                 if (response == null) {
                     Program.Log.InfoFormat("Failed to mark log as read. Controller: {0}", controller.Address);
                     return false;
