@@ -285,9 +285,9 @@ namespace ExtensionLib {
                 // enabled here, while the scanner IO still signals bad.
                 if (userId == "-1") {
                     PvscrUtils.InvokeSetLabelForeColor(this.infoLabel, System.Drawing.Color.Black);
-                    var sb_2 = new StringBuilder();
-                    sb_2.Append(Resources.BIOMETRIC_DATA_CAPTURED).Append("\n").Append(Resources.MATCHING_FAILED);
-                    PvscrUtils.InvokeSetLabelText(this.infoLabel, sb_2.ToString());
+                    var sb = new StringBuilder();
+                    sb.Append(Resources.BIOMETRIC_DATA_CAPTURED).Append("\n").Append(Resources.MATCHING_FAILED);
+                    PvscrUtils.InvokeSetLabelText(this.infoLabel, sb.ToString());
 
                     PvscrUtils.InvokeSetControlEnabled(this.okButton, isDuplicate);
                 }
