@@ -81,8 +81,8 @@ namespace CyrovexEw2.CyrovexEw2Run.Objects {
         /// </summary>
         private int tryGetPositiveIntegerParam(string paramName, int defaultValue) {
             try {
-                int resTmp = _params.GetParamAsInt32(paramName);
-                return resTmp <= 0 ? defaultValue : resTmp;     
+                int value = _params.GetParamAsInt32(paramName);
+                return value <= 0 ? defaultValue : value;     
             } catch (Exception ex) {
                 Program.Log.DebugFormat("Failed to get param: {0} Exception: {1}", paramName, ex.ToString());
                 return defaultValue;
@@ -1141,7 +1141,7 @@ namespace CyrovexEw2.CyrovexEw2Run.Objects {
         /// Clears the output's pulse slot, then does a read-modify-write of the shared output byte
         /// at 0x203100. Bit Number - 1 holds that output's state.
         /// </summary>
-        private bool changeOutputStatePermanently(Controller controller, Output output, bool p) {
+        private bool changeOutputStatePermanently(Controller controller, Output output, bool on) {
             if (!writeByteInMemory(controller, 0x203800 + (output.Number - 1) * 32, 0x00)) {
                 return false;
             }
@@ -1152,7 +1152,7 @@ namespace CyrovexEw2.CyrovexEw2Run.Objects {
             if (response == null) {
                 return false;
             }
-            int value = BitUtils.SetBit(response.Command[0], output.Number - 0x01, p);
+            int value = BitUtils.SetBit(response.Command[0], output.Number - 0x01, on);
             return writeByteInMemory(controller, address, (byte)value);
         }
 
@@ -1162,7 +1162,7 @@ namespace CyrovexEw2.CyrovexEw2Run.Objects {
         /// 0xB0 - открыта
         /// 0xC0 - закрыта
         /// </summary>
-        private bool changeDoorMode(Controller controller, Reader reader, byte val) {
+        private bool changeDoorMode(Controller controller, Reader reader, byte mode) {
             int address;
             switch (reader.Number) {
                 case 1:
@@ -1176,7 +1176,7 @@ namespace CyrovexEw2.CyrovexEw2Run.Objects {
             }
             // Reader 1 uses 0x3040DA and reader 2 uses 0x3040DF; any other reader number does
             // nothing and returns false.
-            return writeBytesInMemory(controller, address, new byte[] { 0x00, 0x00, 0x00, 0x00, val });
+            return writeBytesInMemory(controller, address, new byte[] { 0x00, 0x00, 0x00, 0x00, mode });
         }
 
         /// <summary>
