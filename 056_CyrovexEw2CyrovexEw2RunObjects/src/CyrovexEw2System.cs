@@ -1268,7 +1268,7 @@ namespace CyrovexEw2.CyrovexEw2Run.Objects {
             // считываем из порта все байты
             while (_comChannel.SomethingToRead) {
                 int ascii = _comChannel.ReadByte();
-                if (ascii == 0xE1) {
+                if (ascii == Packet.START) {
                     List<byte> packetBytes = new List<byte>();
                     packetBytes.Add((byte)ascii);
 
@@ -1288,7 +1288,7 @@ namespace CyrovexEw2.CyrovexEw2Run.Objects {
                         // The first 0xE2 ends the frame, so the payload must never hold a raw
                         // 0xE2; writeBlob counts 0xE1..0xE4 as two bytes each because they take
                         // two bytes on the wire.
-                        if (ascii == 0xE2) {
+                        if (ascii == Packet.END) {
                             isComplete = true;
                             break;
                         }
