@@ -48,19 +48,19 @@ namespace QuadeDor
             ushort ofset = 0x3A63; //refer to Panel.inc AreaLabels
             for (int i = 0; i < 8; i++)
             {
-                Packet p = _comm.DoCommand(Packet.ReadFlash(ofset, 16, false), token);
+                Packet p = _comm.DoCommand(Packet.ReadFlash(ofset, CfgConsts.LABEL_SIZE, false), token);
                 _cfg.Areas.Add(new ParadoxConfig.AreaInfo
                 {
                     Number = i + 1,
-                    Name = System.Text.Encoding.ASCII.GetString(p.Data.GetRange(5, 16).ToArray()).TrimEnd()
+                    Name = System.Text.Encoding.ASCII.GetString(p.Data.GetRange(5, CfgConsts.LABEL_SIZE).ToArray()).TrimEnd()
                 });
-                ofset += 107; //#define WPA_SIZEOF_AREA_BLK 107
+                ofset += CfgConsts.AREA_LABELS_SHIFT; //#define WPA_SIZEOF_AREA_BLK 107
             }
         }
 
         private void readZoneTypes(CancellationToken token)
         {
-            ushort ofset = 0x01F0;
+            ushort ofset = CfgConsts.ZONES_FROM_1_TYPES_OFFSET;
             List<byte> data = new List<byte>();
 
             // Six 64-byte reads, three from each flash region; every other byte is kept, so each
@@ -68,17 +68,17 @@ namespace QuadeDor
             for (int i = 0; i < 6; i++)
             {
                 if (i == 3)
-                    ofset = 0x60B7;
+                    ofset = CfgConsts.ZONES_FROM_97_TYPES_OFFSET;
 
-                Packet p = _comm.DoCommand(Packet.ReadFlash(ofset, 64, false), token);
+                Packet p = _comm.DoCommand(Packet.ReadFlash(ofset, CfgConsts.MAX_FLASH_READ_SIZE, false), token);
 
                 data.AddRange(p.Data.Skip(5)
                     .Where((x, idx) => idx % 2 == 0));
                 
-                ofset += 64;
+                ofset += CfgConsts.MAX_FLASH_READ_SIZE;
             }
             
-            for (int i = 0; i < 192; i++)
+            for (int i = 0; i < CfgConsts.MAX_NUMBER_OF_ZONES; i++)
             {
                 // High nibble is the zone type, low nibble the area number; type 0 means the zone
                 // is unused.
@@ -104,34 +104,34 @@ namespace QuadeDor
 
         private void readZoneLabels(CancellationToken token)
         {
-            ushort ofset = 0x0430;
+            ushort ofset = CfgConsts.ZONES_FROM_1_LABELS_OFFSET;
             int labelsChunk = 48;
             // 48 reads of 64 bytes give 3072 bytes, i.e. 192 labels of 16 bytes, first half from
             // the base region and the rest from the extended one.
-            int len = labelsChunk * 64;
+            int len = labelsChunk * CfgConsts.MAX_FLASH_READ_SIZE;
             byte[] data = new byte[len];
             int dataOfs=0;
 
             for (int i = 0; i < labelsChunk; i++)
             {
                 if (i == 24)
-                    ofset = 0x62F7;//extended labels;
+                    ofset = CfgConsts.ZONES_FROM_97_LABELS_OFFSET;//extended labels;
 
-                Packet p = _comm.DoCommand(Packet.ReadFlash(ofset, 64, false), token);
+                Packet p = _comm.DoCommand(Packet.ReadFlash(ofset, CfgConsts.MAX_FLASH_READ_SIZE, false), token);
 
                 foreach (var b in p.Data.Skip(5))
                     data[dataOfs++] = b;
 
-                ofset += 64;
+                ofset += CfgConsts.MAX_FLASH_READ_SIZE;
             }
 
             foreach (var item in _cfg.Zones)
-                item.Name = System.Text.Encoding.ASCII.GetString(data, (item.Number - 1) * 16, 16).TrimEnd();
+                item.Name = System.Text.Encoding.ASCII.GetString(data, (item.Number - 1) * CfgConsts.LABEL_SIZE, CfgConsts.LABEL_SIZE).TrimEnd();
         }
 
         private void readZoneParams(CancellationToken token)
         {
-            ushort ofs = 0x0010;
+            ushort ofs = CfgConsts.ZONE_FROM_1_INFO_OFFSET;
             List<byte> data = new List<byte>();
             for (int i = 0; i < 16; i++)
             {
@@ -139,14 +139,14 @@ namespace QuadeDor
                 // both give 960 bytes, 192 entries of 5 bytes.
                 byte cnt = (byte)(64 / (i == 7 || i == 15 ? 2 : 1));
                 if (i == 8)
-                    ofs = 0x5ED7;
+                    ofs = CfgConsts.ZONE_FROM_97_INFO_OFFSET;
 
                 Packet p = _comm.DoCommand(Packet.ReadFlash(ofs, cnt, false), token);
                 data.AddRange(p.Data.Skip(5));
-                ofs += 64;
+                ofs += CfgConsts.MAX_FLASH_READ_SIZE;
             }
 
-            for (int i = 0; i < 192; i++)
+            for (int i = 0; i < CfgConsts.MAX_NUMBER_OF_ZONES; i++)
             {
                 // Each entry is a big-endian 4-byte device serial followed by the device input
                 // number.
@@ -200,24 +200,24 @@ namespace QuadeDor
         {
             List<byte> rawIds = new List<byte>();
             List<byte> rawDef = new List<byte>();
-            ushort ofs = 0x33BC;
+            ushort ofs = CfgConsts.DOOR_INFO_OFFSET;
 
             for (int i = 0; i < 3; i++)
             {
                 // Three reads give 64+64+32 = 160 bytes, 4 bytes of serial per door for 32 doors.
                 Packet p = _comm.DoCommand(Packet.ReadFlash(ofs, (byte)(i < 2 ? 64 : 32), false), token);
                 rawIds.AddRange(p.Data.Skip(5));
-                ofs += 64;
+                ofs += CfgConsts.MAX_FLASH_READ_SIZE;
             }
 
-            ofs = 0x345C;
+            ofs = CfgConsts.DOOR_LABELS_OFFSET;
 
             // Eight 64-byte reads give 512 bytes, a 16-byte label per door for 32 doors.
             for (int i = 0; i < 8; i++)
             {
-                Packet p = _comm.DoCommand(Packet.ReadFlash(ofs, 64, false), token);
+                Packet p = _comm.DoCommand(Packet.ReadFlash(ofs, CfgConsts.MAX_FLASH_READ_SIZE, false), token);
                 rawDef.AddRange(p.Data.Skip(5));
-                ofs += 64;
+                ofs += CfgConsts.MAX_FLASH_READ_SIZE;
             }
 
             for (int dn = 0; dn < 32; dn++)
@@ -235,7 +235,7 @@ namespace QuadeDor
                 device.DoorRef = new ParadoxConfig.DoorInfo
                 {
                     Number = dn + 1,
-                    Name = System.Text.Encoding.ASCII.GetString(rawDef.GetRange(dn * 16, 16).ToArray()).TrimEnd()
+                    Name = System.Text.Encoding.ASCII.GetString(rawDef.GetRange(dn * CfgConsts.LABEL_SIZE, CfgConsts.LABEL_SIZE).ToArray()).TrimEnd()
                 };
             }
         }
