@@ -498,9 +498,9 @@ namespace QuadeDor
         {
             // Fixed table sizes: 15 schedules, 15 access levels and 998 users. WriteFullSpr
             // numbers them from these array positions.
-            TimeZones = new PdxTimeZone[15];
-            Levels = new PdxLevel[15];
-            Users = new PdxUser[998];
+            TimeZones = new PdxTimeZone[ParadoxSpr.NUM_OF_TIMEZONES];
+            Levels = new PdxLevel[ParadoxSpr.NUM_OF_LEVELS];
+            Users = new PdxUser[ParadoxSpr.NUM_OF_USERS];
         }
 
         public object Clone()
