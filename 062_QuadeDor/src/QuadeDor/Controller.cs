@@ -354,11 +354,11 @@ namespace QuadeDor
                 {
                     ver_packet = transport.DoCommandSync(Commands.GetVersion(LogicAddress), _noanswerTryCount);
                     mode_packet = transport.DoCommandSync(Commands.GetMode(LogicAddress), _noanswerTryCount);
-                    var btl = transport.DoCommandSync(Commands.GetFlashRead(LogicAddress, 190, 2, Bank.First), _noanswerTryCount);
-                    var btl2 = transport.DoCommandSync(Commands.GetFlashRead(LogicAddress, 190, 2, Bank.Second), _noanswerTryCount);
+                    var firstBankLimitPacket = transport.DoCommandSync(Commands.GetFlashRead(LogicAddress, 190, 2, Bank.First), _noanswerTryCount);
+                    var secondBankLimitPacket = transport.DoCommandSync(Commands.GetFlashRead(LogicAddress, 190, 2, Bank.Second), _noanswerTryCount);
                     transactionCount += 4;
-                    if (!(onPacket(ver_packet) && onPacket(mode_packet) && onPacket(btl) && onPacket(btl2) &&
-                        onControllerInfo(ver_packet.Data, mode_packet.Data, btl.Data, btl2.Data)))
+                    if (!(onPacket(ver_packet) && onPacket(mode_packet) && onPacket(firstBankLimitPacket) && onPacket(secondBankLimitPacket) &&
+                        onControllerInfo(ver_packet.Data, mode_packet.Data, firstBankLimitPacket.Data, secondBankLimitPacket.Data)))
                     {
                         debug("bad ver/mode/limits", "poll");
                         return false;
