@@ -295,7 +295,7 @@ namespace QuadeDor
             // bank. Example: a limit of 100 gives 100*8+192 = 992 = 0x03E0, written as 0x03, 0xE0.
             // extractUserLimitFromOffset reverses this.
             ushort memOffset = (ushort)((csLimits.Item1 << 3) + 192);
-            GatePacket ans = transport.DoCommandSync(Commands.GetFlashWrite(LogicAddress, (ushort)190,
+            GatePacket ans = transport.DoCommandSync(Commands.GetFlashWrite(LogicAddress, 190,
                 Bank.First, new List<byte> { (byte)((memOffset >> 8) & 0xFF), (byte)(memOffset & 0xFF) }),
                 _noanswerTryCount);
             if (!onPacket(ans)) return false;
@@ -306,7 +306,7 @@ namespace QuadeDor
             // _userBanksLimits matching what the controller holds.
             _userBanksLimits = Tuple.Create(csLimits.Item1, _userBanksLimits.Item2);
             memOffset = (ushort)((csLimits.Item2 << 3) + 192);
-            ans = transport.DoCommandSync(Commands.GetFlashWrite(LogicAddress, (ushort)190,
+            ans = transport.DoCommandSync(Commands.GetFlashWrite(LogicAddress, 190,
                 Bank.Second, new List<byte> { (byte)((memOffset >> 8) & 0xFF), (byte)(memOffset & 0xFF) }),
                 _noanswerTryCount);
             if (!onPacket(ans)) return false;
@@ -932,10 +932,10 @@ namespace QuadeDor
                 // Invalid BCD or an invalid date is swallowed, and the event is sent without date
                 // and time.
                 DateTime dt = new DateTime((day_num > DateTime.Now.Month ? DateTime.Now.Year - 1 : DateTime.Now.Year), 
-                        day_num, (int)(JaldeRen.BSDParser.fromBCD(data[4])),
-                    (int)(JaldeRen.BSDParser.fromBCD(data[5])),
-                    (int)(JaldeRen.BSDParser.fromBCD(data[6])),
-                    (int)(JaldeRen.BSDParser.fromBCD(data[7]))
+                        day_num, JaldeRen.BSDParser.fromBCD(data[4]),
+                    JaldeRen.BSDParser.fromBCD(data[5]),
+                    JaldeRen.BSDParser.fromBCD(data[6]),
+                    JaldeRen.BSDParser.fromBCD(data[7])
                     );
 
                 message.SetParam("date", dt.ToString("dd-MM-yy"));

@@ -56,8 +56,8 @@ namespace QuadeDor
 
                                 List<GatePacket> cmds = new List<GatePacket>
                                 {
-                                    Commands.GetFlashRead(laddr, (UInt16)0, 4, Bank.First), 
-                                    Commands.GetFlashRead(laddr, (UInt16)0, 4, Bank.Second), 
+                                    Commands.GetFlashRead(laddr, 0, 4, Bank.First), 
+                                    Commands.GetFlashRead(laddr, 0, 4, Bank.Second), 
                                     Commands.GetRtcRead(laddr, (UInt16)Offsets.ApbConfig, 1), 
                                     Commands.GetEepromRead(laddr, (UInt16)Offsets.RelayTimeoutConfig, 1), 
                                     Commands.GetEepromRead(laddr, (UInt16)Offsets.FreeLogicConfig, 1)
@@ -65,7 +65,7 @@ namespace QuadeDor
                                 // Parking mode adds a sixth read, which fills part[5] for the
                                 // limits section.
                                 if(hwConf.Mode == HardwareConfig.Modes.Parking)
-                                    cmds.Add(Commands.GetFlashRead(laddr, (UInt16)0, 4, Bank.Extended));
+                                    cmds.Add(Commands.GetFlashRead(laddr, 0, 4, Bank.Extended));
                                 List<GatePacket> part = new List<GatePacket>();
                                 foreach(GatePacket singleCmd in cmds)
                                 {

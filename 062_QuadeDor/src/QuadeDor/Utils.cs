@@ -16,7 +16,7 @@ namespace QuadeDor
             {
                 // Masking the sign bit keeps the tick count non-negative when it wraps, so the
                 // value runs from 0 to int.MaxValue.
-                return (int)(Environment.TickCount & int.MaxValue);
+                return Environment.TickCount & int.MaxValue;
             }
         }
 
