@@ -39,11 +39,11 @@ namespace ExtensionLib
                 }
                 else
                 {
-                    string str = "H";
-                    int val = mform.Counter;
+                    string facility = "H";
+                    int counter = mform.Counter;
                     // Card data is built from the constant "H" and the decimal text of the
                     // dialog's counter, for example 42 becomes "42".
-                    return new ReadCardData(str, val.ToString(), null);
+                    return new ReadCardData(facility, counter.ToString(), null);
 
                 }
             }

@@ -190,12 +190,12 @@ namespace ExtensionLib
 
                 //Заполнение полей чтения данными
                 fillParams(KeysComboR, SectorComboR, BlockComboR, textBoxPasR);
-                byte[] b = Encoding.ASCII.GetBytes("");
+                byte[] blockValue = Encoding.ASCII.GetBytes("");
 
                 //Выставление размера массива по записи одного блока
-                Array.Resize(ref b, 32);
+                Array.Resize(ref blockValue, 32);
 
-                _mp.blockValue = b;
+                _mp.blockValue = blockValue;
 
                 //Выбор карты, проверка на ошибку
                 if (!tryDoAction(_device.SelectCard, Resources.NO_CARD)) return;
@@ -374,8 +374,7 @@ namespace ExtensionLib
                             Substring(0, 96) : (data + "000000000000000000000000000000000000").
                             Substring(0, 36);
 
-                    Byte[] tt = Encoding.ASCII.GetBytes(data);
-                    _mp.blockValue = tt;
+                    _mp.blockValue = Encoding.ASCII.GetBytes(data);
                 }
             }));
             // This stays true whenever needData is false.
@@ -428,8 +427,8 @@ namespace ExtensionLib
             {
                 // Example: Counter 543001 becomes "0000543001000000". An int has at most 10
                 // digits, so the string is always long enough to cut to 16.
-                string s = $"0000{Counter}{"00000000000000000000000000000000"}".Substring(0, 16);
-                Utils.InvokeSetTexboxText(textBoxDataW, s);
+                string blockData = $"0000{Counter}{"00000000000000000000000000000000"}".Substring(0, 16);
+                Utils.InvokeSetTexboxText(textBoxDataW, blockData);
             }
         }
         /// <summary>
@@ -473,10 +472,10 @@ namespace ExtensionLib
             switch (e.Event.Action)
             {
                 case "UPDATE_COUNTER":
-                    string ss = e.Event.GetParam("USERS_CARD");
+                    string usersCard = e.Event.GetParam("USERS_CARD");
                     // "|" or an empty parameter means the person has no cards yet, so the running
                     // counter is used instead of the list.
-                    if (ss == "|" || string.IsNullOrEmpty(ss))
+                    if (usersCard == "|" || string.IsNullOrEmpty(usersCard))
                     {
                         Counter = e.Event.GetParamAsInt32("draromex_counter");
                         Utils.InvokeSetLabelText(infoLabel, String.Format(Resources.CARD_BLOCK_IS, Counter));
@@ -490,13 +489,13 @@ namespace ExtensionLib
                     // The format is "numbers|values", each part separated by spaces, and entries
                     // pair by index. Example: "12 34|A B" gives "(12)A" and "(34)B". The value
                     // part needs at least as many entries as the number part.
-                    var kk = ss.Split('|')[0].Split(' ');
-                    var pp = ss.Split('|')[1].Split(' ');
-                    for (int i = 0; i < kk.Length; i++)
+                    var cardNumbers = usersCard.Split('|')[0].Split(' ');
+                    var cardValues = usersCard.Split('|')[1].Split(' ');
+                    for (int i = 0; i < cardNumbers.Length; i++)
                     {
                         // An empty number is listed as "(0)" followed by its value.
-                        string s = string.IsNullOrEmpty(kk[i]) ? "(0){1}":"({0}){1}";
-                        _personCardsList.Add(string.Format(s, kk[i], pp[i]));
+                        string itemFormat = string.IsNullOrEmpty(cardNumbers[i]) ? "(0){1}":"({0}){1}";
+                        _personCardsList.Add(string.Format(itemFormat, cardNumbers[i], cardValues[i]));
                     }
                     updateControlsState();
                     //Актвивирует элементы и заполняет.
@@ -513,27 +512,27 @@ namespace ExtensionLib
         /// </summary>
         private void onCardListBoxSelect(object sender, EventArgs e)
         {
-            string s = "";
+            string item = "";
 
             Invoke(new Action(() =>
             {
-                s = UserCardsListBox.SelectedItem.ToString();
+                item = UserCardsListBox.SelectedItem.ToString();
             }));
 
             // The value is the text after the first ')'. With no ')' IndexOf gives -1, so the
             // whole string is used. Example: "(12)4567" gives "4567".
-            var indexO = s.IndexOf(')') + 1;
-            if (!string.IsNullOrEmpty(s) && indexO < s.Length)
+            var valueStart = item.IndexOf(')') + 1;
+            if (!string.IsNullOrEmpty(item) && valueStart < item.Length)
             {
-                s = s.Substring(indexO);
+                item = item.Substring(valueStart);
                 // At most 10 characters, so "0000" plus the value fits within the 16-character
                 // field.
-                if (s.Length > 0 && s.Length < 11)
+                if (item.Length > 0 && item.Length < 11)
                 {
                     // Example: "4567" becomes "0000456700000000".
-                    string rs = $"0000{s}{"00000000000000000000000000000000"}".Substring(0, 16);
+                    string blockData = $"0000{item}{"00000000000000000000000000000000"}".Substring(0, 16);
                     Utils.InvokeRemoveTexboxText(textBoxDataW);
-                    Utils.InvokeSetTexboxText(textBoxDataW, rs);
+                    Utils.InvokeSetTexboxText(textBoxDataW, blockData);
                     Utils.InvokeSetLabelText(infoLabel, Resources.ATTACH_CARD);
                     Utils.InvokeSetControlEnabled(WriteCardBlockButton, true);
 
@@ -547,14 +546,14 @@ namespace ExtensionLib
 
         static String Bytes2HexStr(byte[] bData)
         {
-            string tCommand = String.Empty;
+            string hexText = String.Empty;
             for (int i = 0; i < bData.Length; i++)
             {
                 // Each byte becomes two uppercase hex digits, so 0x41 becomes "41".
-                tCommand += bData[i].ToString("X2");
+                hexText += bData[i].ToString("X2");
             }
 
-            return tCommand;
+            return hexText;
         }
         /// <summary>
         /// Функция обертка для вызовов функций, чтобы не писать много раз проверки
