@@ -231,16 +231,16 @@ namespace QuadeDor.GUI
 		private void reorderWeekdayColumnsAsCultureRequires()
 		{
 			int firstDayOfWeek = (int)System.Threading.Thread.CurrentThread.CurrentCulture.DateTimeFormat.FirstDayOfWeek;
-			int num = 0;
-			while (num < 7)
+			int dayIndex = 0;
+			while (dayIndex < 7)
 			{
-				// Sunday (0) is treated as 7, so num2 is each day's offset from the culture's
-				// first day. Example with Sunday first: Monday gives num2 = 0 - 7 + 1 = -6, so its
-				// display index is 1 - 6 + 7 = 2; Sunday gives num2 = 0, so its display index is
+				// Sunday (0) is treated as 7, so dayOffset is each day's offset from the culture's
+				// first day. Example with Sunday first: Monday gives dayOffset = 0 - 7 + 1 = -6, so its
+				// display index is 1 - 6 + 7 = 2; Sunday gives dayOffset = 0, so its display index is
 				// 1.
-				int num2 = num - ((firstDayOfWeek != 0) ? firstDayOfWeek : 7) + 1;
-				simpleIntervalsList.Columns[num + 1].DisplayIndex = 1 + num2 + ((num2 < 0) ? 7 : 0);
-				num++;
+				int dayOffset = dayIndex - ((firstDayOfWeek != 0) ? firstDayOfWeek : 7) + 1;
+				simpleIntervalsList.Columns[dayIndex + 1].DisplayIndex = 1 + dayOffset + ((dayOffset < 0) ? 7 : 0);
+				dayIndex++;
 			}
 		}
 
@@ -334,11 +334,11 @@ namespace QuadeDor.GUI
 			if (exData != null && exData is Timezone)
 			{
 				Timezone timezone = exData as Timezone;
-				Timezone timezone2 = Timezone.Create(timezone.Name, timezone.FolderGuid);
-				timezone2.SetIntervals(timezone.Intervals);
+				Timezone timezoneCopy = Timezone.Create(timezone.Name, timezone.FolderGuid);
+				timezoneCopy.SetIntervals(timezone.Intervals);
 				return GetModifyForm(new List<StorageObject>
 				{
-					timezone2
+					timezoneCopy
 				});
 			}
 			return GetModifyForm(new List<StorageObject>
