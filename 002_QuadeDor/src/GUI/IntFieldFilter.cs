@@ -73,9 +73,9 @@ namespace QuadeDor.GUI
             root.Add
             (
                 new XAttribute("field", _descriptor.DBName),
-                new XAttribute("compare", (int)opCombo.SelectedIndex),
-                new XAttribute("begin", (decimal)startSpin.Value),
-                new XAttribute("end", (decimal)endSpin.Value)
+                new XAttribute("compare", opCombo.SelectedIndex),
+                new XAttribute("begin", startSpin.Value),
+                new XAttribute("end", endSpin.Value)
             );
         }
 
