@@ -486,7 +486,7 @@ namespace QuadeDor
 			bool wtFeature = false;
 			List<List<byte>> periodsData = null, periodsIntervalsData = null, schemesData = null, schemesPeriodsData = null, schedulesData = null, scheduleRegionsData = null, documentsData = null, workHolidaysData = null, pdocsDocumentsData = null, pdocsSchedulesData = null, depSchedulesData = null;
 			/* time watch */
-			Stopwatch sv = new Stopwatch();
+			Stopwatch stopwatch = new Stopwatch();
 
 			IPAddress localIp = connectionInfo == null ? IPAddress.Loopback : connectionInfo.LocalEndPoint.Address;
 			IPAddress remoteIp = connectionInfo == null ? IPAddress.Loopback : connectionInfo.RemoteEndPoint.Address;
@@ -500,7 +500,7 @@ namespace QuadeDor
 				s.NoDelay = true;
 				Trace.WriteLine($"am dc: connected {localIp} -> {remoteIp}");
 
-				sv.Start();
+				stopwatch.Start();
 
 				/* data acquaring */
 				string typename;
@@ -685,9 +685,9 @@ namespace QuadeDor
 				}
 
 				/* objects composition */
-				sv.Stop();
-				Trace.WriteLine($"am dc: overall download: {sv.ElapsedMilliseconds}. WTF: {wtFeature}");
-				sv.Restart();
+				stopwatch.Stop();
+				Trace.WriteLine($"am dc: overall download: {stopwatch.ElapsedMilliseconds}. WTF: {wtFeature}");
+				stopwatch.Restart();
 				List<string> coreColumns = rowToDBColumns(linesToRows(mainRows.First()).First());
 				CoreMain main = CoreMain.Parse(mainHolidaysRows.SelectMany(l => linesToRows(l)).SelectMany(d => rowToDBColumnsExTable(d).Select(r => r.First())).ToList(), coreColumns);
 				List<CoreArea> areas = getAreas(areaRows);
@@ -702,8 +702,8 @@ namespace QuadeDor
 				updateRegionResponsibles(regionResponsiblesRows, regions, persons);
 				if (!wtFeature)
 				{
-					sv.Stop();
-					Trace.WriteLine($"am dc: overall calculation: {sv.ElapsedMilliseconds}. WTF: {wtFeature}");
+					stopwatch.Stop();
+					Trace.WriteLine($"am dc: overall calculation: {stopwatch.ElapsedMilliseconds}. WTF: {wtFeature}");
 					return new Storage(main, readers, pinGenerators, timezones, accLevels, departments, areas, regions, persons, customIds, typesToInfo, pcfDescriptors, alcfDescriptors);
 				}
 				List<WTPeriod> wtPeriods = getWorkPeriods(periodsData, periodsIntervalsData);
@@ -714,8 +714,8 @@ namespace QuadeDor
 				assignPersonDocuments(pdocsDocumentsData, persons, wtDocuments);
 				assignPersonSchedules(pdocsSchedulesData, persons, wtSchedules);
 				assignDepartmentSchedules(depSchedulesData, departments, wtSchedules);
-				sv.Stop();
-				Trace.WriteLine($"am dc: overall calculation: {sv.ElapsedMilliseconds}. WTF: {wtFeature}");
+				stopwatch.Stop();
+				Trace.WriteLine($"am dc: overall calculation: {stopwatch.ElapsedMilliseconds}. WTF: {wtFeature}");
 				return new Storage(main, readers, pinGenerators, timezones, accLevels, departments, areas, regions, persons, wtPeriods, wtSchemes, wtSchedules, wtDocuments, wtHolidays, customIds, typesToInfo, pcfDescriptors, alcfDescriptors);
 			}
 		}

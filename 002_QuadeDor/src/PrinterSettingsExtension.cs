@@ -67,11 +67,11 @@ namespace QuadeDor
             byte[] basicDevModeData = data.Skip(6).Take(len1).ToArray();
             byte[] cachedDevModeData = data.Skip(6 + len1).Take(len2).ToArray();
             byte[] extraInfoData = data.Skip(6 + len1 + len2).Take(len3).ToArray();
-            IntPtr temp = Marshal.AllocHGlobal(len2);
-            Marshal.Copy(cachedDevModeData, 0, temp, len2);
+            IntPtr cachedDevModePtr = Marshal.AllocHGlobal(len2);
+            Marshal.Copy(cachedDevModeData, 0, cachedDevModePtr, len2);
             var dmcTest = (GUI.DeviceModeCutted)Marshal.PtrToStructure(
-                temp, typeof(GUI.DeviceModeCutted));
-            Marshal.FreeHGlobal(temp);
+                cachedDevModePtr, typeof(GUI.DeviceModeCutted));
+            Marshal.FreeHGlobal(cachedDevModePtr);
             // The saved settings apply only to the printer they were taken from, identified by the
             // device name in the cached block.
             if (dmcTest.dmDeviceName != settings.PrinterName)

@@ -777,9 +777,9 @@ namespace QuadeDor.GUI
             else
             {
                 isSelected = false;
-                var item1 = tryFindNodeRecourse(obj as Department, _depTree.Nodes);
-                item = item1 == null ? default(T) : item1 as T;
-                return item1 != null;
+                var foundNode = tryFindNodeRecourse(obj as Department, _depTree.Nodes);
+                item = foundNode == null ? default(T) : foundNode as T;
+                return foundNode != null;
             }
         }
 

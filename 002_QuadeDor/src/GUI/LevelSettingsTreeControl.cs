@@ -140,9 +140,9 @@ namespace QuadeDor.GUI
 
 			foreach (var menuPair in _addMenus)
 			{
-				var a = unusedReaders.Any(r => r.CoreType == menuPair.Key);
-				menuPair.Value.Enabled = a;
-				anyEnabledMenu |= a;
+				var hasUnusedReader = unusedReaders.Any(r => r.CoreType == menuPair.Key);
+				menuPair.Value.Enabled = hasUnusedReader;
+				anyEnabledMenu |= hasUnusedReader;
 			}
 
 			_addMenuOwner.Enabled = anyEnabledMenu;

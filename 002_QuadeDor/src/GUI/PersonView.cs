@@ -153,11 +153,11 @@ namespace QuadeDor.GUI {
                   }
          CoreRegion selectedres;
          if(ObjTreeSearchFormBase<CoreRegion>.CreateRegionSearchForm().DoSearch(out selectedres)) {
-            var temp = new List<Person>();
+            var selectedPersons = new List<Person>();
             foreach(PersonListItem selectedPersonListItem in mainListView.SelectedItems) {
-               temp.Add(selectedPersonListItem.StorageObject);
+               selectedPersons.Add(selectedPersonListItem.StorageObject);
                      }
-            RaiseNavigateRequest(NavigationPoint.ToLocation, selectedres, temp);
+            RaiseNavigateRequest(NavigationPoint.ToLocation, selectedres, selectedPersons);
                }
 
          }
@@ -182,33 +182,33 @@ namespace QuadeDor.GUI {
             _fastLockUnlockMenuItem.Visible = false;
             return;
                }
-         bool? flag = null;
+         bool? isLocked = null;
          foreach(Person p in persons) {
             PersonField pF = p.Fields.FirstOrDefault(f => f.Descriptor.DBName == "is_locked");
             if(pF == null) {
                _fastLockUnlockMenuItem.Visible = false;
                   return;
                   }
-            bool isHidden; string temp;
+            bool isHidden; string category;
             // A true return from GetFieldOptionsByDepTypeIndex hides the item just as isHidden
             // does. getDepartmentVisibleFieldDescriptors also drops a descriptor on a true return.
-            if(rootInstance.GetFieldOptionsByDepTypeIndex(p.TypeIndex, pF.Descriptor, out isHidden, out temp) || isHidden) {
+            if(rootInstance.GetFieldOptionsByDepTypeIndex(p.TypeIndex, pF.Descriptor, out isHidden, out category) || isHidden) {
                _fastLockUnlockMenuItem.Visible = false;
                   return;
                   }
-            if(!flag.HasValue) {
-               flag = (bool)pF.Value;
+            if(!isLocked.HasValue) {
+               isLocked = (bool)pF.Value;
                continue;
                   }
-            if(flag.Value != (bool)pF.Value) {
+            if(isLocked.Value != (bool)pF.Value) {
                _fastLockUnlockMenuItem.Visible = false;
                   return;
             }
                }
 
          // A true is_locked value means the persons are locked now, so the item offers unlocking.
-         _fastLockUnlockMenuItem.Image = flag.Value ? Properties.Resources.user_unlock : Properties.Resources.user_lock;
-         _fastLockUnlockMenuItem.Text = flag.Value ? Properties.Resources.GUIPersonMenuFastUnlock : Properties.Resources.GUIPersonMenuFastLock;
+         _fastLockUnlockMenuItem.Image = isLocked.Value ? Properties.Resources.user_unlock : Properties.Resources.user_lock;
+         _fastLockUnlockMenuItem.Text = isLocked.Value ? Properties.Resources.GUIPersonMenuFastUnlock : Properties.Resources.GUIPersonMenuFastLock;
          _fastLockUnlockMenuItem.Visible = true;
          }
       private void updateChangeDepTypeMenuItem(List<Person> persons) {
@@ -1096,9 +1096,9 @@ namespace QuadeDor.GUI {
          sb.AppendFormat("\r{0} ( {1} )", selectedPerson.Owner.Name, selectedPerson.Owner.CoreId);
          int rowCount = 2;
          if(selectedPerson.TypeIndex != 0) {
-            string temp;
-            CoreSingleton.Get().Root.GetDepTypeIconAndName(selectedPerson.TypeIndex, out temp);
-            sb.AppendFormat("\r{0}", temp);
+            string depTypeName;
+            CoreSingleton.Get().Root.GetDepTypeIconAndName(selectedPerson.TypeIndex, out depTypeName);
+            sb.AppendFormat("\r{0}", depTypeName);
             rowCount++;
             }
          // The location row appears when either a location or a change time is known. A missing

@@ -164,12 +164,12 @@ namespace PersonExtentions
 
             // The value is set before the uniqueness check because the check runs on the field
             // itself; on a duplicate the old value is put back.
-            var tmp = field.Value;
+            var oldValue = field.Value;
             field.Value = value;
             string description;
             if (!_person.ValidateUniqieField(field, out description))
             {
-                field.Value = tmp;
+                field.Value = oldValue;
                 return new ParamOperationResult(ParamOperationErrors.Dublication, description, paramName);
             }
 
