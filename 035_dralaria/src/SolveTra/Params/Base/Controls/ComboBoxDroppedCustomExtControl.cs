@@ -42,9 +42,9 @@ namespace SolveTra.Params.Base.Controls
             // Values are compared as strings, so an int default matches a JSON item value of the
             // same digits.
             var selectedValue = (currentValue ?? param.EnumConstraint.Default ?? param.DefaultValue)?.ToString();
-            var temp = param.EnumConstraint.Items.FirstOrDefault(i => i.Value.ToString() == selectedValue);
-            // When nothing matches, temp is null and no item is selected.
-            _listBox.SelectedItem = temp;
+            var matchingItem = param.EnumConstraint.Items.FirstOrDefault(i => i.Value.ToString() == selectedValue);
+            // When nothing matches, matchingItem is null and no item is selected.
+            _listBox.SelectedItem = matchingItem;
 
             // Attached after the initial selection so that setting it does not send Enter at once.
             _listBox.SelectedValueChanged += listBoxSelectedValueChanged;
