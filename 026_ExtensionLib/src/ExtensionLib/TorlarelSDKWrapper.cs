@@ -137,22 +137,22 @@ namespace ExtensionLib
     /// </summary>
     internal static Boolean fpsdk5_compare(IntPtr handle, ref BSSDK_TEMPLATE_DATA t1, ref BSSDK_TEMPLATE_DATA t2)
     {
-      TemplateDataPrivate t11 = new TemplateDataPrivate
+      TemplateDataPrivate nativeTemplate1 = new TemplateDataPrivate
       {
         size = t1.size,
         data = Marshal.AllocHGlobal(t1.data.Length)
       };
-      Marshal.Copy(t1.data, 0, t11.data, t1.data.Length);
-      TemplateDataPrivate t22 = new TemplateDataPrivate
+      Marshal.Copy(t1.data, 0, nativeTemplate1.data, t1.data.Length);
+      TemplateDataPrivate nativeTemplate2 = new TemplateDataPrivate
       {
         size = t2.size,
         data = Marshal.AllocHGlobal(t2.data.Length)
       };
-      Marshal.Copy(t2.data, 0, t22.data, t2.data.Length);
-      Boolean flag = fpsdk5_compare(handle, ref t11, ref t22);
-      Marshal.FreeHGlobal(t11.data);
-      Marshal.FreeHGlobal(t22.data);
-      return flag;
+      Marshal.Copy(t2.data, 0, nativeTemplate2.data, t2.data.Length);
+      Boolean isMatch = fpsdk5_compare(handle, ref nativeTemplate1, ref nativeTemplate2);
+      Marshal.FreeHGlobal(nativeTemplate1.data);
+      Marshal.FreeHGlobal(nativeTemplate2.data);
+      return isMatch;
     }
 
     internal static BSSDKErrors fpsdk5_enroll(IntPtr handle, ref BSSDK_TEMPLATE_DATA templ, out int quality)
