@@ -187,11 +187,11 @@ namespace QuadeDor.GUI
             {
                 // True when any selected row is not an Object row, is inaccessible or is
                 // predefined. Dates and comment are then hidden for the whole selection.
-                bool isLevelDatesChangingPossible2 = selectedItems.Any((l)=>
+                bool hasUnchangeableLevel = selectedItems.Any((l)=>
                 {
                     return l.LevelType != PersonLevelListViewItem.LevelTypes.Own || !l.Level.IsAccessibleForUser() || l.Level.IsPredefined;
                 });
-                if (isLevelDatesChangingPossible2)
+                if (hasUnchangeableLevel)
                 {
                     _levelSetDatesMenuItem.SetVisibility(false);
                     _levelRemoveDatesMenuItem.SetVisibility(false);

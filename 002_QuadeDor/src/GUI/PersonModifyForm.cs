@@ -1276,10 +1276,10 @@ namespace QuadeDor.GUI
                     else
                     {
                         // refresh user photo on cam monitor without backup file
-                        var msg2 = new Msg(core.Root.CoreType, core.Root.CoreId, "SEND_FILE");
-                        msg2.SetParam("person_id", _person.CoreId);
-                        msg2.SetParam("source", base64);
-                        CoreSingleton.Get().Send(msg2);
+                        var sendFileMsg = new Msg(core.Root.CoreType, core.Root.CoreId, "SEND_FILE");
+                        sendFileMsg.SetParam("person_id", _person.CoreId);
+                        sendFileMsg.SetParam("source", base64);
+                        CoreSingleton.Get().Send(sendFileMsg);
                     }
                 }
             }

@@ -733,8 +733,8 @@ namespace QuadeDor.GUI {
       /// hides bulk change; three selected persons show bulk change and hide navigate.
       /// </summary>
       protected override void updateMenuVisibility() {
-         var sLVisLimit1 = mainListView.SelectedItems.Count == 0;
-         var sLVisLimit2 = mainListView.SelectedItems.Count == 1;
+         var noneSelected = mainListView.SelectedItems.Count == 0;
+         var oneSelected = mainListView.SelectedItems.Count == 1;
 
          if(_customSearchMenuItem != null) {
             _customSearchMenuItem.Visible = true;
@@ -743,12 +743,12 @@ namespace QuadeDor.GUI {
             CreateMenuItem.Visible = _personsDepartment != null;
                   }
 
-         _printCardMenuItem.Visible = !sLVisLimit1;
+         _printCardMenuItem.Visible = !noneSelected;
          _bulkChangeMenuItem.Visible = mainListView.SelectedItems.Count > 1;
-         _navigateToLocationMenuItem.Visible = sLVisLimit2;
-         _changeDepartmentMenuItem.Visible = !sLVisLimit1 && CoreSingleton.Get().Rights.ChangeDepPossible;
-         _makePersonsReportMenuItem.Visible = !sLVisLimit1;
-         _makePersonsResponsibleMenuItem.Visible = !sLVisLimit1;
+         _navigateToLocationMenuItem.Visible = oneSelected;
+         _changeDepartmentMenuItem.Visible = !noneSelected && CoreSingleton.Get().Rights.ChangeDepPossible;
+         _makePersonsReportMenuItem.Visible = !noneSelected;
+         _makePersonsResponsibleMenuItem.Visible = !noneSelected;
          List<Person> gPersons = new List<Person>();
          foreach(PersonListItem listItem in mainListView.SelectedItems) {
             gPersons.Add(listItem.StorageObject);
@@ -759,11 +759,11 @@ namespace QuadeDor.GUI {
          updateFastLockUnlockMenuItem(gPersons);
          // Shown only when the selected persons share at most one known location, the same rule
          // moveToRegion applies.
-         _moveToRegionMenuItem.Visible = !sLVisLimit1 && CoreSingleton.Get().Rights.ChangeRegionPossible && gPersons.Select(p => p.Location).Where(p => p != null).Distinct().Count() <= 1;
-         _changeDepartmentTypeMenuItem.Visible = !sLVisLimit1 && CoreSingleton.Get().Rights.ChangeTypePossible;
+         _moveToRegionMenuItem.Visible = !noneSelected && CoreSingleton.Get().Rights.ChangeRegionPossible && gPersons.Select(p => p.Location).Where(p => p != null).Distinct().Count() <= 1;
+         _changeDepartmentTypeMenuItem.Visible = !noneSelected && CoreSingleton.Get().Rights.ChangeTypePossible;
 
          obviousCreateButton.Enabled = _personsDepartment != null;
-         obviousDeleteButton.Enabled = !sLVisLimit1;
+         obviousDeleteButton.Enabled = !noneSelected;
          base.updateMenuVisibility();
          }
       /// <summary>
