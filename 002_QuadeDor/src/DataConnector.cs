@@ -839,8 +839,7 @@ namespace QuadeDor
 		{
 			return documentRows.AsParallel().SelectMany(l => linesToRows(l)).Select(d =>
 			{
-				WTDocument doc = WTDocument.Parse(rowToDBColumns(d));
-				return doc;
+				return WTDocument.Parse(rowToDBColumns(d));
 			}).ToList();
 		}
 

@@ -188,8 +188,7 @@ namespace QuadeDor.GUI
         internal XElement PackToXElement()
         {
             // Controls are written in column order.
-            XElement result = new XElement("ExpressionRaw", _rawControls.Select(e => e.PackToXElement()));
-            return result;
+            return new XElement("ExpressionRaw", _rawControls.Select(e => e.PackToXElement()));
         }
     }
 }
