@@ -156,7 +156,7 @@ namespace ExtensionLib
                 case "CAPTURE_RESULT":
                 {
                     var ftemplate = e.Event.GetParam("second_template");
-                    var resdescriprion = e.Event.GetParam("result_description");
+                    var resultDescription = e.Event.GetParam("result_description");
 
                     // Each CAPTURE_RESULT with a non-empty template overwrites FingersData, so the
                     // caller gets the last one received before the dialog closes. An empty
@@ -165,12 +165,12 @@ namespace ExtensionLib
                     {
                         FingersData = ftemplate;
 
-                        Utils.InvokeSetLabelText(infoLabel, resdescriprion);
+                        Utils.InvokeSetLabelText(infoLabel, resultDescription);
 
                         return;
                     }
 
-                    Utils.InvokeSetLabelText(infoLabel, string.Format(Properties.Resources.ERROR_FORMAT, resdescriprion));
+                    Utils.InvokeSetLabelText(infoLabel, string.Format(Properties.Resources.ERROR_FORMAT, resultDescription));
 
                     return;
                 }

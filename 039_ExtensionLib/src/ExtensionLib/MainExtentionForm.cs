@@ -102,9 +102,9 @@ namespace ExtensionLib
             switch (action)
             {
                 case ExtEvents.GET_PERSON_FINGERS:
-                    string pervonFingerFingerprintsData = e.Event.GetParam("fingerprints_data");
+                    string fingerprintsData = e.Event.GetParam("fingerprints_data");
                     // An empty reply means the person has no templates and is not an error.
-                    if (String.IsNullOrEmpty(pervonFingerFingerprintsData))
+                    if (String.IsNullOrEmpty(fingerprintsData))
                     {
                         _personFingersDataList = new List<Template>();
                     }
@@ -112,7 +112,7 @@ namespace ExtensionLib
                     {
                         try
                         {
-                            var personFingersDataList = JsonConvert.DeserializeObject<List<Template>>(Encoding.UTF8.GetString(System.Convert.FromBase64String(pervonFingerFingerprintsData)));
+                            var personFingersDataList = JsonConvert.DeserializeObject<List<Template>>(Encoding.UTF8.GetString(System.Convert.FromBase64String(fingerprintsData)));
                             _personFingersDataList = personFingersDataList;
                         }
                         catch (Exception ex)
