@@ -150,7 +150,7 @@ namespace QuadeDor.GUI
             // Counts persons placed directly in this department, not those in its sub-departments.
             gridItems.Add(new CustomProperty((selfSingleton.Storage.Persons).Count(p => p.Owner != null && p.Owner.CoreId == department.CoreId).ToString(), QuadeDor.account_manager_run.Properties.Resources.GUIDepGridUsersCount, String.Empty, false, 4));
 
-            var d = QuadeDor.account_manager_run.Properties.Resources.GUIDepDefaultType;
+            var depTypeName = QuadeDor.account_manager_run.Properties.Resources.GUIDepDefaultType;
             // Type 0 shows the default type name. So does a nonzero index with no matching
             // DepartmentType.
             if (department.TypeIndex != 0)
@@ -158,11 +158,11 @@ namespace QuadeDor.GUI
                 var depType = selfSingleton.Root.FindFirstChild<DepartmentType>(dt => dt.TypeIndex == department.TypeIndex, false);
                 if (depType != null)
                 {
-                    d = depType.DrarerexParams.GetParam("name");
+                    depTypeName = depType.DrarerexParams.GetParam("name");
                 }
             }
 
-            gridItems.Add(new CustomProperty(d, QuadeDor.account_manager_run.Properties.Resources.GUIDepType, String.Empty, false, 5));
+            gridItems.Add(new CustomProperty(depTypeName, QuadeDor.account_manager_run.Properties.Resources.GUIDepType, String.Empty, false, 5));
 
             // The schedule row exists only with the worktime feature, so order 6 is skipped
             // otherwise.
@@ -646,10 +646,10 @@ namespace QuadeDor.GUI
                 {
                     return node;
                 }
-                var fn = tryFindNodeRecourse(department, node.Nodes);
-                if (fn != null)
+                var foundNode = tryFindNodeRecourse(department, node.Nodes);
+                if (foundNode != null)
                 {
-                    return fn;
+                    return foundNode;
                 }
             }
             return null;
@@ -715,15 +715,15 @@ namespace QuadeDor.GUI
                 {
                     return false;
                 }
-                var tn = tryFindNodeRecourse(node.Department.Owner, _depTree.Nodes);
-                if (tn == null)
+                var ownerNode = tryFindNodeRecourse(node.Department.Owner, _depTree.Nodes);
+                if (ownerNode == null)
                 {
                     _depTree.Nodes.Remove(node);
                     return false;
                 }
-                if (tn != null)
+                if (ownerNode != null)
                 {
-                    changeNodeParent(tn, node);
+                    changeNodeParent(ownerNode, node);
                 }
                 return false;
             }
@@ -741,24 +741,24 @@ namespace QuadeDor.GUI
                 }
                 return true;
             }
-            var np = node.Parent as DepartmentTreeNode;
+            var parentNode = node.Parent as DepartmentTreeNode;
             // When a nested node's owner changed, a hidden department moves to the top level.
             // Otherwise the node moves under the new owner's node, or is dropped when no such node
             // exists.
-            if (np.Department != node.Department.Owner)
+            if (parentNode.Department != node.Department.Owner)
             {
                 if (!node.Department.IsVisibleForUser)
                 {
                     changeNodeParent(null, node);
                     return true;
                 }
-                var tn = tryFindNodeRecourse(node.Department.Owner, _depTree.Nodes);
-                if (tn != null)
+                var ownerNode = tryFindNodeRecourse(node.Department.Owner, _depTree.Nodes);
+                if (ownerNode != null)
                 {
-                    changeNodeParent(tn, node);
+                    changeNodeParent(ownerNode, node);
                     return true;
                 }
-                np.Nodes.Remove(node);
+                parentNode.Nodes.Remove(node);
                 return true;
             }
             return false;

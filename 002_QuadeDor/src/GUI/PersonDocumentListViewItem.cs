@@ -22,15 +22,15 @@ namespace QuadeDor.GUI
 		{
 			if (dur == null)
 				return "-";
-			var rd=dur.Value.TimeOfDay;
+			var timeOfDay=dur.Value.TimeOfDay;
 			var timeList = new List<string>();
 			// Zero parts are skipped, so 02:00:05 shows the hours and seconds with no minutes.
-			if (rd.Hours > 0)
-				timeList.Add($"{rd.Hours}{account_manager_run.Properties.Resources.GUICommonHoursShort}");
-			if (rd.Minutes > 0)
-				timeList.Add($"{rd.Minutes}{account_manager_run.Properties.Resources.GUICommonMinutesShort}");
-			if (rd.Seconds > 0)
-				timeList.Add($"{rd.Seconds}{account_manager_run.Properties.Resources.GUICommonSecondsShort}");
+			if (timeOfDay.Hours > 0)
+				timeList.Add($"{timeOfDay.Hours}{account_manager_run.Properties.Resources.GUICommonHoursShort}");
+			if (timeOfDay.Minutes > 0)
+				timeList.Add($"{timeOfDay.Minutes}{account_manager_run.Properties.Resources.GUICommonMinutesShort}");
+			if (timeOfDay.Seconds > 0)
+				timeList.Add($"{timeOfDay.Seconds}{account_manager_run.Properties.Resources.GUICommonSecondsShort}");
 			return timeList.Count > 0 ? string.Join(" ", timeList) : "-";
 		}
 

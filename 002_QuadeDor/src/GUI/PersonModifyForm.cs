@@ -481,9 +481,9 @@ namespace QuadeDor.GUI
             if (_intialImage == null || !FirserverRestAPI.Get().Inited)
                 return;
 
-            var bb = new Bitmap(_intialImage);
+            var photo = new Bitmap(_intialImage);
             var ms = new MemoryStream();
-            bb.Save(ms, ImageFormat.Jpeg);
+            photo.Save(ms, ImageFormat.Jpeg);
             ms.Flush();
             string base64Image = Convert.ToBase64String(ms.ToArray());
             ms.Close();
