@@ -494,10 +494,10 @@ namespace QuadeDor
 			using (TcpClient client = new TcpClient(new IPEndPoint(localIp, 0)))
 			{
 				await client.ConnectAsync(remoteIp, 32291);
-				Socket s = client.Client;
-				s.ReceiveBufferSize = 1024 * 1024 * 2;
-				s.Blocking = true;
-				s.NoDelay = true;
+				Socket socket = client.Client;
+				socket.ReceiveBufferSize = 1024 * 1024 * 2;
+				socket.Blocking = true;
+				socket.NoDelay = true;
 				Trace.WriteLine($"am dc: connected {localIp} -> {remoteIp}");
 
 				stopwatch.Start();
@@ -505,43 +505,43 @@ namespace QuadeDor
 				/* data acquaring */
 				string typename;
 				/* main tables (core) based on Main */
-				if (!tryGetObjects(s, "MAIN", out typename, out List<List<byte>> mainRows, "am_folders_data"))
+				if (!tryGetObjects(socket, "MAIN", out typename, out List<List<byte>> mainRows, "am_folders_data"))
 				{
 					throw new Exception("am dc: get Main failed");
 				}
-				if (!tryGetObjectsExtraTable(s, "MAIN", "HOLIDAYS", out List<List<byte>> mainHolidaysRows, "date"))
+				if (!tryGetObjectsExtraTable(socket, "MAIN", "HOLIDAYS", out List<List<byte>> mainHolidaysRows, "date"))
 				{
 					throw new Exception("am dc: get Main holidays failed");
 				}
-				if (!tryGetObjects(s, "ZONE", out typename, out List<List<byte>> areaRows, "id", "name", "guid", "flags"))
+				if (!tryGetObjects(socket, "ZONE", out typename, out List<List<byte>> areaRows, "id", "name", "guid", "flags"))
 				{
 					throw new Exception("am dc: get Areas failed");
 				}
-				if (!tryGetObjects(s, "REGION", out typename, out List<List<byte>> regionRows, "parent_id", "id", "name", "comment", "guid", "flags"))
+				if (!tryGetObjects(socket, "REGION", out typename, out List<List<byte>> regionRows, "parent_id", "id", "name", "comment", "guid", "flags"))
 				{
 					throw new Exception("am dc: get Regions failed");
 				}
-				if (!tryGetObjectsExtraTable(s, "REGION", "PERSON", out List<List<byte>> regionResponsiblesRows, "main_id", "person_id", "guid"))
+				if (!tryGetObjectsExtraTable(socket, "REGION", "PERSON", out List<List<byte>> regionResponsiblesRows, "main_id", "person_id", "guid"))
 				{
 					throw new Exception("am dc: get Region responsibles failed");
 				}
 
 				var typesToInfo = new Dictionary<string, StorageParamsObject.Info>();
 				/* readers */
-				if (!tryGetDevTypes(s, "ACR", out List<string> readerTypes))
+				if (!tryGetDevTypes(socket, "ACR", out List<string> readerTypes))
 				{
 					throw new Exception("am dc: get ACR list failed");
 				}
 				foreach (string readerType in readerTypes)
 				{
-					if (!tryGetObjInfo(s, readerType, out StorageParamsObject.Info readerInfo,
+					if (!tryGetObjInfo(socket, readerType, out StorageParamsObject.Info readerInfo,
 						"id", "guid", "name", "flags",
 						"region_id", "region_in", "region_out"))
 					{
 						throw new Exception($"am dc: get Reader info of '{readerType}' failed");
 					}
 					typesToInfo[readerType] = readerInfo;
-					if (!tryGetObjects(s, readerType, out typename, out List<List<byte>> readerRows, readerInfo))
+					if (!tryGetObjects(socket, readerType, out typename, out List<List<byte>> readerRows, readerInfo))
 					{
 						throw new Exception($"am dc: get ACR of '{readerType}' failed");
 					}
@@ -549,13 +549,13 @@ namespace QuadeDor
 				}
 
 				/* pgms */
-				if (!tryGetDevTypes(s, "PGM", out List<string> pgmTypes))
+				if (!tryGetDevTypes(socket, "PGM", out List<string> pgmTypes))
 				{
 					throw new Exception("am dc: get PGM list failed");
 				}
 				foreach (string pgmType in pgmTypes)
 				{
-					if (!tryGetObjects(s, pgmType, out typename, out List<List<byte>> pgmRows, "id", "guid", "name", "flags"))
+					if (!tryGetObjects(socket, pgmType, out typename, out List<List<byte>> pgmRows, "id", "guid", "name", "flags"))
 					{
 						throw new Exception($"am dc: get PGM of '{pgmType}' failed");
 					}
@@ -563,54 +563,54 @@ namespace QuadeDor
 				}
 
 				/* timezones */
-				if (!tryGetObjects(s, "TIME_ZONE", out typename, out List<List<byte>> tzRows, "id", "parent_id", "guid", "flags", "name", "am_folder_guid"))
+				if (!tryGetObjects(socket, "TIME_ZONE", out typename, out List<List<byte>> tzRows, "id", "parent_id", "guid", "flags", "name", "am_folder_guid"))
 				{
 					throw new Exception("am dc: get timezones failed");
 				}
-				if (!tryGetObjectsExtraTable(s, "TIME_ZONE", "INTERVAL", out List<List<byte>> intervalRows, "days", "time1", "time2", "main_id"))
+				if (!tryGetObjectsExtraTable(socket, "TIME_ZONE", "INTERVAL", out List<List<byte>> intervalRows, "days", "time1", "time2", "main_id"))
 				{
 					throw new Exception("am dc: get timezone intervals failed");
 				}
 
 				/* acc levels */
-				if (!tryGetObjectsData(s, "LEVEL", out List<CustomFieldDescriptor> alcfDescriptors, out List<List<byte>> alRows, "id", "parent_id", "guid", "flags", "name", "am_folder_guid"))
+				if (!tryGetObjectsData(socket, "LEVEL", out List<CustomFieldDescriptor> alcfDescriptors, out List<List<byte>> alRows, "id", "parent_id", "guid", "flags", "name", "am_folder_guid"))
 				{
 					throw new Exception("am dc: get access level failed");
 				}
-				if (!tryGetObjectsExtraTable(s, "LEVEL", "READER", out List<List<byte>> levelReadersRows, "arm", "disarm", "main_id", "not_download_cards", "reader_id", "reader_type", "time_zone"))
+				if (!tryGetObjectsExtraTable(socket, "LEVEL", "READER", out List<List<byte>> levelReadersRows, "arm", "disarm", "main_id", "not_download_cards", "reader_id", "reader_type", "time_zone"))
 				{
 					throw new Exception("am dc: get access level readers failed");
 				}
 
 				/* departments */
-				if (!tryGetObjects(s, "DEPARTMENT", out typename, out List<List<byte>> depRows, "external_id", "flags", "id", "level_id", "name", "owner_id", "type", "guid"))
+				if (!tryGetObjects(socket, "DEPARTMENT", out typename, out List<List<byte>> depRows, "external_id", "flags", "id", "level_id", "name", "owner_id", "type", "guid"))
 				{
 					throw new Exception("am dc: get departments failed");
 				}
 				/* persons */
-				if (!tryGetObjectsData(s, "PERSON", out List<CustomFieldDescriptor> pcfDescriptors, out List<List<byte>> personRows, "auto_brand", "auto_number", "begin", "card", "card_date", "card_loss", "comment", "department", "drivers_licence", "email", "expired", "external_id", "facility_code", "finished_at", "flags", "id", "is_apb", "is_locked", "level_id", "name", "owner_person_id", "parent_id", "passport", "patronymic", "person", "phone", "pin", "post", "started_at", "surname", "tabnum", "teleph_work", "visit_birthplace", "visit_document", "visit_purpose", "visit_reg", "whence", "who_card", "who_level", "guid", "levels_times", "area_id", "when_area_id_changed", "card_type", "where_area_id_ap_type", "where_area_id_ap_id", "levels_comments"))
+				if (!tryGetObjectsData(socket, "PERSON", out List<CustomFieldDescriptor> pcfDescriptors, out List<List<byte>> personRows, "auto_brand", "auto_number", "begin", "card", "card_date", "card_loss", "comment", "department", "drivers_licence", "email", "expired", "external_id", "facility_code", "finished_at", "flags", "id", "is_apb", "is_locked", "level_id", "name", "owner_person_id", "parent_id", "passport", "patronymic", "person", "phone", "pin", "post", "started_at", "surname", "tabnum", "teleph_work", "visit_birthplace", "visit_document", "visit_purpose", "visit_reg", "whence", "who_card", "who_level", "guid", "levels_times", "area_id", "when_area_id_changed", "card_type", "where_area_id_ap_type", "where_area_id_ap_id", "levels_comments"))
 				{
 					throw new Exception("am dc: get persons failed");
 				}
-				if (!tryGetObjInfo(s, "PERSON", out StorageParamsObject.Info personInfo))
+				if (!tryGetObjInfo(socket, "PERSON", out StorageParamsObject.Info personInfo))
 				{
 					throw new Exception("am dc: get person info failed");
 				}
 				typesToInfo["PERSON"] = personInfo;
 
 				/* cii */
-				if (!tryGetDevTypes(s, "CII", out List<string> ciiTypes))
+				if (!tryGetDevTypes(socket, "CII", out List<string> ciiTypes))
 				{
 					throw new Exception("am dc: get CII list failed");
 				}
 				foreach (string ciiType in ciiTypes)
 				{
-					if (!tryGetObjInfo(s, ciiType, out StorageParamsObject.Info ciiInfo,
+					if (!tryGetObjInfo(socket, ciiType, out StorageParamsObject.Info ciiInfo,
 						"id", "guid", "name", "flags", "parent_id"))
 					{
 						throw new Exception($"am dc: get CII info of '{ciiType}' failed");
 					}
-					if (!tryGetObjects(s, ciiType, out string ciiTypeName, out List<List<byte>> ciiRows, ciiInfo))
+					if (!tryGetObjects(socket, ciiType, out string ciiTypeName, out List<List<byte>> ciiRows, ciiInfo))
 					{
 						throw new Exception($"am dc: get CII of {ciiType} failed");
 					}
@@ -621,7 +621,7 @@ namespace QuadeDor
 				/* wt tables */
 				if (wtPossible)
 				{
-					if (!tryGetWTTablesCount(s, out int wttablesCount))
+					if (!tryGetWTTablesCount(socket, out int wttablesCount))
 					{
 						throw new Exception("am dc: get wt tables count failed");
 					}
@@ -630,54 +630,54 @@ namespace QuadeDor
 						wtFeature = true;
 
 						/* wt periods */
-						if (!tryGetObjects(s, "WORK_PERIOD", out typename, out periodsData, "id", "parent_id", "name", "guid", "flags", "desc_period", "sliding", "sliding_value"))
+						if (!tryGetObjects(socket, "WORK_PERIOD", out typename, out periodsData, "id", "parent_id", "name", "guid", "flags", "desc_period", "sliding", "sliding_value"))
 						{
 							throw new Exception("am dc: get wt period failed");
 						}
-						if (!tryGetObjectsExtraTable(s, "WORK_PERIOD", "INTERVAL", out periodsIntervalsData, "begin_time", "end_time", "guid", "is_last", "is_lunch", "main_id", "next_day", "wpi_id"))
+						if (!tryGetObjectsExtraTable(socket, "WORK_PERIOD", "INTERVAL", out periodsIntervalsData, "begin_time", "end_time", "guid", "is_last", "is_lunch", "main_id", "next_day", "wpi_id"))
 						{
 							throw new Exception("am dc: get wt period intervals failed");
 						}
 						/* wt schemes */
-						if (!tryGetObjects(s, "WORK_SCHEME", out typename, out schemesData, "id", "parent_id", "name", "guid", "begin_scheme", "desc_scheme", "flags", "length_scheme", "type_scheme"))
+						if (!tryGetObjects(socket, "WORK_SCHEME", out typename, out schemesData, "id", "parent_id", "name", "guid", "begin_scheme", "desc_scheme", "flags", "length_scheme", "type_scheme"))
 						{
 							throw new Exception("am dc: get wt schemes failed");
 						}
-						if (!tryGetObjectsExtraTable(s, "WORK_SCHEME", "PERIOD", out schemesPeriodsData, "main_id", "period_id", "name_scheme_period", "day_number"))
+						if (!tryGetObjectsExtraTable(socket, "WORK_SCHEME", "PERIOD", out schemesPeriodsData, "main_id", "period_id", "name_scheme_period", "day_number"))
 						{
 							throw new Exception("am dc: get wt scheme periods failed");
 						}
 
 						/* wt schedules */
-						if (!tryGetObjects(s, "WORK_SCHEDULE", out typename, out schedulesData, "id", "parent_id", "name", "day_border", "flags", "guid", "max_absence", "scheme_id", "with_holiday"))
+						if (!tryGetObjects(socket, "WORK_SCHEDULE", out typename, out schedulesData, "id", "parent_id", "name", "day_border", "flags", "guid", "max_absence", "scheme_id", "with_holiday"))
 						{
 							throw new Exception("am dc: get wt schedules failed");
 						}
-						if (!tryGetObjectsExtraTable(s, "WORK_SCHEDULE", "REGION", out scheduleRegionsData, "main_id", "region_id"))
+						if (!tryGetObjectsExtraTable(socket, "WORK_SCHEDULE", "REGION", out scheduleRegionsData, "main_id", "region_id"))
 						{
 							throw new Exception("am dc: get wt schedule regions failed");
 						}
 						/* documents */
-						if (!tryGetObjects(s, "DOCUMENT", out typename, out documentsData, "id", "parent_id", "name", "flags", "guid", "code_doc", "name_desc", "name_short", "type_doc_id", "type_doc_value"))
+						if (!tryGetObjects(socket, "DOCUMENT", out typename, out documentsData, "id", "parent_id", "name", "flags", "guid", "code_doc", "name_desc", "name_short", "type_doc_id", "type_doc_value"))
 						{
 							throw new Exception("am dc: get wt documents failed");
 						}
 						/* holidays */
-						if (!tryGetObjects(s, "WORK_HOLIDAY", out typename, out workHolidaysData, "id", "name", "guid", "flags", "ddate", "duration", "holiday_type"))
+						if (!tryGetObjects(socket, "WORK_HOLIDAY", out typename, out workHolidaysData, "id", "name", "guid", "flags", "ddate", "duration", "holiday_type"))
 						{
 							throw new Exception("am dc: get wt holidays failed");
 						}
 
 						//acquire person/department docs/schedules
-						if (!tryGetObjectsExtraTable(s, "PERSON_DOCS", "DOCUMENT", out pdocsDocumentsData, "main_id", "date_begin", "date_create", "date_end", "doc_id", "doc_num", "duration", "guid", "note", "pdp_id"))
+						if (!tryGetObjectsExtraTable(socket, "PERSON_DOCS", "DOCUMENT", out pdocsDocumentsData, "main_id", "date_begin", "date_create", "date_end", "doc_id", "doc_num", "duration", "guid", "note", "pdp_id"))
 						{
 							throw new Exception("am dc: get perons wt documents failed");
 						}
-						if (!tryGetObjectsExtraTable(s, "PERSON_DOCS", "SCHEDULE", out pdocsSchedulesData, "main_id", "end", "schedule_id", "start"))
+						if (!tryGetObjectsExtraTable(socket, "PERSON_DOCS", "SCHEDULE", out pdocsSchedulesData, "main_id", "end", "schedule_id", "start"))
 						{
 							throw new Exception("am dc: get personwt schedules failed");
 						}
-						if (!tryGetObjectsExtraTable(s, "DEPARTMENT_WT", "SCHEDULE", out depSchedulesData, "main_id", "end", "schedule_id", "start"))
+						if (!tryGetObjectsExtraTable(socket, "DEPARTMENT_WT", "SCHEDULE", out depSchedulesData, "main_id", "end", "schedule_id", "start"))
 						{
 							throw new Exception("am dc: get depwt shcedules failed");
 						}
