@@ -175,11 +175,11 @@ namespace Rennovio.Cams.Core
                 double sind2 = System.Math.Sin(longDiffD / 2 * Deg2Rad);
                 double sind1PI2 = sind1 * sind1;
 
-                double num2 = sind1PI2 + (System.Math.Cos(Lat * Deg2Rad) * System.Math.Cos(toCoord.Lat * Deg2Rad) * sind2 * sind2);
+                double haversine = sind1PI2 + (System.Math.Cos(Lat * Deg2Rad) * System.Math.Cos(toCoord.Lat * Deg2Rad) * sind2 * sind2);
                 // Rounding can push the root slightly above 1, which would make Asin return NaN.
-                double num1 = 2 * System.Math.Asin(System.Math.Min(1, System.Math.Sqrt(num2)));
+                double centralAngle = 2 * System.Math.Asin(System.Math.Min(1, System.Math.Sqrt(haversine)));
 
-                double d = num1 * EarthRadius;
+                double d = centralAngle * EarthRadius;
 
                 // Height is combined as a right triangle: 1000 m along the ground and 100 m of
                 // climb give about 1005 m.
@@ -207,42 +207,42 @@ namespace Rennovio.Cams.Core
         /// <param name="toCoord">The coordinate *to* which azimuth needs to be calculated.</param>
         public double Azimuth(Coordinate toCoord)
         {
-            // Spherical law of cosines for the angular distance num5 between the two points, using
+            // Spherical law of cosines for the angular distance between the two points, using
             // colatitudes (90 − lat).
-            double num1 = System.Math.Cos((90 - toCoord.Lat)*Deg2Rad)*System.Math.Cos((90 - Lat)*Deg2Rad);
-            double num2 = System.Math.Sin((90 - toCoord.Lat)*Deg2Rad)*System.Math.Sin((90 - Lat)*Deg2Rad);
-            double num3 = ((toCoord.Long - Long)*Deg2Rad);
-            double num4 = num1 + num2*System.Math.Cos(num3);
+            double cosColatProduct = System.Math.Cos((90 - toCoord.Lat)*Deg2Rad)*System.Math.Cos((90 - Lat)*Deg2Rad);
+            double sinColatProduct = System.Math.Sin((90 - toCoord.Lat)*Deg2Rad)*System.Math.Sin((90 - Lat)*Deg2Rad);
+            double longDiffRad = ((toCoord.Long - Long)*Deg2Rad);
+            double cosAngularDistance = cosColatProduct + sinColatProduct*System.Math.Cos(longDiffRad);
             
             // Clamps against rounding so Acos and Asin stay in their domain instead of returning
             // NaN.
-            if (num4 > 1) num4 = 1;
-            if (num4 < -1) num4 = -1;
-            double num5 = System.Math.Acos(num4);
+            if (cosAngularDistance > 1) cosAngularDistance = 1;
+            if (cosAngularDistance < -1) cosAngularDistance = -1;
+            double angularDistance = System.Math.Acos(cosAngularDistance);
 
-            double num6 = System.Math.Sin((90 - toCoord.Lat)*Deg2Rad)*System.Math.Sin((toCoord.Long - Long)*Deg2Rad) / System.Math.Sin(num5);
+            double sinAzimuth = System.Math.Sin((90 - toCoord.Lat)*Deg2Rad)*System.Math.Sin((toCoord.Long - Long)*Deg2Rad) / System.Math.Sin(angularDistance);
             
-            if (num6 > 1) num6 = 1;
-            if (num6 < -1) num6 = -1;
-            double num7 = System.Math.Asin(num6);
+            if (sinAzimuth > 1) sinAzimuth = 1;
+            if (sinAzimuth < -1) sinAzimuth = -1;
+            double azimuthRad = System.Math.Asin(sinAzimuth);
 
             // Asin only yields −90..90 degrees. The branches below map it to a compass bearing
             // clockwise from north, e.g. a northwest target at −45 becomes 315.
-            double num8 = num7/Deg2Rad;
+            double azimuthDeg = azimuthRad/Deg2Rad;
 
             if (toCoord.Lat < Lat && toCoord.Long < Long)
             {
-                num8 = 180 - num8;
+                azimuthDeg = 180 - azimuthDeg;
             }
             else if (toCoord.Lat < Lat && toCoord.Long > Long)
             {
-                num8 = 180 - num8;
+                azimuthDeg = 180 - azimuthDeg;
             }
             else if (toCoord.Lat > Lat && toCoord.Long < Long)
             {
-                num8 = 360 + num8;
+                azimuthDeg = 360 + azimuthDeg;
             }
-            return num8;
+            return azimuthDeg;
         }
 
         /// <summary>
@@ -286,40 +286,40 @@ namespace Rennovio.Cams.Core
                 }
 
                 double az = azimuthDegrees * Deg2Rad;
-                double a2 = distInMeters / EarthRadius;
+                double angularDistance = distInMeters / EarthRadius;
 
-                double num1 = System.Math.Cos(a2) * System.Math.Cos((90 - Lat) * Deg2Rad);
-                double num2 = System.Math.Sin((90 - Lat) * Deg2Rad) * System.Math.Sin(a2) * System.Math.Cos(az);
+                double cosTerm = System.Math.Cos(angularDistance) * System.Math.Cos((90 - Lat) * Deg2Rad);
+                double sinTerm = System.Math.Sin((90 - Lat) * Deg2Rad) * System.Math.Sin(angularDistance) * System.Math.Cos(az);
 
-                double num3 = num1 + num2;
+                double cosDestColat = cosTerm + sinTerm;
 
-                if (num3 > 1) num3 = 1;
-                if (num3 < -1) num3 = -1;
-                // a3 is the colatitude of the destination. num5 below turns it back into latitude
-                // in degrees.
-                double a3 = System.Math.Acos(num3);
+                if (cosDestColat > 1) cosDestColat = 1;
+                if (cosDestColat < -1) cosDestColat = -1;
+                // destColat is the colatitude of the destination. destLat below turns it back into
+                // latitude in degrees.
+                double destColat = System.Math.Acos(cosDestColat);
             
-                double num4 = System.Math.Sin(a2) * System.Math.Sin(az) / System.Math.Sin(a3);
+                double sinLongDiff = System.Math.Sin(angularDistance) * System.Math.Sin(az) / System.Math.Sin(destColat);
 
-                if (num4 > 1) num4 = 1;
-                if (num4 < -1) num4 = -1;
+                if (sinLongDiff > 1) sinLongDiff = 1;
+                if (sinLongDiff < -1) sinLongDiff = -1;
                 
-                double a4 = System.Math.Asin(num4);
+                double longDiffRad = System.Math.Asin(sinLongDiff);
 
-                double num5 = (90 * Deg2Rad - a3) / Deg2Rad;
-                double num6 = a4 / Deg2Rad + Long;
+                double destLat = (90 * Deg2Rad - destColat) / Deg2Rad;
+                double destLong = longDiffRad / Deg2Rad + Long;
                 // Keeps longitude in −180..180 after crossing the antimeridian, e.g. 179.9 + 0.3
                 // becomes −179.8.
-                if (num6 > 180)
+                if (destLong > 180)
                 {
-                    num6 = num6 - 360;
+                    destLong = destLong - 360;
                 }
-                else if (num6 < -180)
+                else if (destLong < -180)
                 {
-                    num6 = 360 + num6;
+                    destLong = 360 + destLong;
                 }
-                toRet.Lat = num5;
-                toRet.Long = num6;
+                toRet.Lat = destLat;
+                toRet.Long = destLong;
                 toRet.Alt = Alt;
             }
             catch
