@@ -138,9 +138,7 @@ namespace Rennovio.Cams.Core
             double lon = Convert.ToDouble(coordinate.Substring(latEnd + 1, longEnd - latEnd - 1), DatabaseCulture.Culture.NumberFormat);
             double alt = Convert.ToDouble(coordinate.Substring(longEnd + 1, coordinate.Length - longEnd - 1), DatabaseCulture.Culture.NumberFormat);
 
-            Coordinate c = new Coordinate(lat, lon, alt);
-
-            return c;
+            return new Coordinate(lat, lon, alt);
         }
 
         /// <summary>
