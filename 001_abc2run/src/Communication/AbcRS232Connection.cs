@@ -269,9 +269,7 @@ namespace abc_2_run.Communication
 
         public virtual AbcReaderStatus GetReaderStatus(byte address)
         {
-            AbcReaderStatus result = this.AbcVersion.ParseGetReaderStatus(this.SendAndReceive(this.AbcVersion.BuildGetReaderStatus(address), TIME_RECEIVE));
-
-            return result;
+            return this.AbcVersion.ParseGetReaderStatus(this.SendAndReceive(this.AbcVersion.BuildGetReaderStatus(address), TIME_RECEIVE));
         }
 
         public virtual List<AbcReaderStatus> GetReaderStatusList()
@@ -442,9 +440,7 @@ namespace abc_2_run.Communication
             {
                 try
                 {
-                    AbcPacket response = this.PacketConnection.SendAndReceive(request, timeReceive);
-
-                    return response;
+                    return this.PacketConnection.SendAndReceive(request, timeReceive);
                 }
                 catch (PacketReciveTimeoutException)
                 {
