@@ -64,8 +64,7 @@ namespace Rennovio.Cams.Core {
 
 			// This is a shallow copy, which is enough here because every field is a value type or
 			// an immutable string.
-			LoggedInUser loggedInUser = this.MemberwiseClone() as LoggedInUser;
-			return loggedInUser;
+			return this.MemberwiseClone() as LoggedInUser;
 
 		}
 

@@ -301,8 +301,7 @@ namespace Rennovio.Cams.Core
                                 ? LynxPathIndex.Working
                                 : LynxPathIndex.Protection;
             }
-            LynxAps lynxAps = new LynxAps(apsId, name, workingId, workingName, workingUp, protectionId, protectionName, protectionUp, activeIdx, isSensorAps);
-            return lynxAps;
+            return new LynxAps(apsId, name, workingId, workingName, workingUp, protectionId, protectionName, protectionUp, activeIdx, isSensorAps);
         }
     }
 }

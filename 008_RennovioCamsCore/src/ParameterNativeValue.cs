@@ -91,8 +91,7 @@ namespace Rennovio.Cams.Core
                 // Uses the type's static Parse(string); types without one, or parse failures, give
                 // null.
                 System.Reflection.MethodInfo method = paramType.GetMethod("Parse", new Type[] { typeof(string) });
-                object obj = method.Invoke(null, new object[] { nativeValueStr });
-                return obj;
+                return method.Invoke(null, new object[] { nativeValueStr });
             }
             catch
             { ;}

@@ -135,9 +135,7 @@ namespace Rennovio.Cams.Core
             // get all the server pairs
             string xpathServerPairs = string.Format("/{0}/server_comm_module/servers", rootName);
 
-            XmlNodeList serverNodes = GetNodesByXPath(xpathServerPairs);
-
-            return serverNodes;
+            return GetNodesByXPath(xpathServerPairs);
         }
 
         public List<ServerPairDetails> GetServers()
