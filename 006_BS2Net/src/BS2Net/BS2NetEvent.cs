@@ -341,8 +341,7 @@ namespace BS2Net
             get {
                 // Any nonzero byte counts as true, so an image byte of 2 yields true.
                 Byte v = (byte)((m_image == 0) ? 0 : 1);
-                Boolean b = Convert.ToBoolean(v);
-                return b;
+                return Convert.ToBoolean(v);
             }
         }
     };
