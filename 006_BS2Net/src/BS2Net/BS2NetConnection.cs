@@ -16,41 +16,41 @@ namespace BS2Net
         /// connection.
         /// </summary>
         public static event DeviceEventDelegate DeviceFound;
-        protected static void raise_DeviceFound(uint value0)
+        protected static void raise_DeviceFound(uint deviceId)
         {
             // Copying the delegate to a local first means a handler removed on another thread
             // between the null check and the call cannot cause a NullReferenceException.
             DeviceEventDelegate deviceEventDelegate = DeviceFound;
             if (deviceEventDelegate != null)
             {
-                deviceEventDelegate(value0);
+                deviceEventDelegate(deviceId);
             }
         }
         public static event DeviceEventDelegate DeviceAccepted;
-        protected static void raise_DeviceAccepted(uint value0)
+        protected static void raise_DeviceAccepted(uint deviceId)
         {
             DeviceEventDelegate deviceEventDelegate = DeviceAccepted;
             if (deviceEventDelegate != null)
             {
-                deviceEventDelegate(value0);
+                deviceEventDelegate(deviceId);
             }
         }
         public static event DeviceEventDelegate DeviceConnected;
-        protected static void raise_DeviceConnected(uint value0)
+        protected static void raise_DeviceConnected(uint deviceId)
         {
             DeviceEventDelegate deviceEventDelegate = DeviceConnected;
             if (deviceEventDelegate != null)
             {
-                deviceEventDelegate(value0);
+                deviceEventDelegate(deviceId);
             }
         }
         public static event DeviceEventDelegate DeviceDiconnected;
-        protected static void raise_DeviceDiconnected(uint value0)
+        protected static void raise_DeviceDiconnected(uint deviceId)
         {
             DeviceEventDelegate deviceEventDelegate = DeviceDiconnected;
             if (deviceEventDelegate != null)
             {
-                deviceEventDelegate(value0);
+                deviceEventDelegate(deviceId);
             }
         }
         /// <summary>
@@ -58,21 +58,21 @@ namespace BS2Net
         /// through its own connection object.
         /// </summary>
         public event LogReceivedDelegate LogReceived;
-        protected void raise_LogReceived(BS2NetEvent value0)
+        protected void raise_LogReceived(BS2NetEvent eventLog)
         {
             LogReceivedDelegate logReceivedDelegate = LogReceived;
             if (logReceivedDelegate != null)
             {
-                logReceivedDelegate(value0);
+                logReceivedDelegate(eventLog);
             }
         }
         public static event LogReceivedExDelegate LogReceivedEx;
-        protected static void raise_LogReceivedEx(BS2NetEvent value0, uint value1)
+        protected static void raise_LogReceivedEx(BS2NetEvent eventLog, uint temperature)
         {
             LogReceivedExDelegate logReceivedExDelegate = LogReceivedEx;
             if (logReceivedExDelegate != null)
             {
-                logReceivedExDelegate(value0, value1);
+                logReceivedExDelegate(eventLog, temperature);
             }
         }
 
