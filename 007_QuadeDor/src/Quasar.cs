@@ -35,22 +35,22 @@ namespace QuadeDor
     {
       return new Dictionary<string, object>()
       {
-        ["acs_mode"] = (object) Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_WORK_MODE).value,
-        ["direction"] = (object) Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_DIRECTION).value,
-        ["matching_lvl"] = (object) Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_MATCHING_LEVEL).value,
-        ["math_type"] = (object) Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_MATH_TYPE).value,
-        ["system_mode"] = (object) Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_IDENT_MODE).value,
-        ["relay_out_timeout"] = (object) Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_RELAY_INTERVAL).value,
-        ["wgnd0_direction"] = (object) Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_WIEGAND0_DIRECTION).value,
-        ["wgnd0_mode"] = (object) Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_WIEGAND0_MODE).value,
-        ["wgnd0_pulse"] = (object) Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_WIEGAND0_PULSE).value,
-        ["wgnd0_interval"] = (object) Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_WIEGAND0_INTERVAL).value,
-        ["wgnd0_type"] = (object) Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_WIEGAND0_TYPE).value,
-        ["wgnd1_direction"] = (object) Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_WIEGAND1_DIRECTION).value,
-        ["wgnd1_mode"] = (object) Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_WIEGAND1_MODE).value,
-        ["wgnd1_pulse"] = (object) Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_WIEGAND1_PULSE).value,
-        ["wgnd1_interval"] = (object) Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_WIEGAND1_INTERVAL).value,
-        ["wgnd1_type"] = (object) Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_WIEGAND1_TYPE).value
+        ["acs_mode"] = Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_WORK_MODE).value,
+        ["direction"] = Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_DIRECTION).value,
+        ["matching_lvl"] = Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_MATCHING_LEVEL).value,
+        ["math_type"] = Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_MATH_TYPE).value,
+        ["system_mode"] = Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_IDENT_MODE).value,
+        ["relay_out_timeout"] = Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_RELAY_INTERVAL).value,
+        ["wgnd0_direction"] = Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_WIEGAND0_DIRECTION).value,
+        ["wgnd0_mode"] = Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_WIEGAND0_MODE).value,
+        ["wgnd0_pulse"] = Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_WIEGAND0_PULSE).value,
+        ["wgnd0_interval"] = Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_WIEGAND0_INTERVAL).value,
+        ["wgnd0_type"] = Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_WIEGAND0_TYPE).value,
+        ["wgnd1_direction"] = Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_WIEGAND1_DIRECTION).value,
+        ["wgnd1_mode"] = Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_WIEGAND1_MODE).value,
+        ["wgnd1_pulse"] = Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_WIEGAND1_PULSE).value,
+        ["wgnd1_interval"] = Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_WIEGAND1_INTERVAL).value,
+        ["wgnd1_type"] = Quasar.GetSysParameterByID(sysParams, SystemParametersKeys.SYS_KEY_WIEGAND1_TYPE).value
       };
     }
 

@@ -52,7 +52,7 @@ namespace QuadeDor
       }
       this.sendExtentionMessage(session, "SESSION_FACE_DATA", (IDictionary<string, object>) new Dictionary<string, object>()
       {
-        ["face_user"] = (object) num
+        ["face_user"] = num
       });
     }
 
@@ -68,7 +68,7 @@ namespace QuadeDor
 
     private void _identServer_OnServerMessage(object sender, MessageArgs e)
     {
-      this.SendSysMessage(string.Format(Resources.IdentifyServerFmt, (object) e.Message));
+      this.SendSysMessage(string.Format(Resources.IdentifyServerFmt, e.Message));
     }
 
     /// <summary>
@@ -77,7 +77,7 @@ namespace QuadeDor
     /// </summary>
     public override void Release()
     {
-      this.FindAllChildren<Controller>((Predicate<Controller>) (c => true)).ForEach((Action<Controller>) (c => ((IntellectMessageHandler) c).Release()));
+      this.FindAllChildren<Controller>(c => true).ForEach(c => ((IntellectMessageHandler) c).Release());
       TemplatesCacheHelper.Get().Shutdown();
       this._identServer.Stop();
       this._identServer = (IdentificationServer) null;
@@ -104,7 +104,7 @@ namespace QuadeDor
         // The server starts only when the IP parses, the port is between 1 and 65535, and the IP
         // is an IPv4 address on a network interface that is up. Otherwise the server stays stopped
         // and a message is sent.
-        if (!IPAddress.TryParse(this.DrarerexParams.GetParam("ident_ip"), out identIp) || !ushort.TryParse(this.DrarerexParams.GetParam("ident_port"), out result) || (result == (ushort) 0 || !((IEnumerable<IPAddress>) ((IEnumerable<NetworkInterface>) NetworkInterface.GetAllNetworkInterfaces()).Where<NetworkInterface>((Func<NetworkInterface, bool>) (ni => ni.OperationalStatus == OperationalStatus.Up)).SelectMany<NetworkInterface, IPAddress>((Func<NetworkInterface, IEnumerable<IPAddress>>) (ni => ni.GetIPProperties().UnicastAddresses.Where<UnicastIPAddressInformation>((Func<UnicastIPAddressInformation, bool>) (ua => ua.Address.AddressFamily == AddressFamily.InterNetwork)).Select<UnicastIPAddressInformation, IPAddress>((Func<UnicastIPAddressInformation, IPAddress>) (ai => ai.Address))))).ToList<IPAddress>().Any<IPAddress>((Func<IPAddress, bool>) (a => a.Equals((object) identIp)))))
+        if (!IPAddress.TryParse(this.DrarerexParams.GetParam("ident_ip"), out identIp) || !ushort.TryParse(this.DrarerexParams.GetParam("ident_port"), out result) || (result == (ushort) 0 || !((IEnumerable<IPAddress>) ((IEnumerable<NetworkInterface>) NetworkInterface.GetAllNetworkInterfaces()).Where<NetworkInterface>(ni => ni.OperationalStatus == OperationalStatus.Up).SelectMany<NetworkInterface, IPAddress>(ni => ni.GetIPProperties().UnicastAddresses.Where<UnicastIPAddressInformation>(ua => ua.Address.AddressFamily == AddressFamily.InterNetwork).Select<UnicastIPAddressInformation, IPAddress>(ai => ai.Address))).ToList<IPAddress>().Any<IPAddress>(a => a.Equals(identIp))))
         {
           this.SendSysMessage(Resources.InvalidIdentifyServerSettings);
           return;
@@ -117,7 +117,7 @@ namespace QuadeDor
       // MatchLevel value.
       PVSWrapper.MatchLevel matchLevel = PVSWrapper.MatchLevel.HIGHEST;
       int result1;
-      if (int.TryParse(this.DrarerexParams.GetParam("ident_match_level"), out result1) && Enum.IsDefined(typeof (PVSWrapper.MatchLevel), (object) result1))
+      if (int.TryParse(this.DrarerexParams.GetParam("ident_match_level"), out result1) && Enum.IsDefined(typeof (PVSWrapper.MatchLevel), result1))
         matchLevel = (PVSWrapper.MatchLevel) result1;
       TemplatesCacheHelper.Get().SetupParameters(matchLevel, this.DrarerexParams.GetParam("ident_antifake") == "1");
     }
@@ -140,8 +140,8 @@ namespace QuadeDor
     {
       this.SPR.ParseSPRConfig(message, "time_zones", "access_levels", "accounts", "departments", "holidays");
       this.SPR.OnUserDynamic += new EventHandler<DynamicArgs<User>>(this.onUserDynamic);
-      int num = this.SPR.IntellectUsers.Count<KeyValuePair<string, User>>((Func<KeyValuePair<string, User>, bool>) (u => u.Value.ExtendedParams["torlarel2_fingerprint"].Length != 0));
-      Trace.WriteLine(string.Format("bsveins: Number of users with fingerprints: {0}", (object) num));
+      int num = this.SPR.IntellectUsers.Count<KeyValuePair<string, User>>(u => u.Value.ExtendedParams["torlarel2_fingerprint"].Length != 0);
+      Trace.WriteLine(string.Format("bsveins: Number of users with fingerprints: {0}", num));
       this.InitSDK();
       this.setupIdentServerParameters(true, true);
     }
@@ -161,7 +161,7 @@ namespace QuadeDor
         // Falls back to the new object's id when the user is new, so ObjOld is null.
         string str = e.ObjOld != null ? e.ObjOld.Id : e.ObjNew?.Id;
         Trace.WriteLine("bsveins ERROR: user (id = " + str + ") has invalid biometric data.\n Error message: " + ex.Message);
-        this.SendSysMessage(string.Format(Resources.InvalidBiometricDataFmt, (object) str));
+        this.SendSysMessage(string.Format(Resources.InvalidBiometricDataFmt, str));
       }
       if (e.ObjNew == null)
         return;
@@ -199,7 +199,7 @@ namespace QuadeDor
           catch (Exception ex)
           {
             Trace.WriteLine("bsveins ERROR: user (id = " + user1.Id + ") has invalid biometric data.\n Error message: " + ex.Message);
-            this.SendSysMessage(string.Format(Resources.InvalidBiometricDataFmt, (object) user1.Id));
+            this.SendSysMessage(string.Format(Resources.InvalidBiometricDataFmt, user1.Id));
           }
           break;
         case "PERSON_FACES":
@@ -214,12 +214,12 @@ namespace QuadeDor
         // reclaim memory used while loading templates.
         case "PERSON_PALMS_SENT":
           this.SendSysMessage(Resources.SyncBiometricsAreSynced);
-          Trace.WriteLine(string.Format("bsveins: Total users: {0}", (object) message.GetParamAsInt32("TotalPersonsCount")));
-          Trace.WriteLine(string.Format("bsveins: Number of users with palm templates: {0}", (object) message.GetParamAsInt32("PersonsWithPalms")));
-          Trace.WriteLine(string.Format("bsveins: Number of users with face templates: {0}", (object) message.GetParamAsInt32("PersonsWithFace")));
-          Trace.WriteLine(string.Format("bsveins: Received {0} reactions with palm templates", (object) this._reactsWithPalmsCount));
-          Trace.WriteLine(string.Format("bsveins: Real number of users with palms in cache: {0}", (object) TemplatesCacheHelper.Get().GetUsersCount()));
-          Trace.WriteLine(string.Format("bsveins: Received {0} reactions with face templates", (object) this._reactsWithFacesCount));
+          Trace.WriteLine(string.Format("bsveins: Total users: {0}", message.GetParamAsInt32("TotalPersonsCount")));
+          Trace.WriteLine(string.Format("bsveins: Number of users with palm templates: {0}", message.GetParamAsInt32("PersonsWithPalms")));
+          Trace.WriteLine(string.Format("bsveins: Number of users with face templates: {0}", message.GetParamAsInt32("PersonsWithFace")));
+          Trace.WriteLine(string.Format("bsveins: Received {0} reactions with palm templates", this._reactsWithPalmsCount));
+          Trace.WriteLine(string.Format("bsveins: Real number of users with palms in cache: {0}", TemplatesCacheHelper.Get().GetUsersCount()));
+          Trace.WriteLine(string.Format("bsveins: Received {0} reactions with face templates", this._reactsWithFacesCount));
           GC.Collect();
           break;
         // Only one search runs at a time. A request made while the thread is alive is declined
@@ -255,13 +255,13 @@ namespace QuadeDor
         // that empty list.
         if (newDevice.Connect(newDevice.Address, new ushort?(newDevice.Port), (ushort) 15))
         {
-          Trace.WriteLine(string.Format("Connection to {0} is established!", (object) newDevice.ToString()));
+          Trace.WriteLine(string.Format("Connection to {0} is established!", newDevice.ToString()));
           if (newDevice.HasFeature(Features.GetSysParams))
             newDevice.GetSystemParameters(ref currentParams);
           newDevice.Disconnect();
         }
         else
-          Trace.WriteLine(string.Format("bsveins root: Connection to {0} is failed with error: {1}", (object) newDevice.Address, (object) newDevice.LastError));
+          Trace.WriteLine(string.Format("bsveins root: Connection to {0} is failed with error: {1}", newDevice.Address, newDevice.LastError));
         switch (newDevice.Type)
         {
           case DSDKTypes.DSDK_Type_Torlarel_UniPass2:
@@ -308,18 +308,18 @@ namespace QuadeDor
           default:
             string firmware;
             newDevice.GetFirmware(out firmware);
-            Trace.WriteLine(string.Format("bsveins Found unknown device: \r\n\t Serial {0} \r\n\t Firmware {1}", (object) newDevice.Serial, (object) firmware));
+            Trace.WriteLine(string.Format("bsveins Found unknown device: \r\n\t Serial {0} \r\n\t Firmware {1}", newDevice.Serial, firmware));
             continue;
         }
-        sysParamList.Add("serial", (object) newDevice.Serial);
-        sysParamList.Add("ip", (object) newDevice.Address);
-        sysParamList.Add("ip_port", (object) newDevice.Port);
+        sysParamList.Add("serial", newDevice.Serial);
+        sysParamList.Add("ip", newDevice.Address);
+        sysParamList.Add("ip_port", newDevice.Port);
         TreeBase.SendMessage(CoreMessageHelper.GetCreateObjectMessage(controllerType, base.CoreId, sysParamList));
         ++num;
       }
-      this.SendSysMessage(string.Format(Resources.SearchResultFmt, (object) num));
+      this.SendSysMessage(string.Format(Resources.SearchResultFmt, num));
       // Devices are disposed and the list is cleared, so the next search starts empty.
-      this._newDevices.ForEach((Action<AbstractDevice>) (d => d.Dispose()));
+      this._newDevices.ForEach(d => d.Dispose());
       this._newDevices.Clear();
     }
 
@@ -338,7 +338,7 @@ namespace QuadeDor
       // A fresh manager is made for each search and disposed at the end, after onSearchCompleted
       // has finished using its devices.
       this._rootDeviceManager = new DeviceManager();
-      List<uint> list = this.FindAllChildren<Controller>((Predicate<Controller>) (c => true), false).Select<Controller, uint>((Func<Controller, uint>) (x => (uint) x.DrarerexParams.GetParamAsInt32("serial"))).ToList<uint>();
+      List<uint> list = this.FindAllChildren<Controller>(c => true, false).Select<Controller, uint>(x => (uint) x.DrarerexParams.GetParamAsInt32("serial")).ToList<uint>();
       List<DeviceInfo> list1 = new List<DeviceInfo>();
       this._rootDeviceManager.Search(ref list1);
       foreach (DeviceInfo deviceInfo in list1)
@@ -353,7 +353,7 @@ namespace QuadeDor
           this._newDevices.Add(device);
         }
         else
-          Trace.WriteLine(string.Format("bsveins: Device with serial {0} already exist", (object) deviceInfo.Device.serial));
+          Trace.WriteLine(string.Format("bsveins: Device with serial {0} already exist", deviceInfo.Device.serial));
       }
       this.onSearchCompleted();
       this._rootDeviceManager.Dispose();
