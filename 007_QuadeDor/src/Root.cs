@@ -41,18 +41,18 @@ namespace QuadeDor
     {
       if (!(message.Action == "CHECK_FACE_IDENTITY"))
         return;
-      int num;
+      int faceUser;
       try
       {
-        num = Utils.IdentifyByFace(message.GetParam("face_template"));
+        faceUser = Utils.IdentifyByFace(message.GetParam("face_template"));
       }
       catch
       {
-        num = -2;
+        faceUser = -2;
       }
       this.sendExtentionMessage(session, "SESSION_FACE_DATA", (IDictionary<string, object>) new Dictionary<string, object>()
       {
-        ["face_user"] = num
+        ["face_user"] = faceUser
       });
     }
 
@@ -100,25 +100,25 @@ namespace QuadeDor
         if (this.DrarerexParams.GetParam("ident_use") != "1")
           return;
         IPAddress identIp;
-        ushort result;
+        ushort identPort;
         // The server starts only when the IP parses, the port is between 1 and 65535, and the IP
         // is an IPv4 address on a network interface that is up. Otherwise the server stays stopped
         // and a message is sent.
-        if (!IPAddress.TryParse(this.DrarerexParams.GetParam("ident_ip"), out identIp) || !ushort.TryParse(this.DrarerexParams.GetParam("ident_port"), out result) || (result == (ushort) 0 || !((IEnumerable<IPAddress>) ((IEnumerable<NetworkInterface>) NetworkInterface.GetAllNetworkInterfaces()).Where<NetworkInterface>(ni => ni.OperationalStatus == OperationalStatus.Up).SelectMany<NetworkInterface, IPAddress>(ni => ni.GetIPProperties().UnicastAddresses.Where<UnicastIPAddressInformation>(ua => ua.Address.AddressFamily == AddressFamily.InterNetwork).Select<UnicastIPAddressInformation, IPAddress>(ai => ai.Address))).ToList<IPAddress>().Any<IPAddress>(a => a.Equals(identIp))))
+        if (!IPAddress.TryParse(this.DrarerexParams.GetParam("ident_ip"), out identIp) || !ushort.TryParse(this.DrarerexParams.GetParam("ident_port"), out identPort) || (identPort == (ushort) 0 || !((IEnumerable<IPAddress>) ((IEnumerable<NetworkInterface>) NetworkInterface.GetAllNetworkInterfaces()).Where<NetworkInterface>(ni => ni.OperationalStatus == OperationalStatus.Up).SelectMany<NetworkInterface, IPAddress>(ni => ni.GetIPProperties().UnicastAddresses.Where<UnicastIPAddressInformation>(ua => ua.Address.AddressFamily == AddressFamily.InterNetwork).Select<UnicastIPAddressInformation, IPAddress>(ai => ai.Address))).ToList<IPAddress>().Any<IPAddress>(a => a.Equals(identIp))))
         {
           this.SendSysMessage(Resources.InvalidIdentifyServerSettings);
           return;
         }
-        this._identServer.Work(identIp, result);
+        this._identServer.Work(identIp, identPort);
       }
       if (!matchOptionsChanged)
         return;
       // HIGHEST is the fallback when ident_match_level is not a number or is not a defined
       // MatchLevel value.
       PVSWrapper.MatchLevel matchLevel = PVSWrapper.MatchLevel.HIGHEST;
-      int result1;
-      if (int.TryParse(this.DrarerexParams.GetParam("ident_match_level"), out result1) && Enum.IsDefined(typeof (PVSWrapper.MatchLevel), result1))
-        matchLevel = (PVSWrapper.MatchLevel) result1;
+      int matchLevelValue;
+      if (int.TryParse(this.DrarerexParams.GetParam("ident_match_level"), out matchLevelValue) && Enum.IsDefined(typeof (PVSWrapper.MatchLevel), matchLevelValue))
+        matchLevel = (PVSWrapper.MatchLevel) matchLevelValue;
       TemplatesCacheHelper.Get().SetupParameters(matchLevel, this.DrarerexParams.GetParam("ident_antifake") == "1");
     }
 
@@ -140,8 +140,8 @@ namespace QuadeDor
     {
       this.SPR.ParseSPRConfig(message, "time_zones", "access_levels", "accounts", "departments", "holidays");
       this.SPR.OnUserDynamic += new EventHandler<DynamicArgs<User>>(this.onUserDynamic);
-      int num = this.SPR.IntellectUsers.Count<KeyValuePair<string, User>>(u => u.Value.ExtendedParams["torlarel2_fingerprint"].Length != 0);
-      Trace.WriteLine(string.Format("bsveins: Number of users with fingerprints: {0}", num));
+      int fingerprintUsers = this.SPR.IntellectUsers.Count<KeyValuePair<string, User>>(u => u.Value.ExtendedParams["torlarel2_fingerprint"].Length != 0);
+      Trace.WriteLine(string.Format("bsveins: Number of users with fingerprints: {0}", fingerprintUsers));
       this.InitSDK();
       this.setupIdentServerParameters(true, true);
     }
@@ -159,9 +159,9 @@ namespace QuadeDor
       catch (Exception ex)
       {
         // Falls back to the new object's id when the user is new, so ObjOld is null.
-        string str = e.ObjOld != null ? e.ObjOld.Id : e.ObjNew?.Id;
-        Trace.WriteLine("bsveins ERROR: user (id = " + str + ") has invalid biometric data.\n Error message: " + ex.Message);
-        this.SendSysMessage(string.Format(Resources.InvalidBiometricDataFmt, str));
+        string userId = e.ObjOld != null ? e.ObjOld.Id : e.ObjNew?.Id;
+        Trace.WriteLine("bsveins ERROR: user (id = " + userId + ") has invalid biometric data.\n Error message: " + ex.Message);
+        this.SendSysMessage(string.Format(Resources.InvalidBiometricDataFmt, userId));
       }
       if (e.ObjNew == null)
         return;
@@ -189,17 +189,17 @@ namespace QuadeDor
         // the number of cached users shown later.
         case "PERSON_PALMS":
           ++this._reactsWithPalmsCount;
-          User user1;
-          if (!this.SPR.IntellectUsers.TryGetValue(message.GetParam("person_id"), out user1))
+          User user;
+          if (!this.SPR.IntellectUsers.TryGetValue(message.GetParam("person_id"), out user))
             break;
           try
           {
-            TemplatesCacheHelper.Get().SetupUser(user1, message.GetParam("palm_veins"));
+            TemplatesCacheHelper.Get().SetupUser(user, message.GetParam("palm_veins"));
           }
           catch (Exception ex)
           {
-            Trace.WriteLine("bsveins ERROR: user (id = " + user1.Id + ") has invalid biometric data.\n Error message: " + ex.Message);
-            this.SendSysMessage(string.Format(Resources.InvalidBiometricDataFmt, user1.Id));
+            Trace.WriteLine("bsveins ERROR: user (id = " + user.Id + ") has invalid biometric data.\n Error message: " + ex.Message);
+            this.SendSysMessage(string.Format(Resources.InvalidBiometricDataFmt, user.Id));
           }
           break;
         case "PERSON_FACES":
@@ -245,7 +245,7 @@ namespace QuadeDor
     /// </summary>
     private void onSearchCompleted()
     {
-      int num = 0;
+      int createdCount = 0;
       foreach (AbstractDevice newDevice in this._newDevices)
       {
         string controllerType;
@@ -315,9 +315,9 @@ namespace QuadeDor
         sysParamList.Add("ip", newDevice.Address);
         sysParamList.Add("ip_port", newDevice.Port);
         TreeBase.SendMessage(CoreMessageHelper.GetCreateObjectMessage(controllerType, base.CoreId, sysParamList));
-        ++num;
+        ++createdCount;
       }
-      this.SendSysMessage(string.Format(Resources.SearchResultFmt, num));
+      this.SendSysMessage(string.Format(Resources.SearchResultFmt, createdCount));
       // Devices are disposed and the list is cleared, so the next search starts empty.
       this._newDevices.ForEach(d => d.Dispose());
       this._newDevices.Clear();
@@ -338,12 +338,12 @@ namespace QuadeDor
       // A fresh manager is made for each search and disposed at the end, after onSearchCompleted
       // has finished using its devices.
       this._rootDeviceManager = new DeviceManager();
-      List<uint> list = this.FindAllChildren<Controller>(c => true, false).Select<Controller, uint>(x => (uint) x.DrarerexParams.GetParamAsInt32("serial")).ToList<uint>();
-      List<DeviceInfo> list1 = new List<DeviceInfo>();
-      this._rootDeviceManager.Search(ref list1);
-      foreach (DeviceInfo deviceInfo in list1)
+      List<uint> knownSerials = this.FindAllChildren<Controller>(c => true, false).Select<Controller, uint>(x => (uint) x.DrarerexParams.GetParamAsInt32("serial")).ToList<uint>();
+      List<DeviceInfo> foundDevices = new List<DeviceInfo>();
+      this._rootDeviceManager.Search(ref foundDevices);
+      foreach (DeviceInfo deviceInfo in foundDevices)
       {
-        if (!list.Contains(deviceInfo.Device.serial))
+        if (!knownSerials.Contains(deviceInfo.Device.serial))
         {
           uint deviceId = this._rootDeviceManager.AddDevice(deviceInfo.Device.type, 0U);
           AbstractDevice device = DeviceFactory.CreateDevice(deviceInfo.Device.type, this._rootDeviceManager.HLib, deviceId);
