@@ -171,7 +171,7 @@ namespace QuadeDor
       if (!flag)
       {
         this.SendSysMessage(Resources.UniPassConfigWriteRejectedFullMatchWithCurrentConfig);
-        return (List<DSDK_SYS_PARAMETER>) null;
+        return null;
       }
       return currentParams;
     }

@@ -80,10 +80,10 @@ namespace QuadeDor
       this.FindAllChildren<Controller>(c => true).ForEach(c => ((IntellectMessageHandler) c).Release());
       TemplatesCacheHelper.Get().Shutdown();
       this._identServer.Stop();
-      this._identServer = (IdentificationServer) null;
+      this._identServer = null;
       if (this._rootDeviceManager != null)
         this._rootDeviceManager.Dispose();
-      this._newDevices = (List<AbstractDevice>) null;
+      this._newDevices = null;
       Utils.UninitFaceMathSDK();
     }
 
