@@ -68,7 +68,7 @@ namespace QuadeDor
     /// </summary>
     protected override List<DSDK_SYS_PARAMETER> getCfgNative(List<DSDK_SYS_PARAMETER> currentParams)
     {
-      bool flag = false;
+      bool anyChanged = false;
       foreach (DSDK_SYS_PARAMETER parameter in new List<DSDK_SYS_PARAMETER>()
       {
         new DSDK_SYS_PARAMETER()
@@ -159,16 +159,16 @@ namespace QuadeDor
         // Values are changed in place on the list read from the device, so parameters not listed
         // here keep their current device values.
         int index = currentParams.FindIndex((System.Predicate<DSDK_SYS_PARAMETER>) (p => (int) p.id == (int) parameter.id));
-        // Only changed entries are replaced, and flag records whether any entry differed.
+        // Only changed entries are replaced, and anyChanged records whether any entry differed.
         if (index >= 0 && (int) currentParams[index].value != (int) parameter.value)
         {
           currentParams[index] = parameter;
-          flag = true;
+          anyChanged = true;
         }
       }
       // If every value already matches, no write is requested. The user gets a message, and null
       // tells the caller to skip the write.
-      if (!flag)
+      if (!anyChanged)
       {
         this.SendSysMessage(Resources.UniPassConfigWriteRejectedFullMatchWithCurrentConfig);
         return null;
