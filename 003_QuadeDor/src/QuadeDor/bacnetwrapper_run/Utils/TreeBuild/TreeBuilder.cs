@@ -248,7 +248,7 @@ namespace QuadeDor.bacnetwrapper_run.Utils.TreeBuild
             try
             {
                 if (!bacnetClient.ReadPropertyRequest(bacnetAddress, bacnetObjectId,
-                    BacnetPropertyIds.PROP_OBJECT_LIST, out var tmp0, 0, 0))
+                    BacnetPropertyIds.PROP_OBJECT_LIST, out var countValues, 0, 0))
                 {
                     onProcess(TreeBuilderProcessEventArgs.MessageType.Error, Properties.Resources.Timeout,
                         bacnetAddress, bacnetObjectId, "ReadPropertyRequest(PROP_OBJECT_LIST)");
@@ -258,22 +258,22 @@ namespace QuadeDor.bacnetwrapper_run.Utils.TreeBuild
 
                 // Array index 0 of the object list holds its element count; elements are then read
                 // one by one at indices 1..count.
-                if (tmp0[0].Tag == BacnetApplicationTags.BACNET_APPLICATION_TAG_UNSIGNED_INT
-                    && int.TryParse(tmp0[0].Value.ToString(), out var countObject))
+                if (countValues[0].Tag == BacnetApplicationTags.BACNET_APPLICATION_TAG_UNSIGNED_INT
+                    && int.TryParse(countValues[0].Value.ToString(), out var countObject))
                 {
                     // If the count is not an unsigned integer the loop is skipped and the device
                     // is returned with no children.
                     for (uint i = 1; i <= countObject; i++)
                     {
                         if (!bacnetClient.ReadPropertyRequest(bacnetAddress, bacnetObjectId,
-                            BacnetPropertyIds.PROP_OBJECT_LIST, out var tmp1, 0, i))
+                            BacnetPropertyIds.PROP_OBJECT_LIST, out var elementValues, 0, i))
                         {
                             onProcess(TreeBuilderProcessEventArgs.MessageType.Error, Properties.Resources.Timeout,
                                 bacnetAddress, bacnetObjectId, "ReadPropertyRequest(PROP_OBJECT_LIST)");
 
                             return null;
                         }
-                        propList.AddRange(tmp1);
+                        propList.AddRange(elementValues);
                     }
                 }
             }
