@@ -24,11 +24,11 @@ namespace Rennovio.Cams.Core
         {
             if (item == null)
                 return;
-            string s2 = item.ToString();
-            if (quoteall || s2.IndexOfAny("\",\n\r".ToCharArray()) > -1)
-                stream.Write("\"" + s2.Replace("\"", "\"\"") + "\"");
+            string text = item.ToString();
+            if (quoteall || text.IndexOfAny("\",\n\r".ToCharArray()) > -1)
+                stream.Write("\"" + text.Replace("\"", "\"\"") + "\"");
             else
-                stream.Write(s2);
+                stream.Write(text);
         }
 
     }
