@@ -59,7 +59,7 @@ namespace QuadeDor
     /// </summary>
     private static DSDK_SYS_PARAMETER GetSysParameterByID(List<DSDK_SYS_PARAMETER> sysParams, SystemParametersKeys id)
     {
-      return sysParams.Find((System.Predicate<DSDK_SYS_PARAMETER>) (x => (int) x.id == (int) id));
+      return sysParams.Find(x => (int) x.id == (int) id);
     }
 
     /// <summary>
@@ -158,9 +158,9 @@ namespace QuadeDor
       {
         // Values are changed in place on the list read from the device, so parameters not listed
         // here keep their current device values.
-        int index = currentParams.FindIndex((System.Predicate<DSDK_SYS_PARAMETER>) (p => (int) p.id == (int) parameter.id));
+        int index = currentParams.FindIndex(p => p.id == parameter.id);
         // Only changed entries are replaced, and anyChanged records whether any entry differed.
-        if (index >= 0 && (int) currentParams[index].value != (int) parameter.value)
+        if (index >= 0 && currentParams[index].value != parameter.value)
         {
           currentParams[index] = parameter;
           anyChanged = true;

@@ -104,7 +104,7 @@ namespace QuadeDor
         // The server starts only when the IP parses, the port is between 1 and 65535, and the IP
         // is an IPv4 address on a network interface that is up. Otherwise the server stays stopped
         // and a message is sent.
-        if (!IPAddress.TryParse(this.DrarerexParams.GetParam("ident_ip"), out identIp) || !ushort.TryParse(this.DrarerexParams.GetParam("ident_port"), out identPort) || (identPort == (ushort) 0 || !NetworkInterface.GetAllNetworkInterfaces().Where<NetworkInterface>(ni => ni.OperationalStatus == OperationalStatus.Up).SelectMany<NetworkInterface, IPAddress>(ni => ni.GetIPProperties().UnicastAddresses.Where<UnicastIPAddressInformation>(ua => ua.Address.AddressFamily == AddressFamily.InterNetwork).Select<UnicastIPAddressInformation, IPAddress>(ai => ai.Address)).ToList<IPAddress>().Any<IPAddress>(a => a.Equals(identIp))))
+        if (!IPAddress.TryParse(this.DrarerexParams.GetParam("ident_ip"), out identIp) || !ushort.TryParse(this.DrarerexParams.GetParam("ident_port"), out identPort) || (identPort == 0 || !NetworkInterface.GetAllNetworkInterfaces().Where<NetworkInterface>(ni => ni.OperationalStatus == OperationalStatus.Up).SelectMany<NetworkInterface, IPAddress>(ni => ni.GetIPProperties().UnicastAddresses.Where<UnicastIPAddressInformation>(ua => ua.Address.AddressFamily == AddressFamily.InterNetwork).Select<UnicastIPAddressInformation, IPAddress>(ai => ai.Address)).ToList<IPAddress>().Any<IPAddress>(a => a.Equals(identIp))))
         {
           this.SendSysMessage(Resources.InvalidIdentifyServerSettings);
           return;
