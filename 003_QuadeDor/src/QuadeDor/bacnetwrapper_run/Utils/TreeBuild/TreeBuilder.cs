@@ -79,8 +79,8 @@ namespace QuadeDor.bacnetwrapper_run.Utils.TreeBuild
                 {
                     _bacnetClient.Start();
 
-                    var ss = getAllBroadcastAddress(_bacnetClient);
-                    foreach (var address in ss)
+                    var broadcastAddresses = getAllBroadcastAddress(_bacnetClient);
+                    foreach (var address in broadcastAddresses)
                         _bacnetClient.WhoIs(-1, -1, address);
 
                     // One-shot timer: fires once after time milliseconds and never repeats, which
@@ -154,14 +154,14 @@ namespace QuadeDor.bacnetwrapper_run.Utils.TreeBuild
 
             _taskCollection.AddTask(() =>
             {
-                var ss = BuildDevice(sender, address, deviceId);
-                if (ss is null)
+                var device = BuildDevice(sender, address, deviceId);
+                if (device is null)
                     return;
 
                 // Device tasks run in parallel, so adding to the shared root is serialized on the
                 // root object.
                 lock (_result)
-                    _result.AddChild(ss);
+                    _result.AddChild(device);
             });
         }
 
@@ -233,14 +233,14 @@ namespace QuadeDor.bacnetwrapper_run.Utils.TreeBuild
         /// </returns>
         internal SyncObject BuildDevice(BacnetClient bacnetClient, BacnetAddress bacnetAddress, uint deviceId)
         {
-            var ss = new SyncObject("BACNET_DEVICE", null, null);
-            ss.SyncOptions = SyncOptions.SyncValue | SyncOptions.SyncName | SyncOptions.SyncChildren;
+            var deviceSync = new SyncObject("BACNET_DEVICE", null, null);
+            deviceSync.SyncOptions = SyncOptions.SyncValue | SyncOptions.SyncName | SyncOptions.SyncChildren;
 
             // Assumes an IP address of six bytes: four address bytes then the port high byte and
             // low byte.
-            ss.Address.Add("_ip_address", new SyncParam(string.Join(".", bacnetAddress.adr.Take(4))));
-            ss.Address.Add("_ip_port", new SyncParam((bacnetAddress.adr[4] << 8) | bacnetAddress.adr[5]));
-            ss.Address.Add("_device_id", new SyncParam(deviceId));
+            deviceSync.Address.Add("_ip_address", new SyncParam(string.Join(".", bacnetAddress.adr.Take(4))));
+            deviceSync.Address.Add("_ip_port", new SyncParam((bacnetAddress.adr[4] << 8) | bacnetAddress.adr[5]));
+            deviceSync.Address.Add("_device_id", new SyncParam(deviceId));
 
             var bacnetObjectId = new BacnetObjectId(BacnetObjectTypes.OBJECT_DEVICE, deviceId);
 
@@ -284,7 +284,7 @@ namespace QuadeDor.bacnetwrapper_run.Utils.TreeBuild
 
                 // An exception while reading the object list keeps the device without children,
                 // whereas a timeout drops it.
-                return ss;
+                return deviceSync;
             }
 
             if (propList == null)
@@ -313,22 +313,22 @@ namespace QuadeDor.bacnetwrapper_run.Utils.TreeBuild
                 // The device takes the name of its own device object when that object appears in
                 // the list.
                 if (currentBacnetObjectId.Type == BacnetObjectTypes.OBJECT_DEVICE)
-                    ss.Name = syncObject.Name;
+                    deviceSync.Name = syncObject.Name;
 
-                ss.AddChild(syncObject);
+                deviceSync.AddChild(syncObject);
             }
 
-            return ss;
+            return deviceSync;
         }
 
         private SyncObject buildObject(BacnetClient bacnetClient,
             BacnetAddress bacnetAddress,
             BacnetObjectId bacnetObjectId)
         {
-            var ss = new SyncObject("BACNET_OBJECT", null, null);
+            var objectSync = new SyncObject("BACNET_OBJECT", null, null);
 
-            ss.Address.Add("_object_type", new SyncParam((int)bacnetObjectId.Type));
-            ss.Address.Add("_object_id", new SyncParam(bacnetObjectId.Instance));
+            objectSync.Address.Add("_object_type", new SyncParam((int)bacnetObjectId.Type));
+            objectSync.Address.Add("_object_id", new SyncParam(bacnetObjectId.Instance));
 
             IList<BacnetReadAccessResult> propValues = null;
             try
@@ -353,7 +353,7 @@ namespace QuadeDor.bacnetwrapper_run.Utils.TreeBuild
 
                 // Types absent from the table yield an object with address but no properties.
                 if (!_bacnetObjectProperties.TryGetValue(bacnetObjectId.Type, out var requiredProperties))
-                    return ss;
+                    return objectSync;
 
                 try
                 {
@@ -372,7 +372,7 @@ namespace QuadeDor.bacnetwrapper_run.Utils.TreeBuild
                 {
                     onProcess(TreeBuilderProcessEventArgs.MessageType.Warning, ex.Message,
                         bacnetAddress, bacnetObjectId, "ReadPropertyMultipleRequest(Required list)");
-                    return ss;
+                    return objectSync;
                 }
             }
 
@@ -398,16 +398,16 @@ namespace QuadeDor.bacnetwrapper_run.Utils.TreeBuild
                 if (property == null)
                     return null;
 
-                ss.AddChild(property);
+                objectSync.AddChild(property);
 
                 if (propValue.property.GetPropertyId() == BacnetPropertyIds.PROP_OBJECT_NAME
                     && propValue.value[0].Tag == BacnetApplicationTags.BACNET_APPLICATION_TAG_CHARACTER_STRING)
                 {
-                    ss.Name = propValue.value[0].As<string>();
+                    objectSync.Name = propValue.value[0].As<string>();
                 }
             }
 
-            return ss;
+            return objectSync;
         }
 
         /// <summary>
@@ -416,7 +416,7 @@ namespace QuadeDor.bacnetwrapper_run.Utils.TreeBuild
         /// </summary>
         private SyncObject buildProperty(BacnetPropertyValue bacnetPropertyValue)
         {
-            var ss = new SyncObject("BACNET_PROPERTY", null, null)
+            var propertySync = new SyncObject("BACNET_PROPERTY", null, null)
             {
                 Name = checkString(NameGenerator.GetNameProperty(bacnetPropertyValue.property.propertyIdentifier)),
 
@@ -440,7 +440,7 @@ namespace QuadeDor.bacnetwrapper_run.Utils.TreeBuild
                 },
             };
 
-            return ss;
+            return propertySync;
         }
 
         /// <summary>
