@@ -323,9 +323,9 @@ namespace QuadeDor
                 var index = currentParams.FindIndex(delegate(DSDK_SYS_PARAMETER p) { return p.id == parameter.id; });
                 if (index < 0)
                     continue;
-                var ppp = currentParams[index];
+                var currentParam = currentParams[index];
 
-                if (ppp.value != parameter.value)
+                if (currentParam.value != parameter.value)
                 {
                     currentParams[index] = parameter;
                     writeNeed = true;
