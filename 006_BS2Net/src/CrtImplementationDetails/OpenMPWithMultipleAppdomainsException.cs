@@ -3,7 +3,7 @@ using System.Security;
 using System.Runtime.Serialization;
 using System.Runtime.ConstrainedExecution;
 
-namespace b
+namespace CrtImplementationDetails
 {
     /// <summary>
     /// The protected serialization constructor lets the exception cross AppDomain boundaries.

@@ -6,7 +6,7 @@ using System.Runtime.ConstrainedExecution;
 using System.Runtime.CompilerServices;
 using System.Security;
 
-namespace b
+namespace CrtImplementationDetails
 {
     /// <summary>
     /// Stack of cleanup handlers run when the AppDomain unloads or the process exits. Handlers run
