@@ -169,11 +169,11 @@ namespace Rennovio.Cams.Core
             {
                 // Haversine formula. The degree differences are halved before conversion to
                 // radians.
-                double sind1 = System.Math.Sin(latDiffD / 2 * Deg2Rad);
-                double sind2 = System.Math.Sin(longDiffD / 2 * Deg2Rad);
-                double sind1PI2 = sind1 * sind1;
+                double sinHalfLatDiff = System.Math.Sin(latDiffD / 2 * Deg2Rad);
+                double sinHalfLongDiff = System.Math.Sin(longDiffD / 2 * Deg2Rad);
+                double sinHalfLatDiffSquared = sinHalfLatDiff * sinHalfLatDiff;
 
-                double haversine = sind1PI2 + (System.Math.Cos(Lat * Deg2Rad) * System.Math.Cos(toCoord.Lat * Deg2Rad) * sind2 * sind2);
+                double haversine = sinHalfLatDiffSquared + (System.Math.Cos(Lat * Deg2Rad) * System.Math.Cos(toCoord.Lat * Deg2Rad) * sinHalfLongDiff * sinHalfLongDiff);
                 // Rounding can push the root slightly above 1, which would make Asin return NaN.
                 double centralAngle = 2 * System.Math.Asin(System.Math.Min(1, System.Math.Sqrt(haversine)));
 
@@ -549,12 +549,12 @@ namespace Rennovio.Cams.Core
             }
 
             int intDeg = (int)decDeg;
-            double d1 = (decDeg - intDeg) * 60;
+            double decMinutes = (decDeg - intDeg) * 60;
 
-            int intMin = (int)d1;
-            double d2 = (d1 - intMin) * 60;
+            int intMin = (int)decMinutes;
+            double seconds = (decMinutes - intMin) * 60;
 
-            return String.Format((resourceManager.GetString("Const_DecimalDegComponentString")), intDeg.ToString("00"), intMin.ToString("00"), d2.ToString("00.00"), direction);
+            return String.Format((resourceManager.GetString("Const_DecimalDegComponentString")), intDeg.ToString("00"), intMin.ToString("00"), seconds.ToString("00.00"), direction);
         }
 
         public override bool Equals(object obj)
