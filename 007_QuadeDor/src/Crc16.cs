@@ -36,8 +36,8 @@ namespace QuadeDor
 		{
 			// No final XOR is applied. The caller must keep startIndex + count within the array.
 			UInt16 crc = _initialValue;
-			int count2 = startIndex + count;
-			for ( int i = startIndex; i < count2; ++i )
+			int end = startIndex + count;
+			for ( int i = startIndex; i < end; ++i )
 			{
 				byte index = (byte)( crc ^ bytes[i] );
 				crc = (UInt16)( ( crc >> 8 ) ^ _table[index] );

@@ -229,11 +229,11 @@ namespace QuadeDor
 					// whatever its distance.
 					for ( int i = 1; i < candidates.Count(); i++ )
 					{
-						int id2 = candidates[i].user_id;
-						if ( id2 != id )
+						int candidateId = candidates[i].user_id;
+						if ( candidateId != id )
 						{
-							if ( !users_found.Contains( id2 ) )
-								users_found.Add( id2 );
+							if ( !users_found.Contains( candidateId ) )
+								users_found.Add( candidateId );
 							Trace.WriteLine( $"bsveins FaceSDK: FAR detected, index = {candidates[i].index}, dist = {candidates[i].distance}" );
 						}
 					}
@@ -372,13 +372,13 @@ namespace QuadeDor
 					users_distances.Add( SprParser.Get().IntellectUsers[id.ToString()] );
 					for ( int i = 1; i < candidates.Count; i++ )
 					{
-						int id2 = candidates[i].user_id;
-						if ( id2 != id )
+						int candidateId = candidates[i].user_id;
+						if ( candidateId != id )
 						{
-							if ( !users_found.Contains( SprParser.Get().IntellectUsers[id2.ToString()] ) )
+							if ( !users_found.Contains( SprParser.Get().IntellectUsers[candidateId.ToString()] ) )
 							{
-								users_found.Add( SprParser.Get().IntellectUsers[id2.ToString()] );
-								users_distances.Add( SprParser.Get().IntellectUsers[id2.ToString()] );
+								users_found.Add( SprParser.Get().IntellectUsers[candidateId.ToString()] );
+								users_distances.Add( SprParser.Get().IntellectUsers[candidateId.ToString()] );
 							}
 							Trace.WriteLine( $"bsveins tryIdentify: FAR detected, index = {candidates[i].index}, dist = {candidates[i].distance}" );
 						}
