@@ -1,5 +1,5 @@
 // Stands in for the door terminals' native SDK HCNetSDK.dll: the managed class DalvaTo with the
-// members of the part's P/Invoke class (048's DalvaTo.2.cs, left out), answering from the
+// members of the part's P/Invoke class (048's DalvaTo.NativeMethods.cs, left out), answering from the
 // in-memory terminals of Terminals.cs.
 using System;
 using System.Runtime.InteropServices;
