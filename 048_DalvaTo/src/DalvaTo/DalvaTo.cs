@@ -100,8 +100,8 @@ namespace DalvaTo
             NET_DVR_CAPTURE_FACE_COND sizedStruct;
             MarshalUtils.GetSizedStruct<NET_DVR_CAPTURE_FACE_COND>(out sizedStruct);
             IntPtr structurePtr = MarshalUtils.GetStructurePtr<NET_DVR_CAPTURE_FACE_COND>(ref sizedStruct);
-            int int32 = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2510U, structurePtr, sizedStruct.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
-            if (int32 == -1)
+            int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2510U, structurePtr, sizedStruct.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
+            if (handle == -1)
             {
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr);
                 return false;
@@ -112,7 +112,7 @@ namespace DalvaTo
             userData = (object)this._capturedData;
             // The condition buffer is freed only after the session is stopped. The early-return
             // path above frees it directly because no session was started.
-            DalvaTo.NET_DVR_StopRemoteConfig(int32);
+            DalvaTo.NET_DVR_StopRemoteConfig(handle);
             System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr);
             return userData != null;
         }
@@ -196,15 +196,15 @@ namespace DalvaTo
             // values from GetSizedStruct.
             sizedStruct.byFingerNo = this._fingerNumber;
             IntPtr structurePtr = MarshalUtils.GetStructurePtr<NET_DVR_CAPTURE_FINGERPRINT_COND>(ref sizedStruct);
-            int int32 = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2504U, structurePtr, sizedStruct.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
-            if (int32 == -1)
+            int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2504U, structurePtr, sizedStruct.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
+            if (handle == -1)
             {
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr);
                 return false;
             }
             this.resetEvent.WaitOne(15000);
             userData = (object)this._capturedData;
-            DalvaTo.NET_DVR_StopRemoteConfig(int32);
+            DalvaTo.NET_DVR_StopRemoteConfig(handle);
             System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr);
             return userData != null;
         }
@@ -255,9 +255,9 @@ namespace DalvaTo
             IntPtr structurePtr = MarshalUtils.GetStructurePtr<NET_DVR_FACE_PARAM_CTRL>(ref sizedStruct);
             // The size passed is the marshalled struct size, not dwSize. Success means a nonzero
             // return from the remote control call.
-            bool flag = DalvaTo.NET_DVR_RemoteControl(userId, 2509U, structurePtr, (uint)System.Runtime.InteropServices.Marshal.SizeOf(typeof(NET_DVR_FACE_PARAM_CTRL))) != 0;
+            bool cleared = DalvaTo.NET_DVR_RemoteControl(userId, 2509U, structurePtr, (uint)System.Runtime.InteropServices.Marshal.SizeOf(typeof(NET_DVR_FACE_PARAM_CTRL))) != 0;
             System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr);
-            return flag;
+            return cleared;
         }
     }
 
@@ -462,14 +462,14 @@ namespace DalvaTo
             sizedStruct.byFaceID = (byte)0;
             sizedStruct.byFaceDataType = FaceDataTypeEnum.TEMPLATE;
             IntPtr structurePtr = MarshalUtils.GetStructurePtr<NET_DVR_FACE_PARAM_COND>(ref sizedStruct);
-            int int32 = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2508U, structurePtr, sizedStruct.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
-            if (int32 == -1)
+            int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2508U, structurePtr, sizedStruct.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
+            if (handle == -1)
             {
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr);
                 return false;
             }
-            bool flag = true;
-            int num = 0;
+            bool allWritten = true;
+            int written = 0;
             foreach (System.Collections.Generic.KeyValuePair<string, NET_DVR_FACE_PARAM_CFG> config in this._configs)
             {
                 // Entries without a cached photo are skipped silently. They neither count nor
@@ -483,17 +483,17 @@ namespace DalvaTo
                     System.Runtime.InteropServices.Marshal.Copy(personPhotoData.DataRaw, 0, ptr, personPhotoData.DataRaw.Length);
                     structure.pFaceBuffer = ptr;
                     IntPtr structurePtr1 = MarshalUtils.GetStructurePtr<NET_DVR_FACE_PARAM_CFG>(ref structure);
-                    int num1 = DalvaTo.NET_DVR_SendRemoteConfig(int32, LongCfgSendDataTypesEnum.ACS_INTELLIGENT_IDENTITY_DATA, structurePtr1, structure.dwSize);
+                    int sendResult = DalvaTo.NET_DVR_SendRemoteConfig(handle, LongCfgSendDataTypesEnum.ACS_INTELLIGENT_IDENTITY_DATA, structurePtr1, structure.dwSize);
                     System.Diagnostics.Trace.WriteLine(string.Format("{0} . Begin set photo for card {1}.", (object)Action, (object)QuadeDor.Utils.ByteArrayToString(structure.byCardNo)));
                     // A failed send or a timeout marks the whole action failed, but the loop goes
                     // on with the next photo.
-                    if (num1 == 0 || !this.resetEvent.WaitOne(15000))
+                    if (sendResult == 0 || !this.resetEvent.WaitOne(15000))
                     {
-                        System.Diagnostics.Trace.WriteLine(string.Format("{0} . Failed write photo {1}, {2}", (object)Action, (object)QuadeDor.Utils.ByteArrayToString(structure.byCardNo), (object)num1));
-                        flag = false;
+                        System.Diagnostics.Trace.WriteLine(string.Format("{0} . Failed write photo {1}, {2}", (object)Action, (object)QuadeDor.Utils.ByteArrayToString(structure.byCardNo), (object)sendResult));
+                        allWritten = false;
                     }
                     else
-                        ++num;
+                        ++written;
                     // Both the struct copy and the photo buffer are freed after each send, whether
                     // it succeeded or not.
                     System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr1);
@@ -503,10 +503,10 @@ namespace DalvaTo
                     this.resetEvent.Reset();
                 }
             }
-            System.Diagnostics.Trace.WriteLine(string.Format("WriteAcsUsersFaceAction: end. Count: {0}", (object)num));
-            DalvaTo.NET_DVR_StopRemoteConfig(int32);
+            System.Diagnostics.Trace.WriteLine(string.Format("WriteAcsUsersFaceAction: end. Count: {0}", (object)written));
+            DalvaTo.NET_DVR_StopRemoteConfig(handle);
             System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr);
-            return flag;
+            return allWritten;
         }
     }
 
@@ -548,22 +548,22 @@ namespace DalvaTo
             sizedStruct.byCheckCardNo = ByteToBoolEnum.YES;
             sizedStruct.dwCardNum = (uint)this._configs.Count;
             IntPtr structurePtr1 = MarshalUtils.GetStructurePtr<NET_DVR_CARD_CFG_COND>(ref sizedStruct);
-            int int32 = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2179U, structurePtr1, sizedStruct.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
-            if (int32 == -1)
+            int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2179U, structurePtr1, sizedStruct.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
+            if (handle == -1)
             {
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr1);
                 return false;
             }
-            bool flag = true;
+            bool allWritten = true;
             for (int index = 0; index < this._configs.Count; ++index)
             {
                 NET_DVR_CARD_CFG_V50 config = this._configs[index];
                 IntPtr structurePtr2 = MarshalUtils.GetStructurePtr<NET_DVR_CARD_CFG_V50>(ref config);
                 // The first failed send or timeout stops the loop, so the remaining cards are not
                 // sent.
-                if (DalvaTo.NET_DVR_SendRemoteConfig(int32, LongCfgSendDataTypesEnum.ACS_SEND_DATA, structurePtr2, config.dwSize) == 0 || !this.resetEvent.WaitOne(10000))
+                if (DalvaTo.NET_DVR_SendRemoteConfig(handle, LongCfgSendDataTypesEnum.ACS_SEND_DATA, structurePtr2, config.dwSize) == 0 || !this.resetEvent.WaitOne(10000))
                 {
-                    flag = false;
+                    allWritten = false;
                     System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr2);
                     break;
                 }
@@ -571,9 +571,9 @@ namespace DalvaTo
                 // Reset before the next card so each wait needs a fresh signal.
                 this.resetEvent.Reset();
             }
-            DalvaTo.NET_DVR_StopRemoteConfig(int32);
+            DalvaTo.NET_DVR_StopRemoteConfig(handle);
             System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr1);
-            return flag;
+            return allWritten;
         }
     }
 
@@ -595,17 +595,17 @@ namespace DalvaTo
             IntPtr structurePtr1 = MarshalUtils.GetStructurePtr<NET_DVR_EXTERNAL_DEVCOND>(ref sizedStruct);
             // A 4-byte buffer receives the status the call writes out for the single requested
             // entry.
-            IntPtr num1 = System.Runtime.InteropServices.Marshal.AllocHGlobal(4);
-            IntPtr num2 = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(typeof(NET_DVR_EXTERNAL_DEVCFG)));
-            int num3 = DalvaTo.NET_DVR_GetDeviceConfig(userId, 5085U, 1U, structurePtr1, sizedStruct.dwSize, num1, num2, (uint)System.Runtime.InteropServices.Marshal.SizeOf(typeof(NET_DVR_EXTERNAL_DEVCFG)));
+            IntPtr statusPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(4);
+            IntPtr outBufferPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(typeof(NET_DVR_EXTERNAL_DEVCFG)));
+            int result = DalvaTo.NET_DVR_GetDeviceConfig(userId, 5085U, 1U, structurePtr1, sizedStruct.dwSize, statusPtr, outBufferPtr, (uint)System.Runtime.InteropServices.Marshal.SizeOf(typeof(NET_DVR_EXTERNAL_DEVCFG)));
             // The output struct is read only when the call returns nonzero. Otherwise userData
             // stays null.
-            if (num3 != 0)
-                userData = (object)MarshalUtils.GetStructure<NET_DVR_EXTERNAL_DEVCFG>(num2);
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(num1);
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(num2);
+            if (result != 0)
+                userData = (object)MarshalUtils.GetStructure<NET_DVR_EXTERNAL_DEVCFG>(outBufferPtr);
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(statusPtr);
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(outBufferPtr);
             System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr1);
-            return num3 != 0;
+            return result != 0;
         }
     }
 
@@ -651,8 +651,8 @@ namespace DalvaTo
                 sizedStruct1.byFaceID = (byte)0;
                 sizedStruct1.byFaceDataType = FaceDataTypeEnum.TEMPLATE;
                 IntPtr structurePtr1 = MarshalUtils.GetStructurePtr(ref sizedStruct1);
-                int int32 = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2508U, structurePtr1, sizedStruct1.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
-                if (int32 == -1)
+                int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2508U, structurePtr1, sizedStruct1.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
+                if (handle == -1)
                 {
                     System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr1);
                     return false;
@@ -669,12 +669,12 @@ namespace DalvaTo
                 System.Runtime.InteropServices.Marshal.Copy(personPhotoData.DataRaw, 0, ptr, personPhotoData.DataRaw.Length);
                 sizedStruct2.pFaceBuffer = ptr;
                 IntPtr structurePtr2 = MarshalUtils.GetStructurePtr(ref sizedStruct2);
-                int response = DalvaTo.NET_DVR_SendRemoteConfig(int32, LongCfgSendDataTypesEnum.ACS_INTELLIGENT_IDENTITY_DATA, structurePtr2, sizedStruct2.dwSize);
+                int response = DalvaTo.NET_DVR_SendRemoteConfig(handle, LongCfgSendDataTypesEnum.ACS_INTELLIGENT_IDENTITY_DATA, structurePtr2, sizedStruct2.dwSize);
                 // A timeout turns the result into failure, whatever the send returned.
                 if (!this.resetEvent.WaitOne(10000))
                     response = 0;
                 // The session is stopped before the buffers are freed.
-                DalvaTo.NET_DVR_StopRemoteConfig(int32);
+                DalvaTo.NET_DVR_StopRemoteConfig(handle);
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr1);
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr2);
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);
