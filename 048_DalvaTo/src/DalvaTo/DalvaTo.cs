@@ -100,7 +100,7 @@ namespace DalvaTo
             NET_DVR_CAPTURE_FACE_COND sizedStruct;
             MarshalUtils.GetSizedStruct<NET_DVR_CAPTURE_FACE_COND>(out sizedStruct);
             IntPtr structurePtr = MarshalUtils.GetStructurePtr<NET_DVR_CAPTURE_FACE_COND>(ref sizedStruct);
-            int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2510U, structurePtr, sizedStruct.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
+            int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, SDKConsts.NET_DVR_CAPTURE_FACE_INFO, structurePtr, sizedStruct.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
             if (handle == -1)
             {
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr);
@@ -196,7 +196,7 @@ namespace DalvaTo
             // values from GetSizedStruct.
             sizedStruct.byFingerNo = this._fingerNumber;
             IntPtr structurePtr = MarshalUtils.GetStructurePtr<NET_DVR_CAPTURE_FINGERPRINT_COND>(ref sizedStruct);
-            int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2504U, structurePtr, sizedStruct.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
+            int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, SDKConsts.NET_DVR_CAPTURE_FINGERPRINT_INFO, structurePtr, sizedStruct.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
             if (handle == -1)
             {
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr);
@@ -255,7 +255,7 @@ namespace DalvaTo
             IntPtr structurePtr = MarshalUtils.GetStructurePtr<NET_DVR_FACE_PARAM_CTRL>(ref sizedStruct);
             // The size passed is the marshalled struct size, not dwSize. Success means a nonzero
             // return from the remote control call.
-            bool cleared = DalvaTo.NET_DVR_RemoteControl(userId, 2509U, structurePtr, (uint)System.Runtime.InteropServices.Marshal.SizeOf(typeof(NET_DVR_FACE_PARAM_CTRL))) != 0;
+            bool cleared = DalvaTo.NET_DVR_RemoteControl(userId, SDKConsts.NET_DVR_DEL_FACE_PARAM_CFG, structurePtr, (uint)System.Runtime.InteropServices.Marshal.SizeOf(typeof(NET_DVR_FACE_PARAM_CTRL))) != 0;
             System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr);
             return cleared;
         }
@@ -299,7 +299,7 @@ namespace DalvaTo
             // finger.
             System.Linq.Enumerable.ToList<int>(System.Linq.Enumerable.Range(0, 10)).ForEach(l => { sizedStruct.struProcessMode.byFingerPrintID[l] = ByteToValidEnum.Valid; });
             var buffer = MarshalUtils.GetStructurePtr(ref sizedStruct);
-            var response = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2517U, buffer, sizedStruct.dwSize, callback, IntPtr.Zero);
+            var response = DalvaTo.NET_DVR_StartRemoteConfig(userId, SDKConsts.NET_DVR_DEL_FINGERPRINT_CFG_V50, buffer, sizedStruct.dwSize, callback, IntPtr.Zero);
             if (response == -1)
             {
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(buffer);
@@ -343,7 +343,7 @@ namespace DalvaTo
             sizedStruct.struProcessMode.byFingerPrintID = new ByteToValidEnum[10];
             System.Linq.Enumerable.ToList<int>(System.Linq.Enumerable.Range(0, 10)).ForEach(l => { sizedStruct.struProcessMode.byFingerPrintID[l] = ByteToValidEnum.Valid; });
             var buffer = MarshalUtils.GetStructurePtr(ref sizedStruct);
-            var response = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2517U, buffer, sizedStruct.dwSize, callback, IntPtr.Zero);
+            var response = DalvaTo.NET_DVR_StartRemoteConfig(userId, SDKConsts.NET_DVR_DEL_FINGERPRINT_CFG_V50, buffer, sizedStruct.dwSize, callback, IntPtr.Zero);
             if (response == -1)
             {
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(buffer);
@@ -379,7 +379,7 @@ namespace DalvaTo
             sizedStruct.struProcessMode.dwCardReaderNo = _reader;
             sizedStruct.struProcessMode.byClearAllCard = ByteToBoolEnum.YES;
             var buffer = MarshalUtils.GetStructurePtr(ref sizedStruct);
-            var response = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2517U, buffer, sizedStruct.dwSize, callback, IntPtr.Zero);
+            var response = DalvaTo.NET_DVR_StartRemoteConfig(userId, SDKConsts.NET_DVR_DEL_FINGERPRINT_CFG_V50, buffer, sizedStruct.dwSize, callback, IntPtr.Zero);
             if (response == -1)
             {
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(buffer);
@@ -462,7 +462,7 @@ namespace DalvaTo
             sizedStruct.byFaceID = (byte)0;
             sizedStruct.byFaceDataType = FaceDataTypeEnum.TEMPLATE;
             IntPtr structurePtr = MarshalUtils.GetStructurePtr<NET_DVR_FACE_PARAM_COND>(ref sizedStruct);
-            int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2508U, structurePtr, sizedStruct.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
+            int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, SDKConsts.NET_DVR_SET_FACE_PARAM_CFG, structurePtr, sizedStruct.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
             if (handle == -1)
             {
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr);
@@ -548,7 +548,7 @@ namespace DalvaTo
             sizedStruct.byCheckCardNo = ByteToBoolEnum.YES;
             sizedStruct.dwCardNum = (uint)this._configs.Count;
             IntPtr structurePtr1 = MarshalUtils.GetStructurePtr<NET_DVR_CARD_CFG_COND>(ref sizedStruct);
-            int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2179U, structurePtr1, sizedStruct.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
+            int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, SDKConsts.NET_DVR_SET_CARD_CFG_V50, structurePtr1, sizedStruct.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
             if (handle == -1)
             {
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr1);
@@ -597,7 +597,7 @@ namespace DalvaTo
             // entry.
             IntPtr statusPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(4);
             IntPtr outBufferPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(typeof(NET_DVR_EXTERNAL_DEVCFG)));
-            int result = DalvaTo.NET_DVR_GetDeviceConfig(userId, 5085U, 1U, structurePtr1, sizedStruct.dwSize, statusPtr, outBufferPtr, (uint)System.Runtime.InteropServices.Marshal.SizeOf(typeof(NET_DVR_EXTERNAL_DEVCFG)));
+            int result = DalvaTo.NET_DVR_GetDeviceConfig(userId, SDKConsts.NET_DVR_GET_ITS_EXDEVCFG, 1U, structurePtr1, sizedStruct.dwSize, statusPtr, outBufferPtr, (uint)System.Runtime.InteropServices.Marshal.SizeOf(typeof(NET_DVR_EXTERNAL_DEVCFG)));
             // The output struct is read only when the call returns nonzero. Otherwise userData
             // stays null.
             if (result != 0)
@@ -651,7 +651,7 @@ namespace DalvaTo
                 sizedStruct1.byFaceID = (byte)0;
                 sizedStruct1.byFaceDataType = FaceDataTypeEnum.TEMPLATE;
                 IntPtr structurePtr1 = MarshalUtils.GetStructurePtr(ref sizedStruct1);
-                int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2508U, structurePtr1, sizedStruct1.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
+                int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, SDKConsts.NET_DVR_SET_FACE_PARAM_CFG, structurePtr1, sizedStruct1.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
                 if (handle == -1)
                 {
                     System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr1);

@@ -27,7 +27,7 @@ namespace DalvaTo
 
             // The struct's dwSize field is passed as the buffer length, so it must be set before
             // queuing.
-            var ret = DalvaTo.NET_DVR_SetDVRConfig(userId, 2125, _readerNumber, weekCfgPtr, _config.dwSize);
+            var ret = DalvaTo.NET_DVR_SetDVRConfig(userId, SDKConsts.NET_DVR_SET_VERIFY_WEEK_PLAN, _readerNumber, weekCfgPtr, _config.dwSize);
 
             Marshal.FreeHGlobal(weekCfgPtr);
 

@@ -29,7 +29,7 @@ namespace DalvaTo
             condStruct.dwCardNum = 1;
 
             IntPtr condPtr = MarshalUtils.GetStructurePtr(ref condStruct);
-            int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2162, condPtr, condStruct.dwSize, callback, IntPtr.Zero);
+            int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, SDKConsts.NET_DVR_SET_CARD_PASSWD_CFG, condPtr, condStruct.dwSize, callback, IntPtr.Zero);
 
             if (handle == -1)
             {

@@ -111,7 +111,7 @@ namespace DalvaTo
             fpInfoCondition.dwEmployeeNo = _personId;
 
             IntPtr lpInBuffer = MarshalUtils.GetStructurePtr(ref fpInfoCondition);
-            int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, 2151, lpInBuffer, fpInfoCondition.dwSize, fingersWriteCallback, IntPtr.Zero);
+            int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, SDKConsts.NET_DVR_SET_FINGERPRINT_CFG, lpInBuffer, fpInfoCondition.dwSize, fingersWriteCallback, IntPtr.Zero);
             // On a failed start only the condition buffer has been allocated, so it is the only
             // one freed.
             if (handle == -1)
