@@ -547,10 +547,10 @@ namespace Lorroto
                 if (String.IsNullOrEmpty(res))
                     throw new Exception();
                 // The number before the first underscore is the event code and the digit after the
-                // last underscore is the new state. For "903_1", evNum is 903 and b is 1.
+                // last underscore is the new state. For "903_1", evNum is 903 and newState is 1.
                 int evNum = int.Parse(res.Substring(0, res.IndexOf('_')));
-                byte b = byte.Parse(res.Remove(0, res.LastIndexOf('_') + 1));
-                Log.WarnFormat("res(nums) = {0} & {1}", evNum, b);
+                byte newState = byte.Parse(res.Remove(0, res.LastIndexOf('_') + 1));
+                Log.WarnFormat("res(nums) = {0} & {1}", evNum, newState);
                 // Codes 900-999 are door or reader states and codes 1000-1099 are input points.
                 // Any other code keeps the incoming action text and the original source.
                 switch (evNum / 100)
@@ -562,25 +562,25 @@ namespace Lorroto
                             evNum %= 10;
                             // Only codes 900-909 reach this branch. An offset above 9 would index
                             // past stateNames and fall through to the catch below.
-                            action = String.Format("{0}{1}{2}{3}", stateNames[0], stateNames[(evNum + 1) / 2], ((evNum % 2) != 0) ? stateNames[4] : String.Empty, (b == 0) ? stateNames[5] : String.Empty);
+                            action = String.Format("{0}{1}{2}{3}", stateNames[0], stateNames[(evNum + 1) / 2], ((evNum % 2) != 0) ? stateNames[4] : String.Empty, (newState == 0) ? stateNames[5] : String.Empty);
                         }
                         //state_reset door
                         else
                         {
                             evNum %= 10;
                             // Odd offsets select door 1 and even offsets select door 2. For 914,
-                            // the offset is 4, num is (4-1)%2+1 = 2, and (4-1)/2 = 1 gives
+                            // the offset is 4, doorNumber is (4-1)%2+1 = 2, and (4-1)/2 = 1 gives
                             // "STATE_SWITCH_SW".
-                            int num = (evNum - 1) % 2 + 1;
-                            Log.WarnFormat("dornum = {0} ", num);
+                            int doorNumber = (evNum - 1) % 2 + 1;
+                            Log.WarnFormat("dornum = {0} ", doorNumber);
                             // Events from a V1000-V100 reader stay on the reader. Any other source
                             // is cast to VertX_Interface, so other source types throw and are
                             // handled by the catch below.
                             if (source.IntellectType != ObjectTypes.HID_V1000_V100_READER)
-                                source = (intelllectObj as VertX_Interface).GetDoorByAddress(num);
+                                source = (intelllectObj as VertX_Interface).GetDoorByAddress(doorNumber);
                             Log.WarnFormat("is ok?");
                             // Offsets 9 and above match no case, so the action stays as the raw
-                            // event text, with "_OFF" appended when b == 0.
+                            // event text, with "_OFF" appended when newState == 0.
                             switch ((evNum - 1) / 2)
                             {
                                 case 0:
@@ -596,7 +596,7 @@ namespace Lorroto
                                     action = "STATE_FORCED";
                                     break;
                             }
-                            if (b == 0)
+                            if (newState == 0)
                                 action += stateNames[5];
                         }
                         break;
@@ -609,10 +609,10 @@ namespace Lorroto
                             source = (intelllectObj as VertX_V1000_Controller).GetInByNumber(inputId);
                         else
                             source = (intelllectObj as VertX_Interface).GetInByNumber(inputId);
-                        // The code's parity and b are combined into a value from 0 to 3. An even
+                        // The code's parity and newState are combined into a value from 0 to 3. An even
                         // code is a normal/off-normal pair and an odd code is a normal/alarm pair.
-                        // For 1005 with b == 1: (1<<1)+1 = 3, which gives "STATE_ALARM".
-                        switch ((((evNum % 2) << 1) + b))
+                        // For 1005 with newState == 1: (1<<1)+1 = 3, which gives "STATE_ALARM".
+                        switch ((((evNum % 2) << 1) + newState))
                         {
                             case 0:
                             case 2:
