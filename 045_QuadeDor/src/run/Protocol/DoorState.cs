@@ -12,10 +12,10 @@ namespace QuadeDor.run.Protocol
         internal bool IsLocked { get; private set; }
         internal bool IsEmpty { get; private set; }
 
-        internal DoorState(string p)
+        internal DoorState(string hexByte)
         {
             int state = 0;
-            if (!int.TryParse(p, System.Globalization.NumberStyles.AllowHexSpecifier, null, out state))
+            if (!int.TryParse(hexByte, System.Globalization.NumberStyles.AllowHexSpecifier, null, out state))
                 return;
             Mode = (DoorMode) (state & 0x3);
             IsOpen = (state & 0x4) == 0x4;

@@ -13,10 +13,10 @@ namespace QuadeDor.run.Protocol
         
         public SensorState() { }
 
-        internal SensorState(string p)
+        internal SensorState(string hexByte)
         {
             int state;
-            if (!int.TryParse(p, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out state))
+            if (!int.TryParse(hexByte, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out state))
                 return;
 
             ZoneState = (ZoneState)(state & 0x3);
