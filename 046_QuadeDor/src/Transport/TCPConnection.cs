@@ -59,10 +59,10 @@ namespace QuadeDor.Transport
 
                 // A single Read is taken as the whole reply, so a reply split across TCP segments
                 // is cut short. Errors and empty replies give null.
-                var t = stream.Read(_buffer, 0, _buffer.Length);
-                if (t > 0)
+                var bytesRead = stream.Read(_buffer, 0, _buffer.Length);
+                if (bytesRead > 0)
                 {
-                    var packets = Packet.Parse(_buffer.Take(t).ToList());
+                    var packets = Packet.Parse(_buffer.Take(bytesRead).ToList());
                     return (packets.Count > 0) ? packets.First() : null;
                 }
             }
