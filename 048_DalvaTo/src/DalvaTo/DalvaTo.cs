@@ -22,7 +22,7 @@ namespace DalvaTo
             // A picture size of zero leaves PictureData null instead of an empty array.
             if (captureFaceData.dwFacePicSize == 0U)
             {
-                this.PictureData = (byte[])null;
+                this.PictureData = null;
             }
             else
             {
@@ -89,14 +89,14 @@ namespace DalvaTo
             // Only the final callback, with capture progress at 100, stores a result. Earlier
             // progress callbacks are ignored, so _capturedData stays null until the capture
             // finishes.
-            if ((int)structure.byCaptureProgress != 100)
+            if (structure.byCaptureProgress != 100)
                 return;
             this._capturedData = new CapturedFaceData(ref structure);
         }
 
         internal override bool DoAction(int userId, out object userData)
         {
-            userData = (object)null;
+            userData = null;
             NET_DVR_CAPTURE_FACE_COND sizedStruct;
             MarshalUtils.GetSizedStruct<NET_DVR_CAPTURE_FACE_COND>(out sizedStruct);
             IntPtr structurePtr = MarshalUtils.GetStructurePtr<NET_DVR_CAPTURE_FACE_COND>(ref sizedStruct);
@@ -109,7 +109,7 @@ namespace DalvaTo
             // The wait result is ignored. After 15 seconds DoAction reads whatever the callback
             // stored, so a timeout shows up only as null userData and a false return.
             this.resetEvent.WaitOne(15000);
-            userData = (object)this._capturedData;
+            userData = this._capturedData;
             // The condition buffer is freed only after the session is stopped. The early-return
             // path above frees it directly because no session was started.
             DalvaTo.NET_DVR_StopRemoteConfig(handle);
@@ -144,7 +144,7 @@ namespace DalvaTo
                 System.Runtime.InteropServices.Marshal.Copy(captureFingerprintData.pFingerPrintPicBuffer, this.PictureData, 0, this.PictureData.Length);
             }
             else
-                this.PictureData = (byte[])null;
+                this.PictureData = null;
             this.ExtSession = extSession;
         }
     }
@@ -189,7 +189,7 @@ namespace DalvaTo
 
         internal override bool DoAction(int userId, out object userData)
         {
-            userData = (object)null;
+            userData = null;
             NET_DVR_CAPTURE_FINGERPRINT_COND sizedStruct;
             MarshalUtils.GetSizedStruct<NET_DVR_CAPTURE_FINGERPRINT_COND>(out sizedStruct);
             // The finger number is the only field set on the condition. All other fields keep the
@@ -203,7 +203,7 @@ namespace DalvaTo
                 return false;
             }
             this.resetEvent.WaitOne(15000);
-            userData = (object)this._capturedData;
+            userData = this._capturedData;
             DalvaTo.NET_DVR_StopRemoteConfig(handle);
             System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr);
             return userData != null;
@@ -234,7 +234,7 @@ namespace DalvaTo
 
         internal override bool DoAction(int userId, out object userData)
         {
-            userData = (object)null;
+            userData = null;
             NET_DVR_FACE_PARAM_CTRL sizedStruct;
             MarshalUtils.GetSizedStruct<NET_DVR_FACE_PARAM_CTRL>(out sizedStruct);
             // Reader mode is used in both cases. The card number is filled in only when a single
@@ -444,14 +444,14 @@ namespace DalvaTo
           IntPtr pUserData)
         {
             NET_DVR_FACE_PARAM_STATUS structure = MarshalUtils.GetStructure<NET_DVR_FACE_PARAM_STATUS>(lpBuffer);
-            System.Diagnostics.Trace.WriteLine(string.Format("WriteAcsUsersFaceAction: data. Error:'{0}', total status: {1}, faceId:{2}, cardNo: {3}", (object)QuadeDor.Utils.ByteArrayToString(structure.byErrorMsg), (object)structure.byTotalStatus, (object)structure.byFaceID, (object)QuadeDor.Utils.ByteArrayToString(structure.byCardNo)));
+            System.Diagnostics.Trace.WriteLine(string.Format("WriteAcsUsersFaceAction: data. Error:'{0}', total status: {1}, faceId:{2}, cardNo: {3}", QuadeDor.Utils.ByteArrayToString(structure.byErrorMsg), structure.byTotalStatus, structure.byFaceID, QuadeDor.Utils.ByteArrayToString(structure.byCardNo)));
             // Each status callback releases the per-photo wait in DoAction.
             this.resetEvent.Set();
         }
 
         internal override bool DoAction(int userId, out object userData)
         {
-            userData = (object)null;
+            userData = null;
             NET_DVR_FACE_PARAM_COND sizedStruct;
             MarshalUtils.GetSizedStruct<NET_DVR_FACE_PARAM_COND>(out sizedStruct);
             sizedStruct.byEnableCardReader = new ByteToValidEnum[512];
@@ -459,7 +459,7 @@ namespace DalvaTo
             // The count covers every entry, including those later skipped because no photo is
             // cached.
             sizedStruct.dwFaceNum = (uint)this._configs.Count;
-            sizedStruct.byFaceID = (byte)0;
+            sizedStruct.byFaceID = 0;
             sizedStruct.byFaceDataType = FaceDataTypeEnum.TEMPLATE;
             IntPtr structurePtr = MarshalUtils.GetStructurePtr<NET_DVR_FACE_PARAM_COND>(ref sizedStruct);
             int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, SDKConsts.NET_DVR_SET_FACE_PARAM_CFG, structurePtr, sizedStruct.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
@@ -484,12 +484,12 @@ namespace DalvaTo
                     structure.pFaceBuffer = ptr;
                     IntPtr structurePtr1 = MarshalUtils.GetStructurePtr<NET_DVR_FACE_PARAM_CFG>(ref structure);
                     int sendResult = DalvaTo.NET_DVR_SendRemoteConfig(handle, LongCfgSendDataTypesEnum.ACS_INTELLIGENT_IDENTITY_DATA, structurePtr1, structure.dwSize);
-                    System.Diagnostics.Trace.WriteLine(string.Format("{0} . Begin set photo for card {1}.", (object)Action, (object)QuadeDor.Utils.ByteArrayToString(structure.byCardNo)));
+                    System.Diagnostics.Trace.WriteLine(string.Format("{0} . Begin set photo for card {1}.", Action, QuadeDor.Utils.ByteArrayToString(structure.byCardNo)));
                     // A failed send or a timeout marks the whole action failed, but the loop goes
                     // on with the next photo.
                     if (sendResult == 0 || !this.resetEvent.WaitOne(15000))
                     {
-                        System.Diagnostics.Trace.WriteLine(string.Format("{0} . Failed write photo {1}, {2}", (object)Action, (object)QuadeDor.Utils.ByteArrayToString(structure.byCardNo), (object)sendResult));
+                        System.Diagnostics.Trace.WriteLine(string.Format("{0} . Failed write photo {1}, {2}", Action, QuadeDor.Utils.ByteArrayToString(structure.byCardNo), sendResult));
                         allWritten = false;
                     }
                     else
@@ -503,7 +503,7 @@ namespace DalvaTo
                     this.resetEvent.Reset();
                 }
             }
-            System.Diagnostics.Trace.WriteLine(string.Format("WriteAcsUsersFaceAction: end. Count: {0}", (object)written));
+            System.Diagnostics.Trace.WriteLine(string.Format("WriteAcsUsersFaceAction: end. Count: {0}", written));
             DalvaTo.NET_DVR_StopRemoteConfig(handle);
             System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr);
             return allWritten;
@@ -541,7 +541,7 @@ namespace DalvaTo
 
         internal override bool DoAction(int userId, out object userData)
         {
-            userData = (object)null;
+            userData = null;
             NET_DVR_CARD_CFG_COND sizedStruct;
             MarshalUtils.GetSizedStruct<NET_DVR_CARD_CFG_COND>(out sizedStruct);
             // Card numbers are checked by the device on write.
@@ -586,12 +586,12 @@ namespace DalvaTo
 
         internal override bool DoAction(int userId, out object userData)
         {
-            userData = (object)null;
+            userData = null;
             NET_DVR_EXTERNAL_DEVCOND sizedStruct;
             MarshalUtils.GetSizedStruct<NET_DVR_EXTERNAL_DEVCOND>(out sizedStruct);
             sizedStruct.byExternalDevTpye = ExtDevTypes.ALL;
             // The relative index is fixed at 7 and the device type at ALL.
-            sizedStruct.byRelativeIndex = (byte)7;
+            sizedStruct.byRelativeIndex = 7;
             IntPtr structurePtr1 = MarshalUtils.GetStructurePtr<NET_DVR_EXTERNAL_DEVCOND>(ref sizedStruct);
             // A 4-byte buffer receives the status the call writes out for the single requested
             // entry.
@@ -601,7 +601,7 @@ namespace DalvaTo
             // The output struct is read only when the call returns nonzero. Otherwise userData
             // stays null.
             if (result != 0)
-                userData = (object)MarshalUtils.GetStructure<NET_DVR_EXTERNAL_DEVCFG>(outBufferPtr);
+                userData = MarshalUtils.GetStructure<NET_DVR_EXTERNAL_DEVCFG>(outBufferPtr);
             System.Runtime.InteropServices.Marshal.FreeHGlobal(statusPtr);
             System.Runtime.InteropServices.Marshal.FreeHGlobal(outBufferPtr);
             System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr1);
@@ -627,19 +627,19 @@ namespace DalvaTo
         protected override void onCallbackData(IntPtr lpBuffer, uint dwBufLen, IntPtr pUserData)
         {
             NET_DVR_FACE_PARAM_STATUS structure = MarshalUtils.GetStructure<NET_DVR_FACE_PARAM_STATUS>(lpBuffer);
-            System.Diagnostics.Trace.WriteLine(string.Format("WriteAcsUserFaceAction: data. Error:'{0}', total status: {1}, faceId:{2}, cardNo: {3}", (object)QuadeDor.Utils.ByteArrayToString(structure.byErrorMsg), (object)structure.byTotalStatus, (object)structure.byFaceID, (object)QuadeDor.Utils.ByteArrayToString(structure.byCardNo)));
+            System.Diagnostics.Trace.WriteLine(string.Format("WriteAcsUserFaceAction: data. Error:'{0}', total status: {1}, faceId:{2}, cardNo: {3}", QuadeDor.Utils.ByteArrayToString(structure.byErrorMsg), structure.byTotalStatus, structure.byFaceID, QuadeDor.Utils.ByteArrayToString(structure.byCardNo)));
         }
 
         internal override bool DoAction(int userId, out object userData)
         {
-            userData = (object)true;
+            userData = true;
             using (var personPhotoData = QuadeDor.PhotoCacheHelper.GetPersonPhotoData(this._personId))
             {
                 // A missing cached photo is reported as a completed call with userData false. This
                 // separates "no photo" from a device failure, which returns false.
                 if (personPhotoData == null)
                 {
-                    userData = (object)false;
+                    userData = false;
                     return true;
                 }
                 NET_DVR_FACE_PARAM_COND sizedStruct1;
@@ -648,7 +648,7 @@ namespace DalvaTo
                 sizedStruct1.byEnableCardReader[0] = ByteToValidEnum.Valid;
                 sizedStruct1.dwFaceNum = 1U;
                 sizedStruct1.byCardNo = QuadeDor.Extension.StringToByteArray(this._personCard, 32U);
-                sizedStruct1.byFaceID = (byte)0;
+                sizedStruct1.byFaceID = 0;
                 sizedStruct1.byFaceDataType = FaceDataTypeEnum.TEMPLATE;
                 IntPtr structurePtr1 = MarshalUtils.GetStructurePtr(ref sizedStruct1);
                 int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, SDKConsts.NET_DVR_SET_FACE_PARAM_CFG, structurePtr1, sizedStruct1.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
@@ -662,7 +662,7 @@ namespace DalvaTo
                 sizedStruct2.byCardNo = QuadeDor.Extension.StringToByteArray(this._personCard, 32U);
                 sizedStruct2.byEnableCardReader = new ByteToValidEnum[512];
                 sizedStruct2.byEnableCardReader[0] = ByteToValidEnum.Valid;
-                sizedStruct2.byFaceID = (byte)1;
+                sizedStruct2.byFaceID = 1;
                 sizedStruct2.byFaceDataType = FaceDataTypeEnum.PICTURE;
                 sizedStruct2.dwFaceLen = (uint)personPhotoData.DataRaw.Length;
                 IntPtr ptr = System.Runtime.InteropServices.Marshal.AllocHGlobal(personPhotoData.DataRaw.Length);
