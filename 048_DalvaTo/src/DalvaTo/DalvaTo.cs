@@ -482,8 +482,8 @@ namespace DalvaTo
                     IntPtr ptr = System.Runtime.InteropServices.Marshal.AllocHGlobal(personPhotoData.DataRaw.Length);
                     System.Runtime.InteropServices.Marshal.Copy(personPhotoData.DataRaw, 0, ptr, personPhotoData.DataRaw.Length);
                     structure.pFaceBuffer = ptr;
-                    IntPtr structurePtr1 = MarshalUtils.GetStructurePtr<NET_DVR_FACE_PARAM_CFG>(ref structure);
-                    int sendResult = DalvaTo.NET_DVR_SendRemoteConfig(handle, LongCfgSendDataTypesEnum.ACS_INTELLIGENT_IDENTITY_DATA, structurePtr1, structure.dwSize);
+                    IntPtr faceCfgPtr = MarshalUtils.GetStructurePtr<NET_DVR_FACE_PARAM_CFG>(ref structure);
+                    int sendResult = DalvaTo.NET_DVR_SendRemoteConfig(handle, LongCfgSendDataTypesEnum.ACS_INTELLIGENT_IDENTITY_DATA, faceCfgPtr, structure.dwSize);
                     System.Diagnostics.Trace.WriteLine(string.Format("{0} . Begin set photo for card {1}.", Action, QuadeDor.Utils.ByteArrayToString(structure.byCardNo)));
                     // A failed send or a timeout marks the whole action failed, but the loop goes
                     // on with the next photo.
@@ -496,7 +496,7 @@ namespace DalvaTo
                         ++written;
                     // Both the struct copy and the photo buffer are freed after each send, whether
                     // it succeeded or not.
-                    System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr1);
+                    System.Runtime.InteropServices.Marshal.FreeHGlobal(faceCfgPtr);
                     System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);
                     // Reset so a late signal for this photo cannot release the wait for the next
                     // one.
@@ -547,32 +547,32 @@ namespace DalvaTo
             // Card numbers are checked by the device on write.
             sizedStruct.byCheckCardNo = ByteToBoolEnum.YES;
             sizedStruct.dwCardNum = (uint)this._configs.Count;
-            IntPtr structurePtr1 = MarshalUtils.GetStructurePtr<NET_DVR_CARD_CFG_COND>(ref sizedStruct);
-            int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, SDKConsts.NET_DVR_SET_CARD_CFG_V50, structurePtr1, sizedStruct.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
+            IntPtr condPtr = MarshalUtils.GetStructurePtr<NET_DVR_CARD_CFG_COND>(ref sizedStruct);
+            int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, SDKConsts.NET_DVR_SET_CARD_CFG_V50, condPtr, sizedStruct.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
             if (handle == -1)
             {
-                System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr1);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(condPtr);
                 return false;
             }
             bool allWritten = true;
             for (int index = 0; index < this._configs.Count; ++index)
             {
                 NET_DVR_CARD_CFG_V50 config = this._configs[index];
-                IntPtr structurePtr2 = MarshalUtils.GetStructurePtr<NET_DVR_CARD_CFG_V50>(ref config);
+                IntPtr cardPtr = MarshalUtils.GetStructurePtr<NET_DVR_CARD_CFG_V50>(ref config);
                 // The first failed send or timeout stops the loop, so the remaining cards are not
                 // sent.
-                if (DalvaTo.NET_DVR_SendRemoteConfig(handle, LongCfgSendDataTypesEnum.ACS_SEND_DATA, structurePtr2, config.dwSize) == 0 || !this.resetEvent.WaitOne(10000))
+                if (DalvaTo.NET_DVR_SendRemoteConfig(handle, LongCfgSendDataTypesEnum.ACS_SEND_DATA, cardPtr, config.dwSize) == 0 || !this.resetEvent.WaitOne(10000))
                 {
                     allWritten = false;
-                    System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr2);
+                    System.Runtime.InteropServices.Marshal.FreeHGlobal(cardPtr);
                     break;
                 }
-                System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr2);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(cardPtr);
                 // Reset before the next card so each wait needs a fresh signal.
                 this.resetEvent.Reset();
             }
             DalvaTo.NET_DVR_StopRemoteConfig(handle);
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr1);
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(condPtr);
             return allWritten;
         }
     }
@@ -592,19 +592,19 @@ namespace DalvaTo
             sizedStruct.byExternalDevTpye = ExtDevTypes.ALL;
             // The relative index is fixed at 7 and the device type at ALL.
             sizedStruct.byRelativeIndex = 7;
-            IntPtr structurePtr1 = MarshalUtils.GetStructurePtr<NET_DVR_EXTERNAL_DEVCOND>(ref sizedStruct);
+            IntPtr condPtr = MarshalUtils.GetStructurePtr<NET_DVR_EXTERNAL_DEVCOND>(ref sizedStruct);
             // A 4-byte buffer receives the status the call writes out for the single requested
             // entry.
             IntPtr statusPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(4);
             IntPtr outBufferPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(typeof(NET_DVR_EXTERNAL_DEVCFG)));
-            int result = DalvaTo.NET_DVR_GetDeviceConfig(userId, SDKConsts.NET_DVR_GET_ITS_EXDEVCFG, 1U, structurePtr1, sizedStruct.dwSize, statusPtr, outBufferPtr, (uint)System.Runtime.InteropServices.Marshal.SizeOf(typeof(NET_DVR_EXTERNAL_DEVCFG)));
+            int result = DalvaTo.NET_DVR_GetDeviceConfig(userId, SDKConsts.NET_DVR_GET_ITS_EXDEVCFG, 1U, condPtr, sizedStruct.dwSize, statusPtr, outBufferPtr, (uint)System.Runtime.InteropServices.Marshal.SizeOf(typeof(NET_DVR_EXTERNAL_DEVCFG)));
             // The output struct is read only when the call returns nonzero. Otherwise userData
             // stays null.
             if (result != 0)
                 userData = MarshalUtils.GetStructure<NET_DVR_EXTERNAL_DEVCFG>(outBufferPtr);
             System.Runtime.InteropServices.Marshal.FreeHGlobal(statusPtr);
             System.Runtime.InteropServices.Marshal.FreeHGlobal(outBufferPtr);
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr1);
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(condPtr);
             return result != 0;
         }
     }
@@ -642,41 +642,41 @@ namespace DalvaTo
                     userData = false;
                     return true;
                 }
-                NET_DVR_FACE_PARAM_COND sizedStruct1;
-                MarshalUtils.GetSizedStruct<NET_DVR_FACE_PARAM_COND>(out sizedStruct1);
-                sizedStruct1.byEnableCardReader = new ByteToValidEnum[512];
-                sizedStruct1.byEnableCardReader[0] = ByteToValidEnum.Valid;
-                sizedStruct1.dwFaceNum = 1U;
-                sizedStruct1.byCardNo = QuadeDor.Extension.StringToByteArray(this._personCard, 32U);
-                sizedStruct1.byFaceID = 0;
-                sizedStruct1.byFaceDataType = FaceDataTypeEnum.TEMPLATE;
-                IntPtr structurePtr1 = MarshalUtils.GetStructurePtr(ref sizedStruct1);
-                int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, SDKConsts.NET_DVR_SET_FACE_PARAM_CFG, structurePtr1, sizedStruct1.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
+                NET_DVR_FACE_PARAM_COND faceCond;
+                MarshalUtils.GetSizedStruct<NET_DVR_FACE_PARAM_COND>(out faceCond);
+                faceCond.byEnableCardReader = new ByteToValidEnum[512];
+                faceCond.byEnableCardReader[0] = ByteToValidEnum.Valid;
+                faceCond.dwFaceNum = 1U;
+                faceCond.byCardNo = QuadeDor.Extension.StringToByteArray(this._personCard, 32U);
+                faceCond.byFaceID = 0;
+                faceCond.byFaceDataType = FaceDataTypeEnum.TEMPLATE;
+                IntPtr condPtr = MarshalUtils.GetStructurePtr(ref faceCond);
+                int handle = DalvaTo.NET_DVR_StartRemoteConfig(userId, SDKConsts.NET_DVR_SET_FACE_PARAM_CFG, condPtr, faceCond.dwSize, new DalvaTo.fRemoteConfigCallback(this.callback), IntPtr.Zero);
                 if (handle == -1)
                 {
-                    System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr1);
+                    System.Runtime.InteropServices.Marshal.FreeHGlobal(condPtr);
                     return false;
                 }
-                NET_DVR_FACE_PARAM_CFG sizedStruct2;
-                MarshalUtils.GetSizedStruct<NET_DVR_FACE_PARAM_CFG>(out sizedStruct2);
-                sizedStruct2.byCardNo = QuadeDor.Extension.StringToByteArray(this._personCard, 32U);
-                sizedStruct2.byEnableCardReader = new ByteToValidEnum[512];
-                sizedStruct2.byEnableCardReader[0] = ByteToValidEnum.Valid;
-                sizedStruct2.byFaceID = 1;
-                sizedStruct2.byFaceDataType = FaceDataTypeEnum.PICTURE;
-                sizedStruct2.dwFaceLen = (uint)personPhotoData.DataRaw.Length;
+                NET_DVR_FACE_PARAM_CFG faceCfg;
+                MarshalUtils.GetSizedStruct<NET_DVR_FACE_PARAM_CFG>(out faceCfg);
+                faceCfg.byCardNo = QuadeDor.Extension.StringToByteArray(this._personCard, 32U);
+                faceCfg.byEnableCardReader = new ByteToValidEnum[512];
+                faceCfg.byEnableCardReader[0] = ByteToValidEnum.Valid;
+                faceCfg.byFaceID = 1;
+                faceCfg.byFaceDataType = FaceDataTypeEnum.PICTURE;
+                faceCfg.dwFaceLen = (uint)personPhotoData.DataRaw.Length;
                 IntPtr ptr = System.Runtime.InteropServices.Marshal.AllocHGlobal(personPhotoData.DataRaw.Length);
                 System.Runtime.InteropServices.Marshal.Copy(personPhotoData.DataRaw, 0, ptr, personPhotoData.DataRaw.Length);
-                sizedStruct2.pFaceBuffer = ptr;
-                IntPtr structurePtr2 = MarshalUtils.GetStructurePtr(ref sizedStruct2);
-                int response = DalvaTo.NET_DVR_SendRemoteConfig(handle, LongCfgSendDataTypesEnum.ACS_INTELLIGENT_IDENTITY_DATA, structurePtr2, sizedStruct2.dwSize);
+                faceCfg.pFaceBuffer = ptr;
+                IntPtr faceCfgPtr = MarshalUtils.GetStructurePtr(ref faceCfg);
+                int response = DalvaTo.NET_DVR_SendRemoteConfig(handle, LongCfgSendDataTypesEnum.ACS_INTELLIGENT_IDENTITY_DATA, faceCfgPtr, faceCfg.dwSize);
                 // A timeout turns the result into failure, whatever the send returned.
                 if (!this.resetEvent.WaitOne(10000))
                     response = 0;
                 // The session is stopped before the buffers are freed.
                 DalvaTo.NET_DVR_StopRemoteConfig(handle);
-                System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr1);
-                System.Runtime.InteropServices.Marshal.FreeHGlobal(structurePtr2);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(condPtr);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(faceCfgPtr);
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);
                 return response != 0;
             }
