@@ -229,20 +229,20 @@ namespace QuadeDor
 						msg.SetParam("param2", msg.GetParam("point_dist"));
 						msg.SetParam("param3", "1");
 						//Содержимое сообщения
-						string tmp = string.Empty;
+						string cellStateText = string.Empty;
 						// In external alarm mode without an external alarm, an active cell is
 						// reported as FALSE_ALARM instead of an alarm.
 						if (_isExternalAlarmMode && !_externalAlarm && state[i]) { msg.Action = "FALSE_ALARM"; }
-						else if (cell.LongAlarm) { tmp = Resources.CellLongAlarm; }
-						else if (cell.PhysicalAlarm) { tmp = Resources.CellAlarm; }
+						else if (cell.LongAlarm) { cellStateText = Resources.CellLongAlarm; }
+						else if (cell.PhysicalAlarm) { cellStateText = Resources.CellAlarm; }
 						else if (cell.WasAlarm)
 						{
-							tmp = Resources.CellNorm;
+							cellStateText = Resources.CellNorm;
 							msg.Action = "NORM";
 						}
 						else { throw new InvalidOperationException("Cell can not be changed to nonalarm state!"); }
-						string tmp1 = string.Format("{0:f1}", getDistance(i));
-						msg.SetParam("param0", string.Format(Resources.SegmentInfo, GetSide, i, tmp1, tmp));
+						string distanceText = string.Format("{0:f1}", getDistance(i));
+						msg.SetParam("param0", string.Format(Resources.SegmentInfo, GetSide, i, distanceText, cellStateText));
 						msg.SetParam("alarm", cell.PhysicalAlarm);
 						msg.SetParam("long_alarm", cell.LongAlarm);
 						msg.SetParam("was_alarm", cell.WasAlarm);
@@ -466,12 +466,12 @@ namespace QuadeDor
 						msg.SetParam("param2", msg.GetParam("point_dist"));
 						msg.SetParam("param3", "1");
 						//Содержимое сообщения
-						string tmp = string.Empty;
-						string tmp1 = string.Format("{0:f1}", getDistance(i));
+						string cellStateText = string.Empty;
+						string distanceText = string.Format("{0:f1}", getDistance(i));
 						
 						// The status text is left empty here because the state comes from the
 						// substates set below.
-						msg.SetParam("param0", string.Format(Resources.SegmentInfo, GetSide, i, tmp1, tmp));
+						msg.SetParam("param0", string.Format(Resources.SegmentInfo, GetSide, i, distanceText, cellStateText));
 						msg.SetParam("alarm", cell.PhysicalAlarm);
 						msg.SetParam("long_alarm", cell.LongAlarm);
 						msg.SetParam("was_alarm", cell.WasAlarm);
