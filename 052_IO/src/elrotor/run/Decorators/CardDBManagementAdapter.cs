@@ -31,14 +31,12 @@ namespace elrotor.run.Decorators
 
         internal async Task<CardDbManagementAPI.UserApiOkResponse> GetStaffByID(string id, bool profile, bool card, bool accessData, bool photo, CancellationToken _cancellationToken)
         {
-            var result = await _cardDBManagementClient.GetUserByIdAsync(id, profile, card, accessData, photo, _cancellationToken);
-            return result;
+            return await _cardDBManagementClient.GetUserByIdAsync(id, profile, card, accessData, photo, _cancellationToken);
         }
 
         internal async Task<CardDbManagementAPI.QRCodeApiOkResponse> GetQRByID(string id, int cardGuid, string badgeNo, CancellationToken _cancellationToken)
         {
-            var tmp = await _cardDBManagementClient.GetUserStaticQRByIdAsync(id, cardGuid, badgeNo, _cancellationToken);
-            return tmp;
+            return await _cardDBManagementClient.GetUserStaticQRByIdAsync(id, cardGuid, badgeNo, _cancellationToken);
         }
         internal async Task GetStaffByQuery(string oDataQuery, CancellationToken _cancellationToken)
         {

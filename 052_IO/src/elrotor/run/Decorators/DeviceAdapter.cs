@@ -21,56 +21,47 @@ namespace elrotor.run.Decorators
 
         internal async Task<ICollection<DeviceAPI.Door>> GetAllDoors(CancellationToken _cancellationToken)
         {
-            var res = (await _deviceClient.DoorsAllAsync(_cancellationToken)).ToList();
-            return res;
+            return (await _deviceClient.DoorsAllAsync(_cancellationToken)).ToList();
         }
         
         internal async Task<DeviceAPI.Door> GetCertainDoor(string id, CancellationToken _cancellationToken)
         {
-            var res = await _deviceClient.DoorsAsync(id, _cancellationToken);
-            return res;
+            return await _deviceClient.DoorsAsync(id, _cancellationToken);
         }
 
         internal async Task<ICollection<DeviceAPI.OutputPoint>> GetAllOutputs(CancellationToken _cancellationToken)
         {
-            var res = (await _deviceClient.OutputsAllAsync(_cancellationToken)).ToList();
-            return res;
+            return (await _deviceClient.OutputsAllAsync(_cancellationToken)).ToList();
         }
 
         internal async Task<DeviceAPI.OutputPoint> GetCertainOutput(string id, CancellationToken _cancellationToken)
         {
-            var res = await _deviceClient.OutputsAsync(id, _cancellationToken);
-            return res;
+            return await _deviceClient.OutputsAsync(id, _cancellationToken);
         }
 
         internal async Task<ICollection<DeviceAPI.Controller>> GetAllControllers(CancellationToken _cancellationToken)
         {
-            var c = (await _deviceClient.ControllersAllAsync(_cancellationToken)).ToList();
-            return c;
+            return (await _deviceClient.ControllersAllAsync(_cancellationToken)).ToList();
         }
 
         internal async Task<DeviceAPI.Controller> GetCertainController(string id, CancellationToken _cancellationToken)
         {
-            var res = await _deviceClient.ControllersAsync(id, _cancellationToken);
-            return res;
+            return await _deviceClient.ControllersAsync(id, _cancellationToken);
         }
 
         internal async Task<DeviceAPI.CommandResultApiResponse> GetCommandStatus(string transactionid, CancellationToken _cancellationToken)
         {
-            var res = await _deviceClient.GetCommandAsync(transactionid, _cancellationToken);
-            return res;
+            return await _deviceClient.GetCommandAsync(transactionid, _cancellationToken);
         }
 
         internal async Task<DeviceAPI.CommandResultApiResponse> SecurityOff(string id, CancellationToken _cancellationToken)
         {
-            var res = await _deviceClient.SecurityOffAsync(id, _cancellationToken);
-            return res;
+            return await _deviceClient.SecurityOffAsync(id, _cancellationToken);
         }
 
         internal async Task<DeviceAPI.CommandResultApiResponse> SecurityOn(string id, CancellationToken _cancellationToken)
         {
-            var res = await _deviceClient.SecurityOnAsync(id, _cancellationToken);
-            return res;
+            return await _deviceClient.SecurityOnAsync(id, _cancellationToken);
         }
 
         internal async Task<DeviceAPI.CommandResultApiResponse> SendCommand(DeviceAPI.OutputCommand command, string outputID, bool triggerSignal, int triggerPeriod, CancellationToken _cancellationToken)
@@ -88,20 +79,17 @@ namespace elrotor.run.Decorators
 
         internal async Task<DeviceAPI.CommandResultApiResponse> InhibitOff(string id, CancellationToken _cancellationToken)
         {
-            var res = await _deviceClient.InhibitOffAsync(id, _cancellationToken);
-            return res;
+            return await _deviceClient.InhibitOffAsync(id, _cancellationToken);
         }
 
         internal async Task<DeviceAPI.CommandResultApiResponse> InhibitOn(string id, CancellationToken _cancellationToken)
         {
-            var res = await _deviceClient.InhibitOnAsync(id, _cancellationToken);
-            return res;
+            return await _deviceClient.InhibitOnAsync(id, _cancellationToken);
         }
 
         internal async Task<DeviceAPI.CommandResultApiResponse> PulseOpen(string id, CancellationToken _cancellationToken)
         {
-            var res = await _deviceClient.PulseOpenAsync(id);
-            return res;
+            return await _deviceClient.PulseOpenAsync(id);
         }
     }
 }
