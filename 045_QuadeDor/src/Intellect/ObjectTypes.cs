@@ -14,9 +14,9 @@ namespace QuadeDor.Intellect
         {
             switch (objectType)
             {
-                case AREA: return 240;
-                case ZONE: return 240;
-                case DOOR: return 31;
+                case AREA: return run.Protocol.Consts.MAX_AREA_COUNT;
+                case ZONE: return run.Protocol.Consts.MAX_ZONE_COUNT;
+                case DOOR: return run.Protocol.Consts.MAX_DOOR_COUNT;
                 case ROOT: return 1;
                 default: return 0;
             }

@@ -51,7 +51,7 @@ namespace QuadeDor.run
             // AutoReset is off, so ticks never overlap; each tick restarts the timer itself. The
             // interval is set in connect(): 1500 ms while connected, 15000 ms between reconnect
             // attempts.
-            _statusCheckTimer = new Timer(15000) { AutoReset = false };
+            _statusCheckTimer = new Timer(Protocol.Consts.RECONNECT_TIMEOUT) { AutoReset = false };
             _statusCheckTimer.Elapsed += timerElapsed;
             // The handler is attached before connect() so that no reply to the first poll is
             // missed.
@@ -263,7 +263,7 @@ namespace QuadeDor.run
         {
             // UDP, IPv4, with 5000 passed as the socket timeout.
             var connected = HardwareConnector.Connect(new SocketSettings(_ipAddress, _port, 5000, AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp, SocketFlags.None));
-            _statusCheckTimer.Interval = connected ? 1500 : 15000;
+            _statusCheckTimer.Interval = connected ? Protocol.Consts.CHECK_EVENT_TIMEOUT : Protocol.Consts.RECONNECT_TIMEOUT;
             _statusCheckTimer.Start();
             sendConnectionStatus(connected);
         }
