@@ -218,7 +218,7 @@ namespace QuadeDor.keywatcher_run.Devices
 					eventHandler( transaction, false );
 
 			// Requeued even after an error, so polling survives a lost link.
-			m_taskManager.AddTask( new Task( this, readEventsTask, 0, 5000 ) );
+			m_taskManager.AddTask( new Task( this, readEventsTask, 0, KWOptions.TIME_READ_EVENTS_STATES ) );
 		}
 
 		private void readStateTask( Object[] args )
@@ -230,7 +230,7 @@ namespace QuadeDor.keywatcher_run.Devices
 			if ( err.Level == ConnectionError.LevelError.NoError )
 				updateState();
 
-			m_taskManager.AddTask( new Task( this, readStateTask, 0, 5000 ) );
+			m_taskManager.AddTask( new Task( this, readStateTask, 0, KWOptions.TIME_READ_EVENTS_STATES ) );
 		}
 
 		private void synchKeysTask( Object[] args )
