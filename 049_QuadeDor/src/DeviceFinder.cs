@@ -74,7 +74,7 @@ namespace QuadeDor {
 			// An int counter lets an upper bound of 255 end the loop instead of wrapping. The stop
 			// flag is checked once per address.
 			for (int i = _searchBounds.Key; i <= _searchBounds.Value && !_readInterrupt; i++) {
-				var readingPacket = PortSingleton.PrimaryInstance.SendPacketSyncToDevice(IntrepidPacket.CreateOutPacket(6, (byte)i));
+				var readingPacket = PortSingleton.PrimaryInstance.SendPacketSyncToDevice(IntrepidPacket.CreateOutPacket(ProtocolConsts.GetSlaveNodeInfCmd, (byte)i));
 				if (readingPacket != null)
 					packets.Add(readingPacket);
 				// Example: for bounds 10..30 at i=20, 10*100/20 = 50. Equal bounds report 100,

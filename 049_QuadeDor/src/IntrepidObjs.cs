@@ -81,7 +81,7 @@ namespace QuadeDor
 					return null;
 				}
 				PollFailTimes = 5;
-				return IntrepidPacket.CreateOutPacket(6, this.DeviceAddress);
+				return IntrepidPacket.CreateOutPacket(ProtocolConsts.GetSlaveNodeInfCmd, this.DeviceAddress);
 			}
 			return IntrepidPacket.CreateOutPacket(this.PollCommand, this.DeviceAddress, ref this.ExtPollData);
 		}
@@ -207,10 +207,10 @@ namespace QuadeDor
 			switch(message.Action)
 			{
 			case "GET_DT":
-				this._reacts.Enqueue(IntrepidPacket.CreateOutPacket(8, this.DeviceAddress));
+				this._reacts.Enqueue(IntrepidPacket.CreateOutPacket(ProtocolConsts.GetRTCCmd, this.DeviceAddress));
 				break;
 			case "SET_DT":
-				var packet = IntrepidPacket.CreateOutPacket(9, this.DeviceAddress);
+				var packet = IntrepidPacket.CreateOutPacket(ProtocolConsts.SetRTCCmd, this.DeviceAddress);
 				var now = DateTime.Now;
 				packet.PacketUserData.Add(Convert.ToByte(now.Month));
 				packet.PacketUserData.Add(Convert.ToByte(now.Day));
@@ -223,10 +223,10 @@ namespace QuadeDor
 				this._reacts.Enqueue(packet);
 				break;
 			case "REBOOT":
-				this._reacts.Enqueue(IntrepidPacket.CreateOutPacket(2, this.DeviceAddress));
+				this._reacts.Enqueue(IntrepidPacket.CreateOutPacket(ProtocolConsts.RebootSlaveCmd, this.DeviceAddress));
 				break;
 			case "FLUSH":
-				this._reacts.Enqueue(IntrepidPacket.CreateOutPacket(3, this.DeviceAddress));
+				this._reacts.Enqueue(IntrepidPacket.CreateOutPacket(ProtocolConsts.FlushSlaveCommsCmd, this.DeviceAddress));
 				break;
 			case "ARMED":
 			case "UNARMED":
