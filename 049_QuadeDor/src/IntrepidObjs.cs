@@ -117,7 +117,7 @@ namespace QuadeDor
 			{
 				// The first two bytes of a command 6 reply hold the device's poll command. A
 				// mismatch marks the link Invalid and skips about 50 polls before probing again.
-				if (packet.PacketCommand == 6)
+				if (packet.PacketCommand == ProtocolConsts.GetSlaveNodeInfCmd)
 				{
 					///инициализировались
 					if (IntrepidUtils.BytePairToShort(packet.PacketUserData[0], packet.PacketUserData[1]) != this.PollCommand)
@@ -154,7 +154,7 @@ namespace QuadeDor
 					else if (this is IntrepidDevicePM)
 						Program.PerformanceFormInst.PushCableData(this.CoreId, packet.PacketUserData.GetRange(0, 54).ToArray());
 				}
-				else if (packet.PacketCommand == 8 || packet.PacketCommand == 9)
+				else if (packet.PacketCommand == ProtocolConsts.GetRTCCmd || packet.PacketCommand == ProtocolConsts.SetRTCCmd)
 				{
 					string info = intrepid3_run.Properties.Resources.RtcNotSupported;
 					// Empty user data means the device has no clock. The layout matches SET_DT:
@@ -163,14 +163,14 @@ namespace QuadeDor
 					{
 						var time = new DateTime(packet.PacketUserData[2] + 2000, packet.PacketUserData[0], packet.PacketUserData[1],
 							packet.PacketUserData[4], packet.PacketUserData[5], packet.PacketUserData[6]);
-						info = string.Format("{0} {1}", packet.PacketCommand == 8 ?
+						info = string.Format("{0} {1}", packet.PacketCommand == ProtocolConsts.GetRTCCmd ?
 							intrepid3_run.Properties.Resources.DeviceTime : intrepid3_run.Properties.Resources.TimeApplied, time.ToString());
 					}
 					this.SendSysMessage(info);
 				}
-				else if (packet.PacketCommand == 2)
+				else if (packet.PacketCommand == ProtocolConsts.RebootSlaveCmd)
 					this.SendSysMessage(intrepid3_run.Properties.Resources.DeviceRebooting);
-				else if (packet.PacketCommand == 3)
+				else if (packet.PacketCommand == ProtocolConsts.FlushSlaveCommsCmd)
 					this.SendSysMessage(intrepid3_run.Properties.Resources.CommBufferCleaning);
 				else
 					this.SendSysMessage(string.Format(intrepid3_run.Properties.Resources.UnknownCode, packet.PacketCommand));
@@ -326,7 +326,7 @@ namespace QuadeDor
 			}
 			else
 			{
-				if (packet.PacketCommand == 6)
+				if (packet.PacketCommand == ProtocolConsts.GetSlaveNodeInfCmd)
 				{
 					if (IntrepidUtils.BytePairToShort(packet.PacketUserData[0], packet.PacketUserData[1]) != this.PollCommand)
 					{
