@@ -117,10 +117,10 @@ namespace Lorroto {
       if (reader.Address == "0" || reader.Address == "1") {
         switch (command) {
           case Command.TURN_BEEPER_ON:
-            result = new Tuple<int, int>(reader.Address == "0" ? 4 : 20, 1);
+            result = new Tuple<int, int>(reader.Address == "0" ? VertXUtils.V100Consts.READER1_BEEPER_FC : VertXUtils.V100Consts.READER2_BEEPER_FC, 1);
             break;
           case Command.TURN_BEEPER_OFF:
-            result = new Tuple<int, int>(reader.Address == "0" ? 4 : 20, 0);
+            result = new Tuple<int, int>(reader.Address == "0" ? VertXUtils.V100Consts.READER1_BEEPER_FC : VertXUtils.V100Consts.READER2_BEEPER_FC, 0);
             break;
         }
       }
@@ -138,22 +138,22 @@ namespace Lorroto {
       if (relay.Number == Relay.NUMBER_V100_RELAY2 || relay.Number == Relay.NUMBER_V100_RELAY4) {
         switch (command) {
           case Command.TURN_ON:
-            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V100_RELAY2 ? 1 : 17, 1);
+            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V100_RELAY2 ? VertXUtils.V100Consts.AUX1_RELAY_FC : VertXUtils.V100Consts.AUX2_RELAY_FC, 1);
             break;
           case Command.TURN_OFF:
-            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V100_RELAY2 ? 1 : 17, 0);
+            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V100_RELAY2 ? VertXUtils.V100Consts.AUX1_RELAY_FC : VertXUtils.V100Consts.AUX2_RELAY_FC, 0);
             break;
           case Command.TIMED_ON:
-            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V100_RELAY2 ? 1 : 17, 2);
+            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V100_RELAY2 ? VertXUtils.V100Consts.AUX1_RELAY_FC : VertXUtils.V100Consts.AUX2_RELAY_FC, 2);
             break;
           case Command.ENABLE_RELAY:
-            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V100_RELAY2 ? 162 : 163, 0);
+            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V100_RELAY2 ? VertXUtils.V100Consts.DISABLE_AUX_RELAY1_FC : VertXUtils.V100Consts.DISABLE_AUX_RELAY2_FC, 0);
             break;
           case Command.DISABLE_RELAY:
-            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V100_RELAY2 ? 162 : 163, 1);
+            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V100_RELAY2 ? VertXUtils.V100Consts.DISABLE_AUX_RELAY1_FC : VertXUtils.V100Consts.DISABLE_AUX_RELAY2_FC, 1);
             break;
           case Command.TEMP_DISABLE:
-            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V100_RELAY2 ? 162 : 163, 2);
+            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V100_RELAY2 ? VertXUtils.V100Consts.DISABLE_AUX_RELAY1_FC : VertXUtils.V100Consts.DISABLE_AUX_RELAY2_FC, 2);
             break;
         }
       }
@@ -171,22 +171,22 @@ namespace Lorroto {
       if (relay.Number == Relay.NUMBER_V100_DOOR_RELAY1 || relay.Number == Relay.NUMBER_V100_DOOR_RELAY3) {
         switch (command) {
           case Command.TURN_ON:
-            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V100_DOOR_RELAY1 ? 0 : 16, 1);
+            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V100_DOOR_RELAY1 ? VertXUtils.V100Consts.DOOR1_STRIKE_RELAY_FC : VertXUtils.V100Consts.DOOR2_STRIKE_RELAY_FC, 1);
             break;
           case Command.TURN_OFF:
-            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V100_DOOR_RELAY1 ? 0 : 16, 0);
+            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V100_DOOR_RELAY1 ? VertXUtils.V100Consts.DOOR1_STRIKE_RELAY_FC : VertXUtils.V100Consts.DOOR2_STRIKE_RELAY_FC, 0);
             break;
           case Command.TIMED_ON:
-            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V100_DOOR_RELAY1 ? 0 : 16, 2);
+            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V100_DOOR_RELAY1 ? VertXUtils.V100Consts.DOOR1_STRIKE_RELAY_FC : VertXUtils.V100Consts.DOOR2_STRIKE_RELAY_FC, 2);
             break;
           case Command.ENABLE_RELAY:
-            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V100_DOOR_RELAY1 ? 160 : 161, 0);
+            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V100_DOOR_RELAY1 ? VertXUtils.V100Consts.DISABLE_RELAY1_FC : VertXUtils.V100Consts.DISABLE_RELAY2_FC, 0);
             break;
           case Command.DISABLE_RELAY:
-            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V100_DOOR_RELAY1 ? 160 : 161, 1);
+            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V100_DOOR_RELAY1 ? VertXUtils.V100Consts.DISABLE_RELAY1_FC : VertXUtils.V100Consts.DISABLE_RELAY2_FC, 1);
             break;
           case Command.TEMP_DISABLE:
-            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V100_DOOR_RELAY1 ? 160 : 161, 2);
+            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V100_DOOR_RELAY1 ? VertXUtils.V100Consts.DISABLE_RELAY1_FC : VertXUtils.V100Consts.DISABLE_RELAY2_FC, 2);
             break;
         }
       }
@@ -204,28 +204,28 @@ namespace Lorroto {
       if (door.Address == 1 || door.Address == 2) {
         switch (command) {
           case Command.DISAB_HELD_ALARM:
-            result = new Tuple<int, int>(door.Address == 1 ? 10 : 26, 0);
+            result = new Tuple<int, int>(door.Address == 1 ? VertXUtils.V100Consts.DOOR1_HELD_ALARM_ENABLE_FC : VertXUtils.V100Consts.DOOR2_HELD_ALARM_ENABLE_FC, 0);
             break;
           case Command.ENABL_HELD_ALARM:
-            result = new Tuple<int, int>(door.Address == 1 ? 10 : 26, 1);
+            result = new Tuple<int, int>(door.Address == 1 ? VertXUtils.V100Consts.DOOR1_HELD_ALARM_ENABLE_FC : VertXUtils.V100Consts.DOOR2_HELD_ALARM_ENABLE_FC, 1);
             break;
           case Command.DISAB_FORCED_ALA:
-            result = new Tuple<int, int>(door.Address == 1 ? 11 : 27, 0);
+            result = new Tuple<int, int>(door.Address == 1 ? VertXUtils.V100Consts.DOOR1_FORCED_ALARM_ENABLED_FC : VertXUtils.V100Consts.DOOR2_FORCED_ALARM_ENABLED_FC, 0);
             break;
           case Command.ENABL_FORCED_ALA:
-            result = new Tuple<int, int>(door.Address == 1 ? 11 : 27, 1);
+            result = new Tuple<int, int>(door.Address == 1 ? VertXUtils.V100Consts.DOOR1_FORCED_ALARM_ENABLED_FC : VertXUtils.V100Consts.DOOR2_FORCED_ALARM_ENABLED_FC, 1);
             break;
           case Command.GRANT_ACCESS:
-            result = new Tuple<int, int>(door.Address == 1 ? 7 : 23, 2);
+            result = new Tuple<int, int>(door.Address == 1 ? VertXUtils.V100Consts.DOOR1_GRANT_ACCESS_FC : VertXUtils.V100Consts.DOOR2_GRANT_ACCESS_FC, 2);
             break;
           case Command.DENY_ACCESS:
-            result = new Tuple<int, int>(door.Address == 1 ? 8 : 24, 2);
+            result = new Tuple<int, int>(door.Address == 1 ? VertXUtils.V100Consts.DOOR1_DENY_ACCESS_FC : VertXUtils.V100Consts.DOOR2_DENY_ACCESS_FC, 2);
             break;
           case Command.ACCESS_MODE_EXT:
-            result = new Tuple<int, int>(door.Address == 1 ? 6 : 22, 1);
+            result = new Tuple<int, int>(door.Address == 1 ? VertXUtils.V100Consts.DOOR1_ACCESS_MODE_FC : VertXUtils.V100Consts.DOOR2_ACCESS_MODE_FC, 1);
             break;
           case Command.ACCESS_MODE_NORM:
-            result = new Tuple<int, int>(door.Address == 1 ? 6 : 22, 0);
+            result = new Tuple<int, int>(door.Address == 1 ? VertXUtils.V100Consts.DOOR1_ACCESS_MODE_FC : VertXUtils.V100Consts.DOOR2_ACCESS_MODE_FC, 0);
             break;
         }
       }

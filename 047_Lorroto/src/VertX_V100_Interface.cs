@@ -88,32 +88,32 @@ namespace Lorroto
                 return;
 
             int intValue;
-            Utils.SetOutputParams(ref Door1.DoorStrikeRelay.Status, outputs.TryGetValue(0, out intValue) ? intValue : -1,
-                ref Door1.DoorStrikeRelay.Disable, outputs.TryGetValue(160, out intValue) ? intValue : -1, "STATE_ON",
+            Utils.SetOutputParams(ref Door1.DoorStrikeRelay.Status, outputs.TryGetValue(VertXUtils.V100Consts.DOOR1_STRIKE_RELAY_FC, out intValue) ? intValue : -1,
+                ref Door1.DoorStrikeRelay.Disable, outputs.TryGetValue(VertXUtils.V100Consts.DISABLE_RELAY1_FC, out intValue) ? intValue : -1, "STATE_ON",
                 "STATE_OFF", "STATE_ENABLED", "STATE_DISABLED", Door1.DoorStrikeRelay.IntellectType,
                 Door1.DoorStrikeRelay.IntellectId, Controller, OutputConfigFirstRead);
-            Utils.SetOutputParams(ref Door2.DoorStrikeRelay.Status, outputs.TryGetValue(16, out intValue) ? intValue : -1,
-                ref Door2.DoorStrikeRelay.Disable, outputs.TryGetValue(161, out intValue) ? intValue : -1, "STATE_ON",
+            Utils.SetOutputParams(ref Door2.DoorStrikeRelay.Status, outputs.TryGetValue(VertXUtils.V100Consts.DOOR2_STRIKE_RELAY_FC, out intValue) ? intValue : -1,
+                ref Door2.DoorStrikeRelay.Disable, outputs.TryGetValue(VertXUtils.V100Consts.DISABLE_RELAY2_FC, out intValue) ? intValue : -1, "STATE_ON",
                 "STATE_OFF", "STATE_ENABLED", "STATE_DISABLED", Door2.DoorStrikeRelay.IntellectType,
                 Door2.DoorStrikeRelay.IntellectId, Controller, OutputConfigFirstRead);
-            Utils.SetOutputParams(ref RelayList[0].Status, outputs.TryGetValue(1, out intValue) ? intValue : -1,
-                ref RelayList[0].Disable, outputs.TryGetValue(162, out intValue) ? intValue : -1, "STATE_ON", "STATE_OFF",
+            Utils.SetOutputParams(ref RelayList[0].Status, outputs.TryGetValue(VertXUtils.V100Consts.AUX1_RELAY_FC, out intValue) ? intValue : -1,
+                ref RelayList[0].Disable, outputs.TryGetValue(VertXUtils.V100Consts.DISABLE_AUX_RELAY1_FC, out intValue) ? intValue : -1, "STATE_ON", "STATE_OFF",
                 "STATE_ENABLED", "STATE_DISABLED", RelayList[0].IntellectType, RelayList[0].IntellectId, Controller, OutputConfigFirstRead);
-            Utils.SetOutputParams(ref RelayList[1].Status, outputs.TryGetValue(17, out intValue) ? intValue : -1,
-                ref RelayList[1].Disable, outputs.TryGetValue(163, out intValue) ? intValue : -1, "STATE_ON", "STATE_OFF",
+            Utils.SetOutputParams(ref RelayList[1].Status, outputs.TryGetValue(VertXUtils.V100Consts.AUX2_RELAY_FC, out intValue) ? intValue : -1,
+                ref RelayList[1].Disable, outputs.TryGetValue(VertXUtils.V100Consts.DISABLE_AUX_RELAY2_FC, out intValue) ? intValue : -1, "STATE_ON", "STATE_OFF",
                 "STATE_ENABLED", "STATE_DISABLED", RelayList[1].IntellectType, RelayList[1].IntellectId, Controller, OutputConfigFirstRead);
 
-            Utils.SetOutputParams(ref Reader1.Beeper, outputs.TryGetValue(4, out intValue) ? intValue : -1, "BEEPER_ON",
+            Utils.SetOutputParams(ref Reader1.Beeper, outputs.TryGetValue(VertXUtils.V100Consts.READER1_BEEPER_FC, out intValue) ? intValue : -1, "BEEPER_ON",
                 "BEEPER_OFF", Reader1.IntellectType, Reader1.IntellectId, Controller, OutputConfigFirstRead);
-            Utils.SetOutputParams(ref Reader2.Beeper, outputs.TryGetValue(20, out intValue) ? intValue : -1, "BEEPER_ON",
+            Utils.SetOutputParams(ref Reader2.Beeper, outputs.TryGetValue(VertXUtils.V100Consts.READER2_BEEPER_FC, out intValue) ? intValue : -1, "BEEPER_ON",
                 "BEEPER_OFF", Reader2.IntellectType, Reader2.IntellectId, Controller, OutputConfigFirstRead);
-            Utils.SetOutputParams(ref Reader1.RedLED, outputs.TryGetValue(3, out intValue) ? intValue : -1,
+            Utils.SetOutputParams(ref Reader1.RedLED, outputs.TryGetValue(VertXUtils.V100Consts.READER1_RED_LED_FC, out intValue) ? intValue : -1,
                 "RED_LED_ON", "RED_LED_OFF", Reader1.IntellectType, Reader1.IntellectId, Controller, OutputConfigFirstRead);
-            Utils.SetOutputParams(ref Reader2.RedLED, outputs.TryGetValue(19, out intValue) ? intValue : -1,
+            Utils.SetOutputParams(ref Reader2.RedLED, outputs.TryGetValue(VertXUtils.V100Consts.READER2_RED_LED_FC, out intValue) ? intValue : -1,
                 "RED_LED_ON", "RED_LED_OFF", Reader2.IntellectType, Reader2.IntellectId, Controller, OutputConfigFirstRead);
-            Utils.SetOutputParams(ref Reader1.GreenLED, outputs.TryGetValue(2, out intValue) ? intValue : -1,
+            Utils.SetOutputParams(ref Reader1.GreenLED, outputs.TryGetValue(VertXUtils.V100Consts.READER1_GREEN_LED_FC, out intValue) ? intValue : -1,
                 "GREEN_LED_ON", "GREEN_LED_OFF", Reader1.IntellectType, Reader1.IntellectId, Controller, OutputConfigFirstRead);
-            Utils.SetOutputParams(ref Reader2.GreenLED, outputs.TryGetValue(18, out intValue) ? intValue : -1,
+            Utils.SetOutputParams(ref Reader2.GreenLED, outputs.TryGetValue(VertXUtils.V100Consts.READER2_GREEN_LED_FC, out intValue) ? intValue : -1,
                 "GREEN_LED_ON", "GREEN_LED_OFF", Reader2.IntellectType, Reader2.IntellectId, Controller, OutputConfigFirstRead);
             // Cleared only after every output has been applied once, so the first-read handling
             // covers all of them in this pass.
