@@ -14,16 +14,16 @@ namespace Lorroto {
       if (inputPoint.Number == InputPoint.INPUT_POINT_NORMAL1 || inputPoint.Number == InputPoint.INPUT_POINT_NORMAL2) {
         switch (command) {
           case Command.SUPPRESS:
-            result = new Tuple<int, int>(inputPoint.Number == InputPoint.INPUT_POINT_NORMAL1 ? 2 : 3, 1);
+            result = new Tuple<int, int>(inputPoint.Number == InputPoint.INPUT_POINT_NORMAL1 ? VertXUtils.V1000Consts.SUPPRESS_INPUT_POINT1_MESSAGES_FC : VertXUtils.V1000Consts.SUPPRESS_INPUT_POINT2_MESSAGES_FC, 1);
             break;
           case Command.SUPPRESS_OFF:
-            result = new Tuple<int, int>(inputPoint.Number == InputPoint.INPUT_POINT_NORMAL1 ? 2 : 3, 0);
+            result = new Tuple<int, int>(inputPoint.Number == InputPoint.INPUT_POINT_NORMAL1 ? VertXUtils.V1000Consts.SUPPRESS_INPUT_POINT1_MESSAGES_FC : VertXUtils.V1000Consts.SUPPRESS_INPUT_POINT2_MESSAGES_FC, 0);
             break;
           case "ENABLE_ACTION":
-            result = new Tuple<int, int>(inputPoint.Number == InputPoint.INPUT_POINT_NORMAL1 ? 7 : 8, 1);
+            result = new Tuple<int, int>(inputPoint.Number == InputPoint.INPUT_POINT_NORMAL1 ? VertXUtils.V1000Consts.ENABLE_INPUT_POINT1_ACTION_FC : VertXUtils.V1000Consts.ENABLE_INPUT_POINT2_ACTION_FC, 1);
             break;
           case "DISABLE_ACTION":
-            result = new Tuple<int, int>(inputPoint.Number == InputPoint.INPUT_POINT_NORMAL1 ? 7 : 8, 0);
+            result = new Tuple<int, int>(inputPoint.Number == InputPoint.INPUT_POINT_NORMAL1 ? VertXUtils.V1000Consts.ENABLE_INPUT_POINT1_ACTION_FC : VertXUtils.V1000Consts.ENABLE_INPUT_POINT2_ACTION_FC, 0);
             break;
         }        
       }
@@ -39,20 +39,20 @@ namespace Lorroto {
       if (relay.Number == Relay.NORMAL_RELAY1 || relay.Number == Relay.NORMAL_RELAY2) {
         switch (command) {
           case Command.TURN_ON:
-            result = new Tuple<int, int>(relay.Number == Relay.NORMAL_RELAY1 ? 0 : 1, 1);
+            result = new Tuple<int, int>(relay.Number == Relay.NORMAL_RELAY1 ? VertXUtils.V1000Consts.RELAY1_FC : VertXUtils.V1000Consts.RELAY2_FC, 1);
             break;
           case Command.TURN_OFF:
-            result = new Tuple<int, int>(relay.Number == Relay.NORMAL_RELAY1 ? 0 : 1, 0);
+            result = new Tuple<int, int>(relay.Number == Relay.NORMAL_RELAY1 ? VertXUtils.V1000Consts.RELAY1_FC : VertXUtils.V1000Consts.RELAY2_FC, 0);
             break;
           case Command.TIMED_ON:
-            result = new Tuple<int, int>(relay.Number == Relay.NORMAL_RELAY1 ? 0 : 1, 2);
+            result = new Tuple<int, int>(relay.Number == Relay.NORMAL_RELAY1 ? VertXUtils.V1000Consts.RELAY1_FC : VertXUtils.V1000Consts.RELAY2_FC, 2);
             break;
           // For these points 0 means enable, the reverse of the on/off points above.
           case Command.ENABLE_RELAY:
-            result = new Tuple<int, int>(relay.Number == Relay.NORMAL_RELAY1 ? 12 : 13, 0);
+            result = new Tuple<int, int>(relay.Number == Relay.NORMAL_RELAY1 ? VertXUtils.V1000Consts.DISABLE_RELAY1_FC : VertXUtils.V1000Consts.DISABLE_RELAY2_FC, 0);
             break;
           case Command.DISABLE_RELAY:
-            result = new Tuple<int, int>(relay.Number == Relay.NORMAL_RELAY1 ? 12 : 13, 1);
+            result = new Tuple<int, int>(relay.Number == Relay.NORMAL_RELAY1 ? VertXUtils.V1000Consts.DISABLE_RELAY1_FC : VertXUtils.V1000Consts.DISABLE_RELAY2_FC, 1);
             break;
         }
       }
@@ -67,40 +67,40 @@ namespace Lorroto {
       Tuple<int, int> result = null;
       switch (command) {
         case Command.SUPPRESS_TAMPER:
-          result = new Tuple<int, int>(4, 1);
+          result = new Tuple<int, int>(VertXUtils.V1000Consts.SUPPRESS_TAMPER_MESSAGES_FC, 1);
           break;
         case Command.SUPPRESS_TAMPER_OFF:
-          result = new Tuple<int, int>(4, 0);
+          result = new Tuple<int, int>(VertXUtils.V1000Consts.SUPPRESS_TAMPER_MESSAGES_FC, 0);
           break;
         case Command.SUPPRESS_AC_FAIL:
-          result = new Tuple<int, int>(5, 1);
+          result = new Tuple<int, int>(VertXUtils.V1000Consts.SUPPRESS_AC_FAIL_MESSAGES_FC, 1);
           break;
         case Command.SUPPRESS_AC_FAIL_OFF:
-          result = new Tuple<int, int>(5, 0);
+          result = new Tuple<int, int>(VertXUtils.V1000Consts.SUPPRESS_AC_FAIL_MESSAGES_FC, 0);
           break;
         case Command.SUPPRESS_BATTERY:
-          result = new Tuple<int, int>(6, 1);
+          result = new Tuple<int, int>(VertXUtils.V1000Consts.SUPPRESS_BATTERY_FAIL_MESSAGES_FC, 1);
           break;
         case Command.SUPPRESS_BATTERY_OFF:
-          result = new Tuple<int, int>(6, 0);
+          result = new Tuple<int, int>(VertXUtils.V1000Consts.SUPPRESS_BATTERY_FAIL_MESSAGES_FC, 0);
           break;
         case Command.ENABLE_TAMPER:
-          result = new Tuple<int, int>(9, 1);
+          result = new Tuple<int, int>(VertXUtils.V1000Consts.ENABLE_TAMPER_ACTION_FC, 1);
           break;
         case Command.DISABLE_TAMPER:
-          result = new Tuple<int, int>(9, 0);
+          result = new Tuple<int, int>(VertXUtils.V1000Consts.ENABLE_TAMPER_ACTION_FC, 0);
           break;
         case Command.ENABLE_AC_FAIL:
-          result = new Tuple<int, int>(10, 1);
+          result = new Tuple<int, int>(VertXUtils.V1000Consts.ENABLE_AC_FAIL_ACTION_FC, 1);
           break;
         case Command.DISABLE_AC_FAIL:
-          result = new Tuple<int, int>(10, 0);
+          result = new Tuple<int, int>(VertXUtils.V1000Consts.ENABLE_AC_FAIL_ACTION_FC, 0);
           break;
         case Command.ENABLE_BATTERY:
-          result = new Tuple<int, int>(11, 1);
+          result = new Tuple<int, int>(VertXUtils.V1000Consts.ENABLE_BATTERY_FAIL_ACTION_FC, 1);
           break;
         case Command.DISABLE_BATTERY:
-          result = new Tuple<int, int>(11, 0);
+          result = new Tuple<int, int>(VertXUtils.V1000Consts.ENABLE_BATTERY_FAIL_ACTION_FC, 0);
           break;
       }
       return result;
@@ -239,10 +239,10 @@ namespace Lorroto {
       Tuple<int, int> result = null;
       switch (command) {
         case Command.ENABLE_HA:
-          result = new Tuple<int, int>(14, 1);
+          result = new Tuple<int, int>(VertXUtils.V100Consts.INTERFACE_HARDWARE_ALARMS_FC, 1);
           break;
         case Command.DISABLE_HA:
-          result = new Tuple<int, int>(14, 0);
+          result = new Tuple<int, int>(VertXUtils.V100Consts.INTERFACE_HARDWARE_ALARMS_FC, 0);
           break;
         default:
           result = null;
@@ -260,22 +260,22 @@ namespace Lorroto {
       Tuple<int, int> result = null;
       switch (command) {
         case Command.SUPPRESS_TAMPER:
-          result = new Tuple<int, int>(2, 1);
+          result = new Tuple<int, int>(VertXUtils.V200Consts.SUPPRESS_TAMPER_ALARM_FC, 1);
           break;
         case Command.SUPPRESS_TAMPER_OFF:
-          result = new Tuple<int, int>(2, 0);
+          result = new Tuple<int, int>(VertXUtils.V200Consts.SUPPRESS_TAMPER_ALARM_FC, 0);
           break;
         case Command.SUPPRESS_BATTERY:
-          result = new Tuple<int, int>(3, 1);
+          result = new Tuple<int, int>(VertXUtils.V200Consts.SUPPRESS_BATTERY_ALARM_FC, 1);
           break;
         case Command.SUPPRESS_BATTERY_OFF:
-          result = new Tuple<int, int>(3, 0);
+          result = new Tuple<int, int>(VertXUtils.V200Consts.SUPPRESS_BATTERY_ALARM_FC, 0);
           break;
         case Command.SUPPRESS_AC_FAIL:
-          result = new Tuple<int, int>(4, 1);
+          result = new Tuple<int, int>(VertXUtils.V200Consts.SUPPRESS_AC_FAIL_ALARM_FC, 1);
           break;
         case Command.SUPPRESS_AC_FAIL_OFF:
-          result = new Tuple<int, int>(4, 0);
+          result = new Tuple<int, int>(VertXUtils.V200Consts.SUPPRESS_AC_FAIL_ALARM_FC, 0);
           break;
       }
       return result;
@@ -293,22 +293,22 @@ namespace Lorroto {
       if (relay != null && (relay.Number == Relay.NUMBER_V1000_V200_DOOR_RELAY1 || relay.Number == Relay.NUMBER_V1000_V200_DOOR_RELAY2)) {
         switch (command) {
           case Command.TURN_ON:
-            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V1000_V200_DOOR_RELAY1 ? 0 : 1, 1);
+            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V1000_V200_DOOR_RELAY1 ? VertXUtils.V200Consts.RELAY1_FC : VertXUtils.V200Consts.RELAY2_FC, 1);
             break;
           case Command.TURN_OFF:
-            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V1000_V200_DOOR_RELAY1 ? 0 : 1, 0);
+            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V1000_V200_DOOR_RELAY1 ? VertXUtils.V200Consts.RELAY1_FC : VertXUtils.V200Consts.RELAY2_FC, 0);
             break;
           case Command.TIMED_ON:
-            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V1000_V200_DOOR_RELAY1 ? 0 : 1, 2);
+            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V1000_V200_DOOR_RELAY1 ? VertXUtils.V200Consts.RELAY1_FC : VertXUtils.V200Consts.RELAY2_FC, 2);
             break;
           case Command.ENABLE_RELAY:
-            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V1000_V200_DOOR_RELAY1 ? 96 : 97, 0);
+            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V1000_V200_DOOR_RELAY1 ? VertXUtils.V200Consts.DISABLE_RELAY1_FC : VertXUtils.V200Consts.DISABLE_RELAY2_FC, 0);
             break;
           case Command.DISABLE_RELAY:
-            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V1000_V200_DOOR_RELAY1 ? 96 : 97, 1);
+            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V1000_V200_DOOR_RELAY1 ? VertXUtils.V200Consts.DISABLE_RELAY1_FC : VertXUtils.V200Consts.DISABLE_RELAY2_FC, 1);
             break;
           case Command.TEMP_DISABLE:
-            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V1000_V200_DOOR_RELAY1 ? 96 : 97, 2);
+            result = new Tuple<int, int>(relay.Number == Relay.NUMBER_V1000_V200_DOOR_RELAY1 ? VertXUtils.V200Consts.DISABLE_RELAY1_FC : VertXUtils.V200Consts.DISABLE_RELAY2_FC, 2);
             break;
         }
       }
@@ -335,13 +335,13 @@ namespace Lorroto {
           result = new Tuple<int, int>(relay.Number - 1, 2);
           break;
         case Command.ENABLE_RELAY:
-          result = new Tuple<int, int>(108 + relay.Number - 1, 0);
+          result = new Tuple<int, int>(VertXUtils.V300Consts.DISABLE_RELAY_DATA_BLOC_FC + relay.Number - 1, 0);
           break;
         case Command.DISABLE_RELAY:
-          result = new Tuple<int, int>(108 + relay.Number - 1, 1);
+          result = new Tuple<int, int>(VertXUtils.V300Consts.DISABLE_RELAY_DATA_BLOC_FC + relay.Number - 1, 1);
           break;
         case Command.TEMP_DISABLE:
-          result = new Tuple<int, int>(108 + relay.Number - 1, 2);
+          result = new Tuple<int, int>(VertXUtils.V300Consts.DISABLE_RELAY_DATA_BLOC_FC + relay.Number - 1, 2);
           break;
       }
       return result;

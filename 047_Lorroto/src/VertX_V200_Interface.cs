@@ -100,7 +100,7 @@ namespace Lorroto
                 // Output keys are zero-based: status is at number-1 and disable at number+95, e.g.
                 // relay 2 uses 1 and 97. A missing key passes -1.
                 Utils.SetOutputParams(ref relay.Status, outputs.TryGetValue((relay.Number - 1), out relayState) ? relayState : -1,
-                                                        ref relay.Disable, outputs.TryGetValue((relay.Number + 96 - 1), out relayState) ? relayState : -1,
+                                                        ref relay.Disable, outputs.TryGetValue((relay.Number + VertXUtils.V200Consts.DISABLE_RELAY_DATA_BLOC_FC - 1), out relayState) ? relayState : -1,
                                                         "STATE_ON", "STATE_OFF", "STATE_ENABLED", "STATE_DISABLED",
                                                         relay.IntellectType, relay.IntellectId,
                                                         Controller, OutputConfigFirstRead);

@@ -104,7 +104,7 @@ namespace Lorroto
             {
                 // Disable bits start at key 108, e.g. relay 1 uses 108 and relay 12 uses 119.
                 Utils.SetOutputParams(ref relay.Status, outputs.TryGetValue((relay.Number - 1), out relayState) ? relayState : -1,
-                                                        ref relay.Disable, outputs.TryGetValue((relay.Number + 108 - 1), out relayState) ? relayState : -1,
+                                                        ref relay.Disable, outputs.TryGetValue((relay.Number + VertXUtils.V300Consts.DISABLE_RELAY_DATA_BLOC_FC - 1), out relayState) ? relayState : -1,
                                                         "STATE_ON", "STATE_OFF", "STATE_ENABLED", "STATE_DISABLED",
                                                         relay.IntellectType, relay.IntellectId,
                                                         Controller, OutputConfigFirstRead);
