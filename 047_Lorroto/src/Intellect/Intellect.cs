@@ -323,34 +323,34 @@ namespace Lorroto.Intellect {
 		private static void initReturnCodes() {
             _returnCodesDictionary = new Dictionary<int,String>();
             // Zero is the only code listed explicitly as success.
-            _returnCodesDictionary[ 0] = Lorroto.Intellect.Events.SUCCESS;
+            _returnCodesDictionary[ VertXUtils.ReturnCodes.RC_SUCCESS] = Lorroto.Intellect.Events.SUCCESS;
             // These are positive codes, and they are the Windows Sockets values for a connection
             // reset by the peer (10054) and a refused connection (10061). They must stay in the
             // table, because an unlisted positive code would be reported as SUCCESS.
-            _returnCodesDictionary[ 10054] = Lorroto.Intellect.Events.CONN_RESET_BY_PE;
-            _returnCodesDictionary[ 10061] = Lorroto.Intellect.Events.CONN_REFUSED;			
+            _returnCodesDictionary[ VertXUtils.ReturnCodes.RC_CONN_RESET_BY_PEER] = Lorroto.Intellect.Events.CONN_RESET_BY_PE;
+            _returnCodesDictionary[ VertXUtils.ReturnCodes.RC_CONN_REFUSED] = Lorroto.Intellect.Events.CONN_REFUSED;			
             // The panel's own failures are negative, from -10001 to -10024. The gaps at -10012,
             // -10013, -10016, -10019 and -10020 have no entry, so those codes come back as
             // UNKNOWN_ERROR.
-            _returnCodesDictionary[ -10001 ] = GENERAL_FAILURE;
-            _returnCodesDictionary[ -10002 ] = INVALID_PARAMETE;
-            _returnCodesDictionary[ -10003 ] = CONTROLLER_NOT_C;
-            _returnCodesDictionary[ -10004 ] = CONTROLLER_NOT_V;
-            _returnCodesDictionary[ -10006 ] = INVALID_ARRAY_SI;
-            _returnCodesDictionary[ -10007 ] =  FILE_ERROR_ON_HO;
-            _returnCodesDictionary[ -10008 ] =  ALL_MSGS_READ;
-            _returnCodesDictionary[ -10009 ] =  QUEUE_EMPTY;
-            _returnCodesDictionary[ -10010 ] =  INVALID_MSG_CODE;
-            _returnCodesDictionary[ -10011 ] =  INVALID_MSG;
-            _returnCodesDictionary[ -10014 ] =  ERROR_LOG_NO_ERR;
-            _returnCodesDictionary[ -10015 ] =  FAIL_CREAT_W_THR;
-            _returnCodesDictionary[ -10017 ] =  FILE_ERROR_CONTR;
-            _returnCodesDictionary[ -10018 ] =  ERROR_SEND_MSG_T;
-            _returnCodesDictionary[ -10021 ] =  ENTRY_NOT_FOUND;
-            _returnCodesDictionary[ -10022 ] =  ENCRYPT_DLL_ERR;
-            _returnCodesDictionary[ -10023 ] =  INVALID_HEAD_SIZ;
-            _returnCodesDictionary[ -10024 ] =  INVALID_HEADER;
-            _returnCodesDictionary[ -10005 ] =  BAD_COMMUNICATIO;
+            _returnCodesDictionary[ VertXUtils.ReturnCodes.RC_GENERAL_FAILURE ] = GENERAL_FAILURE;
+            _returnCodesDictionary[ VertXUtils.ReturnCodes.RC_INVALID_PARAMETER ] = INVALID_PARAMETE;
+            _returnCodesDictionary[ VertXUtils.ReturnCodes.RC_CONTROLLER_NOT_CONNECTED ] = CONTROLLER_NOT_C;
+            _returnCodesDictionary[ VertXUtils.ReturnCodes.RC_CONTROLLER_NOT_VALID ] = CONTROLLER_NOT_V;
+            _returnCodesDictionary[ VertXUtils.ReturnCodes.RC_INVALID_ARRAY_SIZE ] = INVALID_ARRAY_SI;
+            _returnCodesDictionary[ VertXUtils.ReturnCodes.RC_FILE_ERROR_ON_HOST ] =  FILE_ERROR_ON_HO;
+            _returnCodesDictionary[ VertXUtils.ReturnCodes.RC_ALL_MSGS_READ ] =  ALL_MSGS_READ;
+            _returnCodesDictionary[ VertXUtils.ReturnCodes.RC_QUEUE_EMPTY ] =  QUEUE_EMPTY;
+            _returnCodesDictionary[ VertXUtils.ReturnCodes.RC_INVALID_MESSAGE_CODE ] =  INVALID_MSG_CODE;
+            _returnCodesDictionary[ VertXUtils.ReturnCodes.RC_INVALID_MESSAGE ] =  INVALID_MSG;
+            _returnCodesDictionary[ VertXUtils.ReturnCodes.RC_ERROR_LOG_CONTAINS_NO_ERRORS ] =  ERROR_LOG_NO_ERR;
+            _returnCodesDictionary[ VertXUtils.ReturnCodes.RC_FAILURE_CREATING_WORKER_THREAD ] =  FAIL_CREAT_W_THR;
+            _returnCodesDictionary[ VertXUtils.ReturnCodes.RC_FILE_ERROR_ON_CONTROLLER ] =  FILE_ERROR_CONTR;
+            _returnCodesDictionary[ VertXUtils.ReturnCodes.RC_ERROR_SENDING_MESSAGE_TO_THREAD ] =  ERROR_SEND_MSG_T;
+            _returnCodesDictionary[ VertXUtils.ReturnCodes.RC_ENTRY_NOT_FOUND ] =  ENTRY_NOT_FOUND;
+            _returnCodesDictionary[ VertXUtils.ReturnCodes.RC_ENCRYPTION_DLL_ERROR ] =  ENCRYPT_DLL_ERR;
+            _returnCodesDictionary[ VertXUtils.ReturnCodes.RC_INVALID_HEADER_SIZE ] =  INVALID_HEAD_SIZ;
+            _returnCodesDictionary[ VertXUtils.ReturnCodes.RC_INVALID_HEADER ] =  INVALID_HEADER;
+            _returnCodesDictionary[ VertXUtils.ReturnCodes.RC_BAD_COMMUNICATION ] =  BAD_COMMUNICATIO;
 		}
 
 		/// <summary>
