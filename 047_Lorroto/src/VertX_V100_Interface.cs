@@ -369,11 +369,11 @@ namespace Lorroto
         {
             if (!string.IsNullOrEmpty(RelayList[0].IntellectId))
             {   // set Aux Relay #1 time in EEPROM 
-                WriteInterfaceMemory(MAC, 0x62, Utils.TimerDataToHexStr(RelayList[0].TimerValue), 2);
+                WriteInterfaceMemory(MAC, VertXUtils.EEPROMConsts.AUX1_MIN_TIME_ADDR, Utils.TimerDataToHexStr(RelayList[0].TimerValue), 2);
             }
             if (!string.IsNullOrEmpty(RelayList[1].IntellectId))
             {   // set Aux Relay #2 time in EEPROM 
-                WriteInterfaceMemory(MAC, 0x82, Utils.TimerDataToHexStr(RelayList[1].TimerValue), 2);
+                WriteInterfaceMemory(MAC, VertXUtils.EEPROMConsts.AUX2_MIN_TIME_ADDR, Utils.TimerDataToHexStr(RelayList[1].TimerValue), 2);
             }
         }
         private void writeReaderEEPROMData(string MAC)
@@ -383,7 +383,7 @@ namespace Lorroto
                 // Five bytes per reader, with reader 2 at 0x7708, six bytes after reader 1. The
                 // order is type, alive-enable, report-enable, alive time, then alive message. The
                 // enable flags are inverted: "00" means enabled.
-                WriteInterfaceMemory(MAC, 0x7702, Utils.DecToHexStr(Reader1.Type)
+                WriteInterfaceMemory(MAC, VertXUtils.EEPROMConsts.READER1_TYPE_ADDR, Utils.DecToHexStr(Reader1.Type)
                                                 +(Reader1.IAmAliveEnable ? "00" : "FF")
                                                 +(Reader1.ReportEnable ? "00" : "FF")
                                                 +Utils.DecToHexStr(Reader1.IAmAliveTime)
@@ -391,7 +391,7 @@ namespace Lorroto
             }
             if (!string.IsNullOrEmpty(Reader2.IntellectId))
             {
-                WriteInterfaceMemory(MAC, 0x7708, Utils.DecToHexStr(Reader2.Type)
+                WriteInterfaceMemory(MAC, VertXUtils.EEPROMConsts.READER2_TYPE_ADDR, Utils.DecToHexStr(Reader2.Type)
                                                 + (Reader2.IAmAliveEnable ? "00" : "FF")
                                                 + (Reader2.ReportEnable ? "00" : "FF")
                                                 + Utils.DecToHexStr(Reader2.IAmAliveTime)
@@ -409,7 +409,7 @@ namespace Lorroto
             {
                 // Ten bytes as five two-byte timers. The fourth timer is written as "0000", and
                 // InitEEPROMData skips that slot (chars 12–15) when reading.
-                WriteInterfaceMemory(MAC, 0x22, Utils.TimerDataToHexStr(Door1.NormalGrantAccessTime)
+                WriteInterfaceMemory(MAC, VertXUtils.EEPROMConsts.DOOR1_NORM_GRANT_ADDR, Utils.TimerDataToHexStr(Door1.NormalGrantAccessTime)
                                               + Utils.TimerDataToHexStr(Door1.ExtGrantAccessTime)
                                               + Utils.TimerDataToHexStr(Door1.MinOpenTime)
                                               + "0000" + Utils.TimerDataToHexStr(Door1.DoorStrikeRelay.TimerValue), 10);
@@ -418,7 +418,7 @@ namespace Lorroto
             // write Door #2 PCSlave params
             if (!string.IsNullOrEmpty(Door2.IntellectId))
             {
-                WriteInterfaceMemory(MAC, 0x42, Utils.TimerDataToHexStr(Door2.NormalGrantAccessTime)
+                WriteInterfaceMemory(MAC, VertXUtils.EEPROMConsts.DOOR2_NORM_GRANT_ADDR, Utils.TimerDataToHexStr(Door2.NormalGrantAccessTime)
                                               + Utils.TimerDataToHexStr(Door2.ExtGrantAccessTime)
                                               + Utils.TimerDataToHexStr(Door2.MinOpenTime)
                                               + "0000" + Utils.TimerDataToHexStr(Door2.DoorStrikeRelay.TimerValue), 10);
@@ -429,18 +429,18 @@ namespace Lorroto
             //write door held open time                                                                       
             if (!string.IsNullOrEmpty(Door1.IntellectId))
             {
-                WriteInterfaceMemory(MAC, 0x1A2, Utils.TimerDataToHexStr(Door1.HeldTime), 2);
-                WriteInterfaceMemory(MAC, 0x1AC, Utils.TimerDataToHexStr(Door1.REXOpenTime), 2);
+                WriteInterfaceMemory(MAC, VertXUtils.EEPROMConsts.DOOR1_HELD_TIME_ADDR, Utils.TimerDataToHexStr(Door1.HeldTime), 2);
+                WriteInterfaceMemory(MAC, VertXUtils.EEPROMConsts.DOOR1_REX_OPEN_TIME_ADDR, Utils.TimerDataToHexStr(Door1.REXOpenTime), 2);
             }
             if (!string.IsNullOrEmpty(Door2.IntellectId))
             {
-                WriteInterfaceMemory(MAC, 0x1C2, Utils.TimerDataToHexStr(Door2.HeldTime), 2);
-                WriteInterfaceMemory(MAC, 0x1CC, Utils.TimerDataToHexStr(Door2.REXOpenTime), 2);
+                WriteInterfaceMemory(MAC, VertXUtils.EEPROMConsts.DOOR2_HELD_TIME_ADDR, Utils.TimerDataToHexStr(Door2.HeldTime), 2);
+                WriteInterfaceMemory(MAC, VertXUtils.EEPROMConsts.DOOR2_REX_OPEN_TIME_ADDR, Utils.TimerDataToHexStr(Door2.REXOpenTime), 2);
             }
 
             // One byte at 0x7700. InitEEPROMData reads it back as the first byte of the
             // twelve-byte block that also holds both readers.
-            WriteInterfaceMemory(MAC, 0x7700, EEProgrammed, 1);
+            WriteInterfaceMemory(MAC, VertXUtils.EEPROMConsts.EE_PROGR_ADDR, EEProgrammed, 1);
 
             writeReaderEEPROMData(MAC);
 
@@ -453,7 +453,7 @@ namespace Lorroto
             // Three bytes at 0x7e00: the REX option for door 1, the REX option for door 2, and the
             // behaviour byte. An unbound door gets "01". Any non-zero behaviour option is written
             // as 1.
-            WriteInterfaceMemory(MAC, 0x7e00, (isD1Empty ? "01" : Door1.REXUDOption) + (isD2Empty ? "01" : Door2.REXUDOption) + door2Val.ToString("X2"), 3);
+            WriteInterfaceMemory(MAC, VertXUtils.EEPROMConsts.REXUD1_OPTION_ADDR, (isD1Empty ? "01" : Door1.REXUDOption) + (isD2Empty ? "01" : Door2.REXUDOption) + door2Val.ToString("X2"), 3);
 
         }
 
@@ -473,7 +473,7 @@ namespace Lorroto
             var commondws = GetCommonA2DLimitsList();
             dws.AddRange(commondws);
 
-            WriteInterfaceMemory(MAC, 0x7710, dws.ToArray(), false);
+            WriteInterfaceMemory(MAC, VertXUtils.EEPROMConsts.REX_SWITCH1_ADDR, dws.ToArray(), false);
             var debouncedws = new List<int>(8); 
             // Debounce order matches initDebounceData: REX door 1, REX door 2, switch door 1,
             // switch door 2. An unbound door gets 12. Slot five is written as 0 before the common
@@ -485,7 +485,7 @@ namespace Lorroto
             debouncedws.Add(0x00);
             var commonDebounces = GetCommonDebounces();
             debouncedws.AddRange(commonDebounces);
-            WriteInterfaceMemory(MAC, 0x77E8, debouncedws.ToArray(), false);
+            WriteInterfaceMemory(MAC, VertXUtils.EEPROMConsts.REX_SWITCH1_DEB_ADDR, debouncedws.ToArray(), false);
         }
 
         /// <summary>
@@ -530,7 +530,7 @@ namespace Lorroto
             base.InitEEPROMData(MAC);
             // Ten bytes arrive as 20 hex characters. Any other length is treated as a failed read,
             // and all four door-1 timers are reset to 0.
-            string memoryData = ReadInterfaceMemory(MAC, 0x22, 10);
+            string memoryData = ReadInterfaceMemory(MAC, VertXUtils.EEPROMConsts.DOOR1_NORM_GRANT_ADDR, 10);
             if (memoryData.Length == 20)
             {
                 Door1.NormalGrantAccessTime = Utils.ParseTimerData(memoryData.Substring(0, 4));
@@ -542,7 +542,7 @@ namespace Lorroto
             {
                 Door1.NormalGrantAccessTime = Door1.ExtGrantAccessTime = Door1.MinOpenTime = Door1.DoorStrikeRelay.TimerValue = 0;
             }
-            memoryData = ReadInterfaceMemory(MAC, 0x42, 10);
+            memoryData = ReadInterfaceMemory(MAC, VertXUtils.EEPROMConsts.DOOR2_NORM_GRANT_ADDR, 10);
             if (memoryData.Length == 20)
             {
                 Door2.NormalGrantAccessTime = Utils.ParseTimerData(memoryData.Substring(0, 4));
@@ -557,17 +557,17 @@ namespace Lorroto
 
             // These reads have no length check. Whatever the read returns goes straight to the
             // parser.
-            RelayList[0].TimerValue = Utils.ParseTimerData(ReadInterfaceMemory(MAC, 0x62, 2));
-            RelayList[1].TimerValue = Utils.ParseTimerData(ReadInterfaceMemory(MAC, 0x82, 2));
+            RelayList[0].TimerValue = Utils.ParseTimerData(ReadInterfaceMemory(MAC, VertXUtils.EEPROMConsts.AUX1_MIN_TIME_ADDR, 2));
+            RelayList[1].TimerValue = Utils.ParseTimerData(ReadInterfaceMemory(MAC, VertXUtils.EEPROMConsts.AUX2_MIN_TIME_ADDR, 2));
 
-            Door1.HeldTime = Utils.ParseTimerData(ReadInterfaceMemory(MAC, 0x1A2, 2));
-            Door1.REXOpenTime = Utils.ParseTimerData(ReadInterfaceMemory(MAC, 0x1AC, 2));
-            Door2.HeldTime = Utils.ParseTimerData(ReadInterfaceMemory(MAC, 0x1C2, 2));
-            Door2.REXOpenTime = Utils.ParseTimerData(ReadInterfaceMemory(MAC, 0x1CC, 2));
+            Door1.HeldTime = Utils.ParseTimerData(ReadInterfaceMemory(MAC, VertXUtils.EEPROMConsts.DOOR1_HELD_TIME_ADDR, 2));
+            Door1.REXOpenTime = Utils.ParseTimerData(ReadInterfaceMemory(MAC, VertXUtils.EEPROMConsts.DOOR1_REX_OPEN_TIME_ADDR, 2));
+            Door2.HeldTime = Utils.ParseTimerData(ReadInterfaceMemory(MAC, VertXUtils.EEPROMConsts.DOOR2_HELD_TIME_ADDR, 2));
+            Door2.REXOpenTime = Utils.ParseTimerData(ReadInterfaceMemory(MAC, VertXUtils.EEPROMConsts.DOOR2_REX_OPEN_TIME_ADDR, 2));
             // Thirteen bytes arrive as 26 characters. Chars 0–1 hold the programmed marker, chars
             // 2–3 and 14–15 are skipped, reader 1 uses chars 4–13 and reader 2 uses chars 16–25.
             // On a short read the previous values are kept, not zeroed.
-            memoryData = ReadInterfaceMemory(MAC, 0x7700, 13);
+            memoryData = ReadInterfaceMemory(MAC, VertXUtils.EEPROMConsts.EE_PROGR_ADDR, 13);
             if (memoryData.Length == 26)
             {
                 EEProgrammed = memoryData.Substring(0, 2);
@@ -582,7 +582,7 @@ namespace Lorroto
                 Reader2.IAmAliveTime = Utils.HexStringToDec(memoryData.Substring(22, 2));
                 Reader2.IAmAliveMessage = Utils.HexStringToDec(memoryData.Substring(24, 2));
             }
-            memoryData = ReadInterfaceMemory(MAC, 0x7710, 20);
+            memoryData = ReadInterfaceMemory(MAC, VertXUtils.EEPROMConsts.REX_SWITCH1_ADDR, 20);
             // Only 20 of the bytes at 0x7710 are read back, which is the door part. The common
             // limits that follow are not parsed here.
             if (memoryData.Length == 40)
@@ -596,7 +596,7 @@ namespace Lorroto
                 InitEEPROMFields(ref Door2.DoorSwitchEnabled, ref Door2.DoorSwitchHRUL, ref Door2.DoorSwitchHRLL, ref Door2.DoorSwitchLRUL,
                                             ref Door2.DoorSwitchLRLL, memoryData.Substring(30, 10));
             }
-            memoryData = ReadInterfaceMemory(MAC, 0x7e00, 3);
+            memoryData = ReadInterfaceMemory(MAC, VertXUtils.EEPROMConsts.REXUD1_OPTION_ADDR, 3);
             if (memoryData.Length == 6)
             {
                 Door1.REXUDOption = memoryData.Substring(0, 2);
