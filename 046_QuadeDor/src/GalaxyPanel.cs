@@ -192,10 +192,10 @@ namespace QuadeDor
         /// </summary>
         private void updatePerson(JaldeRen.User user, bool remove)
         {
-            var l = FindAllChildren<Group>(g => true);
+            var groups = FindAllChildren<Group>(g => true);
             uint id;
-            GalaxyUser glxptr;
-            var changePerson = GalaxyUser.TryGetIntellectUser(user, l, out glxptr,
+            GalaxyUser galaxyUser;
+            var changePerson = GalaxyUser.TryGetIntellectUser(user, groups, out galaxyUser,
                 out id, _panelLanguage != GalaxyEvents.LogEventDescr.Languages.English,
                 _registry.LevelToTemplateFlag);
             // An id of 0 means the person could not be resolved to a storage id, so nothing is
@@ -223,7 +223,7 @@ namespace QuadeDor
                 {
                     _transport.AddReact(new PersonTransportReact(
                         Transport.PacketBuilder.BuildSendUserCommand(
-                            index + 1, glxptr), this, PersonReactActions.DynamycModify, id, index));
+                            index + 1, galaxyUser), this, PersonReactActions.DynamycModify, id, index));
                 }
                 else if (!changePerson && contains)
                 {
@@ -244,7 +244,7 @@ namespace QuadeDor
                     }
                     _transport.AddReact(new PersonTransportReact(
                         Transport.PacketBuilder.BuildSendUserCommand(index + 1,
-                            glxptr), this, PersonReactActions.DynamicAdd, id, index));
+                            galaxyUser), this, PersonReactActions.DynamicAdd, id, index));
                 }
             }
         }
@@ -678,10 +678,10 @@ namespace QuadeDor
             // let's send LOG+ and LOG- events
             if (evnt.Zone != null && (evnt.Additional=="LOG+" || evnt.Additional=="LOG-"))
             {
-                var z = getChildByAddress<RIOZone>(evnt.Zone.Value, false);
-                if (z != null)
+                var zone = getChildByAddress<RIOZone>(evnt.Zone.Value, false);
+                if (zone != null)
                 {
-                    z.ProcessLogPlus(evnt.Additional == "LOG+");
+                    zone.ProcessLogPlus(evnt.Additional == "LOG+");
                 }
             } // LOG+/LOG- zone event
 
