@@ -32,10 +32,10 @@ namespace QuadeDor
         {
             // The embedded resource is decoded with the system default code page, so it must be
             // stored in that encoding.
-            string tmp         = System.Text.Encoding.Default.GetString(lenelog_run.Properties.Resources.EventsDefinitionsCache);
+            string json        = System.Text.Encoding.Default.GetString(lenelog_run.Properties.Resources.EventsDefinitionsCache);
             // The deserialized map is copied into a concurrent dictionary so lookups from event
             // callbacks can run on any thread.
-            _sync = new ConcurrentDictionary<ulong, LNLEventSubtypeDefinition>(JsonConvert.DeserializeObject<EventsDefinitionCache>(tmp).Sync);
+            _sync = new ConcurrentDictionary<ulong, LNLEventSubtypeDefinition>(JsonConvert.DeserializeObject<EventsDefinitionCache>(json).Sync);
             GC.Collect();
         }
 
