@@ -97,8 +97,8 @@ namespace QuadeDor.modbuswrapper_run.Utility
             var resDict = new Dictionary<string, object>();
             for (var i = 0; i < 16; ++i)
             {
-                var tmp = 1 << i;
-                resDict.Add($"{name}{i}", ((value & tmp) == tmp) ? 1 : 0);
+                var bitMask = 1 << i;
+                resDict.Add($"{name}{i}", ((value & bitMask) == bitMask) ? 1 : 0);
             }
 
             return resDict;
