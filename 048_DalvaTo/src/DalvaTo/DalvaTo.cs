@@ -250,7 +250,7 @@ namespace DalvaTo
                 sizedStruct.struProcessMode.byClearAllCard = ByteToBoolEnum.NO;
                 // The card string is turned into the 32-byte card field. In clear-all mode this
                 // field is left as initialised.
-                sizedStruct.struProcessMode.byCardNo = QuadeDor.Extension.StringToByteArray(this._card, 32U);
+                sizedStruct.struProcessMode.byCardNo = QuadeDor.Extension.StringToByteArray(this._card, SDKConsts.ACS_CARD_NO_LEN);
             }
             IntPtr structurePtr = MarshalUtils.GetStructurePtr<NET_DVR_FACE_PARAM_CTRL>(ref sizedStruct);
             // The size passed is the marshalled struct size, not dwSize. Success means a nonzero
@@ -289,12 +289,12 @@ namespace DalvaTo
             sizedStruct.byMode = BIODeleteModes.BY_CARD;
             // The employee number is sent as its decimal text, for example 1234 becomes "1234", in
             // the 32-byte field.
-            sizedStruct.struProcessMode.byEmployeeNo = QuadeDor.Extension.StringToByteArray(_employee.ToString(), 32U);
+            sizedStruct.struProcessMode.byEmployeeNo = QuadeDor.Extension.StringToByteArray(_employee.ToString(), SDKConsts.NET_SDK_EMPLOYEE_NO_LEN);
             // The table has 512 slots, and each reader number is used directly as an index. A
             // number outside 0 to 511 throws IndexOutOfRangeException before any device call.
-            sizedStruct.struProcessMode.byEnableCardReader = new ByteToValidEnum[512];
+            sizedStruct.struProcessMode.byEnableCardReader = new ByteToValidEnum[SDKConsts.MAX_CARD_READER_NUM_512];
             _suitableReaderNumbers.ForEach(number => { sizedStruct.struProcessMode.byEnableCardReader[number] = ByteToValidEnum.Valid; });
-            sizedStruct.struProcessMode.byFingerPrintID = new ByteToValidEnum[10];
+            sizedStruct.struProcessMode.byFingerPrintID = new ByteToValidEnum[SDKConsts.MAX_FINGER_PRINT_NUM];
             // All ten finger slots are marked, so every finger of the person is cleared, not one
             // finger.
             System.Linq.Enumerable.ToList<int>(System.Linq.Enumerable.Range(0, 10)).ForEach(l => { sizedStruct.struProcessMode.byFingerPrintID[l] = ByteToValidEnum.Valid; });
@@ -338,9 +338,9 @@ namespace DalvaTo
             sizedStruct.byMode = BIODeleteModes.BY_CARD;
             // The caller's array is assigned unchanged, so its length has to suit the card field.
             sizedStruct.struProcessMode.byCardNo = _personCardNo;
-            sizedStruct.struProcessMode.byEnableCardReader = new ByteToValidEnum[512];
+            sizedStruct.struProcessMode.byEnableCardReader = new ByteToValidEnum[SDKConsts.MAX_CARD_READER_NUM_512];
             _suitableReaderNumbers.ForEach(number => { sizedStruct.struProcessMode.byEnableCardReader[number] = ByteToValidEnum.Valid; });
-            sizedStruct.struProcessMode.byFingerPrintID = new ByteToValidEnum[10];
+            sizedStruct.struProcessMode.byFingerPrintID = new ByteToValidEnum[SDKConsts.MAX_FINGER_PRINT_NUM];
             System.Linq.Enumerable.ToList<int>(System.Linq.Enumerable.Range(0, 10)).ForEach(l => { sizedStruct.struProcessMode.byFingerPrintID[l] = ByteToValidEnum.Valid; });
             var buffer = MarshalUtils.GetStructurePtr(ref sizedStruct);
             var response = DalvaTo.NET_DVR_StartRemoteConfig(userId, SDKConsts.NET_DVR_DEL_FINGERPRINT_CFG_V50, buffer, sizedStruct.dwSize, callback, IntPtr.Zero);
@@ -454,7 +454,7 @@ namespace DalvaTo
             userData = null;
             NET_DVR_FACE_PARAM_COND sizedStruct;
             MarshalUtils.GetSizedStruct<NET_DVR_FACE_PARAM_COND>(out sizedStruct);
-            sizedStruct.byEnableCardReader = new ByteToValidEnum[512];
+            sizedStruct.byEnableCardReader = new ByteToValidEnum[SDKConsts.MAX_CARD_READER_NUM_512];
             sizedStruct.byEnableCardReader[0] = ByteToValidEnum.Valid;
             // The count covers every entry, including those later skipped because no photo is
             // cached.
@@ -644,10 +644,10 @@ namespace DalvaTo
                 }
                 NET_DVR_FACE_PARAM_COND faceCond;
                 MarshalUtils.GetSizedStruct<NET_DVR_FACE_PARAM_COND>(out faceCond);
-                faceCond.byEnableCardReader = new ByteToValidEnum[512];
+                faceCond.byEnableCardReader = new ByteToValidEnum[SDKConsts.MAX_CARD_READER_NUM_512];
                 faceCond.byEnableCardReader[0] = ByteToValidEnum.Valid;
                 faceCond.dwFaceNum = 1U;
-                faceCond.byCardNo = QuadeDor.Extension.StringToByteArray(this._personCard, 32U);
+                faceCond.byCardNo = QuadeDor.Extension.StringToByteArray(this._personCard, SDKConsts.ACS_CARD_NO_LEN);
                 faceCond.byFaceID = 0;
                 faceCond.byFaceDataType = FaceDataTypeEnum.TEMPLATE;
                 IntPtr condPtr = MarshalUtils.GetStructurePtr(ref faceCond);
@@ -659,8 +659,8 @@ namespace DalvaTo
                 }
                 NET_DVR_FACE_PARAM_CFG faceCfg;
                 MarshalUtils.GetSizedStruct<NET_DVR_FACE_PARAM_CFG>(out faceCfg);
-                faceCfg.byCardNo = QuadeDor.Extension.StringToByteArray(this._personCard, 32U);
-                faceCfg.byEnableCardReader = new ByteToValidEnum[512];
+                faceCfg.byCardNo = QuadeDor.Extension.StringToByteArray(this._personCard, SDKConsts.ACS_CARD_NO_LEN);
+                faceCfg.byEnableCardReader = new ByteToValidEnum[SDKConsts.MAX_CARD_READER_NUM_512];
                 faceCfg.byEnableCardReader[0] = ByteToValidEnum.Valid;
                 faceCfg.byFaceID = 1;
                 faceCfg.byFaceDataType = FaceDataTypeEnum.PICTURE;

@@ -100,11 +100,11 @@ namespace DalvaTo
 
             // Both reader masks are 512 entries, so each reader number must lie in 0..511 or the
             // ForEach throws IndexOutOfRangeException.
-            fpInfoCondition.byEnableCardReader = new ByteToValidEnum[512];
+            fpInfoCondition.byEnableCardReader = new ByteToValidEnum[SDKConsts.MAX_CARD_READER_NUM_512];
             _suitableReaderNumbers.ForEach(number => fpInfoCondition.byEnableCardReader[number] = ByteToValidEnum.Valid);
 
             // Card number is packed into a fixed 32-byte field for the native struct.
-            fpInfoCondition.byCardNo = _personCard.StringToByteArray(32);
+            fpInfoCondition.byCardNo = _personCard.StringToByteArray(SDKConsts.ACS_CARD_NO_LEN);
             fpInfoCondition.byFingerPrintID = FingerPrintIDEnum.ALL;
 
             fpInfoCondition.byCallbackMode = DeviceCallbackModesEnum.FINISHED_PARTIALY;
@@ -133,11 +133,11 @@ namespace DalvaTo
                 fpConfig.byFingerData = new byte[768];
                 Array.Copy(fp.Template, fpConfig.byFingerData, fp.TemplateLength);
 
-                fpConfig.byEnableCardReader = new ByteToValidEnum[512];
+                fpConfig.byEnableCardReader = new ByteToValidEnum[SDKConsts.MAX_CARD_READER_NUM_512];
                 _suitableReaderNumbers.ForEach(number => fpConfig.byEnableCardReader[number] = ByteToValidEnum.Valid);
 
                 fpConfig.dwFingerPrintLen = fp.TemplateLength;
-                fpConfig.byCardNo = _personCard.StringToByteArray(32);
+                fpConfig.byCardNo = _personCard.StringToByteArray(SDKConsts.ACS_CARD_NO_LEN);
                 fpConfig.byFingerPrintID = (FingerPrintIDEnum)fp.FingerNumber;
                 fpConfig.byFingerType = FingerTypeEnum.NORMAL;
                 fpConfig.dwEmployeeNo = _personId;

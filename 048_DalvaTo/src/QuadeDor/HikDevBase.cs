@@ -446,7 +446,7 @@ namespace QuadeDor
                 {
                     MarshalUtils.GetSizedStruct(out NET_DVR_FACE_PARAM_CFG faceSetup);
                     faceSetup.byCardNo = personLocal.byCardNo;
-                    faceSetup.byEnableCardReader = new ByteToValidEnum[512];
+                    faceSetup.byEnableCardReader = new ByteToValidEnum[SDKConsts.MAX_CARD_READER_NUM_512];
                     // Only the first reader slot of the 512 is enabled for the face.
                     faceSetup.byEnableCardReader[0] = ByteToValidEnum.Valid;
                     faceSetup.dwFaceLen = 0;
@@ -786,7 +786,7 @@ namespace QuadeDor
                 // The struct is copied for each card. Every card shares the same settings and
                 // differs only in its number.
                 var config = cfg; // allow modifying again
-                config.byCardNo = Extension.StringToByteArray(cardInfo, 32u);
+                config.byCardNo = Extension.StringToByteArray(cardInfo, SDKConsts.ACS_CARD_NO_LEN);
                 result.Add(config);
             }
 
@@ -884,8 +884,8 @@ namespace QuadeDor
                     if (supportsFaces && PhotoCacheHelper.IsPersonPhotoExists(user.Id))
                     {
                         MarshalUtils.GetSizedStruct(out NET_DVR_FACE_PARAM_CFG faceSetup);
-                        faceSetup.byCardNo = Extension.StringToByteArray(credentials.Cards.First(), 32u);
-                        faceSetup.byEnableCardReader = new ByteToValidEnum[512];
+                        faceSetup.byCardNo = Extension.StringToByteArray(credentials.Cards.First(), SDKConsts.ACS_CARD_NO_LEN);
+                        faceSetup.byEnableCardReader = new ByteToValidEnum[SDKConsts.MAX_CARD_READER_NUM_512];
                         faceSetup.byEnableCardReader[0] = ByteToValidEnum.Valid;
                         faceSetup.dwFaceLen = 0;
                         faceSetup.pFaceBuffer = IntPtr.Zero;
