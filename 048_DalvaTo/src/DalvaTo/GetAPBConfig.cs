@@ -23,7 +23,7 @@ namespace DalvaTo
             // Channel 0 is passed because this setting is device-wide rather than per door or
             // reader.
             bool ret = DalvaTo.NET_DVR_GetDVRConfig(userId,
-                                           2119,
+                                           SDKConsts.NET_DVR_GET_SNEAK_CFG,
                                            0,
                                            ptrGroupCfg,
                                            (uint)Marshal.SizeOf(typeof(NET_DVR_ANTI_SNEAK_CFG)),

@@ -24,7 +24,7 @@ namespace DalvaTo
             IntPtr ptrDoorCfg = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_DVR_DOOR_CFG)));
             uint pRetLen = 0;
             bool ret = DalvaTo.NET_DVR_GetDVRConfig(userId,
-                                           2108,
+                                           SDKConsts.NET_DVR_GET_DOOR_CFG,
                                            _doorNumber,
                                            ptrDoorCfg,
                                            (uint)Marshal.SizeOf(typeof(NET_DVR_DOOR_CFG)),

@@ -24,7 +24,7 @@ namespace DalvaTo
             IntPtr ptrGroupCfg = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_DVR_GROUP_CFG)));
             uint pRetLen = 0;
             bool ret = DalvaTo.NET_DVR_GetDVRConfig(userId,
-                                           2112,
+                                           SDKConsts.NET_DVR_GET_GROUP_CFG,
                                            _groupNumber,
                                            ptrGroupCfg,
                                            (uint)Marshal.SizeOf(typeof(NET_DVR_GROUP_CFG)),

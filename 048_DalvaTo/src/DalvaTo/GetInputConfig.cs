@@ -26,7 +26,7 @@ namespace DalvaTo
             // No K1T605XF shift is applied here, unlike in SetInputConfig, so the same caller
             // number can address a different input on that model.
             bool ret = DalvaTo.NET_DVR_GetDVRConfig(userId,
-                                           1201,
+                                           SDKConsts.NET_DVR_GET_ALARMIN_PARAM_V50,
                                            _inputNumber,
                                            ptrInCfg,
                                            (uint)Marshal.SizeOf(typeof(NET_DVR_ALARMIN_PARAM_V50)),

@@ -22,7 +22,7 @@ namespace DalvaTo
             uint pRetLen = 0;
             // Channel 0 is used because interlock covers the whole device.
             bool ret = DalvaTo.NET_DVR_GetDVRConfig(userId,
-                                           2121,
+                                           SDKConsts.NET_DVR_GET_MULTI_DOOR_INTERLOCK_CFG,
                                            0,
                                            ptrCfg,
                                            (uint)Marshal.SizeOf(typeof(NET_DVR_MULTI_DOOR_INTERLOCK_CFG)),

@@ -24,7 +24,7 @@ namespace DalvaTo
             IntPtr ptrCfg = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_DVR_CARD_READER_ANTI_SNEAK_CFG)));
             uint pRetLen = 0;
             bool ret = DalvaTo.NET_DVR_GetDVRConfig(userId,
-                                           2146,
+                                           SDKConsts.NET_DVR_GET_CARD_READER_ANTI_SNEAK_CFG,
                                            _readerNumber,
                                            ptrCfg,
                                            (uint)Marshal.SizeOf(typeof(NET_DVR_CARD_READER_ANTI_SNEAK_CFG)),

@@ -24,7 +24,7 @@ namespace DalvaTo
             IntPtr weekCfgPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_DVR_WEEK_PLAN_CFG)));
             uint pRetLen = 0;
             bool ret = DalvaTo.NET_DVR_GetDVRConfig(userId, 
-                                           2124,
+                                           SDKConsts.NET_DVR_GET_VERIFY_WEEK_PLAN,
                                            _number, 
                                            weekCfgPtr, 
                                            (uint)Marshal.SizeOf(typeof(NET_DVR_WEEK_PLAN_CFG)), 

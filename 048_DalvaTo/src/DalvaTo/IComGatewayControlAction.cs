@@ -24,7 +24,7 @@ namespace DalvaTo
             IntPtr ctlPtr = MarshalUtils.GetStructurePtr(ref _controlStruct);
             // The native call returns zero on failure, so any non-zero value counts as success.
             bool ok = DalvaTo.NET_DVR_RemoteControl(userId, 
-                                                          16009, 
+                                                          SDKConsts.NET_DVR_REMOTECONTROL_GATEWAY, 
                                                           ctlPtr, 
                                                           (uint)Marshal.SizeOf(typeof(NET_DVR_CONTROL_GATEWAY))) != 0;
             Marshal.FreeHGlobal(ctlPtr);

@@ -27,7 +27,7 @@ namespace DalvaTo
 
             // The door number is the channel; the length comes from the struct's dwSize field.
             bool ret = DalvaTo.NET_DVR_SetDVRConfig(userId,
-                                           2109,
+                                           SDKConsts.NET_DVR_SET_DOOR_CFG,
                                            _doorNumber,
                                            ptrDoorCfg,
                                            _cfg.dwSize);

@@ -26,7 +26,7 @@ namespace DalvaTo
             IntPtr ptrGroupCfg = MarshalUtils.GetStructurePtr(ref _cfg);
             // Length comes from the caller-filled dwSize field, not from Marshal.SizeOf.
             bool ret = DalvaTo.NET_DVR_SetDVRConfig(userId,
-                                           2113,
+                                           SDKConsts.NET_DVR_SET_GROUP_CFG,
                                            _groupNumber,
                                            ptrGroupCfg,
                                            _cfg.dwSize);

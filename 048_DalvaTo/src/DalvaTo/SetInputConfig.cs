@@ -35,7 +35,7 @@ namespace DalvaTo
 
             // The struct's own dwSize is used as the buffer length.
             bool ret = DalvaTo.NET_DVR_SetDVRConfig(userId,
-                                           1200,
+                                           SDKConsts.NET_DVR_SET_ALARMIN_PARAM_V50,
                                            _inputNumber,
                                            ptrOutputCfg,
                                            _cfg.dwSize);

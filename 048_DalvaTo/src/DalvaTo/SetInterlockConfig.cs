@@ -24,7 +24,7 @@ namespace DalvaTo
             IntPtr ptrGroupCfg = MarshalUtils.GetStructurePtr(ref _cfg);
             // Channel 0 is used because interlock covers the whole device.
             bool ret = DalvaTo.NET_DVR_SetDVRConfig(userId,
-                                           2122,
+                                           SDKConsts.NET_DVR_SET_MULTI_DOOR_INTERLOCK_CFG,
                                            0,
                                            ptrGroupCfg,
                                            _cfg.dwSize);

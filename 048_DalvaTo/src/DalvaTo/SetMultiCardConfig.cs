@@ -27,7 +27,7 @@ namespace DalvaTo
             // The struct's own dwSize is passed as the length, so the caller must fill it
             // correctly.
             bool ret = DalvaTo.NET_DVR_SetDVRConfig(userId,
-                                           2115,
+                                           SDKConsts.NET_DVR_SET_MULTI_CARD_CFG,
                                            _doorNumber,
                                            ptrMultiCardCfg,
                                            _cfg.dwSize);

@@ -27,7 +27,7 @@ namespace DalvaTo
             // The output number is the channel; no per-model adjustment is made here, unlike for
             // inputs.
             bool ret = DalvaTo.NET_DVR_SetDVRConfig(userId,
-                                           1184,
+                                           SDKConsts.NET_DVR_SET_ALARMOUT_PARAM,
                                            _outputNumber,
                                            ptrOutputCfg,
                                            _cfg.dwSize);

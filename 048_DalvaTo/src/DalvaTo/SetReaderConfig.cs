@@ -28,7 +28,7 @@ namespace DalvaTo
             // The length comes from the caller-filled dwSize field, so a zero or wrong size breaks
             // the call.
             var ret = DalvaTo.NET_DVR_SetDVRConfig(userId,
-                                           2506,
+                                           SDKConsts.NET_DVR_SET_CARD_READER_CFG_V50,
                                            _readerNumber,
                                            ptrReaderCfg,
                                            _cfg.dwSize);

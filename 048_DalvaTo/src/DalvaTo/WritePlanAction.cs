@@ -46,7 +46,7 @@ namespace DalvaTo
 
             // The 1 is the item count and matches the single condition passed.
             int status = DalvaTo.NET_DVR_SetDeviceConfig(sessionUserId,
-                                                               2323,
+                                                               SDKConsts.NET_DVR_SET_CARD_RIGHT_PLAN_TEMPLATE_V50,
                                                                1,
                                                                condPtr,
                                                                Condition.dwSize,
