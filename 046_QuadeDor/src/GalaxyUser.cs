@@ -171,9 +171,9 @@ namespace QuadeDor
         {
             // Longer strings are cut to 6 characters; the length byte counts the trailing zero,
             // e.g. "1234" gives 5,'1','2','3','4',0.
-            var tmp = value.Length > 6 ? value.Substring(0, 6) : value;
-            var ret = new List<byte> { (byte)(tmp.Length + 1) };
-            ret.AddRange(Encoding.ASCII.GetBytes(tmp));
+            var truncated = value.Length > 6 ? value.Substring(0, 6) : value;
+            var ret = new List<byte> { (byte)(truncated.Length + 1) };
+            ret.AddRange(Encoding.ASCII.GetBytes(truncated));
             ret.Add(0);
             return ret;
         }

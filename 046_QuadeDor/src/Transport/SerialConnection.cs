@@ -129,10 +129,10 @@ namespace QuadeDor.Transport
             var result = new List<byte>();
             for (var i = 0; i < readTryCount; i++)
             {
-                var x = readByteDirect();
-                if (!x.HasValue)
+                var firstByte = readByteDirect();
+                if (!firstByte.HasValue)
                     continue;
-                int length = (x.Value & 0b111111) + 2;
+                int length = (firstByte.Value & 0b111111) + 2;
 
                 List<byte> data;
                 if (!readDirect(out data, length, timeout))
@@ -145,7 +145,7 @@ namespace QuadeDor.Transport
 
                 // The header byte is put back in front of its body, so Packet.Parse sees the whole
                 // frame and not just the body.
-                result.Insert(result.Count - data.Count, x.Value);
+                result.Insert(result.Count - data.Count, firstByte.Value);
 
                 var packets = Packet.Parse(result);
                 if (packets != null)
