@@ -298,9 +298,9 @@ namespace Lorroto
                 uint.TryParse(card.EscortID, out escort);
                 int passback;
                 int.TryParse(card.PassbackExempt, out passback);
-                var g = card.AccessGroups ?? new int[8];
+                var accessGroups = card.AccessGroups ?? new int[8];
                 result = VertXDLL.AddModCardRecord2(MAC, card.CardSetID, 0, card.CardNumber, pin, card.GetAccessType(), uniqueID,
-                    g[0], g[1], g[2], g[3], g[4], g[5], g[6], g[7], card.ExtendedAccess, passback, card.PinCommandEnabled,
+                    accessGroups[0], accessGroups[1], accessGroups[2], accessGroups[3], accessGroups[4], accessGroups[5], accessGroups[6], accessGroups[7], card.ExtendedAccess, passback, card.PinCommandEnabled,
                     card.StartDate, card.StartTime, card.EndDate, card.EndTime, escort,
                     card.InScheduleElevatorGroup, card.OutScheduleElevatorGroup, card.PinExempt);
             }
