@@ -56,8 +56,8 @@ public class FSL_L
 	
 	public void OnRxbyte(byte b)
 	{
-		uint pos3;
-        uint r4;
+		uint lengthByteIndex;
+        uint nextCounter;
 		
 		FSL_L.RxState rxState = this.rx_state;
 		if (rxState != FSL_L.RxState.LENGTH)
@@ -78,12 +78,12 @@ public class FSL_L
 		}
 		else
 		{
-			pos3 = this.rx_counter;
+			lengthByteIndex = this.rx_counter;
 			// Length bytes arrive low byte first: 0x05 then 0x01 gives 0x0105 = 261.
-			this.rx_length |= (uint)b << (int)pos3 * 8;
-			r4 = pos3 + 1;
-            this.rx_counter = r4;
-            if (r4 == 2)
+			this.rx_length |= (uint)b << (int)lengthByteIndex * 8;
+			nextCounter = lengthByteIndex + 1;
+            this.rx_counter = nextCounter;
+            if (nextCounter == 2)
 			{
 				this.rx_counter = 0;
 				uint rxLen = this.rx_length;

@@ -78,15 +78,15 @@ public class UalpApdu
 	
     public static int parse(string s, int spos, int epos, ref UalpApdu r)
 	{
-		string s2;
+		string fieldName;
 		bool isnotfirst;
-        string s3, s4, s5, s6;
+        string pnoText, midText, trtText, timeoutText;
 
-		s2 = null;
-		s6 = null;
-		s5 = null;
-		s4 = null;
-		s3 = null;
+		fieldName = null;
+		timeoutText = null;
+		trtText = null;
+		midText = null;
+		pnoText = null;
 		int startpos = spos;
 		
 		r = null;
@@ -113,11 +113,11 @@ public class UalpApdu
 			do
 			{
 				spos += Module1.ip(s, spos, epos);
-				s2 = null;
-				spos += Module1.iv(s, spos, epos, ref s2);
+				fieldName = null;
+				spos += Module1.iv(s, spos, epos, ref fieldName);
 				// A missing identifier is accepted only at the end of the body, which permits a
 				// trailing separator.
-				if (s2 == null)
+				if (fieldName == null)
 				{
 					if (spos >= epos)
 					{
@@ -134,7 +134,7 @@ public class UalpApdu
 				
 				spos += Module1.ip(s, spos, epos);
 				
-				s2 = s2.ToLower();
+				fieldName = fieldName.ToLower();
 				
 				// A '=' must directly follow the field name after whitespace; the character at
 				// pos1 is checked.
@@ -147,55 +147,55 @@ public class UalpApdu
 				
 				spos += Module1.ip(s, spos, epos);
 				
-				if (s2 == "pno")
+				if (fieldName == "pno")
 				{
-					spos += Module1.iv(s, spos, epos, ref s3);
-					if (s3 == null)
+					spos += Module1.iv(s, spos, epos, ref pnoText);
+					if (pnoText == null)
 					{
-						throw new EConvertException("Nieprawid³owa wartoœæ parametru '" + s2 + "'");
+						throw new EConvertException("Nieprawid³owa wartoœæ parametru '" + fieldName + "'");
 					}
-					r.pno = Module1.ConvString2Uint_crules(s3);
+					r.pno = Module1.ConvString2Uint_crules(pnoText);
 				}
 				else
 				{
-					if (s2 == "mid")
+					if (fieldName == "mid")
 					{
-						spos += Module1.iv(s, spos, epos, ref s4);
-						if (s4 == null)
+						spos += Module1.iv(s, spos, epos, ref midText);
+						if (midText == null)
 						{
-							throw new EConvertException("Nieprawid³owa wartoœæ parametru '" + s2 + "'");
+							throw new EConvertException("Nieprawid³owa wartoœæ parametru '" + fieldName + "'");
 						}
-						r.mid = Module1.ConvString2Uint_crules(s4);
+						r.mid = Module1.ConvString2Uint_crules(midText);
 					}
 					else
 					{
-						if (s2 == "trt")
+						if (fieldName == "trt")
 						{
-							spos += Module1.iv(s, spos, epos, ref s5);
-							if (s5 == null)
+							spos += Module1.iv(s, spos, epos, ref trtText);
+							if (trtText == null)
 							{
-								throw new EConvertException("Nieprawid³owa wartoœæ parametru '" + s2 + "'");
+								throw new EConvertException("Nieprawid³owa wartoœæ parametru '" + fieldName + "'");
 							}
-							s5 = s5.ToLower();
-							if (s5 == "call")
+							trtText = trtText.ToLower();
+							if (trtText == "call")
 							{
 								r.trt = 1;
 							}
 							else
 							{
-								if (s5 == "ret")
+								if (trtText == "ret")
 								{
 									r.trt = 2;
 								}
 								else
 								{
-									if (s5 == "throw")
+									if (trtText == "throw")
 									{
 										r.trt = 3;
 									}
 									else
 									{
-										if (s5 == "notify")
+										if (trtText == "notify")
 										{
 											r.trt = 4;
 										}
@@ -203,11 +203,11 @@ public class UalpApdu
 										{
 											// Unknown trt words are rejected; text starting with a
 											// digit is taken as a raw numeric code.
-											if (!char.IsDigit(s5[0]))
+											if (!char.IsDigit(trtText[0]))
 											{
-												throw new EConvertException("Nieprawid³owa wartoœæ parametru '" + s2 + "'");
+												throw new EConvertException("Nieprawid³owa wartoœæ parametru '" + fieldName + "'");
 											}
-											r.trt = Module1.ConvString2Uint_crules(s5);
+											r.trt = Module1.ConvString2Uint_crules(trtText);
 										}
 									}
 								}
@@ -215,20 +215,20 @@ public class UalpApdu
 						}
 						else
 						{
-							if (s2 == "timeout")
+							if (fieldName == "timeout")
 							{
-								spos += Module1.iv(s, spos, epos, ref s6);
-								if (s6 == null)
+								spos += Module1.iv(s, spos, epos, ref timeoutText);
+								if (timeoutText == null)
 								{
-									throw new EConvertException("Nieprawid³owa wartoœæ parametru '" + s2 + "'");
+									throw new EConvertException("Nieprawid³owa wartoœæ parametru '" + fieldName + "'");
 								}
-								r.timeout = Module1.ConvString2Uint_crules(s6);
+								r.timeout = Module1.ConvString2Uint_crules(timeoutText);
 							}
 							else
 							{
-								if (!(s2 == "param"))
+								if (!(fieldName == "param"))
 								{
-									throw new EConvertException("Nieznany identyfikator pola '" + s2 + "' podczas parsowania APDU");
+									throw new EConvertException("Nieznany identyfikator pola '" + fieldName + "' podczas parsowania APDU");
 								}
 								// param is parsed in place; a repeated param replaces the earlier
 								// one.

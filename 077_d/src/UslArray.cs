@@ -82,21 +82,21 @@ public partial class UslArray : UslData
 	
     public static int parse(string s, int spos, int epos, ref UslArray r, uint itti)
 	{
-		UslUint validata0;
+		UslUint uintValue;
 		
-		UslInt validata1;
+		UslInt intValue;
 		
-		UslRaw validata2;
+		UslRaw rawValue;
 		
-		UslString validata3;
+		UslString stringValue;
 		
-		UslRecord validata4;
+		UslRecord recordValue;
 		
-		validata0 = null;
-		validata1 = null;
-		validata2 = null;
-		validata3 = null;
-		validata4 = null;
+		uintValue = null;
+		intValue = null;
+		rawValue = null;
+		stringValue = null;
+		recordValue = null;
 		r = null;
 		int startpos = spos;
 		
@@ -128,29 +128,29 @@ public partial class UslArray : UslData
 				// raw, 17 string, 18 record.
 				if (itti == 1)
 				{
-					spos += UslUint.parse(s, spos, eot_param, ref validata0);
-					r.Add(validata0);
+					spos += UslUint.parse(s, spos, eot_param, ref uintValue);
+					r.Add(uintValue);
 				}
 				else
 				{
 					if (itti == 2)
 					{
-						spos += UslInt.parse(s, spos, eot_param, ref validata1);
-						r.Add(validata1);
+						spos += UslInt.parse(s, spos, eot_param, ref intValue);
+						r.Add(intValue);
 					}
 					else
 					{
 						if (itti == 16)
 						{
-							spos += UslRaw.parse(s, spos, eot_param, ref validata2);
-							r.Add(validata2);
+							spos += UslRaw.parse(s, spos, eot_param, ref rawValue);
+							r.Add(rawValue);
 						}
 						else
 						{
 							if (itti == 17)
 							{
-								spos += UslString.parse(s, spos, eot_param, ref validata3);
-								r.Add(validata3);
+								spos += UslString.parse(s, spos, eot_param, ref stringValue);
+								r.Add(stringValue);
 							}
 							else
 							{
@@ -158,8 +158,8 @@ public partial class UslArray : UslData
 								{
 									throw new EConvertException("Podany typ elementu tablicy jest nieobs³ugiwany");
 								}
-								spos += UslRecord.parse(s, spos, eot_param, ref validata4);
-								r.Add(validata4);
+								spos += UslRecord.parse(s, spos, eot_param, ref recordValue);
+								r.Add(recordValue);
 							}
 						}
 					}

@@ -24,36 +24,36 @@ public partial class UslInt : UslData
 	
     public static int parse(string s, int spos, int epos, ref UslInt r)
 	{
-        int r3;
-		string s2;
+        int sign;
+		string digits;
 		int pos0 = spos;
 
 		r = null;
-		s2 = null;
-		// Leading whitespace is skipped before the optional sign; r3 carries the sign as +1 or -1.
+		digits = null;
+		// Leading whitespace is skipped before the optional sign; sign is +1 or -1.
 		spos += Module1.ip(s, spos, epos);
-		r3 = 1;
+		sign = 1;
 		if (Module1.ix(s, spos, epos, spos, '-'))
 		{
 			spos++;
-			r3 = -1;
+			sign = -1;
 		}
 		else
 		{
 			if (Module1.ix(s, spos, epos, spos, '+'))
 			{
 				spos++;
-				r3 = 1;
+				sign = 1;
 			}
 		}
-		spos += Module1.iv(s, spos, epos, ref s2);
-		if (s2 == null)
+		spos += Module1.iv(s, spos, epos, ref digits);
+		if (digits == null)
 		{
 			throw new EConvertException("Spodziewano siê wartoœci typu int");
 		}
 		// The digits are converted as unsigned and then cast to int before the sign is applied, so
 		// magnitudes above int.MaxValue wrap rather than throw.
-		r = new UslInt((int)Module1.ConvString2Uint_crules(s2) * r3);
+		r = new UslInt((int)Module1.ConvString2Uint_crules(digits) * sign);
 		// Returns characters consumed from the original start, including skipped whitespace.
 		return spos - pos0;
 	}
@@ -61,10 +61,10 @@ public partial class UslInt : UslData
     public override string stringify(int indent)
 	{
         int r;
-        string r3;
+        string sign;
 
 		r = Value;
-		r3 = r.ToString();
-		return r3;
+		sign = r.ToString();
+		return sign;
 	}
 }

@@ -19,23 +19,23 @@ public partial class UslRaw : UslData
 	
     public static int parse(string s, int spos, int epos, ref UslRaw r)
 	{
-		string s3;
+		string hexText;
 		ushort ss;
 		byte[] res;
 		int pos0 = spos;
 
 		r = null;
 		spos += Module1.ip(s, spos, epos);
-		s3 = null;
-		spos += Module1.iv(s, spos, epos, ref s3);
-		if (s3 == null)
+		hexText = null;
+		spos += Module1.iv(s, spos, epos, ref hexText);
+		if (hexText == null)
 		{
 			throw new EConvertException("Spodziewano siê wartoœci typu raw");
 		}
 		// Two text characters per byte, so "0A1B" gives ss = 2; an odd trailing character is not
 		// counted.
-		ss = (ushort)(s3.Length / 2);
-		res = Module1.ConvString2ByteArray(s3);
+		ss = (ushort)(hexText.Length / 2);
+		res = Module1.ConvString2ByteArray(hexText);
 		r = new UslRaw(res, ss);
 		return spos - pos0;
 	}

@@ -145,33 +145,33 @@ public partial class UslRecord : UslData
 	{
 		_int startpos;
 		_uint fid;
-		string s2;
+		string typeName;
 		_uint secondtypeCode;
 		bool isnotfirst;
-        string s3;
+        string fidText;
 		
-		UslUint validata0;
+		UslUint uintValue;
 		
-		UslInt validata1;
+		UslInt intValue;
 		
-		UslRaw validata2;
+		UslRaw rawValue;
 		
-		UslString validata3;
+		UslString stringValue;
 		
-		UslRecord validata4;
+		UslRecord recordValue;
 		
-		UslArray validata5;
+		UslArray arrayValue;
 		
-		validata0 = null;
-		validata1 = null;
-		validata2 = null;
-		validata3 = null;
-		validata4 = null;
-		validata5 = null;
+		uintValue = null;
+		intValue = null;
+		rawValue = null;
+		stringValue = null;
+		recordValue = null;
+		arrayValue = null;
 		startpos = spos;
 		r = null;
-		s3 = null;
-		s2 = null;
+		fidText = null;
+		typeName = null;
 		spos += Module1.ip(s, spos, epos);
 		if (!Module1.ix(s, spos, epos, spos, '{'))
 		{
@@ -203,20 +203,20 @@ public partial class UslRecord : UslData
 					throw new EConvertException("Spodziewano siê znaku ';' oddzielaj¹cego poszczególne pola rekordu");
 				}
 				isnotfirst = false;
-				// A null s3 here is passed straight to the converter and message texts; no null
+				// A null fidText here is passed straight to the converter and message texts; no null
 				// check is made for the fid.
-				spos += Module1.iv(s, spos, epos, ref s3);
-				fid = Module1.ConvString2Uint_crules(s3);
+				spos += Module1.iv(s, spos, epos, ref fidText);
+				fid = Module1.ConvString2Uint_crules(fidText);
 				spos += Module1.ip(s, spos, epos);
 				if (!Module1.ix(s, spos, epos, spos, ':'))
 				{
-					throw new EConvertException("Spodziewano siê znaku ':' oddzielaj¹cego FID=" + s3 + " od typu pola");
+					throw new EConvertException("Spodziewano siê znaku ':' oddzielaj¹cego FID=" + fidText + " od typu pola");
 				}
 				spos++;
 				spos += Module1.ip(s, spos, epos);
 				// Reads the type name up to '='; the following check then verifies the character
 				// at pos1 really is '='.
-				spos += Module1.iw(s, spos, epos, ref s2, '=');
+				spos += Module1.iw(s, spos, epos, ref typeName, '=');
 				int pos1 = spos;
 				spos++;
 				if (!Module1.ix(s, spos, epos, pos1, '='))
@@ -225,47 +225,47 @@ public partial class UslRecord : UslData
 				}
 				// Type names are matched case-insensitively, and each has a plain and an _t
 				// spelling.
-				s2 = s2.Trim().ToLower();
+				typeName = typeName.Trim().ToLower();
 				spos += Module1.ip(s, spos, epos);
-				if (!(s2 == "uint") && !(s2 == "uint_t"))
+				if (!(typeName == "uint") && !(typeName == "uint_t"))
 				{
-					if (!(s2 == "int") && !(s2 == "int_t"))
+					if (!(typeName == "int") && !(typeName == "int_t"))
 					{
-						if (!(s2 == "raw") && !(s2 == "raw_t"))
+						if (!(typeName == "raw") && !(typeName == "raw_t"))
 						{
-							if (!(s2 == "string") && !(s2 == "string_t"))
+							if (!(typeName == "string") && !(typeName == "string_t"))
 							{
-								if (!(s2 == "record") && !(s2 == "record_t"))
+								if (!(typeName == "record") && !(typeName == "record_t"))
 								{
-									if (s2 == "bittab" || s2 == "bittab_t")
+									if (typeName == "bittab" || typeName == "bittab_t")
 									{
-										throw new EConvertException("Typ '" + s2 + "' nie jest jeszcze obs³ugiwany");
+										throw new EConvertException("Typ '" + typeName + "' nie jest jeszcze obs³ugiwany");
 									}
-									if (!s2.StartsWith("array of") && !s2.StartsWith("array_t of"))
+									if (!typeName.StartsWith("array of") && !typeName.StartsWith("array_t of"))
 									{
-										throw new EConvertException("Nieznany typ '" + s2 + "' pola FID=" + s3);
+										throw new EConvertException("Nieznany typ '" + typeName + "' pola FID=" + fidText);
 									}
 									// Strips the eight- or ten-character prefix, leaving the
 									// element type; raw is not accepted as an array element type
 									// here.
-									if (s2.StartsWith("array of"))
+									if (typeName.StartsWith("array of"))
 									{
-										s2 = s2.Substring(8);
+										typeName = typeName.Substring(8);
 									}
 									else
 									{
-										s2 = s2.Substring(10);
+										typeName = typeName.Substring(10);
 									}
-									s2 = s2.Trim();
-									if (!(s2 == "uint") && !(s2 == "uint_t"))
+									typeName = typeName.Trim();
+									if (!(typeName == "uint") && !(typeName == "uint_t"))
 									{
-										if (!(s2 == "int") && !(s2 == "int_t"))
+										if (!(typeName == "int") && !(typeName == "int_t"))
 										{
-											if (!(s2 == "string") && !(s2 == "string_t"))
+											if (!(typeName == "string") && !(typeName == "string_t"))
 											{
-												if (!(s2 == "record") && !(s2 == "record_t"))
+												if (!(typeName == "record") && !(typeName == "record_t"))
 												{
-													throw new EConvertException("Typ '" + s2 + "' jest nieprawid³owym typem elementów tablicy");
+													throw new EConvertException("Typ '" + typeName + "' jest nieprawid³owym typem elementów tablicy");
 												}
 												secondtypeCode = 18;
 											}
@@ -283,41 +283,41 @@ public partial class UslRecord : UslData
 									{
 										secondtypeCode = 1;
 									}
-									spos += UslArray.parse(s, spos, epos, ref validata5, secondtypeCode);
-									r.Add(fid, validata5);
+									spos += UslArray.parse(s, spos, epos, ref arrayValue, secondtypeCode);
+									r.Add(fid, arrayValue);
 								}
 								else
 								{
-									spos += UslRecord.parse(s, spos, epos, ref validata4);
-									if (validata4 == null)
+									spos += UslRecord.parse(s, spos, epos, ref recordValue);
+									if (recordValue == null)
 									{
-										throw new EConvertException("B³¹d podczas parsowania rekordu o '" + s3 + "'");
+										throw new EConvertException("B³¹d podczas parsowania rekordu o '" + fidText + "'");
 									}
-									r.Add(fid, validata4);
+									r.Add(fid, recordValue);
 								}
 							}
 							else
 							{
-								spos += UslString.parse(s, spos, epos, ref validata3);
-								r.Add(fid, validata3);
+								spos += UslString.parse(s, spos, epos, ref stringValue);
+								r.Add(fid, stringValue);
 							}
 						}
 						else
 						{
-							spos += UslRaw.parse(s, spos, epos, ref validata2);
-							r.Add(fid, validata2);
+							spos += UslRaw.parse(s, spos, epos, ref rawValue);
+							r.Add(fid, rawValue);
 						}
 					}
 					else
 					{
-						spos += UslInt.parse(s, spos, epos, ref validata1);
-						r.Add(fid, validata1);
+						spos += UslInt.parse(s, spos, epos, ref intValue);
+						r.Add(fid, intValue);
 					}
 				}
 				else
 				{
-					spos += UslUint.parse(s, spos, epos, ref validata0);
-					r.Add(fid, validata0);
+					spos += UslUint.parse(s, spos, epos, ref uintValue);
+					r.Add(fid, uintValue);
 				}
 				spos += Module1.ip(s, spos, epos);
 				if (Module1.ix(s, spos, epos, spos, ';'))
