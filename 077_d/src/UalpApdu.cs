@@ -64,16 +64,7 @@ public class UalpApdu
 		{
 			this.param = new UslRecord();
 		}
-		int obj;
-		if (this.param.serialize(mbw))
-		{
-			obj = 1;
-		}
-		else
-		{
-			obj = 0;
-		}
-		return obj != 0;
+		return this.param.serialize(mbw);
 	}
 	
     public static int parse(string s, int spos, int epos, ref UalpApdu r)
@@ -261,8 +252,6 @@ public class UalpApdu
 	public string stringify(int indent)
 	{
 		string _string;
-		object r4;
-		uint r5;
 		
 		_string = "";
 		_string = _string + "{";
@@ -295,8 +284,7 @@ public class UalpApdu
         _string = _string + tabs;
 
 		_string = _string + "trt = ";
-		r5 = this.trt;
-		switch (r5)
+		switch (this.trt)
 		{
 			case 1:
 			{
@@ -365,14 +353,13 @@ public class UalpApdu
         _string = _string + tabs;
 		
 		_string = _string + "param = ";
-		r4 = this.param;
-		if (r4 == null)
+		if (this.param == null)
 		{
 			_string = _string + "{} ";
 		}
 		else
 		{
-			_string = _string + ((UslRecord) r4).stringify(indent);
+			_string = _string + this.param.stringify(indent);
 		}
 		_string = _string + ";";
 
