@@ -423,8 +423,8 @@ public partial class ConnThread
 			do
 			{
 				cnt--;
-				m = ((Byte)a[aidx++]);
-				n = ((Byte)b[bidx++]);
+				m = a[aidx++];
+				n = b[bidx++];
 				if (m < n)
 					return -1;
 				if (m > n)
@@ -455,7 +455,7 @@ public partial class ConnThread
 			do
 			{
 				count--;
-				byte b = ((Byte)a[offset++]);
+				byte b = a[offset++];
 				ret = ret + b.ToString("X2");
 			} while (count != 0);
 		}
@@ -527,8 +527,8 @@ public partial class ConnThread
 			do
 			{
 				lcnt--;
-				byte c = ((Byte)auth1[i]);
-				byte d = ((Byte)auth2_unc[i]);
+				byte c = auth1[i];
+				byte d = auth2_unc[i];
 				i++;
 				if (c < d)
 				{
