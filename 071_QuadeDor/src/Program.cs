@@ -58,7 +58,7 @@ namespace QuadeDor
             {
                 // Routing entries with ResetMnemonic 0 are dropped; a missing or unreadable file
                 // gives an empty list, so no alarm is matched.
-                _eventsAll = ReadConf<Event>("Symmetry_routing.json").Where<Event>((Func<Event, bool>)(x => x.ResetMnemonic != 0)).ToList<Event>();
+                _eventsAll = ReadConf<Event>("Symmetry_routing.json").Where<Event>(x => x.ResetMnemonic != 0).ToList<Event>();
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);
                 Application.Run((Form)new DebugForm.DebugForm(new SymmetryServer(args[0], new JaldeRen.CreateChildDelegate(createDelegate), _eventsAll), (ushort)2404, Symmetry_run.Properties.Resources.notifyIcon_Icon, Symmetry_run.Properties.Resources.LoggerCaption));
@@ -75,7 +75,7 @@ namespace QuadeDor
             }
             catch (Exception ex)
             {
-                Trace.WriteLine(string.Format("symmetry: ReadConf: {0}", (object)ex.Message));
+                Trace.WriteLine(string.Format("symmetry: ReadConf: {0}", ex.Message));
                 return new List<T>();
             }
         }

@@ -26,7 +26,7 @@ namespace QuadeDor
             }
             set
             {
-                this._key?.SetValue(this._idDevice, (object)value);
+                this._key?.SetValue(this._idDevice, value);
             }
         }
 
@@ -39,7 +39,7 @@ namespace QuadeDor
                 if (this._key.GetValue(this._idDevice) != null)
                     return;
                 // A new server object starts from event number 1.
-                this._key.SetValue(this._idDevice, (object)1);
+                this._key.SetValue(this._idDevice, 1);
             }
             catch (Exception ex)
             {

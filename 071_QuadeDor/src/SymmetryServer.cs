@@ -101,14 +101,14 @@ namespace QuadeDor
         /// </summary>
         internal void ProcessAlarm(XML_AlarmClearRequest[] ClearRequest)
         {
-            if (((IEnumerable<XML_AlarmClearRequest>)ClearRequest).Count<XML_AlarmClearRequest>() == 0)
+            if (ClearRequest.Count<XML_AlarmClearRequest>() == 0)
                 return;
             Task.Factory.StartNew((Action)(() => this._transport.ProcessAlerts(ClearRequest)));
         }
 
         internal void SendCommand(XML_SendDeviceCommandRequest[] command)
         {
-            if (((IEnumerable<XML_SendDeviceCommandRequest>)command).Count<XML_SendDeviceCommandRequest>() == 0)
+            if (command.Count<XML_SendDeviceCommandRequest>() == 0)
                 return;
             Task.Factory.StartNew((Action)(() => this._transport.SendCommand(command)));
         }
@@ -149,21 +149,21 @@ namespace QuadeDor
                     // Existing children are compared as (name, address) pairs, while the server
                     // pairs are (description, ID); Except then leaves only the pairs not already
                     // present.
-                    IEnumerable<Tuple<string, int>> second = ((IEnumerable<SymmetryTreeBase>)this.FindAllChildren<SymmetryTreeBase>(false)).Where<SymmetryTreeBase>((Func<SymmetryTreeBase, bool>)(x => x.DeviceTypes == keyValuePair.Key)).Select<SymmetryTreeBase, Tuple<string, int>>((Func<SymmetryTreeBase, Tuple<string, int>>)(x => new Tuple<string, int>(x.DeviceName, x.Address)));
-                    foreach (Tuple<string, int> tuple in ((IEnumerable<XML_Device>)xmlDeviceArray).Select<XML_Device, Tuple<string, int>>((Func<XML_Device, Tuple<string, int>>)(x => new Tuple<string, int>(x.DeviceDescription, x.DeviceID))).Except<Tuple<string, int>>(second))
+                    IEnumerable<Tuple<string, int>> second = this.FindAllChildren<SymmetryTreeBase>(false).Where<SymmetryTreeBase>(x => x.DeviceTypes == keyValuePair.Key).Select<SymmetryTreeBase, Tuple<string, int>>(x => new Tuple<string, int>(x.DeviceName, x.Address));
+                    foreach (Tuple<string, int> tuple in xmlDeviceArray.Select<XML_Device, Tuple<string, int>>(x => new Tuple<string, int>(x.DeviceDescription, x.DeviceID)).Except<Tuple<string, int>>(second))
                         TreeBase.SendMessage(CoreMessageHelper.GetCreateObjectMessage(keyValuePair.Value, this.SourceId, new Dictionary<string, object>()
              {
                {
                  "address",
-                (object) tuple.Item2
+                tuple.Item2
                },
                {
                  "device_name",
-                (object) tuple.Item1
+                tuple.Item1
                },
                {
                  "name",
-                (object) string.Format("{0} [{1}]", (object) tuple.Item1, (object) tuple.Item2)
+                string.Format("{0} [{1}]", tuple.Item1, tuple.Item2)
                }
              }));
                 }
@@ -199,7 +199,7 @@ namespace QuadeDor
         {
             // Each activity goes to the first child whose CheckEvent accepts it; the rest are not
             // asked.
-            this.FindFirstChild<SymmetryTreeBase>((Predicate<SymmetryTreeBase>)(x => x.CheckEvent(activity)), false);
+            this.FindFirstChild<SymmetryTreeBase>(x => x.CheckEvent(activity), false);
         }
 
         /// <summary>
@@ -210,18 +210,18 @@ namespace QuadeDor
         {
             try
             {
-                if (((IEnumerable<XML_Alarm>)e.Alarms).Count<XML_Alarm>() != 0)
+                if (e.Alarms.Count<XML_Alarm>() != 0)
                 {
                     List<XML_Activity> n = new List<XML_Activity>();
-                    for (int i = 0; i < ((IEnumerable<XML_Alarm>)e.Alarms).Count<XML_Alarm>(); ++i)
+                    for (int i = 0; i < e.Alarms.Count<XML_Alarm>(); ++i)
                     {
                         XML_Activity activity = new XML_Activity();
                         // Matching is by the English response name from the routing file.
-                        IEnumerable<Event> source = ((IEnumerable<Event>)this._eventsAll).Where<Event>((Func<Event, bool>)(y => e.Alarms[i].What == y.EnglishResponseName));
+                        IEnumerable<Event> source = this._eventsAll.Where<Event>(y => e.Alarms[i].What == y.EnglishResponseName);
                         if (source.Count<Event>() != 0)
                         {
                             activity.ResponseMnemonic = source.First<Event>().ResponseMnemonic;
-                            SymmetryTreeBase objB = this.FindFirstChild<SymmetryTreeBase>((Predicate<SymmetryTreeBase>)(z => z.DeviceName == e.Alarms[i].Where), false);
+                            SymmetryTreeBase objB = this.FindFirstChild<SymmetryTreeBase>(z => z.DeviceName == e.Alarms[i].Where, false);
                             if (objB != null)
                             {
                                 activity.DeviceType = (int)objB.DeviceTypes;
@@ -236,7 +236,7 @@ namespace QuadeDor
                             }
                         }
                     }
-                    n.ForEach((Action<XML_Activity>)(x => this.setEvent(x)));
+                    n.ForEach(x => this.setEvent(x));
                     this._transport.ProcessAlerts(e.Alarms, enAlarmAction.Acknowledge);
                 }
             }
@@ -299,11 +299,11 @@ namespace QuadeDor
                 {
                     // A status for a device with no matching child throws a null reference here;
                     // the catch keeps one bad entry from stopping the rest.
-                    this.FindFirstChild<SymmetryTreeBase>((Predicate<SymmetryTreeBase>)(x => x.DeviceTypes == item.DeviceType && x.Address == item.DeviceID), false).UpdateStates(new HashSet<string>(((IEnumerable<XML_Status>)item.Status).Select<XML_Status, string>((Func<XML_Status, string>)(y => y.StatusCode))));
+                    this.FindFirstChild<SymmetryTreeBase>(x => x.DeviceTypes == item.DeviceType && x.Address == item.DeviceID, false).UpdateStates(new HashSet<string>(item.Status.Select<XML_Status, string>(y => y.StatusCode)));
                 }
                 catch (Exception ex)
                 {
-                    Trace.WriteLine(string.Format("symmetry: RefreshChildStatus: {0}", (object)ex.Message));
+                    Trace.WriteLine(string.Format("symmetry: RefreshChildStatus: {0}", ex.Message));
                 }
             }
         }
@@ -373,7 +373,7 @@ namespace QuadeDor
             {
                 XML_Command[] xmlCommandArray = this._transport.GetCommands(symmetryTreeBase.DeviceTypes, symmetryTreeBase.Address, enCommandType.MANUAL_COMMAND);
                 // A failed GetCommands returns null, and ToList then throws here.
-                symmetryTreeBase.CommandAll = ((IEnumerable<XML_Command>)xmlCommandArray).ToList<XML_Command>();
+                symmetryTreeBase.CommandAll = xmlCommandArray.ToList<XML_Command>();
             }
             this._isUpdateEvent = true;
         }

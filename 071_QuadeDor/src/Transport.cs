@@ -64,8 +64,8 @@ namespace QuadeDor
                 // A failed connect raises ErrorEvent; the server's handler waits a second and
                 // calls Connect again, so a server that never answers gives an endless retry loop
                 // at about one try per second.
-                this.ErrorEvent?.Invoke((object)this, new ErrorEventArgs(string.Format("Connect: {0}", (object)ex.Message)));
-                Trace.WriteLine(string.Format("symmetry: Connect: {0}", (object)ex.Message));
+                this.ErrorEvent?.Invoke(this, new ErrorEventArgs(string.Format("Connect: {0}", ex.Message)));
+                Trace.WriteLine(string.Format("symmetry: Connect: {0}", ex.Message));
             }
         }
 
@@ -94,11 +94,11 @@ namespace QuadeDor
             }
         }
 
-        private void opened(object sender, EventArgs e) => this.Opened?.Invoke((object)this, new EventArgs());
+        private void opened(object sender, EventArgs e) => this.Opened?.Invoke(this, new EventArgs());
 
-        private void faulted(object sender, EventArgs e) => this.Faulted?.Invoke((object)this, new EventArgs());
+        private void faulted(object sender, EventArgs e) => this.Faulted?.Invoke(this, new EventArgs());
 
-        private void closed(object sender, EventArgs e) => this.Closed?.Invoke((object)this, new EventArgs());
+        private void closed(object sender, EventArgs e) => this.Closed?.Invoke(this, new EventArgs());
 
         /// <summary>
         /// Returns null on any failure, which readConfiguration reads as a failed configuration
@@ -115,8 +115,8 @@ namespace QuadeDor
             }
             catch (Exception ex)
             {
-                this.ErrorEvent?.Invoke((object)this, new ErrorEventArgs(string.Format("ReadConfiguration: {0}", (object)ex.Message)));
-                Trace.WriteLine(string.Format("symmetry: ReadConfiguration: {0}", (object)ex.Message));
+                this.ErrorEvent?.Invoke(this, new ErrorEventArgs(string.Format("ReadConfiguration: {0}", ex.Message)));
+                Trace.WriteLine(string.Format("symmetry: ReadConfiguration: {0}", ex.Message));
                 return (XML_Device[])null;
             }
         }
@@ -129,8 +129,8 @@ namespace QuadeDor
             }
             catch (Exception ex)
             {
-                this.ErrorEvent?.Invoke((object)this, new ErrorEventArgs(string.Format("GetStatus: {0}", (object)ex.Message)));
-                Trace.WriteLine(string.Format("symmetry: GetStatus: {0}", (object)ex.Message));
+                this.ErrorEvent?.Invoke(this, new ErrorEventArgs(string.Format("GetStatus: {0}", ex.Message)));
+                Trace.WriteLine(string.Format("symmetry: GetStatus: {0}", ex.Message));
                 return (XML_DeviceStatus[])null;
             }
         }
@@ -156,8 +156,8 @@ namespace QuadeDor
             }
             catch (Exception ex)
             {
-                this.ErrorEvent?.Invoke((object)this, new ErrorEventArgs(string.Format("GetCommands: {0}", (object)ex.Message)));
-                Trace.WriteLine(string.Format("symmetry: GetCommands: {0}", (object)ex.Message));
+                this.ErrorEvent?.Invoke(this, new ErrorEventArgs(string.Format("GetCommands: {0}", ex.Message)));
+                Trace.WriteLine(string.Format("symmetry: GetCommands: {0}", ex.Message));
                 return (XML_Command[])null;
             }
         }
@@ -170,8 +170,8 @@ namespace QuadeDor
             }
             catch (Exception ex)
             {
-                this.ErrorEvent?.Invoke((object)this, new ErrorEventArgs(string.Format("SendCommand: {0}", (object)ex.Message)));
-                Trace.WriteLine(string.Format("symmetry: SendCommand: {0}", (object)ex.Message));
+                this.ErrorEvent?.Invoke(this, new ErrorEventArgs(string.Format("SendCommand: {0}", ex.Message)));
+                Trace.WriteLine(string.Format("symmetry: SendCommand: {0}", ex.Message));
             }
         }
 
@@ -187,12 +187,12 @@ namespace QuadeDor
                 {
                     AlarmSearchMethod = enAlarmSearchMethod.IncludeAll
                 });
-                this.AlarmsEvent?.Invoke((object)this, new AlarmsArgs(xmlAlarmArray));
+                this.AlarmsEvent?.Invoke(this, new AlarmsArgs(xmlAlarmArray));
             }
             catch (Exception ex)
             {
-                this.ErrorEvent?.Invoke((object)this, new ErrorEventArgs(string.Format("GetAlarms: {0}", (object)ex.Message)));
-                Trace.WriteLine(string.Format("symmetry: GetAlarms: {0}", (object)ex.Message));
+                this.ErrorEvent?.Invoke(this, new ErrorEventArgs(string.Format("GetAlarms: {0}", ex.Message)));
+                Trace.WriteLine(string.Format("symmetry: GetAlarms: {0}", ex.Message));
             }
         }
 
@@ -208,15 +208,15 @@ namespace QuadeDor
                 {
                     AlarmSearchMethod = enAlarmSearchMethod.IncludeAll
                 });
-                this.AlarmsEvent?.Invoke((object)this, new AlarmsArgs(xmlAlarmArray));
+                this.AlarmsEvent?.Invoke(this, new AlarmsArgs(xmlAlarmArray));
                 // Acknowledge must come before Clear; both take the same alarm IDs.
                 this.ProcessAlerts(xmlAlarmArray, enAlarmAction.Acknowledge);
                 this.ProcessAlerts(xmlAlarmArray, enAlarmAction.Clear);
             }
             catch (Exception ex)
             {
-                this.ErrorEvent?.Invoke((object)this, new ErrorEventArgs(string.Format("getOldAlarm: {0}", (object)ex.Message)));
-                Trace.WriteLine(string.Format("symmetry: getOldAlarm: {0}", (object)ex.Message));
+                this.ErrorEvent?.Invoke(this, new ErrorEventArgs(string.Format("getOldAlarm: {0}", ex.Message)));
+                Trace.WriteLine(string.Format("symmetry: getOldAlarm: {0}", ex.Message));
             }
         }
 
@@ -228,8 +228,8 @@ namespace QuadeDor
             }
             catch (Exception ex)
             {
-                this.ErrorEvent?.Invoke((object)this, new ErrorEventArgs(string.Format("ProcessAlerts: {0}", (object)ex.Message)));
-                Trace.WriteLine(string.Format("symmetry: ProcessAlerts: {0}", (object)ex.Message));
+                this.ErrorEvent?.Invoke(this, new ErrorEventArgs(string.Format("ProcessAlerts: {0}", ex.Message)));
+                Trace.WriteLine(string.Format("symmetry: ProcessAlerts: {0}", ex.Message));
             }
         }
 
@@ -239,18 +239,18 @@ namespace QuadeDor
             {
                 // A null array throws here and is reported through ErrorEvent like a service
                 // error.
-                XML_AlarmClearRequest[] alarms1 = ((IEnumerable<XML_Alarm>)alarms).Select<XML_Alarm, XML_AlarmClearRequest>((Func<XML_Alarm, XML_AlarmClearRequest>)(x => new XML_AlarmClearRequest()
+                XML_AlarmClearRequest[] alarms1 = alarms.Select<XML_Alarm, XML_AlarmClearRequest>(x => new XML_AlarmClearRequest()
                 {
                     AlarmID = x.AlarmID,
                     Message = Symmetry_run.Properties.Resources.ProcessedInt,
                     AlarmAction = action
-                })).ToArray<XML_AlarmClearRequest>();
+                }).ToArray<XML_AlarmClearRequest>();
                 this.G4TAPI.G4TClearOutstandingAlarm(alarms1);
             }
             catch (Exception ex)
             {
-                this.ErrorEvent?.Invoke((object)this, new ErrorEventArgs(string.Format("ProcessAlerts: {0}", (object)ex.Message)));
-                Trace.WriteLine(string.Format("symmetry: ProcessAlerts: {0}", (object)ex.Message));
+                this.ErrorEvent?.Invoke(this, new ErrorEventArgs(string.Format("ProcessAlerts: {0}", ex.Message)));
+                Trace.WriteLine(string.Format("symmetry: ProcessAlerts: {0}", ex.Message));
             }
         }
 
@@ -270,12 +270,12 @@ namespace QuadeDor
                     PageSize = 1000,
                     Bookmark = string.Empty
                 });
-                return activityDocument.Activities.Length != 0 ? ((IEnumerable<XML_Activity>)activityDocument.Activities).Last<XML_Activity>().AlarmID : 0;
+                return activityDocument.Activities.Length != 0 ? activityDocument.Activities.Last<XML_Activity>().AlarmID : 0;
             }
             catch (Exception ex)
             {
-                this.ErrorEvent?.Invoke((object)this, new ErrorEventArgs(string.Format("GetLastEventIndex: {0}", (object)ex.Message)));
-                Trace.WriteLine(string.Format("symmetry: GetLastEventIndex: {0}", (object)ex.Message));
+                this.ErrorEvent?.Invoke(this, new ErrorEventArgs(string.Format("GetLastEventIndex: {0}", ex.Message)));
+                Trace.WriteLine(string.Format("symmetry: GetLastEventIndex: {0}", ex.Message));
                 return 0;
             }
         }
@@ -299,8 +299,8 @@ namespace QuadeDor
             }
             catch (Exception ex)
             {
-                this.ErrorEvent?.Invoke((object)this, new ErrorEventArgs(string.Format("GetEvents: {0}", (object)ex.Message)));
-                Trace.WriteLine(string.Format("symmetry: GetEvents: {0}", (object)ex.Message));
+                this.ErrorEvent?.Invoke(this, new ErrorEventArgs(string.Format("GetEvents: {0}", ex.Message)));
+                Trace.WriteLine(string.Format("symmetry: GetEvents: {0}", ex.Message));
                 return (XML_Activity[])null;
             }
         }
