@@ -212,7 +212,7 @@ namespace QuadeDor
             {
                 if (e.Alarms.Count<XML_Alarm>() != 0)
                 {
-                    List<XML_Activity> n = new List<XML_Activity>();
+                    List<XML_Activity> activities = new List<XML_Activity>();
                     for (int i = 0; i < e.Alarms.Count<XML_Alarm>(); ++i)
                     {
                         XML_Activity activity = new XML_Activity();
@@ -221,22 +221,22 @@ namespace QuadeDor
                         if (source.Count<Event>() != 0)
                         {
                             activity.ResponseMnemonic = source.First<Event>().ResponseMnemonic;
-                            SymmetryTreeBase objB = this.FindFirstChild<SymmetryTreeBase>(z => z.DeviceName == e.Alarms[i].Where, false);
-                            if (objB != null)
+                            SymmetryTreeBase child = this.FindFirstChild<SymmetryTreeBase>(z => z.DeviceName == e.Alarms[i].Where, false);
+                            if (child != null)
                             {
-                                activity.DeviceType = (int)objB.DeviceTypes;
-                                activity.DeviceTypeEnumerated = objB.DeviceTypes;
-                                activity.DeviceID = objB.Address;
+                                activity.DeviceType = (int)child.DeviceTypes;
+                                activity.DeviceTypeEnumerated = child.DeviceTypes;
+                                activity.DeviceID = child.Address;
                                 activity.AlarmID = e.Alarms[i].AlarmID;
                                 activity.When = e.Alarms[i].When;
                                 activity.Where = e.Alarms[i].Where;
                                 activity.Who = e.Alarms[i].Who;
                                 activity.CardNumberString = e.Alarms[i].CardNumberString;
-                                n.Add(activity);
+                                activities.Add(activity);
                             }
                         }
                     }
-                    n.ForEach(x => this.setEvent(x));
+                    activities.ForEach(x => this.setEvent(x));
                     this._transport.ProcessAlerts(e.Alarms, enAlarmAction.Acknowledge);
                 }
             }

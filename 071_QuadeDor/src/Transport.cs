@@ -239,13 +239,13 @@ namespace QuadeDor
             {
                 // A null array throws here and is reported through ErrorEvent like a service
                 // error.
-                XML_AlarmClearRequest[] alarms1 = alarms.Select<XML_Alarm, XML_AlarmClearRequest>(x => new XML_AlarmClearRequest()
+                XML_AlarmClearRequest[] clearRequests = alarms.Select<XML_Alarm, XML_AlarmClearRequest>(x => new XML_AlarmClearRequest()
                 {
                     AlarmID = x.AlarmID,
                     Message = Symmetry_run.Properties.Resources.ProcessedInt,
                     AlarmAction = action
                 }).ToArray<XML_AlarmClearRequest>();
-                this.G4TAPI.G4TClearOutstandingAlarm(alarms1);
+                this.G4TAPI.G4TClearOutstandingAlarm(clearRequests);
             }
             catch (Exception ex)
             {
