@@ -129,16 +129,16 @@ namespace QuadeDor
             }
 
             EndPoint packet = new IPEndPoint(IPAddress.Any, 0);
-            int num = 0;
+            int received = 0;
             try
             {
-                // A failed receive leaves num at zero, so the empty data parses as Bad and is
+                // A failed receive leaves received at zero, so the empty data parses as Bad and is
                 // ignored.
-                num = _udpSocket.EndReceiveFrom(result, ref packet);
+                received = _udpSocket.EndReceiveFrom(result, ref packet);
             }
             catch { }
             IPAddress address = ((IPEndPoint)packet).Address;
-            var variates = new List<byte>(_socketBuffer.Take(num));
+            var variates = new List<byte>(_socketBuffer.Take(received));
             List<byte> snmpPacket;
             int index;
             switch (Utils.GetSNMPVersion(variates, out snmpPacket, out index))
