@@ -70,8 +70,8 @@ namespace QuadeDor
             try
             {
                 // The file is read next to the executable, not from the current directory.
-                string str = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
-                return JsonConvert.DeserializeObject<List<T>>(File.ReadAllText(Path.Combine(str, fileName))) ?? new List<T>();
+                string exeFolder = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
+                return JsonConvert.DeserializeObject<List<T>>(File.ReadAllText(Path.Combine(exeFolder, fileName))) ?? new List<T>();
             }
             catch (Exception ex)
             {
