@@ -104,24 +104,24 @@ namespace DRAREREX.QuadeDor.Protocol.Structs
         /// Writes the PIN as three packed BCD byte pairs, most significant first. Leading zero
         /// pairs of a non-zero PIN become 0xDD. Example: 1234 gives DD 12 34.
         /// </summary>
-        private void GetRawPassword(int temp, ref List<byte> result)
+        private void GetRawPassword(int pin, ref List<byte> result)
         {
             {
                 bool leading = true;
-                for (int device = 10000; device > 0; device = device / 100)
+                for (int divisor = 10000; divisor > 0; divisor = divisor / 100)
                 {
-                    int num = temp / device;
-                    if (num == 0 && temp != 0 && leading)
+                    int pair = pin / divisor;
+                    if (pair == 0 && pin != 0 && leading)
                     {
                         result.Add(0xDD);
                     }
                     else
                     {
                         leading = false;
-                        result.Add((byte)(((num / 10) << 4) + num % 10));
+                        result.Add((byte)(((pair / 10) << 4) + pair % 10));
                     }
 
-                    temp %= device;
+                    pin %= divisor;
                 }
             }
         }
