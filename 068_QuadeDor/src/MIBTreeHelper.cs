@@ -339,7 +339,7 @@ namespace QuadeDor
                             if (oidMatch_V2.Success)
                             {
                                 var matchedObjects = oidMatch_V2.Groups["objMidName"].Captures;
-                                var parentObj = (Capture)matchedObjects[matchedObjects.Count - 1];
+                                var parentObj = matchedObjects[matchedObjects.Count - 1];
                                 //the last parent is new parent for current object
                                 rfcObjects.Add(new RFCItem(rfcDocName,
                                     parentObj.Value,

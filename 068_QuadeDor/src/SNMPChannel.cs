@@ -148,7 +148,7 @@ namespace QuadeDor
                     msgVC.SetParam("param0", stringValue);
                     msgVC.SetParam("value_str", stringValue);
                     msgVC.SetParam("type_str", variable.Type.ToString());
-                    msgVC.SetParamInt("type_dec", (int)(byte)variable.Type);
+                    msgVC.SetParamInt("type_dec", (byte)variable.Type);
                     TreeBase.SendMessage(msgVC);
                 }
                 checkRule(variable);

@@ -65,7 +65,7 @@ namespace QuadeDor
             SNMPFindingAlgoritm algorithm;
             _algorithm = Enum.TryParse(DrarerexParams.GetParam("finding_algorithm"), true, out algorithm) ? algorithm : default(SNMPFindingAlgoritm);
             string userId = DrarerexParams.GetParam("request_user_id");
-            _user = GetParent<SNMPRoot>().FindFirstChild<SNMPUser>(c => ((SharpHandlers.IntellectMessageHandler)c).SourceId == userId, false);
+            _user = GetParent<SNMPRoot>().FindFirstChild<SNMPUser>(c => c.SourceId == userId, false);
         }
 
         internal void ProcessPacket(SNMPPacket packet)
@@ -107,7 +107,7 @@ namespace QuadeDor
             sendMsg.SetParam("enterprise_oid", trapPacket.Enterprise.GetDigestString());
             sendMsg.SetParam("enterprise_mib", trapPacket.Enterprise.ToString());
             sendMsg.SetParam("agent_address", trapPacket.AgentAddress.ToString());
-            sendMsg.SetParamInt("generic_dec", (int)(byte)trapPacket.Generic);
+            sendMsg.SetParamInt("generic_dec", (byte)trapPacket.Generic);
             sendMsg.SetParamInt("enterprise_specific", (int)trapPacket.Specific);
             sendMsg.SetParamInt("time_stamp", (int)trapPacket.TimeStamp);
             sendMsg.SetParamInt("variables_count", trapPacket.Variables.Count);
