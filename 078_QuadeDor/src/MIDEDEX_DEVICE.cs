@@ -50,13 +50,13 @@ namespace QuadeDor
 					// выставляем старший бит - отключение устройства
 					var disVal = (byte)(128 | loopNumber);
 					// формируем реакцию на сообщение отключения устройства
-					AddReact(new React(Packet.CreateRequest(address, (byte) loopAddress, disVal,
+					AddReact(new React(Packet.CreateRequest(address, loopAddress, disVal,
                         Number, panelNumber),this, midedex_run.Properties.Resources.ActionDisDev));
 					break;
 				// Enable sends the loop byte with bit 7 clear, for example 1 for loop 2.
 				case "SET_ENABLE":
 					// формируем реакцию на сообщение включения устройства
-					AddReact(new React(Packet.CreateRequest(address, (byte) loopAddress, loopNumber,
+					AddReact(new React(Packet.CreateRequest(address, loopAddress, loopNumber,
 						Number, panelNumber),this, midedex_run.Properties.Resources.ActionEnDev));
 					break;
 			}
