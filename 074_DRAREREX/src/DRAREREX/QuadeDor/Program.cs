@@ -78,7 +78,7 @@ namespace DRAREREX.QuadeDor
                 case "TEXECOM_AREA":
                 case "TEXECOM_OUTPUT":
                 case "TEXECOM_ZONE":
-                    return new Intellect.Objects.IntegrationTreeBase((Msg)msg);
+                    return new Intellect.Objects.IntegrationTreeBase(msg);
 
                 default:
                     throw new InvalidOperationException("Bad tree structure");

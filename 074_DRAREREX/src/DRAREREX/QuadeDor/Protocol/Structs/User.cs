@@ -134,7 +134,7 @@ namespace DRAREREX.QuadeDor.Protocol.Structs
 
             foreach (var ap in SprParser.Get().GetAccessPoints(user, true)) //получает только зоны отвечающие за проход, имеющих привязку к СКУД и с Rx устройством
             {
-                var currentAP = intChildren.Find(x => ((IntellectMessageHandler)x).SourceId == ap.Id);
+                var currentAP = intChildren.Find(x => x.SourceId == ap.Id);
                 if (currentAP != null)
                 {
                     // The area numbers; GetRawData turns them into the protocol's bitmap.
