@@ -82,8 +82,8 @@ namespace WinPak.WinPakRun.Objects
             }
             else
             {
-                var st1 = ((int)newState / 10) * 10;
-                var st2 = ((int)newState / 100) * 100 + newState % 10;
+                var st1 = (newState / 10) * 10;
+                var st2 = (newState / 100) * 100 + newState % 10;
 
                 result.Add(st1.ToString());
                 result.Add(st2.ToString());
