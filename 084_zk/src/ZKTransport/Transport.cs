@@ -60,7 +60,7 @@ namespace ZKTransport
                     var timeoutTask = Task.Delay(1000, _token);
                     // The outer await rethrows a connect failure or a cancellation from whichever
                     // task finished first.
-                    await await Task.WhenAny(tcpClient.ConnectAsync(ip, (int)port), timeoutTask);
+                    await await Task.WhenAny(tcpClient.ConnectAsync(ip, port), timeoutTask);
                     // Checking the timeout task rather than the connect task means a connect that
                     // ends in the same instant still counts as unanswered.
                     if (timeoutTask.IsCompleted)

@@ -885,7 +885,7 @@ namespace zk.run
                                 usefulDoors.FirstOrDefault(d => d.CoreId == ap.Id))
                             .Where(g => g.Key != null)
                             .ToDictionary(
-                                g => (byte)g.Key.Number,
+                                g => g.Key.Number,
                                 g => g.Select(ap => ap.TimeZone).Distinct().ToList());
                 if (doorToTimeZones.Count == 0)
                 {
@@ -964,7 +964,7 @@ namespace zk.run
                                 usefulDoors.FirstOrDefault(d => d.CoreId == ap.Id))
                             .Where(g => g.Key != null)
                             .ToDictionary(
-                                g => (byte)g.Key.Number,
+                                g => g.Key.Number,
                                 g => g.Select(ap => ap.TimeZone).Distinct().ToList());
                 if (doorToTimeZones.Count == 0)
                 {
