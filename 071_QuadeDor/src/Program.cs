@@ -29,15 +29,15 @@ namespace QuadeDor
             switch (msg.SourceType)
             {
                 case "SYMMETRY_MONITOR":
-                    return (SymmetryTreeBase)new SymmetryMonitor(msg, _eventsAll, "ARM");
+                    return new SymmetryMonitor(msg, _eventsAll, "ARM");
                 case "SYMMETRY_OUTPUT":
-                    return (SymmetryTreeBase)new SymmetryOutput(msg, _eventsAll, "ARM");
+                    return new SymmetryOutput(msg, _eventsAll, "ARM");
                 case "SYMMETRY_PANEL":
-                    return (SymmetryTreeBase)new SymmetryPanel(msg, _eventsAll, "ARM");
+                    return new SymmetryPanel(msg, _eventsAll, "ARM");
                 case "SYMMETRY_READER":
-                    return (SymmetryTreeBase)new SymmetryReader(msg, _eventsAll, "ARM");
+                    return new SymmetryReader(msg, _eventsAll, "ARM");
                 case "SYMMETRY_DOOR":
-                    return (SymmetryTreeBase)new SymmetryDoor(msg, _eventsAll, "ARM");
+                    return new SymmetryDoor(msg, _eventsAll, "ARM");
                 default:
                     throw new InvalidOperationException("Bad tree structure");
             }
@@ -61,7 +61,7 @@ namespace QuadeDor
                 _eventsAll = ReadConf<Event>("Symmetry_routing.json").Where<Event>(x => x.ResetMnemonic != 0).ToList<Event>();
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);
-                Application.Run((Form)new DebugForm.DebugForm(new SymmetryServer(args[0], new JaldeRen.CreateChildDelegate(createDelegate), _eventsAll), (ushort)2404, Symmetry_run.Properties.Resources.notifyIcon_Icon, Symmetry_run.Properties.Resources.LoggerCaption));
+                Application.Run(new DebugForm.DebugForm(new SymmetryServer(args[0], new JaldeRen.CreateChildDelegate(createDelegate), _eventsAll), (ushort)2404, Symmetry_run.Properties.Resources.notifyIcon_Icon, Symmetry_run.Properties.Resources.LoggerCaption));
             }
         }
 

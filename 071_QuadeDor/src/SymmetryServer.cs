@@ -103,14 +103,14 @@ namespace QuadeDor
         {
             if (ClearRequest.Count<XML_AlarmClearRequest>() == 0)
                 return;
-            Task.Factory.StartNew((Action)(() => this._transport.ProcessAlerts(ClearRequest)));
+            Task.Factory.StartNew(() => this._transport.ProcessAlerts(ClearRequest));
         }
 
         internal void SendCommand(XML_SendDeviceCommandRequest[] command)
         {
             if (command.Count<XML_SendDeviceCommandRequest>() == 0)
                 return;
-            Task.Factory.StartNew((Action)(() => this._transport.SendCommand(command)));
+            Task.Factory.StartNew(() => this._transport.SendCommand(command));
         }
 
         /// <summary>
@@ -312,7 +312,7 @@ namespace QuadeDor
         {
             base.onInit(message);
             // Setup runs on a pool thread after a one second delay so onInit returns at once.
-            Task.Factory.StartNew((Action)(() =>
+            Task.Factory.StartNew(() =>
            {
                Thread.Sleep(1000);
                this._transport = new Transport();
@@ -329,7 +329,7 @@ namespace QuadeDor
                    IsBackground = true
                };
                this._keepAlive.Start();
-           }));
+           });
         }
 
         /// <summary>

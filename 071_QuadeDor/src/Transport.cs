@@ -57,7 +57,7 @@ namespace QuadeDor
                 this.G4TAPI.InnerChannel.Closed += new EventHandler(this.closed);
                 this.G4TAPI.InnerChannel.Faulted += new EventHandler(this.faulted);
                 this.G4TAPI.InnerChannel.Opened += new EventHandler(this.opened);
-                ((ICommunicationObject)this.G4TAPI.InnerChannel).Open();
+                this.G4TAPI.InnerChannel.Open();
             }
             catch (Exception ex)
             {
@@ -117,7 +117,7 @@ namespace QuadeDor
             {
                 this.ErrorEvent?.Invoke(this, new ErrorEventArgs(string.Format("ReadConfiguration: {0}", ex.Message)));
                 Trace.WriteLine(string.Format("symmetry: ReadConfiguration: {0}", ex.Message));
-                return (XML_Device[])null;
+                return null;
             }
         }
 
@@ -131,7 +131,7 @@ namespace QuadeDor
             {
                 this.ErrorEvent?.Invoke(this, new ErrorEventArgs(string.Format("GetStatus: {0}", ex.Message)));
                 Trace.WriteLine(string.Format("symmetry: GetStatus: {0}", ex.Message));
-                return (XML_DeviceStatus[])null;
+                return null;
             }
         }
 
@@ -158,7 +158,7 @@ namespace QuadeDor
             {
                 this.ErrorEvent?.Invoke(this, new ErrorEventArgs(string.Format("GetCommands: {0}", ex.Message)));
                 Trace.WriteLine(string.Format("symmetry: GetCommands: {0}", ex.Message));
-                return (XML_Command[])null;
+                return null;
             }
         }
 
@@ -301,7 +301,7 @@ namespace QuadeDor
             {
                 this.ErrorEvent?.Invoke(this, new ErrorEventArgs(string.Format("GetEvents: {0}", ex.Message)));
                 Trace.WriteLine(string.Format("symmetry: GetEvents: {0}", ex.Message));
-                return (XML_Activity[])null;
+                return null;
             }
         }
     }
