@@ -82,11 +82,11 @@ namespace WinPak.WinPakRun.Objects
             }
             else
             {
-                var st1 = (newState / 10) * 10;
-                var st2 = (newState / 100) * 100 + newState % 10;
+                var tensPart = (newState / 10) * 10;
+                var hundredsAndUnitsPart = (newState / 100) * 100 + newState % 10;
 
-                result.Add(st1.ToString());
-                result.Add(st2.ToString());
+                result.Add(tensPart.ToString());
+                result.Add(hundredsAndUnitsPart.ToString());
             }
             return result;
         }
