@@ -36,7 +36,7 @@ namespace QuadeDor.suprema_run.SDK.BioStar1.Devices.DeviceCommands
             int tempUserCount = 0;
             // The XStation bulk write returns no fingerprint count, so fingerprintCount always
             // comes back 0.
-            int h = 0;
+            int tempFingerprintCount = 0;
             // If Disable fails the write is not attempted and the temp counts stay 0, so all
             // counts come back 0 with the Disable error.
             BSError e = execute(() => {
@@ -45,7 +45,7 @@ namespace QuadeDor.suprema_run.SDK.BioStar1.Devices.DeviceCommands
             timeScheduleCount = tempTimeScheduleCount;
             accessGroupCount = tempAccessGroupCount;
             userCount = tempUserCount;
-            fingerprintCount = h;
+            fingerprintCount = tempFingerprintCount;
             return e;
         }
 
