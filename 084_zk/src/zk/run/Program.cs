@@ -89,7 +89,7 @@ namespace zk.run
 
 			// Application.Run blocks until the debug form closes, and the driver runs for that
 			// time.
-			DebugForm.DebugForm debug = new DebugForm.DebugForm(new Root(args[0], createDelegate), 2299, Resources.notifyIcon, Resources.LoggerCaption);
+			DebugForm.DebugForm debug = new DebugForm.DebugForm(new Root(args[0], createDelegate), Notices.Consts.PORT, Resources.notifyIcon, Resources.LoggerCaption);
 			Application.Run(debug);
         }
     }
