@@ -61,7 +61,7 @@ namespace QuadeDor
                 _eventsAll = ReadConf<Event>("Symmetry_routing.json").Where<Event>(x => x.ResetMnemonic != 0).ToList<Event>();
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);
-                Application.Run(new DebugForm.DebugForm(new SymmetryServer(args[0], new JaldeRen.CreateChildDelegate(createDelegate), _eventsAll), (ushort)2404, Symmetry_run.Properties.Resources.notifyIcon_Icon, Symmetry_run.Properties.Resources.LoggerCaption));
+                Application.Run(new DebugForm.DebugForm(new SymmetryServer(args[0], new JaldeRen.CreateChildDelegate(createDelegate), _eventsAll), 2404, Symmetry_run.Properties.Resources.notifyIcon_Icon, Symmetry_run.Properties.Resources.LoggerCaption));
             }
         }
 
