@@ -29,10 +29,10 @@ namespace zk.run.ControllerDB
             var data = packet.GetDataAsParamsList();
             foreach (var row in data)
             {
-                Table row1;
-                if (!Table.TryParse(row, out row1))
+                Table table;
+                if (!Table.TryParse(row, out table))
                     return false;
-                tables.Add(row1);
+                tables.Add(table);
             }
             // Tables sorted by number; lookups by name return the first match if names repeat.
             tables.Sort((t1, t2) => t1.Index.CompareTo(t2.Index));

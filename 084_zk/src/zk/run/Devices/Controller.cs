@@ -428,7 +428,7 @@ namespace zk.run.Devices
                 try
                 {
                     int errorCode;
-                    var params1 = Wrapper.GetDeviceParam(handle, out errorCode, getBasicInfoRequestPacket().ToArray());
+                    var basicInfo = Wrapper.GetDeviceParam(handle, out errorCode, getBasicInfoRequestPacket().ToArray());
                     if (errorCode != 0)
                     {
                         Trace.WriteLine($"zk at {CoreId} GetDeviceParam failed! {errorCode}");
@@ -446,7 +446,7 @@ namespace zk.run.Devices
                     var connectInfo = string.Empty;
                     try
                     {
-                        connectInfo = checkControlerUniqueData(params1);
+                        connectInfo = checkControlerUniqueData(basicInfo);
                     }
                     catch (Exception ex)
                     {
@@ -732,10 +732,10 @@ namespace zk.run.Devices
             // write, and groups already written stay on the device.
             foreach (var request in getConfigurationData())
             {
-                var request1 = string.Join(
+                var requestText = string.Join(
                     ",",
                     request.Select(p => p.Key + "=" + p.Value));
-                var errorCode = Wrapper.SetDeviceParam(handle, request1);
+                var errorCode = Wrapper.SetDeviceParam(handle, requestText);
                 if (errorCode != 0)
                 {
                     return errorCode;
