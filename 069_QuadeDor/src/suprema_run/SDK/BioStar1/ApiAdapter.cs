@@ -95,8 +95,7 @@ namespace QuadeDor.suprema_run.SDK.BioStar1
                 return BSError.SocketClosed;
             }
 
-            var result = DeviceManager.GetDeviceID(_handle, out deviceId, out deviceType);
-            return result;
+            return DeviceManager.GetDeviceID(_handle, out deviceId, out deviceType);
         }
 
         /// <summary>
