@@ -42,14 +42,14 @@ namespace QuadeDor
 		/// </summary>
 		internal byte[] ToArrayByte()
 		{
-			var hackId = new byte[2];
-			System.Array.Copy(System.BitConverter.GetBytes(IdMessage).ToArray(), 0, hackId, 0, 2);
+			var idBytes = new byte[2];
+			System.Array.Copy(System.BitConverter.GetBytes(IdMessage).ToArray(), 0, idBytes, 0, 2);
 
-			var hackLength = new byte[2];
-			System.Array.Copy(System.BitConverter.GetBytes(LengthData).ToArray(), 0, hackLength, 0, 2);
+			var lengthBytes = new byte[2];
+			System.Array.Copy(System.BitConverter.GetBytes(LengthData).ToArray(), 0, lengthBytes, 0, 2);
 
-			return hackId
-				.Concat(hackLength)
+			return idBytes
+				.Concat(lengthBytes)
 				.Concat(new byte[] { (byte)TypeMessage })
 				.Concat(Data)
 				.ToArray();
