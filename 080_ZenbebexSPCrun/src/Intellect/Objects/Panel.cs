@@ -281,10 +281,10 @@ namespace Zenbebex.SPC.run.Intellect.Objects
         /// </summary>
         private void onChildrenControlResponse<T>(CommandResponseEx response) where T : IntellectObjectBase
         {
-            var o = FindFirstChild<T>(io => io.Number == response.Number);
-            if (o != null)
+            var child = FindFirstChild<T>(io => io.Number == response.Number);
+            if (child != null)
             {
-                o.SendMessage(response);
+                child.SendMessage(response);
             }
         }
 
@@ -296,10 +296,10 @@ namespace Zenbebex.SPC.run.Intellect.Objects
         {
             foreach (var state in response.States)
             {
-                var o = FindFirstChild<T>(io => io.Number == state.Key);
-                if (o != null)
+                var child = FindFirstChild<T>(io => io.Number == state.Key);
+                if (child != null)
                 {
-                    o.State = state.Value;
+                    child.State = state.Value;
                 }
             }
         }
