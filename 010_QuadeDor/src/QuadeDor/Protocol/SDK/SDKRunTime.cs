@@ -426,9 +426,9 @@ namespace QuadeDor.Protocol.SDK
 
                     evName = "REENTRY_ATTEMPT";
 
-                    var thc = repeat_info.szCardNo;
+                    var repeatCardNo = repeat_info.szCardNo;
                     // Repeat-entry info has no user id, so the user is found by card number only.
-                    runtime.findUser(null, thc, out user, out card);
+                    runtime.findUser(null, repeatCardNo, out user, out card);
                     break;
 
                 case EM_ALARM_TYPE.ALARM_ACCESS_CTL_DURESS:
@@ -440,10 +440,10 @@ namespace QuadeDor.Protocol.SDK
 
                     evName = "DURESS";
 
-                    var uid1 = duress_info.szUserID.Replace("\0", "");
-                    var hc1 = duress_info.szCardNo;
+                    var duressUserId = duress_info.szUserID.Replace("\0", "");
+                    var duressCardNo = duress_info.szCardNo;
 
-                    runtime.findUser(uid1, hc1, out user, out card);
+                    runtime.findUser(duressUserId, duressCardNo, out user, out card);
 
                     door?.SetAlarmState(evName);
                     break;
@@ -1723,18 +1723,18 @@ namespace QuadeDor.Protocol.SDK
             outa.stuFingerprintCaps = new NET_ACCESS_FINGERPRINT_CAPS();
             outa.stuFaceCaps = new NET_ACCESS_FACE_CAPS();
 
-            var ptr1 = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_IN_AC_CAPS)));
-            var ptr2 = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_OUT_AC_CAPS)));
+            var inPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_IN_AC_CAPS)));
+            var outPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_OUT_AC_CAPS)));
 
             try
             {
-                Marshal.StructureToPtr(ina, ptr1, true);
-                Marshal.StructureToPtr(outa, ptr2, true);
+                Marshal.StructureToPtr(ina, inPtr, true);
+                Marshal.StructureToPtr(outa, outPtr, true);
 
                 try
                 {
                     if (
-                        !NETClient.GetDevCaps(lid, EM_DEVCAP_TYPE.ACCESSCONTROL_CAPS, ptr1, ptr2, 5000)
+                        !NETClient.GetDevCaps(lid, EM_DEVCAP_TYPE.ACCESSCONTROL_CAPS, inPtr, outPtr, 5000)
                     )
                     {
                         Trace.TraceWarning($"melnonex:{Controller.CoreType}:{Controller.CoreId}:GetDevCaps({EM_DEVCAP_TYPE.ACCESSCONTROL_CAPS}):{NETClient.GetLastError()}");
@@ -1749,7 +1749,7 @@ namespace QuadeDor.Protocol.SDK
                     return res;
                 }
 
-                outa = (NET_OUT_AC_CAPS)Marshal.PtrToStructure(ptr2, typeof(NET_OUT_AC_CAPS));
+                outa = (NET_OUT_AC_CAPS)Marshal.PtrToStructure(outPtr, typeof(NET_OUT_AC_CAPS));
 
                 if (outa.stuACCaps.bAsynAuth)
                     feat |= ACFeatures.AsynAuth;
@@ -1805,8 +1805,8 @@ namespace QuadeDor.Protocol.SDK
             }
             finally
             {
-                Marshal.FreeHGlobal(ptr1);
-                Marshal.FreeHGlobal(ptr2);
+                Marshal.FreeHGlobal(inPtr);
+                Marshal.FreeHGlobal(outPtr);
             }
         }
 
@@ -1827,18 +1827,18 @@ namespace QuadeDor.Protocol.SDK
                 dwSize = (uint)Marshal.SizeOf(typeof(NET_OUT_GET_FACEINFO_CAPS))
             };
 
-            var ptr1 = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_IN_GET_FACEINFO_CAPS)));
-            var ptr2 = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_OUT_GET_FACEINFO_CAPS)));
+            var inPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_IN_GET_FACEINFO_CAPS)));
+            var outPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_OUT_GET_FACEINFO_CAPS)));
 
             try
             {
-                Marshal.StructureToPtr(inf, ptr1, true);
-                Marshal.StructureToPtr(outf, ptr2, true);
+                Marshal.StructureToPtr(inf, inPtr, true);
+                Marshal.StructureToPtr(outf, outPtr, true);
 
                 try
                 {
                     if (
-                        !NETClient.GetDevCaps(lid, EM_DEVCAP_TYPE.FACEINFO_CAPS, ptr1, ptr2, 5000)
+                        !NETClient.GetDevCaps(lid, EM_DEVCAP_TYPE.FACEINFO_CAPS, inPtr, outPtr, 5000)
                     )
                     {
                         Trace.TraceError($"melnonex:{Controller.CoreType}:{Controller.CoreId}:GetDevCaps({EM_DEVCAP_TYPE.FACEINFO_CAPS}):{NETClient.GetLastError()}");
@@ -1851,7 +1851,7 @@ namespace QuadeDor.Protocol.SDK
                     return new FaceInfoCaps();
                 }
 
-                outf = (NET_OUT_GET_FACEINFO_CAPS)Marshal.PtrToStructure(ptr2, typeof(NET_OUT_GET_FACEINFO_CAPS));
+                outf = (NET_OUT_GET_FACEINFO_CAPS)Marshal.PtrToStructure(outPtr, typeof(NET_OUT_GET_FACEINFO_CAPS));
 
                 return new FaceInfoCaps
                 {
@@ -1868,8 +1868,8 @@ namespace QuadeDor.Protocol.SDK
             }
             finally
             {
-                Marshal.FreeHGlobal(ptr1);
-                Marshal.FreeHGlobal(ptr2);
+                Marshal.FreeHGlobal(inPtr);
+                Marshal.FreeHGlobal(outPtr);
             }
         }
 
@@ -1962,17 +1962,17 @@ namespace QuadeDor.Protocol.SDK
                     setConfig(lid, cfg, doorNumber, token);
                 }
 
-                var cfg2 = default(NET_CTRL_ACCESS_OPEN);
-                cfg2.dwSize = (uint)Marshal.SizeOf(typeof(NET_CTRL_ACCESS_OPEN));
-                cfg2.nChannelID = doorNumber;
-                cfg2.szTargetID = IntPtr.Zero;
+                var openParam = default(NET_CTRL_ACCESS_OPEN);
+                openParam.dwSize = (uint)Marshal.SizeOf(typeof(NET_CTRL_ACCESS_OPEN));
+                openParam.nChannelID = doorNumber;
+                openParam.szTargetID = IntPtr.Zero;
 
                 var ptr = IntPtr.Zero;
 
                 try
                 {
                     ptr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_CTRL_ACCESS_OPEN)));
-                    Marshal.StructureToPtr(cfg2, ptr, true);
+                    Marshal.StructureToPtr(openParam, ptr, true);
 
                     if (!NETClient.ControlDevice(lid, EM_CtrlType.ACCESS_OPEN, ptr, 10000))
                         throw new Exception(NETClient.GetLastError());
@@ -1997,16 +1997,16 @@ namespace QuadeDor.Protocol.SDK
                     setConfig(lid, cfg, doorNumber, token);
                 }
 
-                var cfg2 = default(NET_CTRL_ACCESS_CLOSE);
-                cfg2.dwSize = (uint)Marshal.SizeOf(typeof(NET_CTRL_ACCESS_CLOSE));
-                cfg2.nChannelID = doorNumber;
+                var closeParam = default(NET_CTRL_ACCESS_CLOSE);
+                closeParam.dwSize = (uint)Marshal.SizeOf(typeof(NET_CTRL_ACCESS_CLOSE));
+                closeParam.nChannelID = doorNumber;
 
                 var ptr = IntPtr.Zero;
 
                 try
                 {
                     ptr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_CTRL_ACCESS_CLOSE)));
-                    Marshal.StructureToPtr(cfg2, ptr, true);
+                    Marshal.StructureToPtr(closeParam, ptr, true);
 
                     if (!NETClient.ControlDevice(lid, EM_CtrlType.ACCESS_CLOSE, ptr, 10000))
                         throw new Exception(NETClient.GetLastError());
@@ -2040,20 +2040,20 @@ namespace QuadeDor.Protocol.SDK
                 }
 
 
-                var cfg2 = default(NET_CTRL_ACCESS_OPEN);
-                cfg2.dwSize = (uint)Marshal.SizeOf(typeof(NET_CTRL_ACCESS_OPEN));
-                cfg2.nChannelID = doorNumber;
-                cfg2.szTargetID = IntPtr.Zero;
-                cfg2.emOpenDoorType = EM_OPEN_DOOR_TYPE.REMOTE;
-                cfg2.emRemoteCheckCode = EM_REMOTE_CHECK_CODE.EM_REMOTE_CHECK_CODE_SUCCESS;
-                cfg2.szUserID = userId;
+                var openParam = default(NET_CTRL_ACCESS_OPEN);
+                openParam.dwSize = (uint)Marshal.SizeOf(typeof(NET_CTRL_ACCESS_OPEN));
+                openParam.nChannelID = doorNumber;
+                openParam.szTargetID = IntPtr.Zero;
+                openParam.emOpenDoorType = EM_OPEN_DOOR_TYPE.REMOTE;
+                openParam.emRemoteCheckCode = EM_REMOTE_CHECK_CODE.EM_REMOTE_CHECK_CODE_SUCCESS;
+                openParam.szUserID = userId;
 
                 var ptr = IntPtr.Zero;
 
                 try
                 {
                     ptr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_CTRL_ACCESS_OPEN)));
-                    Marshal.StructureToPtr(cfg2, ptr, true);
+                    Marshal.StructureToPtr(openParam, ptr, true);
 
                     if (!NETClient.ControlDevice(lid, EM_CtrlType.ACCESS_OPEN, ptr, 10000))
                         throw new Exception(NETClient.GetLastError());
@@ -2075,19 +2075,19 @@ namespace QuadeDor.Protocol.SDK
         {
             return enqueueJob((lid, token) =>
             {
-                var cfg2 = default(NET_CTRL_ACCESS_OPEN);
-                cfg2.dwSize = (uint)Marshal.SizeOf(typeof(NET_CTRL_ACCESS_OPEN));
-                cfg2.nChannelID = doorNumber;
-                cfg2.szTargetID = IntPtr.Zero;
-                cfg2.emOpenDoorType = EM_OPEN_DOOR_TYPE.UNKNOWN;
-                cfg2.emRemoteCheckCode = EM_REMOTE_CHECK_CODE.EM_REMOTE_CHECK_CODE_FAIL;
-                cfg2.szUserID = userId;
+                var openParam = default(NET_CTRL_ACCESS_OPEN);
+                openParam.dwSize = (uint)Marshal.SizeOf(typeof(NET_CTRL_ACCESS_OPEN));
+                openParam.nChannelID = doorNumber;
+                openParam.szTargetID = IntPtr.Zero;
+                openParam.emOpenDoorType = EM_OPEN_DOOR_TYPE.UNKNOWN;
+                openParam.emRemoteCheckCode = EM_REMOTE_CHECK_CODE.EM_REMOTE_CHECK_CODE_FAIL;
+                openParam.szUserID = userId;
                 var ptr = IntPtr.Zero;
 
                 try
                 {
                     ptr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_CTRL_ACCESS_OPEN)));
-                    Marshal.StructureToPtr(cfg2, ptr, true);
+                    Marshal.StructureToPtr(openParam, ptr, true);
 
                     return true;
                 }
@@ -2353,11 +2353,11 @@ namespace QuadeDor.Protocol.SDK
                 pbyFingerData = Marshal.AllocHGlobal(N)
             };
 
-            var ptr1 = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_IN_ACCESS_FINGERPRINT_SERVICE_GET)));
-            Marshal.StructureToPtr(ina, ptr1, true);
+            var inPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_IN_ACCESS_FINGERPRINT_SERVICE_GET)));
+            Marshal.StructureToPtr(ina, inPtr, true);
 
-            var ptr2 = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_OUT_ACCESS_FINGERPRINT_SERVICE_GET)));
-            Marshal.StructureToPtr(outa, ptr2, true);
+            var outPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_OUT_ACCESS_FINGERPRINT_SERVICE_GET)));
+            Marshal.StructureToPtr(outa, outPtr, true);
 
             try
             {
@@ -2365,19 +2365,19 @@ namespace QuadeDor.Protocol.SDK
                     !NETClient.OperateAccessFingerprintService(
                         lid,
                         EM_ACCESS_CTL_FINGERPRINT_SERVICE.GET,
-                        ptr1,
-                        ptr2,
+                        inPtr,
+                        outPtr,
                         5000)
                 )
                     return false;
 
-                var res1 = (NET_OUT_ACCESS_FINGERPRINT_SERVICE_GET)Marshal.PtrToStructure(ptr2, typeof(NET_OUT_ACCESS_FINGERPRINT_SERVICE_GET));
+                var fingerprintsOut = (NET_OUT_ACCESS_FINGERPRINT_SERVICE_GET)Marshal.PtrToStructure(outPtr, typeof(NET_OUT_ACCESS_FINGERPRINT_SERVICE_GET));
 
-                for (int i = 0; i < res1.nRetFingerPrintCount; ++i)
+                for (int i = 0; i < fingerprintsOut.nRetFingerPrintCount; ++i)
                 {
-                    var arr = new byte[res1.nSinglePacketLength];
+                    var arr = new byte[fingerprintsOut.nSinglePacketLength];
                     Marshal.Copy(
-                        IntPtr.Add(res1.pbyFingerData, i * res1.nSinglePacketLength),
+                        IntPtr.Add(fingerprintsOut.pbyFingerData, i * fingerprintsOut.nSinglePacketLength),
                         arr,
                         0,
                         arr.Length
@@ -2390,8 +2390,8 @@ namespace QuadeDor.Protocol.SDK
             finally
             {
                 Marshal.FreeHGlobal(outa.pbyFingerData);
-                Marshal.FreeHGlobal(ptr1);
-                Marshal.FreeHGlobal(ptr2);
+                Marshal.FreeHGlobal(inPtr);
+                Marshal.FreeHGlobal(outPtr);
             }
         }
 
@@ -2492,40 +2492,40 @@ namespace QuadeDor.Protocol.SDK
         /// </summary>
         private void addUserG2(IntPtr lid, User user, IReadOnlyDictionary<int, int> doorToTimesection, CancellationToken token)
         {
-            var p5 = default(NET_ACCESS_USER_INFO);
+            var userInfo = default(NET_ACCESS_USER_INFO);
 
-            p5.szUserID = user.Id;
-            p5.szName = user.GetFullName();
-            p5.szPsw = user.PinCode;
-            p5.emUserType = EM_USER_TYPE.NORMAL;
-            p5.nDoors = new int[32];
-            p5.nTimeSectionNo = new int[32];
-            foreach (var x in doorToTimesection.Take(p5.nDoors.Length).Select((kvp, idx) => new { idx, kvp.Key, kvp.Value }))
+            userInfo.szUserID = user.Id;
+            userInfo.szName = user.GetFullName();
+            userInfo.szPsw = user.PinCode;
+            userInfo.emUserType = EM_USER_TYPE.NORMAL;
+            userInfo.nDoors = new int[32];
+            userInfo.nTimeSectionNo = new int[32];
+            foreach (var x in doorToTimesection.Take(userInfo.nDoors.Length).Select((kvp, idx) => new { idx, kvp.Key, kvp.Value }))
             {
-                p5.nDoors[x.idx] = x.Key;
-                p5.nTimeSectionNo[x.idx] = x.Value;
+                userInfo.nDoors[x.idx] = x.Key;
+                userInfo.nTimeSectionNo[x.idx] = x.Value;
             }
 
-            p5.nDoorNum = p5.nTimeSectionNum = Math.Min(doorToTimesection.Count, 32);
+            userInfo.nDoorNum = userInfo.nTimeSectionNum = Math.Min(doorToTimesection.Count, 32);
 
             var begin = user.Begin == null ? DateTime.Now : user.Begin.Value;
             var end = user.Expired == null ? DateTime.Now.AddYears(10) : user.Expired.Value;
 
-            p5.stuValidStartTime.dwYear = (uint)begin.Year;
-            p5.stuValidStartTime.dwMonth = (uint)begin.Month;
-            p5.stuValidStartTime.dwDay = (uint)begin.Day;
-            p5.stuValidStartTime.dwHour = (uint)begin.Hour;
-            p5.stuValidStartTime.dwMinute = (uint)begin.Minute;
-            p5.stuValidStartTime.dwSecond = (uint)begin.Second;
+            userInfo.stuValidStartTime.dwYear = (uint)begin.Year;
+            userInfo.stuValidStartTime.dwMonth = (uint)begin.Month;
+            userInfo.stuValidStartTime.dwDay = (uint)begin.Day;
+            userInfo.stuValidStartTime.dwHour = (uint)begin.Hour;
+            userInfo.stuValidStartTime.dwMinute = (uint)begin.Minute;
+            userInfo.stuValidStartTime.dwSecond = (uint)begin.Second;
 
-            p5.stuValidEndTime.dwYear = (uint)end.Year;
-            p5.stuValidEndTime.dwMonth = (uint)end.Month;
-            p5.stuValidEndTime.dwDay = (uint)end.Day;
-            p5.stuValidEndTime.dwHour = (uint)end.Hour;
-            p5.stuValidEndTime.dwMinute = (uint)end.Minute;
-            p5.stuValidEndTime.dwSecond = (uint)end.Second;
+            userInfo.stuValidEndTime.dwYear = (uint)end.Year;
+            userInfo.stuValidEndTime.dwMonth = (uint)end.Month;
+            userInfo.stuValidEndTime.dwDay = (uint)end.Day;
+            userInfo.stuValidEndTime.dwHour = (uint)end.Hour;
+            userInfo.stuValidEndTime.dwMinute = (uint)end.Minute;
+            userInfo.stuValidEndTime.dwSecond = (uint)end.Second;
 
-            if (!NETClient.InsertOperateAccessUserService(lid, new[] { p5 }, out var res, 5000))
+            if (!NETClient.InsertOperateAccessUserService(lid, new[] { userInfo }, out var res, 5000))
                 throw new Exception(res[0].emCode.ToString());
 
             {
@@ -2543,8 +2543,8 @@ namespace QuadeDor.Protocol.SDK
                         emType = EM_ACCESSCTLCARD_TYPE.GENERAL,
                         szUserID = user.Id
                     };
-                    if (!NETClient.InsertOperateAccessCardService(lid, new[] { info }, out var res4, 3000))
-                        throw new Exception(res4[0].emCode.ToString());
+                    if (!NETClient.InsertOperateAccessCardService(lid, new[] { info }, out var cardResult, 3000))
+                        throw new Exception(cardResult[0].emCode.ToString());
                 }
 
                 if (ACCaps.FPSupport == FPSupport.Yes)
@@ -2572,8 +2572,8 @@ namespace QuadeDor.Protocol.SDK
                             Marshal.Copy(arr, 0, fp, arr.Length);
                             info.szFingerPrintInfo = fp;
 
-                            if (!NETClient.InsertOperateAccessFingerprintService(lid, new[] { info }, out var res6, 3000))
-                                throw new Exception(res6[0].emCode.ToString());
+                            if (!NETClient.InsertOperateAccessFingerprintService(lid, new[] { info }, out var fingerprintResult, 3000))
+                                throw new Exception(fingerprintResult[0].emCode.ToString());
                         }
                         finally
                         {
@@ -2590,13 +2590,13 @@ namespace QuadeDor.Protocol.SDK
         private int doInsertUserG1(User user, IntPtr lid, CancellationToken token, ref NET_RECORDSET_ACCESS_CTL_CARD cardData)
         {
             // NET_CTRL_RECORDSET_INSERT_PARAM
-            var p8 = default(NET_CTRL_RECORDSET_INSERT_PARAM);
-            p8.dwSize = (uint)Marshal.SizeOf(typeof(NET_CTRL_RECORDSET_INSERT_PARAM));
-            p8.stuCtrlRecordSetInfo.dwSize = (uint)Marshal.SizeOf(typeof(NET_CTRL_RECORDSET_INSERT_IN));
-            p8.stuCtrlRecordSetInfo.emType = EM_NET_RECORD_TYPE.ACCESSCTLCARD;
-            p8.stuCtrlRecordSetInfo.nBufLen = Marshal.SizeOf(typeof(NET_RECORDSET_ACCESS_CTL_CARD));
+            var insertParam = default(NET_CTRL_RECORDSET_INSERT_PARAM);
+            insertParam.dwSize = (uint)Marshal.SizeOf(typeof(NET_CTRL_RECORDSET_INSERT_PARAM));
+            insertParam.stuCtrlRecordSetInfo.dwSize = (uint)Marshal.SizeOf(typeof(NET_CTRL_RECORDSET_INSERT_IN));
+            insertParam.stuCtrlRecordSetInfo.emType = EM_NET_RECORD_TYPE.ACCESSCTLCARD;
+            insertParam.stuCtrlRecordSetInfo.nBufLen = Marshal.SizeOf(typeof(NET_RECORDSET_ACCESS_CTL_CARD));
 
-            p8.stuCtrlRecordSetResult.dwSize = (uint)Marshal.SizeOf(typeof(NET_CTRL_RECORDSET_INSERT_OUT));
+            insertParam.stuCtrlRecordSetResult.dwSize = (uint)Marshal.SizeOf(typeof(NET_CTRL_RECORDSET_INSERT_OUT));
 
             IntPtr structPtr = IntPtr.Zero;
             IntPtr structPtr2 = IntPtr.Zero;
@@ -2605,20 +2605,20 @@ namespace QuadeDor.Protocol.SDK
                 structPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_RECORDSET_ACCESS_CTL_CARD)));
                 Marshal.StructureToPtr(cardData, structPtr, true);
 
-                p8.stuCtrlRecordSetInfo.pBuf = structPtr;
-                p8.stuCtrlRecordSetInfo.nBufLen = Marshal.SizeOf(typeof(NET_RECORDSET_ACCESS_CTL_CARD));
+                insertParam.stuCtrlRecordSetInfo.pBuf = structPtr;
+                insertParam.stuCtrlRecordSetInfo.nBufLen = Marshal.SizeOf(typeof(NET_RECORDSET_ACCESS_CTL_CARD));
 
                 structPtr2 = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_CTRL_RECORDSET_INSERT_PARAM)));
-                Marshal.StructureToPtr(p8, structPtr2, true);
+                Marshal.StructureToPtr(insertParam, structPtr2, true);
 
                 if (!NETClient.ControlDevice(lid, cardData.bEnableExtended ? EM_CtrlType.RECORDSET_INSERT_EX : EM_CtrlType.RECORDSET_INSERT, structPtr2, 10000))
                 {
                     throw new Exception(NETClient.GetLastError());
                 }
-                var result3 = (NET_CTRL_RECORDSET_INSERT_PARAM)Marshal.PtrToStructure(structPtr2, typeof(NET_CTRL_RECORDSET_INSERT_PARAM));
+                var insertResult = (NET_CTRL_RECORDSET_INSERT_PARAM)Marshal.PtrToStructure(structPtr2, typeof(NET_CTRL_RECORDSET_INSERT_PARAM));
 
-                _recToIdMap[result3.stuCtrlRecordSetResult.nRecNo] = user.Id;
-                return _idToRecMap[user.Id] = result3.stuCtrlRecordSetResult.nRecNo;
+                _recToIdMap[insertResult.stuCtrlRecordSetResult.nRecNo] = user.Id;
+                return _idToRecMap[user.Id] = insertResult.stuCtrlRecordSetResult.nRecNo;
             }
             finally
             {
@@ -2639,7 +2639,7 @@ namespace QuadeDor.Protocol.SDK
         /// </summary>
         private static JaldeRen.User.Card getFirstCard(IEnumerable<JaldeRen.User.Card> cards)
         {
-            return cards.FirstOrDefault(c => (ulong.TryParse(c.Facility, out var x1) ? x1 == 0 : true) && ulong.TryParse(c.Code, out var x2) && x2 != 0);
+            return cards.FirstOrDefault(c => (ulong.TryParse(c.Facility, out var facility) ? facility == 0 : true) && ulong.TryParse(c.Code, out var code) && code != 0);
         }
         /// <summary>
         /// Updates a first-generation record in place. If the card number changed, the record is
@@ -2648,60 +2648,60 @@ namespace QuadeDor.Protocol.SDK
         /// </summary>
         private int updateUserG1(IntPtr lid, User user, IReadOnlyDictionary<int, int> doorToTimesection, CancellationToken token)
         {
-            if (!_idToRecMap.TryGetValue(user.Id, out var recNo) || !getUserInfoG1(recNo, lid, token, out var p5))
+            if (!_idToRecMap.TryGetValue(user.Id, out var recNo) || !getUserInfoG1(recNo, lid, token, out var cardRecord))
                 throw new Exception(Resources.ErrorUserNotExists);
 
-            p5.szUserID = user.Id;
-            p5.szCardName = user.GetFullName();
-            p5.szPsw = user.PinCode;
-            p5.emStatus = EM_ACCESSCTLCARD_STATE.NORMAL;
+            cardRecord.szUserID = user.Id;
+            cardRecord.szCardName = user.GetFullName();
+            cardRecord.szPsw = user.PinCode;
+            cardRecord.emStatus = EM_ACCESSCTLCARD_STATE.NORMAL;
 
-            p5.emType = EM_ACCESSCTLCARD_TYPE.GENERAL;
-            p5.bNewDoor = true;
+            cardRecord.emType = EM_ACCESSCTLCARD_TYPE.GENERAL;
+            cardRecord.bNewDoor = true;
 
-            p5.nNewDoors = new int[128];
-            p5.nNewTimeSectionNo = new int[128];
-            foreach (var x in doorToTimesection.Take(p5.nNewDoors.Length).Select((kvp, idx) => new { idx, kvp.Key, kvp.Value }))
+            cardRecord.nNewDoors = new int[128];
+            cardRecord.nNewTimeSectionNo = new int[128];
+            foreach (var x in doorToTimesection.Take(cardRecord.nNewDoors.Length).Select((kvp, idx) => new { idx, kvp.Key, kvp.Value }))
             {
-                p5.nNewDoors[x.idx] = x.Key;
-                p5.nNewTimeSectionNo[x.idx] = x.Value;
+                cardRecord.nNewDoors[x.idx] = x.Key;
+                cardRecord.nNewTimeSectionNo[x.idx] = x.Value;
             }
-            p5.nNewTimeSectionNum = p5.nNewDoorNum = Math.Min(doorToTimesection.Count, 128);
+            cardRecord.nNewTimeSectionNum = cardRecord.nNewDoorNum = Math.Min(doorToTimesection.Count, 128);
 
             var begin = user.Begin == null ? DateTime.Now : user.Begin.Value;
             var end = user.Expired == null ? DateTime.Now.AddYears(10) : user.Expired.Value;
 
-            p5.stuValidStartTime.dwYear = (uint)begin.Year;
-            p5.stuValidStartTime.dwMonth = (uint)begin.Month;
-            p5.stuValidStartTime.dwDay = (uint)begin.Day;
-            p5.stuValidStartTime.dwHour = (uint)begin.Hour;
-            p5.stuValidStartTime.dwMinute = (uint)begin.Minute;
-            p5.stuValidStartTime.dwSecond = (uint)begin.Second;
+            cardRecord.stuValidStartTime.dwYear = (uint)begin.Year;
+            cardRecord.stuValidStartTime.dwMonth = (uint)begin.Month;
+            cardRecord.stuValidStartTime.dwDay = (uint)begin.Day;
+            cardRecord.stuValidStartTime.dwHour = (uint)begin.Hour;
+            cardRecord.stuValidStartTime.dwMinute = (uint)begin.Minute;
+            cardRecord.stuValidStartTime.dwSecond = (uint)begin.Second;
 
-            p5.stuValidEndTime.dwYear = (uint)end.Year;
-            p5.stuValidEndTime.dwMonth = (uint)end.Month;
-            p5.stuValidEndTime.dwDay = (uint)end.Day;
-            p5.stuValidEndTime.dwHour = (uint)end.Hour;
-            p5.stuValidEndTime.dwMinute = (uint)end.Minute;
-            p5.stuValidEndTime.dwSecond = (uint)end.Second;
+            cardRecord.stuValidEndTime.dwYear = (uint)end.Year;
+            cardRecord.stuValidEndTime.dwMonth = (uint)end.Month;
+            cardRecord.stuValidEndTime.dwDay = (uint)end.Day;
+            cardRecord.stuValidEndTime.dwHour = (uint)end.Hour;
+            cardRecord.stuValidEndTime.dwMinute = (uint)end.Minute;
+            cardRecord.stuValidEndTime.dwSecond = (uint)end.Second;
 
             var data = user.GetFingerprints().Where(fp => fp != null).ToArray();
 
             if (ACCaps.FPSupport != FPSupport.No)
             {
-                if (p5.bEnableExtended = data.Any())
+                if (cardRecord.bEnableExtended = data.Any())
                 {
-                    p5.stuFingerPrintInfoEx.nCount = data.Length;
-                    p5.stuFingerPrintInfoEx.nLength = data.Max(fp => fp.PacketLen);
-                    p5.stuFingerPrintInfoEx.nPacketLen = p5.stuFingerPrintInfoEx.nLength * p5.stuFingerPrintInfoEx.nCount;
-                    p5.stuFingerPrintInfoEx.nRealPacketLen = p5.stuFingerPrintInfoEx.nCount * p5.stuFingerPrintInfoEx.nLength;
-                    p5.stuFingerPrintInfoEx.pPacketData = Marshal.AllocHGlobal(p5.stuFingerPrintInfoEx.nPacketLen);
+                    cardRecord.stuFingerPrintInfoEx.nCount = data.Length;
+                    cardRecord.stuFingerPrintInfoEx.nLength = data.Max(fp => fp.PacketLen);
+                    cardRecord.stuFingerPrintInfoEx.nPacketLen = cardRecord.stuFingerPrintInfoEx.nLength * cardRecord.stuFingerPrintInfoEx.nCount;
+                    cardRecord.stuFingerPrintInfoEx.nRealPacketLen = cardRecord.stuFingerPrintInfoEx.nCount * cardRecord.stuFingerPrintInfoEx.nLength;
+                    cardRecord.stuFingerPrintInfoEx.pPacketData = Marshal.AllocHGlobal(cardRecord.stuFingerPrintInfoEx.nPacketLen);
                     var ptr = IntPtr.Zero;
 
                     for (int i = 0; i < data.Length; ++i)
                     {
                         var arr = Convert.FromBase64String(data[i].FingerPrintInfo);
-                        ptr = IntPtr.Add(p5.stuFingerPrintInfoEx.pPacketData, p5.stuFingerPrintInfoEx.nLength * i);
+                        ptr = IntPtr.Add(cardRecord.stuFingerPrintInfoEx.pPacketData, cardRecord.stuFingerPrintInfoEx.nLength * i);
                         Marshal.Copy(arr, 0, ptr, arr.Length);
                     }
                 }
@@ -2712,41 +2712,41 @@ namespace QuadeDor.Protocol.SDK
             
             // The device record is keyed by card number, so a different number cannot be updated
             // in place.
-            if (!string.Equals(p5.szCardNo ?? string.Empty, cardNo))
+            if (!string.Equals(cardRecord.szCardNo ?? string.Empty, cardNo))
             {
-                p5.szCardNo = cardNo;
+                cardRecord.szCardNo = cardNo;
                 removeUserG1(user, lid, token);
-                return doInsertUserG1(user, lid, token, ref p5);
+                return doInsertUserG1(user, lid, token, ref cardRecord);
             }
 
-            var ptr1 = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_RECORDSET_ACCESS_CTL_CARD)));
-            var ptr2 = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_CTRL_RECORDSET_PARAM)));
+            var cardPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_RECORDSET_ACCESS_CTL_CARD)));
+            var paramPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_CTRL_RECORDSET_PARAM)));
             try
             {
-                Marshal.StructureToPtr(p5, ptr1, true);
+                Marshal.StructureToPtr(cardRecord, cardPtr, true);
                 Marshal.StructureToPtr(new NET_CTRL_RECORDSET_PARAM
                 {
                     dwSize = (uint)Marshal.SizeOf(typeof(NET_CTRL_RECORDSET_PARAM)),
                     emType = EM_NET_RECORD_TYPE.ACCESSCTLCARD,
-                    pBuf = ptr1,
-                    nBufLen = (int)p5.dwSize,
-                }, ptr2, true);
+                    pBuf = cardPtr,
+                    nBufLen = (int)cardRecord.dwSize,
+                }, paramPtr, true);
 
-                if (!NETClient.ControlDevice(lid, p5.bEnableExtended ? EM_CtrlType.RECORDSET_UPDATE_EX : EM_CtrlType.RECORDSET_UPDATE, ptr2, 10000))
+                if (!NETClient.ControlDevice(lid, cardRecord.bEnableExtended ? EM_CtrlType.RECORDSET_UPDATE_EX : EM_CtrlType.RECORDSET_UPDATE, paramPtr, 10000))
                     throw new Exception(NETClient.GetLastError());
 
-                var res = (NET_CTRL_RECORDSET_PARAM)Marshal.PtrToStructure(ptr2, typeof(NET_CTRL_RECORDSET_PARAM));
-                p5 = (NET_RECORDSET_ACCESS_CTL_CARD)Marshal.PtrToStructure(ptr1, typeof(NET_RECORDSET_ACCESS_CTL_CARD));
+                var res = (NET_CTRL_RECORDSET_PARAM)Marshal.PtrToStructure(paramPtr, typeof(NET_CTRL_RECORDSET_PARAM));
+                cardRecord = (NET_RECORDSET_ACCESS_CTL_CARD)Marshal.PtrToStructure(cardPtr, typeof(NET_RECORDSET_ACCESS_CTL_CARD));
 
-                return p5.nRecNo;
+                return cardRecord.nRecNo;
             }
             finally
             {
-                if (p5.stuFingerPrintInfoEx.pPacketData != IntPtr.Zero)
-                    Marshal.FreeHGlobal(p5.stuFingerPrintInfoEx.pPacketData);
+                if (cardRecord.stuFingerPrintInfoEx.pPacketData != IntPtr.Zero)
+                    Marshal.FreeHGlobal(cardRecord.stuFingerPrintInfoEx.pPacketData);
 
-                Marshal.FreeHGlobal(ptr1);
-                Marshal.FreeHGlobal(ptr2);
+                Marshal.FreeHGlobal(cardPtr);
+                Marshal.FreeHGlobal(paramPtr);
             }
         }
 
@@ -2756,40 +2756,40 @@ namespace QuadeDor.Protocol.SDK
         /// </summary>
         private void updateUserG2(IntPtr lid, User user, IReadOnlyDictionary<int, int> doorToTimesection, CancellationToken token)
         {
-            var p5 = default(NET_ACCESS_USER_INFO);
+            var userInfo = default(NET_ACCESS_USER_INFO);
 
-            p5.szUserID = user.Id;
-            p5.szName = user.GetFullName();
-            p5.szPsw = user.PinCode;
-            p5.emUserType = EM_USER_TYPE.NORMAL;
-            p5.nDoors = new int[32];
-            p5.nTimeSectionNo = new int[32];
-            foreach (var x in doorToTimesection.Take(p5.nDoors.Length).Select((kvp, idx) => new { idx, kvp.Key, kvp.Value }))
+            userInfo.szUserID = user.Id;
+            userInfo.szName = user.GetFullName();
+            userInfo.szPsw = user.PinCode;
+            userInfo.emUserType = EM_USER_TYPE.NORMAL;
+            userInfo.nDoors = new int[32];
+            userInfo.nTimeSectionNo = new int[32];
+            foreach (var x in doorToTimesection.Take(userInfo.nDoors.Length).Select((kvp, idx) => new { idx, kvp.Key, kvp.Value }))
             {
-                p5.nDoors[x.idx] = x.Key;
-                p5.nTimeSectionNo[x.idx] = x.Value;
+                userInfo.nDoors[x.idx] = x.Key;
+                userInfo.nTimeSectionNo[x.idx] = x.Value;
             }
 
-            p5.nDoorNum = p5.nTimeSectionNum = Math.Min(doorToTimesection.Count, 32);
+            userInfo.nDoorNum = userInfo.nTimeSectionNum = Math.Min(doorToTimesection.Count, 32);
 
             var begin = user.Begin == null ? DateTime.Now : user.Begin.Value;
             var end = user.Expired == null ? DateTime.Now.AddYears(10) : user.Expired.Value;
 
-            p5.stuValidStartTime.dwYear = (uint)begin.Year;
-            p5.stuValidStartTime.dwMonth = (uint)begin.Month;
-            p5.stuValidStartTime.dwDay = (uint)begin.Day;
-            p5.stuValidStartTime.dwHour = (uint)begin.Hour;
-            p5.stuValidStartTime.dwMinute = (uint)begin.Minute;
-            p5.stuValidStartTime.dwSecond = (uint)begin.Second;
+            userInfo.stuValidStartTime.dwYear = (uint)begin.Year;
+            userInfo.stuValidStartTime.dwMonth = (uint)begin.Month;
+            userInfo.stuValidStartTime.dwDay = (uint)begin.Day;
+            userInfo.stuValidStartTime.dwHour = (uint)begin.Hour;
+            userInfo.stuValidStartTime.dwMinute = (uint)begin.Minute;
+            userInfo.stuValidStartTime.dwSecond = (uint)begin.Second;
 
-            p5.stuValidEndTime.dwYear = (uint)end.Year;
-            p5.stuValidEndTime.dwMonth = (uint)end.Month;
-            p5.stuValidEndTime.dwDay = (uint)end.Day;
-            p5.stuValidEndTime.dwHour = (uint)end.Hour;
-            p5.stuValidEndTime.dwMinute = (uint)end.Minute;
-            p5.stuValidEndTime.dwSecond = (uint)end.Second;
+            userInfo.stuValidEndTime.dwYear = (uint)end.Year;
+            userInfo.stuValidEndTime.dwMonth = (uint)end.Month;
+            userInfo.stuValidEndTime.dwDay = (uint)end.Day;
+            userInfo.stuValidEndTime.dwHour = (uint)end.Hour;
+            userInfo.stuValidEndTime.dwMinute = (uint)end.Minute;
+            userInfo.stuValidEndTime.dwSecond = (uint)end.Second;
 
-            if (!NETClient.InsertOperateAccessUserService(lid, new[] { p5 }, out var res, 5000))
+            if (!NETClient.InsertOperateAccessUserService(lid, new[] { userInfo }, out var res, 5000))
                 throw new Exception(res[0].emCode.ToString());
 
             {
@@ -2805,8 +2805,8 @@ namespace QuadeDor.Protocol.SDK
                     foreach (var info in existingCards.Where(e => !tm.Contains(e.szCardNo)))
                     {
                         ++maxUserCardNumer;
-                        if (!NETClient.RemoveOperateAccessCardService(lid, new[] { info.szCardNo }, out var res1, 5000))
-                            throw new Exception(res1[0].emCode.ToString());
+                        if (!NETClient.RemoveOperateAccessCardService(lid, new[] { info.szCardNo }, out var removeCardResult, 5000))
+                            throw new Exception(removeCardResult[0].emCode.ToString());
                     }
 
                     foreach (var info in tm.Where(c => !existingCards.Any(e => e.szCardNo == c)))
@@ -2820,8 +2820,8 @@ namespace QuadeDor.Protocol.SDK
                         newCard.emType = EM_ACCESSCTLCARD_TYPE.GENERAL;
                         newCard.szUserID = user.Id;
 
-                        if (!NETClient.InsertOperateAccessCardService(lid, new[] { newCard }, out var res5, 3000))
-                            throw new Exception(res5[0].emCode.ToString());
+                        if (!NETClient.InsertOperateAccessCardService(lid, new[] { newCard }, out var cardResult, 3000))
+                            throw new Exception(cardResult[0].emCode.ToString());
                     }
                 }
 
@@ -2841,8 +2841,8 @@ namespace QuadeDor.Protocol.SDK
                     int maxUserFPNumer = ACCaps.UserMaxFingerPrintsPerUser;
 
                     if (existingFPs.Any())
-                        if (!NETClient.RemoveOperateAccessFingerprintService(lid, new[] { user.Id }, out var res2, 3000))
-                            throw new Exception(res2[0].emCode.ToString());
+                        if (!NETClient.RemoveOperateAccessFingerprintService(lid, new[] { user.Id }, out var removeFingerprintResult, 3000))
+                            throw new Exception(removeFingerprintResult[0].emCode.ToString());
 
                     foreach (var fpdata in tm)
                     {
@@ -2874,7 +2874,7 @@ namespace QuadeDor.Protocol.SDK
         /// Deletes a first-generation record by record number. An unmapped user is silently
         /// ignored. The maps are updated only after the device confirms the delete.
         /// </summary>
-        private void removeUserG1(User user, IntPtr lid, CancellationToken tokne)
+        private void removeUserG1(User user, IntPtr lid, CancellationToken token)
         {
             if (!_idToRecMap.TryGetValue(user.Id, out var userRecord))
                 return;
@@ -2912,7 +2912,7 @@ namespace QuadeDor.Protocol.SDK
             }
         }
 
-        private void removeUserG2(User user, IntPtr lid, CancellationToken tokne)
+        private void removeUserG2(User user, IntPtr lid, CancellationToken token)
         {
             if (!NETClient.RemoveOperateAccessUserService(lid, new[] { user.Id }, out var res, 3000))
                 throw new Exception(res[0].emCode.ToString());
