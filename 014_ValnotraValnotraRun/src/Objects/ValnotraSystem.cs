@@ -877,11 +877,11 @@ namespace Valnotra.ValnotraRun.Objects
         /// </summary>
         private void writeNeverAndAlwaysTimezoneCommands(Queue<BaseCommand> commands, U700 u700)
         {
-            var val = getShrulesT(16);
-            commands.Enqueue(new WriteSharedRules(1, val, 1));
+            var neverRules = getShrulesT(16);
+            commands.Enqueue(new WriteSharedRules(1, neverRules, 1));
 
-            var val2 = getShrulesT((uint)getRecognition(u700));
-            commands.Enqueue(new WriteSharedRules(2, val2, 1));
+            var alwaysRules = getShrulesT((uint)getRecognition(u700));
+            commands.Enqueue(new WriteSharedRules(2, alwaysRules, 1));
         }
 
         private static ProtocolDataTypes.Recognition getRecognition(U700 u700)
