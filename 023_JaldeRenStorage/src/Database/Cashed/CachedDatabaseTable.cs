@@ -93,15 +93,15 @@ namespace JaldeRen.Storage.Database.Cashed
                 // The memory table is written first. If the database write then fails or
                 // disagrees, the memory copy has already changed, and the mismatch surfaces as
                 // NoSyncException.
-                var result1 = _memoryTable.Add(record);
-                var result2 = _databaseTable.Add(record);
+                var memoryResult = _memoryTable.Add(record);
+                var databaseResult = _databaseTable.Add(record);
 
-                if (result1 != result2)
+                if (memoryResult != databaseResult)
                 {
                     throw new NoSyncException();
                 }
 
-                return result1;
+                return memoryResult;
             }
         }
 
