@@ -75,17 +75,17 @@ namespace QuadeDor
             // 5–8 in parameters 22 and 27.
             for (byte i = 0; i < 3; i++)
             {
-                var tmp = cfgs.GetRange(i * 4, 4);
-                var tmp0 = new List<byte> { (byte)(21 + i) };
-                tmp0.AddRange(tmp.Select(x => x.Item2));
-                var tmp1 = new List<byte> { (byte)(26 + i) };
-                tmp1.AddRange(tmp.Select(x => x.Item3));
+                var zoneCfgs = cfgs.GetRange(i * 4, 4);
+                var thresholds = new List<byte> { (byte)(21 + i) };
+                thresholds.AddRange(zoneCfgs.Select(x => x.Item2));
+                var gains = new List<byte> { (byte)(26 + i) };
+                gains.AddRange(zoneCfgs.Select(x => x.Item3));
 
                 rts.Add(new MelronorReact(LogicAddress, Proto.Commands.CF_PARSAVE,
-                    tmp0, string.Format(melronor_run.Properties.Resources.CfgSingleEcho1Fmt, i * 4 + 1, (i + 1) * 4)));
+                    thresholds, string.Format(melronor_run.Properties.Resources.CfgSingleEcho1Fmt, i * 4 + 1, (i + 1) * 4)));
 
                 rts.Add(new MelronorReact(LogicAddress, Proto.Commands.CF_PARSAVE,
-                    tmp1, string.Format(melronor_run.Properties.Resources.CfgSingleEcho2Fmt, i * 4 + 1, (i + 1) * 4)));
+                    gains, string.Format(melronor_run.Properties.Resources.CfgSingleEcho2Fmt, i * 4 + 1, (i + 1) * 4)));
             }
 
             // Bit i stands for zone i+1. active_pc on zones 1 and 9 gives 0x0101, sent high byte
