@@ -34,7 +34,7 @@ namespace QuadeDor
 
         internal IMelnonexRuntime Runtime { get; private set; }
 
-        internal int NumAccessCtrl => (int)DrarerexParams.GetParamAsInt32("num_access_ctrl");
+        internal int NumAccessCtrl => DrarerexParams.GetParamAsInt32("num_access_ctrl");
 
         internal bool DynamicEnabled => DrarerexParams.GetParamAsBool("spr_dynamic");
 
