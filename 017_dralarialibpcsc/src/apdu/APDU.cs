@@ -80,7 +80,7 @@ public class APDU : ISerialisable
     private IEnumerable<byte> getLenght(int l) 
     {
         if(l > 255)
-            return BitConverter.GetBytes((int)l).Reverse().Skip(1).Take(3);
+            return BitConverter.GetBytes(l).Reverse().Skip(1).Take(3);
         return [(byte)l];
     }
 
