@@ -969,41 +969,41 @@ namespace Satel2Run
 
             // The keys start at 0x01, so a type byte of 0x00 returns UNKNOWN, as does any byte
             // above 0x18.
-            expanderTypes.Add((byte)0x01, "CA-64 PP");
-            expanderTypes.Add((byte)0x02, "CA-64 E");
-            expanderTypes.Add((byte)0x03, "CA-64 O");
-            expanderTypes.Add((byte)0x04, "CA-64 EPS");
-            expanderTypes.Add((byte)0x05, "CA-64 OPS");
-            expanderTypes.Add((byte)0x06, "CA-64 ADR");
-            expanderTypes.Add((byte)0x07, "INT-ORS");
-            expanderTypes.Add((byte)0x08, "INT-S/SK");
-            expanderTypes.Add((byte)0x09, "INT-SZ/SZK");
-            expanderTypes.Add((byte)0x0a, "CA-64 DR");
-            expanderTypes.Add((byte)0x0b, "CA-64 SR");
-            expanderTypes.Add((byte)0x0c, "ACU-100");
-            expanderTypes.Add((byte)0x0d, "INT-IORS");
-            expanderTypes.Add((byte)0x0e, "CA-64 Ei");
-            expanderTypes.Add((byte)0x0f, "CA-64 SM");
-            expanderTypes.Add((byte)0x10, "INT-AV");
-            expanderTypes.Add((byte)0x11, "INT-IT");
-            expanderTypes.Add((byte)0x12, "CA-64 EPSi");
-            expanderTypes.Add((byte)0x13, "INT-SCR");
-            expanderTypes.Add((byte)0x14, "INT-ENT");
-            expanderTypes.Add((byte)0x15, "INT-RX");
-            expanderTypes.Add((byte)0x16, "INT-TXM");
-            expanderTypes.Add((byte)0x17, "INT-VG");
-            expanderTypes.Add((byte)0x18, "INT-KNX");
+            expanderTypes.Add(0x01, "CA-64 PP");
+            expanderTypes.Add(0x02, "CA-64 E");
+            expanderTypes.Add(0x03, "CA-64 O");
+            expanderTypes.Add(0x04, "CA-64 EPS");
+            expanderTypes.Add(0x05, "CA-64 OPS");
+            expanderTypes.Add(0x06, "CA-64 ADR");
+            expanderTypes.Add(0x07, "INT-ORS");
+            expanderTypes.Add(0x08, "INT-S/SK");
+            expanderTypes.Add(0x09, "INT-SZ/SZK");
+            expanderTypes.Add(0x0a, "CA-64 DR");
+            expanderTypes.Add(0x0b, "CA-64 SR");
+            expanderTypes.Add(0x0c, "ACU-100");
+            expanderTypes.Add(0x0d, "INT-IORS");
+            expanderTypes.Add(0x0e, "CA-64 Ei");
+            expanderTypes.Add(0x0f, "CA-64 SM");
+            expanderTypes.Add(0x10, "INT-AV");
+            expanderTypes.Add(0x11, "INT-IT");
+            expanderTypes.Add(0x12, "CA-64 EPSi");
+            expanderTypes.Add(0x13, "INT-SCR");
+            expanderTypes.Add(0x14, "INT-ENT");
+            expanderTypes.Add(0x15, "INT-RX");
+            expanderTypes.Add(0x16, "INT-TXM");
+            expanderTypes.Add(0x17, "INT-VG");
+            expanderTypes.Add(0x18, "INT-KNX");
 
             // The keys 0x07 and 0x09 and everything above 0x0A are absent, so those bytes return
             // UNKNOWN.
-            LCDTypes.Add((byte)0x01, "INT-KLCD");
-            LCDTypes.Add((byte)0x02, "INT-KLCDR");
-            LCDTypes.Add((byte)0x03, "INT-PTSA");
-            LCDTypes.Add((byte)0x04, "INT-RS");
-            LCDTypes.Add((byte)0x05, "ETHM-1");
-            LCDTypes.Add((byte)0x06, "INT-KSG");
-            LCDTypes.Add((byte)0x08, "INT-TSI");
-            LCDTypes.Add((byte)0x0a, "INT-TSG");
+            LCDTypes.Add(0x01, "INT-KLCD");
+            LCDTypes.Add(0x02, "INT-KLCDR");
+            LCDTypes.Add(0x03, "INT-PTSA");
+            LCDTypes.Add(0x04, "INT-RS");
+            LCDTypes.Add(0x05, "ETHM-1");
+            LCDTypes.Add(0x06, "INT-KSG");
+            LCDTypes.Add(0x08, "INT-TSI");
+            LCDTypes.Add(0x0a, "INT-TSG");
 
 
             // Gives the user count for each panel model. Models not listed here get 240 from

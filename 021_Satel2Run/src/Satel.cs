@@ -844,7 +844,7 @@ namespace Satel2Run
 			if (!_reacts.TryDequeue(out react))
 				return;
 
-			Program.Log.InfoFormat("IN: {0}", ((object)react).ToString());
+			Program.Log.InfoFormat("IN: {0}", react.ToString());
 
 			//if / SATEL2 command, we turn his
 			if (react.SourceType == "SATEL2")
