@@ -87,7 +87,7 @@ namespace QuadeDor
 
             for (byte i = 1; i <= 12; ++i)
             {
-                var cfg = zonesCfg[(int)i - 1];
+                var cfg = zonesCfg[i - 1];
                 var zoneId = string.Format("{0}.{1}", deviceId, i);
                 var zoneParams = new Dictionary<string, object>
                 {

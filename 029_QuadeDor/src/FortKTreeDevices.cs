@@ -411,7 +411,7 @@ namespace QuadeDor
             dp.SetAnalogParam(1, Resources.AnalogParamMode, modeName, "");
             dp.SetAnalogParam(2, signalMeaning, maxSignal.ToString("F1"), "V");
             // Any alarm flag overrides the mode colour with red.
-            dp.IndicatorColor = (byte)Alarms == 0 ? color : Color.Red;
+            dp.IndicatorColor = Alarms == 0 ? color : Color.Red;
             // The indicator is a percentage of 3 V; e.g. 1.5 V gives 50.
             dp.IndicatorValue = (int)((maxSignal * 100f) / 3f);
         }

@@ -157,7 +157,7 @@ namespace QuadeDor
             // Packs config byte 1 as threshold in bits 0-3, delay in bits 4-5 and mode in bits
             // 6-7. For example, threshold 5, delay 2 and mode 1 give 0x04 | 0x10 | 0x00 = 0x14.
             // The state fields are already in place, so they are not shifted.
-            var par1 = (byte)((threshold > 0) ? (threshold = (byte)(threshold - 1)) : state.Threshold);
+            var par1 = (threshold > 0) ? (threshold = (byte)(threshold - 1)) : state.Threshold;
             par1 |= (byte)((delay > 0) ? ((delay = (byte)(delay - 1)) << 4) : state.Delay);
             par1 |= (byte)((mode > 0) ? ((mode = (byte)(mode - 1)) << 6) : (byte)state.Mode);
             scheduleConfigWrite(par1);
