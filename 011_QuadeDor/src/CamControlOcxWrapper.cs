@@ -59,8 +59,7 @@ namespace QuadeDor
 
         private CamMonitor getOcxEx()
         {
-            var m = GetOcx() as CamMonitor;
-            return m;
+            return GetOcx() as CamMonitor;
         }
 
         internal bool IsConnected()
