@@ -3078,51 +3078,51 @@ namespace QuadeDor.Protocol.SDK
         /// </summary>
         private bool checkUserHasImage(IntPtr lid, string userId)
         {
-            var num = ACCaps.FaceMaxPhotoSize * 1024;
+            var photoBufferSize = ACCaps.FaceMaxPhotoSize * 1024;
             #region get struct pointer
-            IntPtr intPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_IN_ACCESS_FACE_SERVICE_GET)));
-            IntPtr intPtr2 = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_ACCESS_FACE_INFO)));
-            IntPtr intPtr3 = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_EM_FAILCODE)));
-            IntPtr intPtr4 = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_OUT_ACCESS_FACE_SERVICE_GET)));
+            IntPtr inPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_IN_ACCESS_FACE_SERVICE_GET)));
+            IntPtr faceInfoPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_ACCESS_FACE_INFO)));
+            IntPtr failCodePtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_EM_FAILCODE)));
+            IntPtr outPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NET_OUT_ACCESS_FACE_SERVICE_GET)));
             #endregion
-            NET_IN_ACCESS_FACE_SERVICE_GET struct1 = new NET_IN_ACCESS_FACE_SERVICE_GET();
+            NET_IN_ACCESS_FACE_SERVICE_GET inStruct = new NET_IN_ACCESS_FACE_SERVICE_GET();
             NET_OUT_ACCESS_FACE_SERVICE_GET outStruct = new NET_OUT_ACCESS_FACE_SERVICE_GET();
             NET_ACCESS_FACE_INFO[] accessInfo = new NET_ACCESS_FACE_INFO[1];
             NET_EM_FAILCODE[] failCodeArr = new NET_EM_FAILCODE[] { new NET_EM_FAILCODE { emCode = EM_FAILCODE.NOERROR } };
             try
             {
                 #region set NET_ACCESS_FACE_INFO
-                struct1.dwSize = (uint)Marshal.SizeOf(typeof(NET_IN_ACCESS_FACE_SERVICE_GET));
-                struct1.nUserNum = 1;
-                struct1.szUserID = new NET_IN_ACCESS_FACE_SERVICE_UserID[100];
-                struct1.szUserID[0] = new NET_IN_ACCESS_FACE_SERVICE_UserID
+                inStruct.dwSize = (uint)Marshal.SizeOf(typeof(NET_IN_ACCESS_FACE_SERVICE_GET));
+                inStruct.nUserNum = 1;
+                inStruct.szUserID = new NET_IN_ACCESS_FACE_SERVICE_UserID[100];
+                inStruct.szUserID[0] = new NET_IN_ACCESS_FACE_SERVICE_UserID
                 {
                     userID = userId
                 };
                 #endregion
                 outStruct.dwSize = (uint)Marshal.SizeOf(typeof(NET_OUT_ACCESS_FACE_SERVICE_GET));
                 outStruct.nMaxRetNum = 1;
-                outStruct.pFaceInfo = intPtr2;
-                outStruct.pFailCode = intPtr3;
+                outStruct.pFaceInfo = faceInfoPtr;
+                outStruct.pFailCode = failCodePtr;
                 accessInfo[0].nInFacePhotoLen = new int[5];
                 accessInfo[0].pFacePhoto = new IntPtr[5];
                 #region assign the photo buffer
                 for (int i = 0; i < 5; i++)
                 {
-                    accessInfo[0].nInFacePhotoLen[i] = num;
-                    accessInfo[0].pFacePhoto[i] = Marshal.AllocHGlobal(num);
+                    accessInfo[0].nInFacePhotoLen[i] = photoBufferSize;
+                    accessInfo[0].pFacePhoto[i] = Marshal.AllocHGlobal(photoBufferSize);
                 }
                 #endregion
-                Marshal.StructureToPtr(accessInfo[0], intPtr2, false);
-                Marshal.StructureToPtr(failCodeArr[0], intPtr3, false);
-                Marshal.StructureToPtr(struct1, intPtr, false);
-                Marshal.StructureToPtr(outStruct, intPtr4, false);
-                if (NETClient.OperateAccessFaceService(lid, EM_NET_ACCESS_CTL_FACE_SERVICE.GET, intPtr, intPtr4, 60000))
+                Marshal.StructureToPtr(accessInfo[0], faceInfoPtr, false);
+                Marshal.StructureToPtr(failCodeArr[0], failCodePtr, false);
+                Marshal.StructureToPtr(inStruct, inPtr, false);
+                Marshal.StructureToPtr(outStruct, outPtr, false);
+                if (NETClient.OperateAccessFaceService(lid, EM_NET_ACCESS_CTL_FACE_SERVICE.GET, inPtr, outPtr, 60000))
                 {
-                    outStruct = (NET_OUT_ACCESS_FACE_SERVICE_GET)Marshal.PtrToStructure(intPtr4, typeof(NET_OUT_ACCESS_FACE_SERVICE_GET));
-                    var info2 = (NET_ACCESS_FACE_INFO)Marshal.PtrToStructure(outStruct.pFaceInfo, typeof(NET_ACCESS_FACE_INFO));
-                    var name = (NET_EM_FAILCODE)Marshal.PtrToStructure(outStruct.pFailCode, typeof(NET_EM_FAILCODE));
-                    return name.emCode == EM_FAILCODE.NOERROR && info2.nFacePhoto > 0;
+                    outStruct = (NET_OUT_ACCESS_FACE_SERVICE_GET)Marshal.PtrToStructure(outPtr, typeof(NET_OUT_ACCESS_FACE_SERVICE_GET));
+                    var faceInfo = (NET_ACCESS_FACE_INFO)Marshal.PtrToStructure(outStruct.pFaceInfo, typeof(NET_ACCESS_FACE_INFO));
+                    var failCode = (NET_EM_FAILCODE)Marshal.PtrToStructure(outStruct.pFailCode, typeof(NET_EM_FAILCODE));
+                    return failCode.emCode == EM_FAILCODE.NOERROR && faceInfo.nFacePhoto > 0;
                 }
                 else
                     return false;
@@ -3137,10 +3137,10 @@ namespace QuadeDor.Protocol.SDK
                 foreach (var ptr in accessInfo[0].pFacePhoto.Where(p => p != IntPtr.Zero))
                     Marshal.FreeHGlobal(ptr);
 
-                Marshal.FreeHGlobal(intPtr);
-                Marshal.FreeHGlobal(intPtr2);
-                Marshal.FreeHGlobal(intPtr3);
-                Marshal.FreeHGlobal(intPtr4);
+                Marshal.FreeHGlobal(inPtr);
+                Marshal.FreeHGlobal(faceInfoPtr);
+                Marshal.FreeHGlobal(failCodePtr);
+                Marshal.FreeHGlobal(outPtr);
                 #endregion
             }
         }
