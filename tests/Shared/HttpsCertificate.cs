@@ -11,8 +11,9 @@ namespace Tests
     /// HttpListener for a port (~/.config/.mono/httplistener/PORT.cer/.pvk, removed on Dispose) and
     /// added once to the user's trust store with cert-sync, so clients that check the chain accept the
     /// stand-in; it leaves the store when the run ends. One certificate a run, as the store keeps one
-    /// file per subject (cert-sync drops another of the same subject, and adds its own on a second
-    /// call) and a process that has read the trusted roots may not read a changed file again.
+    /// file per subject (where one of the same subject is left from an earlier run, cert-sync's first
+    /// call drops both, its second adds the new one) and a process that has read the trusted roots
+    /// may not read a changed file again.
     /// </summary>
     public sealed class HttpsCertificate : IDisposable
     {
@@ -36,9 +37,10 @@ namespace Tests
             run("openssl", $"req -x509 -newkey rsa:2048 -nodes -keyout {dir}/key.pem -out {dir}/cert.pem -days 2 -subj /CN=127.0.0.1 -addext subjectAltName=IP:127.0.0.1 -addext basicConstraints=critical,CA:TRUE");
             run("openssl", $"rsa -in {dir}/key.pem -outform PVK -pvk-none -out {dir}/key.pvk");
             run("openssl", $"x509 -in {dir}/cert.pem -outform DER -out {dir}/cert.cer");
-            for (int i = 0; i < 3 && !run("cert-sync", $"--user {dir}/cert.pem").Contains("Certificate added"); i++) { }
             var body = File.ReadAllLines(dir + "/cert.pem")[1];
-            var trusted = Directory.GetFiles(TrustDir).Where(f => File.ReadAllText(f).Contains(body)).ToList();
+            Func<string[]> inStore = () => Directory.Exists(TrustDir) ? Directory.GetFiles(TrustDir).Where(f => File.ReadAllText(f).Contains(body)).ToArray() : new string[0];
+            for (int i = 0; i < 3 && inStore().Length == 0; i++) run("cert-sync", $"--user {dir}/cert.pem");
+            var trusted = inStore();
             EventHandler remove = (s, e) => { foreach (var f in trusted) File.Delete(f); if (Directory.Exists(dir)) Directory.Delete(dir, true); };
             AppDomain.CurrentDomain.DomainUnload += remove; // the test runner's domain of this assembly
             AppDomain.CurrentDomain.ProcessExit += remove;
