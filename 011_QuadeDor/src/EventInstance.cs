@@ -71,19 +71,19 @@ namespace QuadeDor
                     string surname = Message.GetParam("rule_service_pfmt_surname");
                     string first = Message.GetParam("rule_service_pfmt_name");
                     string second = Message.GetParam("rule_service_pfmt_patronymic");
-                    // Output starts from the first-name field; for example first "Ivan", surname
-                    // "Petrov", patronymic "Sergeevich" gives "Ivan P. S." in SurnameFP and "Ivan
-                    // Petrov Sergeevich" in Full.
-                    StringBuilder userSB = new StringBuilder(first);
+                    // Output starts from the surname; for example first "Ivan", surname "Petrov",
+                    // patronymic "Sergeevich" gives "Petrov I. S." in SurnameFP and "Petrov Ivan
+                    // Sergeevich" in Full.
+                    StringBuilder userSB = new StringBuilder(surname);
                     
                     switch (showCfg.UserViewMode)
                     {
                         case ShowConfiguration.UserViewModes.SurnameFP:
                             // An initial is added only when the value's first character is not
                             // whitespace.
-                            if (!string.IsNullOrWhiteSpace(surname) && !char.IsWhiteSpace(surname.First()))
+                            if (!string.IsNullOrWhiteSpace(first) && !char.IsWhiteSpace(first.First()))
                             {
-                                userSB.AppendFormat(" {0}.", surname.First());
+                                userSB.AppendFormat(" {0}.", first.First());
                             }
 
                             if (!string.IsNullOrWhiteSpace(second) && !char.IsWhiteSpace(second.First()))
@@ -92,16 +92,15 @@ namespace QuadeDor
                             }
                             break;
                         case ShowConfiguration.UserViewModes.Full:
-                            if (!string.IsNullOrWhiteSpace(surname))
+                            if (!string.IsNullOrWhiteSpace(first))
                             {
-                                userSB.AppendFormat(" {0}", surname);
+                                userSB.AppendFormat(" {0}", first);
                             }
                             if (!string.IsNullOrWhiteSpace(second))
                             {
                                 userSB.AppendFormat(" {0}", second);
                             }
                             break;
-                        // Shows only the first-name field despite the mode name.
                         case ShowConfiguration.UserViewModes.Surname:
                             break;
                         default:

@@ -86,6 +86,18 @@ namespace Tests.EventManager011
             Assert.False(_core.Next("GET_FILE").ContainsParam("date"));
 
         }
+
+        [Fact]
+        public void EventsPersonIsShownSurnameFirstInEachMode()
+        {
+            var ev = new Msg("EVENT_MANAGER|1|TEMPLATE_ACTION|rule_service_src_name=Gate|rule_service_pflag=1|" +
+                "rule_service_pfmt_surname=Petrov|rule_service_pfmt_name=Ivan|rule_service_pfmt_patronymic=Sergeevich");
+            Func<int, string> user = mode => new EventManager::QuadeDor.EventInstance(ev, null, null, default(EventManager::QuadeDor.EventsState),
+                new EventManager::QuadeDor.ShowConfiguration(new Msg("EVENT_MANAGER|1|SET_PARAMS|hide_l_type=1|hide_l_event=1|user_l_mode=" + mode))).SubItems[1].Text;
+            Assert.Equal("Petrov", user(1));
+            Assert.Equal("Petrov I. S.", user(2));
+            Assert.Equal("Petrov Ivan Sergeevich", user(3));
+        }
     }
 
     /// <summary>The camera views of a template: one monitor control a host and camera count, fed by the camera-control stand-in.</summary>
