@@ -14,8 +14,7 @@ namespace QuadeDor.StorageObjects
 			Dictionary<string, List<CoreRegion>> scheduleToRegions)
 		{
 			WTSchedule res = null;
-			// Rows not exactly 9 columns give null. Column 6 is passed both as max absence and as
-			// flags.
+			// Rows not exactly 9 columns give null.
 			if (values.Count == 9)
 			{
 				string schemeId = values[7];
@@ -27,7 +26,7 @@ namespace QuadeDor.StorageObjects
 					allSchemes.FirstOrDefault(sch => sch.CoreId == schemeId),
 					(CoreUtils.ParseInt(values[8])) == 1,
 					CoreUtils.ParseGuid(values[5]),
-					CoreUtils.ParseInt(values[6]));
+					CoreUtils.ParseInt(values[4]));
 
 				// Schedules without an entry keep the empty region list from the constructor.
 				if (scheduleToRegions.ContainsKey(res.CoreId))
