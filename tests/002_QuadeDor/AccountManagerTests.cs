@@ -90,6 +90,22 @@ namespace Tests.AccountManager
         }
 
         [Fact]
+        public void ScheduleRowGivesMaxAbsenceAndFlagsFromTheirOwnColumns()
+        {
+            // the columns DataConnector asks for: id, parent_id, name, day_border, flags, guid, max_absence, scheme_id, with_holiday
+            var schedule = WTSchedule.Parse(new List<string> { "4", "", "Shifts", "", "3", "", "15", "", "1" }, new WTScheme[0], new Dictionary<string, List<CoreRegion>>());
+            Assert.Equal(15, schedule.MaxAbscence);
+            Assert.Equal(3, schedule.CoreFlags);
+        }
+
+        [Fact]
+        public void AClearedDateStaysClearedWhenItsEditorOpens()
+        {
+            using (var editor = new DroppedDateTimeControlEx(DateTime.MinValue))
+                Assert.Equal(DateTime.MinValue, editor.Result);
+        }
+
+        [Fact]
         public void KeepsTheStorageInStepWithTheCoresObjectMessages()
         {
             var root = newRoot();

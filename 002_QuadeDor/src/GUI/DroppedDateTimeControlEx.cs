@@ -26,10 +26,10 @@ namespace QuadeDor.GUI
 		internal DroppedDateTimeControlEx(DateTime value)
 		{
 			InitializeComponent();
-			Result = value;
 			// The picker cannot take values below its MinDate, so an earlier value shows the
 			// current time instead.
 			_picker.Value = (value < _picker.MinDate) ? DateTime.Now : value;
+			Result = value;
 		}
 
 		#region Event handlers
