@@ -241,6 +241,28 @@ namespace Tests.Veldedor
         }
 
         [Fact]
+        public void APersonWhosePeriodEndsBeforeItBeginsGetsNoAccessOnAnIsapiTerminal()
+        {
+            // Bob's begin and expired dates reversed in the core's configuration
+            var cfg = config();
+            var bob = cfg.Split('|').Single(p => p.StartsWith("accounts=")).Substring(9).Split(S1[0])[1];
+            var fields = bob.Split(S2[0]);
+            fields[10] = "01.06.2026 00:00:00";
+            fields[11] = "01.01.2026 00:00:00";
+            SprParser.Get().ParseSPRConfig(new Msg("VELDEDOR|1|INIT" + cfg.Replace(bob, string.Join(S2, fields))), "time_zones", "access_levels", "accounts", "departments", "holidays");
+            terminal("secret", type: "VELDEDOR_K1T671X");
+            next("LINK_OK", "2");
+            foreach (var id in new[] { "5", "6", "7" })
+                core("VELDEDOR|1|PERSON_BIO|person_id=" + id + "|hik_face=|hik_ext=|hik_fingers=");
+            core("VELDEDOR_K1T671X|2|WRITE_SPR");
+            sys("2", Resources.SprSyncCompleted);
+            Newtonsoft.Json.Linq.JToken valid;
+            lock (_terminal.Sync) valid = _terminal.IsapiUsers.Values.Select(Newtonsoft.Json.Linq.JObject.Parse).Single(u => (string)u["name"] == "Bob")["Valid"];
+            Assert.True((bool)valid["enable"]);
+            Assert.True((DateTime)valid["endTime"] < DateTime.Now);
+        }
+
+        [Fact]
         public void UpdateInfoSendsTheTerminalsSerial()
         {
             terminal("secret");

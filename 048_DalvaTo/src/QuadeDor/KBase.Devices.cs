@@ -76,7 +76,7 @@ namespace QuadeDor
             {
                 userValid.Enable = true;
                 // Dates outside the range the device accepts are clamped to that range's edge. A
-                // reversed period turns the validity check off entirely.
+                // reversed period becomes one long past, so the person gets no access.
                 userValid.Begin = isValidDateTime(user.Begin.Value) ? user.Begin.Value
                     : (user.Begin.Value > ISAPI_MAX_END ? ISAPI_MAX_END : ISAPI_MIN_BEGIN);
             }
@@ -88,9 +88,9 @@ namespace QuadeDor
             }
             if (userValid.Begin > userValid.End)
             {
-                userValid.Enable = false;
+                userValid.Enable = true;
                 userValid.Begin = ISAPI_MIN_BEGIN;
-                userValid.End = ISAPI_MAX_END;
+                userValid.End = ISAPI_MIN_BEGIN;
             }
             VerifyModeData verifyMode;
             if (VerifyModeData.TryParse(credentials.ExOptions.VerifyMode, out verifyMode))
