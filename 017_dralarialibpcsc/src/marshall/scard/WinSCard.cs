@@ -31,6 +31,11 @@ namespace dralaria.lib.pcsc.marshall.scard
         private const string DLL_KERNEL = "KERNEL32.DLL";
 
         private const string METHOD_READER_LIST = "SCardListReadersA";
+
+        /// <summary>
+        /// A short APDU's answer: up to 256 data bytes and the two status bytes.
+        /// </summary>
+        private const int MAX_RECV_LENGTH = 258;
         #endregion
 
         #region NATIVE
@@ -79,7 +84,7 @@ namespace dralaria.lib.pcsc.marshall.scard
             [In] nint SendBuff,
             [In] int SendBuffLen,
             [In] nint pioRecvRequest,
-            out nint RecvBuff,
+            [Out] byte[] RecvBuff,
             [In] [Out] ref int RecvBuffLen);
 
         [DllImport(DLL_SCARD, CharSet = CharSet.Auto)]
@@ -241,26 +246,25 @@ namespace dralaria.lib.pcsc.marshall.scard
         }
 
         /// <summary>
-        /// The send buffer is allocated per call; the received buffer is API-allocated (length -1)
-        /// and copied out before it is released.
+        /// The send buffer is allocated per call; the answer is read into a buffer of
+        /// MAX_RECV_LENGTH bytes and cut to the length the card gave.
         /// </summary>
         public static byte[] TransmitData(nint hContext, nint hCard,
             ProtocolT protocol, APDU sCmnd)
         {
             var (pointer, lenght) = sCmnd.Serialize().GetPointerAndLenght();
-            int pcbRecvLength = -1;
-            nint pbRecvBuffer = default;
+            var pbRecvBuffer = new byte[MAX_RECV_LENGTH];
+            int pcbRecvLength = pbRecvBuffer.Length;
 
             var pci = getAddr(protocol);
 
             var result = SCardTransmit(hCard, pci, pointer, lenght,
-                IntPtr.Zero, out pbRecvBuffer, ref pcbRecvLength);
+                IntPtr.Zero, pbRecvBuffer, ref pcbRecvLength);
             // On this error path the send buffer is not freed.
             if (result != NO_ERROR)
                 throw new CExceptionHandler(result);
-            var ret = pbRecvBuffer.ToArray(pcbRecvLength);
+            var ret = pbRecvBuffer.Take(pcbRecvLength).ToArray();
             pointer.FreeGlobal();
-            FreeMemory(hContext, pbRecvBuffer);
 
             return ret;
         }
