@@ -282,9 +282,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version34
 						msgParams.Add("_delay_for_log", mySqlDataReader["czas_na_zamkniecie_log_delay"].ToString());
 						msgParams.Add("_beepOnAccessGranted", mySqlDataReader["beepOnAccessGranted"].ToString());
 						msgParams.Add("_closeRelayAfterOpenOrClose", mySqlDataReader["closeRelayAfterOpenOrClose"].ToString());
-						// Both keys are filled from the same column, so the delay time always
-						// equals the on/off flag.
-						msgParams.Add("_closeRelayDelayTime", mySqlDataReader["closeRelayAfterOpenOrClose"].ToString());
+						msgParams.Add("_closeRelayDelayTime", mySqlDataReader["closeRelayDelayTime"].ToString());
 						msgParams.Add("_hold_time_when_unlocked", mySqlDataReader["czas_na_zamkniecie_drzwi_otwarcie_na_stale"].ToString());
 						
 						msgParams.Add("_alarmAndLogOnForceDoor", mySqlDataReader["alarmAndLogOnForceDoor"].ToString());

@@ -216,7 +216,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version38
                         _params.Add("_delay_for_log", reader["czas_na_zamkniecie_log_delay"].ToString());
                         _params.Add("_beepOnAccessGranted", reader["beepOnAccessGranted"].ToString());
                         _params.Add("_closeRelayAfterOpenOrClose", reader["closeRelayAfterOpenOrClose"].ToString());
-                        _params.Add("_closeRelayDelayTime", reader["closeRelayAfterOpenOrClose"].ToString());
+                        _params.Add("_closeRelayDelayTime", reader["closeRelayDelayTime"].ToString());
                         _params.Add("_hold_time_when_unlocked", reader["czas_na_zamkniecie_drzwi_otwarcie_na_stale"].ToString());
                         _params.Add("_alarmAndLogOnForceDoor", reader["alarmAndLogOnForceDoor"].ToString());
                         _params.Add("_cancelAlarmsIfPossible", reader["cancelAlarmsIfPossible"].ToString());

@@ -460,8 +460,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version39
                         readerParams.Add("_delay_for_log", rdr["czas_na_zamkniecie_log_delay"].ToString());
                         readerParams.Add("_beepOnAccessGranted", rdr["beepOnAccessGranted"].ToString());
                         readerParams.Add("_closeRelayAfterOpenOrClose", rdr["closeRelayAfterOpenOrClose"].ToString());
-                        // This reads the same column as "_closeRelayAfterOpenOrClose".
-                        readerParams.Add("_closeRelayDelayTime", rdr["closeRelayAfterOpenOrClose"].ToString());
+                        readerParams.Add("_closeRelayDelayTime", rdr["closeRelayDelayTime"].ToString());
                         readerParams.Add("_hold_time_when_unlocked", rdr["czas_na_zamkniecie_drzwi_otwarcie_na_stale"].ToString());
                         readerParams.Add("_alarmAndLogOnForceDoor", rdr["alarmAndLogOnForceDoor"].ToString());
                         readerParams.Add("_cancelAlarmsIfPossible", rdr["cancelAlarmsIfPossible"].ToString());

@@ -481,7 +481,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version47
                         paramsToSet.Add("_delay_for_log", dbReader["czas_na_zamkniecie_log_delay"].ToString());
                         paramsToSet.Add("_beepOnAccessGranted", dbReader["beepOnAccessGranted"].ToString());
                         paramsToSet.Add("_closeRelayAfterOpenOrClose", dbReader["closeRelayAfterOpenOrClose"].ToString());
-                        paramsToSet.Add("_closeRelayDelayTime", dbReader["closeRelayAfterOpenOrClose"].ToString());
+                        paramsToSet.Add("_closeRelayDelayTime", dbReader["closeRelayDelayTime"].ToString());
                         paramsToSet.Add("_hold_time_when_unlocked", dbReader["czas_na_zamkniecie_drzwi_otwarcie_na_stale"].ToString());
                         paramsToSet.Add("_alarmAndLogOnForceDoor", dbReader["alarmAndLogOnForceDoor"].ToString());
                         paramsToSet.Add("_cancelAlarmsIfPossible", dbReader["cancelAlarmsIfPossible"].ToString());
