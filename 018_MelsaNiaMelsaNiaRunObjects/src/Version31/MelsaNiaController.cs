@@ -665,9 +665,9 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version31
                 }
                 else
                 {
-                    dbDeletePerson(objNew);
                     if (forceWrite || _dataHolder.SystemSettings.Value.GetParamAsInt32("_fake_dynamic") == 0)
                     {
+                        dbDeletePerson(objNew);
                         dbInsertPerson(objNew);
                         if (generatePersonUpdateEvent)
                         {

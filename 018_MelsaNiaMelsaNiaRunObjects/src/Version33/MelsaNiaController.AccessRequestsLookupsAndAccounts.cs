@@ -670,11 +670,11 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version33
 				else
 				{
 					// An update is done as delete then insert. When _fake_dynamic is nonzero and
-					// no write is forced, the person is only deleted and not written again.
-					dbDeletePerson(objNew);
+					// no write is forced, the person is left as it is.
 					if (forceWrite ||
 						_dataHolder.SystemSettings.Value.GetParamAsInt32("_fake_dynamic") == 0)
 					{
+						dbDeletePerson(objNew);
 						dbInsertPerson(objNew);
 						if (generatePersonUpdateEvent)
 						{

@@ -418,12 +418,12 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version34
                 }
                 else
                 {
-                    // The old record is always removed before any insert, so an update is a delete
+                    // The old record is removed before any insert, so an update is a delete
                     // followed by an insert. When _fake_dynamic is set and forceWrite is false,
-                    // the person is deleted and not written back.
-                    dbDeletePerson(objNew);
+                    // the person is left as it is.
                     if (forceWrite || _dataHolder.SystemSettings.Value.GetParamAsInt32("_fake_dynamic") == 0)
                     {
+                        dbDeletePerson(objNew);
                         dbInsertPerson(objNew);
                         if (generatePersonUpdateEvent)
                             _dataHolder.SendInfoMessage(string.Format(

@@ -759,12 +759,12 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version35
 
                     // An update is done as delete then insert, so a new user and a changed user
                     // follow the same path.
-                    dbDeletePerson(objNew);
 
-                    // When _fake_dynamic is non-zero the person is only deleted and not written
+                    // When _fake_dynamic is non-zero the person is neither deleted nor written
                     // again, unless forceWrite is set.
                     if (forceWrite || _dataHolder.SystemSettings.Value.GetParamAsInt32("_fake_dynamic") == 0)
                     {
+                        dbDeletePerson(objNew);
                         dbInsertPerson(objNew);
 
                         if (generatePersonUpdateEvent)

@@ -279,10 +279,10 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version37
                     // result is ignored, so the write still goes ahead if the command fails.
                     delayDissconnection(0);
                     // An update is done as delete then reinsert. With _fake_dynamic set and no
-                    // forceWrite, an updated person is removed and not written back.
-                    dbDeletePerson(objNew);
+                    // forceWrite, an updated person is left as it is.
                     if (forceWrite || _dataHolder.SystemSettings.Value.GetParamAsInt32("_fake_dynamic") == 0)
                     {
+                        dbDeletePerson(objNew);
                         dbInsertPerson(objNew);
                         if (generatePersonUpdateEvent)
                         {

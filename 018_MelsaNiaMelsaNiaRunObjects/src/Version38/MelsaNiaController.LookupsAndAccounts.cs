@@ -724,13 +724,12 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version38
                 else
                 {
                     // An update is done as delete and then insert. When "_fake_dynamic" is
-                    // non-zero and forceWrite is false, the person is deleted and not written
-                    // back.
+                    // non-zero and forceWrite is false, the person is left as it is.
                     delayDissconnection(0);
-                    dbDeletePerson(objNew);
 
                     if (forceWrite || (_dataHolder.SystemSettings.Value.GetParamAsInt32("_fake_dynamic") == 0))
                     {
+                        dbDeletePerson(objNew);
                         dbInsertPerson(objNew);
 
                         if (generatePersonUpdateEvent)

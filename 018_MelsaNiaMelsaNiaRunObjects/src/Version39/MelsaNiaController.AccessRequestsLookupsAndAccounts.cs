@@ -720,8 +720,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version39
                     // not wait on a stale connection.
                     delayDissconnection(0, true); //force reconnect to avoid delays during connection
 
-                    this.dbDeletePerson(objNew); //Always delete prev entries
                     if (forceWrite || !_dataHolder.SystemSettings.Value.GetParamAsBool("_fake_dynamic")) {
+                        this.dbDeletePerson(objNew); //Delete prev entries
                         var _result = this.dbInsertPerson(objNew);
 
                         if (_result && generatePersonUpdateEvent) {

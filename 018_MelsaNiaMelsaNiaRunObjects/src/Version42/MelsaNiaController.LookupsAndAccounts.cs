@@ -267,10 +267,10 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version42
                     // The connection is kept open before the delete and insert pair, so the person
                     // is not left half-written.
                     delayDissconnection(waitTime: 0, shouldStop: true);
-                    dbDeletePerson(objNew);
 
                     if (forceWrite || !_dataHolder.SystemSettings.Value.GetParamAsBool("_fake_dynamic"))
                     {
+                        dbDeletePerson(objNew);
 
                         bool success = dbInsertPerson(objNew);
                         if (success && generatePersonUpdateEvent)

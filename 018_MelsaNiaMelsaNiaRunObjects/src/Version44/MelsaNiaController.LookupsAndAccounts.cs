@@ -303,12 +303,10 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version44
                     }
 
                     delayDissconnection();
-                    // The old rows are deleted even when _fake_dynamic then blocks the insert. In
-                    // that case a changed person ends up removed from the controller.
-                    dbDeletePerson(objNew);
                     //_fake_dynamic - добавлен для того, чтобы драйвер не обновлял сотрудников в контроллере при изменении их в основном интеллекте.
                     if (forceWrite || !_dataHolder.SystemSettings.Value.GetParamAsBool("_fake_dynamic"))
                     {
+                        dbDeletePerson(objNew);
                         var res = dbInsertPerson(objNew);
                         if (res && generatePersonUpdateEvent)
                         {

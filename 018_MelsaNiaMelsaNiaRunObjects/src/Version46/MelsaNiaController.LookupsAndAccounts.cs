@@ -511,10 +511,10 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
 
                     delayDissconnection(0, true);
                     // The person is deleted first, then inserted. With _fake_dynamic set and no
-                    // forceWrite, the person stays deleted.
-                    dbDeletePerson(objNew);
+                    // forceWrite, the person is left as it is.
                     if (forceWrite || !_dataHolder.SystemSettings.Value.GetParamAsBool("_fake_dynamic"))          // _fake_dynamic normally disables user updating in access software
                     {
+                        dbDeletePerson(objNew);
                         bool success = dbInsertPerson(objNew);
                         if (success && generatePersonUpdateEvent)
                             _dataHolder.SendInfoMessage(string.Format(objOld == null ? Resources.PersonCreate : Resources.PersonUpdate, userForLog.GetNameAndSurname(), userForLog.Id));

@@ -599,12 +599,11 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version47
                     delayDissconnection();
                     // An update is done as delete then insert, so a failed insert leaves the
                     // person missing from the controller.
-                    dbDeletePerson(objNew);
 
-                    // With _fake_dynamic set, a non-forced update only deletes the person and does
-                    // not write the new record.
+                    // With _fake_dynamic set, a non-forced update leaves the person as it is.
                     if (forceWrite || !_dataHolder.SystemSettings.Value.GetParamAsBool("_fake_dynamic"))
                     {
+                        dbDeletePerson(objNew);
                         bool wrote = dbInsertPerson(objNew);
 
                         if (wrote && generatePersonUpdateEvent)
