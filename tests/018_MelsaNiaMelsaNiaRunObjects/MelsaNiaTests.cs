@@ -31,6 +31,7 @@ namespace Tests.MelsaNiaRun
         readonly List<string> _deviceLines = new List<string>();
         readonly List<string> _serverLines = new List<string>();
         internal Handler Handler;
+        internal string SystemInit;
 
         public MelsaNiaFixture()
         {
@@ -85,7 +86,7 @@ namespace Tests.MelsaNiaRun
             var level = string.Join(S2.ToString(), "5", "MELSANIA_READER", "2.1", "1", "0", "0", "0");
             Func<string, string, string, string> person = (id, name, card) => string.Join(S2.ToString(),
                 new[] { id, name, "", "5", "", "5", card, "", "0", "0", "", "", "", name + "son", "0", "0", "", "", "", "", "" });
-            Core("CYROVEX|1|INIT|name=System|time_zones=" + tz + "|access_levels=" + level + "|accounts=" + person("11", "Ann", "4711") + S1 + person("12", "Bob", "4712") +
+            Core(SystemInit = "CYROVEX|1|INIT|name=System|time_zones=" + tz + "|access_levels=" + level + "|accounts=" + person("11", "Ann", "4711") + S1 + person("12", "Bob", "4712") +
                 "|accounts_params_count=13|accounts_ex_params_count=8|time_zones_ex_params_count=0|access_levels_ex_params_count=0");
             Core("CYROVEX_SITE|3|INIT|parent_id=1|name=Site|_apb=0|_gapb=0");
             Core("MELSANIA_KONE_GROUP|20|INIT|parent_id=1|name=Lifts|_number=1|_time_of_reconnection=9");
@@ -381,6 +382,29 @@ namespace Tests.MelsaNiaRun
             // an INIT still queued when the SET_PARAMS comes is written too (its rows removed first): wait for the rows
             _f.Rows("SELECT id, REPLACE(REPLACE(content, '\r', ''), '\n', '') FROM jsFiles WHERE id = 9", "9 " + js);
             _f.Rows("SELECT perm_id, perm_type, perm_action FROM jsFilters ORDER BY perm_id", "0 CONTROLLER dbQueryError", "1 READER newCard");
+            // a print call whose bracket closes on a later line keeps its line
+            js = "function newCard(r){\n print(r,\n 1);\n}";
+            _f.Core("CYROVEX_SCRIPT|1.9|SET_PARAMS|name=door.js|_debug_mode=1|_remove_older_than=7|_script=" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(js)));
+            _f.Rows("SELECT id, REPLACE(REPLACE(content, '\r', ''), '\n', '') FROM jsFiles WHERE id = 9", "9 function newCard(r){ print(r, 1);}");
+        }
+
+        [Fact]
+        public void PersonChangedWhileDynamicUpdatesAreOffStaysOnTheController()
+        {
+            _f.Core(_f.SystemInit.Replace("|INIT|", "|SET_PARAMS|") + "|_fake_dynamic=1");
+            try
+            {
+                _f.Core("CYROVEX|1|SETUP_PERSON|person_id=12|name=Rob|surname=Bobson|level_id=5|facility_code=5|card=4712|is_locked=0");
+                _f.Core("CYROVEX|1|SETUP_TIMEZONE|time_zone=3|INTERVAL.days.count=1|INTERVAL.time1.0=08:00:00|INTERVAL.time2.0=16:00:00|INTERVAL.days.0=127");
+                _f.Rows("SELECT Id FROM axxTimezone WHERE Id = 3", "3"); // written after the person's change
+                Assert.Equal(new[] { "12" }, _f.Query("SELECT Id FROM axxPerson WHERE Id = 12"));
+            }
+            finally
+            {
+                _f.Core("CYROVEX|1|SETUP_DELTIMEZONE|time_zone=3");
+                _f.Core(_f.SystemInit.Replace("|INIT|", "|SET_PARAMS|"));
+                _f.Rows("SELECT Id FROM axxTimezone WHERE Id = 3");
+            }
         }
 
         [Fact]

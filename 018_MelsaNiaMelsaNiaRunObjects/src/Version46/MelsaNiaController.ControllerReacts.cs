@@ -408,8 +408,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                             string changedStr = str.Replace("print(",
                                 debugMode ? "printWithLineNumber(" : "//printWithLineNumber(");
                             // The extra arguments go before the last ')' on the line. A print(
-                            // line with no ')' is dropped from the output, but strNum still
-                            // advances, so later lines keep their original numbers.
+                            // line with no ')' is written as it is.
                             int lastBracketPos = changedStr.LastIndexOf(')');
                             if (lastBracketPos != -1)
                             {
@@ -418,6 +417,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version46
                                              changedStr.Substring(lastBracketPos);
                                 sw.WriteLine(changedStr);
                             }
+                            else
+                                sw.WriteLine(str);
                         }
                         else
                             sw.WriteLine(str);

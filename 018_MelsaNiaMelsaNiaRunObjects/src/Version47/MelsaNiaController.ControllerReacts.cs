@@ -448,7 +448,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version47
                                 ? "printWithLineNumber("
                                 : "//printWithLineNumber(");
                             int index = newLine.LastIndexOf(')');
-                            // A line that contains print( but no ')' is not written to the output.
+                            // A line that contains print( but no ')' is written as it is.
                             if (index != -1)
                             {
                                 //(printNumber, scriptId)
@@ -456,6 +456,10 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version47
                                           + string.Format(",\"{0}\", {1}", scriptId, printNumber)
                                           + newLine.Substring(index);
                                 sw.WriteLine(newLine);
+                            }
+                            else
+                            {
+                                sw.WriteLine(line);
                             }
                         }
                         else
