@@ -181,6 +181,9 @@ namespace Tests.QuadeDorBellarel
                     Assert.True(DateTime.Now < deadline, "the malformed address was not tried");
                     trace.Lines.TryTake(out line, 1000);
                 }
+                // the loop traces before it ends: a new address only starts a new loop once it has ended
+                var transport = typeof(BellarelServer).GetField("_transport", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_root);
+                Assert.True(((System.Threading.Thread)transport.GetType().GetField("_connect", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(transport)).Join(30000));
                 core(string.Format("BELLAREL_SRV|676|SET_PARAMS|ip=127.0.0.1|port={0}|ping=1", port));
                 accept();
             }
