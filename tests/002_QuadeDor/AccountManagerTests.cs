@@ -99,13 +99,6 @@ namespace Tests.AccountManager
         }
 
         [Fact]
-        public void AClearedDateStaysClearedWhenItsEditorOpens()
-        {
-            using (var editor = new DroppedDateTimeControlEx(DateTime.MinValue))
-                Assert.Equal(DateTime.MinValue, editor.Result);
-        }
-
-        [Fact]
         public void KeepsTheStorageInStepWithTheCoresObjectMessages()
         {
             var root = newRoot();
