@@ -224,8 +224,8 @@ namespace Tests.Veldedor
             Assert.Equal("[GetTime] " + time, next("SYSTEM_MESSAGE", "2").GetParam("param0"));
         }
 
-        [Fact]
-        public void IsapiWriteSprSendsTheUnlockedPersonsWithTheirCards()
+        /// <summary>An ISAPI terminal linked, the persons' bio data from the core, then WRITE_SPR to its end.</summary>
+        void isapiWriteSpr()
         {
             terminal("secret", type: "VELDEDOR_K1T671X");
             next("LINK_OK", "2");
@@ -233,6 +233,12 @@ namespace Tests.Veldedor
                 core("VELDEDOR|1|PERSON_BIO|person_id=" + id + "|hik_face=|hik_ext=|hik_fingers=");
             core("VELDEDOR_K1T671X|2|WRITE_SPR");
             sys("2", Resources.SprSyncCompleted);
+        }
+
+        [Fact]
+        public void IsapiWriteSprSendsTheUnlockedPersonsWithTheirCards()
+        {
+            isapiWriteSpr();
             lock (_terminal.Sync)
             {
                 Assert.Equal(new[] { "Bob", "Eve" }, _terminal.IsapiUsers.Values.Select(u => (string)Newtonsoft.Json.Linq.JObject.Parse(u)["name"]).OrderBy(n => n));
@@ -250,12 +256,7 @@ namespace Tests.Veldedor
             fields[10] = "01.06.2026 00:00:00";
             fields[11] = "01.01.2026 00:00:00";
             SprParser.Get().ParseSPRConfig(new Msg("VELDEDOR|1|INIT" + cfg.Replace(bob, string.Join(S2, fields))), "time_zones", "access_levels", "accounts", "departments", "holidays");
-            terminal("secret", type: "VELDEDOR_K1T671X");
-            next("LINK_OK", "2");
-            foreach (var id in new[] { "5", "6", "7" })
-                core("VELDEDOR|1|PERSON_BIO|person_id=" + id + "|hik_face=|hik_ext=|hik_fingers=");
-            core("VELDEDOR_K1T671X|2|WRITE_SPR");
-            sys("2", Resources.SprSyncCompleted);
+            isapiWriteSpr();
             Newtonsoft.Json.Linq.JToken valid;
             lock (_terminal.Sync) valid = _terminal.IsapiUsers.Values.Select(Newtonsoft.Json.Linq.JObject.Parse).Single(u => (string)u["name"] == "Bob")["Valid"];
             Assert.True((bool)valid["enable"]);
