@@ -102,7 +102,8 @@ namespace QuadeDor.run {
                             _manager.ProcessPacket(endpoint, pack);
                         }
                     } catch(IOException) {
-                        continue;
+                        // A reset or broken connection fails every later read as well.
+                        return;
                     } catch(ObjectDisposedException) {
                         return;
                     }
