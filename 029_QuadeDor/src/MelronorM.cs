@@ -176,7 +176,7 @@ namespace QuadeDor
         private static bool tryGetSetupParam(Msg msg, string paramName, byte maxValue, out byte value)
         {
             value = msg.GetParamAsByte(paramName);
-            return msg.ContainsParam("mode") && value >= 0 && value <= maxValue;
+            return msg.ContainsParam(paramName) && value >= 0 && value <= maxValue;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]

@@ -200,6 +200,9 @@ namespace Tests.Melronor
             Assert.Equal("70", analog.GetParam("ANALOG.value.2"));
             core("MELRONOR_MELRONOR_M|1.4|SETUP|mode=9|delay=1|treshold=1");
             wait("1.4", "SYSTEM_MESSAGE", "Invalid configuration parameters");
+            // each parameter is looked for itself, not the mode alone
+            core("MELRONOR_MELRONOR_M|1.4|SETUP|mode=2|delay=3");
+            wait("1.4", "SYSTEM_MESSAGE", "Invalid configuration parameters");
             core("MELRONOR_MELRONOR_M|1.4|SETUP|mode=2|delay=3|treshold=4");
             wait("1.4", "SYSTEM_MESSAGE", "Block M configuration written");
             wait("1.4", "SET_STATE", "DISARMED|ADJUST_MODE|INTRUDER_HIGH");
