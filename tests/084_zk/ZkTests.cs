@@ -233,5 +233,21 @@ namespace Tests.Zk
             var read = core.Next("CARD_READING");
             Assert.Equal(new[] { "3", "2", "7" }, new[] { read.SourceId, read.GetParam("facility_code"), read.GetParam("card") });
         }
+
+        [Fact]
+        public void TheFloorsOfOneCardAccessReachTheCoreAsOneEvent()
+        {
+            connect("ZK_EC10");
+            send("ZK_DOOR_EC10|3|INIT|parent_id=2|number=5");
+            // both floors in the same second of the terminal's clock
+            SpinWait.SpinUntil(() => DateTime.Now.Millisecond < 500);
+            device.AddEvent(0, 5, 0x10064, 7);
+            device.AddEvent(0, 6, 0x10064, 7);
+            device.AddEvent(27, 5, 0x20007);
+            var access = core.Next("ACCESS_IN");
+            Assert.Equal("3", access.SourceId);
+            Assert.Contains("Access allowed to floors 5, 6. ", access.GetParam("param0"));
+            Assert.Equal("3", core.Next("EVENT1B").SourceId);
+        }
     }
 }

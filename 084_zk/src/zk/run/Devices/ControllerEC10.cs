@@ -60,8 +60,8 @@ namespace zk.run.Devices
         protected override void processEvent(ZKDeviceEvent deviceEvent)
         {
             // The first valid card access opens a cache. Later events with the same employee and
-            // time only add their floor to it. Once a cache exists it is never cleared here, so
-            // each event that does not match goes to the base handler.
+            // time only add their floor to it. The first event that does not match sends the
+            // merged event on and is then handled as if no cache existed.
             if (_elevatorCacheEvent == null && deviceEvent.EventType == ZKEventType.ValidPassCardAccess)
             {
                 _elevatorCacheEvent = new ZKElevatorEvent(deviceEvent);
@@ -69,6 +69,12 @@ namespace zk.run.Devices
             else if (_elevatorCacheEvent != null && deviceEvent.Employee == _elevatorCacheEvent.Employee && deviceEvent.Time == _elevatorCacheEvent.Time)
             {
                 _elevatorCacheEvent.PushDoor(deviceEvent.DoorNumber);
+            }
+            else if (_elevatorCacheEvent != null)
+            {
+                base.processEvent(_elevatorCacheEvent);
+                _elevatorCacheEvent = null;
+                processEvent(deviceEvent);
             }
             else
                 base.processEvent(deviceEvent);
