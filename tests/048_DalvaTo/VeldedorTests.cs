@@ -18,6 +18,7 @@ using SDKLogMajorTypesEnum = Veldedor::DalvaTo.SDKLogMajorTypesEnum;
 using Resources = Veldedor::QuadeDor.veldedor_run.Properties.Resources;
 using SADPRoutineSettings = Veldedor::QuadeDor.SADPRoutineSettings;
 using DoorLockStatus = Veldedor::DalvaTo.DoorLockStatus;
+using PhotoCacheHelper = Veldedor::QuadeDor.PhotoCacheHelper;
 using ByteToAlarmEnum = Veldedor::DalvaTo.ByteToAlarmEnum;
 using ByteToArmDisarm = Veldedor::DalvaTo.ByteToArmDisarm;
 using SDKIComEventTypesEnum = Veldedor::DalvaTo.SDKIComEventTypesEnum;
@@ -64,6 +65,21 @@ namespace Tests.Veldedor
         }
 
         public void Dispose() { _root.Release(); }
+
+        [Fact]
+        public void ARenamedPhotoIsKnownUnderItsNewNameOnly()
+        {
+            // what the photo folder's watcher reports of a photo put in and then renamed (a folder
+            // path of the core's form can't be watched under Mono)
+            var onEvent = typeof(PhotoCacheHelper).GetMethod("onFsPhotoEvent", BindingFlags.NonPublic | BindingFlags.Static);
+            var folder = DRAREREX.AppSetting.IntellectRoot.Root + @"\Bmp\Person";
+            onEvent.Invoke(null, new object[] { null, new FileSystemEventArgs(WatcherChangeTypes.Created, folder, "71.bmp") });
+            Assert.True(PhotoCacheHelper.IsPersonPhotoExists("71"));
+            onEvent.Invoke(null, new object[] { null, new RenamedEventArgs(WatcherChangeTypes.Renamed, folder, "72.bmp", "71.bmp") });
+            Assert.True(PhotoCacheHelper.IsPersonPhotoExists("72"));
+            Assert.False(PhotoCacheHelper.IsPersonPhotoExists("71"));
+            onEvent.Invoke(null, new object[] { null, new FileSystemEventArgs(WatcherChangeTypes.Deleted, folder, "72.bmp") });
+        }
 
         void core(string text) { var msg = new Msg(text); CoreProbe.OffTestThread(() => _root.OnMessage(ref msg)); }
 

@@ -181,6 +181,7 @@ namespace QuadeDor
             _fWatcher.Changed += onFsPhotoEvent;
             _fWatcher.Created += onFsPhotoEvent;
             _fWatcher.Deleted += onFsPhotoEvent;
+            _fWatcher.Renamed += onFsPhotoEvent;
             _fWatcher.EnableRaisingEvents = true;
 
             // yes we must to init dict on start otherwise we will get one EventVwr and one Debug view the simultaniosly constructed PCHObject. That doesn`t good.
@@ -213,10 +214,14 @@ namespace QuadeDor
                     _cache[personId] = new PersonPhotoData(e.FullPath, File.GetLastWriteTimeUtc(e.FullPath));
                     break;
                 case WatcherChangeTypes.Deleted:
-                // A rename removes only the entry under the changed name.
-                case WatcherChangeTypes.Renamed:
                     _cache.TryRemove(personId, out data);
                     break;
+                // A rename is the file under the old name deleted and one under the new name
+                // created, each reported as such.
+                case WatcherChangeTypes.Renamed:
+                    onFsPhotoEvent(sender, new FileSystemEventArgs(WatcherChangeTypes.Deleted, _personPhotoFolder, ((RenamedEventArgs)e).OldName));
+                    onFsPhotoEvent(sender, new FileSystemEventArgs(WatcherChangeTypes.Created, _personPhotoFolder, e.Name));
+                    return;
                 default:
                     return;
             }
