@@ -47,8 +47,8 @@ namespace rennovio.run
             switch (message.Action)
             {
                 case "INITS_PASSED":
-                    // The flag is set before the SDK user is requested, so a repeated INITS_PASSED
-                    // never retries the SDK even when the first attempt threw.
+                    // The flag is set before the SDK user is requested and cleared again when that
+                    // attempt throws, so a repeated INITS_PASSED retries the SDK.
                     if (!InitCompleted)
                     {
                         InitCompleted = true;
@@ -58,8 +58,9 @@ namespace rennovio.run
                         }
                         catch (Exception e)
                         {
-                            // On failure _sdkUser stays null, so RefreshTree below and every later
-                            // SYNC leave the tree untouched.
+                            // On failure _sdkUser stays null, so RefreshTree below and every
+                            // SYNC leave the tree untouched until an INITS_PASSED gets an SDK user.
+                            InitCompleted = false;
                             SendMessage("SDK_ERROR", e.Message);
                         }
 
