@@ -235,7 +235,7 @@ namespace ExtensionLib
                     break;
                 case (int)PVSWrapper.PalmMessage.PalmMoveLeft:
                     directionImage = (Bitmap)Properties.Resources.ArrowBottom.Clone();
-                    directionImage.RotateFlip(RotateFlipType.Rotate270FlipX);
+                    directionImage.RotateFlip(RotateFlipType.Rotate270FlipNone);
                     break;
                     
                 case (int)PVSWrapper.PalmMessage.PalmMoveUp:
