@@ -62,12 +62,11 @@ namespace WinPak.WinPakRun.Objects
         }
 
        /// <summary>
-       /// The message is used as a format string, so braces in it must be balanced or formatting
-       /// throws.
+       /// The message goes into param0 as it is, braces included.
        /// </summary>
        internal void SendInfoMessage(string message)
         {
-            SendEvent("INFO",message);
+            SendEvent("INFO", "{0}", message);
         }
 
 
