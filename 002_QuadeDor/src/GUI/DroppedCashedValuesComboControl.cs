@@ -118,11 +118,12 @@ namespace QuadeDor.GUI
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
-            // Enter in the filter box takes the selected row's value, or an empty string if none
-            // is selected. Returning false lets the key go on to normal handling.
+            // Enter in the filter box takes the selected row's value, or the initial value if none
+            // is selected, as the preview handler does. Returning false lets the key go on to
+            // normal handling.
             if (keyData == Keys.Enter && msg.HWnd == filterText.Handle)
             {
-                Result = resultsList.SelectedItems.Count != 0 ? ((ListValueItem)resultsList.SelectedItems[0]).ItemValue : string.Empty;
+                Result = resultsList.SelectedItems.Count != 0 ? ((ListValueItem)resultsList.SelectedItems[0]).ItemValue : _initialValue;
                 return false;
             }
 
