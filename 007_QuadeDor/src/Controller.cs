@@ -210,7 +210,8 @@ namespace QuadeDor
             List<DSDK_USER_TEMPLATE> biometrics = new List<DSDK_USER_TEMPLATE>();
             DSDK_SCAN_SETTINGS scanSettings = new DSDK_SCAN_SETTINGS()
             {
-                finger_id = (ushort)DSDK_USER_ACCESS.USER_ACCESS_BIOMETRIC_FINGER,
+                // 200 is the id a face template carries, as the user's face templates are written.
+                finger_id = 200,
                 required_quality = _abstractDevice.EnrollMinTemplateQuality()
             };
 
