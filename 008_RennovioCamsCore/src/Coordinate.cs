@@ -458,9 +458,9 @@ namespace Rennovio.Cams.Core
             switch (format)
             {
                 case LatLongFormat.DecimalDegrees:
-                    return String.Format((formatStr), latitude.ToString("F6"), longitude.ToString("F6"), altAfterMeasurement.ToString("F1"));
+                    return String.Format((formatDegreeOnly), latitude.ToString("F6"), longitude.ToString("F6"), altAfterMeasurement.ToString("F1"));
                 case LatLongFormat.DegMinSec:
-                    return String.Format((formatDegreeOnly), DecimalToDegMinSec(latitude, true), DecimalToDegMinSec(longitude, false), altAfterMeasurement.ToString("F1"));
+                    return String.Format((formatStr), DecimalToDegMinSec(latitude, true), DecimalToDegMinSec(longitude, false), altAfterMeasurement.ToString("F1"));
             }
             return null;
         }
