@@ -271,8 +271,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version35
                         props.Add("_delay_for_log", rdr["czas_na_zamkniecie_log_delay"].ToString());
                         props.Add("_beepOnAccessGranted", rdr["beepOnAccessGranted"].ToString());
                         props.Add("_closeRelayAfterOpenOrClose", rdr["closeRelayAfterOpenOrClose"].ToString());
-                        // Uses the same column as _closeRelayAfterOpenOrClose.
-                        props.Add("_closeRelayDelayTime", rdr["closeRelayAfterOpenOrClose"].ToString());
+                        props.Add("_closeRelayDelayTime", rdr["closeRelayDelayTime"].ToString());
                         props.Add("_hold_time_when_unlocked", rdr["czas_na_zamkniecie_drzwi_otwarcie_na_stale"].ToString());
                         props.Add("_alarmAndLogOnForceDoor", rdr["alarmAndLogOnForceDoor"].ToString());
                         props.Add("_cancelAlarmsIfPossible", rdr["cancelAlarmsIfPossible"].ToString());

@@ -98,7 +98,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version37
                         readerParams.Add("_delay_for_log", reader["czas_na_zamkniecie_log_delay"].ToString());
                         readerParams.Add("_beepOnAccessGranted", reader["beepOnAccessGranted"].ToString());
                         readerParams.Add("_closeRelayAfterOpenOrClose", reader["closeRelayAfterOpenOrClose"].ToString());
-                        readerParams.Add("_closeRelayDelayTime", reader["closeRelayAfterOpenOrClose"].ToString());
+                        readerParams.Add("_closeRelayDelayTime", reader["closeRelayDelayTime"].ToString());
                         readerParams.Add("_hold_time_when_unlocked", reader["czas_na_zamkniecie_drzwi_otwarcie_na_stale"].ToString());
                         readerParams.Add("_alarmAndLogOnForceDoor", reader["alarmAndLogOnForceDoor"].ToString());
                         readerParams.Add("_cancelAlarmsIfPossible", reader["cancelAlarmsIfPossible"].ToString());
