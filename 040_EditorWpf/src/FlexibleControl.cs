@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -544,19 +545,18 @@ namespace EditorWpf
 
         /// <summary>
         /// The element name is the full type name of the concrete class, and the four attributes
-        /// hold the visual rectangle. Values are formatted with two decimals in the current
-        /// culture, so 12.5 becomes "12.50", and the decimal separator follows the machine
-        /// settings.
+        /// hold the visual rectangle. Values are formatted with two decimals and a point, whatever
+        /// the machine's culture, so 12.5 becomes "12.50".
         /// </summary>
         public virtual XElement Serialize()
         {
             var result = new XElement(this.GetType().FullName);
             var rect = GetVisualRectangle();
 
-            result.SetAttributeValue("top", rect.Top.ToString("F2"));
-            result.SetAttributeValue("left", rect.Left.ToString("F2"));
-            result.SetAttributeValue("width", rect.Width.ToString("F2"));
-            result.SetAttributeValue("height", rect.Height.ToString("F2"));
+            result.SetAttributeValue("top", rect.Top.ToString("F2", CultureInfo.InvariantCulture));
+            result.SetAttributeValue("left", rect.Left.ToString("F2", CultureInfo.InvariantCulture));
+            result.SetAttributeValue("width", rect.Width.ToString("F2", CultureInfo.InvariantCulture));
+            result.SetAttributeValue("height", rect.Height.ToString("F2", CultureInfo.InvariantCulture));
 
             return result;
         }

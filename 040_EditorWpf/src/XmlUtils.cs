@@ -15,8 +15,8 @@ namespace EditorWpf
     internal static class XmlUtils
     {
         /// <summary>
-        /// Numbers are written with the current culture's decimal separator (FlexibleControl's "F2")
-        /// or invariantly (SetAttributeValue); both are read back.
+        /// Numbers are written invariantly (FlexibleControl's "F2", SetAttributeValue); layouts saved
+        /// earlier with the current culture's decimal separator are read back too.
         /// </summary>
         internal static double ParseDouble(string value)
         {
