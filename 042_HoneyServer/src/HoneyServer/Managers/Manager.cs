@@ -41,7 +41,7 @@ public partial class Manager(ILogger<Manager> logger) : IManagerTransport, IDisp
     public void ModuleDeviceDisConnected(string strMac)
     {
         _logger.LogInformation($"[{DateTime.Now:yyyy-MM-dd HH:mm:ss}] Manager: Device disconnected: {strMac}");
-        _ = _macs.Remove(strMac);
+        lock (_macs) _ = _macs.Remove(strMac);
     }
     /// <summary>
     /// Обработчик подключения устройства
@@ -50,7 +50,7 @@ public partial class Manager(ILogger<Manager> logger) : IManagerTransport, IDisp
     public void ModuleDeviceConnected(string strMac)
     {
         _logger.LogInformation($"[{DateTime.Now:yyyy-MM-dd HH:mm:ss}] Manager: Device connected: {strMac}");
-        _ = _macs.Add(strMac);
+        lock (_macs) _ = _macs.Add(strMac);
     }
     /// <summary>
     /// Обработчик события CID
@@ -88,7 +88,8 @@ public partial class Manager(ILogger<Manager> logger) : IManagerTransport, IDisp
                         {
                             await _readStatesTask;
                         }
-                        catch (OperationCanceledException)
+                        // A poll that ends with an error, too, lets the command run.
+                        catch (Exception)
                         {
                         }
                     }
@@ -169,9 +170,11 @@ public partial class Manager(ILogger<Manager> logger) : IManagerTransport, IDisp
             {
                 _logger.LogInformation("Reading configuration panels...");
                 List<HoneywellMAC> panels = [];
-                // Partitions are read for each connected panel in turn; the set can change while
-                // this loop runs because connect and disconnect events modify it.
-                foreach (var mac in _macs)
+                // Partitions are read for each panel connected when the read starts; connect and
+                // disconnect events change the set meanwhile, so the loop runs over a copy.
+                string[] macs;
+                lock (_macs) macs = [.. _macs];
+                foreach (var mac in macs)
                 {
                     var partitions = await GetPartitionsAsync(mac);
                     panels.Add(new HoneywellMAC(mac, partitions));
@@ -246,7 +249,8 @@ public partial class Manager(ILogger<Manager> logger) : IManagerTransport, IDisp
 
         // A copy of the connected panels at this moment, so the client sees a stable list even if
         // devices connect later.
-        MacProtocol m = new([.. _macs]);
+        MacProtocol m;
+        lock (_macs) m = new([.. _macs]);
 
         // Only one queued alarm event is returned per call; events is null when the queue is
         // empty, and further events wait for the next call.
@@ -264,7 +268,7 @@ public partial class Manager(ILogger<Manager> logger) : IManagerTransport, IDisp
         _logger.LogInformation("Reading states...");
         // список панелей
         var panelsToConsider = hc.Controllers
-        .Where(c => _macs.Contains(c.Mac));
+        .Where(c => { lock (_macs) return _macs.Contains(c.Mac); });
         // Перебираем все панели
         foreach (var controller in panelsToConsider)
         {
@@ -294,6 +298,8 @@ public partial class Manager(ILogger<Manager> logger) : IManagerTransport, IDisp
                 // The partition-state wait stops on either polling cancellation or a 60-second
                 // limit, whichever comes first.
                 cts.CancelAfter(TimeSpan.FromSeconds(60));
+                // A late reply to a poll that a command cancelled is dropped before the request.
+                while (_partitionStatusChannel.Reader.TryRead(out _)) { }
                 var requestResult = await _transport.GetPartitionState(controller.Mac, partN);
                 var partitionState = await _partitionStatusChannel.Reader.ReadAsync(cts.Token);
                 partitionsList.Add(new HoneywellPartitionsStates(partitionState, partN, zonesList));
