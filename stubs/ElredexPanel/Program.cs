@@ -91,7 +91,7 @@ namespace ElredexPanel
                 else if (w[0] == "door")
                     doors(w[1], out index)[index] = byte.Parse(w[2], NumberStyles.HexNumber);
                 else if (w[0] == "card")
-                    _log.Add(string.Format("L1:{0:00000} {1:yyyy-MM-dd HH:mm:ss}  {2}  CARD CODE[{3}]CONTROLLER {4} ENTERED->{5}{{{6}}}",
+                    _log.Add(string.Format(CultureInfo.InvariantCulture, "L1:{0:00000} {1:HH:mm:ss dd/MM/yyyy}  {2}  CARD CODE[{3}]CONTROLLER {4} ENTERED->{5}{{{6}}}",
                         _log.Count + 1, DateTime.Now, w.Length > 4 ? "USER ID:" + w[4].PadLeft(5, '0') : "UNKN0WN USER",
                         w[2].PadRight(16, 'F'), w[1], w[3] == "granted" ? "ACCESS GRANTED" : "ACCESS DENIED",
                         w[3] == "granted" ? "OK" : "NO RIGHTS"));

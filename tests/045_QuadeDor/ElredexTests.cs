@@ -72,6 +72,7 @@ namespace Tests.Elredex
             Assert.Equal("1", _core.Next("UPDATE_OBJECT").GetParam("event_number"));
             var denied = next("NOT_ALLOWED", "1.3");
             Assert.Equal("UNKN0WN USER, NO RIGHTS", denied.GetParam("param0"));
+            Assert.Equal(DateTime.Now.ToString("dd-MM-yy"), denied.GetParam("date"));
             Assert.Equal(new[] { "10", "8000" }, new[] { denied.GetParam("facility_code"), denied.GetParam("card") });
         }
 

@@ -43,8 +43,8 @@ namespace QuadeDor.run.Protocol
                 {
                     var accessPacket = new LogMessagePacket();
                     accessPacket.LogNumber = int.Parse(parts.Groups["logNumber"].Value);
-                    // The access date is parsed with the current culture, not a fixed format.
-                    accessPacket.Date = DateTime.Parse(parts.Groups["date"].Value);
+                    // The access date has the same fixed format as the no-new-log reply's.
+                    accessPacket.Date = DateTime.ParseExact(parts.Groups["date"].Value, "HH:mm:ss dd/MM/yyyy", CultureInfo.InvariantCulture);
                     accessPacket.IsAccessEvent = true;
                     accessPacket.UserId = parts.Groups["userId"].Value;
                     accessPacket.Message1 = parts.Groups["message1"].Value;
