@@ -168,7 +168,7 @@ namespace QuadeDor
             var state = new EvoState
             {
                 Date = new DateTime(
-                    year: buffer[19],
+                    year: buffer[18] * 100 + buffer[19],
                     month: buffer[20],
                     day: buffer[21],
                     hour: buffer[22],
