@@ -119,7 +119,7 @@ namespace QuadeDor {
 
                 // возобновляем опрос панелей
                 _isAlive = true;
-                // A new thread is created every time a read finishes without error. beginSyncPanel
+                // A new thread is created every time a read ends, failed or not. beginSyncPanel
                 // joins the old thread before reading, so only one poll thread should be running
                 // at this point.
                 _pollThread = new System.Threading.Thread(pollProc);
@@ -631,9 +631,9 @@ namespace QuadeDor {
             // если идет опрос - завершаем его
             if (_pollThread != null && _pollThread.IsAlive)
             {
-                // Waits up to 5 s for the poll loop to finish before aborting it. Polling stops
-                // only because _isAlive was set to false elsewhere, since this handler changes the
-                // flag only after the join.
+                // Waits up to 5 s for the poll loop to finish before aborting it; the flag is
+                // cleared first, as beginSyncPanel does, so the loop ends at its next check.
+                _isAlive = false;
                 if (!_pollThread.Join(5000))
                     _pollThread.Abort();
                 // The thread reference is cleared, so a new Thread object is created below; a
@@ -647,9 +647,9 @@ namespace QuadeDor {
             // если контроллер подключен - начинаем опрашивать его
             if (_isAlive)
             {
-                // This is null only if there was no thread or it was cleared above. A thread that
-                // is set but already finished would make Start throw.
-                if (_pollThread == null)
+                // A thread that has finished (for example one a sync stopped) cannot be started
+                // again, so a new one is made for it too.
+                if (_pollThread == null || !_pollThread.IsAlive)
                     _pollThread = new System.Threading.Thread(pollProc);
                 // This starts a second poll loop when a configuration read is still running,
                 // because onConfigEvent also starts one when the read finishes.
