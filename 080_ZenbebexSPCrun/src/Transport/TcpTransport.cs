@@ -152,13 +152,26 @@ namespace Zenbebex.SPC.run.Transport
             }
 
             _handlers.Clear();
+            // The pending accept ends with the listener, so the next Bind accepts again.
+            _onAccept = false;
             base.Close();
         }
 
         protected override TransportMessage OnEndReceive(IAsyncResult result)
         {
             var message = (TcpTransportMessage) result.AsyncState;
-            message.Count = message.Handler.EndReceive(result);
+            try
+            {
+                message.Count = message.Handler.EndReceive(result);
+            }
+            catch (SocketException)
+            {
+                // A client that reset its connection is released and forgotten as a closed one is.
+                message.Handler.Close();
+                bool removed;
+                _handlers.TryRemove(message.Handler, out removed);
+                throw;
+            }
             // Clear the pending flag only if it is currently true.
             _handlers.TryUpdate(message.Handler, false, false);
 
