@@ -145,6 +145,8 @@ namespace Tests.WinPakRun
             Assert.Equal("LINK_LOST", next("SET_STATE", "1").GetParam("state"));
             send("WINPAK|1|SYNC");
             Assert.Equal("SYNC", core.Next("CMD_FAIL").GetParam("param0"));
+            send("HID_ENTRANCE|101|UNLOCK");
+            Assert.Equal("UNLOCK", core.Next("CMD_FAIL").GetParam("param0"));
             site.Panel("start");
             Assert.Equal("LINK_SET", next("SET_STATE", "1").GetParam("state"));
 

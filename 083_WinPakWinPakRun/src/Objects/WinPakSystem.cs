@@ -339,7 +339,18 @@ namespace WinPak.WinPakRun.Objects
                                 break;
 
                             default:
-                                handleChildReact(msg);
+                                // A command that fails (no server while the link is down, a
+                                // server error, a door mode for a child that is no entrance) is
+                                // reported as failed and the worker goes on.
+                                try
+                                {
+                                    handleChildReact(msg);
+                                }
+                                catch (Exception ex)
+                                {
+                                    Program.Log.InfoFormat("Failed to execute react. Exception: {0}", ex.ToString());
+                                    _eventSender.SendCmdFailEvent(msg);
+                                }
                                 break;
                         }
                     }
@@ -753,9 +764,10 @@ namespace WinPak.WinPakRun.Objects
             finally
             {
                 nciApplicationLogout();
-                saveAccessLevelsMap(winpakAccessLevel);
             }
 
+            // Only levels that were read replace the stored map.
+            saveAccessLevelsMap(winpakAccessLevel);
             _eventSender.SendCmdDoneEvent(msg);
         }
 
@@ -921,7 +933,8 @@ namespace WinPak.WinPakRun.Objects
             }
 
             // Door-mode actions are checked after the switch above, and the child is cast to
-            // Entrance. This cast throws if a mode command arrives for a child of any other kind.
+            // Entrance. This cast throws if a mode command arrives for a child of any other kind,
+            // and the command is reported as failed.
             if (DoorModes.ContainsKey(msg.Action))
             {
                 _communicationServer.DoorModeByHID(child.Hid, DoorModes[msg.Action]);
