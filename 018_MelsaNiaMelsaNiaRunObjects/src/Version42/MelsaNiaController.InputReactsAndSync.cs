@@ -105,13 +105,14 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version42
                 updateInputSettingsInController();
                 // Zone configuration is resent only when action or entry/exit delay changed. The
                 // _mode and _sensitivity settings go only through the input settings update.
+                var zonesApplied = true;
                 if (isModeChanged)
-                    sendZonesCfg();
+                    zonesApplied = sendZonesCfg();
 
                 if (haveScriptsChanged)
                     sendScripts();
 
-                return true;
+                return zonesApplied;
             }
             catch (Exception ex)
             {

@@ -381,10 +381,10 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version42
 
         /// <summary>
         /// Removes zones that no longer belong to the site, clears every zone input and output row,
-        /// writes each zone again, and then waits for the controller to report 202 on extOpt. The
-        /// result of that wait is ignored, so a timeout or failure here does not throw.
+        /// writes each zone again, and then waits for the controller to report 202 on extOpt;
+        /// false when the controller does not confirm the reload in time.
         /// </summary>
-        private void sendZonesCfg()
+        private bool sendZonesCfg()
         {
             delayDissconnection(20, true);
 
@@ -408,7 +408,8 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version42
             foreach (var zone in zones)
                 sendZoneConfig(zone);
 
-            updateFieldAndWaitUntilChanged("kdUpdateConf", "extOpt", TCP_DEFAULT_TIMEOUT, APPLY_TIMEOUT, 202);
+            return updateFieldAndWaitUntilChanged("kdUpdateConf", "extOpt", TCP_DEFAULT_TIMEOUT, APPLY_TIMEOUT, 202)
+                == UpdateAndWaitResult.Success;
         }
 
         /// <summary>

@@ -334,15 +334,16 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version47
                 updateInputSettingsInController();
                 // Zone configuration is sent again only when the action or the entry or exit delay
                 // changed. Script changes trigger a separate upload.
+                var zonesApplied = true;
                 if (isRestartInputsZone)
                 {
-                    sendZonesCfg();
+                    zonesApplied = sendZonesCfg();
                 }
                 if (isScriptChanged)
                 {
                     sendScripts();
                 }
-                return true;
+                return zonesApplied;
             }
             catch (Exception e)
             {

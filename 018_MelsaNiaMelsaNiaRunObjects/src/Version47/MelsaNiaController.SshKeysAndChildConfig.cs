@@ -536,7 +536,7 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version47
     /// <summary>
     /// Sends the zones CFG.
     /// </summary>
-    private void sendZonesCfg()
+    private bool sendZonesCfg()
     {
       delayDissconnection(20, true);
 
@@ -563,9 +563,10 @@ namespace MelsaNia.MelsaNiaRun.Objects.Version47
       {
         sendZoneConfig(zone);
       }
-      // The int overload writes TCP_DEFAULT_TIMEOUT as the value, waits APPLY_TIMEOUT for 202, and
-      // the result is not checked.
-      updateFieldAndWaitUntilChanged("kdUpdateConf", "extOpt", TCP_DEFAULT_TIMEOUT, APPLY_TIMEOUT, 202);//202 - update zones event
+      // The int overload writes TCP_DEFAULT_TIMEOUT (2000, the apply code) as the value and waits
+      // APPLY_TIMEOUT for 202; false when the controller does not confirm.
+      return updateFieldAndWaitUntilChanged("kdUpdateConf", "extOpt", TCP_DEFAULT_TIMEOUT, APPLY_TIMEOUT, 202)//202 - update zones event
+        == UpdateAndWaitResult.Success;
     }
 
     /// <summary>
