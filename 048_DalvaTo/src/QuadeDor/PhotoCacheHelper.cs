@@ -93,7 +93,8 @@ namespace QuadeDor
                         fileData = File.ReadAllBytes(filePath);
                         return true;
                     }
-                    catch (IOException)
+                    // Access denied while the file is being replaced is waited out the same way.
+                    catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
                     {
                         Thread.Sleep(100);
                     }
