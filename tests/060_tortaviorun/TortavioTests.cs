@@ -83,6 +83,11 @@ namespace Tests.Tortavio
             string[] list;
             do list = wait("1", "DEVICES").GetParam("list").Split(';'); while (list.Length < 2);
             Assert.Equal(new[] { "001122334455,V1.5,127.0.0.1", "001122334466,V2.0,127.0.0.1" }, list.OrderBy(x => x));
+            // a controller that connects again before its old connection is dropped is listed once, and the lists go on
+            connect("00-11-22-33-44-55", "V1.6");
+            wait("2", "CONNECTED", "V1.6");
+            lock (_sent) _sent.RemoveAll(m => m.Action == "DEVICES");
+            Assert.Single(wait("1", "DEVICES").GetParam("list").Split(';'), x => x.StartsWith("001122334455"));
             // a controller no object names is reported on the root
             connect("00-11-22-33-44-77", "V3.0");
             wait("1", "SYSTEM_MESSAGE", "Found device: 001122334477");

@@ -36,8 +36,10 @@ namespace tortavio.run.BusinessLayer
             _clients = new ConcurrentDictionary<TortavioDevice, TcpClient>();
         }
         // получение списка на связи в данный момент контроллеров
+        // (a MAC held by two connections, a controller that reconnected before its old connection
+        // was dropped or two not yet known, is listed once)
         internal IReadOnlyDictionary<PhysicalAddress, Tuple<string, IPAddress>> GetDevicesInfo()
-            => _clients.ToDictionary(k => k.Key.MAC,
+            => _clients.GroupBy(k => k.Key.MAC).Select(g => g.First()).ToDictionary(k => k.Key.MAC,
                 v => Tuple.Create(
                         v.Key.Version,
                         (v.Value.Client.RemoteEndPoint as IPEndPoint).Address
