@@ -202,6 +202,8 @@ namespace Tests.Suprema
 
             core("SUPREMA_HOST|" + _id + "|EXT_SESSION_START|ext_session=s1");
             wait(_id, "PEXT_SESSION_ACCEPTED");
+            core("SUPREMA_HOST|" + _id + "|EXT_SESSION_START|ext_session=s2");
+            Assert.Equal("s2", wait(_id, "PEXT_SESSION_REJECTED").GetParam("ext_session"));
             core("SUPREMA_HOST|" + _id + "|PEXT_FINGERPRINTS_CAPTURE|ext_session=s1|capture_mode=1|operation_session_guid=g0");
             Assert.Equal("Not supported", wait(_id, "PEXT_FINGERPRINTS_CAPTURE_FAIL").GetParam("error"));
             core("SUPREMA_HOST|" + _id + "|PEXT_FINGERPRINTS_CAPTURE|ext_session=s1|capture_mode=0|operation_session_guid=g1");

@@ -192,9 +192,9 @@ namespace QuadeDor.suprema_run.Devices
             }
             else
             {
-                // Only one extension session is kept at a time; a second one is rejected and the
-                // notice goes through the session that is already active.
-                sendExtentionMessage(extSession, "PEXT_SESSION_REJECTED");
+                // Only one extension session is kept at a time; a second one is rejected and told
+                // so through its own session.
+                sendExtentionMessage(session, "PEXT_SESSION_REJECTED");
             }
         }
 
