@@ -25,6 +25,8 @@ namespace QuadeDorPanel
         public readonly byte[] Outputs = new byte[256];
         public readonly SortedDictionary<int, byte[]> Users = new SortedDictionary<int, byte[]>();
         public readonly List<byte[]> Log = new List<byte[]>();
+        /// <summary>Set by a test: each frame goes out in two writes, its first three bytes first, as a network may cut it.</summary>
+        public bool Split;
         TimeSpan _clockOffset;
         TcpListener _listener;
         Stream _client;
@@ -220,7 +222,17 @@ namespace QuadeDorPanel
             var frame = new List<byte> { (byte)'t', (byte)type, (byte)(payload.Length + 5), sequence };
             frame.AddRange(payload);
             frame.Add(Crc8(frame, frame.Count));
-            try { _client?.Write(frame.ToArray(), 0, frame.Count); } catch (IOException) { }
+            try
+            {
+                if (Split && _client != null)
+                {
+                    _client.Write(frame.ToArray(), 0, 3);
+                    Thread.Sleep(100);
+                    _client.Write(frame.ToArray(), 3, frame.Count - 3);
+                }
+                else _client?.Write(frame.ToArray(), 0, frame.Count);
+            }
+            catch (IOException) { }
         }
 
         DateTime now() { return DateTime.Now + _clockOffset; }

@@ -88,6 +88,8 @@ namespace Tests.QuadeDorRun
                 p.SetZone(2, 1);
                 Assert.Equal("1.z2", core.Next("ACTIVE").SourceId);
                 Assert.Equal("ACTIVE", core.Next("SET_STATE").GetParam("state"));
+                // frames cut across two reads are joined
+                p.Split = true;
                 p.SetZone(6, 1);
                 Assert.Equal("6", core.Next("Z_EVENT").GetParam("param0"));
                 p.SetOutputs(0, 4);

@@ -112,6 +112,7 @@ namespace JaldeRen
         private async Task streamReaderTask(SessionData sessionData)
         {
             var buffer = new byte[4096];
+            var pending = new List<byte>();
             while (!sessionData.Token.IsCancellationRequested)
             {
                 int count = await sessionData.Stream.ReadAsync(buffer, 0, buffer.Length);
@@ -119,9 +120,18 @@ namespace JaldeRen
                 if (count == 0) break;
                 if (count > 0)
                 {
-                    // Each read is parsed on its own, so a message split across two reads is not
-                    // joined here.
-                    foreach (var msg in Message.Parse(buffer.Take(count).ToArray(), sessionData.Protocol))
+                    // Whole frames (each steps by its length byte) are parsed; the bytes of a frame
+                    // whose end has not come yet wait for the next read, and bytes that start no
+                    // frame are dropped, as the parse drops them.
+                    pending.AddRange(buffer.Take(count));
+                    int complete = 0;
+                    while (pending.Count - complete >= 3 && pending[complete + 2] >= 5 && pending[complete + 2] <= pending.Count - complete)
+                        complete += pending[complete + 2];
+                    var frames = pending.Take(complete).ToArray();
+                    pending.RemoveRange(0, complete);
+                    if (pending.Count > 0 && (pending[0] != (byte)'t' || pending.Count >= 3 && pending[2] < 5))
+                        pending.Clear();
+                    foreach (var msg in Message.Parse(frames, sessionData.Protocol))
                     {
                         if (msg is ResponseMessage)
                             _responseQueue.Enqueue(msg as ResponseMessage);
