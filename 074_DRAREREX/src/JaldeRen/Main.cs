@@ -129,7 +129,7 @@ namespace JaldeRen
                         complete += pending[complete + 2];
                     var frames = pending.Take(complete).ToArray();
                     pending.RemoveRange(0, complete);
-                    if (pending.Count > 0 && (pending[0] != (byte)'t' || pending.Count >= 3 && pending[2] < 5))
+                    if (pending.Count > 0 && (pending[0] != Message.MessageStart || pending.Count >= 3 && pending[2] < 5))
                         pending.Clear();
                     foreach (var msg in Message.Parse(frames, sessionData.Protocol))
                     {

@@ -10,7 +10,7 @@ namespace DRAREREX.QuadeDor.Protocol
         /// <summary>
         /// Start byte of every frame.
         /// </summary>
-        private static byte MessageStart = (byte)'t';
+        internal static byte MessageStart = (byte)'t';
 
         #region Properties
 
