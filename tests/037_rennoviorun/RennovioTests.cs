@@ -29,8 +29,10 @@ namespace Tests.Perimeter
             new Thread(() => { try { _server.Serve(_listener); } catch (SocketException) { } }) { IsBackground = true }.Start();
             foreach (var line in new[] { "controller 10 127.0.0.1 5000 North", "sensor 20 10 1 A", "zone 30 20:0-500 Gate", "zone 31 20:500-1000 Rear" })
                 _server.Operate(line);
-            // The SDK user is the program's singleton: each test starts one of its own.
+            // The SDK user and the event list are the program's, one a process: each test starts its own
+            // (the connect that clears the list may come before the tree is built, and is then dropped).
             typeof(RENNOVIOSdkUser).GetField("_rennovioSdkUser", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            RENNOVIOTreeBase.EventList.Clear();
             var creator = (CreateChildDelegate)Delegate.CreateDelegate(typeof(CreateChildDelegate),
                 typeof(RENNOVIO).Assembly.GetType("rennovio.run.Program").GetMethod("createDelegate", BindingFlags.NonPublic | BindingFlags.Static));
             _root = new RENNOVIO("1", creator);
