@@ -173,6 +173,9 @@ namespace Tests.AccountManager
         [Fact]
         public void FaceTemplateIsMadeFromAPhotoWithAFaceAndAddedToTheStoredOne()
         {
+            // The photos are PNG files under another ending: the second dialog opens in their folder, and Mono's
+            // dialog makes thumbnails of the image files it lists on a thread that invokes the dialog while it
+            // holds the lock that the dialog's next folder change waits for (a deadlock).
             var dir = Path.Combine(Path.GetTempPath(), "059-face-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             Func<string, bool, string> photo = (name, face) =>
@@ -199,12 +202,12 @@ namespace Tests.AccountManager
                     Until(() => Text(form, "infoLabel") == "No photo");
                     Func<object> shown = () => form.Invoke(new Func<object>(() => ((PictureBox)Get(form, "photoBox")).Image));
                     Click(form, "anotherPhotoButton");
-                    PersonCardJobsTests.pickFile(photo("blank.png", false));        // a photo with no face
+                    PersonCardJobsTests.pickFile(photo("blank.photo", false));        // a photo with no face
                     Until(() => Enabled(form, "createTemplateButton"));
                     Click(form, "createTemplateButton");
                     Until(() => Text(form, "infoLabel").StartsWith("Face undetected"));
                     Click(form, "anotherPhotoButton");
-                    PersonCardJobsTests.pickFile(photo("face.png", true));
+                    PersonCardJobsTests.pickFile(photo("face.photo", true));
                     var blank = shown();
                     Until(() => shown() != blank);
                     Click(form, "createTemplateButton");
