@@ -224,13 +224,14 @@ namespace QuadeDorPanel
             frame.Add(Crc8(frame, frame.Count));
             try
             {
+                var bytes = frame.ToArray();
                 if (Split && _client != null)
                 {
-                    _client.Write(frame.ToArray(), 0, 3);
+                    _client.Write(bytes, 0, 3);
                     Thread.Sleep(100);
-                    _client.Write(frame.ToArray(), 3, frame.Count - 3);
+                    _client.Write(bytes, 3, bytes.Length - 3);
                 }
-                else _client?.Write(frame.ToArray(), 0, frame.Count);
+                else _client?.Write(bytes, 0, bytes.Length);
             }
             catch (IOException) { }
         }
