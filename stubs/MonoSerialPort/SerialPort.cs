@@ -24,6 +24,7 @@ namespace QuadeDor
     public class SerialPort : System.IO.Ports.SerialPort
     {
         int _threshold = 1;
+        int _opens; // each Open's reader ends when the port closes, even if it is opened again at once
 
         public SerialPort(string portName, int baudRate, Parity parity, int dataBits, StopBits stopBits)
             : base(portName, baudRate, parity, dataBits, stopBits) { }
@@ -52,13 +53,14 @@ namespace QuadeDor
         public new void Open()
         {
             base.Open();
+            int open = Interlocked.Increment(ref _opens);
             var chars = (SerialDataReceivedEventArgs)Activator.CreateInstance(typeof(SerialDataReceivedEventArgs),
                 BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { SerialData.Chars }, null);
             new Thread(() =>
             {
                 try
                 {
-                    while (IsOpen)
+                    while (IsOpen && open == Volatile.Read(ref _opens))
                     {
                         var handler = DataReceived;
                         if (handler != null && BytesToRead >= _threshold) handler(this, chars);
