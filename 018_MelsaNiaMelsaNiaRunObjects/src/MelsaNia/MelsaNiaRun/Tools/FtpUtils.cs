@@ -263,9 +263,9 @@ namespace MelsaNia.MelsaNiaRun.Tools {
 		/// <param name="remote_path">Путь к папке, экспортируемого файла</param>
 		public override bool ExportFrom(string fileName, string remote_path) {
 			try {
-				// Here remote_path is the whole remote target and the file name is not appended.
-				// The SSH variant appends it.
-				var command = new FtpMethodUpload(this.login, this.password, String.Format(@"{0}:{1}/{2}", this.ip, defaultPort, remote_path), WebRequestMethods.Ftp.UploadFile);
+				// The file goes into the remote_path directory under its own name, as in the SSH
+				// variant.
+				var command = new FtpMethodUpload(this.login, this.password, String.Format(@"{0}:{1}/{2}", this.ip, defaultPort, ftpPath(remote_path, Path.GetFileName(fileName))), WebRequestMethods.Ftp.UploadFile);
 				command.Upload(Path.GetDirectoryName(fileName), Path.GetFileName(fileName));
 				return true;
 			} catch(Exception exception) {
@@ -281,7 +281,7 @@ namespace MelsaNia.MelsaNiaRun.Tools {
 		/// <param name="remote_path">Путь к папке, экспортируемого файла</param>
 		public override bool ExportFromAndDelete(string fileName, string remote_path) {
 			try {
-				var command = new FtpMethodUpload(this.login, this.password, String.Format(@"{0}:{1}/{2}", this.ip, defaultPort, remote_path), WebRequestMethods.Ftp.UploadFile);
+				var command = new FtpMethodUpload(this.login, this.password, String.Format(@"{0}:{1}/{2}", this.ip, defaultPort, ftpPath(remote_path, Path.GetFileName(fileName))), WebRequestMethods.Ftp.UploadFile);
 				command.Upload(Path.GetDirectoryName(fileName), Path.GetFileName(fileName));
 				// The local file is deleted only after the upload returns. A delete failure still
 				// returns false even though the file was sent.
