@@ -37,6 +37,8 @@ namespace FentadorPanel
         public string RemoteCode = "1234";
         public int EventsPort;
         public Action<string> Print = Console.WriteLine;
+        /// <summary>Set by a test: each answer goes out in two writes, its first two bytes first, as a network may cut it.</summary>
+        public bool Split;
 
         static byte[] frame(char type, IEnumerable<byte> payload)
         {
@@ -199,7 +201,13 @@ namespace FentadorPanel
                             var text = Encoding.ASCII.GetString(payload);
                             if (!Regex.IsMatch(text, @"^(SA9[12]|ZS\d0\d|OR1000|VN)$") && type != '?' && !text.Contains("EMPTY"))
                                 Print(string.Format("<- {0} {1} -> {2}", type, new string(text.Select(c => c < ' ' || c > '~' ? '.' : c).ToArray()), (char)answer[1]));
-                            stream.Write(answer, 0, answer.Length);
+                            if (Split)
+                            {
+                                stream.Write(answer, 0, 2);
+                                Thread.Sleep(100);
+                                stream.Write(answer, 2, answer.Length - 2);
+                            }
+                            else stream.Write(answer, 0, answer.Length);
                         }
                     }
                 }

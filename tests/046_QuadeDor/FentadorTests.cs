@@ -147,6 +147,14 @@ namespace Tests.Fentador
         }
 
         [Fact]
+        public void AnAnswerCutInTwoIsJoined()
+        {
+            _panel.Split = true;
+            core("FENTADOR|" + _id + "|SEND_TIME|react_description=Time");
+            Assert.Equal("Done. Time", next("SYSTEM_MESSAGE", "").GetParam("param0"));
+        }
+
+        [Fact]
         public void AnEventWithAShortTextStillReachesItsZone()
         {
             using (var client = new TcpClient("127.0.0.1", _panel.EventsPort))

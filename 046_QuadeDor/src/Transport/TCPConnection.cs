@@ -1,5 +1,6 @@
 using QuadeDor.Parsing;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -55,16 +56,23 @@ namespace QuadeDor.Transport
             {
                 var stream = _client.GetStream();
                 var data = packet.ToRaw();
+                // A late reply to an earlier command is dropped, so it is not read as this one's.
+                while (_client.Available > 0)
+                    stream.Read(_buffer, 0, _buffer.Length);
                 stream.Write(data, 0, data.Length);
 
-                // A single Read is taken as the whole reply, so a reply split across TCP segments
-                // is cut short. Errors and empty replies give null.
-                var bytesRead = stream.Read(_buffer, 0, _buffer.Length);
-                if (bytesRead > 0)
+                // Reads go on until the reply frame is whole, as its length byte gives it, so a
+                // reply split across TCP segments is joined. Errors and empty replies give null.
+                var reply = new List<byte>();
+                do
                 {
-                    var packets = Packet.Parse(_buffer.Take(bytesRead).ToList());
-                    return (packets.Count > 0) ? packets.First() : null;
-                }
+                    var bytesRead = stream.Read(_buffer, 0, _buffer.Length);
+                    if (bytesRead <= 0)
+                        return null;
+                    reply.AddRange(_buffer.Take(bytesRead));
+                } while (reply.Count < (reply[0] & 0x3F) + 3);
+                var packets = Packet.Parse(reply);
+                return (packets.Count > 0) ? packets.First() : null;
             }
             catch
             {
