@@ -56,9 +56,8 @@ public class PcscReader : IReader
             var properties = devconfig.Properties;
             var readers = Pcsc.GetReadersName().Select(x => new EnumerationItem(x, x)).ToArray();
             // The first property becomes the reader choice, listing the connected reader names and
-            // defaulting to the first one. With no readers connected, readers[0] throws an index
-            // error, which the catch below does not handle.
-            properties[0].EnumConstraint = new EnumerationConstraint(readers, readers[0].Value);
+            // defaulting to the first one; with no readers connected the choice is empty.
+            properties[0].EnumConstraint = new EnumerationConstraint(readers, readers.Length > 0 ? readers[0].Value : null);
 
             return [devconfig];
         }
