@@ -129,6 +129,10 @@ namespace Tests.WinPakRun
 
             site.Panel("event 102 599");
             next("599", "102");
+            // A time in another form is left out of its event, and the events after it still come.
+            foreach (var callback in site.Callbacks.ToArray())
+                callback.OnEvent("<NLZ><HID>102</HID><Idx>-1</Idx><EventID>598</EventID><Date>12/17/2026</Date><Time>12.00.00</Time></NLZ>");
+            Assert.True(string.IsNullOrEmpty(next("598", "102").GetParam("time")));
             site.Panel("message Door left open");
             Assert.Equal("Door left open", core.Next("NOTIFICATION").GetParam("param0"));
             site.Panel("event 999 501");
@@ -147,8 +151,14 @@ namespace Tests.WinPakRun
             Assert.Equal("SYNC", core.Next("CMD_FAIL").GetParam("param0"));
             send("HID_ENTRANCE|101|UNLOCK");
             Assert.Equal("UNLOCK", core.Next("CMD_FAIL").GetParam("param0"));
+            // A person set up meanwhile is written once the server is back.
+            send("WINPAK|1|SETUP_PERSON|person_id=1|name=Ann|facility_code=0|card=1001|level_id=5");
+            Assert.Equal("SETUP_PERSON", core.Next("CMD_FAIL").GetParam("param0"));
             site.Panel("start");
             Assert.Equal("LINK_SET", next("SET_STATE", "1").GetParam("state"));
+            send("WINPAK|1|WRITE_PERSONS");
+            Assert.Equal("WRITE_PERSONS", core.Next("CMD_DONE").GetParam("param0"));
+            Assert.Equal(new[] { "1001" }, site.Cards.Keys);
 
             handler.Release();
             wait(() => site.Callbacks.Count == 0);

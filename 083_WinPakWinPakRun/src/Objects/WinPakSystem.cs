@@ -504,11 +504,14 @@ namespace WinPak.WinPakRun.Objects
                     break;
             }
 
-            // INIT is handled before this check, so it runs even when the link is down. All other
-            // driver commands fail immediately until the link is set.
+            // INIT is handled before this check, so it runs even when the link is down, and is not
+            // failed. All other driver commands fail immediately until the link is set; the SPR
+            // parser still gets them, so user changes are kept for the next write.
             if (_comServerLinkState != LinkState.LINK_SET)
             {
-                _eventSender.SendCmdFailEvent(msg);
+                if (msg.Action != "INIT")
+                    _eventSender.SendCmdFailEvent(msg);
+                SprParser.Get().OnDynamic(msg, _eventSender.EventSender.MessageSender);
                 return;
             }
 
@@ -1192,18 +1195,18 @@ namespace WinPak.WinPakRun.Objects
             var dateText = XmlUtils.TryGetElementValue(xml, DATE);
             var timeText = XmlUtils.TryGetElementValue(xml, TIME);
 
-            if (dateText != null && timeText != null)
+            var provider = CultureInfo.InvariantCulture;
+            DateTime parsedDate, parsedTime;
+            // Date and time are parsed with the invariant culture; text in another form is left
+            // out of the event as a missing one is.
+            if (dateText != null && timeText != null
+                && DateTime.TryParseExact(dateText, "MM/dd/yyyy", provider, DateTimeStyles.None, out parsedDate)
+                && DateTime.TryParseExact(timeText, "HH:mm:ss", provider, DateTimeStyles.None, out parsedTime))
             {
-                var provider = CultureInfo.InvariantCulture;
-                var parsedDate = DateTime.ParseExact(dateText, "MM/dd/yyyy", provider);
-                // The date is parsed with the invariant culture and the time with the current
-                // culture. Input that does not match either format throws here.
-                var parsedTime = DateTime.ParseExact(timeText, "HH:mm:ss", null);
-
                 // The date is converted from MM/dd/yyyy to dd-MM-yy, e.g. "03/07/2024" becomes
                 // "07-03-24".
-                msg.SetParam("date", parsedDate.ToString("dd-MM-yy"));
-                msg.SetParam("time", parsedTime.ToString("HH:mm:ss"));
+                msg.SetParam("date", parsedDate.ToString("dd-MM-yy", provider));
+                msg.SetParam("time", parsedTime.ToString("HH:mm:ss", provider));
             }
         }
 
