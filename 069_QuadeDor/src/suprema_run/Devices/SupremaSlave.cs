@@ -728,8 +728,8 @@ namespace QuadeDor.suprema_run.Devices
             Device.AddTask(deviceCommand =>
             {
                 List<LogRecordData> events;
-                // Read events go through the same processing as live events, so they also move
-                // _lastEventTime forward and raise ACCESS_IN.
+                // Read events go through the same processing as live events, so they also raise
+                // ACCESS_IN and move _lastEventTime forward when newer.
                 var result = deviceCommand.ReadCustomEvents(Tools.DateTimeToInt(begin), Tools.DateTimeToInt(end), out events);
 
                 if (result != BSError._OK)
@@ -1013,9 +1013,10 @@ namespace QuadeDor.suprema_run.Devices
 
                 accessInHandler(device, record, assoc);
 
-                // Events without a time do not change the stored position, so a restart resumes
-                // after the last event that had a time.
-                if (record.Time != 0)
+                // Events without a time do not change the stored position, and it only moves
+                // forward (a read of an older range keeps it), so a restart resumes after the
+                // newest event that had a time.
+                if (record.Time != 0 && record.Time > _lastEventTime.Value)
                     _lastEventTime.Value = record.Time;
             }
         }
