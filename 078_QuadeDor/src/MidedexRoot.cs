@@ -512,10 +512,16 @@ namespace QuadeDor {
             {
                 // на случай смены списка панелей в процессе работы 
                 // и по первой инициализации пересоздаем итератор
-                if (!_curPollPanel.MoveNext() || _curPollPanel.Current == null)
-                    _curPollPanel = _pollList.GetEnumerator();
-                else
-                    _curPollPanel.Current.Poll(_connector, _masterAddress);
+                // The step is taken under the list's lock, so a panel added or removed meanwhile
+                // does not change the list under MoveNext; the poll itself runs outside it.
+                MidedexPanel panel = null;
+                lock (_pollLocker)
+                    if (!_curPollPanel.MoveNext() || _curPollPanel.Current == null)
+                        _curPollPanel = _pollList.GetEnumerator();
+                    else
+                        panel = _curPollPanel.Current;
+                if (panel != null)
+                    panel.Poll(_connector, _masterAddress);
 
                 // Only one panel is polled per 500 ms step, and one extra step is spent each time
                 // the enumerator is rebuilt. With three panels a full round takes about 2 s.
@@ -538,9 +544,8 @@ namespace QuadeDor {
                 // добавляет ее в список
                 if (!_pollList.Contains(panel))
                 {
-                    // A new enumerator is made after each change. The poll thread reads
-                    // _curPollPanel without taking the lock, so it picks up the new enumerator on
-                    // its next pass.
+                    // A new enumerator is made after each change; the poll thread takes it under
+                    // the same lock on its next pass.
                     _pollList.Add(panel);
                     _curPollPanel = _pollList.GetEnumerator();
                 }
