@@ -745,7 +745,8 @@ namespace QuadeDor
                         AddReact(new DeviceReactSDK(this, DeviceCommands.SCAN_CARD));
                     break;
                 case "SEARCH_RDR":
-                    searchReaders();
+                    // The search calls the device, so it runs on the poll loop like the other commands.
+                    AddReact(new DeviceReactSDK(this, DeviceCommands.SEARCH_READERS));
                     break;
                 case "SET_IO":
                     AddReact(new DeviceReactSDK(this, DeviceCommands.SET_IO));
@@ -879,6 +880,9 @@ namespace QuadeDor
                         return PollResults.Ok;
                     case DeviceCommands.SET_IO:
                         writeIoConfig();
+                        return PollResults.Ok;
+                    case DeviceCommands.SEARCH_READERS:
+                        searchReaders();
                         return PollResults.Ok;
                 }
             }

@@ -30,6 +30,7 @@ namespace QuadeDor
 		PALM_REGISTRATION,
 		FINGER_REGISTRATION,
 		FACE_REGISTRATION,
+		SEARCH_READERS,
 
 		// The reader objects (ProxEReader, PalmJet, OsdpReader) name the same commands otherwise;
 		// the controller runs them for the reader whose serial the initiator holds.
