@@ -142,6 +142,12 @@ namespace Tests.Lenelog
             wait("SYSTEM_MESSAGE", m => m.GetParam("param0") == "Access Level Cleaners added");
             var cleaners = instances("Lnl_AccessLevel", l => (string)l["Name"] == "Cleaners").Single();
             Assert.Equal("3", (string)instances("Lnl_AccessLevelReaderAssignment", a => (string)a["AccessLevelID"] == (string)cleaners["ID"] && (string)a["ReaderID"] == "2").Single()["TimezoneID"]);
+            // a time zone linked to the server's time zone 4 goes by that id
+            core("LENELOG|1|SETUP_TIMEZONE|time_zone=7|elrevex_id=4|INTERVAL.days.count=0");
+            core("LENELOG|1|SETUP_LEVEL|level=21|elrevex_id=|name=Guards2|READER.reader_id.count=1|READER.reader_type.0=LENELOG_READER|READER.reader_id.0=1.1.2|READER.time_zone.0=7");
+            wait("SYSTEM_MESSAGE", m => m.GetParam("param0") == "Access Level Guards2 added");
+            var guards = instances("Lnl_AccessLevel", l => (string)l["Name"] == "Guards2").Single();
+            Assert.Equal("4", (string)instances("Lnl_AccessLevelReaderAssignment", a => (string)a["AccessLevelID"] == (string)guards["ID"]).Single()["TimezoneID"]);
             core("LENELOG|1|SETUP_PERSON|person_id=30|name=Stone|level_id=20|elrevex_id=|surname=Jo|phone=777");
             var stone = wait("UPDATE_OBJECT", m => m.GetParam("objtype") == "PERSON" && m.GetParam("objid") == "30").GetParam("elrevex_id");
             Assert.Equal("777", (string)instances("Lnl_Cardholder", c => (string)c["ID"] == stone).Single()["PHONE"]);

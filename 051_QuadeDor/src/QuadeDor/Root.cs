@@ -1223,6 +1223,12 @@ namespace QuadeDor
           return (int) TimeZoneFlags.Always;
 
         default:
+          // A time zone imported from the server goes by the server id it is linked to.
+          Timezone timezone;
+          int elrevexId;
+          if (SprParser.Get().IntellectTimeZones.TryGetValue(drarerexNumber, out timezone)
+            && timezone.ExtendedParams.ContainsKey("elrevex_id") && int.TryParse(timezone.ExtendedParams ["elrevex_id"], out elrevexId))
+            return elrevexId;
           return drarerexNumber + 2 ;
       }
     }
