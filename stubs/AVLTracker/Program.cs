@@ -7,7 +7,8 @@
 //   imei DIGITS                      handshake (TCP) / IMEI of the datagrams (UDP)
 //   record EVENTID LAT LON COURSE SPEED [ID=HEX ...]   log a record stamped now, with I/O elements
 //                                    (1, 2, 4 or 8 value bytes, other lengths as variable)
-//   send [badcrc]                    send the logged records as one packet and clear the log
+//   send [badcrc|split]              send the logged records as one packet and clear the log
+//                                    (split: TCP, in two writes)
 //   sleep MS | # comment
 // Usage: AVLTracker.exe tcp|udp PORT < commands
 using System;
@@ -74,7 +75,10 @@ namespace AVLTracker
                 {
                     if (tcp)
                     {
-                        stream.Write(packet, 0, packet.Length);
+                        // "send split": the packet goes out in two writes, as a network may cut it
+                        bool split = f[0] == "send" && f.Length > 1 && f[1] == "split";
+                        stream.Write(packet, 0, split ? 10 : packet.Length);
+                        if (split) { Thread.Sleep(200); stream.Write(packet, 10, packet.Length - 10); }
                         n = stream.Read(answer, 0, answer.Length);
                     }
                     else

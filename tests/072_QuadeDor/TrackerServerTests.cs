@@ -155,7 +155,8 @@ namespace Tests.QuadeDorTracker
         public void RecordsWithoutIOElementsAreAllRead()
         {
             start(mode: 1);
-            var output = finish(tracker("tcp", "imei " + Imei, "record 0 55.7558 37.6173 90 40", "record 0 55.756 37.618 95 42", "send"));
+            // the packet comes in two pieces
+            var output = finish(tracker("tcp", "imei " + Imei, "record 0 55.7558 37.6173 90 40", "record 0 55.756 37.618 95 42", "send split"));
             Assert.Contains("<- 00 00 00 02", output);
             var geometry = _core.Next("SET_OBJECT_GEOMETRY");
             Assert.Equal("55.756/37.618", geometry.GetParam("x") + "/" + geometry.GetParam("y"));

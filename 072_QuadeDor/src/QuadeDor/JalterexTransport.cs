@@ -186,11 +186,24 @@ namespace QuadeDor
                 try
                 {
                     byte[] buffer = new byte[1460];
+                    // Bytes are kept until a whole packet is in: after the IMEI, a data packet is
+                    // its data length (bytes 4-7) plus the 8 header and 4 CRC bytes long; bytes
+                    // past it stay for the next pass.
+                    var pending = new List<byte>();
+                    Func<int> packetSize = () => String.IsNullOrWhiteSpace(IMEI) ? pending.Count
+                        : pending.Count < 8 ? int.MaxValue
+                        : (int)Math.Min(pending.ToArray().GetUInt32Reversed(4) + 12L, int.MaxValue);
                     while (!ct.IsCancellationRequested)
                     {
-                        int nBytes = await stream.ReadAsync(buffer, 0, buffer.Length, ct);
-                        if (nBytes == 0) break;
-                        byte[] data = buffer.Take(nBytes).ToArray();
+                        if (pending.Count == 0 || packetSize() > pending.Count)
+                        {
+                            int nBytes = await stream.ReadAsync(buffer, 0, buffer.Length, ct);
+                            if (nBytes == 0) break;
+                            pending.AddRange(buffer.Take(nBytes));
+                            if (packetSize() > pending.Count) continue;
+                        }
+                        byte[] data = pending.Take(packetSize()).ToArray();
+                        pending.RemoveRange(0, data.Length);
 
                         if (String.IsNullOrWhiteSpace(IMEI))
                         {
