@@ -384,7 +384,16 @@ namespace QuadeDor
             this._transport.Opened -= new EventHandler(this.opened);
             this._transport.Faulted -= new EventHandler(this.faulted);
             this._transport.Closed -= new EventHandler(this.closed);
+            this._transport.ErrorEvent -= new EventHandler<ErrorEventArgs>(this.transportErrorEvent);
+            this._transport.AlarmsEvent -= new EventHandler<AlarmsArgs>(this.transportAlarmsEvent);
+            this._transport.Close();
         }
+
+        /// <summary>
+        /// Disable closed the session and dropped its handlers; enable starts them again as init
+        /// does.
+        /// </summary>
+        protected override void onEnable(Msg message) => this.onInit(message);
 
         protected override void onDelete()
         {
@@ -392,6 +401,9 @@ namespace QuadeDor
             this._transport.Opened -= new EventHandler(this.opened);
             this._transport.Faulted -= new EventHandler(this.faulted);
             this._transport.Closed -= new EventHandler(this.closed);
+            this._transport.ErrorEvent -= new EventHandler<ErrorEventArgs>(this.transportErrorEvent);
+            this._transport.AlarmsEvent -= new EventHandler<AlarmsArgs>(this.transportAlarmsEvent);
+            this._transport.Close();
         }
     }
 }

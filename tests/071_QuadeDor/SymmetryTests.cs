@@ -203,6 +203,18 @@ namespace Tests.Symmetry
         }
 
         [Fact]
+        public void DisabledAndEnabledAgainTheServerStartsANewSession()
+        {
+            start();
+            connect();
+            log("G4TGetCommands DOOR_DEVICE");
+            send("SYMMETRY_SRV|" + Root + "|DISABLE_OBJ");
+            lock (served) served.Clear();
+            send("SYMMETRY_SRV|" + Root + "|ENABLE_OBJ");
+            log("G4TGetCommands DOOR_DEVICE");
+        }
+
+        [Fact]
         public void ManualCommandsByIndexCodeOrText()
         {
             start();
