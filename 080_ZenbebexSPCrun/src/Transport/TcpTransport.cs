@@ -145,9 +145,12 @@ namespace Zenbebex.SPC.run.Transport
         public override void Close()
         {
             // Every client is shut down before the listener so no receive is left pending on them.
+            // A client whose connection is already broken can't be shut down; it is closed all
+            // the same and the others follow.
             foreach (var pair in _handlers)
             {
-                pair.Key.Shutdown(SocketShutdown.Both);
+                try { pair.Key.Shutdown(SocketShutdown.Both); }
+                catch (SocketException) { }
                 pair.Key.Close();
             }
 
