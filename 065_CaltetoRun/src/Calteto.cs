@@ -36,6 +36,9 @@ namespace Calteto.Run
         private Thread _thSendFromQueue;
         private Thread _threadReadEvents;
         private DateTime _lastAuditRead;
+        // Events stamped with _lastAuditRead that were already processed; 0 for a stored
+        // watermark, whose own time's events all count as processed.
+        private int _lastAuditReadCount;
         private int _messageCount;
         private ConcurrentQueue<Tuple<object, CommandArgs>> _cmdToSend;
         /// <summary>
@@ -184,6 +187,7 @@ namespace Calteto.Run
                                 // from 30 days ago becomes now minus 7 days, so at most a week of
                                 // audit events is replayed.
                                 DateTime.TryParseExact(msg.GetParam("last_audit_trail"), ParamForObject.LAST_AUDIT_TRAIL_FORMAT, CultureInfo.InvariantCulture.DateTimeFormat, DateTimeStyles.None, out this._lastAuditRead);
+                                this._lastAuditReadCount = 0;
                                 if ((DateTime.Now - this._lastAuditRead).TotalDays > 7.0)
                                 {
                                     this._lastAuditRead = DateTime.Now;
@@ -823,10 +827,16 @@ namespace Calteto.Run
             OutAuditTrail trail = new OutAuditTrail(); 
             trail.LoadFromXml(resp.CmdParam);
             bool datetimeChanged = false;
+            DateTime watermark = this._lastAuditRead;
+            int seen = this._lastAuditReadCount;
             foreach (CaltetoDBAuditTrail evt in from x in trail.Events
                                               where x.EventDateTime != DateTime.MinValue
                                               select x)
             {
+                // The read includes the watermark's own time, so the events of that time that an
+                // earlier read processed come again first and are skipped.
+                if (evt.EventDateTime == watermark && seen-- > 0)
+                    continue;
                 string userId = string.Empty;
                 string userType = string.Empty;
                 string eventName = string.Empty;
@@ -848,7 +858,10 @@ namespace Calteto.Run
                     Log.DebugFormat("_lastDatetime changed from {0} to {1}", this._lastAuditRead, evt.EventDateTime);
                     datetimeChanged = true;
                     this._lastAuditRead = evt.EventDateTime;
+                    this._lastAuditReadCount = 0;
                 }
+                if (this._lastAuditRead == evt.EventDateTime)
+                    ++this._lastAuditReadCount;
                 // For the 0x3e8/0x3e9 pair, the first event seen for a door only records its
                 // state, with no message. After that a message is sent only when the state
                 // changes, and 0x3e9 maps to DISCONNECT.
@@ -939,13 +952,14 @@ namespace Calteto.Run
                 if (this._net.IsLink)
                 {
                     InAuditTrail trail = new InAuditTrail();
-                    trail.MaxCount = this._messageCount;
+                    trail.MaxCount = this._messageCount + this._lastAuditReadCount;
                     trail.ShowDoorIDAs = DoorIDAs.ExtDoorID;
                     trail.ShowUserIDAs = UserIDAs.ExtUserID;
-                    // The filter is strictly greater than, so an event stamped exactly at the
-                    // watermark is not read again. Other events with that same time are missed as
-                    // well.
-                    trail.FilterExpression = string.Format("EventDateTime > \"{0}\"", new CaltetoDateTime(this._lastAuditRead).ToString());
+                    // Once events of the watermark's time were processed, the filter includes
+                    // that time, so the events of it that a read cut at MaxCount left come too;
+                    // those already processed come first and are skipped, and MaxCount makes room
+                    // for them.
+                    trail.FilterExpression = string.Format(this._lastAuditReadCount == 0 ? "EventDateTime > \"{0}\"" : "EventDateTime >= \"{0}\"", new CaltetoDateTime(this._lastAuditRead).ToString());
                     CommandArgs resp = this.sendAtOnce(new CommandArgs(string.Format("{0}.{1}", "CaltetoDBAuditTrail", "Read"), SHIP.CreateNewParamNode(trail.GetParams())));
                     if (!CaltetoException.IsException(resp))
                     {

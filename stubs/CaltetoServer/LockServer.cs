@@ -315,14 +315,16 @@ namespace CaltetoServer
             int max;
             if (!int.TryParse(value(param, "MaxCount"), out max) || max <= 0) max = int.MaxValue;
             DateTime after = DateTime.MinValue;
+            bool including = false;
             string filter = value(param, "FilterExpression");
             if (filter.Length > 0)
             {
-                Match m = Regex.Match(filter, "^EventDateTime\\s*>\\s*\"([^\"]*)\"$");
-                if (!m.Success || !DateTime.TryParseExact(m.Groups[1].Value, DATE_FORMAT, CultureInfo.InvariantCulture, DateTimeStyles.None, out after))
+                Match m = Regex.Match(filter, "^EventDateTime\\s*>(=?)\\s*\"([^\"]*)\"$");
+                if (!m.Success || !DateTime.TryParseExact(m.Groups[2].Value, DATE_FORMAT, CultureInfo.InvariantCulture, DateTimeStyles.None, out after))
                     throw new CommandException("BadFilter", "Bad filter " + filter);
+                including = m.Groups[1].Value == "=";
             }
-            List<AuditEvent> events = _audit.Where(e => e.Time > after).OrderBy(e => e.Time).ToList();
+            List<AuditEvent> events = _audit.Where(e => e.Time > after || including && e.Time == after).OrderBy(e => e.Time).ToList();
             List<XElement> result = new List<XElement>
             {
                 new XElement("CaltetoDBAuditTrailList", events.Take(max).Select(e => new XElement("CaltetoDBAuditTrail",

@@ -209,6 +209,22 @@ namespace Tests.CaltetoRun
         }
 
         [Fact]
+        public void AuditEventsOfOneSecondAreAllReadOneAReadAtATime()
+        {
+            Server.Command("door 152 Back");
+            core("CALTETO|1|INIT|ip=127.0.0.1|port=" + Port + "|encoder_id=21|message_count=1|last_audit_trail=" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "|acs_param=" + acs());
+            wait(m => m.Action == "LINK_ON");
+            core("CALTETO_DOOR|152|INIT|parent_id=1|calteto_id=152");
+            // two events in one second, from a second after the stored watermark's
+            var second = DateTime.Now.Second;
+            while (DateTime.Now.Second == second || DateTime.Now.Millisecond > 500) Thread.Sleep(10);
+            Server.Command("event 17 152 entry card 1521");
+            Server.Command("event 17 152 entry card 1522");
+            Assert.Equal("1521", wait("CALTETO_DOOR", "152", "DOOR_OPENED_KEY").GetParam("person_id"));
+            Assert.Equal("1522", wait("CALTETO_DOOR", "152", "DOOR_OPENED_KEY").GetParam("person_id"));
+        }
+
+        [Fact]
         public void LinkLossIsReportedAndTheLinkComesBack()
         {
             Server.Command("door 161 Shed");
