@@ -1225,9 +1225,10 @@ namespace QuadeDor
         default:
           // A time zone imported from the server goes by the server id it is linked to.
           Timezone timezone;
+          string elrevexIdString;
           int elrevexId;
           if (SprParser.Get().IntellectTimeZones.TryGetValue(drarerexNumber, out timezone)
-            && timezone.ExtendedParams.ContainsKey("elrevex_id") && int.TryParse(timezone.ExtendedParams ["elrevex_id"], out elrevexId))
+            && timezone.ExtendedParams.TryGetValue("elrevex_id", out elrevexIdString) && int.TryParse(elrevexIdString, out elrevexId))
             return elrevexId;
           return drarerexNumber + 2 ;
       }

@@ -192,17 +192,19 @@ namespace QuadeDor
                     var pending = new List<byte>();
                     Func<int> packetSize = () => String.IsNullOrWhiteSpace(IMEI) ? pending.Count
                         : pending.Count < 8 ? int.MaxValue
-                        : (int)Math.Min(pending.ToArray().GetUInt32Reversed(4) + 12L, int.MaxValue);
+                        : (int)Math.Min(pending.GetRange(0, 8).ToArray().GetUInt32Reversed(4) + 12L, int.MaxValue);
                     while (!ct.IsCancellationRequested)
                     {
-                        if (pending.Count == 0 || packetSize() > pending.Count)
+                        int size = packetSize();
+                        if (pending.Count == 0 || size > pending.Count)
                         {
                             int nBytes = await stream.ReadAsync(buffer, 0, buffer.Length, ct);
                             if (nBytes == 0) break;
                             pending.AddRange(buffer.Take(nBytes));
-                            if (packetSize() > pending.Count) continue;
+                            size = packetSize();
+                            if (size > pending.Count) continue;
                         }
-                        byte[] data = pending.Take(packetSize()).ToArray();
+                        byte[] data = pending.Take(size).ToArray();
                         pending.RemoveRange(0, data.Length);
 
                         if (String.IsNullOrWhiteSpace(IMEI))
